@@ -1,0 +1,29 @@
+using System;
+using Dalvovia.Utilities.Common.Exceptions;
+
+namespace Dalvovia.RalreRa.Configuration
+{
+    /// <summary>
+    /// Invalid Index Term.
+    /// </summary>
+    internal class InvalidIndexTermException : ConfigurationException
+    {
+        /// <summary>
+        /// No parameters; the message does not say what is invalid about the term.
+        /// </summary>
+        public InvalidIndexTermException()
+            : base(ExceptionConstants.ResourceIds.InvalidIndexTermExceptionid)
+        {
+            BaseDescription = "Invalid Index Term.";
+        }
+
+        /// <summary>
+        /// Same fixed text with the cause kept as inner exception.
+        /// </summary>
+        public InvalidIndexTermException(Exception innerException)
+            : base(ExceptionConstants.ResourceIds.InvalidIndexTermExceptionid, innerException)
+        {
+            BaseDescription = "Invalid Index Term.";
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using Dalvovia.Utilities.Common.Exceptions;
+
+namespace Dalvovia.RalreRa.Configuration
+{
+    /// <summary>
+    /// Secondary index term mandatory when a tertiary term is set.
+    /// </summary>
+    internal class SecondaryIndexTermMandatoryWhenTertiaryException : ConfigurationException
+    {
+        /// <summary>
+        /// A tertiary term requires a secondary term; this fixed text reports a tertiary term set
+        /// without one.
+        /// </summary>
+        public SecondaryIndexTermMandatoryWhenTertiaryException()
+            : base(ExceptionConstants.ResourceIds.SecondaryIndexTermMandatoryWhenTertiaryExceptionid)
+        {
+            BaseDescription = "Secondary index term mandatory when a tertiary term is set.";
+        }
+
+        /// <summary>
+        /// Same fixed text with the cause kept as inner exception.
+        /// </summary>
+        public SecondaryIndexTermMandatoryWhenTertiaryException(Exception innerException)
+            : base(ExceptionConstants.ResourceIds.SecondaryIndexTermMandatoryWhenTertiaryExceptionid, innerException)
+        {
+            BaseDescription = "Secondary index term mandatory when a tertiary term is set.";
+        }
+    }
+}

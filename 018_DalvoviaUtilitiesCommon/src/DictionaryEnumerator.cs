@@ -1,0 +1,39 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Dalvovia.Utilities.Common {
+   public class DictionaryEnumerator<TKey, TValue> : IEnumerator<TValue> {
+      Dictionary<TKey, TValue> _dictonary;
+      IEnumerator<KeyValuePair<TKey, TValue>> _enumerator;
+
+      public DictionaryEnumerator(Dictionary<TKey, TValue> dictonary) {
+         _dictonary = dictonary;
+         _enumerator = _dictonary.GetEnumerator();
+      }
+
+      TValue IEnumerator<TValue>.Current {
+         get {
+            return _enumerator.Current.Value;
+         }
+      }
+
+      object IEnumerator.Current {
+         get {
+            return _enumerator.Current.Value;
+         }
+      }
+
+      void System.IDisposable.Dispose() {
+         _enumerator.Dispose();
+      }
+
+      bool IEnumerator.MoveNext() {
+         return _enumerator.MoveNext();
+      }
+
+      void IEnumerator.Reset() {
+         _enumerator.Dispose();
+         _enumerator = _dictonary.GetEnumerator();
+      }
+   }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Configuration;
+using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using NLog;
+
+namespace Dalvovia.Utilities.Logging.Configuration
+{
+    [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Document in general")]
+    [SuppressMessage("Microsoft.StyleCop.CSharp.DocumentationRules", "SA1600:ElementsMustBeDocumented", Justification = "Document in general")]
+    internal sealed class QueryElement : ConfigurationElement
+    {
+        /// <summary>
+        /// Query logging defaults to Trace, lower than the Debug default used by the method and
+        /// timer elements.
+        /// </summary>
+        private static readonly LogLevel DefaultQueryLogLevel = LogLevel.Trace;
+        private readonly ConfigurationProperty _logLevel = new ConfigurationProperty("logLevel", typeof(LogLevel), DefaultQueryLogLevel, ConfigurationPropertyOptions.None);
+        /// <summary>
+        /// Query logging stays on unless isEnabled is explicitly set to false.
+        /// </summary>
+        private readonly ConfigurationProperty _isEnabled = new ConfigurationProperty("isEnabled", typeof(bool), true, ConfigurationPropertyOptions.None);
+
+        /// <summary>
+        /// Properties are registered in code so the configuration system reads these attributes
+        /// through the fields below.
+        /// </summary>
+        public QueryElement()
+        {
+            this.Properties.Add(this._logLevel);
+            this.Properties.Add(this._isEnabled);
+        }
+
+        [ConfigurationProperty("logLevel")]
+        public LogLevel LogLevel => (LogLevel)this[this._logLevel];
+
+        /// <summary>
+        /// The attribute default matches the ConfigurationProperty default of true; change both
+        /// together.
+        /// </summary>
+        [ConfigurationProperty("isEnabled", DefaultValue = true)]
+        public bool Enabled => Convert.ToBoolean(this[this._isEnabled], CultureInfo.InvariantCulture);
+    }
+}

@@ -1,0 +1,23 @@
+using NLog.Filters;
+using Dalvovia.Utilities.Logging.Extensions;
+
+namespace Dalvovia.Utilities.Logging.Filters
+{
+    [Filter("whenNotQuery")]
+    // UTIL-GEN-001
+    internal sealed class WhenNotQueryCondition : global::NLog.Filters.Filter
+    {
+        /// <summary>
+        /// Applies the configured action to every event without a "Query" property.
+        /// </summary>
+        protected override FilterResult Check(global::NLog.LogEventInfo logEvent)
+        {
+            if (logEvent.IsQuery())
+            {
+                return FilterResult.Neutral;
+            }
+
+            return Action;
+        }
+    }
+}
