@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using NLog;
 using Dalvovia.Utilities.Logging.Common;
 using Dalvovia.Utilities.Logging.Configuration;
-using Dalvovia.Utilities.Logging.Events;
+using Dalvovia.Utilities.Logging.LogEvents;
 using Dalvovia.Utilities.Logging.Extensions;
 using Dalvovia.Utilities.Logging.Helpers;
 using Dalvovia.Utilities.Logging.Tokens;
