@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dalvovia.RalreRa.API.Enumerations.API25;
 using Dalvovia.RalreRa.API.Factories.API25;
 using Dalvovia.RalreRa.API.Interfaces.API25;
-using Dalvovia.RalreRa.API.Interfaces.API25.BI;
 using Dalvovia.RalreRa.API25.Base;
 using Dalvovia.RalreRa.API25.Extensions;
 using Dalvovia.RalreRa.BorderControl;

@@ -26,7 +26,7 @@ namespace Dalvovia.Utilities.Logging.Configuration
 
             // Wraps NLog's current value formatter rather than replacing it, so values the wrapper
             // leaves alone still get NLog's own formatting.
-            LogManager.Setup().SetupSerialization(s =>
+            global::NLog.LogManager.Setup().SetupSerialization(s =>
             {
                 InternalValueFormatter formatter = new InternalValueFormatter((IValueFormatter)s.LogFactory.ServiceRepository.GetService(typeof(IValueFormatter)));
                 s.RegisterValueFormatter(formatter);

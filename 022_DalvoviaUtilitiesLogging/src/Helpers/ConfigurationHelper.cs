@@ -25,7 +25,7 @@ namespace Dalvovia.Utilities.Logging.Helpers
             {
                 // Assigning the configuration activates it at once and raises
                 // ConfigurationChanged, which AddSourceToEventLogTarget listens to.
-                LogManager.Configuration = new XmlLoggingConfiguration(filePath);
+                global::NLog.LogManager.Configuration = new XmlLoggingConfiguration(filePath);
             }
             catch (Exception e)
             {
@@ -40,11 +40,11 @@ namespace Dalvovia.Utilities.Logging.Helpers
         public static void UnLoad()
         {
             // Nothing is loaded, so there are no targets to flush.
-            if (LogManager.Configuration == null)
+            if (global::NLog.LogManager.Configuration == null)
             {
                 return;
             }
-            foreach (Target target in LogManager.Configuration.ConfiguredNamedTargets)
+            foreach (Target target in global::NLog.LogManager.Configuration.ConfiguredNamedTargets)
             {
                 // Flushing before clearing writes pending entries; the empty callback ignores
                 // flush errors so unloading always continues.
@@ -53,7 +53,7 @@ namespace Dalvovia.Utilities.Logging.Helpers
                     );
             }
             // Clearing the configuration releases the targets and the files they hold open.
-            LogManager.Configuration = null;
+            global::NLog.LogManager.Configuration = null;
         }
 
         public static void AddSourceToEventLogTarget(string source)
@@ -68,7 +68,7 @@ namespace Dalvovia.Utilities.Logging.Helpers
         public static void AddSourceToEventLogTarget(string name, string source)
         {
             //handling loading config event
-            LogManager.ConfigurationChanged += (sender, e) =>
+            global::NLog.LogManager.ConfigurationChanged += (sender, e) =>
             {
                 // ActivatedConfiguration is null when the configuration is being unloaded, and
                 // then there is nothing to update.
@@ -80,7 +80,7 @@ namespace Dalvovia.Utilities.Logging.Helpers
 
             // Also applies to the configuration already active, since the event fires only on
             // later changes.
-            AddSourceToEventLogTarget(name, source, LogManager.Configuration);
+            AddSourceToEventLogTarget(name, source, global::NLog.LogManager.Configuration);
         }
 
         private static void AddSourceToEventLogTarget(string name, string source, LoggingConfiguration configuration)

@@ -156,7 +156,7 @@ namespace Dalvovia.Utilities.Logging.Helpers
                 }
 
                 // Formatting does not reuse '{0}' because of Environment translating into a string breaks the logic
-                InternalLogger.Error("{0} {1}", errorReason, callstackFormatted.TrimEnd(Environment.NewLine.ToCharArray()));
+                global::NLog.Common.InternalLogger.Error("{0} {1}", errorReason, callstackFormatted.TrimEnd(Environment.NewLine.ToCharArray()));
                 return null;
             }
 
@@ -194,7 +194,7 @@ namespace Dalvovia.Utilities.Logging.Helpers
                 }
 
                 // Formatting does not reuse '{0}' because of Environment translating into a string breaks the logic
-                InternalLogger.Error("{0} {1}", errorReason, callstackFormatted.TrimEnd(Environment.NewLine.ToCharArray()));
+                global::NLog.Common.InternalLogger.Error("{0} {1}", errorReason, callstackFormatted.TrimEnd(Environment.NewLine.ToCharArray()));
                 return null;
             }
 
@@ -246,7 +246,7 @@ namespace Dalvovia.Utilities.Logging.Helpers
                 }
 
                 // Formatting does not reuse '{0}' because of Environment translating into a string breaks the logic
-                InternalLogger.Error("{0} {1}", errorReason, callstackFormatted.TrimEnd(Environment.NewLine.ToCharArray()));
+                global::NLog.Common.InternalLogger.Error("{0} {1}", errorReason, callstackFormatted.TrimEnd(Environment.NewLine.ToCharArray()));
                 return null;
             }
             ushort maxCountToRender = GetMaxCountToRender(logLevel);

@@ -44,7 +44,7 @@ namespace Dalvovia.Utilities.Logging.LayoutRenderers
             {
                 // A missing source logs only to the NLog internal logger, so the main log line
                 // simply stays empty.
-                InternalLogger.Warn("Could not load FileVersionInfo from {0}", Source);
+                global::NLog.Common.InternalLogger.Warn("Could not load FileVersionInfo from {0}", Source);
                 return;
             }
 
@@ -73,7 +73,7 @@ namespace Dalvovia.Utilities.Logging.LayoutRenderers
                     break;
 
                 default:
-                    InternalLogger.Warn("Property {0} is invalid", Property);
+                    global::NLog.Common.InternalLogger.Warn("Property {0} is invalid", Property);
                     break;
             }
 
@@ -95,11 +95,11 @@ namespace Dalvovia.Utilities.Logging.LayoutRenderers
                 {
                     return currentProc.MainModule.FileVersionInfo;
                 }
-                InternalLogger.Warn("Error getting FileVersionInfo from process with Id={0} and ProcessName={1}", currentProc.Id, currentProc.ProcessName);
+                global::NLog.Common.InternalLogger.Warn("Error getting FileVersionInfo from process with Id={0} and ProcessName={1}", currentProc.Id, currentProc.ProcessName);
             }
             catch (Exception exception)
             {
-                InternalLogger.Error("Error getting FileVersionInfo from Process. {0}", exception.Message);
+                global::NLog.Common.InternalLogger.Error("Error getting FileVersionInfo from Process. {0}", exception.Message);
             }
             return null;
         }
@@ -122,7 +122,7 @@ namespace Dalvovia.Utilities.Logging.LayoutRenderers
             }
             catch (Exception exception)
             {
-                InternalLogger.Error("Error getting FileVersionInfo from Assembly {0}. {1}", assemblyName, exception.Message);
+                global::NLog.Common.InternalLogger.Error("Error getting FileVersionInfo from Assembly {0}. {1}", assemblyName, exception.Message);
             }
             return null;
         }
