@@ -12,11 +12,11 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
         /// <summary>
         /// An empty attribute name means the element's text is used instead of an attribute.
         /// </summary>
-        public MappingXPathAttribute(string elementXPath, string attributeName = "", bool isCollection = false)
+        public MappingXPathAttribute(string elementXPath, string attributeName = "", bool isCollectionPlaceholder = false)
         {
             ElementXPath = elementXPath;
             AttributeName = attributeName;
-            IsCollection = isCollection;              
+            IsCollection = isCollectionPlaceholder;              
         }
 
         /// <summary>

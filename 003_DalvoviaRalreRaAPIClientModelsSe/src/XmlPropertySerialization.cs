@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 
 namespace Dalvovia.RalreRa.API.ClientModels.Serialization

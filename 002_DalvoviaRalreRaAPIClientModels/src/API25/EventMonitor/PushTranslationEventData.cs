@@ -49,7 +49,7 @@ namespace Dalvovia.RalreRa.API.ClientModels.API25.EventMonitor
             get => _ishObjects;
             set
             {
-                if (_ishObjects == null)
+                if (value == null)
                 {
                     throw new ArgumentNullException(nameof(value));
                 }

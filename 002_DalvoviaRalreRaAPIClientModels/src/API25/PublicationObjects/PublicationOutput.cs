@@ -31,27 +31,27 @@ namespace Dalvovia.RalreRa.API.ClientModels.API25.PublicationObjects
         /// <summary>
         /// Publication output master Id.
         /// </summary>
-        [CardField("FISHMASTERREF", level: IshLevel.VersionMaster)]
+        [CardField("FISHMASTERREF", level: IshLevel.version)]
         public string MasterId { get; set; }
 
         /// <summary>
         /// Publication output resource Ids.
         /// </summary>
         [ValueConvertor(typeof(MultiValueStringConverter))]
-        [CardField("FISHRESOURCES", level: IshLevel.VersionMaster)]
+        [CardField("FISHRESOURCES", level: IshLevel.version)]
         public List<string> ResourceIds { get; set; }
 
         /// <summary>
         /// Publication output requested languages.
         /// </summary>
         [ValueConvertor(typeof(MultiValueStringConverter))]
-        [CardField("FREQUESTEDLANGUAGES", level: IshLevel.VersionMaster)]
+        [CardField("FREQUESTEDLANGUAGES", level: IshLevel.version)]
         public List<string> RequestedLanguages { get; set; }
 
         /// <summary>
         /// Publication output baseline Id.
         /// </summary>
-        [CardField("FISHBASELINE", level: IshLevel.VersionMaster, valueType: IshValueType.LookupValue)]
+        [CardField("FISHBASELINE", level: IshLevel.version, valueType: IshValueType.id)]
         [MandatoryField]
         public string BaselineId { get; set; }
     }

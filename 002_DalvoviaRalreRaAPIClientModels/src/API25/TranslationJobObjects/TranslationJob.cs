@@ -23,11 +23,11 @@ namespace Dalvovia.RalreRa.API.ClientModels.API25.TranslationJobObjects
 
         public long TranslationJobRef { get; set; }
 
-        [CardField("FNAME", IshLevel.None, IshValueType.Value)]
+        [CardField("FNAME", IshLevel.none, IshValueType.value)]
         [MandatoryField]
         public string Name { get; set; }
 
-        [CardField("FDESCRIPTION", IshLevel.None, IshValueType.Value)]
+        [CardField("FDESCRIPTION", IshLevel.none, IshValueType.value)]
         [MandatoryField]
         public string Description { get; set; }
 
@@ -36,30 +36,30 @@ namespace Dalvovia.RalreRa.API.ClientModels.API25.TranslationJobObjects
         /// TranslationJobStatusConverter, not parsed as text.
         /// </summary>
         [ValueConvertor(typeof(TranslationJobStatusConverter))]
-        [CardField("FISHTRANSJOBSTATUS", IshLevel.None, IshValueType.Element)]
+        [CardField("FISHTRANSJOBSTATUS", IshLevel.none, IshValueType.element)]
         [MandatoryField]
         public TranslationJobStatus Status { get; set; }
 
-        [CardField("FISHTRANSJOBSENTOUTBY", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHTRANSJOBSENTOUTBY", IshLevel.none, IshValueType.value)]
         [MandatoryField]
         public string SentOutBy { get; set; }
 
-        [CardField("FISHTRANSJOBSRCLNG", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHTRANSJOBSRCLNG", IshLevel.none, IshValueType.value)]
         [MandatoryField]
         public string SourceLanguage { get; set; }
 
-        [CardField("FISHTRANSJOBTRANSTEMPLID", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHTRANSJOBTRANSTEMPLID", IshLevel.none, IshValueType.value)]
         public string TemplateId { get; set; }
 
         /// <summary>
         /// Several resolutions are kept in one multi-value field; MultiValueStringConverter splits
         /// and joins them.
         /// </summary>
-        [CardField("FISHTRANSJOBRESOLUTIONS", IshLevel.None, IshValueType.Element)]
+        [CardField("FISHTRANSJOBRESOLUTIONS", IshLevel.none, IshValueType.element)]
         [ValueConvertor(typeof(MultiValueStringConverter))]
         public List<string> Resolutions { get; set; }
 
-        [CardField("FISHTRANSJOBREQUIREDDATE", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHTRANSJOBREQUIREDDATE", IshLevel.none, IshValueType.value)]
         [MandatoryField]
         public DateTime RequiredDate { get; set; }
 
@@ -68,53 +68,53 @@ namespace Dalvovia.RalreRa.API.ClientModels.API25.TranslationJobObjects
         /// parse.
         /// </summary>
         [ValueConvertor(typeof(BooleanConverter))]
-        [CardField("FISHTRANSJOBINCLTRANSLTD", IshLevel.None, IshValueType.Element)]
+        [CardField("FISHTRANSJOBINCLTRANSLTD", IshLevel.none, IshValueType.element)]
         [MandatoryField]
         public bool IncludeTranslated { get; set; }
 
         [ValueConvertor(typeof(BooleanConverter))]
-        [CardField("FISHTRANSJOBRETRANSL", IshLevel.None, IshValueType.Element)]
+        [CardField("FISHTRANSJOBRETRANSL", IshLevel.none, IshValueType.element)]
         [MandatoryField]
         public bool IsForRetranslation { get; set; }
 
-        [CardField("FISHTRANSJOBTARGETFIELDS", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHTRANSJOBTARGETFIELDS", IshLevel.none, IshValueType.value)]
         public string TargetFields { get; set; }
 
-        [CardField("FISHTRANSJOBPROGRESSID", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHTRANSJOBPROGRESSID", IshLevel.none, IshValueType.value)]
         public long ProgressId { get; set; }
 
         /// <summary>
         /// All push progress ids share one field and are split into numbers by
         /// MultiValueNumberConverter.
         /// </summary>
-        [CardField("FISHPUSHTRANSPROGRESSIDS", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHPUSHTRANSPROGRESSIDS", IshLevel.none, IshValueType.value)]
         [ValueConvertor(typeof(MultiValueNumberConverter))]
         public long[] PushTranslationProgressIds { get; set; }
 
         [ValueConvertor(typeof(TranslationJobTypeConverter))]
-        [CardField("FISHTRANSJOBTYPE", IshLevel.None, IshValueType.Element)]
+        [CardField("FISHTRANSJOBTYPE", IshLevel.none, IshValueType.element)]
         [MandatoryField]
         public TranslationJobType JobType { get; set; }
 
-        [CardField("FISHLEASEDBY", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHLEASEDBY", IshLevel.none, IshValueType.value)]
         public string LeasedBy { get; set; }
 
-        [CardField("FISHLEASEDON", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHLEASEDON", IshLevel.none, IshValueType.value)]
         public DateTime LeasedOn { get; set; }
 
-        [CardField("CREATED-ON", IshLevel.None, IshValueType.Value)]
+        [CardField("CREATED-ON", IshLevel.none, IshValueType.value)]
         public DateTime CreationDate { get; set; }
 
-        [CardField("MODIFIED-ON", IshLevel.None, IshValueType.Value)]
+        [CardField("MODIFIED-ON", IshLevel.none, IshValueType.value)]
         public DateTime ModificationDate { get; set; }
 
-        [CardField("FISHMAXIMUMPROGRESS", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHMAXIMUMPROGRESS", IshLevel.none, IshValueType.value)]
         public long MaximumProgress { get; set; }
 
-        [CardField("FISHCURRENTPROGRESS", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHCURRENTPROGRESS", IshLevel.none, IshValueType.value)]
         public long CurrentProgress { get; set; }
 
-        [CardField("FISHTRANSJOBALIAS", IshLevel.None, IshValueType.Value)]
+        [CardField("FISHTRANSJOBALIAS", IshLevel.none, IshValueType.value)]
         public string Alias { get; set; }
 
         /// <summary>
