@@ -10,6 +10,8 @@ namespace Dalvovia.RalreRa.Plugins.SDK
         /// </summary>
         Success = 0,
         Warning = 1,
-        Failed = 2
+        Failed = 2,
+        None = 3,
+        Error = 4
     }
 }

@@ -17,6 +17,7 @@ namespace Dalvovia.RalreRa.Plugins.SDK
         StatusReport = 21,
         CommandOutput = 30,
         DITAOTLogFile = 31,
+        TechnicalInformation = 40,
         Other = 99
     }
 }

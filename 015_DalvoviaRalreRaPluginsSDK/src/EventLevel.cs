@@ -13,6 +13,8 @@ namespace Dalvovia.RalreRa.Plugins.SDK
         Configuration = 30,
         Information = 40,
         Verbose = 50,
-        Debug = 60
+        Debug = 60,
+        Error = 15,
+        Success = 45
     }
 }

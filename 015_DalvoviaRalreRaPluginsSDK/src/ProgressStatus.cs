@@ -12,6 +12,8 @@ namespace Dalvovia.RalreRa.Plugins.SDK
         Success = 1,
         Warning = 2,
         Failed = 3,
-        Calculate = 4
+        Calculate = 4,
+        NotStarted = 5,
+        Aborted = 6
     }
 }

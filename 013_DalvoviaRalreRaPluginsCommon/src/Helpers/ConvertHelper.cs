@@ -64,11 +64,11 @@ namespace Dalvovia.RalreRa.Plugins.Common.Helpers
             switch (fieldValueType)
             {
                 case "element":
-                    return IshValueType.Element;
+                    return IshValueType.element;
                 case "value":
-                    return IshValueType.Value;
+                    return IshValueType.value;
                 case "id":
-                    return IshValueType.Id;
+                    return IshValueType.id;
                 default:
                     throw new InvalidOperationException(string.Format("FieldValueType '{0}' is not supported", fieldValueType));
             }
@@ -82,25 +82,25 @@ namespace Dalvovia.RalreRa.Plugins.Common.Helpers
                 // back from ToIshTypeString as "ISHNone".
                 case "ISHNone":
                 case "ISHNotFound":
-                    return IshType.None;
+                    return IshType.ISHNone;
                 case "ISHModule":
-                    return IshType.Module;
+                    return IshType.ISHModule;
                 case "ISHMasterDoc":
-                    return IshType.MasterDoc;
+                    return IshType.ISHMasterDoc;
                 case "ISHLibrary":
-                    return IshType.Library;
+                    return IshType.ISHLibrary;
                 case "ISHTemplate":
-                    return IshType.Template;
+                    return IshType.ISHTemplate;
                 case "ISHIllustration":
-                    return IshType.Illustration;
+                    return IshType.ISHIllustration;
                 case "ISHPublication":
-                    return IshType.Publication;
+                    return IshType.ISHPublication;
                 case "ISHAnnotation":
-                    return IshType.Annotation;
+                    return IshType.ISHAnnotation;
                 case "ISHProject":
-                    return IshType.Project;
+                    return IshType.ISHProject;
                 case "ISHBaseline":
-                    return IshType.Baseline;
+                    return IshType.ISHBaseline;
                 default:
                     throw new InvalidOperationException(string.Format("IshType '{0}' is not supported.",
                         ishType));
@@ -111,25 +111,25 @@ namespace Dalvovia.RalreRa.Plugins.Common.Helpers
         {
             switch (ishType)
             {
-                case IshType.None:
+                case IshType.ISHNone:
                     return "ISHNone";
-                case IshType.Module:
+                case IshType.ISHModule:
                     return "ISHModule";
-                case IshType.MasterDoc:
+                case IshType.ISHMasterDoc:
                     return "ISHMasterDoc";
-                case IshType.Library:
+                case IshType.ISHLibrary:
                     return "ISHLibrary";
-                case IshType.Template:
+                case IshType.ISHTemplate:
                     return "ISHTemplate";
-                case IshType.Illustration:
+                case IshType.ISHIllustration:
                     return "ISHIllustration";
-                case IshType.Publication:
+                case IshType.ISHPublication:
                     return "ISHPublication";
-                case IshType.Annotation:
+                case IshType.ISHAnnotation:
                     return "ISHAnnotation";
-                case IshType.Project:
+                case IshType.ISHProject:
                     return "ISHProject";
-                case IshType.Baseline:
+                case IshType.ISHBaseline:
                     return "ISHBaseline";
                 // This is reached for an IshType value that has no case above, such as an integer
                 // cast to the enum.
