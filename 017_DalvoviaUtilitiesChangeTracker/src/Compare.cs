@@ -145,7 +145,7 @@ namespace Dalvovia.Utilities.ChangeTracker
 					if ( xml1 != null && xml1.Length > 0 )
 					{
 						// Only the first 20 characters are searched for an XML declaration.
-						if ( xml1.IndexOf ( "<?xml", 0, 20 ) < 0)
+						if ( xml1.IndexOf ( "<?xml", 0, Math.Min ( 20, xml1.Length ) ) < 0)
 						{
 							// The bytes below are UTF-16 from UnicodeEncoding, so the added
 							// declaration names UTF-16 to match them.
@@ -155,7 +155,7 @@ namespace Dalvovia.Utilities.ChangeTracker
 					}
 					if ( xml2 != null && xml2.Length > 0 )
 					{
-						if ( xml2.IndexOf ( "<?xml", 0, 20 ) < 0)
+						if ( xml2.IndexOf ( "<?xml", 0, Math.Min ( 20, xml2.Length ) ) < 0)
 						{
 							xml2 = "<?xml version=\"1.0\" encoding=\"UTF-16\" standalone=\"no\"?>" + xml2;
 						}

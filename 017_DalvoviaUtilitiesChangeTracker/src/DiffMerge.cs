@@ -196,9 +196,7 @@ namespace Dalvovia.Utilities.ChangeTracker
                 }
             }
 
-            int index;
-
-            for (index = 0; index < diffXMLData.Count; index++)
+            for (int index = 0; index < diffXMLData.Count; index++)
             {
                 if (diffXMLData[index].dataType == XmlNodeType.Element && diffXMLData[index].modified)
                 {
@@ -212,7 +210,7 @@ namespace Dalvovia.Utilities.ChangeTracker
                 }
             }
 
-            for (index = 0; index < diffXMLData.Count; index++)
+            for (int index = 0; index < diffXMLData.Count; index++)
             {
                 if (diffXMLData[index].dataType == XmlNodeType.Element && diffXMLData[index].modified)
                 {
@@ -603,7 +601,7 @@ namespace Dalvovia.Utilities.ChangeTracker
         }
 
         /// <summary>
-        /// Newlines become spaces. Trim applies only to text1. General collapses whitespace runs,
+        /// Newlines become spaces. TrimSpace applies only to text1. IgnoreSpace collapses whitespace runs,
         /// and IgnoreCase lower-cases both texts, so the written words follow the chosen options.
         /// Words are split on single spaces, with empty words dropped.
         /// </summary>
@@ -612,10 +610,10 @@ namespace Dalvovia.Utilities.ChangeTracker
             text1 = text1.Replace("\n", " ");
             text2 = text2.Replace("\n", " ");
 
-            if (TextCompareOptions.Trim == (compareOptions & TextCompareOptions.Trim))
+            if (TextCompareOptions.TrimSpace == (compareOptions & TextCompareOptions.TrimSpace))
                 text1 = text1.Trim();
 
-            if (TextCompareOptions.General == (compareOptions & TextCompareOptions.General))
+            if (TextCompareOptions.IgnoreSpace == (compareOptions & TextCompareOptions.IgnoreSpace))
             {
                 text1 = Regex.Replace(text1, @"\s+", " ");
                 text2 = Regex.Replace(text2, @"\s+", " ");
