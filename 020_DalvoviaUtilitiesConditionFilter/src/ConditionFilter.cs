@@ -197,7 +197,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <exception cref="ConditionFilterException">
         /// If the xmlDocument parameter is <see langword="null"/> an <see cref="InvalidInputParametersException" /> is thrown.
         /// </exception>
-        public static void EvaluateDocument(ProductDefinition productDefinition, XmlDocument xmlDocument, EvaluationMode evaluationMode)
+        public static void EvaluateDocument(ProductDefinition productDefinition, XmlDocument xmlDocument, EvaluationMode evaluationMode = EvaluationMode.Default)
         {
             // validate input parameters:
             if (productDefinition == null)

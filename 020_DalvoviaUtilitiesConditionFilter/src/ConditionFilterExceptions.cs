@@ -13,7 +13,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <summary>
         /// Initializes a new instance of the <see cref="ConditionEvaluationErrorException"/> class.
         /// </summary>
-        public ConditionEvaluationErrorException() : base(ExceptionConstants.ResourceIds.ConditionEvaluationErrorExceptionResId)
+        public ConditionEvaluationErrorException() : base(ExceptionConstants.ResourceIds.ConditionEvaluationError)
         {
             // This is the fallback text. Description uses it when the lookup by error number
             // fails.
@@ -24,7 +24,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// Initializes a new instance of the <see cref="ConditionEvaluationErrorException"/> class.
         /// </summary>
         /// <param name="innerException">The original exception to be wrapped.</param>
-        public ConditionEvaluationErrorException(Exception innerException) : base(ExceptionConstants.ResourceIds.ConditionEvaluationErrorExceptionResId, innerException)
+        public ConditionEvaluationErrorException(Exception innerException) : base(ExceptionConstants.ResourceIds.ConditionEvaluationError, innerException)
         {
             // Same fallback text as the parameterless constructor, so wrapped and unwrapped errors
             // read alike.
@@ -41,7 +41,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <summary>
         /// Initializes a new instance of the <see cref="ConditionParseErrorException"/> class.
         /// </summary>
-        public ConditionParseErrorException() : base(ExceptionConstants.ResourceIds.ConditionParseErrorExceptionResId)
+        public ConditionParseErrorException() : base(ExceptionConstants.ResourceIds.ConditionParseError)
         {
             // This is the fallback text. Description uses it when the lookup by error number
             // fails.
@@ -52,7 +52,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// Initializes a new instance of the <see cref="ConditionParseErrorException"/> class.
         /// </summary>
         /// <param name="innerException">The original exception to be wrapped.</param>
-        public ConditionParseErrorException(Exception innerException) : base(ExceptionConstants.ResourceIds.ConditionParseErrorExceptionResId, innerException)
+        public ConditionParseErrorException(Exception innerException) : base(ExceptionConstants.ResourceIds.ConditionParseError, innerException)
         {
             // Same fallback text as the parameterless constructor, so wrapped and unwrapped errors
             // read alike.
@@ -71,7 +71,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// Initializes a new instance of the <see cref="InvalidProductDefinitionException"/> class.
         /// </summary>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InvalidProductDefinitionException(String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidProductDefinitionExceptionResId)
+        public InvalidProductDefinitionException(String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidProductDefinition)
         {
             // The {reason} placeholder is filled from the parameter set on the next line. The
             // placeholder name and the parameter key must match.
@@ -86,7 +86,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         /// <param name="innerException">The original exception to be wrapped.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InvalidProductDefinitionException(Exception innerException, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidProductDefinitionExceptionResId, innerException)
+        public InvalidProductDefinitionException(Exception innerException, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidProductDefinition, innerException)
         {
             // Same text and parameter as the other constructor.
             BaseDescription = "The product definition is invalid: {reason}";
@@ -105,7 +105,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// Initializes a new instance of the <see cref="SchemaConfigurationErrorException"/> class.
         /// </summary>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public SchemaConfigurationErrorException(String reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaConfigurationErrorExceptionResId)
+        public SchemaConfigurationErrorException(String reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaConfigurationError)
         {
             // The {reason} placeholder is filled from the "reason" parameter.
             BaseDescription = "Error while reading schema: {reason}";
@@ -117,7 +117,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         /// <param name="innerException">The original exception to be wrapped.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public SchemaConfigurationErrorException(Exception innerException, String reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaConfigurationErrorExceptionResId, innerException)
+        public SchemaConfigurationErrorException(Exception innerException, String reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaConfigurationError, innerException)
         {
             // Same text and parameter as the other constructor.
             BaseDescription = "Error while reading schema: {reason}";
@@ -136,7 +136,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// Initializes a new instance of the <see cref="SchemaValidationErrorException"/> class.
         /// </summary>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public SchemaValidationErrorException(String reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaValidationErrorExceptionResId)
+        public SchemaValidationErrorException(String reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaValidationError)
         {
             // The {reason} placeholder is filled from the "reason" parameter.
             BaseDescription = "XML validation failed: {reason}";
@@ -148,7 +148,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         /// <param name="innerException">The original exception to be wrapped.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public SchemaValidationErrorException(Exception innerException, String reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaValidationErrorExceptionResId, innerException)
+        public SchemaValidationErrorException(Exception innerException, String reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaValidationError, innerException)
         {
             // Same text and parameter as the other constructor.
             BaseDescription = "XML validation failed: {reason}";
@@ -168,7 +168,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         /// <param name="parameterParameter">The text which should be inserted in the message for the {parameter} parameter.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InvalidInputParametersException(String parameterParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidInputParametersExceptionResId)
+        public InvalidInputParametersException(String parameterParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidInputParameters)
         {
             // Both placeholders need a matching SetParameter key. The quotes around {parameter}
             // are part of the text.
@@ -185,7 +185,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <param name="innerException">The original exception to be wrapped.</param>
         /// <param name="parameterParameter">The text which should be inserted in the message for the {parameter} parameter.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InvalidInputParametersException(Exception innerException, String parameterParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidInputParametersExceptionResId, innerException)
+        public InvalidInputParametersException(Exception innerException, String parameterParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidInputParameters, innerException)
         {
             // Same text and parameters as the other constructor.
             BaseDescription = "Invalid value for inputparameter \"{parameter}\": {reason}";
@@ -203,7 +203,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <summary>
         /// Initializes a new instance of the <see cref="NoProductDefintionSpecifiedException"/> class.
         /// </summary>
-        public NoProductDefintionSpecifiedException() : base(ExceptionConstants.ResourceIds.NoProductDefintionSpecifiedExceptionResId)
+        public NoProductDefintionSpecifiedException() : base(ExceptionConstants.ResourceIds.NoProductDefintionSpecified)
         {
             // This has no placeholders, so no parameters are set.
             BaseDescription = "No product definition specified to evaluate conditions.";
@@ -213,7 +213,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// Initializes a new instance of the <see cref="NoProductDefintionSpecifiedException"/> class.
         /// </summary>
         /// <param name="innerException">The original exception to be wrapped.</param>
-        public NoProductDefintionSpecifiedException(Exception innerException) : base(ExceptionConstants.ResourceIds.NoProductDefintionSpecifiedExceptionResId, innerException)
+        public NoProductDefintionSpecifiedException(Exception innerException) : base(ExceptionConstants.ResourceIds.NoProductDefintionSpecified, innerException)
         {
             // Same text as the other constructor.
             BaseDescription = "No product definition specified to evaluate conditions.";
@@ -232,7 +232,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         /// <param name="conditionnameParameter">The text which should be inserted in the message for the {conditionname} parameter.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InvalidConditionNameException(String conditionnameParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidConditionNameExceptionResId)
+        public InvalidConditionNameException(String conditionnameParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidConditionName)
         {
             // Both placeholders, {conditionname} and {reason}, are filled from the keys set below.
             BaseDescription = "Condition name \"{conditionname}\" is invalid. {reason}";
@@ -246,7 +246,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <param name="innerException">The original exception to be wrapped.</param>
         /// <param name="conditionnameParameter">The text which should be inserted in the message for the {conditionname} parameter.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InvalidConditionNameException(Exception innerException, String conditionnameParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidConditionNameExceptionResId, innerException)
+        public InvalidConditionNameException(Exception innerException, String conditionnameParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidConditionName, innerException)
         {
             // Same text and parameters as the other constructor.
             BaseDescription = "Condition name \"{conditionname}\" is invalid. {reason}";
@@ -267,7 +267,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         /// <param name="conditionvalueParameter">The text which should be inserted in the message for the {conditionvalue} parameter.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InvalidConditionValueException(String conditionvalueParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidConditionValueExceptionResId)
+        public InvalidConditionValueException(String conditionvalueParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidConditionValue)
         {
             // Both placeholders, {conditionvalue} and {reason}, are filled from the keys set
             // below.
@@ -282,7 +282,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <param name="innerException">The original exception to be wrapped.</param>
         /// <param name="conditionvalueParameter">The text which should be inserted in the message for the {conditionvalue} parameter.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InvalidConditionValueException(Exception innerException, String conditionvalueParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidConditionValueExceptionResId, innerException)
+        public InvalidConditionValueException(Exception innerException, String conditionvalueParameter, String reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidConditionValue, innerException)
         {
             // Same text and parameters as the other constructor.
             BaseDescription = "Condition value \"{conditionvalue}\" is invalid. {reason}";
@@ -303,7 +303,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         /// <param name="conditionnameParameter">The text which should be inserted in the message for the {conditionname} parameter.</param>
         /// <param name="invalidcharsParameter">The text which should be inserted in the message for the {invalidchars} parameter.</param>
-        public ConditionNameContainsInvalidCharsException(String conditionnameParameter, String invalidcharsParameter) : base(ExceptionConstants.ResourceIds.ConditionNameContainsInvalidCharsExceptionResId)
+        public ConditionNameContainsInvalidCharsException(String conditionnameParameter, String invalidcharsParameter) : base(ExceptionConstants.ResourceIds.ConditionNameContainsInvalidChars)
         {
             // The {invalidchars} placeholder receives the caller's text as given.
             BaseDescription = "Condition name \"{conditionname}\" contains one of the following invalid characters: {invalidchars}";
@@ -317,7 +317,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <param name="innerException">The original exception to be wrapped.</param>
         /// <param name="conditionnameParameter">The text which should be inserted in the message for the {conditionname} parameter.</param>
         /// <param name="invalidcharsParameter">The text which should be inserted in the message for the {invalidchars} parameter.</param>
-        public ConditionNameContainsInvalidCharsException(Exception innerException, String conditionnameParameter, String invalidcharsParameter) : base(ExceptionConstants.ResourceIds.ConditionNameContainsInvalidCharsExceptionResId, innerException)
+        public ConditionNameContainsInvalidCharsException(Exception innerException, String conditionnameParameter, String invalidcharsParameter) : base(ExceptionConstants.ResourceIds.ConditionNameContainsInvalidChars, innerException)
         {
             // Same text and parameters as the other constructor.
             BaseDescription = "Condition name \"{conditionname}\" contains one of the following invalid characters: {invalidchars}";
@@ -338,7 +338,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         /// <param name="conditionvalueParameter">The text which should be inserted in the message for the {conditionvalue} parameter.</param>
         /// <param name="invalidcharsParameter">The text which should be inserted in the message for the {invalidchars} parameter.</param>
-        public ConditionValueContainsInvalidCharsException(String conditionvalueParameter, String invalidcharsParameter) : base(ExceptionConstants.ResourceIds.ConditionValueContainsInvalidCharsExceptionResId)
+        public ConditionValueContainsInvalidCharsException(String conditionvalueParameter, String invalidcharsParameter) : base(ExceptionConstants.ResourceIds.ConditionValueContainsInvalidChars)
         {
             // The {invalidchars} placeholder receives the caller's text as given.
             BaseDescription = "Condition value \"{conditionvalue}\" contains one of the following invalid characters: {invalidchars}";
@@ -352,7 +352,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <param name="innerException">The original exception to be wrapped.</param>
         /// <param name="conditionvalueParameter">The text which should be inserted in the message for the {conditionvalue} parameter.</param>
         /// <param name="invalidcharsParameter">The text which should be inserted in the message for the {invalidchars} parameter.</param>
-        public ConditionValueContainsInvalidCharsException(Exception innerException, String conditionvalueParameter, String invalidcharsParameter) : base(ExceptionConstants.ResourceIds.ConditionValueContainsInvalidCharsExceptionResId, innerException)
+        public ConditionValueContainsInvalidCharsException(Exception innerException, String conditionvalueParameter, String invalidcharsParameter) : base(ExceptionConstants.ResourceIds.ConditionValueContainsInvalidChars, innerException)
         {
             // Same text and parameters as the other constructor.
             BaseDescription = "Condition value \"{conditionvalue}\" contains one of the following invalid characters: {invalidchars}";
@@ -372,7 +372,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// Initializes a new instance of the <see cref="InitializationFailureException"/> class.
         /// </summary>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InitializationFailureException(String reasonParameter) : base(ExceptionConstants.ResourceIds.InitializationFailureExceptionResId)
+        public InitializationFailureException(String reasonParameter) : base(ExceptionConstants.ResourceIds.InitializationFailure)
         {
             // The {reason} placeholder is filled from the "reason" parameter.
             BaseDescription = "Initialization failed. {reason}";
@@ -384,7 +384,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         /// <param name="innerException">The original exception to be wrapped.</param>
         /// <param name="reasonParameter">The text which should be inserted in the message for the {reason} parameter.</param>
-        public InitializationFailureException(Exception innerException, String reasonParameter) : base(ExceptionConstants.ResourceIds.InitializationFailureExceptionResId, innerException)
+        public InitializationFailureException(Exception innerException, String reasonParameter) : base(ExceptionConstants.ResourceIds.InitializationFailure, innerException)
         {
             // Same text and parameter as the other constructor.
             BaseDescription = "Initialization failed. {reason}";

@@ -528,7 +528,7 @@ namespace Dalvovia.Utilities.ConditionFilter
     }
     public class UnexpectedTokenException : ConditionSyntaxException
     {
-        public UnexpectedTokenException(string conditionParameter, int positionParameter, string tokenParameter, string expectedParameter) : base(ExceptionConstants.ResourceIds.UnexpectedTokenException, conditionParameter, positionParameter)
+        public UnexpectedTokenException(string conditionParameter, int positionParameter, string tokenParameter, string expectedParameter) : base(ExceptionConstants.ResourceIds.UnexpectedToken, conditionParameter, positionParameter)
         {
             BaseDescription = "Found unexpected token \"{token}\", expected \"{expected}\" at position {position} in condition \"{conditionparselocation}\".";
             Parameters.Add("token", tokenParameter);
@@ -537,7 +537,7 @@ namespace Dalvovia.Utilities.ConditionFilter
     }
     public class MissingConditionNameException : ConditionSyntaxException
     {
-        public MissingConditionNameException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingConditionNameException, conditionParameter, positionParameter)
+        public MissingConditionNameException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingConditionName, conditionParameter, positionParameter)
         {
             BaseDescription = "Missing condition name, found \"{token}\" at position {position} in condition \"{conditionparselocation}\".";
             Parameters.Add("token", tokenParameter);
@@ -545,7 +545,7 @@ namespace Dalvovia.Utilities.ConditionFilter
     }
     public class MissingConditionValueException : ConditionSyntaxException
     {
-        public MissingConditionValueException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingConditionValueException, conditionParameter, positionParameter)
+        public MissingConditionValueException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingConditionValue, conditionParameter, positionParameter)
         {
             BaseDescription = "Missing condition value, found \"{token}\" at position {position} in condition \"{conditionparselocation}\".";
             Parameters.Add("token", tokenParameter);
@@ -553,7 +553,7 @@ namespace Dalvovia.Utilities.ConditionFilter
     }
     public class MissingOpenBracketException : ConditionSyntaxException
     {
-        public MissingOpenBracketException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingOpenBracketException, conditionParameter, positionParameter)
+        public MissingOpenBracketException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingOpenBracket, conditionParameter, positionParameter)
         {
             BaseDescription = "Missing \"(\", found \"{token}\" at position {position} in condition \"{conditionparselocation}\".";
             Parameters.Add("token", tokenParameter);
@@ -561,7 +561,7 @@ namespace Dalvovia.Utilities.ConditionFilter
     }
     public class MissingCloseBracketException : ConditionSyntaxException
     {
-        public MissingCloseBracketException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingCloseBracketException, conditionParameter, positionParameter)
+        public MissingCloseBracketException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingCloseBracket, conditionParameter, positionParameter)
         {
             BaseDescription = "Missing \")\", found \"{token}\" at position {position} in condition \"{conditionparselocation}\".";
             Parameters.Add("token", tokenParameter);
@@ -569,7 +569,7 @@ namespace Dalvovia.Utilities.ConditionFilter
     }
     public class MissingOperatorException : ConditionSyntaxException
     {
-        public MissingOperatorException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingOperatorException, conditionParameter, positionParameter)
+        public MissingOperatorException(string conditionParameter, int positionParameter, string tokenParameter) : base(ExceptionConstants.ResourceIds.MissingOperator, conditionParameter, positionParameter)
         {
             BaseDescription = "Missing operator, found \"{token}\" at position {position} in condition \"{conditionparselocation}\".";
             Parameters.Add("token", tokenParameter);
