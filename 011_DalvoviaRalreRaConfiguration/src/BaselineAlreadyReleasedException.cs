@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// id.
         /// </summary>
         public BaselineAlreadyReleasedException()
-            : base(ExceptionConstants.ResourceIds.BaselineAlreadyReleasedExceptionid)
+            : base(ExceptionConstants.ResourceIds.BaselineAlreadyReleased)
         {
             BaseDescription = "The Baseline is already frozen.";
         }
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public BaselineAlreadyReleasedException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.BaselineAlreadyReleasedExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.BaselineAlreadyReleased, innerException)
         {
             BaseDescription = "The Baseline is already frozen.";
         }

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public BaselineStillInUseException(string reasonParameter) : base(ExceptionConstants.ResourceIds.BASELINE_STILL_IN_USE) {
+        public BaselineStillInUseException(string reasonParameter) : base(ExceptionConstants.ResourceIds.BaselineStillInUse) {
             // Only the reason is variable; the rest of the sentence is fixed for every baseline.
             this.BaseDescription = "The Baseline cannot be deleted, because it is still used by one or more publication. {reason}";
             base.SetParameter("reason", reasonParameter);
@@ -16,7 +16,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public BaselineStillInUseException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.BASELINE_STILL_IN_USE, innerException) {
+        public BaselineStillInUseException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.BaselineStillInUse, innerException) {
             // Same template as the constructor above.
             this.BaseDescription = "The Baseline cannot be deleted, because it is still used by one or more publication. {reason}";
             base.SetParameter("reason", reasonParameter);

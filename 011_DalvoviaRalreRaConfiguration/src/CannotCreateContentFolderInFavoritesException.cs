@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotCreateContentFolderInFavoritesException(string foldernameParameter, string foldertypeParameter, string favoritesfolderParameter) : base(ExceptionConstants.ResourceIds.CANNOT_CREATE_CONTENTFOLDER_IN_FAVORITES) {
+        public CannotCreateContentFolderInFavoritesException(string foldernameParameter, string foldertypeParameter, string favoritesfolderParameter) : base(ExceptionConstants.ResourceIds.CannotCreateContentFolderInFavorites) {
             // The rule covers the named favorites folder and all its subfolders, as the message
             // states.
             this.BaseDescription = "The folder \"{foldername}\" with content type \"{foldertype}\" cannot be created in folder \"{favoritesfolder}\" or one of its subfolders.";
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotCreateContentFolderInFavoritesException(System.Exception innerException, string foldernameParameter, string foldertypeParameter, string favoritesfolderParameter) : base(ExceptionConstants.ResourceIds.CANNOT_CREATE_CONTENTFOLDER_IN_FAVORITES, innerException) {
+        public CannotCreateContentFolderInFavoritesException(System.Exception innerException, string foldernameParameter, string foldertypeParameter, string favoritesfolderParameter) : base(ExceptionConstants.ResourceIds.CannotCreateContentFolderInFavorites, innerException) {
             // Same template and keys as the constructor above.
             this.BaseDescription = "The folder \"{foldername}\" with content type \"{foldertype}\" cannot be created in folder \"{favoritesfolder}\" or one of its subfolders.";
             base.SetParameter("foldername", foldernameParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotDeleteAnnotationWithRepliesException(string annotationidParameter, string relpyCountParameter) : base(ExceptionConstants.ResourceIds.CANNOTDELETE_ANNOTATION_WITH_REPLIES) {
+        public CannotDeleteAnnotationWithRepliesException(string annotationidParameter, string relpyCountParameter) : base(ExceptionConstants.ResourceIds.CannotDeleteAnnotationWithReplies) {
             // The key "relpyCount" is spelled this way both here and in SetParameter; both must
             // change together or the count is not filled in.
             this.BaseDescription = "The annotation cannot be deleted, because the annotation \"{annotationid}\" has \"{relpyCount}\" replies.\"";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotDeleteAnnotationWithRepliesException(System.Exception innerException, string annotationidParameter, string relpyCountParameter) : base(ExceptionConstants.ResourceIds.CANNOTDELETE_ANNOTATION_WITH_REPLIES, innerException) {
+        public CannotDeleteAnnotationWithRepliesException(System.Exception innerException, string annotationidParameter, string relpyCountParameter) : base(ExceptionConstants.ResourceIds.CannotDeleteAnnotationWithReplies, innerException) {
             // Same template and keys as the constructor above, including the "relpyCount"
             // spelling.
             this.BaseDescription = "The annotation cannot be deleted, because the annotation \"{annotationid}\" has \"{relpyCount}\" replies.\"";

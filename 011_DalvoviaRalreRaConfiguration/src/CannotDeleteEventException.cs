@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotDeleteEventException(string progressidParameter, string statusParameter) : base(ExceptionConstants.ResourceIds.CANNOT_DELETE_EVENT) {
+        public CannotDeleteEventException(string progressidParameter, string statusParameter) : base(ExceptionConstants.ResourceIds.CannotDeleteEvent) {
             // The status placeholder reports the event's current status that blocks deletion.
             this.BaseDescription = "The progress information cannot be deleted, because the event \"{progressid}\" has status \"{status}\".";
             base.SetParameter("progressid", progressidParameter);
@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotDeleteEventException(System.Exception innerException, string progressidParameter, string statusParameter) : base(ExceptionConstants.ResourceIds.CANNOT_DELETE_EVENT, innerException) {
+        public CannotDeleteEventException(System.Exception innerException, string progressidParameter, string statusParameter) : base(ExceptionConstants.ResourceIds.CannotDeleteEvent, innerException) {
             // Same template and keys as the constructor above.
             this.BaseDescription = "The progress information cannot be deleted, because the event \"{progressid}\" has status \"{status}\".";
             base.SetParameter("progressid", progressidParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotMoveBaseFolderException(string objectParameter, string cardidParameter, string cardelementParameter) : base(ExceptionConstants.ResourceIds.CANNOT_MOVE_BASFOLDER) {
+        public CannotMoveBaseFolderException(string objectParameter, string cardidParameter, string cardelementParameter) : base(ExceptionConstants.ResourceIds.CannotMoveBaseFolder) {
             // Tag c carries the card id and ce the card element, after the folder name.
             this.BaseDescription = "Folder \"{object}\" cannot be moved, because it is a basefolder. [c:{cardid} ce:{cardelement}]";
             base.SetParameter("object", objectParameter);
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotMoveBaseFolderException(System.Exception innerException, string objectParameter, string cardidParameter, string cardelementParameter) : base(ExceptionConstants.ResourceIds.CANNOT_MOVE_BASFOLDER, innerException) {
+        public CannotMoveBaseFolderException(System.Exception innerException, string objectParameter, string cardidParameter, string cardelementParameter) : base(ExceptionConstants.ResourceIds.CannotMoveBaseFolder, innerException) {
             // Keep in step with the first constructor's template and keys.
             this.BaseDescription = "Folder \"{object}\" cannot be moved, because it is a basefolder. [c:{cardid} ce:{cardelement}]";
             base.SetParameter("object", objectParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotMoveFolderToFavoritesException(string favoritesfolderParameter) : base(ExceptionConstants.ResourceIds.CANNOT_MOVE_FOLDER_TO_FAVORITES) {
+        public CannotMoveFolderToFavoritesException(string favoritesfolderParameter) : base(ExceptionConstants.ResourceIds.CannotMoveFolderToFavorites) {
             // Applies to the favorites folder and every subfolder below it.
             this.BaseDescription = "Moving folders to \"{favoritesfolder}\" folder or one of its subfolders is not possible.";
             base.SetParameter("favoritesfolder", favoritesfolderParameter);
@@ -16,7 +16,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public CannotMoveFolderToFavoritesException(System.Exception innerException, string favoritesfolderParameter) : base(ExceptionConstants.ResourceIds.CANNOT_MOVE_FOLDER_TO_FAVORITES, innerException) {
+        public CannotMoveFolderToFavoritesException(System.Exception innerException, string favoritesfolderParameter) : base(ExceptionConstants.ResourceIds.CannotMoveFolderToFavorites, innerException) {
             // Identical to the first constructor apart from the inner exception.
             this.BaseDescription = "Moving folders to \"{favoritesfolder}\" folder or one of its subfolders is not possible.";
             base.SetParameter("favoritesfolder", favoritesfolderParameter);

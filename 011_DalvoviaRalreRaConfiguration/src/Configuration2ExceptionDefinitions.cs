@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// id that fixes the numeric code. The constructor body then sets the English template, and
         /// each SetParameter call fills the placeholder with the same name.
         /// </summary>
-        public FeatureNotEnabledException(string featurenameParameter) : base(ExceptionConstants.ResourceIds.FeatureNotEnabledException)
+        public FeatureNotEnabledException(string featurenameParameter) : base(ExceptionConstants.ResourceIds.FeatureNotEnabled)
         {
             // The braces mark a named placeholder, not a composite-format index, so the text is
             // written with names like {featurename} rather than {0}.
@@ -27,7 +27,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// parameters above. Change both constructors together or the two paths will produce
         /// different messages.
         /// </summary>
-        public FeatureNotEnabledException(Exception innerException, string featurenameParameter) : base(ExceptionConstants.ResourceIds.FeatureNotEnabledException, innerException)
+        public FeatureNotEnabledException(Exception innerException, string featurenameParameter) : base(ExceptionConstants.ResourceIds.FeatureNotEnabled, innerException)
         {
             BaseDescription = "The feature \"{featurename}\" is not enabled. Please contact your system administrator.";
             SetParameter("featurename", featurenameParameter);
@@ -38,14 +38,14 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class NotEnoughPrivilegesException : ConfigurationException
     {
-        public NotEnoughPrivilegesException(string reasonParameter) : base(ExceptionConstants.ResourceIds.NotEnoughPrivilegesException)
+        public NotEnoughPrivilegesException(string reasonParameter) : base(ExceptionConstants.ResourceIds.NotEnoughPrivileges)
         {
             // The reason is appended after a full sentence, so it should be its own sentence, or
             // empty when there is nothing to add.
             BaseDescription = "You do not have enough privileges for this action. {reason}";
             SetParameter("reason", reasonParameter);
         }
-        public NotEnoughPrivilegesException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.NotEnoughPrivilegesException, innerException)
+        public NotEnoughPrivilegesException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.NotEnoughPrivileges, innerException)
         {
             BaseDescription = "You do not have enough privileges for this action. {reason}";
             SetParameter("reason", reasonParameter);
@@ -56,7 +56,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class InvalidUserForActionException : ConfigurationException
     {
-        public InvalidUserForActionException(string usernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidUserForActionException)
+        public InvalidUserForActionException(string usernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidUserForAction)
         {
             // Both the user name and the reason appear in the text. The reason follows the first
             // sentence with no quotes around it.
@@ -64,7 +64,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("username", usernameParameter);
             SetParameter("reason", reasonParameter);
         }
-        public InvalidUserForActionException(Exception innerException, string usernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidUserForActionException, innerException)
+        public InvalidUserForActionException(Exception innerException, string usernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidUserForAction, innerException)
         {
             BaseDescription = "The current user {username} cannot perform this action. {reason}";
             SetParameter("username", usernameParameter);
@@ -76,14 +76,14 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class ObjectInReleasedPublicationException : ConfigurationException
     {
-        public ObjectInReleasedPublicationException(string objectnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectInReleasedPublicationException)
+        public ObjectInReleasedPublicationException(string objectnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectInReleasedPublication)
         {
             // The object name is shown in quotes. The reason follows as a separate sentence.
             BaseDescription = "The object \"{objectname}\" is part of a released publication. {reason}";
             SetParameter("objectname", objectnameParameter);
             SetParameter("reason", reasonParameter);
         }
-        public ObjectInReleasedPublicationException(Exception innerException, string objectnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectInReleasedPublicationException, innerException)
+        public ObjectInReleasedPublicationException(Exception innerException, string objectnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectInReleasedPublication, innerException)
         {
             BaseDescription = "The object \"{objectname}\" is part of a released publication. {reason}";
             SetParameter("objectname", objectnameParameter);
@@ -95,7 +95,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class ObjectIsNotReleasedException : ConfigurationException
     {
-        public ObjectIsNotReleasedException(string objectnameParameter, string statusParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectIsNotReleasedException)
+        public ObjectIsNotReleasedException(string objectnameParameter, string statusParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectIsNotReleased)
         {
             // This template carries three values. Status is the object's current status as text
             // and is shown in quotes, for example "Draft".
@@ -104,7 +104,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("status", statusParameter);
             SetParameter("reason", reasonParameter);
         }
-        public ObjectIsNotReleasedException(Exception innerException, string objectnameParameter, string statusParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectIsNotReleasedException, innerException)
+        public ObjectIsNotReleasedException(Exception innerException, string objectnameParameter, string statusParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectIsNotReleased, innerException)
         {
             BaseDescription = "The object \"{objectname}\" is not released, its current status is \"{status}\". {reason}";
             SetParameter("objectname", objectnameParameter);
@@ -117,7 +117,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class PublicationInUseException : ConfigurationException
     {
-        public PublicationInUseException(string publicationParameter, string versionParameter, string projectParameter) : base(ExceptionConstants.ResourceIds.PublicationInUseException)
+        public PublicationInUseException(string publicationParameter, string versionParameter, string projectParameter) : base(ExceptionConstants.ResourceIds.PublicationInUse)
         {
             // All three values are required by the text, and each is shown in quotes. The version
             // is passed as a string, for example "2".
@@ -126,7 +126,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("version", versionParameter);
             SetParameter("project", projectParameter);
         }
-        public PublicationInUseException(Exception innerException, string publicationParameter, string versionParameter, string projectParameter) : base(ExceptionConstants.ResourceIds.PublicationInUseException, innerException)
+        public PublicationInUseException(Exception innerException, string publicationParameter, string versionParameter, string projectParameter) : base(ExceptionConstants.ResourceIds.PublicationInUse, innerException)
         {
             BaseDescription = "The publication \"{publication}\" with version \"{version}\" is used in the project \"{project}\".";
             SetParameter("publication", publicationParameter);
@@ -144,19 +144,19 @@ namespace Dalvovia.RalreRa.Configuration
         /// so its resource id anchors the numbering of later codes. It takes no parameters because
         /// its text has no placeholders.
         /// </summary>
-        public API20FirstErrorException() : base(ExceptionConstants.ResourceIds.API20FirstErrorException) => BaseDescription = "First error of the RalreRa.API20 starts with 107001";
+        public API20FirstErrorException() : base(ExceptionConstants.ResourceIds.API20FirstError) => BaseDescription = "First error of the RalreRa.API20 starts with 107001";
         /// <summary>
         /// Keep this text the same as the parameterless constructor so both paths report the same
         /// start of the range.
         /// </summary>
-        public API20FirstErrorException(Exception innerException) : base(ExceptionConstants.ResourceIds.API20FirstErrorException, innerException) => BaseDescription = "First error of the RalreRa.API20 starts with 107001";
+        public API20FirstErrorException(Exception innerException) : base(ExceptionConstants.ResourceIds.API20FirstError, innerException) => BaseDescription = "First error of the RalreRa.API20 starts with 107001";
     }
     /// <summary>
     /// You cannot update this field for create or update action
     /// </summary>
     internal class ActionProtectedFieldException : ConfigurationException
     {
-        public ActionProtectedFieldException(string fieldParameter, string actionParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ActionProtectedFieldException)
+        public ActionProtectedFieldException(string fieldParameter, string actionParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ActionProtectedField)
         {
             // The field and the action are both quoted. The action is the operation being
             // attempted, for example "create" or "update", as the summary describes.
@@ -165,7 +165,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("action", actionParameter);
             SetParameter("reason", reasonParameter);
         }
-        public ActionProtectedFieldException(Exception innerException, string fieldParameter, string actionParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ActionProtectedFieldException, innerException)
+        public ActionProtectedFieldException(Exception innerException, string fieldParameter, string actionParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ActionProtectedField, innerException)
         {
             BaseDescription = "Usage of field \"{field}\" during a \"{action}\" action is not allowed. {reason}";
             SetParameter("field", fieldParameter);
@@ -178,7 +178,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class InvalidSolrConnectionException : ConfigurationException
     {
-        public InvalidSolrConnectionException(string baseurlParameter, string reasonParameter, string retriesParameter, string timeoutParameter) : base(ExceptionConstants.ResourceIds.InvalidSolrConnectionException)
+        public InvalidSolrConnectionException(string baseurlParameter, string reasonParameter, string retriesParameter, string timeoutParameter) : base(ExceptionConstants.ResourceIds.InvalidSolrConnection)
         {
             // Every value here is a string, including retries and timeout, so the caller formats
             // the numbers. For example, passing "3" and "00:00:30" renders "[retries:3
@@ -189,7 +189,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("retries", retriesParameter);
             SetParameter("timeout", timeoutParameter);
         }
-        public InvalidSolrConnectionException(Exception innerException, string baseurlParameter, string reasonParameter, string retriesParameter, string timeoutParameter) : base(ExceptionConstants.ResourceIds.InvalidSolrConnectionException, innerException)
+        public InvalidSolrConnectionException(Exception innerException, string baseurlParameter, string reasonParameter, string retriesParameter, string timeoutParameter) : base(ExceptionConstants.ResourceIds.InvalidSolrConnection, innerException)
         {
             BaseDescription = "Unable to connect to {baseurl}. {reason} [retries:{retries} timeout:{timeout}]";
             SetParameter("baseurl", baseurlParameter);
@@ -203,7 +203,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class BadSolrLuceneRequestException : ConfigurationException
     {
-        public BadSolrLuceneRequestException(string actionParameter, string reasonParameter, string statuscodeParameter, string responseuriParameter, string retriesParameter, string timeoutParameter) : base(ExceptionConstants.ResourceIds.BadSolrLuceneRequestException)
+        public BadSolrLuceneRequestException(string actionParameter, string reasonParameter, string statuscodeParameter, string responseuriParameter, string retriesParameter, string timeoutParameter) : base(ExceptionConstants.ResourceIds.BadSolrLuceneRequest)
         {
             // This error has six placeholders, set in the same order they appear in the text. The
             // status code and response URI are passed as already-formatted strings, for example
@@ -218,7 +218,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("retries", retriesParameter);
             SetParameter("timeout", timeoutParameter);
         }
-        public BadSolrLuceneRequestException(Exception innerException, string actionParameter, string reasonParameter, string statuscodeParameter, string responseuriParameter, string retriesParameter, string timeoutParameter) : base(ExceptionConstants.ResourceIds.BadSolrLuceneRequestException, innerException)
+        public BadSolrLuceneRequestException(Exception innerException, string actionParameter, string reasonParameter, string statuscodeParameter, string responseuriParameter, string retriesParameter, string timeoutParameter) : base(ExceptionConstants.ResourceIds.BadSolrLuceneRequest, innerException)
         {
             BaseDescription = "Invalid {action} request. {reason} [statuscode:{statuscode}] [{responseuri}] [retries:{retries} timeout:{timeout}]";
             SetParameter("action", actionParameter);
@@ -234,14 +234,14 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class NoWebResponseException : ConfigurationException
     {
-        public NoWebResponseException(string responseuriParameter) : base(ExceptionConstants.ResourceIds.NoWebResponseException)
+        public NoWebResponseException(string responseuriParameter) : base(ExceptionConstants.ResourceIds.NoWebResponse)
         {
             // Only the URI is reported. The causing failure travels as the inner exception through
             // the second constructor.
             BaseDescription = "Unable to get WebResponse for {responseuri}";
             SetParameter("responseuri", responseuriParameter);
         }
-        public NoWebResponseException(Exception innerException, string responseuriParameter) : base(ExceptionConstants.ResourceIds.NoWebResponseException, innerException)
+        public NoWebResponseException(Exception innerException, string responseuriParameter) : base(ExceptionConstants.ResourceIds.NoWebResponse, innerException)
         {
             BaseDescription = "Unable to get WebResponse for {responseuri}";
             SetParameter("responseuri", responseuriParameter);
@@ -252,14 +252,14 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class InvalidSearchSyntaxException : ConfigurationException
     {
-        public InvalidSearchSyntaxException(string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidSearchSyntaxException)
+        public InvalidSearchSyntaxException(string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidSearchSyntax)
         {
             // The fixed advice comes first, and the reason is appended after it, so the reason
             // should not repeat that advice.
             BaseDescription = "Your search request failed. Check the syntax of the search or refine your criteria. {reason}";
             SetParameter("reason", reasonParameter);
         }
-        public InvalidSearchSyntaxException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidSearchSyntaxException, innerException)
+        public InvalidSearchSyntaxException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidSearchSyntax, innerException)
         {
             BaseDescription = "Your search request failed. Check the syntax of the search or refine your criteria. {reason}";
             SetParameter("reason", reasonParameter);
@@ -270,7 +270,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class InvalidSearchOperatorForFilterFieldException : ConfigurationException
     {
-        public InvalidSearchOperatorForFilterFieldException(string searchoperatorParameter, string operatorsParameter) : base(ExceptionConstants.ResourceIds.InvalidSearchOperatorForFilterFieldException)
+        public InvalidSearchOperatorForFilterFieldException(string searchoperatorParameter, string operatorsParameter) : base(ExceptionConstants.ResourceIds.InvalidSearchOperatorForFilterField)
         {
             // The operators value is a single preformatted string listing the allowed operators,
             // for example "Equal, In".
@@ -278,7 +278,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("searchoperator", searchoperatorParameter);
             SetParameter("operators", operatorsParameter);
         }
-        public InvalidSearchOperatorForFilterFieldException(Exception innerException, string searchoperatorParameter, string operatorsParameter) : base(ExceptionConstants.ResourceIds.InvalidSearchOperatorForFilterFieldException, innerException)
+        public InvalidSearchOperatorForFilterFieldException(Exception innerException, string searchoperatorParameter, string operatorsParameter) : base(ExceptionConstants.ResourceIds.InvalidSearchOperatorForFilterField, innerException)
         {
             BaseDescription = "Filter fields does not support the search operator {searchoperator}. Use one of the following operators: {operators}";
             SetParameter("searchoperator", searchoperatorParameter);
@@ -290,14 +290,14 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class PluginHostFailureException : ConfigurationException
     {
-        public PluginHostFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginHostFailureException)
+        public PluginHostFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginHostFailure)
         {
             // The reason is wrapped in quotes in the text, unlike the unquoted reasons in the
             // permission and release errors.
             BaseDescription = "An unexpected system failure occurred in the plug-in host system. \"{reason}\"";
             SetParameter("reason", reasonParameter);
         }
-        public PluginHostFailureException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginHostFailureException, innerException)
+        public PluginHostFailureException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginHostFailure, innerException)
         {
             BaseDescription = "An unexpected system failure occurred in the plug-in host system. \"{reason}\"";
             SetParameter("reason", reasonParameter);
@@ -308,14 +308,14 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class PluginInitializationFailureException : ConfigurationException
     {
-        public PluginInitializationFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginInitializationFailureException)
+        public PluginInitializationFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginInitializationFailure)
         {
             // The reason is shown in quotes, and no plug-in name is included, unlike the execution
             // and disposal errors.
             BaseDescription = "Plug-in initialization failed. \"{reason}\"";
             SetParameter("reason", reasonParameter);
         }
-        public PluginInitializationFailureException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginInitializationFailureException, innerException)
+        public PluginInitializationFailureException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginInitializationFailure, innerException)
         {
             BaseDescription = "Plug-in initialization failed. \"{reason}\"";
             SetParameter("reason", reasonParameter);
@@ -326,7 +326,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class PluginExecutionFailureException : ConfigurationException
     {
-        public PluginExecutionFailureException(string pluginnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginExecutionFailureException)
+        public PluginExecutionFailureException(string pluginnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginExecutionFailure)
         {
             // The plug-in name and its error are both quoted, so the reason should be the
             // plug-in's own message text.
@@ -334,7 +334,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("pluginname", pluginnameParameter);
             SetParameter("reason", reasonParameter);
         }
-        public PluginExecutionFailureException(Exception innerException, string pluginnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginExecutionFailureException, innerException)
+        public PluginExecutionFailureException(Exception innerException, string pluginnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginExecutionFailure, innerException)
         {
             BaseDescription = "The plug-in \"{pluginname}\" returned the following error: \"{reason}\"";
             SetParameter("pluginname", pluginnameParameter);
@@ -346,7 +346,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class PluginDisposalFailureException : ConfigurationException
     {
-        public PluginDisposalFailureException(string pluginnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginDisposalFailureException)
+        public PluginDisposalFailureException(string pluginnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginDisposalFailure)
         {
             // This is the same layout as the execution failure, with only the added "while
             // disposing" to tell the two apart.
@@ -354,7 +354,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("pluginname", pluginnameParameter);
             SetParameter("reason", reasonParameter);
         }
-        public PluginDisposalFailureException(Exception innerException, string pluginnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginDisposalFailureException, innerException)
+        public PluginDisposalFailureException(Exception innerException, string pluginnameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginDisposalFailure, innerException)
         {
             BaseDescription = "The plug-in \"{pluginname}\" returned the following error while disposing: \"{reason}\"";
             SetParameter("pluginname", pluginnameParameter);
@@ -366,7 +366,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class PluginConnectionToExternalSystemFailureException : ConfigurationException
     {
-        public PluginConnectionToExternalSystemFailureException(string nameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginConnectionToExternalSystemFailureException)
+        public PluginConnectionToExternalSystemFailureException(string nameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginConnectionToExternalSystemFailure)
         {
             // The {name} placeholder starts the message, so the text begins with the quoted name
             // itself.
@@ -374,7 +374,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("name", nameParameter);
             SetParameter("reason", reasonParameter);
         }
-        public PluginConnectionToExternalSystemFailureException(Exception innerException, string nameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginConnectionToExternalSystemFailureException, innerException)
+        public PluginConnectionToExternalSystemFailureException(Exception innerException, string nameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginConnectionToExternalSystemFailure, innerException)
         {
             BaseDescription = "\"{name}\" could not connect to the external system due to the following error: \"{reason}\"";
             SetParameter("name", nameParameter);
@@ -386,7 +386,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class PluginIntegrationWithExternalSystemFailureException : ConfigurationException
     {
-        public PluginIntegrationWithExternalSystemFailureException(string nameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginIntegrationWithExternalSystemFailureException)
+        public PluginIntegrationWithExternalSystemFailureException(string nameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginIntegrationWithExternalSystemFailure)
         {
             // This differs from the connection failure only in wording. Here the external system
             // was reached but returned an error.
@@ -394,7 +394,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("name", nameParameter);
             SetParameter("reason", reasonParameter);
         }
-        public PluginIntegrationWithExternalSystemFailureException(Exception innerException, string nameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginIntegrationWithExternalSystemFailureException, innerException)
+        public PluginIntegrationWithExternalSystemFailureException(Exception innerException, string nameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.PluginIntegrationWithExternalSystemFailure, innerException)
         {
             BaseDescription = "\"{name}\" received an error from the external system. Error details: \"{reason}\"";
             SetParameter("name", nameParameter);
@@ -406,14 +406,14 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class ProcessingXmlFailureException : ConfigurationException
     {
-        public ProcessingXmlFailureException(string filepathParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ProcessingXmlFailureException)
+        public ProcessingXmlFailureException(string filepathParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ProcessingXmlFailure)
         {
             // The file path is quoted, and the reason follows as its own sentence.
             BaseDescription = "Processing the XML file \"{filepath}\" failed. {reason}";
             SetParameter("filepath", filepathParameter);
             SetParameter("reason", reasonParameter);
         }
-        public ProcessingXmlFailureException(Exception innerException, string filepathParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ProcessingXmlFailureException, innerException)
+        public ProcessingXmlFailureException(Exception innerException, string filepathParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ProcessingXmlFailure, innerException)
         {
             BaseDescription = "Processing the XML file \"{filepath}\" failed. {reason}";
             SetParameter("filepath", filepathParameter);
@@ -425,7 +425,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class TaskExecutionTimeOutException : ConfigurationException
     {
-        public TaskExecutionTimeOutException(string taskidParameter, string eventTypeParameter, string timeOutParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskExecutionTimeOutException)
+        public TaskExecutionTimeOutException(string taskidParameter, string eventTypeParameter, string timeOutParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskExecutionTimeOut)
         {
             // The template uses {taskid} twice, once in the sentence and once in the bracketed
             // tag. The single "taskid" value set below fills both, so no second parameter is
@@ -445,7 +445,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("attempt", attemptParameter);
             SetParameter("historyId", historyIdParameter);
         }
-        public TaskExecutionTimeOutException(Exception innerException, string taskidParameter, string eventTypeParameter, string timeOutParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskExecutionTimeOutException, innerException)
+        public TaskExecutionTimeOutException(Exception innerException, string taskidParameter, string eventTypeParameter, string timeOutParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskExecutionTimeOut, innerException)
         {
             // Keep this template and its parameter list identical to the constructor above, so a
             // wrapped failure reads the same as a direct one.
@@ -464,7 +464,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class TaskExecutionForceStoppedException : ConfigurationException
     {
-        public TaskExecutionForceStoppedException(string taskidParameter, string eventTypeParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskExecutionForceStoppedException)
+        public TaskExecutionForceStoppedException(string taskidParameter, string eventTypeParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskExecutionForceStopped)
         {
             // There is no timeout value in this text, unlike the timed-out task. The bracketed tag
             // keeps the same tid/u/p/a/hid layout so log lines for all task failures line up.
@@ -476,7 +476,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("attempt", attemptParameter);
             SetParameter("historyId", historyIdParameter);
         }
-        public TaskExecutionForceStoppedException(Exception innerException, string taskidParameter, string eventTypeParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskExecutionForceStoppedException, innerException)
+        public TaskExecutionForceStoppedException(Exception innerException, string taskidParameter, string eventTypeParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskExecutionForceStopped, innerException)
         {
             BaseDescription = "The execution of background task {taskid} with \"{eventType}\" was stopped [tid:{taskid} u:{userId} p:{progressId} a:{attempt} hid:{historyId}]";
             SetParameter("taskid", taskidParameter);
@@ -492,7 +492,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class TaskLeaseExpiredException : ConfigurationException
     {
-        public TaskLeaseExpiredException(string taskidParameter, string eventTypeParameter, string leaseTimeoutParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskLeaseExpiredException)
+        public TaskLeaseExpiredException(string taskidParameter, string eventTypeParameter, string leaseTimeoutParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskLeaseExpired)
         {
             // The template reads {leaseTimeout} as minutes, and {taskid} fills both places it
             // appears. Apart from the lease wording, the tag layout matches the other
@@ -508,7 +508,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("attempt", attemptParameter);
             SetParameter("historyId", historyIdParameter);
         }
-        public TaskLeaseExpiredException(Exception innerException, string taskidParameter, string eventTypeParameter, string leaseTimeoutParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskLeaseExpiredException, innerException)
+        public TaskLeaseExpiredException(Exception innerException, string taskidParameter, string eventTypeParameter, string leaseTimeoutParameter, string userIdParameter, string progressIdParameter, string attemptParameter, string historyIdParameter) : base(ExceptionConstants.ResourceIds.TaskLeaseExpired, innerException)
         {
             BaseDescription = "The lease period for background task {taskid} with \"{eventType}\" has expired after {leaseTimeout} minutes [tid:{taskid} u:{userId} p:{progressId} a:{attempt} hid:{historyId}]";
             SetParameter("taskid", taskidParameter);
@@ -525,14 +525,14 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class BackgroundTaskHandlerInitializationFailureException : ConfigurationException
     {
-        public BackgroundTaskHandlerInitializationFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.BackgroundTaskHandlerInitializationFailureException)
+        public BackgroundTaskHandlerInitializationFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.BackgroundTaskHandlerInitializationFailure)
         {
             // The reason is quoted, and no event type is given, because initialization fails
             // before a handler is known by type.
             BaseDescription = "Background task handler initialization failed. \"{reason}\"";
             SetParameter("reason", reasonParameter);
         }
-        public BackgroundTaskHandlerInitializationFailureException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.BackgroundTaskHandlerInitializationFailureException, innerException)
+        public BackgroundTaskHandlerInitializationFailureException(Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.BackgroundTaskHandlerInitializationFailure, innerException)
         {
             BaseDescription = "Background task handler initialization failed. \"{reason}\"";
             SetParameter("reason", reasonParameter);
@@ -543,7 +543,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class BackgroundTaskHandlerDisposalFailureException : ConfigurationException
     {
-        public BackgroundTaskHandlerDisposalFailureException(string eventTypeParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.BackgroundTaskHandlerDisposalFailureException)
+        public BackgroundTaskHandlerDisposalFailureException(string eventTypeParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.BackgroundTaskHandlerDisposalFailure)
         {
             // The {eventType} value names the handler here, so the same event-type string used on
             // task errors identifies the handler.
@@ -551,7 +551,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("eventType", eventTypeParameter);
             SetParameter("reason", reasonParameter);
         }
-        public BackgroundTaskHandlerDisposalFailureException(Exception innerException, string eventTypeParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.BackgroundTaskHandlerDisposalFailureException, innerException)
+        public BackgroundTaskHandlerDisposalFailureException(Exception innerException, string eventTypeParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.BackgroundTaskHandlerDisposalFailure, innerException)
         {
             BaseDescription = "The background task handler \"{eventType}\" returned the following error while disposing: \"{reason}\"";
             SetParameter("eventType", eventTypeParameter);
@@ -566,21 +566,21 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This error has no placeholders, so both constructors only set the fixed text.
         /// </summary>
-        public ReviewEndDateExpiredException() : base(ExceptionConstants.ResourceIds.ReviewEndDateExpiredException) => BaseDescription = "Review end date expired";
-        public ReviewEndDateExpiredException(Exception innerException) : base(ExceptionConstants.ResourceIds.ReviewEndDateExpiredException, innerException) => BaseDescription = "Review end date expired";
+        public ReviewEndDateExpiredException() : base(ExceptionConstants.ResourceIds.ReviewEndDateExpired) => BaseDescription = "Review end date expired";
+        public ReviewEndDateExpiredException(Exception innerException) : base(ExceptionConstants.ResourceIds.ReviewEndDateExpired, innerException) => BaseDescription = "Review end date expired";
     }
     /// <summary>
     /// Thumbnail could not be created for the document based on its mime-type
     /// </summary>
     internal class ThumbnailCreationFailedException : ConfigurationException
     {
-        public ThumbnailCreationFailedException(string mimeTypeParameter) : base(ExceptionConstants.ResourceIds.ThumbnailCreationFailedException)
+        public ThumbnailCreationFailedException(string mimeTypeParameter) : base(ExceptionConstants.ResourceIds.ThumbnailCreationFailed)
         {
             // The key is "mimeType" in camelCase, and it must match the template exactly.
             BaseDescription = "Thumbnail creation failed for object with mime type \"{mimeType}\"";
             SetParameter("mimeType", mimeTypeParameter);
         }
-        public ThumbnailCreationFailedException(Exception innerException, string mimeTypeParameter) : base(ExceptionConstants.ResourceIds.ThumbnailCreationFailedException, innerException)
+        public ThumbnailCreationFailedException(Exception innerException, string mimeTypeParameter) : base(ExceptionConstants.ResourceIds.ThumbnailCreationFailed, innerException)
         {
             BaseDescription = "Thumbnail creation failed for object with mime type \"{mimeType}\"";
             SetParameter("mimeType", mimeTypeParameter);
@@ -595,8 +595,8 @@ namespace Dalvovia.RalreRa.Configuration
         /// This is fixed text with no parameters, used for either a missing language or a missing
         /// resolution.
         /// </summary>
-        public LanguageResolutionNotAvailableException() : base(ExceptionConstants.ResourceIds.LanguageResolutionNotAvailableException) => BaseDescription = "The language or resolution is not available.";
-        public LanguageResolutionNotAvailableException(Exception innerException) : base(ExceptionConstants.ResourceIds.LanguageResolutionNotAvailableException, innerException) => BaseDescription = "The language or resolution is not available.";
+        public LanguageResolutionNotAvailableException() : base(ExceptionConstants.ResourceIds.LanguageResolutionNotAvailable) => BaseDescription = "The language or resolution is not available.";
+        public LanguageResolutionNotAvailableException(Exception innerException) : base(ExceptionConstants.ResourceIds.LanguageResolutionNotAvailable, innerException) => BaseDescription = "The language or resolution is not available.";
     }
     /// <summary>
     /// Publication output was found, but no content is available
@@ -607,8 +607,8 @@ namespace Dalvovia.RalreRa.Configuration
         /// This is fixed text with no parameters. The summary places it where the output record
         /// exists but has no content.
         /// </summary>
-        public PublicationOutputFileMissingException() : base(ExceptionConstants.ResourceIds.PublicationOutputFileMissingException) => BaseDescription = "No file is attached to this publication output.";
-        public PublicationOutputFileMissingException(Exception innerException) : base(ExceptionConstants.ResourceIds.PublicationOutputFileMissingException, innerException) => BaseDescription = "No file is attached to this publication output.";
+        public PublicationOutputFileMissingException() : base(ExceptionConstants.ResourceIds.PublicationOutputFileMissing) => BaseDescription = "No file is attached to this publication output.";
+        public PublicationOutputFileMissingException(Exception innerException) : base(ExceptionConstants.ResourceIds.PublicationOutputFileMissing, innerException) => BaseDescription = "No file is attached to this publication output.";
     }
     /// <summary>
     /// User information not updated.
@@ -618,8 +618,8 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This is fixed text. No password value is ever put into the message.
         /// </summary>
-        public ConfirmationPasswordInvalidException() : base(ExceptionConstants.ResourceIds.ConfirmationPasswordInvalidException) => BaseDescription = "The new password does not match the confirmation password. Please retry.";
-        public ConfirmationPasswordInvalidException(Exception innerException) : base(ExceptionConstants.ResourceIds.ConfirmationPasswordInvalidException, innerException) => BaseDescription = "The new password does not match the confirmation password. Please retry.";
+        public ConfirmationPasswordInvalidException() : base(ExceptionConstants.ResourceIds.ConfirmationPasswordInvalid) => BaseDescription = "The new password does not match the confirmation password. Please retry.";
+        public ConfirmationPasswordInvalidException(Exception innerException) : base(ExceptionConstants.ResourceIds.ConfirmationPasswordInvalid, innerException) => BaseDescription = "The new password does not match the confirmation password. Please retry.";
     }
     /// <summary>
     /// User information not updated.
@@ -630,15 +630,15 @@ namespace Dalvovia.RalreRa.Configuration
         /// This is fixed text with no placeholders, so nothing from the supplied password reaches
         /// the message.
         /// </summary>
-        public InvalidOldPasswordException() : base(ExceptionConstants.ResourceIds.InvalidOldPasswordException) => BaseDescription = "The old password is invalid.";
-        public InvalidOldPasswordException(Exception innerException) : base(ExceptionConstants.ResourceIds.InvalidOldPasswordException, innerException) => BaseDescription = "The old password is invalid.";
+        public InvalidOldPasswordException() : base(ExceptionConstants.ResourceIds.InvalidOldPassword) => BaseDescription = "The old password is invalid.";
+        public InvalidOldPasswordException(Exception innerException) : base(ExceptionConstants.ResourceIds.InvalidOldPassword, innerException) => BaseDescription = "The old password is invalid.";
     }
     /// <summary>
     /// A language does not exist for this object.
     /// </summary>
     internal class LanguageObjectNotFoundException : ConfigurationException
     {
-        public LanguageObjectNotFoundException(string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter) : base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundException)
+        public LanguageObjectNotFoundException(string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter) : base(ExceptionConstants.ResourceIds.LanguageObjectNotFound)
         {
             // This template has four placeholders. The bracketed tag names the lookup parameter
             // and its value, for example paramname "language" and paramvalue "en".
@@ -648,7 +648,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("paramname", paramnameParameter);
             SetParameter("paramvalue", paramvalueParameter);
         }
-        public LanguageObjectNotFoundException(Exception innerException, string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter) : base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundException, innerException)
+        public LanguageObjectNotFoundException(Exception innerException, string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter) : base(ExceptionConstants.ResourceIds.LanguageObjectNotFound, innerException)
         {
             BaseDescription = "Cannot show properties for this object. Please make sure that it has a version and a language created. The {object} {value} does not exist. [{paramname}:\"{paramvalue}\"]";
             SetParameter("object", objectParameter);
@@ -662,7 +662,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// </summary>
     internal class VersionObjectNotFoundException : ConfigurationException
     {
-        public VersionObjectNotFoundException(string objectParameter, string valueParameter) : base(ExceptionConstants.ResourceIds.VersionObjectNotFoundException)
+        public VersionObjectNotFoundException(string objectParameter, string valueParameter) : base(ExceptionConstants.ResourceIds.VersionObjectNotFound)
         {
             // Here {value} is the missing version number as a string, for example "3", and
             // {object} is the object's description.
@@ -670,7 +670,7 @@ namespace Dalvovia.RalreRa.Configuration
             SetParameter("object", objectParameter);
             SetParameter("value", valueParameter);
         }
-        public VersionObjectNotFoundException(Exception innerException, string objectParameter, string valueParameter) : base(ExceptionConstants.ResourceIds.VersionObjectNotFoundException, innerException)
+        public VersionObjectNotFoundException(Exception innerException, string objectParameter, string valueParameter) : base(ExceptionConstants.ResourceIds.VersionObjectNotFound, innerException)
         {
             BaseDescription = "Cannot show properties for this object. Please make sure that it has a version. The {object} does not have version {value}.";
             SetParameter("object", objectParameter);

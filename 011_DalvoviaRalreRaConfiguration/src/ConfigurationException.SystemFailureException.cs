@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
   internal class SystemFailureException : ConfigurationException
   {
     public SystemFailureException(string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.SYSTEM_FAILURE)
+      : base(ExceptionConstants.ResourceIds.SystemFailure)
      {
        // The {reason} placeholder is filled from the parameter set on the next line; the parameter
        // name has to match the placeholder name.
@@ -16,7 +16,7 @@ namespace Dalvovia.RalreRa.Configuration
        SetParameter("reason", reasonParameter);		 
      }
     public SystemFailureException(Exception innerException, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.SYSTEM_FAILURE, innerException)
+      : base(ExceptionConstants.ResourceIds.SystemFailure, innerException)
      {
        BaseDescription = @"An unexpected system failure occurred. {reason}"; 
        SetParameter("reason", reasonParameter);		 
@@ -27,13 +27,13 @@ namespace Dalvovia.RalreRa.Configuration
   internal class AccessDeniedException : ConfigurationException
   {
     public AccessDeniedException()
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED)
+      : base(ExceptionConstants.ResourceIds.AccessDenied)
      {
        // Takes no parameters, so the message text is fixed.
        BaseDescription = @"Access is denied."; 		 
      }
     public AccessDeniedException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED, innerException)
+      : base(ExceptionConstants.ResourceIds.AccessDenied, innerException)
      {
        BaseDescription = @"Access is denied."; 		 
      }
@@ -43,14 +43,14 @@ namespace Dalvovia.RalreRa.Configuration
   internal class DBNoConnectionException : ConfigurationException
   {
     public DBNoConnectionException(string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.DB_NO_CONNECTION)
+      : base(ExceptionConstants.ResourceIds.DBNoConnection)
      {
        // Same message template and {reason} parameter in both constructors; change them together.
        BaseDescription = @"No connection could be made to the database. {reason}"; 
        SetParameter("reason", reasonParameter);		 
      }
     public DBNoConnectionException(Exception innerException, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.DB_NO_CONNECTION, innerException)
+      : base(ExceptionConstants.ResourceIds.DBNoConnection, innerException)
      {
        BaseDescription = @"No connection could be made to the database. {reason}"; 
        SetParameter("reason", reasonParameter);		 
@@ -61,13 +61,13 @@ namespace Dalvovia.RalreRa.Configuration
   internal class AccessDeniedPasswordLockException : ConfigurationException
   {
     public AccessDeniedPasswordLockException()
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_PASSWORD_LOCK)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedPasswordLock)
      {
        // Fixed message with no placeholders.
        BaseDescription = @"The maximum number of sign-in attempts has been reached. Please contact your system administrator to unlock your account."; 		 
      }
     public AccessDeniedPasswordLockException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_PASSWORD_LOCK, innerException)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedPasswordLock, innerException)
      {
        BaseDescription = @"The maximum number of sign-in attempts has been reached. Please contact your system administrator to unlock your account."; 		 
      }
@@ -77,12 +77,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class AccessDeniedPasswordAgedOutException : ConfigurationException
   {
     public AccessDeniedPasswordAgedOutException()
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_PASSWORD_AGED_OUT)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedPasswordAgedOut)
      {
        BaseDescription = @"Your password has expired. Please enter a new password or contact your system administrator."; 		 
      }
     public AccessDeniedPasswordAgedOutException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_PASSWORD_AGED_OUT, innerException)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedPasswordAgedOut, innerException)
      {
        BaseDescription = @"Your password has expired. Please enter a new password or contact your system administrator."; 		 
      }
@@ -92,12 +92,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class AccessDeniedUserDisabledException : ConfigurationException
   {
     public AccessDeniedUserDisabledException()
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_USER_DISABLED)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedUserDisabled)
      {
        BaseDescription = @"Your account has been disabled. Please see your system administrator."; 		 
      }
     public AccessDeniedUserDisabledException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_USER_DISABLED, innerException)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedUserDisabled, innerException)
      {
        BaseDescription = @"Your account has been disabled. Please see your system administrator."; 		 
      }
@@ -107,12 +107,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class NewPasswordPasswordTooLargeException : ConfigurationException
   {
     public NewPasswordPasswordTooLargeException()
-      : base(ExceptionConstants.ResourceIds.NEW_PASSWORD_PASSWORD_TOO_LARGE)
+      : base(ExceptionConstants.ResourceIds.NewPasswordPasswordTooLarge)
      {
        BaseDescription = @"The provided password is too long."; 		 
      }
     public NewPasswordPasswordTooLargeException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.NEW_PASSWORD_PASSWORD_TOO_LARGE, innerException)
+      : base(ExceptionConstants.ResourceIds.NewPasswordPasswordTooLarge, innerException)
      {
        BaseDescription = @"The provided password is too long."; 		 
      }
@@ -122,7 +122,7 @@ namespace Dalvovia.RalreRa.Configuration
   internal class NewPasswordPasswordTooSmallException : ConfigurationException
   {
     public NewPasswordPasswordTooSmallException(string lengthParameter)
-      : base(ExceptionConstants.ResourceIds.NEW_PASSWORD_PASSWORD_TOO_SMALL)
+      : base(ExceptionConstants.ResourceIds.NewPasswordPasswordTooSmall)
      {
        // {length} is filled from lengthParameter as a string; the caller formats the minimum
        // length.
@@ -130,7 +130,7 @@ namespace Dalvovia.RalreRa.Configuration
        SetParameter("length", lengthParameter);		 
      }
     public NewPasswordPasswordTooSmallException(Exception innerException, string lengthParameter)
-      : base(ExceptionConstants.ResourceIds.NEW_PASSWORD_PASSWORD_TOO_SMALL, innerException)
+      : base(ExceptionConstants.ResourceIds.NewPasswordPasswordTooSmall, innerException)
      {
        BaseDescription = @"The provided password is too short [min. length:{length}]."; 
        SetParameter("length", lengthParameter);		 
@@ -141,12 +141,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class NewPasswordPasswordHistoryException : ConfigurationException
   {
     public NewPasswordPasswordHistoryException()
-      : base(ExceptionConstants.ResourceIds.NEW_PASSWORD_PASSWORD_HISTORY)
+      : base(ExceptionConstants.ResourceIds.NewPasswordPasswordHistory)
      {
        BaseDescription = @"The provided password was used before. Please choose a different password."; 		 
      }
     public NewPasswordPasswordHistoryException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.NEW_PASSWORD_PASSWORD_HISTORY, innerException)
+      : base(ExceptionConstants.ResourceIds.NewPasswordPasswordHistory, innerException)
      {
        BaseDescription = @"The provided password was used before. Please choose a different password."; 		 
      }
@@ -156,14 +156,14 @@ namespace Dalvovia.RalreRa.Configuration
   internal class NewPasswordPasswordCompexityException : ConfigurationException
   {
     public NewPasswordPasswordCompexityException(string patternParameter)
-      : base(ExceptionConstants.ResourceIds.NEW_PASSWORD_PASSWORD_COMPEXITY)
+      : base(ExceptionConstants.ResourceIds.NewPasswordPasswordCompexity)
      {
        // {pattern} is filled from patternParameter and shown to the user as given.
        BaseDescription = @"The provided password does not meet the complexity pattern. Please enter a new password. [pattern:{pattern}]"; 
        SetParameter("pattern", patternParameter);		 
      }
     public NewPasswordPasswordCompexityException(Exception innerException, string patternParameter)
-      : base(ExceptionConstants.ResourceIds.NEW_PASSWORD_PASSWORD_COMPEXITY, innerException)
+      : base(ExceptionConstants.ResourceIds.NewPasswordPasswordCompexity, innerException)
      {
        BaseDescription = @"The provided password does not meet the complexity pattern. Please enter a new password. [pattern:{pattern}]"; 
        SetParameter("pattern", patternParameter);		 
@@ -174,14 +174,14 @@ namespace Dalvovia.RalreRa.Configuration
   internal class AccessDeniedProfileMismatchException : ConfigurationException
   {
     public AccessDeniedProfileMismatchException(string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_PROFILE_MISMATCH)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedProfileMismatch)
      {
        // {reason} text is appended after the fixed sentence.
        BaseDescription = @"The access is denied because no profile match was found. {reason}"; 
        SetParameter("reason", reasonParameter);		 
      }
     public AccessDeniedProfileMismatchException(Exception innerException, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_PROFILE_MISMATCH, innerException)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedProfileMismatch, innerException)
      {
        BaseDescription = @"The access is denied because no profile match was found. {reason}"; 
        SetParameter("reason", reasonParameter);		 
@@ -192,12 +192,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class AccessDeniedNoContextException : ConfigurationException
   {
     public AccessDeniedNoContextException()
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_NO_CONTEXT)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedNoContext)
      {
        BaseDescription = @"Access is denied. No context or application information is available. Please contact your system administrator."; 		 
      }
     public AccessDeniedNoContextException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_NO_CONTEXT, innerException)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedNoContext, innerException)
      {
        BaseDescription = @"Access is denied. No context or application information is available. Please contact your system administrator."; 		 
      }
@@ -207,13 +207,13 @@ namespace Dalvovia.RalreRa.Configuration
   internal class AccessDeniedNoAppInfoException : ConfigurationException
   {
     public AccessDeniedNoAppInfoException()
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_NO_APP_INFO)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedNoAppInfo)
      {
        // Same text as AccessDeniedNoContextException; only the resource id tells the two apart.
        BaseDescription = @"Access is denied. No context or application information is available. Please contact your system administrator."; 		 
      }
     public AccessDeniedNoAppInfoException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_NO_APP_INFO, innerException)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedNoAppInfo, innerException)
      {
        BaseDescription = @"Access is denied. No context or application information is available. Please contact your system administrator."; 		 
      }
@@ -223,12 +223,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class ContextExpiredException : ConfigurationException
   {
     public ContextExpiredException()
-      : base(ExceptionConstants.ResourceIds.CONTEXT_EXPIRED)
+      : base(ExceptionConstants.ResourceIds.ContextExpired)
      {
        BaseDescription = @"The supplied authentication context is expired. Please sign in again."; 		 
      }
     public ContextExpiredException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.CONTEXT_EXPIRED, innerException)
+      : base(ExceptionConstants.ResourceIds.ContextExpired, innerException)
      {
        BaseDescription = @"The supplied authentication context is expired. Please sign in again."; 		 
      }
@@ -238,7 +238,7 @@ namespace Dalvovia.RalreRa.Configuration
   internal class AccessDeniedInvalidApplicationNameException : ConfigurationException
   {
     public AccessDeniedInvalidApplicationNameException(string expectedapplicationnameParameter, string actualapplicationnameParameter)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_INVALID_APPLICATION_NAME)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedInvalidApplicationName)
      {
        // Two placeholders, each set by its own SetParameter call; both names must match the
        // template exactly.
@@ -247,7 +247,7 @@ namespace Dalvovia.RalreRa.Configuration
        SetParameter("actualapplicationname", actualapplicationnameParameter);		 
      }
     public AccessDeniedInvalidApplicationNameException(Exception innerException, string expectedapplicationnameParameter, string actualapplicationnameParameter)
-      : base(ExceptionConstants.ResourceIds.ACCESS_DENIED_INVALID_APPLICATION_NAME, innerException)
+      : base(ExceptionConstants.ResourceIds.AccessDeniedInvalidApplicationName, innerException)
      {
        BaseDescription = @"Access is denied. The application name is invalid. Contact your system administrator. [expected:{expectedapplicationname}, actual:{actualapplicationname}]"; 
        SetParameter("expectedapplicationname", expectedapplicationnameParameter);
@@ -262,13 +262,13 @@ namespace Dalvovia.RalreRa.Configuration
     /// This type shadows System.NotImplementedException for code in this namespace.
     /// </summary>
     public NotImplementedException(string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.NOT_IMPLEMENTED)
+      : base(ExceptionConstants.ResourceIds.NotImplemented)
      {
        BaseDescription = @"The method or operation is not implemented: {reason}"; 
        SetParameter("reason", reasonParameter);		 
      }
     public NotImplementedException(Exception innerException, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.NOT_IMPLEMENTED, innerException)
+      : base(ExceptionConstants.ResourceIds.NotImplemented, innerException)
      {
        BaseDescription = @"The method or operation is not implemented: {reason}"; 
        SetParameter("reason", reasonParameter);		 
@@ -302,7 +302,7 @@ namespace Dalvovia.RalreRa.Configuration
     ///		<paramref name="innerException" /> is null.
     ///	</exception>
     public RalreRaAggregateException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.RALRERA_AGGREGATE)
+      : base(ExceptionConstants.ResourceIds.RalreRaAggregate)
     {
       // The description is set before the null check, but the check still throws
       // ArgumentNullException, so no instance with a null inner exception is returned.
@@ -330,7 +330,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// null base inner exception and an empty InnerExceptions.
     /// </summary>
     private RalreRaAggregateException(System.Collections.Generic.IList<Exception> innerExceptions)
-      : base(ExceptionConstants.ResourceIds.RALRERA_AGGREGATE, innerExceptions != null && innerExceptions.Count > 0 ? innerExceptions[0] : null)
+      : base(ExceptionConstants.ResourceIds.RalreRaAggregate, innerExceptions != null && innerExceptions.Count > 0 ? innerExceptions[0] : null)
     {
       BaseDescription = @"Multiple errors occurred.";
       // The base constructor already ran with a null inner exception before this check throws.
@@ -355,13 +355,13 @@ namespace Dalvovia.RalreRa.Configuration
   internal class RalreRaInvalidOperationException : ConfigurationException
   {
     public RalreRaInvalidOperationException(string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.RALRERA_INVALID_OPERATION)
+      : base(ExceptionConstants.ResourceIds.RalreRaInvalidOperation)
      {
        BaseDescription = @"A method call is invalid for the object's current state: {reason}"; 
        SetParameter("reason", reasonParameter);		 
      }
     public RalreRaInvalidOperationException(Exception innerException, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.RALRERA_INVALID_OPERATION, innerException)
+      : base(ExceptionConstants.ResourceIds.RalreRaInvalidOperation, innerException)
      {
        BaseDescription = @"A method call is invalid for the object's current state: {reason}"; 
        SetParameter("reason", reasonParameter);		 
@@ -372,12 +372,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class ErrorMessageMissingException : ConfigurationException
   {
     public ErrorMessageMissingException()
-      : base(ExceptionConstants.ResourceIds.ERROR_MESSAGE_MISSING)
+      : base(ExceptionConstants.ResourceIds.ErrorMessageMissing)
      {
        BaseDescription = @"The method or operation returned an error which could not be read or converted. Please verify the server side logging."; 		 
      }
     public ErrorMessageMissingException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.ERROR_MESSAGE_MISSING, innerException)
+      : base(ExceptionConstants.ResourceIds.ErrorMessageMissing, innerException)
      {
        BaseDescription = @"The method or operation returned an error which could not be read or converted. Please verify the server side logging."; 		 
      }
@@ -387,7 +387,7 @@ namespace Dalvovia.RalreRa.Configuration
   internal class InvalidRegionalSettingsException : ConfigurationException
   {
     public InvalidRegionalSettingsException(string usernameParameter, string hostnameParameter, string valueParameter, string resultParameter)
-      : base(ExceptionConstants.ResourceIds.INVALID_REGIONAL_SETTINGS)
+      : base(ExceptionConstants.ResourceIds.InvalidRegionalSettings)
      {
        // The doubled quotes inside this verbatim string print as single quotation marks around
        // each of the four parameters.
@@ -398,7 +398,7 @@ namespace Dalvovia.RalreRa.Configuration
        SetParameter("result", resultParameter);		 
      }
     public InvalidRegionalSettingsException(Exception innerException, string usernameParameter, string hostnameParameter, string valueParameter, string resultParameter)
-      : base(ExceptionConstants.ResourceIds.INVALID_REGIONAL_SETTINGS, innerException)
+      : base(ExceptionConstants.ResourceIds.InvalidRegionalSettings, innerException)
      {
        BaseDescription = @"Please contact your system administrator. The user ""{username}"" hosting the application on the Web/App server ""{hostname}"" is using unsupported date time settings. Conversion of hardcoded value ""{value}"" resulted in unexpected value ""{result}"". Please adjust the short date time format in the Regional Settings of the designated user on the specified Web/App server and restart the application/server."; 
        SetParameter("username", usernameParameter);
@@ -412,12 +412,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class FolderNotEmptyException : ConfigurationException
   {
     public FolderNotEmptyException()
-      : base(ExceptionConstants.ResourceIds.FOLDER_NOT_EMPTY)
+      : base(ExceptionConstants.ResourceIds.FolderNotEmpty)
      {
        BaseDescription = @"The folder cannot be deleted because it is not empty. Please remove all objects first."; 		 
      }
     public FolderNotEmptyException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.FOLDER_NOT_EMPTY, innerException)
+      : base(ExceptionConstants.ResourceIds.FolderNotEmpty, innerException)
      {
        BaseDescription = @"The folder cannot be deleted because it is not empty. Please remove all objects first."; 		 
      }
@@ -427,7 +427,7 @@ namespace Dalvovia.RalreRa.Configuration
   internal class ObjectNotFoundException : ConfigurationException
   {
     public ObjectNotFoundException(string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter)
-      : base(ExceptionConstants.ResourceIds.OBJECT_NOT_FOUND)
+      : base(ExceptionConstants.ResourceIds.ObjectNotFound)
      {
        // Four placeholders; {paramvalue} is shown in quotes after {paramname}.
        BaseDescription = @"The {object} {value} does not exist. [{paramname}:""{paramvalue}""]"; 
@@ -437,7 +437,7 @@ namespace Dalvovia.RalreRa.Configuration
        SetParameter("paramvalue", paramvalueParameter);		 
      }
     public ObjectNotFoundException(Exception innerException, string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter)
-      : base(ExceptionConstants.ResourceIds.OBJECT_NOT_FOUND, innerException)
+      : base(ExceptionConstants.ResourceIds.ObjectNotFound, innerException)
      {
        BaseDescription = @"The {object} {value} does not exist. [{paramname}:""{paramvalue}""]"; 
        SetParameter("object", objectParameter);
@@ -451,7 +451,7 @@ namespace Dalvovia.RalreRa.Configuration
   internal class SetupFailureException : ConfigurationException
   {
     public SetupFailureException(string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.SETUP_FAILURE)
+      : base(ExceptionConstants.ResourceIds.SetupFailure)
      {
        // Regular string rather than verbatim like the others; it holds no escapes, so the text is
        // the same.
@@ -459,7 +459,7 @@ namespace Dalvovia.RalreRa.Configuration
        SetParameter("reason", reasonParameter);		 
      }
     public SetupFailureException(Exception innerException, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.SETUP_FAILURE, innerException)
+      : base(ExceptionConstants.ResourceIds.SetupFailure, innerException)
      {
        BaseDescription = "Setup Failure: {reason}"; 
        SetParameter("reason", reasonParameter);		 
@@ -470,12 +470,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class UsergroupNotEmptyException : ConfigurationException
   {
     public UsergroupNotEmptyException()
-      : base(ExceptionConstants.ResourceIds.USERGROUP_NOT_EMPTY)
+      : base(ExceptionConstants.ResourceIds.UsergroupNotEmpty)
      {
        BaseDescription = @"The user group cannot be deleted because it still contains users."; 		 
      }
     public UsergroupNotEmptyException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.USERGROUP_NOT_EMPTY, innerException)
+      : base(ExceptionConstants.ResourceIds.UsergroupNotEmpty, innerException)
      {
        BaseDescription = @"The user group cannot be deleted because it still contains users."; 		 
      }
@@ -485,13 +485,13 @@ namespace Dalvovia.RalreRa.Configuration
   internal class LOVProblemException : ConfigurationException
   {
     public LOVProblemException()
-      : base(ExceptionConstants.ResourceIds.LOV_PROBLEM)
+      : base(ExceptionConstants.ResourceIds.LOVProblem)
      {
        // Fixed message; the offending value is not included.
        BaseDescription = @"The value is not present in the corresponding list of value."; 		 
      }
     public LOVProblemException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.LOV_PROBLEM, innerException)
+      : base(ExceptionConstants.ResourceIds.LOVProblem, innerException)
      {
        BaseDescription = @"The value is not present in the corresponding list of value."; 		 
      }
@@ -501,14 +501,14 @@ namespace Dalvovia.RalreRa.Configuration
   internal class InvalidElementNameException : ConfigurationException
   {
     public InvalidElementNameException(string objectParameter, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.INVALID_ELEMENT_NAME)
+      : base(ExceptionConstants.ResourceIds.InvalidElementName)
      {
        BaseDescription = @"The identifier ""{object}"" is invalid. {reason}"; 
        SetParameter("object", objectParameter);
        SetParameter("reason", reasonParameter);		 
      }
     public InvalidElementNameException(Exception innerException, string objectParameter, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.INVALID_ELEMENT_NAME, innerException)
+      : base(ExceptionConstants.ResourceIds.InvalidElementName, innerException)
      {
        BaseDescription = @"The identifier ""{object}"" is invalid. {reason}"; 
        SetParameter("object", objectParameter);
@@ -520,13 +520,13 @@ namespace Dalvovia.RalreRa.Configuration
   internal class SecurityProblemException : ConfigurationException
   {
     public SecurityProblemException(string objectParameter)
-      : base(ExceptionConstants.ResourceIds.SECURITY_PROBLEM)
+      : base(ExceptionConstants.ResourceIds.SecurityProblem)
      {
        BaseDescription = @"You have no access to the object ""{object}""."; 
        SetParameter("object", objectParameter);		 
      }
     public SecurityProblemException(Exception innerException, string objectParameter)
-      : base(ExceptionConstants.ResourceIds.SECURITY_PROBLEM, innerException)
+      : base(ExceptionConstants.ResourceIds.SecurityProblem, innerException)
      {
        BaseDescription = @"You have no access to the object ""{object}""."; 
        SetParameter("object", objectParameter);		 
@@ -537,14 +537,14 @@ namespace Dalvovia.RalreRa.Configuration
   internal class DuplicateValueErrorException : ConfigurationException
   {
     public DuplicateValueErrorException(string valueParameter)
-      : base(ExceptionConstants.ResourceIds.DUPLICATE_VALUE_ERROR)
+      : base(ExceptionConstants.ResourceIds.DuplicateValueError)
      {
        // Thrown by CardValues.Add with the card's Value text when duplicates are not allowed.
        BaseDescription = @"The value ""{value}"" already exists."; 
        SetParameter("value", valueParameter);		 
      }
     public DuplicateValueErrorException(Exception innerException, string valueParameter)
-      : base(ExceptionConstants.ResourceIds.DUPLICATE_VALUE_ERROR, innerException)
+      : base(ExceptionConstants.ResourceIds.DuplicateValueError, innerException)
      {
        BaseDescription = @"The value ""{value}"" already exists."; 
        SetParameter("value", valueParameter);		 
@@ -555,14 +555,14 @@ namespace Dalvovia.RalreRa.Configuration
   internal class ObjectAlreadyExistException : ConfigurationException
   {
     public ObjectAlreadyExistException(string objectParameter)
-      : base(ExceptionConstants.ResourceIds.OBJECT_ALREADY_EXIST)
+      : base(ExceptionConstants.ResourceIds.ObjectAlreadyExist)
      {
        // {object} is shown in quotes.
        BaseDescription = @"The object ""{object}"" already exists."; 
        SetParameter("object", objectParameter);		 
      }
     public ObjectAlreadyExistException(Exception innerException, string objectParameter)
-      : base(ExceptionConstants.ResourceIds.OBJECT_ALREADY_EXIST, innerException)
+      : base(ExceptionConstants.ResourceIds.ObjectAlreadyExist, innerException)
      {
        BaseDescription = @"The object ""{object}"" already exists."; 
        SetParameter("object", objectParameter);		 
@@ -573,7 +573,7 @@ namespace Dalvovia.RalreRa.Configuration
   internal class XMLParseErrorException : ConfigurationException
   {
     public XMLParseErrorException(string objectParameter, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.XML_PARSE_ERROR)
+      : base(ExceptionConstants.ResourceIds.XMLParseError)
      {
        // {reason} follows the quoted object name.
        BaseDescription = @"The object ""{object}"" contains invalid XML. {reason}"; 
@@ -581,7 +581,7 @@ namespace Dalvovia.RalreRa.Configuration
        SetParameter("reason", reasonParameter);		 
      }
     public XMLParseErrorException(Exception innerException, string objectParameter, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.XML_PARSE_ERROR, innerException)
+      : base(ExceptionConstants.ResourceIds.XMLParseError, innerException)
      {
        BaseDescription = @"The object ""{object}"" contains invalid XML. {reason}"; 
        SetParameter("object", objectParameter);
@@ -593,12 +593,12 @@ namespace Dalvovia.RalreRa.Configuration
   internal class XMLIncorrectIdErrorException : ConfigurationException
   {
     public XMLIncorrectIdErrorException()
-      : base(ExceptionConstants.ResourceIds.XML_INCORRECT_ID_ERROR)
+      : base(ExceptionConstants.ResourceIds.XMLIncorrectIdError)
      {
        BaseDescription = @"Incorrect identifier found in the XML file. Please verify the identifier and try again."; 		 
      }
     public XMLIncorrectIdErrorException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.XML_INCORRECT_ID_ERROR, innerException)
+      : base(ExceptionConstants.ResourceIds.XMLIncorrectIdError, innerException)
      {
        BaseDescription = @"Incorrect identifier found in the XML file. Please verify the identifier and try again."; 		 
      }
@@ -608,14 +608,14 @@ namespace Dalvovia.RalreRa.Configuration
   internal class ObjectModifiedByOthersException : ConfigurationException
   {
     public ObjectModifiedByOthersException(string objectParameter)
-      : base(ExceptionConstants.ResourceIds.OBJECT_MODIFIED_BY_OTHERS)
+      : base(ExceptionConstants.ResourceIds.ObjectModifiedByOthers)
      {
        // {object} names the object that was changed by another user.
        BaseDescription = @"The object ""{object}"" has been modified by another user in the meanwhile."; 
        SetParameter("object", objectParameter);		 
      }
     public ObjectModifiedByOthersException(Exception innerException, string objectParameter)
-      : base(ExceptionConstants.ResourceIds.OBJECT_MODIFIED_BY_OTHERS, innerException)
+      : base(ExceptionConstants.ResourceIds.ObjectModifiedByOthers, innerException)
      {
        BaseDescription = @"The object ""{object}"" has been modified by another user in the meanwhile."; 
        SetParameter("object", objectParameter);		 
@@ -626,7 +626,7 @@ namespace Dalvovia.RalreRa.Configuration
   internal class InvalidValueException : ConfigurationException
   {
     public InvalidValueException(string valueParameter, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.INVALID_VALUE)
+      : base(ExceptionConstants.ResourceIds.InvalidValue)
      {
        // {value} appears quoted, then {reason}.
        BaseDescription = @"The given value ""{value}"" is invalid. {reason}"; 
@@ -634,7 +634,7 @@ namespace Dalvovia.RalreRa.Configuration
        SetParameter("reason", reasonParameter);		 
      }
     public InvalidValueException(Exception innerException, string valueParameter, string reasonParameter)
-      : base(ExceptionConstants.ResourceIds.INVALID_VALUE, innerException)
+      : base(ExceptionConstants.ResourceIds.InvalidValue, innerException)
      {
        BaseDescription = @"The given value ""{value}"" is invalid. {reason}"; 
        SetParameter("value", valueParameter);

@@ -10,7 +10,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This has no parameters, so the message is fixed text and SetParameter is never called.
         /// </summary>
-        public PluginDetectedUserCancelException() : base(ExceptionConstants.ResourceIds.PluginDetectedUserCancelException)
+        public PluginDetectedUserCancelException() : base(ExceptionConstants.ResourceIds.PluginDetectedUserCancel)
         {
 			// This fixed text has no placeholders, so nothing needs to stay in step with keys.
 			BaseDescription = "One of the publish post process plugins detected that the publish job was cancelled by the user";
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This is the same message, with the cancellation cause preserved as innerException.
         /// </summary>
-        public PluginDetectedUserCancelException(System.Exception innerException) : base(ExceptionConstants.ResourceIds.PluginDetectedUserCancelException, innerException)
+        public PluginDetectedUserCancelException(System.Exception innerException) : base(ExceptionConstants.ResourceIds.PluginDetectedUserCancel, innerException)
         {
 			BaseDescription = "One of the publish post process plugins detected that the publish job was cancelled by the user";
         }
@@ -33,7 +33,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Both arguments are inserted into the message as given. The pattern is reported verbatim
         /// and not evaluated here.
         /// </summary>
-        public CannotLocatePublishResultFileException(string filePatternParameter, string folderParameter) : base(ExceptionConstants.ResourceIds.CannotLocatePublishResultFileException)
+        public CannotLocatePublishResultFileException(string filePatternParameter, string folderParameter) : base(ExceptionConstants.ResourceIds.CannotLocatePublishResultFile)
         {
 			// The keys "filePattern" and "folder" below must match these placeholders exactly.
 			BaseDescription = "File matching the pattern \"{filePattern}\" was not found in the folder \"{folder}\"";
@@ -44,7 +44,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with the cause attached.
         /// </summary>
-        public CannotLocatePublishResultFileException(System.Exception innerException, string filePatternParameter, string folderParameter) : base(ExceptionConstants.ResourceIds.CannotLocatePublishResultFileException, innerException)
+        public CannotLocatePublishResultFileException(System.Exception innerException, string filePatternParameter, string folderParameter) : base(ExceptionConstants.ResourceIds.CannotLocatePublishResultFile, innerException)
         {
 			BaseDescription = "File matching the pattern \"{filePattern}\" was not found in the folder \"{folder}\"";
 			this.SetParameter("filePattern", filePatternParameter);
@@ -60,7 +60,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// maxLength is taken as a string, not a number, so the caller formats the limit. The
         /// template inserts it verbatim after "maxlength:".
         /// </summary>
-        public FileNameTooLongException(string fileNameParameter, string maxLengthParameter) : base(ExceptionConstants.ResourceIds.FileNameTooLongException)
+        public FileNameTooLongException(string fileNameParameter, string maxLengthParameter) : base(ExceptionConstants.ResourceIds.FileNameTooLong)
         {
 			// The placeholders {fileName} and {maxLength} are case-sensitive matches for the
 			// SetParameter keys below. Renaming one side alone breaks the substitution.
@@ -73,7 +73,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// This repeats the constructor above with innerException first. The template and keys must
         /// stay the same in both.
         /// </summary>
-        public FileNameTooLongException(System.Exception innerException, string fileNameParameter, string maxLengthParameter) : base(ExceptionConstants.ResourceIds.FileNameTooLongException, innerException)
+        public FileNameTooLongException(System.Exception innerException, string fileNameParameter, string maxLengthParameter) : base(ExceptionConstants.ResourceIds.FileNameTooLong, innerException)
         {
 			BaseDescription = "The file name \"{fileName}\" would become too long (maxlength: {maxLength})";
 			this.SetParameter("fileName", fileNameParameter);
@@ -89,7 +89,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// This has the same shape as FileNameTooLongException, but the keys are "filePath" and
         /// "maxLength". The limit is again passed preformatted as a string.
         /// </summary>
-        public FilePathTooLongException(string filePathParameter, string maxLengthParameter) : base(ExceptionConstants.ResourceIds.FilePathTooLongException)
+        public FilePathTooLongException(string filePathParameter, string maxLengthParameter) : base(ExceptionConstants.ResourceIds.FilePathTooLong)
         {
 			// {filePath} must match the key "filePath" below, including case.
 			BaseDescription = "The file path \"{filePath}\" would become too long (maxlength: {maxLength})";
@@ -100,7 +100,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public FilePathTooLongException(System.Exception innerException, string filePathParameter, string maxLengthParameter) : base(ExceptionConstants.ResourceIds.FilePathTooLongException, innerException)
+        public FilePathTooLongException(System.Exception innerException, string filePathParameter, string maxLengthParameter) : base(ExceptionConstants.ResourceIds.FilePathTooLong, innerException)
         {
 			BaseDescription = "The file path \"{filePath}\" would become too long (maxlength: {maxLength})";
 			this.SetParameter("filePath", filePathParameter);
@@ -115,7 +115,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// The reason is the only placeholder, so the whole diagnostic text comes from the caller.
         /// </summary>
-        public InternalErrorException(string reasonParameter) : base(ExceptionConstants.ResourceIds.InternalErrorException)
+        public InternalErrorException(string reasonParameter) : base(ExceptionConstants.ResourceIds.InternalError)
         {
 			BaseDescription = "Internal error: {reason}";
 			this.SetParameter("reason", reasonParameter);
@@ -124,7 +124,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public InternalErrorException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.InternalErrorException, innerException)
+        public InternalErrorException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.InternalError, innerException)
         {
 			BaseDescription = "Internal error: {reason}";
 			this.SetParameter("reason", reasonParameter);
@@ -140,7 +140,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// caller's flow unless it is caught. Only the id and the "warning" prefix differ from
         /// InternalErrorException.
         /// </summary>
-        public InternalWarningException(string reasonParameter) : base(ExceptionConstants.ResourceIds.InternalWarningException)
+        public InternalWarningException(string reasonParameter) : base(ExceptionConstants.ResourceIds.InternalWarning)
         {
 			BaseDescription = "Internal warning: {reason}";
 			this.SetParameter("reason", reasonParameter);
@@ -149,7 +149,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public InternalWarningException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.InternalWarningException, innerException)
+        public InternalWarningException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.InternalWarning, innerException)
         {
 			BaseDescription = "Internal warning: {reason}";
 			this.SetParameter("reason", reasonParameter);
@@ -164,7 +164,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// This takes two object/value pairs followed by the location, all strings. The argument
         /// order must follow object1, value1, object2, value2, location.
         /// </summary>
-        public ConfigurationInvalidCombinationException(string object1Parameter, string value1Parameter, string object2Parameter, string value2Parameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationInvalidCombinationException)
+        public ConfigurationInvalidCombinationException(string object1Parameter, string value1Parameter, string object2Parameter, string value2Parameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationInvalidCombination)
         {
 			// Each value is quoted next to its object. For example, "Mode" "Fast" and "Cache"
 			// "Off" in "settings" read as one sentence.
@@ -179,7 +179,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with the cause attached.
         /// </summary>
-        public ConfigurationInvalidCombinationException(System.Exception innerException, string object1Parameter, string value1Parameter, string object2Parameter, string value2Parameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationInvalidCombinationException, innerException)
+        public ConfigurationInvalidCombinationException(System.Exception innerException, string object1Parameter, string value1Parameter, string object2Parameter, string value2Parameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationInvalidCombination, innerException)
         {
 			BaseDescription = "Invalid combination of \"{object1}\" \"{value1}\" and \"{object2}\" \"{value2}\" in \"{location}\".";
 			this.SetParameter("object1", object1Parameter);
@@ -198,7 +198,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Both names are quoted in the message. The object is the missing element or key, and
         /// location is where it was expected.
         /// </summary>
-        public ConfigurationRequiredParameterNotFoundException(string objectParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRequiredParameterNotFoundException)
+        public ConfigurationRequiredParameterNotFoundException(string objectParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRequiredParameterNotFound)
         {
 			BaseDescription = "The required parameter \"{object}\" was not found in \"{location}\".";
 			this.SetParameter("object", objectParameter);
@@ -208,7 +208,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public ConfigurationRequiredParameterNotFoundException(System.Exception innerException, string objectParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRequiredParameterNotFoundException, innerException)
+        public ConfigurationRequiredParameterNotFoundException(System.Exception innerException, string objectParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRequiredParameterNotFound, innerException)
         {
 			BaseDescription = "The required parameter \"{object}\" was not found in \"{location}\".";
 			this.SetParameter("object", objectParameter);
@@ -223,7 +223,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// The key is "applicationname" in all lower case, matching the placeholder exactly.
         /// </summary>
-        public ConfigurationRegistryCannotReadApplicationNameKeyException(string applicationnameParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRegistryCannotReadApplicationNameKeyException)
+        public ConfigurationRegistryCannotReadApplicationNameKeyException(string applicationnameParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRegistryCannotReadApplicationNameKey)
         {
 			BaseDescription = "Application name \"{applicationname}\" cannot be read or does not exist in \"{location}\".";
 			this.SetParameter("applicationname", applicationnameParameter);
@@ -233,7 +233,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public ConfigurationRegistryCannotReadApplicationNameKeyException(System.Exception innerException, string applicationnameParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRegistryCannotReadApplicationNameKeyException, innerException)
+        public ConfigurationRegistryCannotReadApplicationNameKeyException(System.Exception innerException, string applicationnameParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRegistryCannotReadApplicationNameKey, innerException)
         {
 			BaseDescription = "Application name \"{applicationname}\" cannot be read or does not exist in \"{location}\".";
 			this.SetParameter("applicationname", applicationnameParameter);
@@ -249,7 +249,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// One message covers both the unreadable and the non-existent case. The caller's inner
         /// exception, when given, is what tells them apart.
         /// </summary>
-        public ConfigurationResourceDirectoryDoesNotExistException(string resourcedirectoryParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationResourceDirectoryDoesNotExistException)
+        public ConfigurationResourceDirectoryDoesNotExistException(string resourcedirectoryParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationResourceDirectoryDoesNotExist)
         {
 			BaseDescription = "Resource directory \"{resourcedirectory}\" cannot be read or does not exist in \"{location}\".";
 			this.SetParameter("resourcedirectory", resourcedirectoryParameter);
@@ -259,7 +259,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public ConfigurationResourceDirectoryDoesNotExistException(System.Exception innerException, string resourcedirectoryParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationResourceDirectoryDoesNotExistException, innerException)
+        public ConfigurationResourceDirectoryDoesNotExistException(System.Exception innerException, string resourcedirectoryParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationResourceDirectoryDoesNotExist, innerException)
         {
 			BaseDescription = "Resource directory \"{resourcedirectory}\" cannot be read or does not exist in \"{location}\".";
 			this.SetParameter("resourcedirectory", resourcedirectoryParameter);
@@ -275,7 +275,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// As with the directory variant, one message covers both the unreadable and the absent
         /// file.
         /// </summary>
-        public ConfigurationResourceFileDoesNotExistException(string resourcefileParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationResourceFileDoesNotExistException)
+        public ConfigurationResourceFileDoesNotExistException(string resourcefileParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationResourceFileDoesNotExist)
         {
 			BaseDescription = "Resource file \"{resourcefile}\" cannot be read or does not exist in \"{location}\".";
 			this.SetParameter("resourcefile", resourcefileParameter);
@@ -285,7 +285,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public ConfigurationResourceFileDoesNotExistException(System.Exception innerException, string resourcefileParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationResourceFileDoesNotExistException, innerException)
+        public ConfigurationResourceFileDoesNotExistException(System.Exception innerException, string resourcefileParameter, string locationParameter) : base(ExceptionConstants.ResourceIds.ConfigurationResourceFileDoesNotExist, innerException)
         {
 			BaseDescription = "Resource file \"{resourcefile}\" cannot be read or does not exist in \"{location}\".";
 			this.SetParameter("resourcefile", resourcefileParameter);
@@ -301,7 +301,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// {reason} follows the quoted value after a full stop. An empty reason leaves the sentence
         /// ending at the value.
         /// </summary>
-        public ConfigurationRequiredParameterValueNotCorrectException(string parameterParameter, string valueParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRequiredParameterValueNotCorrectException)
+        public ConfigurationRequiredParameterValueNotCorrectException(string parameterParameter, string valueParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRequiredParameterValueNotCorrect)
         {
 			BaseDescription = "The required parameter \"{parameter}\" contains an incorrect value \"{value}\". {reason}";
 			this.SetParameter("parameter", parameterParameter);
@@ -312,7 +312,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public ConfigurationRequiredParameterValueNotCorrectException(System.Exception innerException, string parameterParameter, string valueParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRequiredParameterValueNotCorrectException, innerException)
+        public ConfigurationRequiredParameterValueNotCorrectException(System.Exception innerException, string parameterParameter, string valueParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ConfigurationRequiredParameterValueNotCorrect, innerException)
         {
 			BaseDescription = "The required parameter \"{parameter}\" contains an incorrect value \"{value}\". {reason}";
 			this.SetParameter("parameter", parameterParameter);
@@ -329,7 +329,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// {databaseerror} is quoted, whereas InvalidDatabaseConfigurationException inserts its
         /// reason unquoted. Pick the class by the message shape wanted.
         /// </summary>
-        public DatabaseConfigurationInvalidColumnException(string databaseerrorParameter) : base(ExceptionConstants.ResourceIds.DatabaseConfigurationInvalidColumnException)
+        public DatabaseConfigurationInvalidColumnException(string databaseerrorParameter) : base(ExceptionConstants.ResourceIds.DatabaseConfigurationInvalidColumn)
         {
 			BaseDescription = "Invalid database configuration: \"{databaseerror}\". Make sure that all necessary, upgrade script are executed successfully.";
 			this.SetParameter("databaseerror", databaseerrorParameter);
@@ -338,7 +338,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public DatabaseConfigurationInvalidColumnException(System.Exception innerException, string databaseerrorParameter) : base(ExceptionConstants.ResourceIds.DatabaseConfigurationInvalidColumnException, innerException)
+        public DatabaseConfigurationInvalidColumnException(System.Exception innerException, string databaseerrorParameter) : base(ExceptionConstants.ResourceIds.DatabaseConfigurationInvalidColumn, innerException)
         {
 			BaseDescription = "Invalid database configuration: \"{databaseerror}\". Make sure that all necessary, upgrade script are executed successfully.";
 			this.SetParameter("databaseerror", databaseerrorParameter);
@@ -353,7 +353,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// The reason is inserted unquoted mid-sentence, so callers pass a phrase without trailing
         /// punctuation.
         /// </summary>
-        public InvalidDatabaseConfigurationException(string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidDatabaseConfigurationException)
+        public InvalidDatabaseConfigurationException(string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidDatabaseConfiguration)
         {
 			BaseDescription = "Invalid database configuration: {reason}. Make sure that all necessary, upgrade script are executed successfully.";
 			this.SetParameter("reason", reasonParameter);
@@ -362,7 +362,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public InvalidDatabaseConfigurationException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidDatabaseConfigurationException, innerException)
+        public InvalidDatabaseConfigurationException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.InvalidDatabaseConfiguration, innerException)
         {
 			BaseDescription = "Invalid database configuration: {reason}. Make sure that all necessary, upgrade script are executed successfully.";
 			this.SetParameter("reason", reasonParameter);
@@ -378,7 +378,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// rather than System.NotSupportedException. Code here that means the framework type must
         /// write it fully qualified.
         /// </summary>
-        public NotSupportedException(string reasonParameter) : base(ExceptionConstants.ResourceIds.NotSupportedException)
+        public NotSupportedException(string reasonParameter) : base(ExceptionConstants.ResourceIds.NotSupported)
         {
 			BaseDescription = "The object is not supported: {reason}";
 			this.SetParameter("reason", reasonParameter);
@@ -387,7 +387,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public NotSupportedException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.NotSupportedException, innerException)
+        public NotSupportedException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.NotSupported, innerException)
         {
 			BaseDescription = "The object is not supported: {reason}";
 			this.SetParameter("reason", reasonParameter);
@@ -403,7 +403,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// should read naturally between "The" and "does not exist". Only {paramvalue} is wrapped
         /// in quotes.
         /// </summary>
-        public InvalidObjectException(string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter) : base(ExceptionConstants.ResourceIds.InvalidObjectException)
+        public InvalidObjectException(string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter) : base(ExceptionConstants.ResourceIds.InvalidObject)
         {
 			// For example, object "card", value "123", paramname "id" and paramvalue "123" read
 			// as: The card 123 does not exist. [id:"123"]
@@ -417,7 +417,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This is the same as the constructor above, with the cause passed to the base.
         /// </summary>
-        public InvalidObjectException(System.Exception innerException, string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter) : base(ExceptionConstants.ResourceIds.InvalidObjectException, innerException)
+        public InvalidObjectException(System.Exception innerException, string objectParameter, string valueParameter, string paramnameParameter, string paramvalueParameter) : base(ExceptionConstants.ResourceIds.InvalidObject, innerException)
         {
 			BaseDescription = "The {object} {value} does not exist. [{paramname}:\"{paramvalue}\"]";
 			this.SetParameter("object", objectParameter);
@@ -435,7 +435,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// The object is the container searched, and value is the card type that lacked a
         /// definition.
         /// </summary>
-        public MissingCardTypeDefinitionException(string objectParameter, string valueParameter) : base(ExceptionConstants.ResourceIds.MissingCardTypeDefinitionException)
+        public MissingCardTypeDefinitionException(string objectParameter, string valueParameter) : base(ExceptionConstants.ResourceIds.MissingCardTypeDefinition)
         {
 			BaseDescription = "The \"{object}\" contains no card type definition for card type \"{value}\".";
 			this.SetParameter("object", objectParameter);
@@ -445,7 +445,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public MissingCardTypeDefinitionException(System.Exception innerException, string objectParameter, string valueParameter) : base(ExceptionConstants.ResourceIds.MissingCardTypeDefinitionException, innerException)
+        public MissingCardTypeDefinitionException(System.Exception innerException, string objectParameter, string valueParameter) : base(ExceptionConstants.ResourceIds.MissingCardTypeDefinition, innerException)
         {
 			BaseDescription = "The \"{object}\" contains no card type definition for card type \"{value}\".";
 			this.SetParameter("object", objectParameter);
@@ -461,7 +461,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// The argument order is objecttype first, then object, matching the order they appear in
         /// the template.
         /// </summary>
-        public ObjectNotInitializedException(string objecttypeParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.ObjectNotInitializedException)
+        public ObjectNotInitializedException(string objecttypeParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.ObjectNotInitialized)
         {
 			BaseDescription = "The {objecttype} \"{object}\" cannot be returned, because it is not initialized.";
 			this.SetParameter("objecttype", objecttypeParameter);
@@ -471,7 +471,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public ObjectNotInitializedException(System.Exception innerException, string objecttypeParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.ObjectNotInitializedException, innerException)
+        public ObjectNotInitializedException(System.Exception innerException, string objecttypeParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.ObjectNotInitialized, innerException)
         {
 			BaseDescription = "The {objecttype} \"{object}\" cannot be returned, because it is not initialized.";
 			this.SetParameter("objecttype", objecttypeParameter);
@@ -486,7 +486,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This takes a single name, inserted in quotes.
         /// </summary>
-        public ObjectAlreadyInitializedException(string objectParameter) : base(ExceptionConstants.ResourceIds.ObjectAlreadyInitializedException)
+        public ObjectAlreadyInitializedException(string objectParameter) : base(ExceptionConstants.ResourceIds.ObjectAlreadyInitialized)
         {
 			BaseDescription = "The \"{object}\" cannot be set, because it is already initialized.";
 			this.SetParameter("object", objectParameter);
@@ -495,7 +495,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException first.
         /// </summary>
-        public ObjectAlreadyInitializedException(System.Exception innerException, string objectParameter) : base(ExceptionConstants.ResourceIds.ObjectAlreadyInitializedException, innerException)
+        public ObjectAlreadyInitializedException(System.Exception innerException, string objectParameter) : base(ExceptionConstants.ResourceIds.ObjectAlreadyInitialized, innerException)
         {
 			BaseDescription = "The \"{object}\" cannot be set, because it is already initialized.";
 			this.SetParameter("object", objectParameter);
@@ -511,7 +511,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// because every one has the same type. The bracketed trailer carries the card and field
         /// identifiers, so they reach the message even when reason is empty.
         /// </summary>
-        public InvalidValueLevelCardException(string valueParameter, string fieldnameParameter, string objectParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.InvalidValueLevelCardException)
+        public InvalidValueLevelCardException(string valueParameter, string fieldnameParameter, string objectParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.InvalidValueLevelCard)
         {
 			// Each {name} in this template must have a SetParameter call with exactly the same key
 			// below. A misspelt or missing key leaves that placeholder unfilled by these calls.
@@ -534,7 +534,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// This is the same as the constructor above, with innerException passed to the base so the
         /// underlying cause is kept on the chain.
         /// </summary>
-        public InvalidValueLevelCardException(System.Exception innerException, string valueParameter, string fieldnameParameter, string objectParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.InvalidValueLevelCardException, innerException)
+        public InvalidValueLevelCardException(System.Exception innerException, string valueParameter, string fieldnameParameter, string objectParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.InvalidValueLevelCard, innerException)
         {
 			BaseDescription = "Value \"{value}\" is invalid for the \"{fieldname}\" field of object \"{object}\". {reason} [c:{cardid} ce:{cardelement} ct:{cardtype} f:{fieldid} fe:{fieldelement} ft:{fieldtype} fmin:{fieldmin} fmax:{fieldmax}]";
 			this.SetParameter("value", valueParameter);
@@ -561,7 +561,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// reports an absent value. The remaining eleven arguments keep the same order as that
         /// class, starting from fieldname.
         /// </summary>
-        public MissingValueLevelCardException(string fieldnameParameter, string objectParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.MissingValueLevelCardException)
+        public MissingValueLevelCardException(string fieldnameParameter, string objectParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.MissingValueLevelCard)
         {
 			// The placeholder set equals the other level-card templates minus {value}. The keys
 			// below must stay in step with it.
@@ -582,7 +582,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// <summary>
         /// This repeats the constructor above with innerException as the first argument.
         /// </summary>
-        public MissingValueLevelCardException(System.Exception innerException, string fieldnameParameter, string objectParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.MissingValueLevelCardException, innerException)
+        public MissingValueLevelCardException(System.Exception innerException, string fieldnameParameter, string objectParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.MissingValueLevelCard, innerException)
         {
 			BaseDescription = "Value is missing for the \"{fieldname}\" field of object \"{object}\". {reason} [c:{cardid} ce:{cardelement} ct:{cardtype} f:{fieldid} fe:{fieldelement} ft:{fieldtype} fmin:{fieldmin} fmax:{fieldmax}]";
 			this.SetParameter("fieldname", fieldnameParameter);
@@ -608,7 +608,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// TooManyValuesLevelCardException swaps those two, so a call copied from one class to the
         /// other compiles but fills the bounds the wrong way round.
         /// </summary>
-        public NotEnoughValuesLevelCardException(string valueParameter, string fieldnameParameter, string objectParameter, string valueseparatorParameter, string fieldvaluecountParameter, string fieldminParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.NotEnoughValuesLevelCardException)
+        public NotEnoughValuesLevelCardException(string valueParameter, string fieldnameParameter, string objectParameter, string valueseparatorParameter, string fieldvaluecountParameter, string fieldminParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.NotEnoughValuesLevelCard)
         {
 			// This template uses {fieldmin} twice, in the sentence and in the bracketed trailer,
 			// but the key is set only once below; one SetParameter call fills every occurrence
@@ -635,7 +635,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// and the list of SetParameter keys identical in both, so wrapped and unwrapped throws
         /// produce the same message.
         /// </summary>
-        public NotEnoughValuesLevelCardException(System.Exception innerException, string valueParameter, string fieldnameParameter, string objectParameter, string valueseparatorParameter, string fieldvaluecountParameter, string fieldminParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.NotEnoughValuesLevelCardException, innerException)
+        public NotEnoughValuesLevelCardException(System.Exception innerException, string valueParameter, string fieldnameParameter, string objectParameter, string valueseparatorParameter, string fieldvaluecountParameter, string fieldminParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldmaxParameter) : base(ExceptionConstants.ResourceIds.NotEnoughValuesLevelCard, innerException)
         {
 			BaseDescription = "Value \"{value}\" contains not enough values for the \"{fieldname}\" field of object \"{object}\". Parsing your value with separator \"{valueseparator}\" results in {fieldvaluecount} values not exceeding {fieldmin}. {reason} [c:{cardid} ce:{cardelement} ct:{cardtype} f:{fieldid} fe:{fieldelement} ft:{fieldtype} fmin:{fieldmin} fmax:{fieldmax}]";
 			this.SetParameter("value", valueParameter);
@@ -664,7 +664,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// mirror of NotEnoughValuesLevelCardException. All fourteen arguments are strings, so the
         /// compiler cannot catch a swapped pair.
         /// </summary>
-        public TooManyValuesLevelCardException(string valueParameter, string fieldnameParameter, string objectParameter, string valueseparatorParameter, string fieldvaluecountParameter, string fieldmaxParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter) : base(ExceptionConstants.ResourceIds.TooManyValuesLevelCardException)
+        public TooManyValuesLevelCardException(string valueParameter, string fieldnameParameter, string objectParameter, string valueseparatorParameter, string fieldvaluecountParameter, string fieldmaxParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter) : base(ExceptionConstants.ResourceIds.TooManyValuesLevelCard)
         {
 			// {fieldmax} occurs twice in this template and is filled by the single SetParameter
 			// call for "fieldmax". For example, a count of "5" against a fieldmax of "3" appears
@@ -690,7 +690,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// This mirrors the constructor above, with innerException added first. Any change to the
         /// template or keys must be made in both constructors.
         /// </summary>
-        public TooManyValuesLevelCardException(System.Exception innerException, string valueParameter, string fieldnameParameter, string objectParameter, string valueseparatorParameter, string fieldvaluecountParameter, string fieldmaxParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter) : base(ExceptionConstants.ResourceIds.TooManyValuesLevelCardException, innerException)
+        public TooManyValuesLevelCardException(System.Exception innerException, string valueParameter, string fieldnameParameter, string objectParameter, string valueseparatorParameter, string fieldvaluecountParameter, string fieldmaxParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter, string fieldminParameter) : base(ExceptionConstants.ResourceIds.TooManyValuesLevelCard, innerException)
         {
 			BaseDescription = "Value \"{value}\" contains too many values for the \"{fieldname}\" field of object \"{object}\". Parsing your value with separator \"{valueseparator}\" results in {fieldvaluecount} values exceeding {fieldmax}. {reason} [c:{cardid} ce:{cardelement} ct:{cardtype} f:{fieldid} fe:{fieldelement} ft:{fieldtype} fmin:{fieldmin} fmax:{fieldmax}]";
 			this.SetParameter("value", valueParameter);
@@ -718,7 +718,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// There are only three card identifiers here, with no field trailer. Callers pass the card
         /// id, element and type as preformatted strings.
         /// </summary>
-        public ObjectIsReadOnlyException(string objectParameter, string objectnameParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter) : base(ExceptionConstants.ResourceIds.ObjectIsReadOnlyException)
+        public ObjectIsReadOnlyException(string objectParameter, string objectnameParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter) : base(ExceptionConstants.ResourceIds.ObjectIsReadOnly)
         {
 			// {object} is unquoted and {objectname} is quoted. For example, object "field" and
 			// objectname "Title" read as: alter field "Title".
@@ -735,7 +735,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// This repeats the constructor above with innerException as the first argument. Keep both
         /// templates identical.
         /// </summary>
-        public ObjectIsReadOnlyException(System.Exception innerException, string objectParameter, string objectnameParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter) : base(ExceptionConstants.ResourceIds.ObjectIsReadOnlyException, innerException)
+        public ObjectIsReadOnlyException(System.Exception innerException, string objectParameter, string objectnameParameter, string reasonParameter, string cardidParameter, string cardelementParameter, string cardtypeParameter) : base(ExceptionConstants.ResourceIds.ObjectIsReadOnly, innerException)
         {
 			BaseDescription = "Unable to complete your request, you are not allowed to alter {object} \"{objectname}\". {reason} [c:{cardid} ce:{cardelement} ct:{cardtype}]";
 			this.SetParameter("object", objectParameter);

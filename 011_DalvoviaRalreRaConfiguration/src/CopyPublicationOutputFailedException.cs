@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class CopyPublicationOutputFailedException : ConfigurationException
     {
         public CopyPublicationOutputFailedException(string objectParameter) :
-            base(ExceptionConstants.ResourceIds.CopyPublicationOutputFailedException)
+            base(ExceptionConstants.ResourceIds.CopyPublicationOutputFailed)
         {
             // "object" is a C# keyword only as an identifier. Here it is just a placeholder name
             // and must match the "object" key passed to SetParameter.
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same template and parameter, with the original failure kept as the inner exception.
         /// </summary>
         public CopyPublicationOutputFailedException(System.Exception innerException, string objectParameter) :
-            base(ExceptionConstants.ResourceIds.CopyPublicationOutputFailedException, innerException)
+            base(ExceptionConstants.ResourceIds.CopyPublicationOutputFailed, innerException)
         {
             base.BaseDescription = @"The publication output ""{object}"" copy cannot be created.";
             base.SetParameter("object", objectParameter);

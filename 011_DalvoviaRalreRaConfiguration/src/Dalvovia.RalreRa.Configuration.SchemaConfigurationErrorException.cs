@@ -11,7 +11,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Schema Configuration Error exception with specific reason.
         /// </summary>
         /// <param name="reasonParameter">The reason of schema context.</param>
-        public SchemaConfigurationErrorException(string reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaError)
+        public SchemaConfigurationErrorException(string reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaConfigurationError)
         {
             // The resource identifier is SchemaError, not named after this class; the reason
             // follows the colon.
@@ -24,7 +24,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// </summary>
         /// <param name="innerException">Triggered inner exception</param>
         /// <param name="reasonParameter">The reason of schema context.</param>
-        public SchemaConfigurationErrorException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaError, innerException)
+        public SchemaConfigurationErrorException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.SchemaConfigurationError, innerException)
         {
             // Same template and key as the constructor above.
             base.BaseDescription = "Error while reading schema: {reason}";

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the variable is not named in the message.
         /// </summary>
         public DuplicateVariableAssignmentException()
-            : base(ExceptionConstants.ResourceIds.DuplicateVariableAssignmentExceptionid)
+            : base(ExceptionConstants.ResourceIds.DuplicateVariableAssignment)
         {
             BaseDescription = "Variable has more than one assignment.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public DuplicateVariableAssignmentException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.DuplicateVariableAssignmentExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.DuplicateVariableAssignment, innerException)
         {
             BaseDescription = "Variable has more than one assignment.";
         }

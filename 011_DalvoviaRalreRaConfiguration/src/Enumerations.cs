@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Dalvovia.Utilities.Common.Exceptions;
 
 namespace Dalvovia.RalreRa.Configuration
 {
@@ -393,7 +394,7 @@ namespace Dalvovia.RalreRa.Configuration
       /// <param name="ishType">Type of the ish.</param>
       /// <param name="ishLevel">The ish level.</param>
       /// <returns>A CardTypeElement.</returns>
-      public static CardTypeElement ToCardTypeElement(ISHType ishType, ISHLevel ishLevel)
+      public static CardTypeElement ToCardTypeElement(this ISHType ishType, ISHLevel ishLevel)
       {
          // The seven document types need a Logical, Version or Language level. Any other level
          // breaks out of the inner switch and reaches the exception at the end. The remaining

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// parser message.
         /// </summary>
         public ErrorLoadingXMLException(string objectParameter, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ErrorLoadingXMLExceptionid)
+            : base(ExceptionConstants.ResourceIds.ErrorLoadingXML)
         {
             BaseDescription = "Error loading the XML for the object \"{object}\": {reason}";
             SetParameter("object", objectParameter);
@@ -26,7 +26,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// match.
         /// </summary>
         public ErrorLoadingXMLException(Exception innerException, string objectParameter, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ErrorLoadingXMLExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.ErrorLoadingXML, innerException)
         {
             BaseDescription = "Error loading the XML for the object \"{object}\": {reason}";
             SetParameter("object", objectParameter);

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same shape as the XML loading error; {reason} follows the colon without quotes.
         /// </summary>
         public ErrorLoadingXSLException(string objectParameter, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ErrorLoadingXSLExceptionid)
+            : base(ExceptionConstants.ResourceIds.ErrorLoadingXSL)
         {
             BaseDescription = "Error loading XSL for the object \"{object}\": {reason}";
             SetParameter("object", objectParameter);
@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// match.
         /// </summary>
         public ErrorLoadingXSLException(Exception innerException, string objectParameter, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ErrorLoadingXSLExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.ErrorLoadingXSL, innerException)
         {
             BaseDescription = "Error loading XSL for the object \"{object}\": {reason}";
             SetParameter("object", objectParameter);

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// {reason} sits inside quotes, so the plug-in's error text is shown quoted after its name.
         /// </summary>
         public ErrorRunningPluginException(string pluginnameParameter, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ErrorRunningPluginExceptionid)
+            : base(ExceptionConstants.ResourceIds.ErrorRunningPlugin)
         {
             BaseDescription = "The plug-in \"{pluginname}\" returned the following error: \"{reason}\"";
             SetParameter("pluginname", pluginnameParameter);
@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// match.
         /// </summary>
         public ErrorRunningPluginException(Exception innerException, string pluginnameParameter, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ErrorRunningPluginExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.ErrorRunningPlugin, innerException)
         {
             BaseDescription = "The plug-in \"{pluginname}\" returned the following error: \"{reason}\"";
             SetParameter("pluginname", pluginnameParameter);

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// that space.
         /// </summary>
         public ExtraProcessingInstructionException(string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ExtraProcessingInstructionExceptionid)
+            : base(ExceptionConstants.ResourceIds.ExtraProcessingInstruction)
         {
             BaseDescription = "Extra processing-instruction found. {reason}";
             SetParameter("reason", reasonParameter);
@@ -24,7 +24,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Variant with a cause; the template and the "reason" key must match.
         /// </summary>
         public ExtraProcessingInstructionException(Exception innerException, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ExtraProcessingInstructionExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.ExtraProcessingInstruction, innerException)
         {
             BaseDescription = "Extra processing-instruction found. {reason}";
             SetParameter("reason", reasonParameter);

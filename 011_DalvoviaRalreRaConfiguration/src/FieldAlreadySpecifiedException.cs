@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public FieldAlreadySpecifiedException(string fieldelementParameter, string levelParameter) : base(ExceptionConstants.ResourceIds.FIELD_ALREADY_SPECIFIED) {
+        public FieldAlreadySpecifiedException(string fieldelementParameter, string levelParameter) : base(ExceptionConstants.ResourceIds.FieldAlreadySpecified) {
             // Both placeholders are required; the level parameter names where the duplicate was
             // found, since the same field may appear once per level.
             this.BaseDescription = "The field \"{fieldelement}\" can only be specified once on level \"{level}\".";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public FieldAlreadySpecifiedException(System.Exception innerException, string fieldelementParameter, string levelParameter) : base(ExceptionConstants.ResourceIds.FIELD_ALREADY_SPECIFIED, innerException) {
+        public FieldAlreadySpecifiedException(System.Exception innerException, string fieldelementParameter, string levelParameter) : base(ExceptionConstants.ResourceIds.FieldAlreadySpecified, innerException) {
             // Keep this template and its keys identical to the other constructor.
             this.BaseDescription = "The field \"{fieldelement}\" can only be specified once on level \"{level}\".";
             base.SetParameter("fieldelement", fieldelementParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class FormDefinitionNotFoundException : ConfigurationException
     {
         public FormDefinitionNotFoundException(string formidParameter) :
-            base(ExceptionConstants.ResourceIds.FormDefinitionNotFoundException)
+            base(ExceptionConstants.ResourceIds.FormDefinitionNotFound)
         {
             // This uses the lowercase key "formid", unlike IncompleteFormException's "formId". The
             // key must match this placeholder exactly.
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same message, keeping the causing exception.
         /// </summary>
         public FormDefinitionNotFoundException(System.Exception innerException, string formidParameter) :
-            base(ExceptionConstants.ResourceIds.FormDefinitionNotFoundException, innerException)
+            base(ExceptionConstants.ResourceIds.FormDefinitionNotFound, innerException)
         {
             base.BaseDescription = @"The form ""{formid}"" does not exist.";
             base.SetParameter("formid", formidParameter);

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the message does not say which part of the result is missing.
         /// </summary>
         public InCompleteResultException()
-            : base(ExceptionConstants.ResourceIds.InCompleteResultExceptionid)
+            : base(ExceptionConstants.ResourceIds.InCompleteResult)
         {
             BaseDescription = "The result is incomplete.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public InCompleteResultException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.InCompleteResultExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.InCompleteResult, innerException)
         {
             BaseDescription = "The result is incomplete.";
         }

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class IncompleteFormException : ConfigurationException
     {
         public IncompleteFormException(string formIdParameter) :
-            base(ExceptionConstants.ResourceIds.IncompleteFormException)
+            base(ExceptionConstants.ResourceIds.IncompleteForm)
         {
             // The placeholder {formId} must match the SetParameter key exactly, including its
             // case.
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same message, with the causing exception kept as the inner one.
         /// </summary>
         public IncompleteFormException(System.Exception innerException, string formIdParameter) :
-            base(ExceptionConstants.ResourceIds.IncompleteFormException, innerException)
+            base(ExceptionConstants.ResourceIds.IncompleteForm, innerException)
         {
             base.BaseDescription = @"The form ""{formId}"" is not complete.";
             base.SetParameter("formId", formIdParameter);

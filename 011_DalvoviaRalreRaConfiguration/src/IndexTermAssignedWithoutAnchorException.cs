@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the term is not named in the message.
         /// </summary>
         public IndexTermAssignedWithoutAnchorException()
-            : base(ExceptionConstants.ResourceIds.IndexTermAssignedWithoutAnchorExceptionid)
+            : base(ExceptionConstants.ResourceIds.IndexTermAssignedWithoutAnchor)
         {
             BaseDescription = "Index term assigned without an anchor.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public IndexTermAssignedWithoutAnchorException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.IndexTermAssignedWithoutAnchorExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.IndexTermAssignedWithoutAnchor, innerException)
         {
             BaseDescription = "Index term assigned without an anchor.";
         }

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public InvalidCombinationException(string object1Parameter, string value1Parameter, string object2Parameter, string value2Parameter) : base(ExceptionConstants.ResourceIds.INVALID_COMBINATION) {
+        public InvalidCombinationException(string object1Parameter, string value1Parameter, string object2Parameter, string value2Parameter) : base(ExceptionConstants.ResourceIds.InvalidCombination) {
             // The object placeholders name the kind of each element and the value placeholders its
             // value, so pairs must be passed in matching order.
             this.BaseDescription = "Invalid combination of {object1} \"{value1}\" and {object2} \"{value2}\".";
@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public InvalidCombinationException(System.Exception innerException, string object1Parameter, string value1Parameter, string object2Parameter, string value2Parameter) : base(ExceptionConstants.ResourceIds.INVALID_COMBINATION, innerException) {
+        public InvalidCombinationException(System.Exception innerException, string object1Parameter, string value1Parameter, string object2Parameter, string value2Parameter) : base(ExceptionConstants.ResourceIds.InvalidCombination, innerException) {
             // Keep parameter order object1, value1, object2, value2 as in the other constructor.
             this.BaseDescription = "Invalid combination of {object1} \"{value1}\" and {object2} \"{value2}\".";
             base.SetParameter("object1", object1Parameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public InvalidCurrentFolderException(string requiredvalueParameter, string actualvalueParameter) : base(ExceptionConstants.ResourceIds.INVALID_CURRENT_FOLDER) {
+        public InvalidCurrentFolderException(string requiredvalueParameter, string actualvalueParameter) : base(ExceptionConstants.ResourceIds.InvalidCurrentFolder) {
             // Required value is what the caller supplied as the source folder; actual value is the
             // folder currently holding the object.
             this.BaseDescription = "The supplied from folder \"{requiredvalue}\" does not match the current folder \"{actualvalue}\".";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public InvalidCurrentFolderException(System.Exception innerException, string requiredvalueParameter, string actualvalueParameter) : base(ExceptionConstants.ResourceIds.INVALID_CURRENT_FOLDER, innerException) {
+        public InvalidCurrentFolderException(System.Exception innerException, string requiredvalueParameter, string actualvalueParameter) : base(ExceptionConstants.ResourceIds.InvalidCurrentFolder, innerException) {
             // Identical to the first constructor apart from the inner exception.
             this.BaseDescription = "The supplied from folder \"{requiredvalue}\" does not match the current folder \"{actualvalue}\".";
             base.SetParameter("requiredvalue", requiredvalueParameter);

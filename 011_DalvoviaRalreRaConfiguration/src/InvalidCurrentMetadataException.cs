@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public InvalidCurrentMetadataException(string requiredvalueParameter, string actualvalueParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter) : base(ExceptionConstants.ResourceIds.INVALID_CURRENT_METADATA) {
+        public InvalidCurrentMetadataException(string requiredvalueParameter, string actualvalueParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter) : base(ExceptionConstants.ResourceIds.InvalidCurrentMetadata) {
             // The message states the operation was rolled back; the caller must resend with a
             // required value equal to the current database value.
             this.BaseDescription = "The supplied expected metadata value \"{requiredvalue}\" does not match the current database value \"{actualvalue}\" so we rolled back your operation. To make the operation work you should make sure your value matches the latest database value. [f:{fieldid} fe:{fieldelement} ft:{fieldtype}]";
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public InvalidCurrentMetadataException(System.Exception innerException, string requiredvalueParameter, string actualvalueParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter) : base(ExceptionConstants.ResourceIds.INVALID_CURRENT_METADATA, innerException) {
+        public InvalidCurrentMetadataException(System.Exception innerException, string requiredvalueParameter, string actualvalueParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter) : base(ExceptionConstants.ResourceIds.InvalidCurrentMetadata, innerException) {
             // Same template and five keys as the constructor above.
             this.BaseDescription = "The supplied expected metadata value \"{requiredvalue}\" does not match the current database value \"{actualvalue}\" so we rolled back your operation. To make the operation work you should make sure your value matches the latest database value. [f:{fieldid} fe:{fieldelement} ft:{fieldtype}]";
             base.SetParameter("requiredvalue", requiredvalueParameter);

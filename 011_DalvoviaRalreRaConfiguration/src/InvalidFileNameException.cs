@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// is a file name.
         /// </summary>
         public InvalidFileNameException(string objectParameter)
-            : base(ExceptionConstants.ResourceIds.InvalidFileNameExceptionid)
+            : base(ExceptionConstants.ResourceIds.InvalidFileName)
         {
             BaseDescription = "Invalid file name \"{object}\".";
             SetParameter("object", objectParameter);
@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// constructor.
         /// </summary>
         public InvalidFileNameException(Exception innerException, string objectParameter)
-            : base(ExceptionConstants.ResourceIds.InvalidFileNameExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.InvalidFileName, innerException)
         {
             BaseDescription = "Invalid file name \"{object}\".";
             SetParameter("object", objectParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class InvalidFileNameFormatException : ConfigurationException
     {
         public InvalidFileNameFormatException(string filenameParameter) :
-            base(ExceptionConstants.ResourceIds.InvalidFileNameExtensionException)
+            base(ExceptionConstants.ResourceIds.InvalidFileNameFormat)
         {
             // In a verbatim string, the doubled quotes produce literal quotes around the file
             // name. For example, a.b.c gives "a.b.c".
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same template and parameter as above, plus the inner exception that caused the failure.
         /// </summary>
         public InvalidFileNameFormatException(System.Exception innerException, string filenameParameter) :
-            base(ExceptionConstants.ResourceIds.InvalidFileNameExtensionException, innerException)
+            base(ExceptionConstants.ResourceIds.InvalidFileNameFormat, innerException)
         {
             base.BaseDescription = @"File name ""{filename}"" has an invalid format";
             base.SetParameter("filename", filenameParameter);

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the message does not say what is invalid about the term.
         /// </summary>
         public InvalidIndexTermException()
-            : base(ExceptionConstants.ResourceIds.InvalidIndexTermExceptionid)
+            : base(ExceptionConstants.ResourceIds.InvalidIndexTerm)
         {
             BaseDescription = "Invalid Index Term.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public InvalidIndexTermException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.InvalidIndexTermExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.InvalidIndexTerm, innerException)
         {
             BaseDescription = "Invalid Index Term.";
         }

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// "...information: href abc.".
         /// </summary>
         public InvalidProcessingInstructionException(string objectParameter, string valueParameter)
-            : base(ExceptionConstants.ResourceIds.InvalidProcessingInstructionExceptionid)
+            : base(ExceptionConstants.ResourceIds.InvalidProcessingInstruction)
         {
             BaseDescription = "The processing-instruction contains invalid information: {object} {value}.";
             SetParameter("object", objectParameter);
@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Variant with a cause; the template and both keys must match the constructor without one.
         /// </summary>
         public InvalidProcessingInstructionException(Exception innerException, string objectParameter, string valueParameter)
-            : base(ExceptionConstants.ResourceIds.InvalidProcessingInstructionExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.InvalidProcessingInstruction, innerException)
         {
             BaseDescription = "The processing-instruction contains invalid information: {object} {value}.";
             SetParameter("object", objectParameter);

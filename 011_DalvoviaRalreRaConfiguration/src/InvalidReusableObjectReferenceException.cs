@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the bad reference is not named in the message.
         /// </summary>
         public InvalidReusableObjectReferenceException()
-            : base(ExceptionConstants.ResourceIds.InvalidReusableObjectReferenceExceptionid)
+            : base(ExceptionConstants.ResourceIds.InvalidReusableObjectReference)
         {
             BaseDescription = "The object data contains a reference to a non-existing reusable reference.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public InvalidReusableObjectReferenceException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.InvalidReusableObjectReferenceExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.InvalidReusableObjectReference, innerException)
         {
             BaseDescription = "The object data contains a reference to a non-existing reusable reference.";
         }

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the message does not name the missing baseline.
         /// </summary>
         public InvalidStartBaselineException()
-            : base(ExceptionConstants.ResourceIds.InvalidStartBaselineExceptionid)
+            : base(ExceptionConstants.ResourceIds.InvalidStartBaseline)
         {
             BaseDescription = "The given StartBaseline doesn't exists.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public InvalidStartBaselineException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.InvalidStartBaselineExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.InvalidStartBaseline, innerException)
         {
             BaseDescription = "The given StartBaseline doesn't exists.";
         }

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public InvalidValueTypeForFieldTypeException(string valuetypeParameter, string fieldnameParameter, string reasonParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter) : base(ExceptionConstants.ResourceIds.INVALID_VALUE_TYPE_FOR_FIELD_TYPE) {
+        public InvalidValueTypeForFieldTypeException(string valuetypeParameter, string fieldnameParameter, string reasonParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter) : base(ExceptionConstants.ResourceIds.InvalidValueTypeForFieldType) {
             // The bracketed tail uses short tags (f, fe, ft) for field id, field element and field
             // type, kept after the reason text so the readable part comes first.
             this.BaseDescription = "Value type \"{valuetype}\" is not allowed on field \"{fieldname}\". {reason} [f:{fieldid} fe:{fieldelement} ft:{fieldtype}]";
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public InvalidValueTypeForFieldTypeException(System.Exception innerException, string valuetypeParameter, string fieldnameParameter, string reasonParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter) : base(ExceptionConstants.ResourceIds.INVALID_VALUE_TYPE_FOR_FIELD_TYPE, innerException) {
+        public InvalidValueTypeForFieldTypeException(System.Exception innerException, string valuetypeParameter, string fieldnameParameter, string reasonParameter, string fieldidParameter, string fieldelementParameter, string fieldtypeParameter) : base(ExceptionConstants.ResourceIds.InvalidValueTypeForFieldType, innerException) {
             // Same template as the first constructor; the six keys must stay identical to the
             // placeholder names or the bracketed details stay unfilled.
             this.BaseDescription = "Value type \"{valuetype}\" is not allowed on field \"{fieldname}\". {reason} [f:{fieldid} fe:{fieldelement} ft:{fieldtype}]";

@@ -29,7 +29,7 @@ namespace Dalvovia.RalreRa.Configuration
             {
                 throw new ObjectTooLongException(nameof(value), value, 255.ToString());
             }
-            this._rootword = _value.ToRootword();
+            this._rootword = IshConverter.ToRootword(_value);
 
             this._isActive = true;
 
@@ -241,7 +241,7 @@ namespace Dalvovia.RalreRa.Configuration
                     }
 
                     this._value = value;
-                    this._rootword = this._value.ToRootword();
+                    this._rootword = IshConverter.ToRootword(this._value);
                     
                     this.ValueUpdated = true;
                 }

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the missing language is not named in the message.
         /// </summary>
         public LanguageNotAvailableUnderLatestVersionOfReusableObjectException()
-            : base(ExceptionConstants.ResourceIds.LanguageNotAvailableUnderLatestVersionOfReusableObjectExceptionid)
+            : base(ExceptionConstants.ResourceIds.LanguageNotAvailableUnderLatestVersionOfReusableObject)
         {
             BaseDescription = "Language not found for the reused element.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public LanguageNotAvailableUnderLatestVersionOfReusableObjectException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.LanguageNotAvailableUnderLatestVersionOfReusableObjectExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.LanguageNotAvailableUnderLatestVersionOfReusableObject, innerException)
         {
             BaseDescription = "Language not found for the reused element.";
         }

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class LanguageObjectNotFoundInAnyVersionException : ConfigurationException
     {
         public LanguageObjectNotFoundInAnyVersionException() :
-            base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundInAnyVersionException)
+            base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundInAnyVersion)
         {
             // This text has no braces, so neither constructor needs to call SetParameter.
             base.BaseDescription = @"Object is invalid. Language object was not found in any version. Please delete the object and create a new one.";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// exception.
         /// </summary>
         public LanguageObjectNotFoundInAnyVersionException(System.Exception innerException) :
-            base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundInAnyVersionException, innerException)
+            base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundInAnyVersion, innerException)
         {
             base.BaseDescription = @"Object is invalid. Language object was not found in any version. Please delete the object and create a new one.";
         }

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class LanguageObjectNotFoundInVersionException : ConfigurationException
     {
         public LanguageObjectNotFoundInVersionException(string valueParameter) :
-            base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundInVersionException)
+            base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundInVersion)
         {
             // The {value} placeholder here is paired with the "value" key on the next line. Both
             // must change together.
@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// constructor without an inner exception.
         /// </summary>
         public LanguageObjectNotFoundInVersionException(System.Exception innerException, string valueParameter) :
-            base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundInVersionException, innerException)
+            base(ExceptionConstants.ResourceIds.LanguageObjectNotFoundInVersion, innerException)
         {
             base.BaseDescription = @"Object version is invalid. Language object was not found in version {value}. Please delete the version and create a new one.";
             base.SetParameter("value", valueParameter);

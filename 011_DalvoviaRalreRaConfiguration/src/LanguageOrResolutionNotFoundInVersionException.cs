@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class LanguageOrResolutionNotFoundInVersionException : ConfigurationException
     {
         public LanguageOrResolutionNotFoundInVersionException(string valueParameter) :
-            base(ExceptionConstants.ResourceIds.LanguageOrResolutionNotFoundInVersionException)
+            base(ExceptionConstants.ResourceIds.LanguageOrResolutionNotFoundInVersion)
         {
             // The placeholder name {value} must stay identical to the "value" key set below, or
             // the version will not appear in the message.
@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// constructor.
         /// </summary>
         public LanguageOrResolutionNotFoundInVersionException(System.Exception innerException, string valueParameter) :
-            base(ExceptionConstants.ResourceIds.LanguageOrResolutionNotFoundInVersionException, innerException)
+            base(ExceptionConstants.ResourceIds.LanguageOrResolutionNotFoundInVersion, innerException)
         {
             base.BaseDescription = @"Object version is invalid. Language or Resolution object was not found in version {value}. Please delete the version and create a new one.";
             base.SetParameter("value", valueParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public LeaseNotAvailableException(string reasonParameter, string cardelementParameter, string fieldelementParameter, string tokennameParameter, string tokenvalueParameter) : base(ExceptionConstants.ResourceIds.LEASE_NOT_AVAILABLE) {
+        public LeaseNotAvailableException(string reasonParameter, string cardelementParameter, string fieldelementParameter, string tokennameParameter, string tokenvalueParameter) : base(ExceptionConstants.ResourceIds.LeaseNotAvailable) {
             // The tail reports card element, field element and token name and value, identifying
             // which token could not be leased.
             this.BaseDescription = "No database token available for lease. \"{reason}\" [ce:{cardelement} fe:{fieldelement} tokenname:{tokenname} tokenvalue:{tokenvalue}]";
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public LeaseNotAvailableException(System.Exception innerException, string reasonParameter, string cardelementParameter, string fieldelementParameter, string tokennameParameter, string tokenvalueParameter) : base(ExceptionConstants.ResourceIds.LEASE_NOT_AVAILABLE, innerException) {
+        public LeaseNotAvailableException(System.Exception innerException, string reasonParameter, string cardelementParameter, string fieldelementParameter, string tokennameParameter, string tokenvalueParameter) : base(ExceptionConstants.ResourceIds.LeaseNotAvailable, innerException) {
             // Same template and five keys as the constructor above.
             this.BaseDescription = "No database token available for lease. \"{reason}\" [ce:{cardelement} fe:{fieldelement} tokenname:{tokenname} tokenvalue:{tokenvalue}]";
             base.SetParameter("reason", reasonParameter);

@@ -7,7 +7,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class ListDefinitionNotFoundException : ConfigurationException
     {
         public ListDefinitionNotFoundException(string listidParameter) :
-            base(ExceptionConstants.ResourceIds.ListDefinitionNotFoundException)
+            base(ExceptionConstants.ResourceIds.ListDefinitionNotFound)
         {
             // The placeholder name must match the "listid" key on the next line.
             base.BaseDescription = @"The list ""{listid}"" does not exist.";
@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same message, keeping the causing exception.
         /// </summary>
         public ListDefinitionNotFoundException(System.Exception innerException, string listidParameter) :
-            base(ExceptionConstants.ResourceIds.ListDefinitionNotFoundException, innerException)
+            base(ExceptionConstants.ResourceIds.ListDefinitionNotFound, innerException)
         {
             base.BaseDescription = @"The list ""{listid}"" does not exist.";
             base.SetParameter("listid", listidParameter);

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// appears bare in the message.
         /// </summary>
         public LngIsCheckedOutOrReleasedException(string objectParameter)
-            : base(ExceptionConstants.ResourceIds.LngIsCheckedOutOrReleasedExceptionid)
+            : base(ExceptionConstants.ResourceIds.LngIsCheckedOutOrReleased)
         {
             BaseDescription = "The object {object} you are trying to modify is already checked out or is released.";
             SetParameter("object", objectParameter);
@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// constructor.
         /// </summary>
         public LngIsCheckedOutOrReleasedException(Exception innerException, string objectParameter)
-            : base(ExceptionConstants.ResourceIds.LngIsCheckedOutOrReleasedExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.LngIsCheckedOutOrReleased, innerException)
         {
             BaseDescription = "The object {object} you are trying to modify is already checked out or is released.";
             SetParameter("object", objectParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class LoadingFormDefinitionFailedException : ConfigurationException
     {
         public LoadingFormDefinitionFailedException(string formidParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.LoadingFormDefinitionFailedException)
+            base(ExceptionConstants.ResourceIds.LoadingFormDefinitionFailed)
         {
             // For formid "F1" and reason "Bad XML.", the message reads: The form "F1" could not be
             // loaded. Bad XML.
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// constructor.
         /// </summary>
         public LoadingFormDefinitionFailedException(System.Exception innerException, string formidParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.LoadingFormDefinitionFailedException, innerException)
+            base(ExceptionConstants.ResourceIds.LoadingFormDefinitionFailed, innerException)
         {
             base.BaseDescription = @"The form ""{formid}"" could not be loaded. {reason}";
             base.SetParameter("formid", formidParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class LoadingListDefinitionFailedException : ConfigurationException
     {
         public LoadingListDefinitionFailedException(string listidParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.LoadingListDefinitionFailedException)
+            base(ExceptionConstants.ResourceIds.LoadingListDefinitionFailed)
         {
             // For listid "L1" and reason "Timeout.", the message reads: The list "L1" could not be
             // loaded. Timeout.
@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Inner-exception form. It has the same description and the same parameter order.
         /// </summary>
         public LoadingListDefinitionFailedException(System.Exception innerException, string listidParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.LoadingListDefinitionFailedException, innerException)
+            base(ExceptionConstants.ResourceIds.LoadingListDefinitionFailed, innerException)
         {
             base.BaseDescription = @"The list ""{listid}"" could not be loaded. {reason}";
             base.SetParameter("listid", listidParameter);

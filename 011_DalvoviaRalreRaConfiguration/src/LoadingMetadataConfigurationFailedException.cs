@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class LoadingMetadataConfigurationFailedException : ConfigurationException
     {
         public LoadingMetadataConfigurationFailedException(string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.LoadingMetadataConfigurationFailedException)
+            base(ExceptionConstants.ResourceIds.LoadingMetadataConfigurationFailed)
         {
             // Unlike the other reason-based messages, {reason} is wrapped in literal quotes here.
             // The key "reason" must match.
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same message, with the underlying failure kept as the inner exception.
         /// </summary>
         public LoadingMetadataConfigurationFailedException(System.Exception innerException, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.LoadingMetadataConfigurationFailedException, innerException)
+            base(ExceptionConstants.ResourceIds.LoadingMetadataConfigurationFailed, innerException)
         {
             base.BaseDescription = @"Loading the metadata configuration failed. ""{reason}""";
             base.SetParameter("reason", reasonParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MetadataBindingHandlerDisposalFailureException(string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.METADATA_BINDING_HANDLER_DISPOSAL_FAILURE) {
+        public MetadataBindingHandlerDisposalFailureException(string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.MetadataBindingHandlerDisposalFailure) {
             // Differs from the execution failure only in the words "while disposing" and the
             // resource id.
             this.BaseDescription = "The metadata binding handler \"{handlername}\" returned the following error while disposing: \"{reason}\"";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MetadataBindingHandlerDisposalFailureException(System.Exception innerException, string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.METADATA_BINDING_HANDLER_DISPOSAL_FAILURE, innerException) {
+        public MetadataBindingHandlerDisposalFailureException(System.Exception innerException, string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.MetadataBindingHandlerDisposalFailure, innerException) {
             // Same template and keys as the constructor above.
             this.BaseDescription = "The metadata binding handler \"{handlername}\" returned the following error while disposing: \"{reason}\"";
             base.SetParameter("handlername", handlernameParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MetadataBindingHandlerExecutionFailureException(string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.METADATA_BINDING_HANDLER_EXECUTION_FAILURE) {
+        public MetadataBindingHandlerExecutionFailureException(string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.MetadataBindingHandlerExecutionFailure) {
             // Handler name and its returned error are both quoted in the message.
             this.BaseDescription = "The metadata binding handler \"{handlername}\" returned the following error: \"{reason}\"";
             base.SetParameter("handlername", handlernameParameter);
@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MetadataBindingHandlerExecutionFailureException(System.Exception innerException, string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.METADATA_BINDING_HANDLER_EXECUTION_FAILURE, innerException) {
+        public MetadataBindingHandlerExecutionFailureException(System.Exception innerException, string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.MetadataBindingHandlerExecutionFailure, innerException) {
             // Keep in step with the first constructor.
             this.BaseDescription = "The metadata binding handler \"{handlername}\" returned the following error: \"{reason}\"";
             base.SetParameter("handlername", handlernameParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MetadataBindingHandlerInitializationFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.METADATA_BINDING_HANDLER_INITIALIZATION_FAILURE) {
+        public MetadataBindingHandlerInitializationFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.MetadataBindingHandlerInitializationFailure) {
             // The reason is wrapped in quotes in the message, unlike most other templates here.
             this.BaseDescription = "The initialization of the metadata binding handler failed. \"{reason}\"";
             base.SetParameter("reason", reasonParameter);
@@ -16,7 +16,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MetadataBindingHandlerInitializationFailureException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.METADATA_BINDING_HANDLER_INITIALIZATION_FAILURE, innerException) {
+        public MetadataBindingHandlerInitializationFailureException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.MetadataBindingHandlerInitializationFailure, innerException) {
             // Same template as the constructor above.
             this.BaseDescription = "The initialization of the metadata binding handler failed. \"{reason}\"";
             base.SetParameter("reason", reasonParameter);

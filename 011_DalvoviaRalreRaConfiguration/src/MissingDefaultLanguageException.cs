@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class MissingDefaultLanguageException : ConfigurationException
     {
         public MissingDefaultLanguageException(string valueParameter) :
-            base(ExceptionConstants.ResourceIds.MissingDefaultLanguageException)
+            base(ExceptionConstants.ResourceIds.MissingDefaultLanguage)
         {
             // The "value" key passed to SetParameter must match the {value} placeholder in this
             // text. Renaming one without the other leaves the placeholder unfilled.
@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// cause.
         /// </summary>
         public MissingDefaultLanguageException(System.Exception innerException, string valueParameter) :
-            base(ExceptionConstants.ResourceIds.MissingDefaultLanguageException, innerException)
+            base(ExceptionConstants.ResourceIds.MissingDefaultLanguage, innerException)
         {
             base.BaseDescription = @"You are not allowed to create new object without default language [Default language: {value}]. Please make sure that default language is selected.";
             base.SetParameter("value", valueParameter);

@@ -7,7 +7,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class MissingEDTForFileException : ConfigurationException
     {
         public MissingEDTForFileException(string filenameParameter) :
-            base(ExceptionConstants.ResourceIds.MissingEDTForFileException)
+            base(ExceptionConstants.ResourceIds.MissingEDTForFile)
         {
             // Doubled quotes in this verbatim string produce literal quotes around the name. The
             // {filename} placeholder must match the "filename" key.
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// constructor.
         /// </summary>
         public MissingEDTForFileException(System.Exception innerException, string filenameParameter) :
-            base(ExceptionConstants.ResourceIds.MissingEDTForFileException, innerException)
+            base(ExceptionConstants.ResourceIds.MissingEDTForFile, innerException)
         {
             base.BaseDescription = @"No electronic document type found for file ""{filename}""";
             base.SetParameter("filename", filenameParameter);

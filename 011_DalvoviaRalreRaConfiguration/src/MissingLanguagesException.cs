@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// no joining or separators.
         /// </summary>
         public MissingLanguagesException(string objectParameter, string valueParameter)
-            : base(ExceptionConstants.ResourceIds.MissingLanguagesExceptionid)
+            : base(ExceptionConstants.ResourceIds.MissingLanguages)
         {
             BaseDescription = "You are not allowed to remove languages from the object \"{object}\". The following languages are missing: {value}";
             SetParameter("object", objectParameter);
@@ -26,7 +26,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// other constructor.
         /// </summary>
         public MissingLanguagesException(Exception innerException, string objectParameter, string valueParameter)
-            : base(ExceptionConstants.ResourceIds.MissingLanguagesExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.MissingLanguages, innerException)
         {
             BaseDescription = "You are not allowed to remove languages from the object \"{object}\". The following languages are missing: {value}";
             SetParameter("object", objectParameter);

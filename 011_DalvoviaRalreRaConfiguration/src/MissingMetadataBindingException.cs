@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingMetadataBindingException(string fieldParameter) : base(ExceptionConstants.ResourceIds.MISSING_METADATA_BINDING) {
+        public MissingMetadataBindingException(string fieldParameter) : base(ExceptionConstants.ResourceIds.MissingMetadataBinding) {
             // Single placeholder naming the field that has no binding.
             this.BaseDescription = "There is no metadata binding specified for field \"{field}\"";
             base.SetParameter("field", fieldParameter);
@@ -16,7 +16,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingMetadataBindingException(System.Exception innerException, string fieldParameter) : base(ExceptionConstants.ResourceIds.MISSING_METADATA_BINDING, innerException) {
+        public MissingMetadataBindingException(System.Exception innerException, string fieldParameter) : base(ExceptionConstants.ResourceIds.MissingMetadataBinding, innerException) {
             // Same template and key as the constructor above.
             this.BaseDescription = "There is no metadata binding specified for field \"{field}\"";
             base.SetParameter("field", fieldParameter);

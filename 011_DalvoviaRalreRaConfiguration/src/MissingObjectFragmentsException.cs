@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// The summary shows {object}, and the "object" key here fills that same slot.
         /// </summary>
         public MissingObjectFragmentsException(string objectParameter)
-            : base(ExceptionConstants.ResourceIds.MissingObjectFragmentsExceptionid)
+            : base(ExceptionConstants.ResourceIds.MissingObjectFragments)
         {
             BaseDescription = "The fragments used in a fragment link are missing in the object \"{object}\".";
             SetParameter("object", objectParameter);
@@ -23,7 +23,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Variant with a cause; the template and the "object" key must match.
         /// </summary>
         public MissingObjectFragmentsException(Exception innerException, string objectParameter)
-            : base(ExceptionConstants.ResourceIds.MissingObjectFragmentsExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.MissingObjectFragments, innerException)
         {
             BaseDescription = "The fragments used in a fragment link are missing in the object \"{object}\".";
             SetParameter("object", objectParameter);

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// the instruction is absent.
         /// </summary>
         public MissingProcessingInstructionException(string objectParameter)
-            : base(ExceptionConstants.ResourceIds.MissingProcessingInstructionExceptionid)
+            : base(ExceptionConstants.ResourceIds.MissingProcessingInstruction)
         {
             BaseDescription = "The processing-instruction contains no {object} or is missing.";
             SetParameter("object", objectParameter);
@@ -24,7 +24,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Variant with a cause; the template and the "object" key must match.
         /// </summary>
         public MissingProcessingInstructionException(Exception innerException, string objectParameter)
-            : base(ExceptionConstants.ResourceIds.MissingProcessingInstructionExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.MissingProcessingInstruction, innerException)
         {
             BaseDescription = "The processing-instruction contains no {object} or is missing.";
             SetParameter("object", objectParameter);

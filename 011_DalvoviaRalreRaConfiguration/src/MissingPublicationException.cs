@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// each value lands in the text.
         /// </summary>
         public MissingPublicationException(string objectParameter, string valueParameter)
-            : base(ExceptionConstants.ResourceIds.MissingPublicationExceptionid)
+            : base(ExceptionConstants.ResourceIds.MissingPublication)
         {
             BaseDescription = "The {object} {value} is not attached to a publication or the publication is invalid.";
             SetParameter("object", objectParameter);
@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Variant with a cause; both keys and the template must match the constructor without one.
         /// </summary>
         public MissingPublicationException(Exception innerException, string objectParameter, string valueParameter)
-            : base(ExceptionConstants.ResourceIds.MissingPublicationExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.MissingPublication, innerException)
         {
             BaseDescription = "The {object} {value} is not attached to a publication or the publication is invalid.";
             SetParameter("object", objectParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingReadAccessOnSourceFolderException(string foldercardidParameter, string subfoldercardidParameter) : base(ExceptionConstants.ResourceIds.MISSING_READ_ACCESS_ON_SOURCE_FOLDER) {
+        public MissingReadAccessOnSourceFolderException(string foldercardidParameter, string subfoldercardidParameter) : base(ExceptionConstants.ResourceIds.MissingReadAccessOnSourceFolder) {
             // Both the folder and the offending subfolder card ids are reported, since the failing
             // check may be on a descendant rather than the moved folder.
             this.BaseDescription = "You are missing read access to move the folder or one of its subfolders. [folderc:{foldercardid} subfolderc:{subfoldercardid}]";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingReadAccessOnSourceFolderException(System.Exception innerException, string foldercardidParameter, string subfoldercardidParameter) : base(ExceptionConstants.ResourceIds.MISSING_READ_ACCESS_ON_SOURCE_FOLDER, innerException) {
+        public MissingReadAccessOnSourceFolderException(System.Exception innerException, string foldercardidParameter, string subfoldercardidParameter) : base(ExceptionConstants.ResourceIds.MissingReadAccessOnSourceFolder, innerException) {
             // Same template and keys as the constructor above.
             this.BaseDescription = "You are missing read access to move the folder or one of its subfolders. [folderc:{foldercardid} subfolderc:{subfoldercardid}]";
             base.SetParameter("foldercardid", foldercardidParameter);

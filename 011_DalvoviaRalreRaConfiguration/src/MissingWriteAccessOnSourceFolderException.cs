@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingWriteAccessOnSourceFolderException(string foldercardidParameter, string subfoldercardidParameter) : base(ExceptionConstants.ResourceIds.MISSING_WRITE_ACCESS_ON_SOURCE_FOLDER) {
+        public MissingWriteAccessOnSourceFolderException(string foldercardidParameter, string subfoldercardidParameter) : base(ExceptionConstants.ResourceIds.MissingWriteAccessOnSourceFolder) {
             // Same shape as the read-access variant; only the access kind and resource id differ.
             this.BaseDescription = "You are missing write access to move the folder or one of its subfolders. [folderc:{foldercardid} subfolderc:{subfoldercardid}]";
             base.SetParameter("foldercardid", foldercardidParameter);
@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingWriteAccessOnSourceFolderException(System.Exception innerException, string foldercardidParameter, string subfoldercardidParameter) : base(ExceptionConstants.ResourceIds.MISSING_WRITE_ACCESS_ON_SOURCE_FOLDER, innerException) {
+        public MissingWriteAccessOnSourceFolderException(System.Exception innerException, string foldercardidParameter, string subfoldercardidParameter) : base(ExceptionConstants.ResourceIds.MissingWriteAccessOnSourceFolder, innerException) {
             // Keep in step with the first constructor.
             this.BaseDescription = "You are missing write access to move the folder or one of its subfolders. [folderc:{foldercardid} subfolderc:{subfoldercardid}]";
             base.SetParameter("foldercardid", foldercardidParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingXmlAttributeException(string attributeNameParameter, string elementNameParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.MISSING_XML_ATTRIBUTE) {
+        public MissingXmlAttributeException(string attributeNameParameter, string elementNameParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.MissingXmlAttribute) {
             // Three placeholders, each set below by name; renaming one here means renaming the
             // matching SetParameter key too.
             this.BaseDescription = "The required attribute \"{attributeName}\" was not found on the \"{elementName}\" element in \"{object}\".";
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingXmlAttributeException(System.Exception innerException, string attributeNameParameter, string elementNameParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.MISSING_XML_ATTRIBUTE, innerException) {
+        public MissingXmlAttributeException(System.Exception innerException, string attributeNameParameter, string elementNameParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.MissingXmlAttribute, innerException) {
             // Mirrors the constructor without an inner exception; a change to the template or keys
             // must be made in both places.
             this.BaseDescription = "The required attribute \"{attributeName}\" was not found on the \"{elementName}\" element in \"{object}\".";

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingXmlElementException(string elementNameParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.MISSING_XML_ELEMENT) {
+        public MissingXmlElementException(string elementNameParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.MissingXmlElement) {
             // The placeholder names in braces must match the keys passed to SetParameter below, or
             // the placeholder is left unfilled in the message.
             this.BaseDescription = "The required element \"{elementName}\" was not found in \"{object}\".";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public MissingXmlElementException(System.Exception innerException, string elementNameParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.MISSING_XML_ELEMENT, innerException) {
+        public MissingXmlElementException(System.Exception innerException, string elementNameParameter, string objectParameter) : base(ExceptionConstants.ResourceIds.MissingXmlElement, innerException) {
             // Same template and parameters as the other constructor; only the inner exception
             // differs, so keep both in step when editing the text.
             this.BaseDescription = "The required element \"{elementName}\" was not found in \"{object}\".";

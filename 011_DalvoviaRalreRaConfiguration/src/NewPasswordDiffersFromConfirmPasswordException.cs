@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters, so neither password value is ever placed into the message.
         /// </summary>
         public NewPasswordDiffersFromConfirmPasswordException()
-            : base(ExceptionConstants.ResourceIds.NewPasswordDiffersFromConfirmPasswordExceptionid)
+            : base(ExceptionConstants.ResourceIds.NewPasswordDiffersFromConfirmPassword)
         {
             BaseDescription = "The provided passwords did not match. Please enter the same password in both fields.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public NewPasswordDiffersFromConfirmPasswordException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.NewPasswordDiffersFromConfirmPasswordExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.NewPasswordDiffersFromConfirmPassword, innerException)
         {
             BaseDescription = "The provided passwords did not match. Please enter the same password in both fields.";
         }

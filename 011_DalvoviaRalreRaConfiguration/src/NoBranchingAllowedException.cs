@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// description; this template has no parameters.
         /// </summary>
         public NoBranchingAllowedException()
-            : base(ExceptionConstants.ResourceIds.NoBranchingAllowedExceptionid)
+            : base(ExceptionConstants.ResourceIds.NoBranchingAllowed)
         {
             BaseDescription = "You are not allowed to create a branch on this version.";
         }
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text as the parameterless form, but the cause is kept as the inner exception.
         /// </summary>
         public NoBranchingAllowedException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.NoBranchingAllowedExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.NoBranchingAllowed, innerException)
         {
             BaseDescription = "You are not allowed to create a branch on this version.";
         }

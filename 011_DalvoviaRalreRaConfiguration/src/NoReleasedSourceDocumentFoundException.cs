@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// object is not named.
         /// </summary>
         public NoReleasedSourceDocumentFoundException()
-            : base(ExceptionConstants.ResourceIds.NoReleasedSourceDocumentFoundExceptionid)
+            : base(ExceptionConstants.ResourceIds.NoReleasedSourceDocumentFound)
         {
             BaseDescription = "Translation Management could not be started. No released object found in the source language(s).";
         }
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public NoReleasedSourceDocumentFoundException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.NoReleasedSourceDocumentFoundExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.NoReleasedSourceDocumentFound, innerException)
         {
             BaseDescription = "Translation Management could not be started. No released object found in the source language(s).";
         }

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public NoWriteAccessOnSystemObjectException(string objecttypeParameter, string objectParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.NO_WRITE_ACCESS_ON_OBJECT) {
+        public NoWriteAccessOnSystemObjectException(string objecttypeParameter, string objectParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.NoWriteAccessOnSystemObject) {
             // The object type placeholder is inserted after the word "system", so it should be a
             // noun such as a kind of object.
             this.BaseDescription = "You have no write access to system {objecttype} \"{object}\". {reason}";
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public NoWriteAccessOnSystemObjectException(System.Exception innerException, string objecttypeParameter, string objectParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.NO_WRITE_ACCESS_ON_OBJECT, innerException) {
+        public NoWriteAccessOnSystemObjectException(System.Exception innerException, string objecttypeParameter, string objectParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.NoWriteAccessOnSystemObject, innerException) {
             // Keep template and keys identical to the first constructor.
             this.BaseDescription = "You have no write access to system {objecttype} \"{object}\". {reason}";
             base.SetParameter("objecttype", objecttypeParameter);

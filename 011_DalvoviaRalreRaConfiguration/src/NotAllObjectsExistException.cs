@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the objects missing from the database are not listed.
         /// </summary>
         public NotAllObjectsExistException()
-            : base(ExceptionConstants.ResourceIds.NotAllObjectsExistExceptionid)
+            : base(ExceptionConstants.ResourceIds.NotAllObjectsExist)
         {
             BaseDescription = "Not all objects used in the Baseline exist in the database.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public NotAllObjectsExistException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.NotAllObjectsExistExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.NotAllObjectsExist, innerException)
         {
             BaseDescription = "Not all objects used in the Baseline exist in the database.";
         }

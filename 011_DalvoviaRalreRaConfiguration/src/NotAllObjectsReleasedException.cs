@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// without saying which failed.
         /// </summary>
         public NotAllObjectsReleasedException()
-            : base(ExceptionConstants.ResourceIds.NotAllObjectsReleasedExceptionid)
+            : base(ExceptionConstants.ResourceIds.NotAllObjectsReleased)
         {
             BaseDescription = "Not all objects are released in the source language(s) or in the required resolution.";
         }
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public NotAllObjectsReleasedException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.NotAllObjectsReleasedExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.NotAllObjectsReleased, innerException)
         {
             BaseDescription = "Not all objects are released in the source language(s) or in the required resolution.";
         }

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the objects without a chosen version are not listed.
         /// </summary>
         public NotAllObjectsVersionedException()
-            : base(ExceptionConstants.ResourceIds.NotAllObjectsVersionedExceptionid)
+            : base(ExceptionConstants.ResourceIds.NotAllObjectsVersioned)
         {
             BaseDescription = "There is no version chosen in the Baseline XML for one or more objects.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public NotAllObjectsVersionedException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.NotAllObjectsVersionedExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.NotAllObjectsVersioned, innerException)
         {
             BaseDescription = "There is no version chosen in the Baseline XML for one or more objects.";
         }

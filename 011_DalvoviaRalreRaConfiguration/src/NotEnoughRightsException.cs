@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the missing rights are not named in the message.
         /// </summary>
         public NotEnoughRightsException()
-            : base(ExceptionConstants.ResourceIds.NotEnoughRightsExceptionid)
+            : base(ExceptionConstants.ResourceIds.NotEnoughRights)
         {
             BaseDescription = "You do not have enough rights to start the application.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public NotEnoughRightsException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.NotEnoughRightsExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.NotEnoughRights, innerException)
         {
             BaseDescription = "You do not have enough rights to start the application.";
         }

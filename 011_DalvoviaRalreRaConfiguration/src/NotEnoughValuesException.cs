@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// leaves the braces unfilled in the message.
         /// </summary>
         public NotEnoughValuesException(string fieldParameter)
-            : base(ExceptionConstants.ResourceIds.NotEnoughValuesExceptionid)
+            : base(ExceptionConstants.ResourceIds.NotEnoughValues)
         {
             BaseDescription = "The field \"{field}\" does not have enough values.";
             SetParameter("field", fieldParameter);
@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// first constructor.
         /// </summary>
         public NotEnoughValuesException(Exception innerException, string fieldParameter)
-            : base(ExceptionConstants.ResourceIds.NotEnoughValuesExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.NotEnoughValues, innerException)
         {
             BaseDescription = "The field \"{field}\" does not have enough values.";
             SetParameter("field", fieldParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public ObjectHasBeenReplacedException(string objectParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.OBJECT_HAS_BEEN_REPLACED) {
+        public ObjectHasBeenReplacedException(string objectParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectHasBeenReplaced) {
             // The reason placeholder is appended after the fixed sentence, so it should read as a
             // complete sentence of its own.
             this.BaseDescription = "Unable to complete your request, because the {object} has been replaced with another one. {reason}";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public ObjectHasBeenReplacedException(System.Exception innerException, string objectParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.OBJECT_HAS_BEEN_REPLACED, innerException) {
+        public ObjectHasBeenReplacedException(System.Exception innerException, string objectParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.ObjectHasBeenReplaced, innerException) {
             // Same template and keys as the constructor above.
             this.BaseDescription = "Unable to complete your request, because the {object} has been replaced with another one. {reason}";
             base.SetParameter("object", objectParameter);

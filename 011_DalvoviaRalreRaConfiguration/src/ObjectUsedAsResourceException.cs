@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// v.2".
         /// </summary>
         public ObjectUsedAsResourceException(string objectParameter, string titleParameter, string versionParameter)
-            : base(ExceptionConstants.ResourceIds.ObjectUsedAsResourceExceptionid)
+            : base(ExceptionConstants.ResourceIds.ObjectUsedAsResource)
         {
             BaseDescription = "The object \"{object}\" cannot be deleted, because it is used as a resource on the publication \"{title} v.{version}\".";
             SetParameter("object", objectParameter);
@@ -26,7 +26,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Variant with a cause; all three keys and the template must match the other constructor.
         /// </summary>
         public ObjectUsedAsResourceException(Exception innerException, string objectParameter, string titleParameter, string versionParameter)
-            : base(ExceptionConstants.ResourceIds.ObjectUsedAsResourceExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.ObjectUsedAsResource, innerException)
         {
             BaseDescription = "The object \"{object}\" cannot be deleted, because it is used as a resource on the publication \"{title} v.{version}\".";
             SetParameter("object", objectParameter);

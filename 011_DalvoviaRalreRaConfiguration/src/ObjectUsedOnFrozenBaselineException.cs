@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; neither the object nor the baseline is named.
         /// </summary>
         public ObjectUsedOnFrozenBaselineException()
-            : base(ExceptionConstants.ResourceIds.ObjectUsedOnFrozenBaselineExceptionid)
+            : base(ExceptionConstants.ResourceIds.ObjectUsedOnFrozenBaseline)
         {
             BaseDescription = "The object is used on a frozen Baseline and cannot be deleted.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public ObjectUsedOnFrozenBaselineException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.ObjectUsedOnFrozenBaselineExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.ObjectUsedOnFrozenBaseline, innerException)
         {
             BaseDescription = "The object is used on a frozen Baseline and cannot be deleted.";
         }

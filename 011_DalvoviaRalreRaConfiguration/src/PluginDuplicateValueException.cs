@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// field.
         /// </summary>
         public PluginDuplicateValueException(string pluginnameParameter, string valueParameter, string fieldParameter)
-            : base(ExceptionConstants.ResourceIds.PluginDuplicateValueExceptionid)
+            : base(ExceptionConstants.ResourceIds.PluginDuplicateValue)
         {
             BaseDescription = "The plug-in \"{pluginname}\" encountered the value \"{value}\" more than once for field \"{field}\".";
             SetParameter("pluginname", pluginnameParameter);
@@ -26,7 +26,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Variant with a cause; all three keys and the template must match the other constructor.
         /// </summary>
         public PluginDuplicateValueException(Exception innerException, string pluginnameParameter, string valueParameter, string fieldParameter)
-            : base(ExceptionConstants.ResourceIds.PluginDuplicateValueExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.PluginDuplicateValue, innerException)
         {
             BaseDescription = "The plug-in \"{pluginname}\" encountered the value \"{value}\" more than once for field \"{field}\".";
             SetParameter("pluginname", pluginnameParameter);

@@ -14,7 +14,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// conrefend value.
         /// </summary>
         public PluginMissingConrefBeginException(string pluginnameParameter, string objectParameter, string versionParameter, string languageParameter, string xmlelementnameParameter, string xmlattributevalueParameter, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.PluginMissingConrefBeginExceptionid)
+            : base(ExceptionConstants.ResourceIds.PluginMissingConrefBegin)
         {
             BaseDescription = "The plug-in \"{pluginname}\" returned the following error: The conref range used in object \"{object} v {version} {language}\" on the \"{xmlelementname}\" element is missing a conref attribute; it only contains a conrefend with value \"{xmlattributevalue}\". {reason}";
             SetParameter("pluginname", pluginnameParameter);
@@ -32,7 +32,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// without one.
         /// </summary>
         public PluginMissingConrefBeginException(Exception innerException, string pluginnameParameter, string objectParameter, string versionParameter, string languageParameter, string xmlelementnameParameter, string xmlattributevalueParameter, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.PluginMissingConrefBeginExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.PluginMissingConrefBegin, innerException)
         {
             BaseDescription = "The plug-in \"{pluginname}\" returned the following error: The conref range used in object \"{object} v {version} {language}\" on the \"{xmlelementname}\" element is missing a conref attribute; it only contains a conrefend with value \"{xmlattributevalue}\". {reason}";
             SetParameter("pluginname", pluginnameParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public PreferenceItemAlreadySpecifiedException(string preferenceitemnameParameter) : base(ExceptionConstants.ResourceIds.PREFERENCEITEM_ALREADY_SPECIFIED) {
+        public PreferenceItemAlreadySpecifiedException(string preferenceitemnameParameter) : base(ExceptionConstants.ResourceIds.PreferenceItemAlreadySpecified) {
             // Single placeholder; the key passed to SetParameter must match "preferenceitemname"
             // exactly.
             this.BaseDescription = "The preference item \"{preferenceitemname}\" can only be specified once.";
@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public PreferenceItemAlreadySpecifiedException(System.Exception innerException, string preferenceitemnameParameter) : base(ExceptionConstants.ResourceIds.PREFERENCEITEM_ALREADY_SPECIFIED, innerException) {
+        public PreferenceItemAlreadySpecifiedException(System.Exception innerException, string preferenceitemnameParameter) : base(ExceptionConstants.ResourceIds.PreferenceItemAlreadySpecified, innerException) {
             // Identical to the first constructor apart from the inner exception.
             this.BaseDescription = "The preference item \"{preferenceitemname}\" can only be specified once.";
             base.SetParameter("preferenceitemname", preferenceitemnameParameter);

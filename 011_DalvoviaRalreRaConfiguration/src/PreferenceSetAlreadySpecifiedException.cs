@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public PreferenceSetAlreadySpecifiedException(string preferencesetnameParameter) : base(ExceptionConstants.ResourceIds.PREFERENCESET_ALREADY_SPECIFIED) {
+        public PreferenceSetAlreadySpecifiedException(string preferencesetnameParameter) : base(ExceptionConstants.ResourceIds.PreferenceSetAlreadySpecified) {
             // Single placeholder; the key passed to SetParameter must match "preferencesetname"
             // exactly.
             this.BaseDescription = "The preference set \"{preferencesetname}\" can only be specified once.";
@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public PreferenceSetAlreadySpecifiedException(System.Exception innerException, string preferencesetnameParameter) : base(ExceptionConstants.ResourceIds.PREFERENCESET_ALREADY_SPECIFIED, innerException) {
+        public PreferenceSetAlreadySpecifiedException(System.Exception innerException, string preferencesetnameParameter) : base(ExceptionConstants.ResourceIds.PreferenceSetAlreadySpecified, innerException) {
             // Identical to the first constructor apart from the inner exception.
             this.BaseDescription = "The preference set \"{preferencesetname}\" can only be specified once.";
             base.SetParameter("preferencesetname", preferencesetnameParameter);

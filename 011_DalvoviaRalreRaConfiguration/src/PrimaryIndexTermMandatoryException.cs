@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; one fixed text covers every missing primary term.
         /// </summary>
         public PrimaryIndexTermMandatoryException()
-            : base(ExceptionConstants.ResourceIds.PrimaryIndexTermMandatoryExceptionid)
+            : base(ExceptionConstants.ResourceIds.PrimaryIndexTermMandatory)
         {
             BaseDescription = "The primary Index term is mandatory.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public PrimaryIndexTermMandatoryException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.PrimaryIndexTermMandatoryExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.PrimaryIndexTermMandatory, innerException)
         {
             BaseDescription = "The primary Index term is mandatory.";
         }

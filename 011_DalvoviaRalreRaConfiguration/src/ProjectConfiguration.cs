@@ -22,7 +22,6 @@ using Dalvovia.RalreRa.Configuration.Setup.Privilege;
 using Dalvovia.RalreRa.Configuration.Setup.Search;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
 using Dalvovia.Utilities.Logging;
-using Dalvovia.Utilities.Logging.Exceptions;
 using Dalvovia.Utilities.Logging.Tokens;
 
 namespace Dalvovia.RalreRa.Configuration
@@ -194,8 +193,8 @@ namespace Dalvovia.RalreRa.Configuration
 
       AppDir = RegistrySetup["AppDir", ""];
       DataDir = RegistrySetup["DataDir", ""];
-      // With an empty AppDir this yields the relative path "Plugins\".
-      PluginDir = Path.Combine(AppDir, @"Plugins\");
+      // With an empty AppDir this yields the relative path "Plugins" and a separator.
+      PluginDir = Path.Combine(AppDir, "Plugins" + Path.DirectorySeparatorChar);
 
       LogService.Info($"Finished initializing ProjectConfiguration for '{ApplicationName}'.");
       Log();
@@ -268,7 +267,7 @@ namespace Dalvovia.RalreRa.Configuration
       
       AppDir = fileSystemOptions.Value.AppDir;
       DataDir = fileSystemOptions.Value.DataDir;
-      PluginDir = Path.Combine(AppDir, @"Plugins\");
+      PluginDir = Path.Combine(AppDir, "Plugins" + Path.DirectorySeparatorChar);
 
       Log();
 

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public PublicationNotDeployedException(string objectNameParameter) : base(ExceptionConstants.ResourceIds.PUBLICATION_NOT_DEPLOYED) {
+        public PublicationNotDeployedException(string objectNameParameter) : base(ExceptionConstants.ResourceIds.PublicationNotDeployed) {
             // Only publications that are deployed may be unpublished.
             this.BaseDescription = "You are not allowed to unpublish publication \"{objectName}\", because it is not deployed.";
             base.SetParameter("objectName", objectNameParameter);
@@ -16,7 +16,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public PublicationNotDeployedException(System.Exception innerException, string objectNameParameter) : base(ExceptionConstants.ResourceIds.PUBLICATION_NOT_DEPLOYED, innerException) {
+        public PublicationNotDeployedException(System.Exception innerException, string objectNameParameter) : base(ExceptionConstants.ResourceIds.PublicationNotDeployed, innerException) {
             // Identical to the first constructor apart from the inner exception.
             this.BaseDescription = "You are not allowed to unpublish publication \"{objectName}\", because it is not deployed.";
             base.SetParameter("objectName", objectNameParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class ResolvingFormMetadataFailedException : ConfigurationException
     {
         public ResolvingFormMetadataFailedException(string formidParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingFormMetadataFailedException)
+            base(ExceptionConstants.ResourceIds.ResolvingFormMetadataFailed)
         {
             // The placeholder uses lowercase "formid", consistent with the other form definition
             // exceptions. The reason is appended unquoted.
@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same template and two parameters, plus the inner exception.
         /// </summary>
         public ResolvingFormMetadataFailedException(System.Exception innerException, string formidParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingFormMetadataFailedException, innerException)
+            base(ExceptionConstants.ResourceIds.ResolvingFormMetadataFailed, innerException)
         {
             base.BaseDescription = @"An error occurred while resolving metadata for the form ""{formid}"". {reason}";
             base.SetParameter("formid", formidParameter);

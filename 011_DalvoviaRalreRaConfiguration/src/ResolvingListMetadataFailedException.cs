@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class ResolvingListMetadataFailedException : ConfigurationException
     {
         public ResolvingListMetadataFailedException(string listidParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingListMetadataFailedException)
+            base(ExceptionConstants.ResourceIds.ResolvingListMetadataFailed)
         {
             // Both {listid} and {reason} must match their SetParameter keys. The reason is
             // appended as unquoted free text.
@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Inner-exception form. It sets the same two parameters in the same order.
         /// </summary>
         public ResolvingListMetadataFailedException(System.Exception innerException, string listidParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingListMetadataFailedException, innerException)
+            base(ExceptionConstants.ResourceIds.ResolvingListMetadataFailed, innerException)
         {
             base.BaseDescription = @"An error occurred while resolving metadata for the list ""{listid}"". {reason}";
             base.SetParameter("listid", listidParameter);

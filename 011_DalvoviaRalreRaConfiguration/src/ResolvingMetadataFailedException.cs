@@ -7,7 +7,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class ResolvingMetadataFailedException : ConfigurationException
     {
         public ResolvingMetadataFailedException(string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingMetadataFailedException)
+            base(ExceptionConstants.ResourceIds.ResolvingMetadataFailed)
         {
             // {reason} is appended unquoted, unlike LoadingMetadataConfigurationFailedException,
             // which quotes it.
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same message, with the underlying failure kept as the inner exception.
         /// </summary>
         public ResolvingMetadataFailedException(System.Exception innerException, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingMetadataFailedException, innerException)
+            base(ExceptionConstants.ResourceIds.ResolvingMetadataFailed, innerException)
         {
             base.BaseDescription = @"An error occurred while resolving metadata. {reason}";
             base.SetParameter("reason", reasonParameter);

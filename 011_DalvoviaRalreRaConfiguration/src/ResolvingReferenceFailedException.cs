@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class ResolvingReferenceFailedException : ConfigurationException
     {
         public ResolvingReferenceFailedException(string referenceParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingReferenceFailedException)
+            base(ExceptionConstants.ResourceIds.ResolvingReferenceFailed)
         {
             // The placeholder name must stay equal to the "reference" key set below.
             base.BaseDescription = @"Resolving reference for ""{reference}"" failed.";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Inner-exception form. It has the same description and parameter.
         /// </summary>
         public ResolvingReferenceFailedException(System.Exception innerException, string referenceParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingReferenceFailedException, innerException)
+            base(ExceptionConstants.ResourceIds.ResolvingReferenceFailed, innerException)
         {
             base.BaseDescription = @"Resolving reference for ""{reference}"" failed.";
             base.SetParameter("reference", referenceParameter);

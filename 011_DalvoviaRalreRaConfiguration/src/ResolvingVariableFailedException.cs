@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class ResolvingVariableFailedException : ConfigurationException
     {
         public ResolvingVariableFailedException(string nameParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingVariableFailedException)
+            base(ExceptionConstants.ResourceIds.ResolvingVariableFailed)
         {
             // Both {name} and {reason} need matching SetParameter keys. Adding a placeholder
             // requires another SetParameter call in both constructors.
@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Inner-exception form. It sets the same two parameters in the same order.
         /// </summary>
         public ResolvingVariableFailedException(System.Exception innerException, string nameParameter, string reasonParameter) :
-            base(ExceptionConstants.ResourceIds.ResolvingVariableFailedException, innerException)
+            base(ExceptionConstants.ResourceIds.ResolvingVariableFailed, innerException)
         {
             base.BaseDescription = @"An error occurred while resolving the variable ""{name}"". {reason}";
             base.SetParameter("name", nameParameter);

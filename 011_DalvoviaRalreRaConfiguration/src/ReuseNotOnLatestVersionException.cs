@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; neither the topic nor its versions are named.
         /// </summary>
         public ReuseNotOnLatestVersionException()
-            : base(ExceptionConstants.ResourceIds.ReuseNotOnLatestVersionExceptionid)
+            : base(ExceptionConstants.ResourceIds.ReuseNotOnLatestVersion)
         {
             BaseDescription = "Element reuse may only be started from the latest version of a library topic.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public ReuseNotOnLatestVersionException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.ReuseNotOnLatestVersionExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.ReuseNotOnLatestVersion, innerException)
         {
             BaseDescription = "Element reuse may only be started from the latest version of a library topic.";
         }

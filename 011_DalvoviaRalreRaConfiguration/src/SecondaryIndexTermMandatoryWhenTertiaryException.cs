@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// without one.
         /// </summary>
         public SecondaryIndexTermMandatoryWhenTertiaryException()
-            : base(ExceptionConstants.ResourceIds.SecondaryIndexTermMandatoryWhenTertiaryExceptionid)
+            : base(ExceptionConstants.ResourceIds.SecondaryIndexTermMandatoryWhenTertiary)
         {
             BaseDescription = "Secondary index term mandatory when a tertiary term is set.";
         }
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public SecondaryIndexTermMandatoryWhenTertiaryException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.SecondaryIndexTermMandatoryWhenTertiaryExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.SecondaryIndexTermMandatoryWhenTertiary, innerException)
         {
             BaseDescription = "Secondary index term mandatory when a tertiary term is set.";
         }

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// no folders or groups are named.
         /// </summary>
         public SecurityRuleViolatedInParentFolderException()
-            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInParentFolderExceptionid)
+            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInParentFolder)
         {
             BaseDescription = "Granting read access to user groups that have no read access on the parent folder is not allowed. The read access on the subfolder must be the same or stronger than the read access on the parent folder.";
         }
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public SecurityRuleViolatedInParentFolderException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInParentFolderExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInParentFolder, innerException)
         {
             BaseDescription = "Granting read access to user groups that have no read access on the parent folder is not allowed. The read access on the subfolder must be the same or stronger than the read access on the parent folder.";
         }

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// and folders are not named.
         /// </summary>
         public SecurityRuleViolatedInSubFoldersException()
-            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInSubFoldersExceptionid)
+            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInSubFolders)
         {
             BaseDescription = "Revoking read access is not allowed: One or more subfolders have granted read access to this user group. Please revoke the read access on the subfolders first.";
         }
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public SecurityRuleViolatedInSubFoldersException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInSubFoldersExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInSubFolders, innerException)
         {
             BaseDescription = "Revoking read access is not allowed: One or more subfolders have granted read access to this user group. Please revoke the read access on the subfolders first.";
         }

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; neither the source nor the target folder is named.
         /// </summary>
         public SecurityRuleViolatedInTargetFolderException()
-            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInTargetFolderExceptionid)
+            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInTargetFolder)
         {
             BaseDescription = "You cannot move the object: the target folder security settings are conflicting with the ones of the source folder.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public SecurityRuleViolatedInTargetFolderException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInTargetFolderExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedInTargetFolder, innerException)
         {
             BaseDescription = "You cannot move the object: the target folder security settings are conflicting with the ones of the source folder.";
         }

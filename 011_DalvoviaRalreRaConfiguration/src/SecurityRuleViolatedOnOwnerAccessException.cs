@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the owner and the object are not named.
         /// </summary>
         public SecurityRuleViolatedOnOwnerAccessException()
-            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedOnOwnerAccessExceptionid)
+            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedOnOwnerAccess)
         {
             BaseDescription = "Owner should have read access on the object.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public SecurityRuleViolatedOnOwnerAccessException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedOnOwnerAccessExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.SecurityRuleViolatedOnOwnerAccess, innerException)
         {
             BaseDescription = "Owner should have read access on the object.";
         }

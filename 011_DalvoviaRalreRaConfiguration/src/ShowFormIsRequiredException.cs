@@ -7,7 +7,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class ShowFormIsRequiredException : ConfigurationException
     {
         public ShowFormIsRequiredException() :
-            base(ExceptionConstants.ResourceIds.ShowFormIsRequiredException)
+            base(ExceptionConstants.ResourceIds.ShowFormIsRequired)
         {
             // No placeholders, so no SetParameter call is needed.
             base.BaseDescription = @"Showing a property window is required.";
@@ -16,7 +16,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Inner-exception form of the same fixed message.
         /// </summary>
         public ShowFormIsRequiredException(System.Exception innerException) :
-            base(ExceptionConstants.ResourceIds.ShowFormIsRequiredException, innerException)
+            base(ExceptionConstants.ResourceIds.ShowFormIsRequired, innerException)
         {
             base.BaseDescription = @"Showing a property window is required.";
         }

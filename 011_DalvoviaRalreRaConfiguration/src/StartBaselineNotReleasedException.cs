@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the baseline is not named in the message.
         /// </summary>
         public StartBaselineNotReleasedException()
-            : base(ExceptionConstants.ResourceIds.StartBaselineNotReleasedExceptionid)
+            : base(ExceptionConstants.ResourceIds.StartBaselineNotReleased)
         {
             BaseDescription = "The given StartBaseline is not released.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public StartBaselineNotReleasedException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.StartBaselineNotReleasedExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.StartBaselineNotReleased, innerException)
         {
             BaseDescription = "The given StartBaseline is not released.";
         }

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// as the real errors.
         /// </summary>
         public SuccessfullyLoggedOutException()
-            : base(ExceptionConstants.ResourceIds.SuccessfullyLoggedOutExceptionid)
+            : base(ExceptionConstants.ResourceIds.SuccessfullyLoggedOut)
         {
             BaseDescription = "You have successfully been logged out.";
         }
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public SuccessfullyLoggedOutException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.SuccessfullyLoggedOutExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.SuccessfullyLoggedOut, innerException)
         {
             BaseDescription = "You have successfully been logged out.";
         }

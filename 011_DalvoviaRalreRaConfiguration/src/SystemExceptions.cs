@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// </summary>
         public MissingOperatorException(string tokenParameter, string positionParameter,
             string conditionparselocationParameter)
-            : base(ExceptionConstants.ResourceIds.ConfigurationMissingOperatorException)
+            : base(ExceptionConstants.ResourceIds.MissingOperator)
         {
             // The placeholder names in this template must match the keys passed to SetParameter
             // below, letter for letter. A placeholder with no matching parameter, or a key with no
@@ -37,7 +37,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// </summary>
         public MissingOperatorException(System.Exception innerException, string tokenParameter,
             string positionParameter, string conditionparselocationParameter)
-            : base(ExceptionConstants.ResourceIds.ConfigurationMissingOperatorException, innerException)
+            : base(ExceptionConstants.ResourceIds.MissingOperator, innerException)
         {
             // This template is a copy of the one in the first constructor and must stay identical
             // to it. Otherwise the same error would read differently depending on whether an inner
@@ -56,14 +56,14 @@ namespace Dalvovia.RalreRa.Configuration
         /// file not found." gives "Initialization failed. Config file not found."
         /// </summary>
         public InitializationFailureException(string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.InitializationFailureException)
+            : base(ExceptionConstants.ResourceIds.InitializationFailure)
         {
             base.BaseDescription = "Initialization failed. {reason}";
             base.SetParameter("reason", reasonParameter);
         }
 
         public InitializationFailureException(System.Exception innerException, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.InitializationFailureException, innerException)
+            : base(ExceptionConstants.ResourceIds.InitializationFailure, innerException)
         {
             base.BaseDescription = "Initialization failed. {reason}";
             base.SetParameter("reason", reasonParameter);
@@ -81,7 +81,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// constructor adds exactly one entry per instance.
         /// </summary>
         public NoVersionSelectedException(string objectParameter, RelatedInfoLogical relatedInfoLogical)
-            : base(ExceptionConstants.ResourceIds.NoVersionSelectedException)
+            : base(ExceptionConstants.ResourceIds.NoVersionSelected)
         {
             // BaseDescription is assigned in the constructor body, after the base constructor has
             // already run with the resource id. Anything the base constructor derives from the
@@ -93,7 +93,7 @@ namespace Dalvovia.RalreRa.Configuration
 
         public NoVersionSelectedException(System.Exception innerException, string objectParameter,
             RelatedInfoLogical relatedInfoLogical)
-            : base(ExceptionConstants.ResourceIds.NoVersionSelectedException, innerException)
+            : base(ExceptionConstants.ResourceIds.NoVersionSelected, innerException)
         {
             base.BaseDescription = "No version selected for object \"{object}\".";
             base.SetParameter("object", objectParameter);
@@ -109,7 +109,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// </summary>
         public ObjectMissingException(string objectParameter, string versionParameter, string languageParameter,
             string resolutionParameter, RelatedInfoLanguageIncomplete relatedInfoLanguageIncomplete)
-            : base(ExceptionConstants.ResourceIds.ObjectMissingException)
+            : base(ExceptionConstants.ResourceIds.ObjectMissing)
         {
             // The four parts are joined with spaces and a literal "v" before the version. For
             // example, object "A1", version "2", language "en" and resolution "High" render as "A1
@@ -125,7 +125,7 @@ namespace Dalvovia.RalreRa.Configuration
         public ObjectMissingException(System.Exception innerException, string objectParameter,
             string versionParameter, string languageParameter, string resolutionParameter,
             RelatedInfoLanguageIncomplete relatedInfoLanguageIncomplete)
-            : base(ExceptionConstants.ResourceIds.ObjectMissingException, innerException)
+            : base(ExceptionConstants.ResourceIds.ObjectMissing, innerException)
         {
             base.BaseDescription = "The object \"{object} v {version} {language} {resolution}\" is not available in the Repository.";
             base.SetParameter("object", objectParameter);
@@ -144,7 +144,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// </summary>
         public ObjectNotReleasedException(string objectParameter, string versionParameter, string languageParameter,
             string resolutionParameter, string statusParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus)
-            : base(ExceptionConstants.ResourceIds.ObjectNotReleasedException)
+            : base(ExceptionConstants.ResourceIds.ObjectNotReleased)
         {
             // The status is quoted separately from the object identity, so a status value
             // containing spaces still reads as one item.
@@ -159,7 +159,7 @@ namespace Dalvovia.RalreRa.Configuration
 
         public ObjectNotReleasedException(System.Exception innerException, string objectParameter, string versionParameter, string languageParameter, 
             string resolutionParameter, string statusParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus)
-            : base(ExceptionConstants.ResourceIds.ObjectNotReleasedException, innerException)
+            : base(ExceptionConstants.ResourceIds.ObjectNotReleased, innerException)
         {
             base.BaseDescription = "The object \"{object} v {version} {language} {resolution}\" is not released, its current status is \"{status}\".";
             base.SetParameter("object", objectParameter);
@@ -176,7 +176,7 @@ namespace Dalvovia.RalreRa.Configuration
         public InvalidAccordingToDTDException(string objectParameter, string versionParameter, string languageParameter,
             string parseerrorParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, 
             RelatedInfoXmlParseError relatedInfoXmlParseError)
-            : base(ExceptionConstants.ResourceIds.InvalidAccordingToDTDException)
+            : base(ExceptionConstants.ResourceIds.InvalidAccordingToDTD)
         {
             // This template omits the resolution, even though the missing-object and unreleased
             // templates include it. The parse error text appears in parentheses at the end.
@@ -195,7 +195,7 @@ namespace Dalvovia.RalreRa.Configuration
         public InvalidAccordingToDTDException(System.Exception innerException, string objectParameter,
             string versionParameter, string languageParameter, string parseerrorParameter, 
             RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, RelatedInfoXmlParseError relatedInfoXmlParseError)
-            : base(ExceptionConstants.ResourceIds.InvalidAccordingToDTDException, innerException)
+            : base(ExceptionConstants.ResourceIds.InvalidAccordingToDTD, innerException)
         {
             base.BaseDescription = "The object \"{object} v {version} {language}\" is invalid against its DTD. ({parseerror})";
             base.SetParameter("object", objectParameter);
@@ -212,7 +212,7 @@ namespace Dalvovia.RalreRa.Configuration
         public VariableNotResolvedException(string variableParameter, string objectParameter, string versionParameter,
             string languageParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, 
             RelatedInfoVariable relatedInfoVariable)
-            : base(ExceptionConstants.ResourceIds.VariableNotResolvedException)
+            : base(ExceptionConstants.ResourceIds.VariableNotResolved)
         {
             // The variable, conref, hyperlink and link exceptions share this sentence shape: item
             // name, then the object identity without a resolution.
@@ -230,7 +230,7 @@ namespace Dalvovia.RalreRa.Configuration
         public VariableNotResolvedException(System.Exception innerException, string variableParameter,
             string objectParameter, string versionParameter, string languageParameter, 
             RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, RelatedInfoVariable relatedInfoVariable)
-            : base(ExceptionConstants.ResourceIds.VariableNotResolvedException, innerException)
+            : base(ExceptionConstants.ResourceIds.VariableNotResolved, innerException)
         {
             base.BaseDescription = "The variable \"{variable}\" used in object \"{object} v {version} {language}\" could not be resolved.";
             base.SetParameter("variable", variableParameter);
@@ -246,7 +246,7 @@ namespace Dalvovia.RalreRa.Configuration
     {
         public ConrefNotResolvedException(string conrefParameter, string objectParameter, string versionParameter,
             string languageParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, RelatedInfoConRef relatedInfoConRef)
-            : base(ExceptionConstants.ResourceIds.ConrefNotResolvedException)
+            : base(ExceptionConstants.ResourceIds.ConrefNotResolved)
         {
             // The conref value is placed inside quotes as given. Any quotes within it are not
             // escaped by this template.
@@ -262,7 +262,7 @@ namespace Dalvovia.RalreRa.Configuration
         public ConrefNotResolvedException(System.Exception innerException, string conrefParameter,
             string objectParameter, string versionParameter, string languageParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, 
             RelatedInfoConRef relatedInfoConRef)
-            : base(ExceptionConstants.ResourceIds.ConrefNotResolvedException, innerException)
+            : base(ExceptionConstants.ResourceIds.ConrefNotResolved, innerException)
         {
             base.BaseDescription = "The conref \"{conref}\" used in object \"{object} v {version} {language}\" could not be resolved.";
             base.SetParameter("conref", conrefParameter);
@@ -279,7 +279,7 @@ namespace Dalvovia.RalreRa.Configuration
         public HyperlinkTargetMissingException(string hyperlinkParameter, string objectParameter,
             string versionParameter, string languageParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, 
             RelatedInfoHyperlink relatedInfoHyperlink)
-            : base(ExceptionConstants.ResourceIds.HyperlinkTargetMissingException)
+            : base(ExceptionConstants.ResourceIds.HyperlinkTargetMissing)
         {
             // Hyperlink and link are separate exception types with separate resource ids, even
             // though their templates differ only in the label word.
@@ -295,7 +295,7 @@ namespace Dalvovia.RalreRa.Configuration
         public HyperlinkTargetMissingException(System.Exception innerException, string hyperlinkParameter,
             string objectParameter, string versionParameter, string languageParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, 
             RelatedInfoHyperlink relatedInfoHyperlink)
-            : base(ExceptionConstants.ResourceIds.HyperlinkTargetMissingException, innerException)
+            : base(ExceptionConstants.ResourceIds.HyperlinkTargetMissing, innerException)
         {
             base.BaseDescription = "The hyperlink \"{hyperlink}\" used in object \"{object} v {version} {language}\" could not be resolved.";
             base.SetParameter("hyperlink", hyperlinkParameter);
@@ -311,7 +311,7 @@ namespace Dalvovia.RalreRa.Configuration
     {
         public LinkTargetMissingException(string linkParameter, string objectParameter, string versionParameter,
             string languageParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, RelatedInfoLink relatedInfoLink)
-            : base(ExceptionConstants.ResourceIds.LinkTargetMissingException)
+            : base(ExceptionConstants.ResourceIds.LinkTargetMissing)
         {
             // Like the hyperlink variant, this records the unresolved reference together with the
             // object that uses it.
@@ -327,7 +327,7 @@ namespace Dalvovia.RalreRa.Configuration
         public LinkTargetMissingException(System.Exception innerException, string linkParameter,
             string objectParameter, string versionParameter, string languageParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, 
             RelatedInfoLink relatedInfoLink)
-            : base(ExceptionConstants.ResourceIds.LinkTargetMissingException, innerException)
+            : base(ExceptionConstants.ResourceIds.LinkTargetMissing, innerException)
         {
             base.BaseDescription = "The link \"{link}\" used in object \"{object} v {version} {language}\" could not be resolved.";
             base.SetParameter("link", linkParameter);
@@ -349,7 +349,7 @@ namespace Dalvovia.RalreRa.Configuration
         public DuplicateVariableAssignmentInPublicationException(string variableParameter, string objectParameter,
             string versionParameter, string languageParameter, RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, 
             RelatedInfoVariable relatedInfoVariable)
-            : base(ExceptionConstants.ResourceIds.DuplicateVariableAssignmentInPublicationException)
+            : base(ExceptionConstants.ResourceIds.DuplicateVariableAssignmentInPublication)
         {
             // In this template the opening quote comes before the word "object". The rendered text
             // therefore reads "object A1 v 2 en" inside the quotes, unlike the other templates,
@@ -366,7 +366,7 @@ namespace Dalvovia.RalreRa.Configuration
         public DuplicateVariableAssignmentInPublicationException(System.Exception innerException,
             string variableParameter, string objectParameter, string versionParameter, string languageParameter,
             RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus, RelatedInfoVariable relatedInfoVariable)
-            : base(ExceptionConstants.ResourceIds.DuplicateVariableAssignmentInPublicationException, innerException)
+            : base(ExceptionConstants.ResourceIds.DuplicateVariableAssignmentInPublication, innerException)
         {
             base.BaseDescription = "The value for variable \"{variable}\" assigned in \"object {object} v {version} {language}\" is also assigned elsewhere.";
             base.SetParameter("variable", variableParameter);
@@ -381,7 +381,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class PublicationIsValidReleaseCandidateException : ConfigurationException
     {
         public PublicationIsValidReleaseCandidateException()
-            : base(ExceptionConstants.ResourceIds.PublicationIsValidReleaseCandidateException)
+            : base(ExceptionConstants.ResourceIds.PublicationIsValidReleaseCandidate)
         {
             // This type takes no parameters, and its text states a positive result rather than a
             // failure. It lets the outcome travel through the same message and resource channel as
@@ -390,7 +390,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public PublicationIsValidReleaseCandidateException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.PublicationIsValidReleaseCandidateException, innerException)
+            : base(ExceptionConstants.ResourceIds.PublicationIsValidReleaseCandidate, innerException)
         {
             base.BaseDescription = "This publication is a valid release candidate.";
         }
@@ -399,7 +399,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class PublicationIsDraftException : ConfigurationException
     {
         public PublicationIsDraftException()
-            : base(ExceptionConstants.ResourceIds.PublicationIsDraftException)
+            : base(ExceptionConstants.ResourceIds.PublicationIsDraft)
         {
             // This is a parameterless status notice. Its text is fixed, and only the resource id
             // distinguishes it.
@@ -407,7 +407,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public PublicationIsDraftException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.PublicationIsDraftException, innerException)
+            : base(ExceptionConstants.ResourceIds.PublicationIsDraft, innerException)
         {
             base.BaseDescription = "This publication is a draft.";
         }
@@ -416,7 +416,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class PublicationContainsNoStatusReportException : ConfigurationException
     {
         public PublicationContainsNoStatusReportException()
-            : base(ExceptionConstants.ResourceIds.PublicationContainsNoStatusReportException)
+            : base(ExceptionConstants.ResourceIds.PublicationContainsNoStatusReport)
         {
             // This is a fixed-text notice with no placeholders, so nothing needs to match
             // SetParameter keys.
@@ -424,7 +424,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public PublicationContainsNoStatusReportException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.PublicationContainsNoStatusReportException, innerException)
+            : base(ExceptionConstants.ResourceIds.PublicationContainsNoStatusReport, innerException)
         {
             base.BaseDescription = "This publication contains no status report.";
         }
@@ -438,7 +438,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// </summary>
         public ResolutionUnavailableException(string objectParameter, string versionParameter, string languageParameter, 
             string resolutionParameter)
-            : base(ExceptionConstants.ResourceIds.ResolutionUnavailableException)
+            : base(ExceptionConstants.ResourceIds.ResolutionUnavailable)
         {
             // This is the same identity quadruple as the missing-object template, but the text
             // says "Image". It attaches no related info.
@@ -451,7 +451,7 @@ namespace Dalvovia.RalreRa.Configuration
 
         public ResolutionUnavailableException(System.Exception innerException, string objectParameter,
             string versionParameter, string languageParameter, string resolutionParameter)
-            : base(ExceptionConstants.ResourceIds.ResolutionUnavailableException, innerException)
+            : base(ExceptionConstants.ResourceIds.ResolutionUnavailable, innerException)
         {
             base.BaseDescription = "Image \"{object} v {version} {language} {resolution}\" is unavailable.";
             base.SetParameter("object", objectParameter);
@@ -466,7 +466,7 @@ namespace Dalvovia.RalreRa.Configuration
         public DuplicateKeyDefinitionInPublicationException(
             string keyParameter, string objectParameter, string versionParameter, string languageParameter,
             RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus)
-            : base(ExceptionConstants.ResourceIds.DuplicateKeyDefinitionInPublicationException)
+            : base(ExceptionConstants.ResourceIds.DuplicateKeyDefinitionInPublication)
         {
             // This uses the same quoted-"object" sentence shape as the duplicate variable
             // exception. Unlike that one, it attaches only the language entry and no further
@@ -482,7 +482,7 @@ namespace Dalvovia.RalreRa.Configuration
         public DuplicateKeyDefinitionInPublicationException(System.Exception innerException, string keyParameter, 
             string objectParameter, string versionParameter, string languageParameter,
             RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus)
-            : base(ExceptionConstants.ResourceIds.DuplicateKeyDefinitionInPublicationException, innerException)
+            : base(ExceptionConstants.ResourceIds.DuplicateKeyDefinitionInPublication, innerException)
         {
             base.BaseDescription = "The value for key definition \"{key}\" assigned in \"object {object} v {version} {language}\" is also assigned elsewhere.";
             base.SetParameter("key", keyParameter);
@@ -496,7 +496,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class StatusReportException : ConfigurationException
     {
         public StatusReportException()
-            : base(ExceptionConstants.ResourceIds.StatusReportException)
+            : base(ExceptionConstants.ResourceIds.StatusReport)
         {
             // This begins the group of status-report notices. Each is parameterless and carries a
             // fixed explanatory sentence for the report reader.
@@ -504,7 +504,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public StatusReportException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.StatusReportException, innerException)
+            : base(ExceptionConstants.ResourceIds.StatusReport, innerException)
         {
             base.BaseDescription = "This report contains only information about the objects used in this output.";
         }
@@ -513,7 +513,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class StatusReportSharedBaselineException : ConfigurationException
     {
         public StatusReportSharedBaselineException()
-            : base(ExceptionConstants.ResourceIds.StatusReportSharedBaselineException)
+            : base(ExceptionConstants.ResourceIds.StatusReportSharedBaseline)
         {
             // This explains why objects outside this output can still block its release when the
             // Baseline is shared.
@@ -521,7 +521,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public StatusReportSharedBaselineException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.StatusReportSharedBaselineException, innerException)
+            : base(ExceptionConstants.ResourceIds.StatusReportSharedBaseline, innerException)
         {
             base.BaseDescription = "The Baseline is shared with other publications. Draft objects that are part of the Baseline but not included in this output will prevent the release of this output.";
         }
@@ -530,7 +530,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class StatusReportDifferentResolutionException : ConfigurationException
     {
         public StatusReportDifferentResolutionException()
-            : base(ExceptionConstants.ResourceIds.StatusReportDifferentResolutionException)
+            : base(ExceptionConstants.ResourceIds.StatusReportDifferentResolution)
         {
             // The text contrasts the resolution used in the output with the publication's working
             // resolution. No resolution values are passed in, so the message names neither one.
@@ -538,7 +538,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public StatusReportDifferentResolutionException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.StatusReportDifferentResolutionException, innerException)
+            : base(ExceptionConstants.ResourceIds.StatusReportDifferentResolution, innerException)
         {
             base.BaseDescription = "The resolution used in the output format differs from the working resolution of the publication. Draft images in the working resolution will prevent the release of this output.";
         }
@@ -547,7 +547,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class StatusReportDifferentLanguageException : ConfigurationException
     {
         public StatusReportDifferentLanguageException()
-            : base(ExceptionConstants.ResourceIds.StatusReportDifferentLanguageException)
+            : base(ExceptionConstants.ResourceIds.StatusReportDifferentLanguage)
         {
             // As with the resolution notice, no language value is carried. The sentence is
             // generic.
@@ -555,7 +555,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public StatusReportDifferentLanguageException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.StatusReportDifferentLanguageException, innerException)
+            : base(ExceptionConstants.ResourceIds.StatusReportDifferentLanguage, innerException)
         {
             base.BaseDescription = "The working language of the publication is not used in the output. Draft objects in the working language will prevent the release of this output.";
         }
@@ -568,7 +568,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class StatusReportCondionalFilteringException : ConfigurationException
     {
         public StatusReportCondionalFilteringException()
-            : base(ExceptionConstants.ResourceIds.StatusReportCondionalFilteringException)
+            : base(ExceptionConstants.ResourceIds.StatusReportCondionalFiltering)
         {
             // This notice tells the reader that filtered-out draft objects still count against
             // release.
@@ -576,7 +576,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public StatusReportCondionalFilteringException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.StatusReportCondionalFilteringException, innerException)
+            : base(ExceptionConstants.ResourceIds.StatusReportCondionalFiltering, innerException)
         {
             base.BaseDescription = "Conditional filtering removed some objects from this output. Draft objects not included in this output will prevent the release of this output.";
         }
@@ -585,7 +585,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class StoreResultInvalidContextException : ConfigurationException
     {
         public StoreResultInvalidContextException()
-            : base(ExceptionConstants.ResourceIds.StoreResultInvalidContextException)
+            : base(ExceptionConstants.ResourceIds.StoreResultInvalidContext)
         {
             // The three store-result exceptions share the prefix "Unable to store the result:" and
             // differ only in the reason that follows. None of them records which context, file or
@@ -594,7 +594,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public StoreResultInvalidContextException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.StoreResultInvalidContextException, innerException)
+            : base(ExceptionConstants.ResourceIds.StoreResultInvalidContext, innerException)
         {
             base.BaseDescription = "Unable to store the result: Invalid context.";
         }
@@ -603,14 +603,14 @@ namespace Dalvovia.RalreRa.Configuration
     internal class StoreResultInvalidFileException : ConfigurationException
     {
         public StoreResultInvalidFileException()
-            : base(ExceptionConstants.ResourceIds.StoreResultInvalidFileException)
+            : base(ExceptionConstants.ResourceIds.StoreResultInvalidFile)
         {
             // The fixed reason names the file location. No path is carried in the exception.
             base.BaseDescription = "Unable to store the result: Invalid file location.";
         }
 
         public StoreResultInvalidFileException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.StoreResultInvalidFileException, innerException)
+            : base(ExceptionConstants.ResourceIds.StoreResultInvalidFile, innerException)
         {
             base.BaseDescription = "Unable to store the result: Invalid file location.";
         }
@@ -619,14 +619,14 @@ namespace Dalvovia.RalreRa.Configuration
     internal class StoreResultInvalidPubOutputException : ConfigurationException
     {
         public StoreResultInvalidPubOutputException()
-            : base(ExceptionConstants.ResourceIds.StoreResultInvalidPubOutputException)
+            : base(ExceptionConstants.ResourceIds.StoreResultInvalidPubOutput)
         {
             // The fixed reason names the publication output. No identifier is carried.
             base.BaseDescription = "Unable to store the result: Invalid publication output.";
         }
 
         public StoreResultInvalidPubOutputException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.StoreResultInvalidPubOutputException, innerException)
+            : base(ExceptionConstants.ResourceIds.StoreResultInvalidPubOutput, innerException)
         {
             base.BaseDescription = "Unable to store the result: Invalid publication output.";
         }
@@ -642,7 +642,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class PluginDetectedRejectReleaseCandidateException : ConfigurationException
     {
         public PluginDetectedRejectReleaseCandidateException()
-            : base(ExceptionConstants.ResourceIds.PluginDetectedRejectReleaseCandidateException)
+            : base(ExceptionConstants.ResourceIds.PluginDetectedRejectReleaseCandidate)
         {
             // The literal word RejectReleaseCandidate appears verbatim in the text. The plugin
             // that produced it is not recorded.
@@ -650,7 +650,7 @@ namespace Dalvovia.RalreRa.Configuration
         }
 
         public PluginDetectedRejectReleaseCandidateException(System.Exception innerException)
-            : base(ExceptionConstants.ResourceIds.PluginDetectedRejectReleaseCandidateException, innerException)
+            : base(ExceptionConstants.ResourceIds.PluginDetectedRejectReleaseCandidate, innerException)
         {
             base.BaseDescription = "One of the publish post process plugins ended with RejectReleaseCandidate";
         }

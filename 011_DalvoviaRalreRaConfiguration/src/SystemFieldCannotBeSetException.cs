@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the field is not named in the message.
         /// </summary>
         public SystemFieldCannotBeSetException()
-            : base(ExceptionConstants.ResourceIds.SystemFieldCannotBeSetExceptionid)
+            : base(ExceptionConstants.ResourceIds.SystemFieldCannotBeSet)
         {
             BaseDescription = "Unable to set a system field.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public SystemFieldCannotBeSetException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.SystemFieldCannotBeSetExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.SystemFieldCannotBeSet, innerException)
         {
             BaseDescription = "Unable to set a system field.";
         }

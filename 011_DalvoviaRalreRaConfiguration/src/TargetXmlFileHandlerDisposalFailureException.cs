@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public TargetXmlFileHandlerDisposalFailureException(string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.TARGET_XML_FILE_HANDLER_DISPOSAL_FAILURE) {
+        public TargetXmlFileHandlerDisposalFailureException(string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.TargetXmlFileHandlerDisposalFailure) {
             // Differs from the execution failure only in the words "while disposing" and the
             // resource id.
             this.BaseDescription = "The target xml file handler \"{handlername}\" returned the following error while disposing: \"{reason}\"";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public TargetXmlFileHandlerDisposalFailureException(System.Exception innerException, string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.TARGET_XML_FILE_HANDLER_DISPOSAL_FAILURE, innerException) {
+        public TargetXmlFileHandlerDisposalFailureException(System.Exception innerException, string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.TargetXmlFileHandlerDisposalFailure, innerException) {
             // Same template and keys as the constructor above.
             this.BaseDescription = "The target xml file handler \"{handlername}\" returned the following error while disposing: \"{reason}\"";
             base.SetParameter("handlername", handlernameParameter);

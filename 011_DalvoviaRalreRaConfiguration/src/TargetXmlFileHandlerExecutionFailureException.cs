@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public TargetXmlFileHandlerExecutionFailureException(string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.TARGET_XML_FILE_HANDLER_EXECUTION_FAILURE) {
+        public TargetXmlFileHandlerExecutionFailureException(string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.TargetXmlFileHandlerExecutionFailure) {
             // Handler name and its returned error are both quoted in the message.
             this.BaseDescription = "The target xml file handler \"{handlername}\" returned the following error: \"{reason}\"";
             base.SetParameter("handlername", handlernameParameter);
@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public TargetXmlFileHandlerExecutionFailureException(System.Exception innerException, string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.TARGET_XML_FILE_HANDLER_EXECUTION_FAILURE, innerException) {
+        public TargetXmlFileHandlerExecutionFailureException(System.Exception innerException, string handlernameParameter, string reasonParameter) : base(ExceptionConstants.ResourceIds.TargetXmlFileHandlerExecutionFailure, innerException) {
             // Keep in step with the first constructor.
             this.BaseDescription = "The target xml file handler \"{handlername}\" returned the following error: \"{reason}\"";
             base.SetParameter("handlername", handlernameParameter);

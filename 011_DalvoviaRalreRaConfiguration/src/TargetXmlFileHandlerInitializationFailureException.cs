@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public TargetXmlFileHandlerInitializationFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.TARGET_XML_FILE_HANDLER_INITIALIZATION_FAILURE) {
+        public TargetXmlFileHandlerInitializationFailureException(string reasonParameter) : base(ExceptionConstants.ResourceIds.TargetXmlFileHandlerInitializationFailure) {
             // The reason is wrapped in quotes in the message.
             this.BaseDescription = "The initialization of the target xml file handler failed. \"{reason}\"";
             base.SetParameter("reason", reasonParameter);
@@ -16,7 +16,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public TargetXmlFileHandlerInitializationFailureException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.TARGET_XML_FILE_HANDLER_INITIALIZATION_FAILURE, innerException) {
+        public TargetXmlFileHandlerInitializationFailureException(System.Exception innerException, string reasonParameter) : base(ExceptionConstants.ResourceIds.TargetXmlFileHandlerInitializationFailure, innerException) {
             // Same template as the constructor above.
             this.BaseDescription = "The initialization of the target xml file handler failed. \"{reason}\"";
             base.SetParameter("reason", reasonParameter);

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// or the placeholder is never filled.
         /// </summary>
         public TooManyValuesException(string fieldParameter)
-            : base(ExceptionConstants.ResourceIds.TooManyValuesExceptionid)
+            : base(ExceptionConstants.ResourceIds.TooManyValues)
         {
             BaseDescription = "The field \"{field}\" has too many values.";
             SetParameter("field", fieldParameter);
@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// word.
         /// </summary>
         public TooManyValuesException(Exception innerException, string fieldParameter)
-            : base(ExceptionConstants.ResourceIds.TooManyValuesExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.TooManyValues, innerException)
         {
             BaseDescription = "The field \"{field}\" has too many values.";
             SetParameter("field", fieldParameter);

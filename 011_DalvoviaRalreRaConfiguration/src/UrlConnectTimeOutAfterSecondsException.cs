@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class UrlConnectTimeOutAfterSecondsException : ConfigurationException
     {
         public UrlConnectTimeOutAfterSecondsException(string urlParameter, string timeoutParameter) :
-            base(ExceptionConstants.ResourceIds.UrlConnectTimeOutAfterSecondsException)
+            base(ExceptionConstants.ResourceIds.UrlConnectTimeOutAfterSeconds)
         {
             base.BaseDescription = @"Connecting to ""{url}"" timed out after {timeout} seconds";
             base.SetParameter("url", urlParameter);
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// parameters have in the first constructor.
         /// </summary>
         public UrlConnectTimeOutAfterSecondsException(System.Exception innerException, string urlParameter, string timeoutParameter) :
-            base(ExceptionConstants.ResourceIds.UrlConnectTimeOutAfterSecondsException, innerException)
+            base(ExceptionConstants.ResourceIds.UrlConnectTimeOutAfterSeconds, innerException)
         {
             base.BaseDescription = @"Connecting to ""{url}"" timed out after {timeout} seconds";
             base.SetParameter("url", urlParameter);

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class UrlConnectTimeOutException : ConfigurationException
     {
         public UrlConnectTimeOutException(string urlParameter) :
-            base(ExceptionConstants.ResourceIds.UrlConnectTimeOutException)
+            base(ExceptionConstants.ResourceIds.UrlConnectTimeOut)
         {
             // The {url} placeholder is quoted in the message and must match the "url" key.
             base.BaseDescription = @"Connecting to ""{url}"" timed out";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Inner-exception form. It has the same message and parameter.
         /// </summary>
         public UrlConnectTimeOutException(System.Exception innerException, string urlParameter) :
-            base(ExceptionConstants.ResourceIds.UrlConnectTimeOutException, innerException)
+            base(ExceptionConstants.ResourceIds.UrlConnectTimeOut, innerException)
         {
             base.BaseDescription = @"Connecting to ""{url}"" timed out";
             base.SetParameter("url", urlParameter);

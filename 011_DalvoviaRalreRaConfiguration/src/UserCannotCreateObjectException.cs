@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public UserCannotCreateObjectException(string usernameParameter, string writeaccessParameter, string usergroupParameter, string reasonParameter, string cardelementParameter, string cardtypeParameter) : base(ExceptionConstants.ResourceIds.USER_OBJECT_CANNOT_CREATE_OBJECT) {
+        public UserCannotCreateObjectException(string usernameParameter, string writeaccessParameter, string usergroupParameter, string reasonParameter, string cardelementParameter, string cardtypeParameter) : base(ExceptionConstants.ResourceIds.UserCannotCreateObject) {
             // The bracketed tail uses short tags ce and ct for card element and card type; reason
             // comes before it as free text.
             this.BaseDescription = "User \"{username}\" having write access to \"{writeaccess}\" cannot create an object in usergroup \"{usergroup}\". {reason} [ce:{cardelement} ct:{cardtype}]";
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Configuration {
         /// <summary>
         /// Constructor.
         /// </summary>
-        public UserCannotCreateObjectException(System.Exception innerException, string usernameParameter, string writeaccessParameter, string usergroupParameter, string reasonParameter, string cardelementParameter, string cardtypeParameter) : base(ExceptionConstants.ResourceIds.USER_OBJECT_CANNOT_CREATE_OBJECT, innerException) {
+        public UserCannotCreateObjectException(System.Exception innerException, string usernameParameter, string writeaccessParameter, string usergroupParameter, string reasonParameter, string cardelementParameter, string cardtypeParameter) : base(ExceptionConstants.ResourceIds.UserCannotCreateObject, innerException) {
             // Six keys in the same order as the first constructor; each must match its placeholder
             // name for the message to be filled.
             this.BaseDescription = "User \"{username}\" having write access to \"{writeaccess}\" cannot create an object in usergroup \"{usergroup}\". {reason} [ce:{cardelement} ct:{cardtype}]";

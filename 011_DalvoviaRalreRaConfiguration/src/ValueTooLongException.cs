@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// number themselves, e.g. "255".
         /// </summary>
         public ValueTooLongException(string maxlengthParameter)
-            : base(ExceptionConstants.ResourceIds.ValueTooLongExceptionid)
+            : base(ExceptionConstants.ResourceIds.ValueTooLong)
         {
             BaseDescription = "The value exceeds the limit of {maxlength} characters.";
             SetParameter("maxlength", maxlengthParameter);
@@ -24,7 +24,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Variant with a cause; the "maxlength" key must match the {maxlength} slot.
         /// </summary>
         public ValueTooLongException(Exception innerException, string maxlengthParameter)
-            : base(ExceptionConstants.ResourceIds.ValueTooLongExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.ValueTooLong, innerException)
         {
             BaseDescription = "The value exceeds the limit of {maxlength} characters.";
             SetParameter("maxlength", maxlengthParameter);

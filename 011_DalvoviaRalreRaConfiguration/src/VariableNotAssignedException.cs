@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters; the variable is not named in the message.
         /// </summary>
         public VariableNotAssignedException()
-            : base(ExceptionConstants.ResourceIds.VariableNotAssignedExceptionid)
+            : base(ExceptionConstants.ResourceIds.VariableNotAssigned)
         {
             BaseDescription = "The variable has no assignment.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public VariableNotAssignedException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.VariableNotAssignedExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.VariableNotAssigned, innerException)
         {
             BaseDescription = "The variable has no assignment.";
         }

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// No parameters: the message names neither the version nor its branches.
         /// </summary>
         public VersionContainsBranchException()
-            : base(ExceptionConstants.ResourceIds.VersionContainsBranchExceptionid)
+            : base(ExceptionConstants.ResourceIds.VersionContainsBranch)
         {
             BaseDescription = "The version cannot be deleted because it still contains branches.";
         }
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// Same fixed text with the cause kept as inner exception.
         /// </summary>
         public VersionContainsBranchException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.VersionContainsBranchExceptionid, innerException)
+            : base(ExceptionConstants.ResourceIds.VersionContainsBranch, innerException)
         {
             BaseDescription = "The version cannot be deleted because it still contains branches.";
         }

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Configuration
     internal class VersionObjectNotFoundInObjectException : ConfigurationException
     {
         public VersionObjectNotFoundInObjectException() :
-            base(ExceptionConstants.ResourceIds.VersionObjectNotFoundInObjectException)
+            base(ExceptionConstants.ResourceIds.VersionObjectNotFoundInObject)
         {
             // No placeholders, so no SetParameter call follows.
             base.BaseDescription = @"Object is invalid. Version was not found in object. Please delete the object and create a new one.";
@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration
         /// constructor.
         /// </summary>
         public VersionObjectNotFoundInObjectException(System.Exception innerException) :
-            base(ExceptionConstants.ResourceIds.VersionObjectNotFoundInObjectException, innerException)
+            base(ExceptionConstants.ResourceIds.VersionObjectNotFoundInObject, innerException)
         {
             base.BaseDescription = @"Object is invalid. Version was not found in object. Please delete the object and create a new one.";
         }

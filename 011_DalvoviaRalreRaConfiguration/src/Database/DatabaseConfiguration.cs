@@ -109,7 +109,7 @@ namespace Dalvovia.RalreRa.Configuration.Database
         /// </summary>
         protected static ILogService LogService
         {
-            get { return Logging.LogService.Create(null); }
+            get { return Utilities.Logging.LogService.Create(null); }
         }
 
         /// <summary>

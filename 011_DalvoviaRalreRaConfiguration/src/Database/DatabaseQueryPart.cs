@@ -54,9 +54,10 @@ namespace Dalvovia.RalreRa.Configuration.Database
             this.Append(databaseQueryPart.QueryPart.ToString());
         }
 
-        public void Append(string queryPart)
+        public DatabaseQueryPart Append(string queryPart)
         {
             this.QueryPart.Append(queryPart);
+            return this;
         }
 
         public void AppendLine(string queryPart)

@@ -5,6 +5,7 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Options;
 using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Interfaces;
+using Dalvovia.RalreRa.Configuration.Options;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Configuration.Setup.Folder;
 using Dalvovia.RalreRa.Configuration.Setup.LOV;
@@ -44,6 +45,12 @@ namespace Dalvovia.RalreRa.Configuration.Extensions
             // base types. A missing "Database:DatabaseType" key gives the enum default, which is
             // passed to the switch.
             return services
+                // The options sections read by the services below
+                .Configure<DatabaseOptions>(configuration.GetSection(DatabaseOptions.Section))
+                .Configure<ApplicationOptions>(configuration.GetSection(ApplicationOptions.Section))
+                .Configure<AuthenticationOptions>(configuration.GetSection(AuthenticationOptions.Section))
+                .Configure<FileSystemOptions>(configuration.GetSection(FileSystemOptions.Section))
+                .Configure<SolrLuceneOptions>(configuration.GetSection(SolrLuceneOptions.Section))
                 // The if/else to now choose the appropriate Database services
                 .AddDatabaseSpecificServices(configuration.GetValue<BaseDatabaseType>("Database:DatabaseType"))
                 // Then all the sub configuration files/classes

@@ -43,12 +43,12 @@ namespace Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup
             this.Id = id;
             this.Element = element;
             // All derived enumerations come from the element string. An element the enumeration
-            // does not know becomes CardTypeElement.Empty.
+            // does not know becomes CardTypeElement.None.
             this.CardTypeElement = Enumerations.ToCardTypeElement(this.Element);
-            // For an Empty element the conversions are skipped, and the fixed fallbacks
+            // For a None element the conversions are skipped, and the fixed fallbacks
             // ISHNotFound and None are used instead.
-            IshType = (this.CardTypeElement == CardTypeElement.Empty) ? ISHType.ISHNotFound : Enumerations.ToISHType(this.Element);
-            IshLevel = (this.CardTypeElement == CardTypeElement.Empty) ? ISHLevel.None : Enumerations.GetISHLevel(this.CardTypeElement);
+            IshType = (this.CardTypeElement == CardTypeElement.None) ? ISHType.ISHNotFound : Enumerations.ToISHType(this.Element);
+            IshLevel = (this.CardTypeElement == CardTypeElement.None) ? ISHLevel.None : Enumerations.GetISHLevel(this.CardTypeElement);
         }
 
         /// <summary>

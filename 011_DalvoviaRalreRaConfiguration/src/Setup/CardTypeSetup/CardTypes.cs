@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup
     {
         /// <summary>
         /// The id, element-string and id-list structures hold every added card type; this
-        /// dictionary and the by-level lists skip CardTypeElement.Unknown.
+        /// dictionary and the by-level lists skip CardTypeElement.None.
         /// </summary>
         private readonly Dictionary<CardTypeElement, CardType> _cardTypes;
         private readonly Dictionary<long, CardType> _cardTypeByIds; //same as elements
@@ -138,7 +138,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup
             this._cardTypeByElements.Add(cardType.Element, cardType);
 
             // If the card type is unknown to us (a programmer), don't add it to the dictionary based on the element
-            if (cardType.CardTypeElement == CardTypeElement.Unknown)
+            if (cardType.CardTypeElement == CardTypeElement.None)
             {
                 // Unknown card types stay reachable by id, element string and index, but not by
                 // CardTypeElement or ISHLevel.

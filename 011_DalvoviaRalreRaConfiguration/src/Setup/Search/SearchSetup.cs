@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.Utilities.Common;
+using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Connect.SolrLucene;
 using Dalvovia.Utilities.Logging;
 
@@ -73,7 +74,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Search
             switch (CrawlerIndexEngineType)
             {
                 // SolrLucene is the only engine handled; any other value fails construction.
-                case CrawlerIndexEngineType.SolrLucene:
+                case CrawlerIndexEngineType.ApacheSolrLucene:
                     SupportedLanguage = new SupportedLanguageSolrLucene(this);
                     break;
                 default:
@@ -286,7 +287,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Search
             // constructor reads them.
             switch (CrawlerIndexEngineType)
             {
-                case CrawlerIndexEngineType.SolrLucene:
+                case CrawlerIndexEngineType.ApacheSolrLucene:
                     SupportedLanguage = new SupportedLanguageSolrLucene(this);
                     break;
                 default:

@@ -76,6 +76,14 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Table
             Sequence = string.Empty;
         }
 
+        /// <summary>
+        /// A plain column: no key role, not nullable and without a default value.
+        /// </summary>
+        public ColumnDefinition(TableDefinition tableDefinition, string name, string description, ColumnType type, long length)
+            : this(tableDefinition, name, description, type, length, KeyColumn.None, false)
+        {
+        }
+
         public ColumnDefinition(TableDefinition tableDefinition, string name, string description, ColumnType type, long length, string sequence)
         {
             TableDefinition = tableDefinition;

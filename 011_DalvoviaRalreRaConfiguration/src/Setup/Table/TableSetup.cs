@@ -72,7 +72,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Table
                 default:
                     // Any level outside the three handled above is rejected rather than mapped to
                     // a default table.
-                    throw new InvalidParameterException("level", level.ToString());
+                    throw new InvalidParameterException("level", level.ToString(), "");
             }
         }
         /// <summary>
@@ -92,7 +92,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Table
                 // It has no table.
                 case ISHBackgroundTaskLevel.None:
                 default:
-                    throw new InvalidParameterException("level", level.ToString());
+                    throw new InvalidParameterException("level", level.ToString(), "");
             }
         }
 

@@ -1,0 +1,15 @@
+namespace Dalvovia.RalreRa.Configuration
+{
+   /// <summary>The levels of the background tasks.</summary>
+   public enum ISHBackgroundTaskLevel
+   {
+      /// <summary>No level.</summary>
+      None,
+
+      /// <summary>The background task level.</summary>
+      Task,
+
+      /// <summary>The background task history level.</summary>
+      History
+   }
+}

@@ -1,0 +1,54 @@
+namespace Dalvovia.RalreRa.Configuration
+{
+   /// <summary>The level of an object or card: logical, version, language and the special levels.</summary>
+   public enum ISHLevel
+   {
+      /// <summary>No level.</summary>
+      None = 0,
+
+      /// <summary>The logical level.</summary>
+      Logical = 1,
+
+      /// <summary>The version level.</summary>
+      Version = 2,
+
+      /// <summary>The language level.</summary>
+      Language = 3,
+
+      /// <summary>The project level.</summary>
+      Project = 4,
+
+      /// <summary>The project assignee level.</summary>
+      ProjectAssignee = 5,
+
+      /// <summary>The revision level.</summary>
+      Revision = 6,
+
+      /// <summary>The annotation level.</summary>
+      Annotation = 7,
+
+      /// <summary>The annotation reply level.</summary>
+      Reply = 8,
+
+      /// <summary>The event progress level.</summary>
+      EventProgress = 9,
+
+      /// <summary>The event progress detail level.</summary>
+      EventProgressDetail = 10,
+
+      /// <summary>The background task level.</summary>
+      BackgroundTask = 11,
+
+      /// <summary>The background task history level.</summary>
+      BackgroundTaskHistory = 12,
+
+      // The short names that callers use for the same levels.
+      Lng = Language,
+
+      Ver = Version,
+
+      Rev = Revision,
+
+      AnnotationReply = Reply
+   }
+}
