@@ -12,6 +12,7 @@ using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging;
 using Dalvovia.RalreRa.Plugins.SDK;
 using Dalvovia.Utilities.ConditionFilter;
+using ILogService = Dalvovia.Utilities.Logging.ILogService;
 
 namespace Dalvovia.RalreRa.Plugins.Host
 {
@@ -220,7 +221,7 @@ namespace Dalvovia.RalreRa.Plugins.Host
             {
                 throw new RalreRaInvalidOperationException("Plugin engine is disposed.");
             }
-            if (this.Stage > PluginExecutionStage.Initial)
+            if (this.Stage > PluginExecutionStage.NotInitialized)
             {
                 throw new RalreRaInvalidOperationException("Plugin engine was already initialized.");
             }

@@ -100,7 +100,7 @@ namespace Dalvovia.RalreRa.Plugins.Host
             Stage = PluginExecutionStage.Initialized;
 
             // Conditional publishing: Filter configuration file
-            ConditionFilter.EvaluateDocument(_engineContext.GetProductDefinition(), this.PluginXmlConfiguration, ConditionFilter.EvaluationMode.RewriteVisibility);
+            ConditionFilter.EvaluateDocument(_engineContext.GetProductDefinition(), this.PluginXmlConfiguration, ConditionFilter.EvaluationMode.Default);
 
             // Verify Conditional Publishing filtering did not cause an empty or ambiguous execution. 
             ValidateFilteredConfiguration(Constants.DeleteSequenceSelectorXPath);

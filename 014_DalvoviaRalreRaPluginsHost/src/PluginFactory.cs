@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging;
 using System.Reflection;
+using ILogService = Dalvovia.Utilities.Logging.ILogService;
 
 namespace Dalvovia.RalreRa.Plugins.Host
 {

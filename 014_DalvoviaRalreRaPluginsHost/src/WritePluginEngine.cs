@@ -217,7 +217,7 @@ namespace Dalvovia.RalreRa.Plugins.Host
 
             // Filters the plugin configuration against the product definition before plugins are
             // read from it.
-            ConditionFilter.EvaluateDocument(engineContext.GetProductDefinition(), PluginXmlConfiguration);
+            ConditionFilter.EvaluateDocument(engineContext.GetProductDefinition(), PluginXmlConfiguration, ConditionFilter.EvaluationMode.Default);
             ValidateFilteredConfiguration(Constants.WriteSequenceSelectorXPath);
 
             // When no plugins are loaded the working set is empty and no plugin is initialized.
@@ -303,7 +303,7 @@ namespace Dalvovia.RalreRa.Plugins.Host
 
             if (engineBlobContext.ObjectDocument != null)
             {
-                contentType = ObjectContentType.Document;
+                contentType = ObjectContentType.XmlDocument;
             }
 
             foreach (var pluginContainer in PluginContainers)
@@ -319,7 +319,7 @@ namespace Dalvovia.RalreRa.Plugins.Host
 
                         switch (writeMetadataAndBlobPlugin.ObjectContentType)
                         {
-                            case ObjectContentType.Document:
+                            case ObjectContentType.XmlDocument:
                             {
                                 // Converts only when the form differs, and clears the other form
                                 // so exactly one of stream and document holds the content.
@@ -327,7 +327,7 @@ namespace Dalvovia.RalreRa.Plugins.Host
                                 {
                                     writeMetadataAndBlobContext.ObjectDocument = writeMetadataAndBlobContext.ObjectStream.ToXmlDocument();
                                     writeMetadataAndBlobContext.ObjectStream = null;
-                                    contentType = ObjectContentType.Document;
+                                    contentType = ObjectContentType.XmlDocument;
                                 }
 
                                 break;
@@ -335,7 +335,7 @@ namespace Dalvovia.RalreRa.Plugins.Host
 
                             case ObjectContentType.Stream:
                             {
-                                if (contentType == ObjectContentType.Document)
+                                if (contentType == ObjectContentType.XmlDocument)
                                 {
                                     writeMetadataAndBlobContext.ObjectStream = writeMetadataAndBlobContext.ObjectDocument.ToStream();
                                     writeMetadataAndBlobContext.ObjectDocument = null;
@@ -385,7 +385,7 @@ namespace Dalvovia.RalreRa.Plugins.Host
             // a document after the last plugin is serialized with ToStream.
             switch (contentType)
             {
-                case ObjectContentType.Document:
+                case ObjectContentType.XmlDocument:
                     engineBlobContext.ObjectStream = writeMetadataAndBlobContext.ObjectDocument.ToStream();
                     break;
 
