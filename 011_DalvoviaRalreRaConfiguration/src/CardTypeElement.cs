@@ -118,6 +118,66 @@ namespace Dalvovia.RalreRa.Configuration
       CTPROJECT,
 
       /// <summary>The CTPROJECTASSIGNEE card type.</summary>
-      CTPROJECTASSIGNEE
+      CTPROJECTASSIGNEE,
+
+      /// <summary>The Document card type.</summary>
+      Document,
+
+      /// <summary>The Effectivity card type.</summary>
+      Effectivity,
+
+      /// <summary>The FishUserType card type.</summary>
+      FishUserType,
+
+      /// <summary>The Graphic card type.</summary>
+      Graphic,
+
+      /// <summary>The HistUser card type.</summary>
+      HistUser,
+
+      /// <summary>The Language card type.</summary>
+      Language,
+
+      /// <summary>The Life card type.</summary>
+      Life,
+
+      /// <summary>The Output card type.</summary>
+      Output,
+
+      /// <summary>The Revision card type.</summary>
+      Revision,
+
+      /// <summary>The Source card type.</summary>
+      Source,
+
+      /// <summary>The Target card type.</summary>
+      Target,
+
+      /// <summary>The ValueslistResolution card type.</summary>
+      ValueslistResolution,
+
+      /// <summary>The same as CTBASELINE.</summary>
+      Baseline = CTBASELINE,
+
+      /// <summary>The same as CTOUTPUTFORMAT.</summary>
+      OutputFormat = CTOUTPUTFORMAT,
+
+      /// <summary>The same as CTPUBLICATIONOUTPUT.</summary>
+      PublicationOutput = CTPUBLICATIONOUTPUT,
+
+      /// <summary>The same as CTTRANSJOB.</summary>
+      TranslationJob = CTTRANSJOB,
+
+      /// <summary>The same as USER.</summary>
+      User = USER,
+
+      /// <summary>The same as CTUSERGROUP.</summary>
+      UserGroup = CTUSERGROUP,
+
+      /// <summary>The same as CTUSERROLE.</summary>
+      UserRole = CTUSERROLE,
+
+      /// <summary>The same as EDT.</summary>
+      Edt = EDT
    }
 }

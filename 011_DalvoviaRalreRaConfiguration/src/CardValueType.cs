@@ -10,6 +10,15 @@ namespace Dalvovia.RalreRa.Configuration
       LogicalObject,
 
       /// <summary>A user card.</summary>
-      User
+      User,
+
+      /// <summary>A CardValue card.</summary>
+      CardValue,
+
+      /// <summary>A IntellisenseCache card.</summary>
+      IntellisenseCache,
+
+      /// <summary>The same as LogicalObject.</summary>
+      Logical = LogicalObject
    }
 }

@@ -10,6 +10,12 @@ namespace Dalvovia.RalreRa.Configuration
       FishRevisions,
 
       /// <summary>Both the ED and the FISHREVISIONS field.</summary>
-      Ed_FishRevisions
+      Ed_FishRevisions,
+
+      /// <summary>The same as Ed_FishRevisions.</summary>
+      Both = Ed_FishRevisions,
+
+      /// <summary>The same as FishRevisions.</summary>
+      Cycle = FishRevisions
    }
 }

@@ -86,7 +86,16 @@ namespace Dalvovia.RalreRa.Configuration
       ISHBackgroundTask,
 
       /// <summary>The ISH background task history type.</summary>
-      ISHBackgroundTaskHistory
+      ISHBackgroundTaskHistory,
+
+      /// <summary>The ISH_ANNO type.</summary>
+      ISH_ANNO,
+
+      /// <summary>The XML type.</summary>
+      XML,
+
+      /// <summary>The cdt_unknown type.</summary>
+      cdt_unknown
    }
 
    /// <summary>The Ralrera configuration Enumerations supporting extension methods.</summary>
@@ -1024,6 +1033,8 @@ namespace Dalvovia.RalreRa.Configuration
                return "BackgroundTask";
             case ISHLevel.BackgroundTaskHistory:
                return "BackgroundTaskHistory";
+            case ISHLevel.Web:
+               return "Web";
             default:
                throw new NotImplementedException(string.Format("Unknown ISHLevel value: '{0}'", ishLevel));
          }

@@ -28,6 +28,66 @@ namespace Dalvovia.RalreRa.Configuration
       MLText,
 
       /// <summary>Document.</summary>
-      Document
+      Document,
+
+      /// <summary>The Blob field type.</summary>
+      Blob,
+
+      /// <summary>The Boolean field type.</summary>
+      Boolean,
+
+      /// <summary>The CardList field type.</summary>
+      CardList,
+
+      /// <summary>The DataTime field type.</summary>
+      DataTime,
+
+      /// <summary>The DateTime field type.</summary>
+      DateTime,
+
+      /// <summary>The Derived field type.</summary>
+      Derived,
+
+      /// <summary>The FilePath field type.</summary>
+      FilePath,
+
+      /// <summary>The Folder field type.</summary>
+      Folder,
+
+      /// <summary>The LovElement field type.</summary>
+      LovElement,
+
+      /// <summary>The MultiCard field type.</summary>
+      MultiCard,
+
+      /// <summary>The MultiLineString field type.</summary>
+      MultiLineString,
+
+      /// <summary>The MultilingualString field type.</summary>
+      MultilingualString,
+
+      /// <summary>The SimpleString field type.</summary>
+      SimpleString,
+
+      /// <summary>The TextPlain field type.</summary>
+      TextPlain,
+
+      /// <summary>The TextXml field type.</summary>
+      TextXml,
+
+      /// <summary>The WideString field type.</summary>
+      WideString,
+
+      /// <summary>The same as Text.</summary>
+      String = Text,
+
+      /// <summary>The same as LongText.</summary>
+      LongString = LongText,
+
+      /// <summary>The same as LOV.</summary>
+      Lov = LOV,
+
+      /// <summary>The same as MLText.</summary>
+      MLString = MLText
    }
 }

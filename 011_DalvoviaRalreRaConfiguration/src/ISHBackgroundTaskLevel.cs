@@ -10,6 +10,9 @@ namespace Dalvovia.RalreRa.Configuration
       Task,
 
       /// <summary>The background task history level.</summary>
-      History
+      History,
+
+      /// <summary>The latest background task history entry.</summary>
+      Latest
    }
 }

@@ -10,6 +10,9 @@ namespace Dalvovia.RalreRa.Configuration
       Detail,
 
       /// <summary>The event progress data level.</summary>
-      Data
+      Data,
+
+      /// <summary>The same as Detail.</summary>
+      Details = Detail
    }
 }

@@ -42,6 +42,18 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The background task history level.</summary>
       BackgroundTaskHistory = 12,
 
+      /// <summary>The edit level.</summary>
+      Edit = 13,
+
+      /// <summary>The latest level.</summary>
+      Latest = 14,
+
+      /// <summary>The Tu level.</summary>
+      Tu = 15,
+
+      /// <summary>The web level.</summary>
+      Web = 16,
+
       // The short names that callers use for the same levels.
       Lng = Language,
 

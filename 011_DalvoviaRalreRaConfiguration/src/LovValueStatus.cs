@@ -16,6 +16,12 @@ namespace Dalvovia.RalreRa.Configuration
       FlaggedForDeletion,
 
       /// <summary>Deleted.</summary>
-      Deleted
+      Deleted,
+
+      /// <summary>The same as Create.</summary>
+      New = Create,
+
+      /// <summary>The same as Updated.</summary>
+      Modified = Updated
    }
 }

@@ -1,7 +1,6 @@
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
-using Dalvovia.RalreRa.Configuration.Setup.FieldSetup;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 
 namespace Dalvovia.RalreRa.Core

@@ -17,6 +17,8 @@ namespace Dalvovia.RalreRa.Core
     /// </summary>
     internal class CurrentUserCard : UserCard
     {
+        private static readonly Dalvovia.Utilities.Logging.ILogService LogService = Dalvovia.Utilities.Logging.LogService.Create();
+
         /// <summary>
         /// This lock only guards creating per-card lock objects. Loading the cards themselves is
         /// locked per card, so one slow user does not block other users.

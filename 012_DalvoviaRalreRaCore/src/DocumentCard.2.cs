@@ -1,11 +1,9 @@
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
-using Dalvovia.RalreRa.Configuration.Setup.FieldSetup;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.Helpers.Diagnostics;
 using Dalvovia.RalreRa.Core.Interfaces;
-using Dalvovia.RalreRa.Core.Library;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 
@@ -14,7 +12,7 @@ namespace Dalvovia.RalreRa.Core
     /// <summary>
     /// Outcome of checking a field's values against its definition, such as value count limits.
     /// </summary>
-    public enum FieldValueStatus { Valid, TooManyValues, NotEnoughValues, Updated, InvalidValue };
+    public enum FieldValueStatus { Valid, TooManyValues, NotEnoughValues, Updated, InvalidValue, Initial = Valid };
     /// <summary>
     /// Lifecycle state of a document card in memory; FlaggedForDeletion comes before Deleted.
     /// </summary>

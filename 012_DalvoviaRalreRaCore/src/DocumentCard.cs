@@ -10,6 +10,7 @@ using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
+using CardTypeSetup = Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 
 namespace Dalvovia.RalreRa.Core
 {

@@ -230,7 +230,7 @@ namespace Dalvovia.RalreRa.Core
                     throw new SystemFailureException(String.Format("Locking failed because one or more cards are not valid. [c:{0}]", wrongCards));
                 }
             }
-            catch (ConfigurationException exception)
+            catch (DalvoviaException exception)
             {
                 if (exception.ResourceId == DatabaseError.DeadlockDetected)
                 {

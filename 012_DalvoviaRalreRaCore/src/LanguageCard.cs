@@ -137,13 +137,13 @@ namespace Dalvovia.RalreRa.Core
             get
             {
                 CardValue revision = null;
-                FieldValue field;
+                FieldValue @field;
                 // Null is returned both when the ED field is missing and when it is empty.
-                if (this.FieldValues.TryGetValue("ED", out field))    // TryGetValue will also load ED fieldvalue
+                if (this.FieldValues.TryGetValue("ED", out @field))    // TryGetValue will also load ED fieldvalue
                 {
-                    if (!field.IsEmpty())
+                    if (!@field.IsEmpty())
                     {
-                        revision = ((CardFieldValue)field).Value;
+                        revision = ((CardFieldValue)@field).Value;
                     }
                 }
                 return revision;

@@ -2,6 +2,7 @@ using System;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.Utilities.Common.Exceptions;
+using NotSupportedException = System.NotSupportedException;
 
 namespace Dalvovia.RalreRa.Core
 {

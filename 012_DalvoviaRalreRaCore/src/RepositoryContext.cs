@@ -2,7 +2,7 @@ using System;
 using System.Security.Claims;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.RalreRa.Core.Identity.Exceptions;
-using Dalvovia.RalreRa.Core.Identity.Authorization;
+using static Dalvovia.RalreRa.Core.Identity.Authorization;
 
 namespace Dalvovia.RalreRa.Core
 {

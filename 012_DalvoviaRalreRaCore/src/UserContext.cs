@@ -2,7 +2,6 @@ using System;
 using System.Security.Claims;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Factories;
-using Dalvovia.RalreRa.Core.Exceptions;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.RalreRa.Core.Helpers;

@@ -304,6 +304,7 @@ namespace Dalvovia.Utilities.Common.Exceptions
                 { -101007, ResourceIds.DatabaseConfigurationInvalidColumn },
                 { -101008, ResourceIds.InvalidDatabaseConfiguration },
                 { -101009, ResourceIds.NotSupported },
+                { -101010, ResourceIds.ConfigFieldDefinitionNotFoundFailure },
 
                 // Document management errors (-102001 to -102999)
                 { -102001, ResourceIds.InvalidObject },
@@ -327,6 +328,9 @@ namespace Dalvovia.Utilities.Common.Exceptions
                 { -102021, ResourceIds.InvalidOperatorForColumnType },
                 { -102022, ResourceIds.InvalidNumberOfTableFilterValuesForOperator },
                 { -102023, ResourceIds.TableFilterQuerySyntaxError },
+
+                { -102030, ResourceIds.ConstraintsCI_FK_CARD },
+                { -102033, ResourceIds.ConstraintsFI_FK_CARD_FIELD },
 
                 // Information sharing
                 { -103001, ResourceIds.NoRegisteredCrawlerFound },
@@ -718,6 +722,7 @@ namespace Dalvovia.Utilities.Common.Exceptions
             DatabaseConfigurationInvalidColumn = -101007,
             InvalidDatabaseConfiguration = -101008,
             NotSupported = -101009,
+            ConfigFieldDefinitionNotFoundFailure = -101010,
 
             // Document management errors (-102001 to -102999)
             InvalidObject = -102001,
@@ -741,6 +746,9 @@ namespace Dalvovia.Utilities.Common.Exceptions
             InvalidOperatorForColumnType = -102021,
             InvalidNumberOfTableFilterValuesForOperator = -102022,
             TableFilterQuerySyntaxError = -102023,
+
+            ConstraintsCI_FK_CARD = -102030,
+            ConstraintsFI_FK_CARD_FIELD = -102033,
 
             // Sharing
             NoRegisteredCrawlerFound = -103001,

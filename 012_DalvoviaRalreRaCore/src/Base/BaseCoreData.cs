@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
-using Dalvovia.RalreRa.Configuration.SchemaDefinition;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
 using Dalvovia.Utilities.Logging;
 

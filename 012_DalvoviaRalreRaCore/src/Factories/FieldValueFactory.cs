@@ -9,7 +9,7 @@ using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
-using ExceptionConstants = Dalvovia.RalreRa.Core.FieldValueObjects.ExceptionConstants;
+using ExceptionConstants = Dalvovia.Utilities.Common.Exceptions.ExceptionConstants;
 
 namespace Dalvovia.RalreRa.Core.Factories
 {
@@ -255,7 +255,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                     // Text fields have no element form, so asking for one is a type mismatch.
                     // Without isElement the call goes back to the plain string overload.
                     if (isElement)
-                        throw new FieldValueException(ExceptionConstants.TypeMismatchFieldvalue, fieldDefinition, value, "The value is of the wrong type", levelCard);
+                        throw new FieldValueException(ExceptionConstants.ResourceIds.InvalidValueLevelCard, fieldDefinition, value, "The value is of the wrong type", levelCard);
                     return CreateFieldValue(fieldDefinition, value, levelCard);
             }
             // The text, card, folder and LOV types all return above, so only number and date
@@ -845,7 +845,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                     isAllowedType = true;
             }
             if (!isAllowedType)
-                throw new FieldValueException(ExceptionConstants.TypeMismatchFieldvalue, fieldDefinition, value, "The value is of the wrong type", levelCard);
+                throw new FieldValueException(ExceptionConstants.ResourceIds.InvalidValueLevelCard, fieldDefinition, value, "The value is of the wrong type", levelCard);
             //LongString editor type reports Multivalue false and multiValue true making th choice of which FieldValue class to select ambiguous.
             //    Therefore Type LongString cannot break validation like other field types do
             if (fieldDefinition.Type != FieldType.LongString)
@@ -853,7 +853,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                 // A list was supplied for a single-value field. This is reported as a field value
                 // error so the caller can see which field and value failed.
                 if (!fieldDefinition.IsMultiValue() && multiValue)
-                    throw new FieldValueException(ExceptionConstants.FieldExpectsSingleValueButMultiValueSupplied, fieldDefinition, value, "", levelCard);
+                    throw new FieldValueException(ExceptionConstants.ResourceIds.TooManyValuesLevelCard, fieldDefinition, value, "", levelCard);
                 // A single value was supplied for a multi-value field. This is a caller contract
                 // breach, not a data error, so it surfaces as a system failure. The public
                 // overloads avoid it by wrapping single values in a one-item list.

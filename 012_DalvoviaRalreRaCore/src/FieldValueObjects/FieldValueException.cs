@@ -9,6 +9,7 @@ using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Common.Exceptions.RelatedInfo;
 using Dalvovia.Utilities.Common.Exceptions.RelatedInfo.Base;
+using NotImplementedException = Dalvovia.Utilities.Common.Exceptions.NotImplementedException;
 
 namespace Dalvovia.RalreRa.Core.FieldValueObjects
 {
@@ -46,7 +47,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
 		/// <param name="levelCard">The LevelCard object where it is thrown</param>
 		/// <param name="fieldValue">The FieldValue on which the exception is thrown</param>
 		/// <param name="reason">The reason why the exception is thrown</param>
-		public FieldValueException(ExceptionConstants.ResourceIds resourceId, LevelCard levelCard, FieldValue fieldValue, string reason)
+		public FieldValueException(ExceptionConstants.ResourceIds resourceId, LevelCard levelCard, FieldValue fieldValue, string reason = "")
 		   : base(resourceId, "FieldValue")
 		{
 			// A null levelCard is tolerated: element and object name become empty, the card type
@@ -71,7 +72,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
 		/// <param name="documentCard">The DocumentCard object where it is thrown</param>
 		/// <param name="fieldValue">The FieldValue on which the exception is thrown</param>
 		/// <param name="reason">The reason why the exception is thrown</param>
-		public FieldValueException(ExceptionConstants.ResourceIds resourceId, DocumentCard documentCard, FieldValue fieldValue, string reason)
+		public FieldValueException(ExceptionConstants.ResourceIds resourceId, DocumentCard documentCard, FieldValue fieldValue, string reason = "")
 		   : base(resourceId, "FieldValue")
 		{
 			string cardElement, cardId;
@@ -168,7 +169,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
 					SetParameter(ParameterNameValue, fieldValue);
 					SetParameter(ParameterNameFieldName, fieldDefinition.Name);
 					break;
-				case ExceptionConstants.ResourceIds.MissingValuesLevelCard:
+				case ExceptionConstants.ResourceIds.MissingValueLevelCard:
 					SetParameter(ParameterNameFieldName, fieldDefinition.Name);
 					break;
 				case ExceptionConstants.ResourceIds.NotEnoughValuesLevelCard:

@@ -37,14 +37,14 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects {
             // Every comparison and pattern operator is accepted; any other operator value falls to
             // the default branch and throws.
             switch (this.IshOperator) {
-                case FilterFieldValueOperator.Equals:
-                case FilterFieldValueOperator.NotEquals:
+                case FilterFieldValueOperator.Equal:
+                case FilterFieldValueOperator.NotEqual:
                 case FilterFieldValueOperator.LessThan:
                 case FilterFieldValueOperator.LessThanOrEqual:
                 case FilterFieldValueOperator.GreaterThanOrEqual:
                 case FilterFieldValueOperator.GreaterThan:
                 case FilterFieldValueOperator.Like:
-                case FilterFieldValueOperator.NotLike:
+                case FilterFieldValueOperator.CiLike:
                     break;
                 default:
                     throw new InvalidOperatorForFieldTypeException(this.IshOperator.ToString().ToLower(), this.FieldDefinition.Name, "", this.FieldDefinition.Id.ToString(), this.FieldDefinition.Element, this.FieldDefinition.Type.ToString());

@@ -1,9 +1,7 @@
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
-using Dalvovia.RalreRa.Configuration.Setup.FieldSetup;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.Helpers.Diagnostics;
-using Dalvovia.RalreRa.Core.Library;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 

@@ -4,6 +4,7 @@ using System.Text;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Helpers;
+using Dalvovia.RalreRa.Core.Base;
 using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;

@@ -4,7 +4,6 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
-using Dalvovia.RalreRa.Configuration.Exceptions;
 using Dalvovia.RalreRa.Configuration.Helpers;
 using Dalvovia.Utilities.Logging;
 

@@ -7,7 +7,6 @@ using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Interfaces;
-using Dalvovia.RalreRa.Configuration.Setup.Field;
 using Dalvovia.RalreRa.Configuration.Setup.LOV;
 using Dalvovia.Utilities.Logging;
 

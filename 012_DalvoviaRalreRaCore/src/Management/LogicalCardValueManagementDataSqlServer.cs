@@ -1,8 +1,6 @@
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
-using Dalvovia.RalreRa.Configuration.Setup.Field;
 using Dalvovia.Utilities.Logging;
-using Dalvovia.RalreRa.Core.Fields;
 using Dalvovia.RalreRa.Core;
 
 namespace Dalvovia.RalreRa.Core.Management {

@@ -1,3 +1,6 @@
+using Dalvovia.RalreRa.Configuration;
+using Dalvovia.RalreRa.Configuration.Database;
+
 namespace Dalvovia.RalreRa.Core.Management
 {
     /// <summary>

@@ -9,6 +9,10 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Table
         PrimaryKey,
         UniqueKey,
         CombinedKey,
-        ForeignKey
+        ForeignKey,
+        IndexKey,
+        Secondary_Key,
+        Table_Key,
+        Identifier = PrimaryKey
     }
 }

@@ -190,7 +190,7 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
 
             // Works on a copy so the shared base query is not changed between batches.
             DatabaseQuery listQuery = databaseQuery.GenerateCopy();
-            DatabaseCommand.AppendListToStringTable(listQuery, columnName);
+            DatabaseCommand.AppendListToStringTable(listQuery, columnName, "st");
             DatabaseCommand.FillListParameters(listQuery, annotationIdList, out List<string> overflowValues);
             DatabaseCommand.ExecuteQuery(listQuery, resultSet, DatabaseCommentHelper.Generate());
             return resultSet;

@@ -30,7 +30,7 @@ namespace Dalvovia.RalreRa.Core.BackgroundTask.Selector
                     fieldAlias.Append("HIST");
                     break;
                 default:
-                    throw new InvalidParameterException("TableName", columnDefinition.TableDefinition.Name);
+                    throw new InvalidParameterException("TableName", columnDefinition.TableDefinition.Name, "");
             }
             fieldAlias.Append("_");
             fieldAlias.Append(columnDefinition.Name);
@@ -53,7 +53,7 @@ namespace Dalvovia.RalreRa.Core.BackgroundTask.Selector
                 case "ISH_BTHISTORY":
                     return "h";
                 default:
-                    throw new InvalidParameterException("TableName", tableName);
+                    throw new InvalidParameterException("TableName", tableName, "");
             }
         }
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core.Base;
-using Dalvovia.RalreRa.Core.Exceptions;
 
 namespace Dalvovia.RalreRa.Core.Baseline.Depositor
 {

@@ -5,12 +5,9 @@ using System.Linq;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Helpers;
-using Dalvovia.RalreRa.Core.Exceptions;
 using Dalvovia.RalreRa.Core.Identity;
-using Dalvovia.RalreRa.Core.Model;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.Utilities.Logging;
-using Dalvovia.Utilities.Logging.Definitions;
 
 namespace Dalvovia.RalreRa.Core.Baseline.Selector
 {

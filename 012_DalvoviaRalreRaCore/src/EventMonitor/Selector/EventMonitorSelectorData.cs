@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Helpers;
-using Dalvovia.RalreRa.Configuration.SchemaDefinition;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
 using Dalvovia.RalreRa.Core.Base;
 using Dalvovia.RalreRa.Core.Table.FieldValues;

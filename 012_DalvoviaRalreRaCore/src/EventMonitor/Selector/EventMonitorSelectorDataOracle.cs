@@ -9,7 +9,6 @@ using Dalvovia.RalreRa.Configuration.Setup.Table;
 using Dalvovia.RalreRa.Core.Table.FieldValues;
 using Dalvovia.RalreRa.Core.Table.FilterFieldValues;
 using Dalvovia.RalreRa.Core.Table.Selector.Interfaces;
-using Dalvovia.RalreRa.Core.Table.Selector.SQLBuilders;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 

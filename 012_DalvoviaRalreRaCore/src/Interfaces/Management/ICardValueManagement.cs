@@ -1,8 +1,5 @@
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Setup.Field;
-using Dalvovia.RalreRa.Configuration.Setup.FieldSetup;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
-using Dalvovia.RalreRa.Core.Table.Statement;
 
 namespace Dalvovia.RalreRa.Core.Interfaces.Management
 {

@@ -9,6 +9,7 @@ using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Helpers;
 using Dalvovia.RalreRa.Core.Base;
 using Dalvovia.RalreRa.Core.Services.Depositor.Helpers;
+using Dalvovia.RalreRa.Core.Services.Depositor.Helpers.Base;
 using Dalvovia.RalreRa.Core.Services.Depositor.Helpers.Containers;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;

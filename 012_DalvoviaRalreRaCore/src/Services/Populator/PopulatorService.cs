@@ -9,7 +9,6 @@ using Dalvovia.RalreRa.Configuration.Helpers;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core.Base;
-using Dalvovia.RalreRa.Core.Configuration;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.RalreRa.Core.Factories;
@@ -200,7 +199,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             // so it throws instead.
             if(fieldValues.TryGetValue(fieldDefinition.Element, out FieldValue oldFieldValue))
             {
-                if(oldFieldValue.Status != IshObjectStates.NoStatus)
+                if(oldFieldValue.Status != FieldValueStatus.Initial)
                 {
                     throw new PopulatingAnUpdatedFieldValueException(fieldDefinition.Element, oldFieldValue.ToString(), fieldValue.ToString(), cardId.ToString(),
                         cardElement, cardTypeElement, fieldDefinition.Id.ToString(), fieldDefinition.Element);

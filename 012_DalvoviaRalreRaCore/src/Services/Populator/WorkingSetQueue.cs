@@ -56,7 +56,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
                             _fieldTypeIdsCollection.Add(fieldDefinition.Type.ToString(), fieldIds);
                         }
                         fieldIds.Add(fieldDefinition.Id);
-                        _uniqueFields.Add(fieldDefinition.Id, fieldDefinition);
+                        _uniqueFields.Add(fieldDefinition.Id, (FieldDefinition)fieldDefinition);
                     }
                 }
             }

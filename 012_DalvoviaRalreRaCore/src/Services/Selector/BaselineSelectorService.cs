@@ -2,12 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
-using Dalvovia.RalreRa.Core.Depositors;
-using Dalvovia.RalreRa.Core.Card;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.RalreRa.Core.Table.Depositor;
-using Dalvovia.RalreRa.Core.Versioning.VersionInfoObjects;
 using Dalvovia.Utilities.Common;
 using SelectorService = Dalvovia.RalreRa.Core.Services.Selector.SelectorService;
 

@@ -165,7 +165,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
                 // language and resolution. Any other level also rejects version. A conflicting
                 // filter throws before any search runs, so the result stays null and the timer
                 // logs an empty message.
-                if (RequestedLevel == Configuration.ISHLevel.Language)
+                if (RequestedLevel == ISHLevel.Language)
                 {
                     FilterFieldValueQueryClause statusQuery = null;
                     if (statusType != null)
@@ -181,7 +181,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
                     // either.
                     objectFilterResultSet = FilterResultSetGenerator.Get(logicalIds, cardTypes, version, branchNumber, language, resolution, statusQuery, filterFieldValueQueryClause);
                 }
-                else if (RequestedLevel == Configuration.ISHLevel.Version)
+                else if (RequestedLevel == ISHLevel.Version)
                 {
                     if (language != null || resolution != null)
                     {
@@ -246,7 +246,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
             {
                 // Only Language level is accepted. Every other level throws before any search
                 // runs.
-                if (RequestedLevel == Configuration.ISHLevel.Language)
+                if (RequestedLevel == ISHLevel.Language)
                 {
                     objectFilterResultSet = FilterResultSetGenerator.Get(cardTypes, version, branchNumber, language, resolution, statusType, filterFieldValues);
                 }
@@ -297,7 +297,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
                 // cardTypes must be non-null, because it is formatted for the log before any
                 // search runs.
                 LogService.DebugVariables(new string[] { "requestedLevel", "cardIds", "level", "cardTypes", "version", "branchNumber", "language", "resolution", "statusType", "filterFieldValue" }, new object[] { RequestedLevel, cardIds, level, cardTypes.ToString(Identity.Authorization.Current.MultiValueSeparator), version, branchNumber, language, resolution, statusType, filterFieldValue });
-                if (RequestedLevel == Configuration.ISHLevel.Language)
+                if (RequestedLevel == ISHLevel.Language)
                 {
                     FilterFieldValueQueryClause statusQuery = null;
                     if (statusType != null)
@@ -308,7 +308,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
                     // Here the search starts from card ids, and level is passed through to Get.
                     objectFilterResultSet = FilterResultSetGenerator.Get(cardIds, level, cardTypes, version, branchNumber, language, resolution, statusQuery, filterFieldValueQueryClause);
                 }
-                else if (RequestedLevel == Configuration.ISHLevel.Version)
+                else if (RequestedLevel == ISHLevel.Version)
                 {
                     if (language != null || resolution != null)
                     {
@@ -361,7 +361,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
             try
             {
                 // Only Version level is accepted. Every other level throws before any search runs.
-                if (RequestedLevel == Configuration.ISHLevel.Version)
+                if (RequestedLevel == ISHLevel.Version)
                 {
                     objectFilterResultSet = FilterResultSetGenerator.Get(cardTypes, version, branchNumber, filterFieldValues);
                 }
@@ -536,7 +536,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
             try
             {
                 LogService.DebugVariables(new string[] { "requestedLevel", "logicalIds", "cardTypes", "versionKeyword", "branchNumber", "sortVersion", "language", "resolution", "statusType" }, new object[] { RequestedLevel, logicalIds, cardTypes.ToString(Identity.Authorization.Current.MultiValueSeparator), versionKeyword, branchNumber, sortVersion, language, resolution, statusType });
-                if (RequestedLevel == Configuration.ISHLevel.Language)
+                if (RequestedLevel == ISHLevel.Language)
                 {
                     FilterFieldValueQueryClause statusQuery = null;
                     if (statusType != null)

@@ -1,5 +1,4 @@
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Core.AuthorizationResults;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.Utilities.Common;

@@ -212,10 +212,10 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
                 FilterResultSetQueryType filterResultSetQueryType;
                 switch (RequestedLevel)
                 {
-                    case ISHLevel.none:
+                    case ISHLevel.None:
                         filterResultSetQueryType = FilterResultSetQueryType.none;
                         break;
-                    case ISHLevel.logical:
+                    case ISHLevel.Logical:
                         filterResultSetQueryType = FilterResultSetQueryType.logical;
                         break;
                     default:

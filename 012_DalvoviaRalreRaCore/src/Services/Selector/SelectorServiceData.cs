@@ -5,8 +5,6 @@ using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Helpers;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core.Base;
-using Dalvovia.RalreRa.Core.Database.BulkCopy;
-using Dalvovia.RalreRa.Core.Interfaces.UoC;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;

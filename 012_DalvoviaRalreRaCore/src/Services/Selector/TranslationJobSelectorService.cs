@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         /// UI cards.
         /// </summary>
         public TranslationJobSelectorService()
-            : base(ISHLevel.none)
+            : base(ISHLevel.None)
         {
         }
 

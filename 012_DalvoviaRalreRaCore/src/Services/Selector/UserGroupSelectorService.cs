@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         /// User groups are selected at level none.
         /// </summary>
         public UserGroupSelectorService()
-            : base(ISHLevel.none)
+            : base(ISHLevel.None)
         {
         }
 

@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         /// User roles are selected at level none.
         /// </summary>
         public UserRoleSelectorService()
-            : base(ISHLevel.none)
+            : base(ISHLevel.None)
         {
         }
 

@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         /// Users are selected at level none, so numeric card ids below are taken at that level.
         /// </summary>
         public UserSelectorService()
-            : base(ISHLevel.none)
+            : base(ISHLevel.None)
         {
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
-using Dalvovia.RalreRa.Configuration.Utils;
 using Dalvovia.RalreRa.Core.Base;
 using Dalvovia.RalreRa.Core.Table.FieldValues;
 using Dalvovia.Utilities.Common.Exceptions;
@@ -35,7 +34,7 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor
             List<NumberTableFieldValue> identifiers = tableRow.GetIdentifiers();
             this._tableDepositorData.Insert(tableRow.TableDefinition, identifiers, rowValues);
             
-            ConnectionDatabaseConfiguration cfg = ProjectConfiguration.Current.DatabaseConfiguration;
+            Configuration.Interfaces.IDatabaseConfiguration cfg = ProjectConfiguration.Current.DatabaseConfiguration;
             var command = cfg.GenerateDatabaseCommand();
             // Locates the inserted row by its identifier, so the identifier must be set by the
             // insert above.

@@ -87,7 +87,7 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
             // DuplicateValueErrorException so callers can handle duplicates without depending on
             // the driver.
             if (exception.Number == 1) {
-               throw new DuplicateValueErrorException(exception);
+               throw new DuplicateValueErrorException(exception, exception.Message);
             }
             else
                throw;
@@ -134,7 +134,7 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
          }
          catch (OracleException exception) {
             if (exception.Number == 1) {
-               throw new DuplicateValueErrorException(exception);
+               throw new DuplicateValueErrorException(exception, exception.Message);
             }
             else
                throw;
@@ -195,10 +195,10 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
             DataSet lockResultData = new DataSet();
             this.DatabaseCommand.ExecuteQuery(commandText.ToString(), lockResultData, parameters, DatabaseCommentHelper.Generate());
          }
-         catch (Configuration.ConfigurationException configurationException) {
+         catch (DalvoviaException configurationException) when (configurationException is Configuration.ConfigurationException || configurationException.ResourceId == DatabaseError.DeadlockDetected) {
             // Only deadlocks are retried. Any other ConfigurationException with a different
             // resource id is swallowed here and does not reach the caller.
-            if (configurationException.ResourceId == DalvoviaException.ResourceIds.TransactionDeadlockException) {
+            if (configurationException.ResourceId == DatabaseError.DeadlockDetected) {
                if (numberOfAttempts > 0) {
                   TimeSpan sleepTime = GetNextLockWaitTime();
                   this.LogService.Debug("Retrying lock on rows in {0} after sleeping {1}ms [numberOfAttempts:{2}]", tableDefinition.Name, sleepTime.TotalMilliseconds, numberOfAttempts - 1);

@@ -83,7 +83,7 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
          catch (SqlException exception) {
             // SQL Server error 2601 is a duplicate key in a unique index.
             if (exception.Number == 2601) {
-               throw new DuplicateValueErrorException(exception);
+               throw new DuplicateValueErrorException(exception, exception.Message);
             }
             else
                throw;
@@ -124,7 +124,7 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
          }
          catch (SqlException exception) {
             if (exception.Number == 2601) {
-               throw new DuplicateValueErrorException(exception);
+               throw new DuplicateValueErrorException(exception, exception.Message);
             }
             else
                throw;
@@ -183,8 +183,8 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
             DataSet lockResultData = new DataSet();
             base.DatabaseCommand.ExecuteQuery(commandText.ToString(), lockResultData, parameters, DatabaseCommentHelper.Generate());
          }
-         catch (Configuration.ConfigurationException configurationException) {
-            if (configurationException.ResourceId == DalvoviaException.ResourceIds.TransactionDeadlockException) {
+         catch (DalvoviaException configurationException) when (configurationException is Configuration.ConfigurationException || configurationException.ResourceId == DatabaseError.DeadlockDetected) {
+            if (configurationException.ResourceId == DatabaseError.DeadlockDetected) {
                if (numberOfAttempts > 0) {
                   TimeSpan sleepTime = GetNextLockWaitTime();
                   base.LogService.Debug("Retrying lock on rows in {0} after sleeping {1}ms [numberOfAttempts:{2}]", tableDefinition.Name, sleepTime.TotalMilliseconds, numberOfAttempts - 1);

@@ -109,7 +109,7 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
                         default:
                             // Only string, number and date columns can be filtered; any other type
                             // throws before the query is run.
-                            throw new InvalidParameterException("ColumnType", value.ColumnDefinition.Type.ToString());
+                            throw new InvalidParameterException("ColumnType", value.ColumnDefinition.Type.ToString(), "");
                     }
                 }
             }

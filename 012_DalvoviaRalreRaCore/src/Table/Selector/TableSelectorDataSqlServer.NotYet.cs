@@ -7,11 +7,8 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.RalreRa.Core.Table;
 using Dalvovia.RalreRa.Core.Table.FieldValues;
 using Dalvovia.RalreRa.Core.Table.FilterFieldValues;
-using Dalvovia.RalreRa.Core.Table.FilterFieldValues.Factories;
-using Dalvovia.RalreRa.Core.Utilities;
 using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.RalreRa.Core.Table.Selector.Interfaces;
-using Dalvovia.RalreRa.Core.Exceptions;
 using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Common.Exceptions;
 

@@ -15,7 +15,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet
   /// - LOGICAL_CARD_ID/ISHTYPE: level='logical'
   /// - NONE_CARD_ID/ISHTYPE: level='none'
   ///</summary>
-  public class ObjectFilterResultSet : FilterResultSet, IEnumerator<ObjectFilterResultSetEntry>
+  public class ObjectFilterResultSet : Base.FilterResultSet, IEnumerator<ObjectFilterResultSetEntry>
   {
     #region Public Functions
 

@@ -8,7 +8,7 @@ using Dalvovia.Utilities.Common.Exceptions;
 
 namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet
 {
-  public class RevisionObjectFilterResultSet : FilterResultSet, IEnumerator<RevisionObjectFilterResultSetEntry>
+  public class RevisionObjectFilterResultSet : Base.FilterResultSet, IEnumerator<RevisionObjectFilterResultSetEntry>
   {
     #region Public Functions
 
