@@ -1,16 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Security.Claims;
 using System.Xml;
 using Dalvovia.Utilities.Common;
-using Dalvovia.Utilities.Common.Extensions;
 using Dalvovia.Utilities.Common.Helpers;
 using Xunit;
 
 namespace Dalvovia.Tests.Common
 {
-    public class CommonHelpersTests : IDisposable
+    public class XmlResolverUsingCatalogTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "catalog-" + Guid.NewGuid().ToString("N"));
 
@@ -20,55 +18,6 @@ namespace Dalvovia.Tests.Common
             {
                 Directory.Delete(_folder, true);
             }
-        }
-
-        [Fact]
-        public void RemoveInvalidXmlCharsKeepsValidTextAndSurrogatePairs()
-        {
-            Assert.Equal("a\tb\nc\U0001F600", IshXmlHelper.RemoveInvalidXmlChars("a\u0001\tb\nc\u0000\U0001F600\uFFFE"));
-            Assert.Equal("ab", IshXmlHelper.RemoveInvalidXmlChars("a\uD800b"));
-            Assert.Null(IshXmlHelper.RemoveInvalidXmlChars(null));
-        }
-
-        [Fact]
-        public void CreateXmlReaderReadsTheString()
-        {
-            using (XmlReader reader = IshXmlHelper.CreateXmlReader("<a x=\"1\"/>"))
-            {
-                reader.MoveToContent();
-                Assert.Equal("1", reader.GetAttribute("x"));
-            }
-        }
-
-        [Fact]
-        public void TruncateCutsOnlyLongerValues()
-        {
-            Assert.Equal("abc", "abcdef".Truncate(3));
-            Assert.Equal("ab", "ab".Truncate(3));
-            Assert.Null(((string)null).Truncate(3));
-        }
-
-        [Fact]
-        public void EnsureEnumeratedRunsTheQueryOnceAndTurnsNullIntoEmpty()
-        {
-            int runs = 0;
-            var values = new[] { 1, 2 }.Select(value => { runs++; return value; }).EnsureEnumerated();
-            Assert.Equal(2, values.Count());
-            Assert.Equal(1, values.First());
-            Assert.Equal(2, runs);
-            Assert.Empty(((int[])null).EnsureEnumerated());
-        }
-
-        [Fact]
-        public void ClaimsIdentityExtensionsAddFindAndConvertClaims()
-        {
-            ClaimsIdentity identity = new ClaimsIdentity();
-            Assert.False(identity.HasClaim("id"));
-            Assert.Equal(0L, identity.GetClaimValueOrDefault<long>("id"));
-            identity.AddClaim("id", "42");
-            Assert.True(identity.HasClaim("id"));
-            Assert.Equal(42L, identity.GetClaimValueOrDefault<long>("id"));
-            Assert.Equal("42", identity.GetClaimValueOrDefault<string>("id"));
         }
 
         [Fact]
