@@ -156,6 +156,12 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The ValueslistResolution card type.</summary>
       ValueslistResolution,
 
+      /// <summary>The content objects: the logical document cards (looked up by card id).</summary>
+      Contents,
+
+      /// <summary>The File card type.</summary>
+      File,
+
       /// <summary>The same as CTBASELINE.</summary>
       Baseline = CTBASELINE,
 
@@ -178,6 +184,27 @@ namespace Dalvovia.RalreRa.Configuration
       UserRole = CTUSERROLE,
 
       /// <summary>The same as EDT.</summary>
-      Edt = EDT
+      Edt = EDT,
+
+      /// <summary>The folder card type, the same as CTDOCMAP.</summary>
+      Folder = CTDOCMAP,
+
+      /// <summary>The same as CTDOCMAP.</summary>
+      CtFld = CTDOCMAP,
+
+      /// <summary>The same as CTDOCMAP.</summary>
+      ISHFolder = CTDOCMAP,
+
+      /// <summary>A root folder; folders of every kind are CTDOCMAP cards.</summary>
+      RootingFolder = CTDOCMAP,
+
+      /// <summary>A query (search) folder; folders of every kind are CTDOCMAP cards.</summary>
+      SearchFolder = CTDOCMAP,
+
+      /// <summary>The same as CTUSERGROUP.</summary>
+      Group = CTUSERGROUP,
+
+      /// <summary>The same as USER.</summary>
+      ProjectUser = USER
    }
 }

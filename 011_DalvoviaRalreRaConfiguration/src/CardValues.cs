@@ -63,6 +63,14 @@ namespace Dalvovia.RalreRa.Configuration
       for (int i = 0; i < cardValues.Count; i++)
         Add(cardValues[i]);
     }
+    /// <summary>
+    /// Initializes a copy of <paramref name="cardValues"/> that allows duplicates when the original does.
+    /// </summary>
+    /// <param name="cardValues">Objects to be added.</param>
+    public CardValues(CardValues cardValues)
+      : this(cardValues, cardValues._allowDuplicates)
+    {
+    }
 
     /// <summary>
     /// Adds an <see cref="CardValue">Object</see> to the end of the collection.

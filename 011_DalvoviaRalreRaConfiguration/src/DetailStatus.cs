@@ -10,6 +10,15 @@ namespace Dalvovia.RalreRa.Configuration
       Warning,
 
       /// <summary>Failed.</summary>
-      Failed
+      Failed,
+
+      /// <summary>Error.</summary>
+      Error = 4,
+
+      /// <summary>Information only.</summary>
+      Information = 5,
+
+      /// <summary>The same as Failed.</summary>
+      Failure = Failed
    }
 }

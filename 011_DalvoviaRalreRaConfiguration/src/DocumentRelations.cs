@@ -12,6 +12,15 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>Both the ED and the FISHREVISIONS field.</summary>
       Ed_FishRevisions,
 
+      /// <summary>The revisions with their version and language cards.</summary>
+      VersionLanguageRevision,
+
+      /// <summary>The reusable objects of a document object.</summary>
+      DocumentObjectReusableObjects,
+
+      /// <summary>The same as None.</summary>
+      NoDocumentRelations = None,
+
       /// <summary>The same as Ed_FishRevisions.</summary>
       Both = Ed_FishRevisions,
 

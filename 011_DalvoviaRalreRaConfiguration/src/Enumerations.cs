@@ -95,7 +95,16 @@ namespace Dalvovia.RalreRa.Configuration
       XML,
 
       /// <summary>The cdt_unknown type.</summary>
-      cdt_unknown
+      cdt_unknown,
+
+      /// <summary>A structure entry; it has no card type of its own.</summary>
+      ISHStructureEntry,
+
+      /// <summary>The document type of list-of-values objects.</summary>
+      CT_LOVS,
+
+      /// <summary>The same as ISHModule (topics).</summary>
+      CT_TOPIC = ISHModule
    }
 
    /// <summary>The Ralrera configuration Enumerations supporting extension methods.</summary>
@@ -136,26 +145,32 @@ namespace Dalvovia.RalreRa.Configuration
       /// <returns>A <see cref="FieldType" />.</returns>
       public static FieldType ToFieldTypeEnum(this string value)
       {
-         // Reads the enum-style names such as "longtext" and "mltext", ignoring case. The storage
-         // codes "LONG", "ML_STRING", "STRING" and "DOMAIN" are read by ToFieldType and throw
-         // here. A null value throws NullReferenceException.
+         // Reads the enum-style names such as "longtext" and "mltext", ignoring case, and the
+         // alias names, since FieldType.ToString() may give any name of a member ("String" for
+         // Text). The storage codes "LONG", "ML_STRING" and "DOMAIN" are read by ToFieldType and
+         // throw here. A null value throws NullReferenceException.
          switch (value.ToLowerInvariant())
          {
             case "text":
+            case "string":
                return FieldType.Text;
             case "number":
                return FieldType.Number;
             case "date":
                return FieldType.Date;
             case "longtext":
+            case "longstring":
                return FieldType.LongText;
             case "card":
                return FieldType.Card;
             case "cardreference":
                return FieldType.CardReference;
             case "lov":
+            case "ftcombo":
+            case "lucene_type_ish_mul_lov":
                return FieldType.LOV;
             case "mltext":
+            case "mlstring":
                return FieldType.MLText;
             case "document":
                return FieldType.Document;
@@ -337,6 +352,12 @@ namespace Dalvovia.RalreRa.Configuration
                return IshValueType.value;
             case "label":
                return IshValueType.label;
+            case "key":
+               return IshValueType.key;
+            case "name":
+               return IshValueType.name;
+            case "default":
+               return IshValueType.@default;
             default:
                throw new ArgumentOutOfRangeException("ishValueType", "IshValueType." + ishValueType + "' is not supported");
          }
@@ -359,6 +380,7 @@ namespace Dalvovia.RalreRa.Configuration
             case CardTypeElement.CTREUSEOBJ:
             case CardTypeElement.CTTEMPLATE:
             case CardTypeElement.CTIMG:
+            case CardTypeElement.Contents:
                return CardValueType.LogicalObject;
             case CardTypeElement.USER:
                return CardValueType.User;
@@ -1035,6 +1057,8 @@ namespace Dalvovia.RalreRa.Configuration
                return "BackgroundTaskHistory";
             case ISHLevel.Web:
                return "Web";
+            case ISHLevel.C:
+               return "C";
             default:
                throw new NotImplementedException(string.Format("Unknown ISHLevel value: '{0}'", ishLevel));
          }

@@ -15,6 +15,9 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>Xml.</summary>
       Xml = 3,
 
+      /// <summary>Html.</summary>
+      Html = 4,
+
       /// <summary>Data sent with the event.</summary>
       SendEventData = 10,
 
@@ -30,7 +33,28 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>A DITA-OT log file.</summary>
       DITAOTLogFile = 31,
 
+      /// <summary>The log file of a transformation.</summary>
+      Transformation_LogFile = 32,
+
+      /// <summary>The result file of a transformation.</summary>
+      Transformation_ResultFile = 33,
+
+      /// <summary>The response object of a work queue.</summary>
+      WorkQueueResponseObject = 50,
+
+      /// <summary>The input of a scheduler task.</summary>
+      SchedulerTaskInput = 60,
+
+      /// <summary>The output of a scheduler task.</summary>
+      SchedulerTaskOutput = 61,
+
+      /// <summary>Unknown data.</summary>
+      Unknown = 98,
+
       /// <summary>Other data.</summary>
-      Other = 99
+      Other = 99,
+
+      /// <summary>The same as String.</summary>
+      Text = String
    }
 }

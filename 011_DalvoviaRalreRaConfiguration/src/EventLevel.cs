@@ -15,10 +15,22 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>Informational message.</summary>
       Information = 40,
 
+      /// <summary>Progress message.</summary>
+      Progress = 46,
+
+      /// <summary>Request message.</summary>
+      Request = 47,
+
+      /// <summary>Summary message.</summary>
+      Summary = 48,
+
       /// <summary>Tracing message, more detail than informational.</summary>
       Verbose = 50,
 
       /// <summary>Debugging trace.</summary>
-      Debug = 60
+      Debug = 60,
+
+      /// <summary>The same as Information.</summary>
+      Info = Information
    }
 }

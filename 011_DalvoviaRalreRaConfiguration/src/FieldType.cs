@@ -78,6 +78,24 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The WideString field type.</summary>
       WideString,
 
+      /// <summary>The FTList field type.</summary>
+      FTList,
+
+      /// <summary>A field holding card types.</summary>
+      CardTypes,
+
+      /// <summary>A field holding status types.</summary>
+      StatusTypes,
+
+      /// <summary>A field holding user types.</summary>
+      UserTypes,
+
+      /// <summary>A field with several references.</summary>
+      MultiReference,
+
+      /// <summary>A field with a reference.</summary>
+      Reference,
+
       /// <summary>The same as Text.</summary>
       String = Text,
 
@@ -88,6 +106,15 @@ namespace Dalvovia.RalreRa.Configuration
       Lov = LOV,
 
       /// <summary>The same as MLText.</summary>
-      MLString = MLText
+      MLString = MLText,
+
+      /// <summary>A combo box field, the same as LOV.</summary>
+      FTCombo = LOV,
+
+      /// <summary>The same as DateTime.</summary>
+      FTDateTime = DateTime,
+
+      /// <summary>A multi-value list of values field, the same as LOV.</summary>
+      lucene_type_ISH_MUL_LOV = LOV
    }
 }

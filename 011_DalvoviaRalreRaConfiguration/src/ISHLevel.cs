@@ -54,6 +54,15 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The web level.</summary>
       Web = 16,
 
+      /// <summary>The level of the content object rows (the asset version, C in the level strings).</summary>
+      C = 17,
+
+      /// <summary>All logical levels together (search).</summary>
+      LogicalALL = 18,
+
+      /// <summary>The reference level.</summary>
+      Reference = 19,
+
       // The short names that callers use for the same levels.
       Lng = Language,
 

@@ -19,6 +19,9 @@ namespace Dalvovia.RalreRa.Configuration
       ISHIllustration,
 
       /// <summary>Publication.</summary>
-      ISHPublication
+      ISHPublication,
+
+      /// <summary>Unknown.</summary>
+      Unknown
    }
 }

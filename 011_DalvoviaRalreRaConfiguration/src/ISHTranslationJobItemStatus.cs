@@ -25,6 +25,9 @@ namespace Dalvovia.RalreRa.Configuration
       SkippedSending,
 
       /// <summary>Skipped while retrieving.</summary>
-      SkippedRetrieving
+      SkippedRetrieving,
+
+      /// <summary>Unknown.</summary>
+      Unknown
    }
 }

@@ -10,6 +10,9 @@ namespace Dalvovia.RalreRa.Configuration
       Tms,
 
       /// <summary>Translation through the file system.</summary>
-      FileSystem
+      FileSystem,
+
+      /// <summary>Unknown.</summary>
+      Unknown
    }
 }

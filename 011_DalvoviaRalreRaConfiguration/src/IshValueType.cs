@@ -63,6 +63,54 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The value given as UniqueKey.</summary>
       UniqueKey,
 
+      /// <summary>The value given as ReferenceRepository (ids resolved to tag labels).</summary>
+      ReferenceRepository,
+
+      /// <summary>The value given as Repository (ids resolved to tag labels).</summary>
+      Repository,
+
+      /// <summary>The value given as TypeUser.</summary>
+      TypeUser,
+
+      /// <summary>The value given as WEBVIEW.</summary>
+      WEBVIEW,
+
+      /// <summary>The value given as ishentity.</summary>
+      ishentity,
+
+      /// <summary>The default value.</summary>
+      @default,
+
+      /// <summary>The value given as name.</summary>
+      name,
+
+      /// <summary>The value given as CommaSeparatedString.</summary>
+      CommaSeparatedString,
+
+      /// <summary>The value given as FISHLOV.</summary>
+      FISHLOV,
+
+      /// <summary>The value given as FISHPUBLICATION_LOGICALID.</summary>
+      FISHPUBLICATION_LOGICALID,
+
+      /// <summary>The value given as Info.</summary>
+      Info,
+
+      /// <summary>The value given as Integer.</summary>
+      Integer,
+
+      /// <summary>The value given as LabelValue.</summary>
+      LabelValue,
+
+      /// <summary>The value given as Lov.</summary>
+      Lov,
+
+      /// <summary>The value given as Number.</summary>
+      Number,
+
+      /// <summary>The value given as persistent.</summary>
+      persistent,
+
       /// <summary>The same as value.</summary>
       Value = value,
 
@@ -73,6 +121,39 @@ namespace Dalvovia.RalreRa.Configuration
       Id = id,
 
       /// <summary>The same as label.</summary>
-      Label = label
+      Label = label,
+
+      /// <summary>The same as default.</summary>
+      Default = @default,
+
+      /// <summary>The key of the value, the same as element.</summary>
+      key = element,
+
+      /// <summary>The same as key.</summary>
+      Key = element,
+
+      /// <summary>The literal value, the same as value.</summary>
+      Literal = value,
+
+      /// <summary>The same as literal.</summary>
+      literal = value,
+
+      /// <summary>The same as value.</summary>
+      ishvalue = value,
+
+      /// <summary>The text of the value, the same as value.</summary>
+      Text = value,
+
+      /// <summary>The same as Text.</summary>
+      TEXT = value,
+
+      /// <summary>The same as element.</summary>
+      ELEMENT = element,
+
+      /// <summary>The same as id.</summary>
+      ID = id,
+
+      /// <summary>The same as default.</summary>
+      DEFAULT = @default
    }
 }

@@ -16,6 +16,12 @@ namespace Dalvovia.RalreRa.Configuration
       Failed,
 
       /// <summary>Calculate.</summary>
-      Calculate
+      Calculate,
+
+      /// <summary>Finished with errors.</summary>
+      Error = 7,
+
+      /// <summary>The same as Busy.</summary>
+      InProgress = Busy
    }
 }

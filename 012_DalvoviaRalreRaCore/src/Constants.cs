@@ -113,8 +113,8 @@ namespace Dalvovia.RalreRa.Core
         public const string DateTimeKindLocalName = "LOCAL";
 
         /// <summary>
-        /// Progress statuses cover success, failure, warning, calculate and busy; detail statuses
-        /// cover only success, failure and warning.
+        /// Progress statuses cover success, failure, error, warning, calculate and busy; detail
+        /// statuses cover success, failure, error, warning and information.
         /// </summary>
         public const string ProgressStatusSuccess = "SUCCESS";
         public const string ProgressStatusSuccessAlias = "S";
@@ -131,6 +131,9 @@ namespace Dalvovia.RalreRa.Core
         public const string ProgressStatusBusy = "BUSY";
         public const string ProgressStatusBusyAlias = "B";
 
+        public const string ProgressStatusError = "ERROR";
+        public const string ProgressStatusErrorAlias = "E";
+
         public const string DetailStatusSuccess = "SUCCESS";
         public const string DetailStatusSuccessAlias = "S";
 
@@ -139,5 +142,11 @@ namespace Dalvovia.RalreRa.Core
 
         public const string DetailStatusWarning = "WARNING";
         public const string DetailStatusWarningAlias = "W";
+
+        public const string DetailStatusError = "ERROR";
+        public const string DetailStatusErrorAlias = "E";
+
+        public const string DetailStatusInformation = "INFORMATION";
+        public const string DetailStatusInformationAlias = "I";
     }
 }

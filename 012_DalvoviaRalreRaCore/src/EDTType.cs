@@ -6,6 +6,9 @@ namespace Dalvovia.RalreRa.Core
     public enum EDTType
     {
         EdtDts,
-        EdtEds
+        EdtEds,
+        Structure,
+        XML = EdtDts,
+        XmlEDT = EdtDts
     }
 }

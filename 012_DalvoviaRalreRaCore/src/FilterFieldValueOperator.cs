@@ -26,5 +26,20 @@ namespace Dalvovia.RalreRa.Core
         /// Case Insensitive Like
         /// </summary>
         CiLike,
+        NotBetween,
+        StartWith,
+        NotStartWith,
+        Under,
+        None,
+        IncludeChildren,
+        contains,
+        notcontains,
+        addtolist,
+        Equals = Equal,
+        EqualTo = Equal,
+        eq = Equal,
+        IsOneOf = In,
+        @in = In,
+        notin = NotIn,
     }
 }

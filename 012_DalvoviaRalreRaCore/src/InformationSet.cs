@@ -107,6 +107,21 @@ namespace Dalvovia.RalreRa.Core
         }
 
         /// <summary>
+        /// Takes the level card with this card id out of the set, validated or not.
+        /// </summary>
+        public virtual void Remove(long cardId)
+        {
+            if (LevelCards.TryGetValue(cardId, out LevelCard levelCard))
+            {
+                LevelCards.Remove(levelCard);
+            }
+            if (_levelCardsToValidate.TryGetValue(cardId, out levelCard))
+            {
+                _levelCardsToValidate.Remove(levelCard);
+            }
+        }
+
+        /// <summary>
         /// Takes over the cards of the other set.
         /// </summary>
         public void Merge(InformationSet informationSet)

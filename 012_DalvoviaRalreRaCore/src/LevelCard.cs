@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
@@ -5,6 +6,7 @@ using Dalvovia.RalreRa.Core.Helpers.Diagnostics;
 using Dalvovia.RalreRa.Core.Interfaces;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
+using Dalvovia.Utilities.Logging;
 using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 
@@ -18,7 +20,7 @@ namespace Dalvovia.RalreRa.Core
     /// Unlike document cards, level cards have an UpdatePending state between Update and the stored
     /// result.
     /// </summary>
-    public enum LevelCardStatus { Read, Create, Update, UpdatePending, FlaggedForDeletion, Deleted };
+    public enum LevelCardStatus { Read, Create, Update, UpdatePending, FlaggedForDeletion, Deleted, CheckedOut, New = Create, Existing = Read };
 
     /// <summary>
     /// Controls a card of one of the object levels (logical, version, language, ...) or of no level,
@@ -82,6 +84,32 @@ namespace Dalvovia.RalreRa.Core
         /// </summary>
         public bool CascadeDeleteReferences => Configuration.CascadeDeleteReferences(CardType.Element);
 
+        /// <summary>
+        /// The user groups of the card (field FUSERGROUP).
+        /// </summary>
+        public MultiCardFieldValue UserGroup => (MultiCardFieldValue)FieldValues["FUSERGROUP"];
+
+        /// <summary>
+        /// The read access of the card (field READ-ACCESS).
+        /// </summary>
+        public MultiLOVFieldValue ReadAccess => (MultiLOVFieldValue)FieldValues["READ-ACCESS"];
+
+        /// <summary>
+        /// The fields of this card that point to the card above it, such as FANCESTOR; they can
+        /// only be set once that card has an id.
+        /// </summary>
+        protected List<string> RelationFields { get; } = new List<string>();
+
+        protected ILogService LogService => _logService;
+
+        private static readonly ILogService _logService = Dalvovia.Utilities.Logging.LogService.Create();
+
+        /// <summary>
+        /// Sub cards per multi-card field, added to that field by UpdateRelationFields once they
+        /// have a card id.
+        /// </summary>
+        private readonly Dictionary<string, List<LevelCard>> _subCards = new Dictionary<string, List<LevelCard>>();
+
         #region Constructors
 
         /// <summary>
@@ -93,7 +121,7 @@ namespace Dalvovia.RalreRa.Core
         }
 
         protected LevelCard(long cardId, ISHType ishType, ISHLevel ishLevel, Configuration.Interfaces.IProjectConfiguration configuration)
-            : this(cardId, Enumerations.ToCardTypeElement(ishType, ishLevel), configuration)
+            : this(cardId, Dalvovia.RalreRa.Configuration.Enumerations.ToCardTypeElement(ishType, ishLevel), configuration)
         {
         }
 
@@ -139,7 +167,7 @@ namespace Dalvovia.RalreRa.Core
         /// Construct a 'new' card with all its (empty) fields; it only becomes valid once it is created in the database.
         /// </summary>
         protected LevelCard(string element, ISHType ishType, ISHLevel ishLevel)
-            : this(element, Enumerations.ToCardTypeElement(ishType, ishLevel))
+            : this(element, Dalvovia.RalreRa.Configuration.Enumerations.ToCardTypeElement(ishType, ishLevel))
         {
         }
 
@@ -207,6 +235,49 @@ namespace Dalvovia.RalreRa.Core
         /// </summary>
         public virtual void UpdateRelationFields()
         {
+            foreach (KeyValuePair<string, List<LevelCard>> subCards in _subCards)
+            {
+                List<LevelCard> created = subCards.Value.FindAll(subCard => subCard.CardId > 0);
+                if (created.Count == 0)
+                {
+                    continue;
+                }
+                CardValues cardValues = FieldValues.TryGetValue(subCards.Key, out FieldValue current) && current is MultiCardFieldValue multiCardFieldValue && multiCardFieldValue.Value != null
+                    ? new CardValues(multiCardFieldValue.Value, false)
+                    : new CardValues(false);
+                foreach (LevelCard subCard in created)
+                {
+                    if (!cardValues.ContainsKey(subCard.CardId))
+                    {
+                        cardValues.Add(subCard.CardValue);
+                    }
+                }
+                SetFieldValue(new FieldValueFactory(null).CreateFieldValue(subCards.Key, cardValues));
+                subCards.Value.RemoveAll(subCard => subCard.CardId > 0);
+            }
+        }
+
+        /// <summary>
+        /// Adds a (new) card to a multi-card field of this card. The field gets the card's value in
+        /// UpdateRelationFields, once the sub card has a card id.
+        /// </summary>
+        protected void AppendSubCard(string fieldElement, LevelCard subCard)
+        {
+            if (!_subCards.TryGetValue(fieldElement, out List<LevelCard> subCards))
+            {
+                subCards = new List<LevelCard>();
+                _subCards.Add(fieldElement, subCards);
+            }
+            subCards.Add(subCard);
+            FlagForUpdatePending();
+        }
+
+        /// <summary>
+        /// The status of the field value: Updated when it was changed since it was read.
+        /// </summary>
+        protected FieldValueStatus CheckFieldValueStatus(FieldValue fieldValue)
+        {
+            return fieldValue.Status;
         }
 
         /// <summary>

@@ -1,5 +1,8 @@
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
+using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
+using Dalvovia.RalreRa.Core.Services.Selector;
+using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 
 namespace Dalvovia.RalreRa.Core
 {
@@ -8,6 +11,11 @@ namespace Dalvovia.RalreRa.Core
     /// </summary>
     public class LogicalCard : LevelCard
     {
+        /// <summary>
+        /// The logical id of the object, which is the element of its logical card.
+        /// </summary>
+        public string Id => Element;
+
         public LogicalCard(long cardId, ISHType ishType)
             : base(cardId, ishType, ISHLevel.Logical)
         {
@@ -16,6 +24,26 @@ namespace Dalvovia.RalreRa.Core
         public LogicalCard(long cardId, ISHType ishType, IProjectConfiguration configuration)
             : base(cardId, ishType, ISHLevel.Logical, configuration)
         {
+        }
+
+        /// <summary>
+        /// Finds the logical card with this logical id among the card types. On success the card
+        /// is validated in a new information set.
+        /// </summary>
+        public static bool TryGetLogicalCard(string logicalId, CardTypes cardTypes, out InformationSet informationSet, out LogicalCard logicalCard)
+        {
+            informationSet = new InformationSet();
+            logicalCard = null;
+            new SelectorService(ISHLevel.Logical).Filter(out ObjectFilterResultSet objectFilterResultSet, logicalId, cardTypes);
+            if (objectFilterResultSet.Count == 0)
+            {
+                return false;
+            }
+            ObjectFilterResultSetEntry entry = objectFilterResultSet[0];
+            logicalCard = new LogicalCard(entry.LogicalCardId, entry.IshType);
+            informationSet.Add(logicalCard);
+            informationSet.Validate();
+            return true;
         }
 
         /// <summary>

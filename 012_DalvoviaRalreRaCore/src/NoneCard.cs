@@ -31,6 +31,14 @@ namespace Dalvovia.RalreRa.Core
         /// <summary>
         /// Builds a new card in memory with the given element; it is not read from the database.
         /// </summary>
+        protected NoneCard(string element, CardTypeElement cardType)
+            : base(element, cardType)
+        {
+        }
+
+        /// <summary>
+        /// Builds a new card in memory with the given element; it is not read from the database.
+        /// </summary>
         protected NoneCard(string element, CardTypeElement cardType, IProjectConfiguration projectConfiguration)
             : base(element, cardType, projectConfiguration)
         {

@@ -8,6 +8,7 @@ namespace Dalvovia.RalreRa.Core
         LatestReleasedVersions,
         DraftOrLatestReleasedVersions,
         AllReleasedVersions,
-        NoStatusFilter
+        NoStatusFilter,
+        Latest
     }
 }

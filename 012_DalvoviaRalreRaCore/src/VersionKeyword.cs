@@ -8,6 +8,8 @@ namespace Dalvovia.RalreRa.Core
         None,
         New,
         Latest,
-        LatestAfterFilter
+        LatestAfterFilter,
+        AUTO,
+        PREVMINOR
     }
 }

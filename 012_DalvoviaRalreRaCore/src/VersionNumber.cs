@@ -98,5 +98,34 @@ namespace Dalvovia.RalreRa.Core
         {
             return _versionNumber;
         }
+
+        /// <summary>
+        /// Compares the dot-separated numbers one by one; where one version is the start of the
+        /// other, the shorter one is the lower ("1.2" &lt; "1.2.1.1").
+        /// </summary>
+        private static int Compare(VersionNumber left, VersionNumber right)
+        {
+            string[] leftParts = left._versionNumber.Length == 0 ? new string[0] : left._versionNumber.Split('.');
+            string[] rightParts = right._versionNumber.Length == 0 ? new string[0] : right._versionNumber.Split('.');
+            for (int i = 0; i < leftParts.Length && i < rightParts.Length; i++)
+            {
+                int comparison = int.Parse(leftParts[i], CultureInfo.InvariantCulture).CompareTo(int.Parse(rightParts[i], CultureInfo.InvariantCulture));
+                if (comparison != 0)
+                {
+                    return comparison;
+                }
+            }
+            return leftParts.Length.CompareTo(rightParts.Length);
+        }
+
+        public static bool operator <(VersionNumber left, VersionNumber right)
+        {
+            return Compare(left, right) < 0;
+        }
+
+        public static bool operator >(VersionNumber left, VersionNumber right)
+        {
+            return Compare(left, right) > 0;
+        }
     }
 }

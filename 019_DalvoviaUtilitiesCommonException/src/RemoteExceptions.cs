@@ -815,6 +815,10 @@ namespace Dalvovia.Utilities.Common.Exceptions
         /// <summary>
         /// The reason slot follows the fixed sentence. It should explain which change was refused.
         /// </summary>
+        public ObjectIsReleasedException(string objectParameter) :
+            this(objectParameter, string.Empty)
+        {
+        }
         public ObjectIsReleasedException(string objectParameter, string reasonParameter) :
             base(ExceptionConstants.ResourceIds.ObjectIsReleased)
         {

@@ -92,7 +92,7 @@ namespace Dalvovia.RalreRa.Core.Helpers
         /// <returns>returns a single FieldValueInfo object ready to be added the RelatedInfo collection.</returns>
         public static RelatedInfoIshField CreateRelatedInfoIshField(string fieldElement, ISHLevel ishLevel, Type valueType, object value)
         {
-            string ishLevelAsString = Enumerations.GetISHLevelAttribute(ishLevel);
+            string ishLevelAsString = Dalvovia.RalreRa.Configuration.Enumerations.GetISHLevelAttribute(ishLevel);
             return new RelatedInfoIshField(fieldElement, ishLevelAsString, valueType, value);
         }
 

@@ -74,9 +74,17 @@ namespace Dalvovia.RalreRa.Core.Management
             return Create(true, type);
         }
 
+        /// <summary>
+        /// A manager for any card, using the general card queries.
+        /// </summary>
+        public static CardValueManagement Create()
+        {
+            return Create(true, CardValueType.Other);
+        }
+
         public static CardValueManagement Create(CardTypeElement cardTypeElement)
         {
-            return Create(Enumerations.ToCardValueType(cardTypeElement));
+            return Create(Dalvovia.RalreRa.Configuration.Enumerations.ToCardValueType(cardTypeElement));
         }
 
         /// <summary>

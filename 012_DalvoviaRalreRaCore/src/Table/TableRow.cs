@@ -428,6 +428,16 @@ namespace Dalvovia.RalreRa.Core.Table
         }
 
         /// <summary>
+        /// Get a value of the given type; ISHType columns are read as GetValue(string, ISHType) does.
+        /// </summary>
+        /// <param name="columnName">Table columnname</param>
+        /// <param name="defaultValue">Default value</param>
+        protected T GetValue<T>(string columnName, T defaultValue)
+        {
+            return (T)(object)GetValue(columnName, (ISHType)(object)defaultValue);
+        }
+
+        /// <summary>
         /// Get a value
         /// </summary>
         /// <param name="columnName">Table columnname</param>
@@ -438,7 +448,7 @@ namespace Dalvovia.RalreRa.Core.Table
             {
                 // Only an absent column yields the default; a present value, null included, is
                 // handed to the conversion.
-                return Enumerations.ToISHType(value);
+                return Dalvovia.RalreRa.Configuration.Enumerations.ToISHType(value);
             }
             return defaultValue;
         }

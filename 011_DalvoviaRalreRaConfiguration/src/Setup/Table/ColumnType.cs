@@ -8,6 +8,8 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Table
         String,
         Number,
         Date,
-        Blob
+        Blob,
+        DataStream = Blob,
+        DateTime = Date
     }
 }

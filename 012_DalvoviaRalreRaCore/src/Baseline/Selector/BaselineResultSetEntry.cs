@@ -104,7 +104,7 @@ namespace Dalvovia.RalreRa.Core.Baseline.Selector
             // "null" for it rely on that default.
             if (!baselineResultSetEntry.IsNull("ISHTYPE"))
             {
-                this.IshType = Enumerations.ToISHType(baselineResultSetEntry["ISHTYPE"].ToString());
+                this.IshType = Dalvovia.RalreRa.Configuration.Enumerations.ToISHType(baselineResultSetEntry["ISHTYPE"].ToString());
             }
         }
         #endregion

@@ -135,7 +135,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
 
         private DatabaseQuery InitializeValueQuery(long fieldId, string fieldType, string fieldElement, string valueTable, out bool addSecurityPart)
         {
-            FieldType fieldTypeEnum = Enumerations.ToFieldTypeEnum(fieldType);
+            FieldType fieldTypeEnum = Dalvovia.RalreRa.Configuration.Enumerations.ToFieldTypeEnum(fieldType);
             string fromValueTable = valueTable + " v ";
             addSecurityPart = false;
             DatabaseParameters parameters = new DatabaseParameters();
@@ -244,7 +244,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
 
         private DatabaseQuery InitializeValueQuery(long fieldId, string fieldType, string fieldElement, string valueTable, out bool addSecurityPart)
         {
-            FieldType fieldTypeEnum = Enumerations.ToFieldTypeEnum(fieldType);
+            FieldType fieldTypeEnum = Dalvovia.RalreRa.Configuration.Enumerations.ToFieldTypeEnum(fieldType);
             // The value table is qualified with the schema and read with the readcommitted hint.
             string fromValueTable = _databaseCommand.SchemaName + "." + valueTable + " v with (readcommitted) ";
             addSecurityPart = false;

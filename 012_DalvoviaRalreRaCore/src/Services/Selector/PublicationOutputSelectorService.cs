@@ -42,6 +42,14 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
             FilterByIds(out objectFilterResultSet, ids, CardTypes);
         }
 
+        /// <summary>
+        /// The publication objects of the logical ids, restricted to the given version.
+        /// </summary>
+        public void Filter(out ObjectFilterResultSet objectFilterResultSet, UniqueStringList logicalIds, StringFilterFieldValue version)
+        {
+            Filter(out objectFilterResultSet, logicalIds, version, null, null, null, null, null);
+        }
+
         public void Filter(out ObjectFilterResultSet objectFilterResultSet, long cardId, ISHLevel level)
         {
             Filter(out objectFilterResultSet, new UniqueLongList(cardId), level);

@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Core.Table.FieldValues
         /// <summary>
         /// Overloads without a level use the Web level.
         /// </summary>
-        private string _defaultISHLevel = Enumerations.ToStringFast(ISHLevel.Web);
+        private string _defaultISHLevel = Dalvovia.RalreRa.Configuration.Enumerations.ToStringFast(ISHLevel.Web);
 
         public void Add(TableFieldValue tableFieldValue) => this.Add(tableFieldValue, this._defaultISHLevel);
         

@@ -236,7 +236,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet
     public ObjectFilterResultSetEntry(DataRow resultSetEntry)
       : base(resultSetEntry)
     {
-      IshType = Enumerations.ToISHType(ResultSetEntry["ISHTYPE"].ToString());
+      IshType = Dalvovia.RalreRa.Configuration.Enumerations.ToISHType(ResultSetEntry["ISHTYPE"].ToString());
       // A non-null NONE_CARD_ID takes precedence over every other column, and the logical, version
       // and language ids then stay 0.
       if (!ResultSetEntry.IsNull("NONE_CARD_ID"))

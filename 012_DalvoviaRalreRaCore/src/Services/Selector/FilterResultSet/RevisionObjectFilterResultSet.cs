@@ -157,7 +157,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet
     public RevisionObjectFilterResultSetEntry(DataRow resultSetEntry)
       : base(resultSetEntry)
     {
-      IshType = Enumerations.ToISHType(ResultSetEntry["ISHTYPE"].ToString());
+      IshType = Dalvovia.RalreRa.Configuration.Enumerations.ToISHType(ResultSetEntry["ISHTYPE"].ToString());
       // All four id columns are read without a null check, so each row is expected to carry a full
       // logical/version/language/revision id set.
       LogicalCardId = IshConverter.ToLong("LOGICAL_CARD_ID", ResultSetEntry["LOGICAL_CARD_ID"]);
