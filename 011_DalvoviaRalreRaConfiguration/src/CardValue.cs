@@ -17,6 +17,14 @@ namespace Dalvovia.RalreRa.Configuration
 
         public CardValueType Type { get; }
 
+        /// <summary>
+        /// A card value of any other kind of card (CardValueType.Other).
+        /// </summary>
+        public CardValue(long id, string element, string label, string value, long cardTypeId)
+            : this(id, element, label, value, cardTypeId, CardValueType.Other)
+        {
+        }
+
         public CardValue(long id, string element, string label, string value, long cardTypeId, CardValueType type)
         {
             Id = id;

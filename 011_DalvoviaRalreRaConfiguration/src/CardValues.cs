@@ -64,6 +64,14 @@ namespace Dalvovia.RalreRa.Configuration
         Add(cardValues[i]);
     }
     /// <summary>
+    /// Initializes a collection without duplicates holding the one <see cref="CardValue"/>.
+    /// </summary>
+    /// <param name="cardValue">Object to be added.</param>
+    public CardValues(CardValue cardValue)
+      : this(cardValue, false)
+    {
+    }
+    /// <summary>
     /// Initializes a copy of <paramref name="cardValues"/> that allows duplicates when the original does.
     /// </summary>
     /// <param name="cardValues">Objects to be added.</param>

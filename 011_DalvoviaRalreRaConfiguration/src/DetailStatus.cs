@@ -16,9 +16,6 @@ namespace Dalvovia.RalreRa.Configuration
       Error = 4,
 
       /// <summary>Information only.</summary>
-      Information = 5,
-
-      /// <summary>The same as Failed.</summary>
-      Failure = Failed
+      Information = 5
    }
 }

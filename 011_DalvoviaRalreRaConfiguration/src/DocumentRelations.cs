@@ -18,9 +18,6 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The reusable objects of a document object.</summary>
       DocumentObjectReusableObjects,
 
-      /// <summary>The same as None.</summary>
-      NoDocumentRelations = None,
-
       /// <summary>The same as Ed_FishRevisions.</summary>
       Both = Ed_FishRevisions,
 

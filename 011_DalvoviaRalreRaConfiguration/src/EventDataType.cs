@@ -48,13 +48,7 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The output of a scheduler task.</summary>
       SchedulerTaskOutput = 61,
 
-      /// <summary>Unknown data.</summary>
-      Unknown = 98,
-
       /// <summary>Other data.</summary>
-      Other = 99,
-
-      /// <summary>The same as String.</summary>
-      Text = String
+      Other = 99
    }
 }

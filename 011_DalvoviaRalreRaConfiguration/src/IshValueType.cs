@@ -96,17 +96,8 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The value given as Info.</summary>
       Info,
 
-      /// <summary>The value given as Integer.</summary>
-      Integer,
-
       /// <summary>The value given as LabelValue.</summary>
       LabelValue,
-
-      /// <summary>The value given as Lov.</summary>
-      Lov,
-
-      /// <summary>The value given as Number.</summary>
-      Number,
 
       /// <summary>The value given as persistent.</summary>
       persistent,
@@ -133,27 +124,6 @@ namespace Dalvovia.RalreRa.Configuration
       Key = element,
 
       /// <summary>The literal value, the same as value.</summary>
-      Literal = value,
-
-      /// <summary>The same as literal.</summary>
-      literal = value,
-
-      /// <summary>The same as value.</summary>
-      ishvalue = value,
-
-      /// <summary>The text of the value, the same as value.</summary>
-      Text = value,
-
-      /// <summary>The same as Text.</summary>
-      TEXT = value,
-
-      /// <summary>The same as element.</summary>
-      ELEMENT = element,
-
-      /// <summary>The same as id.</summary>
-      ID = id,
-
-      /// <summary>The same as default.</summary>
-      DEFAULT = @default
+      Literal = value
    }
 }

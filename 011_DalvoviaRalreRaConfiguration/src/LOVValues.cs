@@ -10,7 +10,7 @@ namespace Dalvovia.RalreRa.Configuration
   /// Holds allowed values in insertion order, indexed both by numeric id and by element name so
   /// lookups by either key avoid a scan.
   /// </summary>
-  public class LOVValues
+  public class LOVValues : IEnumerable<LOVValue>
   {
     private Dictionary<long, LOVValue> _lovValuesById;
     private Dictionary<string, LOVValue> _lovValuesByElement;
@@ -213,6 +213,11 @@ namespace Dalvovia.RalreRa.Configuration
     public IEnumerator<LOVValue> GetEnumerator()
     {
       return _list.GetEnumerator();
+    }
+
+    IEnumerator IEnumerable.GetEnumerator()
+    {
+      return GetEnumerator();
     }
 
     public bool Equals(LOVValues lovValues)

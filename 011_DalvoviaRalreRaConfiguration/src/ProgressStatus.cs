@@ -19,9 +19,6 @@ namespace Dalvovia.RalreRa.Configuration
       Calculate,
 
       /// <summary>Finished with errors.</summary>
-      Error = 7,
-
-      /// <summary>The same as Busy.</summary>
-      InProgress = Busy
+      Error = 7
    }
 }

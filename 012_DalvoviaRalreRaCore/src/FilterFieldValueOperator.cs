@@ -35,10 +35,7 @@ namespace Dalvovia.RalreRa.Core
         contains,
         notcontains,
         addtolist,
-        Equals = Equal,
-        EqualTo = Equal,
         eq = Equal,
-        IsOneOf = In,
         @in = In,
         notin = NotIn,
     }

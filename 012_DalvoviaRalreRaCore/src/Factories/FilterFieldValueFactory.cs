@@ -267,6 +267,11 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <param name="ishLevel">ISHLevel enum value representing the business level</param>
         /// <param name="filterValue">value whose basetype is string</param>
         /// <returns>A generic FilterFieldValue object based on FieldElement, ISHLevel and a filterValue</returns>
+        public static FilterFieldValue Generate(string fieldElement, ISHLevel ishLevel, CardValue filterValue)
+        {
+            // Without an operator the card value must be equal, as for the string overload.
+            return Generate(fieldElement, ishLevel, filterValue, FilterFieldValueOperator.Equal);
+        }
         public static FilterFieldValue Generate(string fieldElement, ISHLevel ishLevel, CardValue filterValue, FilterFieldValueOperator filterFieldValueOperator)
         {
             // The CardValues constructor is called with the flag false; what that flag controls is

@@ -129,6 +129,23 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         }
 
         /// <summary>
+        /// The objects of the logical ids, restricted to the given version and branch.
+        /// </summary>
+        public void Filter(out ObjectFilterResultSet objectFilterResultSet, UniqueStringList logicalIds, CardTypes cardTypes, StringFilterFieldValue version, StringFilterFieldValue branchNumber)
+        {
+            Filter(out objectFilterResultSet, logicalIds, cardTypes, version, branchNumber, null, null, null, null);
+        }
+
+        /// <summary>
+        /// As the overload below, without a further field filter.
+        /// </summary>
+        public void Filter(out ObjectFilterResultSet objectFilterResultSet, UniqueStringList logicalIds, CardTypes cardTypes, StringFilterFieldValue version, StringFilterFieldValue branchNumber,
+            LOVFilterFieldValue language, LOVFilterFieldValue resolution, NumberFilterFieldValue statusType)
+        {
+            Filter(out objectFilterResultSet, logicalIds, cardTypes, version, branchNumber, language, resolution, statusType, null);
+        }
+
+        /// <summary>
         /// Filters on computedstatus = given statustype.
         /// </summary>
         /// <param name="objectFilterResultSet">Resultset of object loaded data.</param>

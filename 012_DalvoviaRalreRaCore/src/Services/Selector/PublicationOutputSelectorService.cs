@@ -50,6 +50,22 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
             Filter(out objectFilterResultSet, logicalIds, version, null, null, null, null, null);
         }
 
+        /// <summary>
+        /// The publication objects of the logical ids, restricted to the given version and branch.
+        /// </summary>
+        public void Filter(out ObjectFilterResultSet objectFilterResultSet, UniqueStringList logicalIds, StringFilterFieldValue version, StringFilterFieldValue branchNumber)
+        {
+            Filter(out objectFilterResultSet, logicalIds, version, branchNumber, null, null, null, null);
+        }
+
+        /// <summary>
+        /// As above, also restricted to the output format and language combination.
+        /// </summary>
+        public void Filter(out ObjectFilterResultSet objectFilterResultSet, UniqueStringList logicalIds, StringFilterFieldValue version, StringFilterFieldValue branchNumber, CardFilterFieldValue outputFormat, StringFilterFieldValue languageCombination)
+        {
+            Filter(out objectFilterResultSet, logicalIds, version, branchNumber, outputFormat, languageCombination, null, null);
+        }
+
         public void Filter(out ObjectFilterResultSet objectFilterResultSet, long cardId, ISHLevel level)
         {
             Filter(out objectFilterResultSet, new UniqueLongList(cardId), level);
@@ -393,6 +409,15 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         /// filters. It does not pass card types, because the private overload picks them itself
         /// only below the language level.
         /// </summary>
+        /// <summary>
+        /// The latest version, restricted to the output format and language combination, with no
+        /// status type filter.
+        /// </summary>
+        public void FilterLatestVersion(out ObjectFilterResultSet objectFilterResultSet, string logicalId, IshVersionNumber versionNumber, CardFilterFieldValue outputFormat, StringFilterFieldValue languageCombination)
+        {
+            FilterLatestVersion(out objectFilterResultSet, logicalId, versionNumber, outputFormat, languageCombination, null);
+        }
+
         public void FilterLatestVersion(out ObjectFilterResultSet objectFilterResultSet, string logicalId, IshVersionNumber versionNumber, CardFilterFieldValue outputFormat, StringFilterFieldValue languageCombination, NumberFilterFieldValue statusType)
         {
             string sortVersion;

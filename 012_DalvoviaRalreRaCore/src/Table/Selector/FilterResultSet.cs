@@ -15,7 +15,7 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
     /// <remarks>
     /// it's basically an IEnumerable wrapper for a dataset
     /// </remarks>
-    public class FilterResultSet : IEnumerator<FilterResultSetEntry>
+    public class FilterResultSet : IEnumerator<FilterResultSetEntry>, IEnumerable<FilterResultSetEntry>
     {
         private static ILogService _logService = LogService.Create();
 
@@ -106,6 +106,11 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
             // shared position and two loops over the same set interfere.
             Reset();
             return this;
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
 
         public FilterResultSetEntry Current
