@@ -33,5 +33,6 @@ namespace Dalvovia.RalreRa.Components
         public const string TranslationStatusTypeTranslationInReview = "TranslationInReview";
         public const string TranslationStatusTypeTranslationApproved = "TranslationApproved";
         public const string TranslationStatusTypeTranslationRejected = "TranslationRejected";
+        public const string TranslationStatusTypeAutomatic = "Automatic";
     }
 }

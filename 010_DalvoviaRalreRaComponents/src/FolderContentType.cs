@@ -2,7 +2,6 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.ConditionFilter;
-using Filter = Dalvovia.Utilities.ConditionFilter.Filter;
 
 namespace Dalvovia.RalreRa.Components
 {

@@ -16,5 +16,6 @@ namespace Dalvovia.RalreRa.Components
         TranslationInReview,
         TranslationApproved,
         TranslationRejected,
+        Automatic,
     }
 }

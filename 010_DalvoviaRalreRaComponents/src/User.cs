@@ -204,7 +204,7 @@ namespace Dalvovia.RalreRa.Components
         {
             // Only a card still in New status accepts a favorites root folder; an existing user
             // throws even if the field is empty.
-            if (this.LevelCardStatus != LevelCardStatus.New)
+            if (this.LevelCardStatus != LevelCardStatus.Create)
             {
                 throw new NotImplementedException("The Favorites Folder can only be add during creation");
             }
@@ -324,7 +324,7 @@ namespace Dalvovia.RalreRa.Components
                 case USERDictionary.FieldId.CardGroup:
                     {
                         // This logic expands the definition of an external group(which can be nested), into a flattened list of associated direct user groups.
-                        FieldValue directUserGroup = new FieldValueFactory().CreateFieldValue(USERDictionary.FieldId.UserGroup, UserGroup.GetLovValues(((MultiCardFieldValue)fieldValue).Value));
+                        FieldValue directUserGroup = new FieldValueFactory().CreateFieldValue(USERDictionary.FieldId.UserGroup, Dalvovia.RalreRa.Components.UserGroup.GetLovValues(((MultiCardFieldValue)fieldValue).Value));
                         base.SetFieldValue(directUserGroup);
                         base.SetFieldValue(fieldValue); //Note: setting this after the direct user groups, because those are more important
                         return;
@@ -390,7 +390,7 @@ namespace Dalvovia.RalreRa.Components
             // the constructor, and other states go straight to the base commit.
             switch (LevelCardStatus)
             {
-                case LevelCardStatus.Changed:
+                case LevelCardStatus.Update:
                     {
                         if (System.Transactions.Transaction.Current == null)
                         {
@@ -401,7 +401,7 @@ namespace Dalvovia.RalreRa.Components
 
                         break;
                     }
-                case LevelCardStatus.ToBeDeleted:
+                case LevelCardStatus.FlaggedForDeletion:
                     {
                         if (System.Transactions.Transaction.Current == null)
                         {
@@ -675,7 +675,7 @@ namespace Dalvovia.RalreRa.Components
         {
             try
             {
-                CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.ByTridionId);
+                CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.Id);
                 CardValue userCardValue = cardValueManagement.GetCardValue(userRef, false);
                 return userCardValue;
             }

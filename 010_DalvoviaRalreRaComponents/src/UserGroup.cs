@@ -2,7 +2,6 @@ namespace Dalvovia.RalreRa.Components
 {
     using Dalvovia.RalreRa.Components.Base;
     using Dalvovia.RalreRa.Configuration;
-    using Dalvovia.RalreRa.Configuration.Cache;
     using Dalvovia.RalreRa.Configuration.Factories;
     using Dalvovia.RalreRa.Configuration.Interfaces;
     using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;

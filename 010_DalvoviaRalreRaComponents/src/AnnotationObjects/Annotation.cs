@@ -1,14 +1,13 @@
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.DataObjects;
-using Dalvovia.RalreRa.Core.ErrorHandling;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
+using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 
 namespace Dalvovia.RalreRa.Components.AnnotationObjects
 {
@@ -89,7 +88,7 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
 
         #region Contructors
         /// <summary>Creates a new instance of the <see cref="Annotation"/> class.</summary>
-        public Annotation(): base(new ElementName(@"Annotation").ToString(), ISHType.CMAnnotation, ISHLevel.Da)
+        public Annotation(): base(new ElementName(@"Annotation").ToString(), ISHType.ISHAnnotation, ISHLevel.Annotation)
         {
             // Only new cards get a NAME field here; cards loaded by identifier keep their stored
             // name.
@@ -98,13 +97,13 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
 
         /// <summary>Creates an annotation for an existing card.</summary>
         public Annotation(long cardId)
-            : base(cardId, ISHType.CMAnnotation, ISHLevel.Da)
+            : base(cardId, ISHType.ISHAnnotation, ISHLevel.Annotation)
         {
         }
 
         /// <summary>Creates an annotation for an existing card using the given project configuration.</summary>
         public Annotation(long cardId, IProjectConfiguration projectConfiguration)
-            : base(cardId, ISHType.CMAnnotation, ISHLevel.Da, projectConfiguration)
+            : base(cardId, ISHType.ISHAnnotation, ISHLevel.Annotation, projectConfiguration)
         {
         }
         #endregion Contructors

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Dalvovia.RalreRa.Components.AnnotationObjects.Filtering;
 using Dalvovia.RalreRa.Components.Base;
-using Dalvovia.RalreRa.Components.Filtering;
-using Dalvovia.RalreRa.Components.Filtering.Matching;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
@@ -12,7 +9,6 @@ using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.RalreRa.Core.Interfaces;
 using Dalvovia.RalreRa.Core.Interfaces.Annotation;
-using Dalvovia.RalreRa.Core.Metadata;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.ConditionFilter;
@@ -134,10 +130,10 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
 
                 switch (annotationFilterResultSetEntry.IshLevel)
                 {
-                    case ISHLevel.RROOT:
+                    case ISHLevel.Annotation:
                         Add(annotation);
                         break;
-                    case ISHLevel.ANNOTATIONREPLY:
+                    case ISHLevel.AnnotationReply:
                         Reply reply = new Reply(annotationFilterResultSetEntry.AnnotationReplyCardId);
                         AnnotationReply annotationReply = new AnnotationReply(annotation, reply);
                         Add(annotationReply);

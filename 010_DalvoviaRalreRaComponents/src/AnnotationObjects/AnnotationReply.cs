@@ -2,7 +2,6 @@ using Dalvovia.RalreRa.Components.AnnotationObjects;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.Dacl;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.RalreRa.Core.Interfaces;

@@ -1,5 +1,4 @@
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Core.Dacl;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.Identity;
@@ -38,7 +37,7 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
         /// For a new reply not yet stored. It sets NAME from the element so the field exists before
         /// saving.
         /// </summary>
-        public Reply() : base(new ElementName("Reply").ToString(), ISHType.CT_ANNOTATION, ISHLevel.ANNOTATIONREPLY)
+        public Reply() : base(new ElementName("Reply").ToString(), ISHType.ISHAnnotation, ISHLevel.AnnotationReply)
         {
             this.Initialize();
         }
@@ -46,7 +45,7 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
         /// <summary>
         /// For an existing reply known only by id. Fields are not initialized here.
         /// </summary>
-        public Reply(long cardId) : base(cardId, ISHType.CT_ANNOTATION, ISHLevel.ANNOTATIONREPLY)
+        public Reply(long cardId) : base(cardId, ISHType.ISHAnnotation, ISHLevel.AnnotationReply)
         {
         }
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
-using Dalvovia.RalreRa.Configuration.Initialize;
 using Dalvovia.RalreRa.Configuration.Setup;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
 using Dalvovia.RalreRa.Core;
@@ -12,14 +11,10 @@ using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.RalreRa.Core.Table;
 using Dalvovia.RalreRa.Core.Table.FieldValues;
 using Dalvovia.RalreRa.Core.Factories;
-using Dalvovia.RalreRa.Core.Database;
-using Dalvovia.RalreRa.Core.ErrorHandling;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Identity;
-using Dalvovia.RalreRa.Core.Queues;
 using Dalvovia.RalreRa.Core.Table.Selector;
 using Dalvovia.RalreRa.Core.BackgroundTask.Selector;
-using Dalvovia.RalreRa.Components.Commands;
 using Dalvovia.Utilities.Common;
 
 namespace Dalvovia.RalreRa.Components.BackgroundTaskObjects

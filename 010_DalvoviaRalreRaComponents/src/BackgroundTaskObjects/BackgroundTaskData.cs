@@ -3,7 +3,6 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
-using Dalvovia.RalreRa.Core.ErrorHandling;
 using Dalvovia.RalreRa.Core.Table;
 using Dalvovia.RalreRa.Core.Table.Selector;
 using Dalvovia.RalreRa.Core.Table.FieldValues;

@@ -8,14 +8,10 @@ using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Table;
 using Dalvovia.RalreRa.Core.Table.FieldValues;
 using Dalvovia.RalreRa.Core.Factories;
-using Dalvovia.RalreRa.Core.Database;
-using Dalvovia.RalreRa.Core.ErrorHandling;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Identity;
-using Dalvovia.RalreRa.Core.Queues;
 using Dalvovia.RalreRa.Core.Table.Selector;
 using Dalvovia.RalreRa.Core.BackgroundTask.Selector;
-using Dalvovia.RalreRa.Components.Commands;
 using Dalvovia.Utilities.Common;
 
 namespace Dalvovia.RalreRa.Components.BackgroundTaskObjects

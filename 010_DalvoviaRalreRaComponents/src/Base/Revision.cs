@@ -66,7 +66,7 @@ namespace Dalvovia.RalreRa.Components.Base {
         /// Opens the content; XML content is evaluated into the given encoding when needed
         /// </summary>
         public Stream OpenStream(Encoding encoding) {
-            if (EDT.Type == EDTType.Xml) {
+            if (EDT.Type == EDTType.EdtDts) {
                 if (ProductDefinition != null || !encoding.Equals(Encoding.Unicode)) {
 #pragma warning disable CA2000 // Dispose objects before losing scope
                     Stream evaluatedDocumentMemoryStream = new StreamHelper(null).CreateBufferingStream();
@@ -114,7 +114,7 @@ namespace Dalvovia.RalreRa.Components.Base {
                 xws.WriteEndDocumentOnClose = true;
                 using (XmlWriter w = XmlWriter.Create(targetStream, xws)) {
                     if (productDefinition != null) {
-                        ConditionFilter.EvaluateDocument(productDefinition, xr, w, ConditionFilter.EvaluationMode.TransformNonEvaluated);
+                        ConditionFilter.EvaluateDocument(productDefinition, xr, w, ConditionFilter.EvaluationMode.Default);
                     } else {
                         xr.Read();
                         w.WriteStartDocument(false);

@@ -147,7 +147,7 @@ namespace Dalvovia.RalreRa.Components.Base {
         public override void SetFieldValue(FieldValue fieldValue) {
             // While the card is New, its fields are stored as they are and the LovValue is not
             // touched. That LovValue is created and flushed separately by the constructor.
-            if(LevelCardStatus == LevelCardStatus.New) {
+            if(LevelCardStatus == LevelCardStatus.Create) {
                 // We're in the constructor
                 base.SetFieldValue(fieldValue);
                 return;
@@ -209,14 +209,14 @@ namespace Dalvovia.RalreRa.Components.Base {
             // committed. New cards skip this step because their LovValue was already flushed in
             // the constructor.
             switch (this.LevelCardStatus) {
-                case LevelCardStatus.Exists:
+                case LevelCardStatus.Update:
                     if(System.Transactions.Transaction.Current==null) {
                         throw new NotImplementedException("Updating the SystemCard is only implemented when a transaction was already started!");
                         // basically we need to commit both the LovValue and the baseline so it needs a transaction
                     }
                     LovValue.Flush();
                     break;
-                case LevelCardStatus.Flagged:
+                case LevelCardStatus.FlaggedForDeletion:
                     if(System.Transactions.Transaction.Current==null) {
                         throw new NotImplementedException("Deleting the SystemCard is only implemented when a transaction was already started!");
                         // basically we need to commit both the LovValue and the baseline so it needs a transaction

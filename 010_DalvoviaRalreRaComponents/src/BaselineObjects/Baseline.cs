@@ -13,6 +13,7 @@ using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.Utilities.Common.Exceptions;
+using Dalvovia.RalreRa.Components.Factories;
 
 namespace Dalvovia.RalreRa.Components.BaselineObjects {
 	/// <summary>
@@ -59,7 +60,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects {
 		/// Construct a already existing Baseline by his cardId
 		/// </summary>
 		/// <param name="cardId">The Baseline cardId</param>
-		public Baseline(long cardId) : base(cardId, CardTypeElement.DocumentRelease, "FISHDOCUMENTRELEASE", "FISHBASELINEACTIVE") {}
+		public Baseline(long cardId) : base(cardId, CardTypeElement.CTBASELINE, "FISHDOCUMENTRELEASE", "FISHBASELINEACTIVE") {}
 		
 		/// <summary>
 		/// Construct a already existing baseline by his cardId, against an alternate projectConfiguration
@@ -67,14 +68,14 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects {
 		/// <param name="cardId">The BaselineElement cardId</param>
 		/// <param name="projectConfiguration">Different projectConfiguration than the default ProjectConfiguration.Current</param>
 		public Baseline(long cardId, IProjectConfiguration projectConfiguration)
-		  : base(cardId, CardTypeElement.DocumentRelease, "FISHDOCUMENTRELEASE", "FISHBASELINEACTIVE", projectConfiguration) {}
+		  : base(cardId, CardTypeElement.CTBASELINE, "FISHDOCUMENTRELEASE", "FISHBASELINEACTIVE", projectConfiguration) {}
 
 		/// <summary>
 		/// DataFlowElement constructor allow you to edit and commit the object read
 		/// Construct a new Baseline object.
 		/// </summary>
 		/// <param name="baselineName">The name of the Baseline</param>
-		public Baseline(string baselineName) : base(ElementStandard.GenerateGUID("baselineName"), baselineName, CardTypeElement.DocumentRelease, "FISHDOCUMENTRELEASE", "FISHBASELINEACTIVE") {}
+		public Baseline(string baselineName) : base(ElementStandard.GenerateGUID("baselineName"), baselineName, CardTypeElement.CTBASELINE, "FISHDOCUMENTRELEASE", "FISHBASELINEACTIVE") {}
 		/// <summary>
 		/// Set the standard fields in the Baseline.  If possible also supply the usergroup to limit access.
 		/// </summary>
@@ -82,7 +83,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects {
 		public void SetStandardFields(UserGroup userGroup) {
 			// Calling this is allowed only before the first commit. For existing baselines it
 			// always throws.
-			if(LevelCardStatus!=LevelCardStatus.New) {
+			if(LevelCardStatus!=LevelCardStatus.Create) {
 				throw new InternalErrorException("The standard fields can only be set for a new baseline.");
 			} else {
 				FieldValueFactory fieldValueFactory = new FieldValueFactory();

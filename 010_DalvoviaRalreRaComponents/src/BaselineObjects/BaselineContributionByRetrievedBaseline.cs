@@ -96,7 +96,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects
                 {
                     // Only CT_ILL counts as an illustration; every other valid type goes into the
                     // non-illustration list.
-                    if(validBaselineEntry.IshType == ISHType.CT_ILL)
+                    if(validBaselineEntry.IshType == ISHType.ISHIllustration)
                     {
                         validIllustrationLogicalIds.Add(validBaselineEntry);
                     }

@@ -32,7 +32,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects
         /// stored yet.
         /// </summary>
         public InvalidBaselineEntry(String logicalId, String versionNumber, CardValue author, BaselineEntrySource source) 
-            : base(logicalId, source, ISHType.CT_TU, BaselineProcessedEntryType.Invalid)
+            : base(logicalId, source, ISHType.ISHNotFound, BaselineProcessedEntryType.Invalid)
         {
             VersionNumber = versionNumber;
             Author = author;
@@ -41,7 +41,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects
         }
 
         public InvalidBaselineEntry(String logicalId, String versionNumber, CardValue author, DateTime creationDate, DateTime modificationDate, BaselineEntrySource source)
-            : base(logicalId, source, ISHType.CT_TU, BaselineProcessedEntryType.Invalid)
+            : base(logicalId, source, ISHType.ISHNotFound, BaselineProcessedEntryType.Invalid)
         {
             VersionNumber = versionNumber;
             Author = author;
@@ -53,7 +53,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects
         /// The source string is converted into a BaselineEntrySource. Source must be non-null.
         /// </summary>
         public InvalidBaselineEntry(BaselineResultSetEntry baselineResultSetEntry)
-            : base(baselineResultSetEntry.LogicalId, Enumerations.ToBaselineEntrySource(baselineResultSetEntry.Source.Value), ISHType.CT_TU, BaselineProcessedEntryType.Invalid)
+            : base(baselineResultSetEntry.LogicalId, Enumerations.ToBaselineEntrySource(baselineResultSetEntry.Source.Value), ISHType.ISHNotFound, BaselineProcessedEntryType.Invalid)
         {
             VersionNumber = baselineResultSetEntry.VersionNumber;
             Author = baselineResultSetEntry.Author;
@@ -62,7 +62,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects
         }
 
         public InvalidBaselineEntry(BaselineContentEntry baselineContentEntry)
-            : base(baselineContentEntry.LogicalId, baselineContentEntry.Source, ISHType.CT_TU, BaselineProcessedEntryType.Invalid)
+            : base(baselineContentEntry.LogicalId, baselineContentEntry.Source, ISHType.ISHNotFound, BaselineProcessedEntryType.Invalid)
         {
             VersionNumber = baselineContentEntry.VersionNumber;
             Author = baselineContentEntry.Author;

@@ -14,7 +14,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects
         #region Constructors
 
         public UnresolvedBaselineEntry(String logicalId, BaselineEntrySource source)
-            : base(logicalId, source, ISHType.NA, BaselineProcessedEntryType.Unresolved)
+            : base(logicalId, source, ISHType.ISHNone, BaselineProcessedEntryType.Unresolved)
         { }
 
         #endregion Constructors   

@@ -38,7 +38,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects
         #region Constructors
 
         public UnusedBaselineEntry(String logicalId, string versionNumber, CardValue author, DateTime creationDate, DateTime modificationDate, BaselineEntrySource source)
-            : base(logicalId, source, ISHType.NA, BaselineProcessedEntryType.Unused)
+            : base(logicalId, source, ISHType.ISHNone, BaselineProcessedEntryType.Unused)
         {
             _versionNumber = versionNumber;
             _author = author;

@@ -8,7 +8,6 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.Utilities;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Core;
@@ -60,7 +59,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects
 		{
 			using (DatabaseStream databaseStream = GetStream())
 			{
-				if (EDT.Type == EDTType.Lob)
+				if (EDT.Type == EDTType.EdtDts)
 				{
 					// Lob content goes through EvaluateDocument when a product definition is set
 					// or the target encoding is not UTF-16; otherwise the stored bytes are copied

@@ -6,6 +6,7 @@ using Dalvovia.RalreRa.Core.EventMonitor.Selector;
 using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.Table;
 using Dalvovia.RalreRa.Core.Table.FieldValues;
+using Dalvovia.RalreRa.Configuration.Setup.Table;
 
 namespace Dalvovia.RalreRa.Components.EventObjects
 {

@@ -74,8 +74,8 @@ namespace Dalvovia.RalreRa.Components.EventObjects
         {
             // Together with CREATIONDATE, this stores the kind of the timestamp strings, so that a
             // reader can rebuild the DateTime with its kind.
-            get { return Enumerations.ConvertToDateTimeKind(GetRequiredStringValue("DATETIMEKIND")); }
-            set { SetValue("DATETIMEKIND", Enumerations.ConvertDateTimeKindToString(value)); }
+            get { return Dalvovia.RalreRa.Core.Enumerations.ConvertToDateTimeKind(GetRequiredStringValue("DATETIMEKIND")); }
+            set { SetValue("DATETIMEKIND", Dalvovia.RalreRa.Core.Enumerations.ConvertDateTimeKindToString(value)); }
         }
 
         /// <summary>
@@ -128,12 +128,12 @@ namespace Dalvovia.RalreRa.Components.EventObjects
         /// </summary>
         public DetailStatus Status
         {
-            get { return Enumerations.ConvertToDetailStatus(GetRequiredStringValue("STATUS")); }
+            get { return Dalvovia.RalreRa.Core.Enumerations.ConvertToDetailStatus(GetRequiredStringValue("STATUS")); }
             set
             {
                 // The database holds the short status code, while the XmlValue set below holds the
                 // enum name shown to readers. Both have to be written for the two to stay in line.
-                SetValue("STATUS", Enumerations.ConvertDetailStatusToString(value));
+                SetValue("STATUS", Dalvovia.RalreRa.Core.Enumerations.ConvertDetailStatusToString(value));
                 this["STATUS"].XmlValue = value.ToString();
             }
         }

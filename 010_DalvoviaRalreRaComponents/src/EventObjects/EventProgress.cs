@@ -43,10 +43,10 @@ namespace Dalvovia.RalreRa.Components.EventObjects
         {
             // Like EventDetail, the database holds the short status code and XmlValue holds the
             // enum name. Both are set together by the setter.
-            get { return Enumerations.ConvertToProgressStatus(GetRequiredStringValue("STATUS")); }
+            get { return Dalvovia.RalreRa.Core.Enumerations.ConvertToProgressStatus(GetRequiredStringValue("STATUS")); }
             set
             {
-                SetValue("STATUS", Enumerations.ConvertProgressStatusToString(value)); 
+                SetValue("STATUS", Dalvovia.RalreRa.Core.Enumerations.ConvertProgressStatusToString(value)); 
                 this["STATUS"].XmlValue = value.ToString();
             }
         }
@@ -117,10 +117,10 @@ namespace Dalvovia.RalreRa.Components.EventObjects
         /// </summary>
         public DateTimeKind DateTimeKind
         {
-            get { return Enumerations.ConvertToDateTimeKind(GetRequiredStringValue("DATETIMEKIND")); }
+            get { return Dalvovia.RalreRa.Core.Enumerations.ConvertToDateTimeKind(GetRequiredStringValue("DATETIMEKIND")); }
             // This should stay set to the kind of CreationDate. Changing it without the dates
             // makes the stored strings read with the wrong kind.
-            set { SetValue("DATETIMEKIND", Enumerations.ConvertDateTimeKindToString(value)); }
+            set { SetValue("DATETIMEKIND", Dalvovia.RalreRa.Core.Enumerations.ConvertDateTimeKindToString(value)); }
         }
 
         /// <summary>

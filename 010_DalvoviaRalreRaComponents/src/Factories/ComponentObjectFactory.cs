@@ -22,15 +22,15 @@ namespace Dalvovia.RalreRa.Components.Factories
         {
             switch ((ISHType)ishType)
             {
-                case ISHType.CT_MODULE:
+                case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleLogical(element);
-                case ISHType.CT_ILLUSTRATION:
+                case ISHType.ISHIllustration:
                     return new ComponentObjects.Illustration.IllustrationLogical(element);
-                case ISHType.CT_MASTERDOC:
+                case ISHType.ISHMasterDoc:
                     return new ComponentObjects.Master.MasterDocLogical(element);
-                case ISHType.CT_LIBRARY:
+                case ISHType.ISHLibrary:
                     return new ComponentObjects.Library.LibraryLogical(element);
-                case ISHType.CT_TEMPLATE:
+                case ISHType.ISHTemplate:
                     return new ComponentObjects.Template.TemplateLogical(element);
                 default:
                     throw new NotImplementedException($"You cannot create a new ComponentLogical for ISHType '{ishType.ToString()}'");
@@ -43,17 +43,17 @@ namespace Dalvovia.RalreRa.Components.Factories
         {
             switch ((ISHType)ishType)
             {
-                case ISHType.CT_MODULE:
+                case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleVersion(cardId);
-                case ISHType.CT_ILLUSTRATION:
+                case ISHType.ISHIllustration:
                     return new ComponentObjects.Illustration.IllustrationVersion(cardId);
-                case ISHType.CT_MASTERDOC:
+                case ISHType.ISHMasterDoc:
                     return new ComponentObjects.Master.MasterDocVersion(cardId);
-                case ISHType.CT_LIBRARY:
+                case ISHType.ISHLibrary:
                     return new ComponentObjects.Library.LibraryVersion(cardId);
-                case ISHType.CT_TEMPLATE:
+                case ISHType.ISHTemplate:
                     return new ComponentObjects.Template.TemplateVersion(cardId);
-                case ISHType.CT_REUSABLE_OBJECT:
+                case ISHType.ISHReusedObj:
                     return new ComponentObjects.ReusableObject.ReusableObjectVersion(cardId);
                 default:
                     throw new NotImplementedException($"No specific ComponentVersion is available for ISHType '{ishType.ToString()}'");
@@ -66,17 +66,17 @@ namespace Dalvovia.RalreRa.Components.Factories
         {
             switch ((ISHType)ishType)
             {
-                case ISHType.CT_MODULE:
+                case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleLogical(cardId);
-                case ISHType.CT_ILLUSTRATION:
+                case ISHType.ISHIllustration:
                     return new ComponentObjects.Illustration.IllustrationLogical(cardId);
-                case ISHType.CT_MASTERDOC:
+                case ISHType.ISHMasterDoc:
                     return new ComponentObjects.Master.MasterDocLogical(cardId);
-                case ISHType.CT_LIBRARY:
+                case ISHType.ISHLibrary:
                     return new ComponentObjects.Library.LibraryLogical(cardId);
-                case ISHType.CT_TEMPLATE:
+                case ISHType.ISHTemplate:
                     return new ComponentObjects.Template.TemplateLogical(cardId);
-                case ISHType.CT_REUSABLE_OBJECT:
+                case ISHType.ISHReusedObj:
                     return new ComponentObjects.ReusableObject.ReusableObjectLogical(cardId);
                 default:
                     throw new NotImplementedException($"No specific ComponentLogical is available for ISHType '{ishType.ToString()}'");
@@ -89,17 +89,17 @@ namespace Dalvovia.RalreRa.Components.Factories
         {
             switch ((ISHType)ishType)
             {
-                case ISHType.CT_MODULE:
+                case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleLanguage(cardId);
-                case ISHType.CT_ILLUSTRATION:
+                case ISHType.ISHIllustration:
                     return new ComponentObjects.Illustration.IllustrationLanguage(cardId);
-                case ISHType.CT_MASTERDOC:
+                case ISHType.ISHMasterDoc:
                     return new ComponentObjects.Master.MasterDocLanguage(cardId);
-                case ISHType.CT_LIBRARY:
+                case ISHType.ISHLibrary:
                     return new ComponentObjects.Library.LibraryLanguage(cardId);
-                case ISHType.CT_TEMPLATE:
+                case ISHType.ISHTemplate:
                     return new ComponentObjects.Template.TemplateLanguage(cardId);
-                case ISHType.CT_REUSABLE_OBJECT:
+                case ISHType.ISHReusedObj:
                     return new ComponentObjects.ReusableObject.ReusableObjectLanguage(cardId);
                 default:
                     throw new NotImplementedException($"No specific ComponentLanguage is available for ISHType '{ishType.ToString()}'");
@@ -122,17 +122,17 @@ namespace Dalvovia.RalreRa.Components.Factories
             ISHType ishType = componentLogical.IshType;
             switch ((ISHType)ishType)
             {
-                case ISHType.CT_MODULE:
+                case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleVersionObject((ComponentObjects.Module.ModuleLogical)componentLogical, (ComponentObjects.Module.ModuleVersion)componentVersion);
-                case ISHType.CT_ILLUSTRATION:
+                case ISHType.ISHIllustration:
                     return new ComponentObjects.Illustration.IllustrationVersionObject((ComponentObjects.Illustration.IllustrationLogical)componentLogical, (ComponentObjects.Illustration.IllustrationVersion)componentVersion);
-                case ISHType.CT_MASTERDOC:
+                case ISHType.ISHMasterDoc:
                     return new ComponentObjects.Master.MasterDocVersionObject((ComponentObjects.Master.MasterDocLogical)componentLogical, (ComponentObjects.Master.MasterDocVersion)componentVersion);
-                case ISHType.CT_LIBRARY:
+                case ISHType.ISHLibrary:
                     return new ComponentObjects.Library.LibraryVersionObject((ComponentObjects.Library.LibraryLogical)componentLogical, (ComponentObjects.Library.LibraryVersion)componentVersion);
-                case ISHType.CT_TEMPLATE:
+                case ISHType.ISHTemplate:
                     return new ComponentObjects.Template.TemplateVersionObject((ComponentObjects.Template.TemplateLogical)componentLogical, (ComponentObjects.Template.TemplateVersion)componentVersion);
-                case ISHType.CT_REUSABLE_OBJECT:
+                case ISHType.ISHReusedObj:
                     return new ComponentObjects.ReusableObject.ReusableObjectVersionObject((ComponentObjects.ReusableObject.ReusableObjectLogical)componentLogical, (ComponentObjects.ReusableObject.ReusableObjectVersion)componentVersion);
                 default:
                     throw new NotImplementedException($"No specific ComponentVersionObject is available for ISHType '{ishType.ToString()}'");
@@ -154,17 +154,17 @@ namespace Dalvovia.RalreRa.Components.Factories
             ISHType ishType = componentVersionObject.IshType;
             switch ((ISHType)ishType)
             {
-                case ISHType.CT_MODULE:
+                case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleObject((ComponentObjects.Module.ModuleVersionObject)componentVersionObject, (ComponentObjects.Module.ModuleLanguage)componentLanguage);
-                case ISHType.CT_ILLUSTRATION:
+                case ISHType.ISHIllustration:
                     return new ComponentObjects.Illustration.IllustrationObject((ComponentObjects.Illustration.IllustrationVersionObject)componentVersionObject, (ComponentObjects.Illustration.IllustrationLanguage)componentLanguage);
-                case ISHType.CT_MASTERDOC:
+                case ISHType.ISHMasterDoc:
                     return new ComponentObjects.Master.MasterDocObject((ComponentObjects.Master.MasterDocVersionObject)componentVersionObject, (ComponentObjects.Master.MasterDocLanguage)componentLanguage);
-                case ISHType.CT_LIBRARY:
+                case ISHType.ISHLibrary:
                     return new ComponentObjects.Library.LibraryObject((ComponentObjects.Library.LibraryVersionObject)componentVersionObject, (ComponentObjects.Library.LibraryLanguage)componentLanguage);
-                case ISHType.CT_TEMPLATE:
+                case ISHType.ISHTemplate:
                     return new ComponentObjects.Template.TemplateObject((ComponentObjects.Template.TemplateVersionObject)componentVersionObject, (ComponentObjects.Template.TemplateLanguage)componentLanguage);
-                case ISHType.CT_REUSABLE_OBJECT:
+                case ISHType.ISHReusedObj:
                     return new ComponentObjects.ReusableObject.ReusableObjectObject((ComponentObjects.ReusableObject.ReusableObjectVersionObject)componentVersionObject, (ComponentObjects.ReusableObject.ReusableObjectLanguage)componentLanguage);
                 default:
                     throw new NotImplementedException($"No specific ComponentVersionObject is available for ISHType '{ishType.ToString()}'");
@@ -179,17 +179,17 @@ namespace Dalvovia.RalreRa.Components.Factories
             ISHType ishType = componentObject.IshType;
             switch (ishType)
             {
-                case ISHType.CT_MODULE:
+                case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleRevisionObject((ComponentObjects.Module.ModuleObject)componentObject, revision);
-                case ISHType.CT_ILLUSTRATION:
+                case ISHType.ISHIllustration:
                     return new ComponentObjects.Illustration.IllustrationRevisionObject((ComponentObjects.Illustration.IllustrationObject)componentObject, revision);
-                case ISHType.CT_MASTERDOC:
+                case ISHType.ISHMasterDoc:
                     return new ComponentObjects.Master.MasterDocRevisionObject((ComponentObjects.Master.MasterDocObject)componentObject, revision);
-                case ISHType.CT_LIBRARY:
+                case ISHType.ISHLibrary:
                     return new ComponentObjects.Library.LibraryRevisionObject((ComponentObjects.Library.LibraryObject)componentObject, revision);
-                case ISHType.CT_TEMPLATE:
+                case ISHType.ISHTemplate:
                     return new ComponentObjects.Template.TemplateRevisionObject((ComponentObjects.Template.TemplateObject)componentObject, revision);
-                case ISHType.CT_REUSABLE_OBJECT:
+                case ISHType.ISHReusedObj:
                     return new ComponentObjects.ReusableObject.ReusableObjectRevisionObject((ComponentObjects.ReusableObject.ReusableObjectObject)componentObject, revision);
                 default:
                     throw new NotImplementedException($"No specific ComponentRevisionObject is available for ISHType '{ishType.ToString()}'");

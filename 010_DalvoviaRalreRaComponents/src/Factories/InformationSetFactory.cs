@@ -4,7 +4,6 @@ using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Base;
 using Dalvovia.RalreRa.Core.Baseline.Selector;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
-using Dalvovia.RalreRa.Core.Exceptions;
 using Dalvovia.RalreRa.Components.ComponentObjects;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
 using Dalvovia.RalreRa.Components.PublicationObjects;
@@ -34,7 +33,7 @@ namespace Dalvovia.RalreRa.Components.Factories
                     cardType = ProjectConfiguration.Current.GetCardType(cardTypeId);
                     componentCardTypes.Add(cardType);
                 }
-                if (cardType.CardTypeElement == CardTypeElement.pub)
+                if (cardType.CardTypeElement == CardTypeElement.CTPUBLICATION)
                 {
                     publicationInformationSet.Add(new PublicationLogical(cardValue.Id));
                 }
@@ -51,7 +50,7 @@ namespace Dalvovia.RalreRa.Components.Factories
                 // Only CT_PUBLICATION goes to the publication set. Every other type goes to the
                 // component set, and a type the component set does not support is left to that set
                 // to handle.
-                if (objectCardResult.IshType == ISHType.CT_PUBLICATION)
+                if (objectCardResult.IshType == ISHType.ISHPublication)
                 {
                     publicationInformationSet.Add(objectCardResult);
                 }

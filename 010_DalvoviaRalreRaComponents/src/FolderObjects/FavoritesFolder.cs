@@ -1,6 +1,4 @@
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.LOV;
-using Dalvovia.RalreRa.Core.Exceptions;
 using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.Utilities.Common.Exceptions;
 

@@ -15,6 +15,7 @@ using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using ConfigurationSetup = Dalvovia.RalreRa.Configuration.Setup;
+using Dalvovia.RalreRa.Components.Factories;
 
 namespace Dalvovia.RalreRa.Components.FolderObjects
 {
@@ -241,7 +242,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
         {
             // A new, unsaved folder can always be edited; any other folder is writable only if the
             // current user has write access on its owning user group.
-            if (this.LevelCardStatus == LevelCardStatus.TempWEmptyValues)
+            if (this.LevelCardStatus == LevelCardStatus.Create)
                 return false;
             MultiCardFieldValue userGroupField = (MultiCardFieldValue)this.FieldValues["FUSERGROUP"];
             return (!Dalvovia.RalreRa.Core.Identity.Authorization.Current.HasWriteAccessOn(userGroupField));
@@ -282,7 +283,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
                         break;
                     }
                     FieldCannotBeSetException queryException = new FieldCannotBeSetException(fieldValue.FieldDefinition.Element);
-                    queryException.RelatedInfo.Add(RelatedInfoHelper.CreateRelatedInfoIshField(ISHLevel.Card, fieldValue));
+                    queryException.RelatedInfo.Add(RelatedInfoHelper.CreateRelatedInfoIshField(ISHLevel.None, fieldValue));
                     throw queryException;
 
                 case "FISHDOCUMENTREFERENCES":
@@ -292,14 +293,14 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
                         break;
                     }
                     FieldCannotBeSetException referencesException = new FieldCannotBeSetException(fieldValue.FieldDefinition.Element);
-                    referencesException.RelatedInfo.Add(RelatedInfoHelper.CreateRelatedInfoIshField(ISHLevel.Card, fieldValue));
+                    referencesException.RelatedInfo.Add(RelatedInfoHelper.CreateRelatedInfoIshField(ISHLevel.None, fieldValue));
                     throw referencesException;
                 case "FISHFOLDERPATH":
                     base.SetFieldValue(fieldValue);
                     break;
                 default:
                     FieldCannotBeSetException fieldException = new FieldCannotBeSetException(fieldValue.FieldDefinition.Element);
-                    fieldException.RelatedInfo.Add(RelatedInfoHelper.CreateRelatedInfoIshField(ISHLevel.Card, fieldValue));
+                    fieldException.RelatedInfo.Add(RelatedInfoHelper.CreateRelatedInfoIshField(ISHLevel.None, fieldValue));
                     throw fieldException;
 
             }
@@ -571,7 +572,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
 
         internal bool InitFavoritesBaseFolder()
         {
-            CardFilterFieldValue filterField = (CardFilterFieldValue)FilterFieldValueFactory.Generate("FISHFAVORITES", ISHLevel.Card, CardValue);
+            CardFilterFieldValue filterField = (CardFilterFieldValue)FilterFieldValueFactory.Generate("FISHFAVORITES", ISHLevel.None, CardValue, FilterFieldValueOperator.Equal);
             Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.CardRelationFilterResultSet FolderResultSet;
             Dalvovia.RalreRa.Core.Services.Selector.FolderSelectorService folderSelectorService = new Dalvovia.RalreRa.Core.Services.Selector.FolderSelectorService();
 
@@ -626,7 +627,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
         {
             // Standard fields may only be set on a new, unsaved folder, because they include the
             // owner and the folder path.
-            if (this.LevelCardStatus != LevelCardStatus.TempWEmptyValues)
+            if (this.LevelCardStatus != LevelCardStatus.Create)
                 throw new InternalErrorException("The standard fields can only be set for a new folder.");
 
             FieldValueFactory fieldValueFactory = new FieldValueFactory();
@@ -635,7 +636,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             // owning group.
             if (ownedBy != null)
             {
-                ownerGroup = UserGroup.Get(ownedBy);
+                ownerGroup = Dalvovia.RalreRa.Components.UserGroup.Get(ownedBy);
                 base.SetFieldValue(fieldValueFactory.CreateFieldValue(ProjectConfiguration.Current.GetFieldDefinition("FUSERGROUP"), new List<long>() { ownerGroup.CardId }));
             }
             else

@@ -98,7 +98,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
 
             // One parent query covers all unresolved folders, so the cost stays at a single round
             // trip however many folders are missing a base folder.
-            CardFilterFieldValue parentCardFilterFieldValue = (CardFilterFieldValue)FilterFieldValueFactory.Generate("FISHFAVORITES", ISHLevel.None, notInitializedFolders, FilterFieldValueOperator.Equals);
+            CardFilterFieldValue parentCardFilterFieldValue = (CardFilterFieldValue)FilterFieldValueFactory.Generate("FISHFAVORITES", ISHLevel.None, notInitializedFolders, FilterFieldValueOperator.Equal);
             FolderSelectorService folderSelectorService = new FolderSelectorService();
             CardRelationFilterResultSet parentFolderCardRelations = null;
             folderSelectorService.GetParents(out parentFolderCardRelations, parentCardFilterFieldValue);

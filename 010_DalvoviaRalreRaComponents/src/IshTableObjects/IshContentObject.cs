@@ -1,9 +1,6 @@
 using System;
 using System.Diagnostics;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.ComponentObjects.ContentObjects;
-using Dalvovia.RalreRa.Components.ComponentObjects.MapObjects;
-using Dalvovia.RalreRa.Components.ComponentObjects.NonXmlObjects;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
 using Dalvovia.RalreRa.Core;
@@ -64,7 +61,7 @@ namespace Dalvovia.RalreRa.Components.IshTableObjects
       get { return GetValue<Dalvovia.RalreRa.Configuration.ISHType>("ISHTYPE", default(Dalvovia.RalreRa.Configuration.ISHType)); }
       // The type value is stored at the logical level, because ISHType belongs to the logical card
       // even though this row is at level C.
-      private set { SetValue("ISHTYPE", value, Dalvovia.RalreRa.Configuration.ISHLevel.L); }
+      private set { SetValue("ISHTYPE", value, Dalvovia.RalreRa.Configuration.ISHLevel.Logical); }
     }
 
     /// <summary>
@@ -273,7 +270,7 @@ namespace Dalvovia.RalreRa.Components.IshTableObjects
     {
       // The resolution is taken only for graphics; reading ResolutionFieldValue for other types is
       // avoided entirely.
-      if( componentLogical.IshType == Dalvovia.RalreRa.Configuration.ISHType.FMGraphic)
+      if( componentLogical.IshType == Dalvovia.RalreRa.Configuration.ISHType.ISHIllustration)
       {
         return new IshContentObject(
         componentLogical.CardId,
@@ -339,7 +336,7 @@ namespace Dalvovia.RalreRa.Components.IshTableObjects
       AddRequestedValues(requestedValues, "LNG");
       // RESOLUTION is requested only for graphics, matching how rows are created, so Resolution on
       // a retrieved non-graphic row has no loaded value.
-      if (componentObject.IshType == Dalvovia.RalreRa.Configuration.ISHType.FMGraphic)
+      if (componentObject.IshType == Dalvovia.RalreRa.Configuration.ISHType.ISHIllustration)
       {
         AddRequestedValues(requestedValues, "RESOLUTION");
       }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.ComponentObjects.MapObjects;
 using Dalvovia.RalreRa.Components.PublicationObjects;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
@@ -68,7 +67,7 @@ namespace Dalvovia.RalreRa.Components.IshTableObjects
       // A missing ISHTYPE reads as the enum default instead of throwing.
       get { return GetValue<Dalvovia.RalreRa.Configuration.ISHType>("ISHTYPE", default(Dalvovia.RalreRa.Configuration.ISHType)); }
       // The type is stored at the logical level because ISHType belongs to the logical card.
-      private set { SetValue("ISHTYPE", value, Dalvovia.RalreRa.Configuration.ISHLevel.L); }
+      private set { SetValue("ISHTYPE", value, Dalvovia.RalreRa.Configuration.ISHLevel.Logical); }
     }
 
     /// <summary>

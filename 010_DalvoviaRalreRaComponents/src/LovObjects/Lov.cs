@@ -4,7 +4,6 @@ using Dalvovia.RalreRa.Configuration.Setup.LOV;
 using Dalvovia.RalreRa.Core.Management;
 
 using Dalvovia.Utilities.Common;
-using Dalvovia.RalreRa.Core.Normalizer;
 
 namespace Dalvovia.RalreRa.Components.LovObjects
 {

@@ -2,7 +2,6 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core.Management;
 
 using Dalvovia.Utilities.Common;
-using Dalvovia.RalreRa.Core.Normalizer;
 
 namespace Dalvovia.RalreRa.Components.LovObjects
 {

@@ -3,7 +3,6 @@ using System.Text;
 using Dalvovia.RalreRa.Configuration;
 
 using Dalvovia.Utilities.Common;
-using Dalvovia.RalreRa.Core.Normalizer;
 
 namespace Dalvovia.RalreRa.Components.LovObjects
 {

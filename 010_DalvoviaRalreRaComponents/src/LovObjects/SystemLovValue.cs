@@ -10,11 +10,9 @@ using Dalvovia.RalreRa.Components.Settings.BackgroundTask;
 using Dalvovia.RalreRa.Core;
 
 using Dalvovia.Utilities.Common;
-using Dalvovia.RalreRa.Core.Normalizer;
 using Dalvovia.RalreRa.Core.Services.Depositor;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.Utilities.Common.Exceptions;
-using Dalvovia.RalreRa.Core.CallContext;
 using Dalvovia.RalreRa.Components.Settings.Translation;
 using Dalvovia.RalreRa.Components.Settings.Report;
 using Dalvovia.RalreRa.Components.Settings.AiAssistant;
@@ -112,23 +110,23 @@ namespace Dalvovia.RalreRa.Components.LovObjects
         private static void InitializeConfigurationFields(InformationSet informationSet)
         {
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHCHANGETRACKERCONFIG", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHINBOXCONFIGURATION", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FSTATECONFIGURATION", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHPUBSTATECONFIG", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHTRANSJOBSTATECONFIG", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHWRITEOBJPLUGINCFG", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHDELETEOBJPLUGINCFG", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FTRANSLATIONCONFIGURATION", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHBACKGROUNDTASKCONFIG", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHPUBLISHPLUGINCONFIG", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHCOLLECTIVESPACESCFG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHCHANGETRACKERCONFIG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHINBOXCONFIGURATION", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FSTATECONFIGURATION", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHPUBSTATECONFIG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHTRANSJOBSTATECONFIG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHWRITEOBJPLUGINCFG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHDELETEOBJPLUGINCFG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FTRANSLATIONCONFIGURATION", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHBACKGROUNDTASKCONFIG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHPUBLISHPLUGINCONFIG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHCOLLECTIVESPACESCFG", true);
             // MODIFIED-ON is loaded together with the settings fields of the card.
-            fieldSet.Add(CardTypeElement.SettingsXml, "MODIFIED-ON", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHANNOTATIONSTATECONFG", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHREPORTCONFIGURATION", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHPROJECTSTATECONFG", true);
-            fieldSet.Add(CardTypeElement.SettingsXml, "FISHAIASSISTANTCONFG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "MODIFIED-ON", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHANNOTATIONSTATECONFG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHREPORTCONFIGURATION", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHPROJECTSTATECONFG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHAIASSISTANTCONFG", true);
             new PopulatorService().Fill(informationSet, fieldSet);
         }
 
@@ -286,7 +284,7 @@ namespace Dalvovia.RalreRa.Components.LovObjects
             }
 
             //Clear the cached configuration card so it is reloaded on next use
-            RepositoryContext.Cache.ConfigurationCard = null;
+            CallContext.RepositoryContext.Cache.ConfigurationCard = null;
         }
     }
 }

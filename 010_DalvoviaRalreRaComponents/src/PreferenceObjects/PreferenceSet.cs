@@ -182,7 +182,7 @@ namespace Dalvovia.RalreRa.Components.PreferenceObjects
             FilterTableFieldValues fValues = new FilterTableFieldValues();
             // The card id filter is always applied; the name filter only narrows the result within
             // that card.
-            fValues.Add(new NumberFilterTableFieldValue(fPrefSetTableDefinition["CARD_ID"], new UniqueStringList(cardId.ToString()), FilterFieldValueOperator.Equals));
+            fValues.Add(new NumberFilterTableFieldValue(fPrefSetTableDefinition["CARD_ID"], new UniqueStringList(cardId.ToString()), FilterFieldValueOperator.Equal));
             // A null or empty list means no name filter, so every set of the card is returned.
             if (setNames != null && setNames.Count > 0)
             {
@@ -205,7 +205,7 @@ namespace Dalvovia.RalreRa.Components.PreferenceObjects
             //Create filter
             TableDefinition fPrefSetTableDefinition = PreferenceSet.IshPreferenceSetTableDefinition;
             FilterTableFieldValues fValues = new FilterTableFieldValues();
-            fValues.Add(new NumberFilterTableFieldValue(fPrefSetTableDefinition["CARD_ID"], new UniqueStringList(cardId.ToString()), FilterFieldValueOperator.Equals));
+            fValues.Add(new NumberFilterTableFieldValue(fPrefSetTableDefinition["CARD_ID"], new UniqueStringList(cardId.ToString()), FilterFieldValueOperator.Equal));
 
             if (!string.IsNullOrEmpty(setNameFilter))
             {
@@ -218,7 +218,7 @@ namespace Dalvovia.RalreRa.Components.PreferenceObjects
                 }
                 else
                 {
-                    fValues.Add(new StringFilterTableFieldValue(fPrefSetTableDefinition["NAME"], new UniqueStringList(setNameFilter), FilterFieldValueOperator.Equals));
+                    fValues.Add(new StringFilterTableFieldValue(fPrefSetTableDefinition["NAME"], new UniqueStringList(setNameFilter), FilterFieldValueOperator.Equal));
                 }
             }
 

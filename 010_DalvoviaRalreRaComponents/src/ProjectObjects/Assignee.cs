@@ -15,11 +15,11 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
     {
         private CardFieldValue _user;
 
-        public Assignee(long cardId) : base(cardId, CardTypeElement.ProjectAssignee)
+        public Assignee(long cardId) : base(cardId, CardTypeElement.CTPROJECTASSIGNEE)
         {
         }
 
-        public Assignee(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.ProjectAssignee, projectConfiguration)
+        public Assignee(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.CTPROJECTASSIGNEE, projectConfiguration)
         {
         }
 
@@ -27,7 +27,7 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
         /// New assignee for a user: sets the user, a pending sign-off status and a NAME equal to
         /// the generated element.
         /// </summary>
-        public Assignee(CardValue user) : base(new ElementName("Assignee").ToString(), CardTypeElement.ProjectAssignee)
+        public Assignee(CardValue user) : base(new ElementName("Assignee").ToString(), CardTypeElement.CTPROJECTASSIGNEE)
         {
             SetSystemFields(user);
         }
@@ -48,7 +48,7 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
 
         public static CardTypes GetCardTypes()
         {
-            return CardTypes.Get(ProjectConfiguration.Current.GetCardType(CardTypeElement.ProjectAssignee));
+            return CardTypes.Get(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTPROJECTASSIGNEE));
         }
 
         public override bool ReadOnly()

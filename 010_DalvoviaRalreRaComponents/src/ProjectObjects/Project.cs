@@ -19,18 +19,18 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
     /// </summary>
     public class Project : LevelCard
     {
-        public Project(long cardId) : base(cardId, CardTypeElement.Project)
+        public Project(long cardId) : base(cardId, CardTypeElement.CTPROJECT)
         {
         }
 
-        public Project(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.Project, projectConfiguration)
+        public Project(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.CTPROJECT, projectConfiguration)
         {
         }
 
         /// <summary>
         /// New project; NAME is set to the generated element.
         /// </summary>
-        public Project() : base(new ElementName("Project").ToString(), CardTypeElement.Project)
+        public Project() : base(new ElementName("Project").ToString(), CardTypeElement.CTPROJECT)
         {
             SetSystemFields();
         }
@@ -56,12 +56,12 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
                 foreach (LOVValue userGroupValue in writeAccess)
                 {
                     // Each write-access value is resolved to a user group to get its card id.
-                    UserGroup userGroup = UserGroup.Get(userGroupValue);
+                    UserGroup userGroup = Dalvovia.RalreRa.Components.UserGroup.Get(userGroupValue);
                     userGroupIds.Add(userGroup.CardId);
                 }
                 base.SetFieldValue(factory.CreateFieldValue(Configuration.GetFieldDefinition("FUSERGROUP"), userGroupIds, (LevelCard)null));
             }
-            else if (LevelCardStatus == LevelCardStatus.New)
+            else if (LevelCardStatus == LevelCardStatus.Create)
             {
                 base.SetFieldValue(factory.CreateFieldValue(Configuration.GetFieldDefinition("FUSERGROUP"), new List<long>(), (LevelCard)null));
             }
@@ -78,7 +78,7 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
 
         public static CardTypes GetCardTypes()
         {
-            return CardTypes.Get(ProjectConfiguration.Current.GetCardType(CardTypeElement.Project));
+            return CardTypes.Get(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTPROJECT));
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
         public override void SetFieldValue(FieldValue fieldValue)
         {
             base.SetFieldValue(fieldValue);
-            if (LevelCardStatus == LevelCardStatus.Existing)
+            if (LevelCardStatus == LevelCardStatus.Update)
             {
                 var factory = new FieldValueFactory((IProjectConfiguration)null);
                 base.SetFieldValue(factory.CreateFieldValue(Configuration.GetFieldDefinition("FISHMODIFIEDBY"), Authorization.Current.UserCardId, (LevelCard)null));

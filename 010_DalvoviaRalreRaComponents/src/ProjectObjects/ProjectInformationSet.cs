@@ -75,7 +75,7 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
         {
             // New cards have no card id to key by, so they go to the base set only and never
             // appear in Projects.
-            if (project.LevelCardStatus == LevelCardStatus.New)
+            if (project.LevelCardStatus == LevelCardStatus.Create)
             {
                 base.Add(project);
                 return;
@@ -91,7 +91,7 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
 
         public void Add(Assignee assignee)
         {
-            if (assignee.LevelCardStatus == LevelCardStatus.New)
+            if (assignee.LevelCardStatus == LevelCardStatus.Create)
             {
                 base.Add(assignee);
                 return;
@@ -132,7 +132,7 @@ namespace Dalvovia.RalreRa.Components.ProjectObjects
                     case ISHLevel.Project:
                         Add(project);
                         break;
-                    case ISHLevel.Assignee:
+                    case ISHLevel.ProjectAssignee:
                         var assignee = new Assignee(entry.AssigneeCardId);
                         var projectAssigneeObject = new ProjectAssigneeObject(project, assignee);
                         Add(projectAssigneeObject);

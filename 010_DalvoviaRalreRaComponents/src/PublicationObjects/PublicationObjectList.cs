@@ -66,7 +66,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
       var filterFieldValues = new FilterFieldValues();
       // Selects every version whose baseline field is one of the given baselines. Key 1 is the
       // only filter in the set.
-      filterFieldValues.Add(1, FilterFieldValueFactory.Generate("FISHBASELINE", ISHLevel.Version, baselines, FilterFieldValueOperator.IsOneOf));
+      filterFieldValues.Add(1, FilterFieldValueFactory.Generate("FISHBASELINE", ISHLevel.Version, baselines, FilterFieldValueOperator.In));
       ObjectFilterResultSet result;
       // No logical id or version is given, so only the baseline filter limits the result.
       new PublicationOutputSelectorService(ISHLevel.Version).Filter(out result, null, null, filterFieldValues);

@@ -52,14 +52,14 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
     /// <summary>
     /// This method is meant for populator updating
     /// </summary>
-    public PublicationOutput(long cardId) : base(cardId, CardTypeElement.PublicationByLanguage) {
+    public PublicationOutput(long cardId) : base(cardId, CardTypeElement.CTPUBLICATIONOUTPUT) {
     }
-    public PublicationOutput(long cardId, Configuration.Interfaces.IProjectConfiguration configuration) : base(cardId, CardTypeElement.PublicationByLanguage, configuration) { }
+    public PublicationOutput(long cardId, Configuration.Interfaces.IProjectConfiguration configuration) : base(cardId, CardTypeElement.CTPUBLICATIONOUTPUT, configuration) { }
     /// <summary>
     /// This method is meant for creation of a new Publication PublicationOutput
     /// </summary>
     public PublicationOutput(string logicalId, CardValue outputFormat, string languageCombination, LOVValues language)
-      : base(new ElementName("LanguageCard").ToString(), ISHType.DTD, ISHLevel.Lng) {
+      : base(new ElementName("LanguageCard").ToString(), ISHType.ISHPublication, ISHLevel.Lng) {
       this.RelationFields.Add("FANCESTOR");
       // Checked after the relation field is added and before any field is set, so an empty
       // language list stops construction before any fields are written.
@@ -145,7 +145,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
       // information set, not just this output.
       if(!this.FieldValues.ContainsKey("FISHPUBREPORT")) {
         FieldSet fieldSet = new FieldSet();
-        fieldSet.Add(CardTypeElement.PublicationByLanguage, "FISHPUBREPORT", true);
+        fieldSet.Add(CardTypeElement.CTPUBLICATIONOUTPUT, "FISHPUBREPORT", true);
         PopulatorService populatorService = new PopulatorService();
         populatorService.Fill(informationSet, fieldSet);
       }

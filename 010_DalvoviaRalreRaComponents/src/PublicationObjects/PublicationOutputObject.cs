@@ -57,7 +57,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
         return
           new RelatedInfoPublicationOutputWithStatus(
             this.LogicalId,
-            ISHType.DTD.ToString(),
+            ISHType.ISHPublication.ToString(),
             "",
             this.Logical.CardId.ToString(),
             this.Version.CardId.ToString(),
@@ -72,7 +72,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
         return
           new RelatedInfoPublicationOutput(
             this.LogicalId,
-            ISHType.DTD.ToString(),
+            ISHType.ISHPublication.ToString(),
             "",
             this.Logical.CardId.ToString(),
             this.Version.CardId.ToString(),

@@ -83,7 +83,7 @@ namespace Dalvovia.RalreRa.Components.SearchObjects
         /// </summary>
         private void Initialize(List<ResultSet> solrLuceneResultSets)
         {
-            ISHSolrLuceneSetup searchSetup = ProjectConfiguration.Current.SearchSetup;
+            Configuration.Interfaces.ISearchSetup searchSetup = ProjectConfiguration.Current.SearchSetup;
             SolrLuceneField logicalCardField = searchSetup.GetSolrLuceneField(searchSetup.SearchFieldLogicalCardId, ISHLevel.Logical);
             SolrLuceneField versionCardField = searchSetup.GetSolrLuceneField(searchSetup.SearchFieldVersionCardId, ISHLevel.Version);
             SolrLuceneField languageCardField = searchSetup.GetSolrLuceneField(searchSetup.SearchFieldLanguageCardId, ISHLevel.Language);
@@ -221,7 +221,7 @@ namespace Dalvovia.RalreRa.Components.SearchObjects
             LogicalId = logicalId;
             // The type text is turned into the enumeration here, before the LanguageCard is
             // created from it.
-            IshType = Enumerations.ToISHTypeEnum(ishType);
+            IshType = Dalvovia.RalreRa.Configuration.Enumerations.ToISHTypeEnum(ishType);
             LogicalCardId = logicalCardId;
             VersionCardId = versionCardId;
             LanguageCardId = languageCardId;

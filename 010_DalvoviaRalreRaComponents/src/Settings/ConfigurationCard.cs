@@ -15,16 +15,12 @@ using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.RalreRa.Core.Services.Populator;
-using Dalvovia.RalreRa.Core.Services.Renderer;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Exceptions;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.Utilities.Common.Exceptions;
-using Dalvovia.Utilities.Logging.BaseClass;
-using Dalvovia.Utilities.Logging.Interface;
 using Dalvovia.RalreRa.Components.Settings.Metrics;
 
 namespace Dalvovia.RalreRa.Components.Settings
@@ -153,7 +149,7 @@ namespace Dalvovia.RalreRa.Components.Settings
         /// Both transforms are created eagerly here, even when neither section is ever read,
         /// because the readonly fields can only be assigned in the constructor.
         /// </summary>
-        public ConfigurationCard(long cardId, IProjectConfiguration projectConfiguration = null) : base(cardId, CardTypeElement.FISHCONFIGURATION, projectConfiguration)
+        public ConfigurationCard(long cardId, IProjectConfiguration projectConfiguration = null) : base(cardId, CardTypeElement.CTCONFIGURATION, projectConfiguration)
         {
             var factory = new ConfigurationTransformFactory();
             _backgroundTaskConfigTransform = factory.CreateBackgroundTaskConfigTransform();
@@ -447,7 +443,7 @@ namespace Dalvovia.RalreRa.Components.Settings
             FieldSet fieldSet = new FieldSet();
             // The field is requested on the configuration card type only, matching the card type
             // this card was constructed with.
-            fieldSet.Add(CardTypeElement.FISHCONFIGURATION, fieldName, true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, fieldName, true);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(informationSet, fieldSet);
             return (T)FieldValues[fieldName];
@@ -481,7 +477,7 @@ namespace Dalvovia.RalreRa.Components.Settings
         /// </summary>
         public static ConfigurationCard InitializeConfigurationCard(out InformationSet informationSet)
         {
-            SelectorService selectorService = new SelectorService(ISHLevel.RepositoryLocalized);
+            SelectorService selectorService = new SelectorService(ISHLevel.None);
             // Only the first match is used; if the filter returns more than one record, the rest
             // are ignored.
             selectorService.Filter(out ObjectFilterResultSet objectFilterResultSet, "CCONFIGURATION", GetCardTypes());
@@ -524,7 +520,7 @@ namespace Dalvovia.RalreRa.Components.Settings
         /// </summary>
         public static CardTypes GetCardTypes()
         {
-            return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.FISHCONFIGURATION);
+            return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTCONFIGURATION);
         }
     }
     /// <summary>

@@ -14,6 +14,7 @@ using Dalvovia.RalreRa.Core.Table;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
+using Dalvovia.RalreRa.Components.Factories;
 
 namespace Dalvovia.RalreRa.Components.TranslationJobObjects
 {
@@ -173,14 +174,14 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
                 {
                     // Each LOV value is resolved to its user group card, because FUSERGROUP stores
                     // card ids rather than LOV values.
-                    UserGroup userGroup = UserGroup.Get(value);
+                    UserGroup userGroup = Dalvovia.RalreRa.Components.UserGroup.Get(value);
                     userGroupCardIds.Add(userGroup.CardId);
                 }
 
                 // Store write access
                 base.SetFieldValue(fieldValueFactory.CreateFieldValue(base.Configuration.GetFieldDefinition("FUSERGROUP"), userGroupCardIds));
             }
-            else if (this.LevelCardStatus == LevelCardStatus.New)
+            else if (this.LevelCardStatus == LevelCardStatus.Create)
             {
                 base.SetFieldValue(fieldValueFactory.CreateFieldValue(base.Configuration.GetFieldDefinition("FUSERGROUP"), new List<long>()));
             }
@@ -394,7 +395,7 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
                 string column;
                 if (this.TryGetValue("CONTAINERTYPE", out column))
                 {
-                    return Enumerations.ToISHTranslationJobContainerType(column);
+                    return Dalvovia.RalreRa.Configuration.Enumerations.ToISHTranslationJobContainerType(column);
                 }
                 // A row without a CONTAINERTYPE value reads as Unknown instead of throwing.
                 return ISHTranslationJobContainerType.Unknown;
@@ -403,7 +404,7 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
             {
                 // The enum is mapped to a card type and the card type's element name is stored,
                 // which is the same string the getter converts back.
-                CardType cardType = ProjectConfiguration.Current.GetCardType(Enumerations.ToCardTypeElement(value));
+                CardType cardType = ProjectConfiguration.Current.GetCardType(Dalvovia.RalreRa.Configuration.Enumerations.ToCardTypeElement(value));
                 this.SetValue("CONTAINERTYPE", cardType.Element);
             }
         }
@@ -544,7 +545,7 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
                         this["RESOLUTION"].XmlValue = this.Resolution.ToString();
                         break;
                     case "ISHTYPE":
-                        this["ISHTYPE"].XmlValue = Enumerations.ToStringFast(this.IshType);
+                        this["ISHTYPE"].XmlValue = Dalvovia.RalreRa.Configuration.Enumerations.ToStringFast(this.IshType);
                         break;
                     case "EDT":
                         this["EDT"].XmlValue = this.Edt.ToString();
@@ -559,7 +560,7 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
                         this["ATTEMPTS"].XmlValue = this.Attempts.ToString();
                         break;
                     case "STATUS":
-                        this["STATUS"].XmlValue = Enumerations.ToTranslationJobItemStatusElement(this.Status);
+                        this["STATUS"].XmlValue = Dalvovia.RalreRa.Configuration.Enumerations.ToTranslationJobItemStatusElement(this.Status);
                         break;
                     case "ERROR":
                         this["ERROR"].XmlValue = this.Error;
@@ -670,7 +671,7 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
 
         public ISHType IshType
         {
-            get { return this.GetValue("ISHTYPE", ISHType.Unknown); }
+            get { return this.GetValue("ISHTYPE", ISHType.ISHNone); }
             set { this.SetValue("ISHTYPE", value, ISHLevel.Logical); }
         }
 
@@ -711,13 +712,13 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
                     "STATUS");
                 // A row without a status reads as Unknown, while a status element that has no enum
                 // mapping is left to the conversion to reject.
-                return status == null ? ISHTranslationJobItemStatus.Unknown : Enumerations.ToISHTranslationJobItemStatus(status.Element);
+                return status == null ? ISHTranslationJobItemStatus.Unknown : Dalvovia.RalreRa.Configuration.Enumerations.ToISHTranslationJobItemStatus(status.Element);
             }
             set
             {
                 // The enum is turned into its element name and then resolved to the LOV id, which
                 // is the value the column actually stores.
-                string elementName = Enumerations.ToTranslationJobItemStatusElement(value);
+                string elementName = Dalvovia.RalreRa.Configuration.Enumerations.ToTranslationJobItemStatusElement(value);
                 LOVValue status = this.GetLOVValue(
                     "DTRANSJOBITEMSTATUS",
                     elementName, true);
@@ -930,7 +931,7 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
                     LOVValue jobType = this.GetLOVValue(
                         "DTRANSJOBTYPE",
                         "TRANSJOBTYPE");
-                    return Enumerations.ToISHTranslationJobType(jobType.Element);
+                    return Dalvovia.RalreRa.Configuration.Enumerations.ToISHTranslationJobType(jobType.Element);
                 }
                 return ISHTranslationJobType.Unknown;
             }
@@ -938,7 +939,7 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
             {
                 // The element name is produced by the item-status converter and then resolved in
                 // DTRANSJOBTYPE, so the lookup works only for names found in that list.
-                string elementName = Enumerations.ToTranslationJobItemStatusElement(value);
+                string elementName = Dalvovia.RalreRa.Configuration.Enumerations.ToTranslationJobItemStatusElement(value);
                 LOVValue lovValue = this.GetLOVValue(
                     "DTRANSJOBTYPE",
                     elementName, true);

@@ -1,17 +1,13 @@
 using System;
 
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Enumerable;
-using Dalvovia.RalreRa.Configuration.Exceptions;
 using Dalvovia.RalreRa.Configuration.Interfaces;
-using Dalvovia.RalreRa.Components.MetadataValidation;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Factories;
+using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.RalreRa.Core.Management;
-using Dalvovia.RalreRa.Core.Validation;
 using Dalvovia.Utilities.Common.Exceptions;
-using Dalvovia.RalreRa.Components.MetadataValidation.Messages;
 
 namespace Dalvovia.RalreRa.Components.ComponentObjects.Base {
     /// <summary>
@@ -48,7 +44,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Base {
         /// Derived from FISHSTATUSTYPE on each read, so it follows any change to that field value.
         /// </summary>
         public StatusType StatusType {
-            get { return Enumerations.ToStatusType(StatusTypeFieldValue.Value); }
+            get { return Dalvovia.RalreRa.Configuration.Enumerations.ToStatusType(StatusTypeFieldValue.Value); }
         }
         public RevisionInformation RevisionInformation {
             // Built again from FISHREVISIONLOG on every read rather than cached.
@@ -72,7 +68,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Base {
         /// </summary>
         public void CheckValidStatusTransition(LovObjects.Lov allowedStatuses) {
             LOVFieldValue statusFieldValue = this.Status;
-            if (CheckFieldValueStatus(statusFieldValue) == FieldValueStatus.Changed) {
+            if (CheckFieldValueStatus(statusFieldValue) == FieldValueStatus.Updated) {
                 bool allowedStatus = false;
                 foreach (LovObjects.LovValue status in allowedStatuses.Values) {
                     // The new value must equal one of the allowed values; with an empty list every

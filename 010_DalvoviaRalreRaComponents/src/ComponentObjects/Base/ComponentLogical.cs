@@ -129,7 +129,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Base
             FilterFieldValues filterFieldValues = new FilterFieldValues();
             // Matches publication outputs whose version-level field holds this logical card's
             // Element.
-            filterFieldValues.Add(1, FilterFieldValueFactory.Generate(fieldElement, ISHLevel.Version, Element, FilterFieldValueOperator.EqualTo));
+            filterFieldValues.Add(1, FilterFieldValueFactory.Generate(fieldElement, ISHLevel.Version, Element, FilterFieldValueOperator.Equal));
 
             PublicationInformationSet publicationInformationSet;
             PublicationOutputSelectorService thisSelectorService = new PublicationOutputSelectorService(ISHLevel.Version);

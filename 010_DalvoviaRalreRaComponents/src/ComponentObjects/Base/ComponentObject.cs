@@ -117,10 +117,10 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Base {
                 else
                     fValue = fieldValue.ToString(IshValueType.ishentity, false);
                 return new RelatedInfoLanguageWithStatus(
-                    LogicalId, Enumerations.ToStringFast(IshType), "", this.Logical.CardId.ToString(), this.Version.CardId.ToString(), this.VersionNumber.ToString(), this.Language.CardId.ToString(), DocumentLanguage, Language.Resolution, fValue);
+                    LogicalId, Dalvovia.RalreRa.Configuration.Enumerations.ToStringFast(IshType), "", this.Logical.CardId.ToString(), this.Version.CardId.ToString(), this.VersionNumber.ToString(), this.Language.CardId.ToString(), DocumentLanguage, Language.Resolution, fValue);
             } else {
                 return new RelatedInfoLanguage(
-                    LogicalId, Enumerations.ToStringFast(IshType), "", this.Logical.CardId.ToString(), this.Version.CardId.ToString(), this.VersionNumber.ToString(), this.Language.CardId.ToString(), DocumentLanguage, Language.Resolution);
+                    LogicalId, Dalvovia.RalreRa.Configuration.Enumerations.ToStringFast(IshType), "", this.Logical.CardId.ToString(), this.Version.CardId.ToString(), this.VersionNumber.ToString(), this.Language.CardId.ToString(), DocumentLanguage, Language.Resolution);
             }
         }
 

@@ -56,14 +56,14 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Containers {
                     componentObject = foundComponents.First();
                     // A single match is still rejected when a given resolution differs; a null
                     // resolution accepts it.
-                    if (ishType == ISHType.CMS_ILLUSTRATION && resolution != null && !((IllustrationObject)componentObject).ResolutionFieldValue.Value.Equals(resolution)) {
+                    if (ishType == ISHType.ISHIllustration && resolution != null && !((IllustrationObject)componentObject).ResolutionFieldValue.Value.Equals(resolution)) {
                         return false;
                     }
                     return true;
                 default:
                     // Only illustrations may have several languages with the same id, version and
                     // language, one per resolution; for other types this throws.
-                    if (ishType != ISHType.CMS_ILLUSTRATION) {
+                    if (ishType != ISHType.ISHIllustration) {
                         throw new SystemFailureException("There should be only one language object with LogicalId '" + logicalId + "', version " + versionNumber + " and language " + language.Element);
                     }
                     // Without a resolution, several illustration matches cannot be told apart, so

@@ -14,7 +14,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Illustration {
         /// Only works on existing cards in the database
         /// </summary>
         /// <param name="cardId">CARDID of the FISHLGCARD_N</param>
-        public IllustrationLanguage(long cardId) : base(cardId, ISHType.CMS_ILLUSTRATION) { }
+        public IllustrationLanguage(long cardId) : base(cardId, ISHType.ISHIllustration) { }
 
         /// <summary>
         /// Constructor for a new Illustration test with given LogicalId, Resolution, Language and Source Language.
@@ -25,17 +25,17 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Illustration {
         /// <param name="sourceLanguage"></param>
         /// <param name="resolution"></param>
         public IllustrationLanguage(string logicalId, LOVValues language, LOVValue sourceLanguage, LOVValue resolution)
-            : base(ISHType.CMS_ILLUSTRATION, logicalId, language, sourceLanguage, resolution) {
+            : base(ISHType.ISHIllustration, logicalId, language, sourceLanguage, resolution) {
         }
 
-        public IllustrationLanguage(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, ISHType.CMS_ILLUSTRATION, projectConfiguration) { }
+        public IllustrationLanguage(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, ISHType.ISHIllustration, projectConfiguration) { }
 
         /// <summary>
         /// FRESOLUTION may only be set while the card is New; after that the resolution is fixed
         /// and setting it throws.
         /// </summary>
         public override void SetFieldValue(FieldValue fieldValue) {
-            if (fieldValue.FieldDefinition.Element == "FRESOLUTION" && LevelCardStatus != LevelCardStatus.New) {
+            if (fieldValue.FieldDefinition.Element == "FRESOLUTION" && LevelCardStatus != LevelCardStatus.Create) {
                 throw new ActionProtectedFieldException(fieldValue.FieldDefinition.Element, LevelCardStatus.ToString(), "");
             }
             base.SetFieldValue(fieldValue);

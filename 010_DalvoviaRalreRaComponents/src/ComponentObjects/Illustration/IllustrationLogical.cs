@@ -1,6 +1,5 @@
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Exceptions;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
 using Dalvovia.RalreRa.Core;
@@ -16,19 +15,19 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Illustration {
         /// </summary>
         /// <param name="cardId">CARDID of the FISHLGCARD_N</param>
         public IllustrationLogical(long cardId)
-            : base(cardId, ISHType.CMS_ILLUSTRATION) {
+            : base(cardId, ISHType.ISHIllustration) {
         }
         /// <summary>
         /// Only works on existing cards in the database, also used by MetadataVTSGenerationService, hence the need for a custom ProjectConfiguration!
         /// </summary>
         /// <param name="cardId">CARDID of the FISHLLCARD_L</param>
-        public IllustrationLogical(long cardId, IProjectConfiguration configuration) : base(cardId, ISHType.CMS_ILLUSTRATION, configuration) { }
+        public IllustrationLogical(long cardId, IProjectConfiguration configuration) : base(cardId, ISHType.ISHIllustration, configuration) { }
         
         /// <summary>
         /// New logical card with specified logical Id
         /// </summary>
         /// <param name="element">Original element of the logical</param>
-        public IllustrationLogical(string element) : base(element, ISHType.CMS_ILLUSTRATION) { }
+        public IllustrationLogical(string element) : base(element, ISHType.ISHIllustration) { }
 
         #region overrides base
         /// <summary>

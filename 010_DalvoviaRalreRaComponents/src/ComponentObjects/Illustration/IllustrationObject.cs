@@ -3,15 +3,11 @@ using System;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.Enumerable;
 using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.Management;
-using Dalvovia.RalreRa.Core.Validation;
 using Dalvovia.RalreRa.Components.ComponentObjects;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.MetadataValidation.Messages;
-using Dalvovia.RalreRa.Components.Processors;
 using Dalvovia.Utilities.Common.Exceptions;
 
 namespace Dalvovia.RalreRa.Components.ComponentObjects.Illustration {

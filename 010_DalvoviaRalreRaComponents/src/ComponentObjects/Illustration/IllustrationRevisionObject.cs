@@ -3,7 +3,6 @@ using System;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Components.ComponentObjects;
-using Dalvovia.RalreRa.Components.MetadataValidation.Messages;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;

@@ -2,9 +2,7 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Factories;
-using Dalvovia.RalreRa.Core.Validation;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.MetadataValidation.Messages;
 
 namespace Dalvovia.RalreRa.Components.ComponentObjects.Illustration {
     /// <summary>
@@ -16,18 +14,18 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Illustration {
         /// Only works on existing cards in the database
         /// </summary>
         /// <param name="cardId">CARDID of the FISHLVCARD_L</param>
-        public IllustrationVersion(long cardId) : base(cardId, ISHType.CMS_ILLUSTRATION) { }
+        public IllustrationVersion(long cardId) : base(cardId, ISHType.ISHIllustration) { }
         /// <summary>
         /// Only works on existing versions in the database
         /// </summary>
         /// <param name="versionNumber">Valid IshVersionNumber to check in database</param>
-        public IllustrationVersion(IshVersionNumber versionNumber) : base(ISHType.CMS_ILLUSTRATION, versionNumber) { }
+        public IllustrationVersion(IshVersionNumber versionNumber) : base(ISHType.ISHIllustration, versionNumber) { }
 
 
         /// <summary>
         /// Only works on existing cards in the database, also used by MetadataVTSGenerationService, hence the need for a custom ProjectConfiguration!
         /// </summary>
-        public IllustrationVersion(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, ISHType.CMS_ILLUSTRATION, projectConfiguration) { }
+        public IllustrationVersion(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, ISHType.ISHIllustration, projectConfiguration) { }
 
 
         #region LanguageCard handling

@@ -21,11 +21,11 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Library
 		}
 
 		public LibraryLanguage(long cardId)
-			: base(cardId, ISHType.CT_LIBRARY)
+			: base(cardId, ISHType.ISHLibrary)
 		{
 		}
 
-		public LibraryLanguage(string logicalId, LOVValues language, LOVValue sourceLanguage) : base(ISHType.CT_LIBRARY, logicalId, language, sourceLanguage, null)
+		public LibraryLanguage(string logicalId, LOVValues language, LOVValue sourceLanguage) : base(ISHType.ISHLibrary, logicalId, language, sourceLanguage, null)
 		{
 		}
 	}

@@ -10,11 +10,11 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Library
 	/// </summary>
 	public class LibraryLogical : ComponentLogical
 	{
-		public LibraryLogical(long cardId) : base(cardId, ISHType.CT_LIBRARY)
+		public LibraryLogical(long cardId) : base(cardId, ISHType.ISHLibrary)
 		{
 		}
 
-		public LibraryLogical(string element) : base(element, ISHType.CT_LIBRARY)
+		public LibraryLogical(string element) : base(element, ISHType.ISHLibrary)
 		{
 		}
 

@@ -2,9 +2,7 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Factories;
-using Dalvovia.RalreRa.Core.Validation;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.MetadataValidation.Messages;
 using Dalvovia.RalreRa.Components.ComponentObjects;
 
 namespace Dalvovia.RalreRa.Components.ComponentObjects.Library {
@@ -17,12 +15,12 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Library {
         /// Only works on existing cards in the database
         /// </summary>
         /// <param name="cardId">CARDID of the FISHLVCARD_L</param>
-        public LibraryVersion(long cardId) : base(cardId, ISHType.CMS_LIBRARY) { }
+        public LibraryVersion(long cardId) : base(cardId, ISHType.ISHLibrary) { }
         /// <summary>
         /// Only works on existing versions in the database
         /// </summary>
         /// <param name="versionNumber">Valid IshVersionNumber to check in database</param>
-        public LibraryVersion(IshVersionNumber versionNumber) : base(ISHType.CMS_LIBRARY, versionNumber) { }
+        public LibraryVersion(IshVersionNumber versionNumber) : base(ISHType.ISHLibrary, versionNumber) { }
 
         #region LanguageCard handling
         /// <summary>

@@ -22,11 +22,11 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Master
 
 		// Construct an existing MasterDocLanguage
 		public MasterDocLanguage(long cardId)
-			: base(cardId, ISHType.CT_MASTERDOC)
+			: base(cardId, ISHType.ISHMasterDoc)
 		{
 		}
 
-		public MasterDocLanguage(string logicalId, LOVValues language, LOVValue sourceLanguage) : base(ISHType.CT_MASTERDOC, logicalId, language, sourceLanguage, null)
+		public MasterDocLanguage(string logicalId, LOVValues language, LOVValue sourceLanguage) : base(ISHType.ISHMasterDoc, logicalId, language, sourceLanguage, null)
 		{
 		}
 	}

@@ -11,11 +11,11 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Master
 	public class MasterDocLogical : ComponentLogical
 	{
 		// Construct an existing MasterDocLogical
-		public MasterDocLogical(long cardId) : base(cardId, ISHType.CT_MASTERDOC)
+		public MasterDocLogical(long cardId) : base(cardId, ISHType.ISHMasterDoc)
 		{
 		}
 
-		public MasterDocLogical(string element) : base(element, ISHType.CT_MASTERDOC)
+		public MasterDocLogical(string element) : base(element, ISHType.ISHMasterDoc)
 		{
 		}
 

@@ -7,11 +7,11 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Master
 {
 	public class MasterDocVersion : ComponentVersion
 	{
-		public MasterDocVersion(long cardId) : base(cardId, ISHType.CT_MASTERDOC)
+		public MasterDocVersion(long cardId) : base(cardId, ISHType.ISHMasterDoc)
 		{
 		}
 
-		public MasterDocVersion(IshVersionNumber versionNumber) : base(ISHType.CT_MASTERDOC, versionNumber)
+		public MasterDocVersion(IshVersionNumber versionNumber) : base(ISHType.ISHMasterDoc, versionNumber)
 		{
 		}
 

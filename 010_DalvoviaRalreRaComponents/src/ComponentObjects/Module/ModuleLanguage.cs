@@ -23,19 +23,19 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Module
 
 		// Construct an existing ModuleLanguage
 		public ModuleLanguage(long cardId)
-			: base(cardId, ISHType.CT_MODULE)
+			: base(cardId, ISHType.ISHModule)
 		{
 		}
 
 		public ModuleLanguage(long cardId, IProjectConfiguration projectConfiguration)
-			: base(cardId, ISHType.CT_MODULE, projectConfiguration)
+			: base(cardId, ISHType.ISHModule, projectConfiguration)
 		{
 		}
 
 		/// <summary>
 		/// New module language; the resolution passed to the base is always null.
 		/// </summary>
-		public ModuleLanguage(string logicalId, LOVValues language, LOVValue sourceLanguage) : base(ISHType.CT_MODULE, logicalId, language, sourceLanguage, null)
+		public ModuleLanguage(string logicalId, LOVValues language, LOVValue sourceLanguage) : base(ISHType.ISHModule, logicalId, language, sourceLanguage, null)
 		{
 		}
 	}

@@ -11,16 +11,16 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Module
 	public class ModuleLogical : ComponentLogical
 	{
 		// Construct an existing Module
-		public ModuleLogical(long cardId) : base(cardId, ISHType.CT_MODULE)
+		public ModuleLogical(long cardId) : base(cardId, ISHType.ISHModule)
 		{
 		}
 
 		// Construct an existing Module
-		public ModuleLogical(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, ISHType.CT_MODULE, projectConfiguration)
+		public ModuleLogical(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, ISHType.ISHModule, projectConfiguration)
 		{
 		}
 
-		public ModuleLogical(string element) : base(element, ISHType.CT_MODULE)
+		public ModuleLogical(string element) : base(element, ISHType.ISHModule)
 		{
 		}
 

@@ -1,5 +1,4 @@
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.ComponentObjects.Content;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
@@ -8,15 +7,15 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Module
 {
 	public class ModuleVersion : ComponentVersion
 	{
-		public ModuleVersion(long cardId) : base(cardId, ISHType.CT_MODULE)
+		public ModuleVersion(long cardId) : base(cardId, ISHType.ISHModule)
 		{
 		}
 
-		public ModuleVersion(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, ISHType.CT_MODULE, projectConfiguration)
+		public ModuleVersion(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, ISHType.ISHModule, projectConfiguration)
 		{
 		}
 
-		public ModuleVersion(IshVersionNumber versionNumber) : base(ISHType.CT_MODULE, versionNumber)
+		public ModuleVersion(IshVersionNumber versionNumber) : base(ISHType.ISHModule, versionNumber)
 		{
 		}
 

@@ -23,7 +23,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.ReusableObject
 
 		// Construct a ReusableObjectLanguage for an existing ReusableObject
 		public ReusableObjectLanguage(long cardId)
-			: base(cardId, ISHType.CT_REUSABLEOBJ)
+			: base(cardId, ISHType.ISHReusedObj)
 		{
 		}
 	}

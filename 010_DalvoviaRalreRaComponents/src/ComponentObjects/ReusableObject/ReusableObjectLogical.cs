@@ -9,7 +9,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.ReusableObject
 	public class ReusableObjectLogical : ComponentLogical
 	{
 		// Construct an existing ReusableObject
-		public ReusableObjectLogical(long cardId) : base(cardId, ISHType.CT_REUSABLEOBJ)
+		public ReusableObjectLogical(long cardId) : base(cardId, ISHType.ISHReusedObj)
 		{
 		}
 

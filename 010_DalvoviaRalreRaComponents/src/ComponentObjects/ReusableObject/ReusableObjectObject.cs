@@ -1,6 +1,5 @@
 using System;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.SqlDataReaders.Structures;
 
 namespace Dalvovia.RalreRa.Components.ComponentObjects.ReusableObject
 {

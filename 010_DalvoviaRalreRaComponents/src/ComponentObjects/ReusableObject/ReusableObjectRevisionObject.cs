@@ -1,5 +1,4 @@
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.ComponentObjects.Content;
 
 namespace Dalvovia.RalreRa.Components.ComponentObjects.ReusableObject
 {

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.ReusableObject
 {
 	public class ReusableObjectVersion : ComponentVersion
 	{
-		public ReusableObjectVersion(long cardId) : base(cardId, ISHType.CT_REUSABLEOBJ)
+		public ReusableObjectVersion(long cardId) : base(cardId, ISHType.ISHReusedObj)
 		{
 		}
 

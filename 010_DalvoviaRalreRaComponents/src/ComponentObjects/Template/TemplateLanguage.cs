@@ -1,4 +1,3 @@
-using Dalvovia.RalreRa.Components.SqlDataReaders.Structures;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
@@ -22,14 +21,14 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Template
 		}
 
 		public TemplateLanguage(long cardId)
-			: base(cardId, ISHType.CT_TEMPLATE)
+			: base(cardId, ISHType.ISHTemplate)
 		{
 		}
 
 		/// <summary>
 		/// New template language; the resolution passed to the base is always null.
 		/// </summary>
-		public TemplateLanguage(string logicalId, LOVValues language, LOVValue sourceLanguage) : base(ISHType.CT_TEMPLATE, logicalId, language, sourceLanguage, null)
+		public TemplateLanguage(string logicalId, LOVValues language, LOVValue sourceLanguage) : base(ISHType.ISHTemplate, logicalId, language, sourceLanguage, null)
 		{
 		}
 	}

@@ -10,11 +10,11 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Template
 	/// </summary>
 	public class TemplateLogical : ComponentLogical
 	{
-		public TemplateLogical(long cardId) : base(cardId, ISHType.CT_TEMPLATE)
+		public TemplateLogical(long cardId) : base(cardId, ISHType.ISHTemplate)
 		{
 		}
 
-		public TemplateLogical(string element) : base(element, ISHType.CT_TEMPLATE)
+		public TemplateLogical(string element) : base(element, ISHType.ISHTemplate)
 		{
 		}
 

@@ -12,11 +12,11 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Template
 	/// </summary>
 	public class TemplateVersion : ComponentVersion
 	{
-		public TemplateVersion(long cardId) : base(cardId, ISHType.CT_TEMPLATE)
+		public TemplateVersion(long cardId) : base(cardId, ISHType.ISHTemplate)
 		{
 		}
 
-		public TemplateVersion(IshVersionNumber versionNumber) : base(ISHType.CT_TEMPLATE, versionNumber)
+		public TemplateVersion(IshVersionNumber versionNumber) : base(ISHType.ISHTemplate, versionNumber)
 		{
 		}
 

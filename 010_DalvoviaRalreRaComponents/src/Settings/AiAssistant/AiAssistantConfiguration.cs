@@ -1,6 +1,5 @@
 using Dalvovia.RalreRa.Components.LovObjects;
 using Dalvovia.RalreRa.Components.Settings.Base;
-using Dalvovia.RalreRa.Components.Settings.Validation;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
@@ -18,7 +17,7 @@ namespace Dalvovia.RalreRa.Components.Settings.AiAssistant
 
         public AiAssistantXmlConfiguration XmlConfiguration { get; }
         public AiAssistantConfiguration(FieldValue fieldValue, IProjectConfiguration configuration) :
-            base(ConfigurationType.IshAIAssistantConfiguration, fieldValue, ExpectedVersion, configuration, validationType: null)
+            base(ConfigurationType.IshAIAssistantConfiguration, fieldValue, ExpectedVersion, configuration, xmlConfigTransform: null)
         {
             // ToString supplies the XML text here; an empty string makes the parser throw.
             XmlConfiguration = new AiAssistantXmlConfiguration(this.ToString());
@@ -59,7 +58,7 @@ namespace Dalvovia.RalreRa.Components.Settings.AiAssistant
             // Forcing the lookup of the field fills it on the information set, so the card
             // property read below can then return it.
             var fieldSet = new FieldSet();
-            fieldSet.Add(Configuration.CardTypeElement.TCM, "FISHAIASSISTANTCONFG", forceLookup: true);
+            fieldSet.Add(Dalvovia.RalreRa.Configuration.CardTypeElement.CTCONFIGURATION, "FISHAIASSISTANTCONFG", true);
             new PopulatorService().Fill(informationSet, fieldSet);
             return configurationCard.AiAssistantConfiguration;
         }

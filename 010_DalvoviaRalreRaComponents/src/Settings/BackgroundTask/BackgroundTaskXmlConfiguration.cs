@@ -59,7 +59,7 @@ namespace Dalvovia.RalreRa.Components.Settings.BackgroundTask
             var services = FindService(role).ToList();
             if (services.Count != 1)
             {
-                var exception = new ConfigurationRequiredParameterValueNotCorrectException("role", role);
+                var exception = new ConfigurationRequiredParameterValueNotCorrectException("role", role, string.Empty);
                 _logService.ErrorException("Getting the background task service configuration failed", exception);
                 throw exception;
             }
@@ -736,7 +736,7 @@ namespace Dalvovia.RalreRa.Components.Settings.BackgroundTask
                 var leaseRecoveryIntervalValue = LeaseRecovery.Attribute(LeaseRecoveryIntervalAttribute)?.Value;
                 if (!TimeSpan.TryParse(leaseRecoveryIntervalValue, CultureInfo.InvariantCulture, out var leaseRecoveryInterval))
                 {
-                    var exception = new ConfigurationRequiredParameterValueNotCorrectException(LeaseRecoveryIntervalAttribute, leaseRecoveryIntervalValue);
+                    var exception = new ConfigurationRequiredParameterValueNotCorrectException(LeaseRecoveryIntervalAttribute, leaseRecoveryIntervalValue, string.Empty);
                     _logService.ErrorException("Getting the lease recovery interval failed", exception);
                     throw exception;
                 }
@@ -754,7 +754,7 @@ namespace Dalvovia.RalreRa.Components.Settings.BackgroundTask
                 var aggregationRecoveryIntervalValue = AggregationRecovery.Attribute(AggregationRecoveryIntervalAttribute)?.Value;
                 if (!TimeSpan.TryParse(aggregationRecoveryIntervalValue, CultureInfo.InvariantCulture, out var aggregationRecoveryInterval))
                 {
-                    var exception = new ConfigurationRequiredParameterValueNotCorrectException(AggregationRecoveryIntervalAttribute, aggregationRecoveryIntervalValue);
+                    var exception = new ConfigurationRequiredParameterValueNotCorrectException(AggregationRecoveryIntervalAttribute, aggregationRecoveryIntervalValue, string.Empty);
                     _logService.ErrorException("Getting the aggregation recovery interval failed", exception);
                     throw exception;
                 }

@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Base
             {
                 if (!TryGetValue(name, out T value))
                 {
-                    throw new InvalidValueException(name);
+                    throw new InvalidValueException(name, string.Empty);
                 }
 
                 return value;

@@ -192,7 +192,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Base
             ConditionFilter.ExtendFeatureReportWithDocument(featureReport, Xml.CreateReader());
             foreach (string conditionName in featureReport.ConditionNames.Where(conditionName => !allowedConditionNames.Contains(conditionName)))
             {
-                throw new InvalidConditionNameException(conditionName,
+                throw new Dalvovia.Utilities.Common.Exceptions.InvalidConditionNameException(conditionName,
                     $"Only the following condition names are allowed: {string.Join(", ", allowedConditionNames)}");
             }
         }

@@ -350,7 +350,7 @@ namespace Dalvovia.RalreRa.Components.Settings.CollectiveSpaces
             if (!configCard.FieldValues.ContainsKey("FISHCOLLECTIVESPACESCFG"))
             {
                 var fieldSet = new Core.FieldSet();
-                fieldSet.Add(CardTypeElement.ConfigurationCard, "FISHCOLLECTIVESPACESCFG", true);
+                fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHCOLLECTIVESPACESCFG", true);
                 new PopulatorService().Fill(informationSet, fieldSet);
             }
             return configCard.CollectiveSpacesConfiguration;

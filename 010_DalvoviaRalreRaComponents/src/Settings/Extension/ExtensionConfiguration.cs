@@ -103,7 +103,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Extension
                 return configurationCard.ExtensionConfiguration;
             // Guarantee the field lookup
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.ext, "FISHEXTENSIONCONFIG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHEXTENSIONCONFIG", true);
             Core.Services.Populator.PopulatorService service = new Core.Services.Populator.PopulatorService();
             service.Fill(informationSet, fieldSet);
             return configurationCard.ExtensionConfiguration;

@@ -302,7 +302,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Inbox
                 return configurationCard.InboxConfiguration;
 
             FieldSet configurationPopulateFields = new FieldSet();
-            configurationPopulateFields.Add(CardTypeElement.Lve, "FISHINBOXCONFIGURATION");
+            configurationPopulateFields.Add(CardTypeElement.CTCONFIGURATION, "FISHINBOXCONFIGURATION");
             PopulatorService populator = new PopulatorService();
             populator.Fill(information, configurationPopulateFields);
 

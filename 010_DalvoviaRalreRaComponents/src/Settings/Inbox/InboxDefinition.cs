@@ -6,6 +6,7 @@ using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using System.Collections.Generic;
+using Dalvovia.RalreRa.Core;
 
 namespace Dalvovia.RalreRa.Components.Settings.Inbox
 {

@@ -83,7 +83,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Inbox
 
         private void InitializeIshOperator(string ishOperator) {
             if(string.IsNullOrEmpty(ishOperator)) {
-                IshOperator = FilterFieldValueOperator.eq;
+                IshOperator = FilterFieldValueOperator.Equal;
             } else {
                 try {
                     IshOperator = global::Dalvovia.RalreRa.Core.Enumerations.ToFilterFieldValueOperator(ishOperator);
@@ -102,7 +102,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Inbox
                 // For in, notin and addtolist the value is a list separated by comma plus space,
                 // for example "a, b" gives "a" and "b"; a bare comma without a space does not
                 // split.
-                if (IshOperator == FilterFieldValueOperator.notin || IshOperator == FilterFieldValueOperator.@in || IshOperator == FilterFieldValueOperator.addtolist) {
+                if (IshOperator == FilterFieldValueOperator.NotIn || IshOperator == FilterFieldValueOperator.In || IshOperator == FilterFieldValueOperator.addtolist) {
                     Values = new UniqueStringList();
                     foreach(string val in value.Split(new[] { @", " }, StringSplitOptions.None))
                         Values.Add(val);

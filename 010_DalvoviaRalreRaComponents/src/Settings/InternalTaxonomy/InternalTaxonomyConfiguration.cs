@@ -105,7 +105,7 @@ namespace Dalvovia.RalreRa.Components.Settings.InternalTaxonomy
                 return configurationCard.InternalTaxonomyConfiguration;
 
             FieldSet configurationPopulateFields = new FieldSet();
-            configurationPopulateFields.Add(CardTypeElement.Lve, "FISHTAXONOMYCONFG");
+            configurationPopulateFields.Add(CardTypeElement.CTCONFIGURATION, "FISHTAXONOMYCONFG");
             PopulatorService populator = new PopulatorService();
             populator.Fill(information, configurationPopulateFields);
 

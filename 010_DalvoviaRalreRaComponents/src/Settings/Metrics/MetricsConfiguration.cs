@@ -93,7 +93,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Metrics
 
             FieldSet configurationPopulateFields = new FieldSet();
             // Requests only the metrics field.
-            configurationPopulateFields.Add(CardTypeElement.Lve, "FISHMETRICSCONFIGURATION");
+            configurationPopulateFields.Add(CardTypeElement.CTCONFIGURATION, "FISHMETRICSCONFIGURATION");
             PopulatorService populator = new PopulatorService();
             populator.Fill(information, configurationPopulateFields);
 

@@ -85,7 +85,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Plugins
             FieldSet configurationPopulateFields = new Core.FieldSet();
             // Only this one field is requested, so the fill stays limited to the delete plugin
             // configuration.
-            configurationPopulateFields.Add(CardTypeElement.Lve, "FISHDELETEOBJPLUGINCFG");
+            configurationPopulateFields.Add(CardTypeElement.CTCONFIGURATION, "FISHDELETEOBJPLUGINCFG");
             PopulatorService populator = new PopulatorService();
             populator.Fill(information, configurationPopulateFields);
 

@@ -108,7 +108,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Plugins
             if (!configurationCard.FieldValues.ContainsKey("FISHPUBLISHPLUGINCONFIG"))
             {
                 FieldSet configurationPopulateFields = new FieldSet();
-                configurationPopulateFields.Add(CardTypeElement.Lve, "FISHPUBLISHPLUGINCONFIG");
+                configurationPopulateFields.Add(CardTypeElement.CTCONFIGURATION, "FISHPUBLISHPLUGINCONFIG");
                 PopulatorService populator = new PopulatorService();
                 populator.Fill(information, configurationPopulateFields);
             }

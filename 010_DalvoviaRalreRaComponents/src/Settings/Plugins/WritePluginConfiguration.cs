@@ -83,7 +83,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Plugins
             if (!configurationCard.FieldValues.ContainsKey("FISHWRITEOBJPLUGINCFG"))
             {
                 FieldSet configurationPopulateFields = new FieldSet();
-                configurationPopulateFields.Add(CardTypeElement.Lve, "FISHWRITEOBJPLUGINCFG");
+                configurationPopulateFields.Add(CardTypeElement.CTCONFIGURATION, "FISHWRITEOBJPLUGINCFG");
                 PopulatorService populator = new PopulatorService();
                 populator.Fill(information, configurationPopulateFields);
             }

@@ -16,7 +16,6 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
-using Dalvovia.RalreRa.Core.InformationObjects.Base;
 
 namespace Dalvovia.RalreRa.Components.Settings.Report {
     /// <summary>
@@ -119,7 +118,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Report {
             ConfigurationCard configurationCard = ConfigurationCard.Get(out transactionalInformationSet);
             if (!configurationCard.FieldValues.ContainsKey("FISHREPORTCONFIGURATION")) {
                 FieldSet populatedFieldSet = new FieldSet();
-                populatedFieldSet.Add(CardTypeElement.Configuration, "FISHREPORTCONFIGURATION", true);
+                populatedFieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHREPORTCONFIGURATION", true);
                 new PopulatorService().Fill(transactionalInformationSet, populatedFieldSet);
             }
             return configurationCard.ReportConfiguration;

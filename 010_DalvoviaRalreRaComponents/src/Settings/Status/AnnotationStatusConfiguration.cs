@@ -107,7 +107,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
             }
 
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.Metadata, "FISHANNOTATIONSTATECONFG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHANNOTATIONSTATECONFG", true);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(metadata, fieldSet);
             return configurationCard.AnnotationStatusConfiguration;

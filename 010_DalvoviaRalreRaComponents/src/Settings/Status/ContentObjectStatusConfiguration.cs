@@ -129,7 +129,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
             }
 
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.Metadata, "FSTATECONFIGURATION", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FSTATECONFIGURATION", true);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(metadata, fieldSet);
             return configurationCard.ContentObjectStatusConfiguration;

@@ -67,7 +67,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
                     foreach (XElement cardTypeElementXml in status.Element(MetaDataConditionElementName).Elements(CardTypeElementName))
                     {
                         string name = cardTypeElementXml.Attribute(CardTypeValueAttribute)?.Value;
-                        CardTypeElement cardTypeElement = Enumerations.ToCardTypeElement(name);
+                        CardTypeElement cardTypeElement = Dalvovia.RalreRa.Configuration.Enumerations.ToCardTypeElement(name);
                         // An unknown card type name stops parsing with an XML parse error, naming
                         // the bad value.
                         if (cardTypeElement == CardTypeElement.None)

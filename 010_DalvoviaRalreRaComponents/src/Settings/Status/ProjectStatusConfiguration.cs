@@ -105,7 +105,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
             }
 
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.Metadata, "FISHPROJECTSTATECONFG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHPROJECTSTATECONFG", true);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(metadata, fieldSet);
             return configurationCard.ProjectStatusConfiguration;

@@ -103,7 +103,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
             }
 
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.Metadata, "FISHPUBSTATECONFIG", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHPUBSTATECONFIG", true);
 
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(metadata, fieldSet);

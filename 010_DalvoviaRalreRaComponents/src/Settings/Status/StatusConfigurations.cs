@@ -5,7 +5,6 @@ using Dalvovia.RalreRa.Components.Settings.Base;
 using Dalvovia.RalreRa.Components.Settings.Status.Base;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
-using Dalvovia.RalreRa.Core.InformationObjects.Base;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
@@ -62,7 +61,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status {
                         InitializeStatusType(StatusType.Released, definition);
                         break;
                     case ReleasedCandidateStatusElementName:
-                        InitializeStatusType(StatusType.ReleasedCandidate, definition);
+                        InitializeStatusType(StatusType.ReleaseCandidate, definition);
                         break;
                     default:
                         throw new Dalvovia.Utilities.Common.Exceptions.NotImplementedException($"Invalid status type '{definition.Name.LocalName}'");
@@ -238,7 +237,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status {
                 return cardTypes;
             }
             foreach (XElement cardTypeElement in metadataCondition.Elements(CardTypeElementName)) {
-                cardTypes.Add(Enumerations.ToCardTypeElement(cardTypeElement.Attribute(CardTypeValueAttribute)?.Value));
+                cardTypes.Add(Dalvovia.RalreRa.Configuration.Enumerations.ToCardTypeElement(cardTypeElement.Attribute(CardTypeValueAttribute)?.Value));
             }
             return cardTypes;
         }
@@ -415,7 +414,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status {
             ConfigurationCard configurationCard = ConfigurationCard.Get(out transactionalInformationSet);
             if (!configurationCard.FieldValues.ContainsKey("FISHTRANSJOBSTATECONFIG")) {
                 FieldSet populatedFieldSet = new FieldSet();
-                populatedFieldSet.Add(CardTypeElement.Configuration, "FISHTRANSJOBSTATECONFIG", true);
+                populatedFieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHTRANSJOBSTATECONFIG", true);
                 new PopulatorService().Fill(transactionalInformationSet, populatedFieldSet);
             }
             return configurationCard.TranslationJobStatusConfiguration;

@@ -261,7 +261,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Translation
 
             FieldSet fieldSet = new FieldSet
             {
-                {CardTypeElement.SettingsTranslationConfiguration, "FTRANSLATIONCONFIGURATION", true}
+                {CardTypeElement.CTCONFIGURATION, "FTRANSLATIONCONFIGURATION", true}
             };
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(informationSet, fieldSet);

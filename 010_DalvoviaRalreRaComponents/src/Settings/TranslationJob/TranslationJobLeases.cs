@@ -76,7 +76,7 @@ namespace Dalvovia.RalreRa.Components.Settings.TranslationJob
             // Only this one field is requested, so the rest of the card's metadata is left as it
             // was loaded.
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.Metadata, "FISHTRANSJOBLEASES", true);
+            fieldSet.Add(CardTypeElement.CTCONFIGURATION, "FISHTRANSJOBLEASES", true);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(metadata, fieldSet);        
             return configurationCard.TranslationJobLeases;

@@ -10,7 +10,6 @@ using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.RalreRa.Core.Services.Populator;
-using Dalvovia.RalreRa.Core.InformationObjects.Base;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.LOV;
 using Dalvovia.RalreRa.Components.Settings.Base;
