@@ -29,7 +29,8 @@ namespace Dalvovia.RalreRa.BorderControl
         greaterthan,
         lessthan,
         greaterthanorequal,
-        lessthanorequal
+        lessthanorequal,
+        exists
     }
 
     public enum IshSearchSortOrder
@@ -183,6 +184,10 @@ namespace Dalvovia.RalreRa.BorderControl
         /// <summary>
         /// The metadata item is displayed within an XML attribute, and special characters should be escaped. 
         /// </summary>
-        XmlText = 1 << 4
+        XmlText = 1 << 4,
+        /// <summary>
+        /// The metadata item is an object name kept as a list-of-values label (like a baseline name): a single value of at most 255 characters that can be written as XML text.
+        /// </summary>
+        Name = SingleValue | LovValue | XmlText
     }
 }

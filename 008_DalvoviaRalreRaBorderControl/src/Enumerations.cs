@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Dalvovia.RalreRa.BorderControl.Properties;
 using Dalvovia.RalreRa.Components;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
@@ -253,7 +252,7 @@ namespace Dalvovia.RalreRa.BorderControl
         /// Converts a folder content type to IshFolder type so that the RenderResponse can use it.
         /// </summary>
         /// <param name="folderContentType">The folder content type to be converted.</param>
-        public static IshFolderType CnvFolderContentTypeToIshFolderType(FolderContentType folderContentType)
+        public static IshFolderType CnvFolderContentTypeToIshFolderType(this FolderContentType folderContentType)
         {
             // There is no default branch, so any value that is not listed, including an integer
             // cast to an undefined member, reaches the throw below. A new FolderContentType member
@@ -262,19 +261,19 @@ namespace Dalvovia.RalreRa.BorderControl
             {
                 case FolderContentType.None:
                     return IshFolderType.ISHNone;
-                case FolderContentType.MasterDocument:
+                case FolderContentType.MasterDocuments:
                     return IshFolderType.ISHMasterDoc;
-                case FolderContentType.Module:
+                case FolderContentType.Modules:
                     return IshFolderType.ISHModule;
-                case FolderContentType.Illustration:
+                case FolderContentType.Illustrations:
                     return IshFolderType.ISHIllustration;
-                case FolderContentType.Template:
+                case FolderContentType.Templates:
                     return IshFolderType.ISHTemplate;
-                case FolderContentType.Library:
+                case FolderContentType.Libraries:
                     return IshFolderType.ISHLibrary;
-                case FolderContentType.Publication:
+                case FolderContentType.Publications:
                     return IshFolderType.ISHPublication;
-                case FolderContentType.Reference:
+                case FolderContentType.DocumentReferences:
                     return IshFolderType.ISHReference;
                 case FolderContentType.Query:
                     return IshFolderType.ISHQuery;
@@ -292,13 +291,13 @@ namespace Dalvovia.RalreRa.BorderControl
             switch (templateType)
             {
                 case "WS":
-                    return ISHTranslationJobType.WS;
+                    return ISHTranslationJobType.WorldServer;
 
                 case "TMS":
-                    return ISHTranslationJobType.TMS;
+                    return ISHTranslationJobType.Tms;
 
                 case "FS":
-                    return ISHTranslationJobType.FS;
+                    return ISHTranslationJobType.FileSystem;
 
                 default:
                     throw new NotImplementedException("Unknown templateType");

@@ -71,6 +71,7 @@ namespace Dalvovia.RalreRa.BorderControl
         ISHIllustration,
         ISHPublication,
         ISHReference,
-        ISHQuery
+        ISHQuery,
+        ISHBaseline
     }
 }

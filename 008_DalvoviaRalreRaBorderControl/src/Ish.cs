@@ -12,7 +12,6 @@ using Dalvovia.RalreRa.Core.Table;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Plugins.SDK;
-using Dalvovia.RalreRa.Plugins.SDK.EditExceptions;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Common.Helpers;
@@ -96,14 +95,14 @@ namespace Dalvovia.RalreRa.BorderControl
         private void Initialize()
         {
             VersionKeyword versionKeyword = InitializeVersionKeyword();
-            if (versionKeyword == VersionKeyword.NotKeyword)
+            if (versionKeyword == VersionKeyword.None)
             {
                 CheckVersionNumber();
                 VersionNumber = new IshVersionNumber(_version);
                 return;
             }
 
-            // if not VersionKeyword.NotKeyword
+            // if not VersionKeyword.None
             // CheckVersionNumber for LatestOnBranch
             if (_version.Contains(" "))
             {
@@ -141,15 +140,15 @@ namespace Dalvovia.RalreRa.BorderControl
 
             if (tempVersion.StartsWith("latestonbranchafterfilter"))
             {
-                return VersionKeyword.LatestOnBranchAfterFilter;
+                return VersionKeyword.LatestAfterFilter;
             }
 
             // Keyword matching uses StartsWith, so any suffix after the keyword is accepted here;
             // a branch number is only read when the value contains a space. "latestafterfilter"
-            // also maps to LatestOnBranchAfterFilter.
+            // also maps to LatestAfterFilter.
             if (tempVersion.StartsWith("latestafterfilter"))
             {
-                return VersionKeyword.LatestOnBranchAfterFilter;
+                return VersionKeyword.LatestAfterFilter;
             }
 
             if (tempVersion.StartsWith("latest"))
@@ -157,7 +156,7 @@ namespace Dalvovia.RalreRa.BorderControl
                 return VersionKeyword.Latest;
             }
 
-            return VersionKeyword.NotKeyword;
+            return VersionKeyword.None;
         }
 
         private void CheckVersionNumber()
@@ -251,17 +250,17 @@ namespace Dalvovia.RalreRa.BorderControl
 
         #endregion
         /// <summary>
-        /// An empty or missing type (when allowed) becomes DefaultEmpty, which has no card type.
+        /// An empty or missing type (when allowed) becomes ISHNone, which has no card type.
         /// </summary>
         public IshType(string objectName, string ishType, bool allowEmpty, IProjectConfiguration configuration = null) : base(configuration)
         {
             if (string.IsNullOrEmpty(StringParser.ParseString(objectName, ishType, allowEmpty, true)))
             {
-                ISHType = ISHType.DefaultEmpty; // Object = default
+                ISHType = ISHType.ISHNone; // Object = default
             }
             else
             {
-                ISHType = Enumerations.ToISHTypeEnum(ishType);
+                ISHType = RalreRa.Configuration.Enumerations.ToISHTypeEnum(ishType);
             }
 
             InitializeCardType();
@@ -271,11 +270,11 @@ namespace Dalvovia.RalreRa.BorderControl
                         bool allowEmpty, IProjectConfiguration configuration = null)
             : base(configuration)
         {
-            // A null type is treated the same as DefaultEmpty and is rejected unless allowEmpty is
+            // A null type is treated the same as ISHNone and is rejected unless allowEmpty is
             // true.
-            ISHType = ishType.GetValueOrDefault(ISHType.DefaultEmpty);
+            ISHType = ishType.GetValueOrDefault(ISHType.ISHNone);
 
-            if (ISHType == ISHType.DefaultEmpty)
+            if (ISHType == ISHType.ISHNone)
             {
                 if (!allowEmpty)
                     throw new RequiredParameterNotFoundException("ishType", string.Empty);
@@ -308,11 +307,11 @@ namespace Dalvovia.RalreRa.BorderControl
         {
             // These types have no module card type, so CardType stays null; IshLevel would then
             // fail on access.
-            if (ISHType == ISHType.DefaultEmpty ||
+            if (ISHType == ISHType.ISHNone ||
                 ISHType == ISHType.ISHEDT ||
                 ISHType == ISHType.ISHStructureEntry)
             {
-                CardTypeElement = CardTypeElement.DefaultEmpty;
+                CardTypeElement = CardTypeElement.None;
                 CardType = null;
                 return;
             }
@@ -320,7 +319,7 @@ namespace Dalvovia.RalreRa.BorderControl
             try
             {
                 // The card type is always resolved at module level for string and enum input.
-                CardTypeElement = Enumerations.ToCardTypeElement(ISHType, ISHLevel.Module);
+                CardTypeElement = RalreRa.Configuration.Enumerations.ToCardTypeElement(ISHType, ISHLevel.Logical);
                 CardType = Configuration.GetCardType(CardTypeElement);
             }
             catch (Exception e)

@@ -43,7 +43,7 @@ namespace Dalvovia.RalreRa.BorderControl
             // ishdetailref for any negative value.
             this.DetailId = -1;
             IshFields = new IshEventFields();
-            IshFields.AddRange(eventProgress.GetValues(), ISHEventMonitorLevel.progress);
+            IshFields.AddRange(eventProgress.GetValues(), ISHEventMonitorLevel.Progress);
             // _data stays null for progress-only and progress-with-detail events, so includeData
             // writes no ishdata element for them.
             _data = null;
@@ -57,10 +57,10 @@ namespace Dalvovia.RalreRa.BorderControl
             this.ProgressId = eventProgress.Progress.ProgressId;
             this.DetailId = eventProgress.Detail.DetailId;
             IshFields = new IshEventFields();
-            IshFields.AddRange(eventProgress.Progress.GetValues(), ISHEventMonitorLevel.progress);
+            IshFields.AddRange(eventProgress.Progress.GetValues(), ISHEventMonitorLevel.Progress);
             // The field keys include the level, so a column name present on both progress and
             // detail is kept separately for each level.
-            IshFields.AddRange(eventProgress.Detail.GetValues(), ISHEventMonitorLevel.detail);
+            IshFields.AddRange(eventProgress.Detail.GetValues(), ISHEventMonitorLevel.Detail);
             _data = null;
         }
         /// <summary>
@@ -72,9 +72,9 @@ namespace Dalvovia.RalreRa.BorderControl
             this.ProgressId = eventProgress.Progress.ProgressId;
             this.DetailId = eventProgress.Detail.DetailId;
             IshFields = new IshEventFields();
-            IshFields.AddRange(eventProgress.Progress.GetValues(), ISHEventMonitorLevel.progress);
-            IshFields.AddRange(eventProgress.Detail.GetValues(), ISHEventMonitorLevel.detail);
-            IshFields.AddRange(eventProgress.Data.GetValues(), ISHEventMonitorLevel.data);
+            IshFields.AddRange(eventProgress.Progress.GetValues(), ISHEventMonitorLevel.Progress);
+            IshFields.AddRange(eventProgress.Detail.GetValues(), ISHEventMonitorLevel.Detail);
+            IshFields.AddRange(eventProgress.Data.GetValues(), ISHEventMonitorLevel.Data);
             _data = eventProgress.Data;
         }
         /// <summary>

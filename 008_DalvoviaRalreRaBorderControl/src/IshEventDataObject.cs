@@ -90,7 +90,7 @@ namespace Dalvovia.RalreRa.BorderControl
                     break;
                 // HTML, work-queue and scheduler payloads are all reported as plain text, with
                 // text/plain and ".txt".
-                case EventDataType.Text:
+                case EventDataType.String:
                 case EventDataType.Html:
                 case EventDataType.WorkQueueResponseObject:
                 case EventDataType.SchedulerTaskInput:
@@ -99,7 +99,7 @@ namespace Dalvovia.RalreRa.BorderControl
                     MimeType = "text/plain";
                     FileExtension = ".txt";
                     break;
-                case EventDataType.Unknown:
+                case EventDataType.None:
                 case EventDataType.Other:
                     DataFormat = IshDataFormat.Other;
                     MimeType = "application/octet-stream";

@@ -4,8 +4,6 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.Exceptions;
-using Dalvovia.RalreRa.Core.Identity.Identifiers;
 using Dalvovia.RalreRa.Core.Table.FieldValues;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
@@ -73,7 +71,7 @@ namespace Dalvovia.RalreRa.BorderControl
             Value = string.Empty;
             // For a DateTime column the value must be a DateTableFieldValue, or the cast throws
             // InvalidCastException. A null date leaves Value empty.
-            if (ColumnDefinition.Type == ColumnType.DateTime)
+            if (ColumnDefinition.Type == ColumnType.Date)
             {
                 DateTableFieldValue dateTimeValue = (DateTableFieldValue)value;
                 if (dateTimeValue.Value != null)
@@ -95,7 +93,7 @@ namespace Dalvovia.RalreRa.BorderControl
             writer.WriteAttributeString("level", Level.ToLevelAttribute());
             // ishvaluetype is omitted for IshValueType.Value, so a missing attribute means the
             // plain value.
-            if (valueType != IshValueType.Value)
+            if (valueType != IshValueType.value)
             {
                 writer.WriteAttributeString("ishvaluetype", valueType.ToStringFast());
             }

@@ -35,8 +35,8 @@ namespace Dalvovia.RalreRa.BorderControl
             // keep the values exactly as they were passed in.
             switch (IshOperator)
             {
-                case FilterFieldValueOperator.Equals:
-                case FilterFieldValueOperator.NotEquals:
+                case FilterFieldValueOperator.Equal:
+                case FilterFieldValueOperator.NotEqual:
                 case FilterFieldValueOperator.In:
                 case FilterFieldValueOperator.NotIn:
                     FilterValues = InitializeFilterValues(FilterValues, Element);
@@ -96,8 +96,8 @@ namespace Dalvovia.RalreRa.BorderControl
         {
             switch (IshOperator)
             {
-                case FilterFieldValueOperator.Equals:
-                case FilterFieldValueOperator.NotEquals:
+                case FilterFieldValueOperator.Equal:
+                case FilterFieldValueOperator.NotEqual:
                     return InitializeFilterValues(new UniqueStringList(value), Element, ishValueType);
                 case FilterFieldValueOperator.In:
                 case FilterFieldValueOperator.NotIn:
@@ -106,9 +106,9 @@ namespace Dalvovia.RalreRa.BorderControl
                 case FilterFieldValueOperator.Under:
                     return StringParser.ParseStringList("value", value, true, true);
                 case FilterFieldValueOperator.GreaterThan:
-                case FilterFieldValueOperator.GreaterThanOrEquals:
+                case FilterFieldValueOperator.GreaterThanOrEqual:
                 case FilterFieldValueOperator.LessThan:
-                case FilterFieldValueOperator.LessThanOrEquals:
+                case FilterFieldValueOperator.LessThanOrEqual:
                 default:
                     return new UniqueStringList(value);
             }
@@ -198,7 +198,7 @@ namespace Dalvovia.RalreRa.BorderControl
         {
             if (FilterValues.Count == 0)
             {
-                throw new InvalidNumberOfFilterValuesForOperatorException(ColumnDefinition.Name, FilterFieldValueOperator.Equals.ToString().ToLowerInvariant(), Authorization.Current.MultiValueSeparator, IshConverter.ToString(FilterValues.Count), "1", "", "", ColumnDefinition.Name, ColumnDefinition.Type.ToString());
+                throw new InvalidNumberOfFilterValuesForOperatorException(ColumnDefinition.Name, FilterFieldValueOperator.Equal.ToString().ToLowerInvariant(), Authorization.Current.MultiValueSeparator, IshConverter.ToString(FilterValues.Count), "1", "", "", ColumnDefinition.Name, ColumnDefinition.Type.ToString());
             }
 
             SpecifyFilterFieldValueOperator();

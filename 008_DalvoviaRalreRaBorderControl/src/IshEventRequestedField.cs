@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.BorderControl
         public IshEventRequestedField(
             string                   element, 
             ISHEventMonitorLevel             level, 
-            IshValueType             valueType = IshValueType.Original,
+            IshValueType             valueType = IshValueType.value,
             IProjectConfiguration    configuration = null) : base(element, configuration)
         {
             Initialize(element, level, valueType);

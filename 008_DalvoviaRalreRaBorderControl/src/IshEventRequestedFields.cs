@@ -104,15 +104,15 @@ namespace Dalvovia.RalreRa.BorderControl
         {
             // Only these five value types are tried, in this order, and the search stops at the
             // first match.
-            bool returnValue = Contains(element, level, IshValueType.Original);
+            bool returnValue = Contains(element, level, IshValueType.value);
             if (!returnValue)
-                returnValue = Contains(element, level, IshValueType.String);
+                returnValue = Contains(element, level, IshValueType.element);
             if (!returnValue)
-                returnValue = Contains(element, level, IshValueType.StringAsFileName);
+                returnValue = Contains(element, level, IshValueType.id);
             if (!returnValue)
-                returnValue = Contains(element, level, IshValueType.GridFS);
+                returnValue = Contains(element, level, IshValueType.label);
             if (!returnValue)
-                returnValue = Contains(element, level, IshValueType.Huge);
+                returnValue = Contains(element, level, IshValueType.none);
             return returnValue;
         }
 

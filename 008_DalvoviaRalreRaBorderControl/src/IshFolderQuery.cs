@@ -58,7 +58,7 @@ namespace Dalvovia.RalreRa.BorderControl
                 {
                     // Each ishtype attribute is mapped to its card type at folder level.
                     var ishType = Dalvovia.RalreRa.Configuration.Enumerations.ToISHTypeEnum(ishObjectTypeIterator.Current.GetAttribute("ishtype", ""));
-                    var cardTypeElement = ishType.ToCardTypeElement(ISHLevel.Folder);
+                    var cardTypeElement = ishType.ToCardTypeElement(ISHLevel.Logical);
                     this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(cardTypeElement));
                 }
             }

@@ -7,6 +7,7 @@ using Dalvovia.RalreRa.BorderControl.Helpers;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.RalreRa.Plugins.SDK;
+using MessageRelatedInfo = Dalvovia.RalreRa.Plugins.SDK.MessageRelatedInfo;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Common.Exceptions.RelatedInfo;
 using Dalvovia.Utilities.Common.Helpers;
@@ -144,7 +145,7 @@ namespace Dalvovia.RalreRa.BorderControl
                 {
                     RelatedInfo.Add(new RelatedInfoVersion(mri.LogicalId, mri.IshType.ToString(), mri.Title, string.Empty, string.Empty, mri.VersionNumber));
                 }
-                else if (mri.IshType != IshType.undefined)
+                else if (mri.IshType != Dalvovia.RalreRa.Plugins.SDK.IshType.ISHNone)
                 {
                     RelatedInfo.Add(new RelatedInfoLogical(mri.LogicalId, mri.IshType.ToString()));
                 }

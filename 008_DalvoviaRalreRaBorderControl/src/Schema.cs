@@ -86,7 +86,7 @@ namespace Dalvovia.RalreRa.BorderControl
                 // schema id attached, and the bare throw keeps the original stack trace. Every
                 // other failure becomes an ErrorLoadingXMLException carrying a description for the
                 // current user.
-                if (ex.ResourceId == ErrorInterval.BCC_ObjectIshSchemaValidationError)
+                if (ex.ResourceId == ExceptionConstants.ResourceIds.SchemaValidationFailure)
                 {
                     // This one should bubble up to the user
                     ex.SetParameter("object", objectName);
@@ -129,7 +129,7 @@ namespace Dalvovia.RalreRa.BorderControl
             }
             catch (DalvoviaException ex)
             {
-                if (ex.ResourceId == ErrorInterval.BCC_ObjectIshSchemaValidationError)
+                if (ex.ResourceId == ExceptionConstants.ResourceIds.SchemaValidationFailure)
                 {
                     // This one should bubble up to the user
                     ex.SetParameter("object", objectName);
@@ -174,7 +174,7 @@ namespace Dalvovia.RalreRa.BorderControl
             }
             catch (DalvoviaException ex)
             {
-                if (ex.ResourceId == ErrorInterval.BCC_ObjectIshSchemaValidationError)
+                if (ex.ResourceId == ExceptionConstants.ResourceIds.SchemaValidationFailure)
                 {
                     // This one should bubble up to the user
                     ex.SetParameter("object", objectName);
@@ -226,7 +226,7 @@ namespace Dalvovia.RalreRa.BorderControl
             }
             catch (DalvoviaException ex)
             {
-                if (ex.ResourceId == ErrorInterval.BCC_ObjectIshSchemaValidationError)
+                if (ex.ResourceId == ExceptionConstants.ResourceIds.SchemaValidationFailure)
                 {
                     // This one should bubble up to the user
                     ex.SetParameter("object", objectName);

@@ -114,12 +114,22 @@ namespace Dalvovia.RalreRa.Components
         /// </summary>
         public static EDT Get(string edtElement)
         {
+            InformationSet informationSet;
+            return Get(edtElement, out informationSet);
+        }
+
+        /// <summary>
+        /// Returns the validated EDT with this element and the information set holding it; throws when
+        /// there is none.
+        /// </summary>
+        public static EDT Get(string edtElement, out InformationSet informationSet)
+        {
             CardValue cardValue = CardValueManagement.Create(CardTypeElement.EDT).GetCardValue(edtElement);
             if (cardValue == null)
             {
                 throw new ObjectNotFoundException("EDT", edtElement, "ce", edtElement);
             }
-            return Get(cardValue.Id);
+            return Get(cardValue.Id, out informationSet);
         }
         #endregion
     }

@@ -118,6 +118,31 @@ namespace Dalvovia.RalreRa.Components
                     throw new ArgumentOutOfRangeException("value", "Unknown TranslationStatusType '" + value + "' was requested.");
             }
         }
+
+        /// <summary>
+        /// Converts the translation status type to its text form (the member name, see the
+        /// TranslationStatusType constants); the inverse of ToTranslationStatusType.
+        /// </summary>
+        public static string ToTranslationStatusTypeAttribute(this TranslationStatusType translationStatusType)
+        {
+            switch (translationStatusType)
+            {
+                case TranslationStatusType.Initial:
+                    return Constants.TranslationStatusTypeInitial;
+                case TranslationStatusType.InTranslation:
+                    return Constants.TranslationStatusTypeInTranslation;
+                case TranslationStatusType.TranslationInReview:
+                    return Constants.TranslationStatusTypeTranslationInReview;
+                case TranslationStatusType.TranslationApproved:
+                    return Constants.TranslationStatusTypeTranslationApproved;
+                case TranslationStatusType.TranslationRejected:
+                    return Constants.TranslationStatusTypeTranslationRejected;
+                case TranslationStatusType.Automatic:
+                    return Constants.TranslationStatusTypeAutomatic;
+                default:
+                    throw new ArgumentOutOfRangeException("translationStatusType", "TranslationStatusType '" + translationStatusType + "' has no text form.");
+            }
+        }
         #endregion
 
         #region FolderContentType
@@ -148,6 +173,31 @@ namespace Dalvovia.RalreRa.Components
                     return FolderContentType.Query;
                 default:
                     throw new ArgumentOutOfRangeException("element", "Unknown FolderContentType '" + element + "' was requested.");
+            }
+        }
+
+        /// <summary>
+        /// The object type a folder of this content type holds; ISHNone for folders that hold no objects
+        /// of one type (None, DocumentReferences, Query).
+        /// </summary>
+        public static Dalvovia.RalreRa.Configuration.ISHType ToISHType(this FolderContentType folderContentType)
+        {
+            switch (folderContentType)
+            {
+                case FolderContentType.Modules:
+                    return Dalvovia.RalreRa.Configuration.ISHType.ISHModule;
+                case FolderContentType.MasterDocuments:
+                    return Dalvovia.RalreRa.Configuration.ISHType.ISHMasterDoc;
+                case FolderContentType.Libraries:
+                    return Dalvovia.RalreRa.Configuration.ISHType.ISHLibrary;
+                case FolderContentType.Templates:
+                    return Dalvovia.RalreRa.Configuration.ISHType.ISHTemplate;
+                case FolderContentType.Illustrations:
+                    return Dalvovia.RalreRa.Configuration.ISHType.ISHIllustration;
+                case FolderContentType.Publications:
+                    return Dalvovia.RalreRa.Configuration.ISHType.ISHPublication;
+                default:
+                    return Dalvovia.RalreRa.Configuration.ISHType.ISHNone;
             }
         }
         #endregion

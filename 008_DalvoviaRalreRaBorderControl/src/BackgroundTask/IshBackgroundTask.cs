@@ -40,7 +40,7 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
             {
                 // Only task-level fields are filled. Requested history-level fields are skipped
                 // because there is no history record to read them from.
-                if (requestedField.Level == Configuration.ISHBackgroundTaskLevel.IshBackgroundTask)
+                if (requestedField.Level == Configuration.ISHBackgroundTaskLevel.Task)
                     _ishFields.Add(new IshBackgroundTaskField(requestedField.Element,
                                                               requestedField.Level,
                                                               backgroundTask.GetXmlValue(requestedField.Element,requestedField.ValueType),
@@ -60,7 +60,7 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
             foreach (var requestedField in requestedMetadata)
             {
                 // Every level other than the task level is read from the history record.
-                if (requestedField.Level == Configuration.ISHBackgroundTaskLevel.IshBackgroundTask)
+                if (requestedField.Level == Configuration.ISHBackgroundTaskLevel.Task)
                     _ishFields.Add(new IshBackgroundTaskField(requestedField.Element,
                                                               requestedField.Level,
                                                               backgroundTaskHistoryObject.BackgroundTask.GetXmlValue(requestedField.Element, requestedField.ValueType),

@@ -28,6 +28,15 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
             
         }
 
+        public override void InitializeFromXml(XPathNavigator navigator)
+        {
+            // Only the reference is read back; the data stays with the stored task.
+            if (long.TryParse(navigator.GetAttribute("ishdataref", string.Empty), out long dataRef))
+            {
+                ObjectId = dataRef;
+            }
+        }
+
         public override void WriteXml(IshXmlWriter xmlWriter)
         {
             // The component must implement IBlobTableRow; otherwise the cast throws.

@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
             Level = level;
             // The column definition comes from the current project configuration, using the table
             // for the level and the element name.
-            ColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(Enumerations.ToTableName(Level), Element);
+            ColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(RalreRa.Configuration.Enumerations.ToTableName(Level), Element);
         }
 
 
@@ -37,13 +37,13 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
             // A missing or empty level attribute defaults to the task level.
             if (levelValue.Length > 0)
             {
-                Level = Enumerations.ConvertToISHBackgroundTaskLevel(levelValue);
+                Level = RalreRa.Configuration.Enumerations.ConvertToISHBackgroundTaskLevel(levelValue);
             }
             else
             {
-                Level = ISHBackgroundTaskLevel.IshBackgroundTask;
+                Level = ISHBackgroundTaskLevel.Task;
             }
-            ColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(Enumerations.ToTableName(Level), Element);
+            ColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(RalreRa.Configuration.Enumerations.ToTableName(Level), Element);
         }
 
         /// <summary>
@@ -66,10 +66,10 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
         {
             xmlWriter.WriteStartElement("ishfield");
             xmlWriter.WriteAttributeString("name", Element);
-            xmlWriter.WriteAttributeString("level", Enumerations.ToLevelAttribute(Level));
+            xmlWriter.WriteAttributeString("level", RalreRa.Configuration.Enumerations.ToLevelAttribute(Level));
             // For None, the ishvaluetype attribute is left out.
-            if (ValueType != IshValueType.None)
-                xmlWriter.WriteAttributeString("ishvaluetype", Enumerations.ToStringFast(ValueType));
+            if (ValueType != IshValueType.none)
+                xmlWriter.WriteAttributeString("ishvaluetype", RalreRa.Configuration.Enumerations.ToStringFast(ValueType));
             xmlWriter.WriteString(Value);
             xmlWriter.WriteEndElement();
         }

@@ -35,13 +35,13 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
         public IshBackgroundTaskFilterField(string element, ISHBackgroundTaskLevel level, FilterFieldValueOperator ishOperator, UniqueStringList filterValues) : base(element, ishOperator, filterValues)
         {
             // ciLike is rejected before any state is set.
-            if (ishOperator == FilterFieldValueOperator.ciLike)
-                throw new InvalidValueException(FilterFieldValueOperator.ciLike.ToString(), "Operator ciLike is not supported.");
+            if (ishOperator == FilterFieldValueOperator.CiLike)
+                throw new InvalidValueException(FilterFieldValueOperator.CiLike.ToString(), "Operator ciLike is not supported.");
             IshLevel = level;
             // These values are taken as given. Unlike the XML constructor, no value-list or user
             // mapping is applied.
             FilterValues = filterValues;
-            ColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(Enumerations.ToTableName(IshLevel), Element);
+            ColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(RalreRa.Configuration.Enumerations.ToTableName(IshLevel), Element);
             IshOperator = ishOperator;
         }
          /// <summary>
@@ -53,13 +53,13 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
         {
             string operatorValue = ishField.GetAttribute("ishoperator", "");
             // The operator name is matched case-insensitively, so "CILIKE" is rejected too.
-            if (operatorValue.Equals(FilterFieldValueOperator.ciLike.ToString(), StringComparison.OrdinalIgnoreCase))
-                throw new InvalidValueException(FilterFieldValueOperator.ciLike.ToString(), "Operator ciLike is not supported.");
+            if (operatorValue.Equals(FilterFieldValueOperator.CiLike.ToString(), StringComparison.OrdinalIgnoreCase))
+                throw new InvalidValueException(FilterFieldValueOperator.CiLike.ToString(), "Operator ciLike is not supported.");
             string levelValue = ishField.GetAttribute("level", "");
             // Unlike IshBackgroundTaskField, no default level is applied; the attribute text is
             // converted as is.
-            IshLevel = Enumerations.ConvertToISHBackgroundTaskLevel(levelValue);
-            ColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(Enumerations.ToTableName(IshLevel), Element);
+            IshLevel = RalreRa.Configuration.Enumerations.ConvertToISHBackgroundTaskLevel(levelValue);
+            ColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(RalreRa.Configuration.Enumerations.ToTableName(IshLevel), Element);
             string value = ishField.Value;
             // Without an operator, a value is required, and the operator is then chosen from the
             // parsed values.
@@ -81,31 +81,31 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
             // above.
             switch (IshOperator)
             {
-                case FilterFieldValueOperator.equal:
-                case FilterFieldValueOperator.notEqual:
+                case FilterFieldValueOperator.Equal:
+                case FilterFieldValueOperator.NotEqual:
                     // The whole value becomes one entry, mapped through the value-list or user
                     // lookup.
                     FilterValues = this.InitializeFilterValues(new UniqueStringList(value), Element, ishValueType);
                     break;
-                case FilterFieldValueOperator.between:
-                case FilterFieldValueOperator.notBetween:
-                case FilterFieldValueOperator.before:
-                case FilterFieldValueOperator.after:
-                case FilterFieldValueOperator.onOrBefore:
-                case FilterFieldValueOperator.onOrAfter:
+                case FilterFieldValueOperator.Between:
+                case FilterFieldValueOperator.NotBetween:
+                case FilterFieldValueOperator.LessThan:
+                case FilterFieldValueOperator.GreaterThan:
+                case FilterFieldValueOperator.LessThanOrEqual:
+                case FilterFieldValueOperator.GreaterThanOrEqual:
                     // Range and date operators keep the raw value as a single entry, without
                     // mapping.
                     FilterValues = new UniqueStringList(value);
                     break;
-                case FilterFieldValueOperator.oneOf:
-                case FilterFieldValueOperator.notOneOf:
+                case FilterFieldValueOperator.In:
+                case FilterFieldValueOperator.NotIn:
                 {
                     // The value is split into a list, and then each entry is mapped.
                     UniqueStringList oneOfValues = StringParser.ParseStringList("value", value, true, true);
                     FilterValues = this.InitializeFilterValues(oneOfValues, Element, ishValueType);
                     break;
                 }
-                case FilterFieldValueOperator.pattern:
+                case FilterFieldValueOperator.Like:
                     // Patterns are split but not mapped.
                     FilterValues = StringParser.ParseStringList("value", value, true, true);
                     break;
@@ -143,7 +143,7 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
             // as a count mismatch for equal.
             if (FilterValues.Count == 0)
             {
-                throw new InvalidNumberOfFilterValuesForOperatorException(ColumnDefinition.Name, FilterFieldValueOperator.equal.ToString().ToLowerInvariant(), Authorization.Current.MultiValueSeparator, FilterValues.Count.ToString(System.Globalization.CultureInfo.InvariantCulture), "1", string.Empty, string.Empty, ColumnDefinition.Name, ColumnDefinition.Type.ToString());
+                throw new InvalidNumberOfFilterValuesForOperatorException(ColumnDefinition.Name, FilterFieldValueOperator.Equal.ToString().ToLowerInvariant(), Authorization.Current.MultiValueSeparator, FilterValues.Count.ToString(System.Globalization.CultureInfo.InvariantCulture), "1", string.Empty, string.Empty, ColumnDefinition.Name, ColumnDefinition.Type.ToString());
             }
             SpecifyFilterFieldValueOperator();
         }

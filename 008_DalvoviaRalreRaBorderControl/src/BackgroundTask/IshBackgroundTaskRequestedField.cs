@@ -18,11 +18,11 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
             {
                 // A present level attribute is converted; an absent or empty one falls back to
                 // ISHNone rather than failing.
-                Level= level.ConvertToISHBackgroundTaskLevel();
+                Level= RalreRa.Configuration.Enumerations.ConvertToISHBackgroundTaskLevel(level);
             }
             else
             {
-                Level = ISHBackgroundTaskLevel.ISHNone;
+                Level = ISHBackgroundTaskLevel.None;
             }
             
             ValueType = GetValueType(ishField);

@@ -72,13 +72,13 @@ namespace Dalvovia.RalreRa.BorderControl.Base
 		/// <returns></returns>
 		protected IshValueType GetValueType(XPathNavigator ishField)
 		{
-			IshValueType valueType = IshValueType.Unspecified;
+			IshValueType valueType = IshValueType.none;
 			string tempValueType = ishField.GetAttribute("ishvaluetype", "");
 			// A missing attribute comes back as an empty string, so the length check handles both
-			// null and absent and the result stays Unspecified.
+			// null and absent and the result stays none.
 			if ((tempValueType?.Length ?? 0) > 0)
 			{
-				valueType = Enumerations.ToIshValueType(tempValueType);
+				valueType = RalreRa.Configuration.Enumerations.ToIshValueType(tempValueType);
 			}
 			return valueType;
 		}

@@ -136,19 +136,19 @@ namespace Dalvovia.RalreRa.BorderControl.Base
         /// <returns>The first level that you find will be returned, hand back top-down. So as soon as Document is found it is returned, otherwise page, then module etc.</returns>
         public ISHLevel MaximumLevel()
         {
-            // An empty collection reports IshDocument, the same result as when none of the checked
+            // An empty collection reports Lng, the same result as when none of the checked
             // levels is present.
             if (Count <= 0)
-                return ISHLevel.IshDocument;
-            if (HasLevel(ISHLevel.IshDocument))
-                return ISHLevel.IshDocument;
-            if (HasLevel(ISHLevel.IshObject))
-                return ISHLevel.IshObject;
-            if (HasLevel(ISHLevel.IshFolder))
-                return ISHLevel.IshFolder;
-            if (HasLevel(ISHLevel.IshModule))
-                return ISHLevel.IshModule;
-            return ISHLevel.IshDocument;
+                return ISHLevel.Lng;
+            if (HasLevel(ISHLevel.Lng))
+                return ISHLevel.Lng;
+            if (HasLevel(ISHLevel.Version))
+                return ISHLevel.Version;
+            if (HasLevel(ISHLevel.Logical))
+                return ISHLevel.Logical;
+            if (HasLevel(ISHLevel.Logical))
+                return ISHLevel.Logical;
+            return ISHLevel.Lng;
         }
         
         protected abstract T CreateFieldInstance(XPathNavigator documentNavigator);

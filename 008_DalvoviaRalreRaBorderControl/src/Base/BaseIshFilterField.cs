@@ -113,7 +113,7 @@ namespace Dalvovia.RalreRa.BorderControl.Base
 					IshOperator = FilterFieldValueOperator.LessThanOrEqual;
 					break;
 				case "cilike":
-					IshOperator = FilterFieldValueOperator.CILike;
+					IshOperator = FilterFieldValueOperator.CiLike;
 					break;
 				default:
 					// An unknown name throws and leaves IshOperator as it was.

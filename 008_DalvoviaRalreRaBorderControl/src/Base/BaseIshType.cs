@@ -48,7 +48,7 @@ namespace Dalvovia.RalreRa.BorderControl.Base
 		public override string ToString()
 		{
 			// The text follows ISHType, which derived classes may change after construction.
-			return Enumerations.ToStringFast(ISHType);
+			return RalreRa.Configuration.Enumerations.ToStringFast(ISHType);
 		}
 
 		/// <summary>

@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
         CardTypeElement cardTypeElement;
         if (!cardTypeElements.TryGetValue(ishRequestedField.IshLevel, out cardTypeElement))
         {
-          cardTypeElement = Enumerations.ToCardTypeElement(ishType, ishRequestedField.IshLevel);
+          cardTypeElement = RalreRa.Configuration.Enumerations.ToCardTypeElement(ishType, ishRequestedField.IshLevel);
           cardTypeElements.Add(ishRequestedField.IshLevel, cardTypeElement);
         }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Dalvovia.RalreRa.Components.FolderObjects;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.Xml;
 using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Logging.Tokens;
 

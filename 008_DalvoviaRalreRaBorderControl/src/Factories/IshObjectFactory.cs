@@ -47,7 +47,7 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                     return new IshObjectMasterDoc((MasterDocLogical)logical);
                 case ISHType.ISHTemplate:
                     return new IshObjectTemplate((TemplateLogical)logical);
-                case ISHType.ISHReusableObject:
+                case ISHType.ISHReusedObj:
                     return new IshObjectReusableObject((ReusableObjectLogical)logical);
                 default:
                     throw new NotImplementedException(string.Format("No specific IshObjectComponent is available for ISHType '{0}'", logical.IshType.ToString()));
@@ -72,7 +72,7 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                     return new IshObjectMasterDoc((MasterDocVersionObject)versionObject);
                 case ISHType.ISHTemplate:
                     return new IshObjectTemplate((TemplateVersionObject)versionObject);
-                case ISHType.ISHReusableObject:
+                case ISHType.ISHReusedObj:
                     return new IshObjectReusableObject((ReusableObjectVersionObject)versionObject);
                 default:
                     throw new NotImplementedException(string.Format("No specific IshObjectComponent is available for ISHType '{0}'", versionObject.IshType.ToString()));
@@ -97,7 +97,7 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                     return new IshObjectMasterDoc((MasterDocObject)componentObject);
                 case ISHType.ISHTemplate:
                     return new IshObjectTemplate((TemplateObject)componentObject);
-                case ISHType.ISHReusableObject:
+                case ISHType.ISHReusedObj:
                     return new IshObjectReusableObject((ReusableObjectObject)componentObject);
                 default:
                     throw new NotImplementedException(string.Format("No specific IshObjectComponent is available for ISHType '{0}'", componentObject.IshType.ToString()));
@@ -122,7 +122,7 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                     return new IshObjectMasterDoc((MasterDocRevisionObject)componentRevisionObject);
                 case ISHType.ISHTemplate:
                     return new IshObjectTemplate((TemplateRevisionObject)componentRevisionObject);
-                case ISHType.ISHReusableObject:
+                case ISHType.ISHReusedObj:
                     return new IshObjectReusableObject((ReusableObjectRevisionObject)componentRevisionObject);
                 default:
                     throw new NotImplementedException(string.Format("No specific IshObjectComponent is available for ISHType '{0}'", componentRevisionObject.IshType.ToString()));
@@ -146,7 +146,7 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                 return new IshObjectMasterDoc(documentNavigator);
             if (ishType == ISHType.ISHTemplate.ToStringFast())
                 return new IshObjectTemplate(documentNavigator);
-            if (ishType == ISHType.ISHReusableObject.ToStringFast())
+            if (ishType == ISHType.ISHReusedObj.ToStringFast())
                 return new IshObjectReusableObject(documentNavigator);
 
             throw new NotImplementedException(string.Format("No specific IshObjectComponent is available for ISHType '{0}'", ishType));

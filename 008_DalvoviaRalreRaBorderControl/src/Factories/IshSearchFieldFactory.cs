@@ -29,13 +29,12 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                     return new IshSearchDateFieldValue(fieldDefinition, ishLevel, ishSearchOperator, value);
                 case FieldType.Number:
                     return new IshSearchNumberFieldValue(fieldDefinition, ishLevel, ishSearchOperator, value);
-                case FieldType.List:
-                case FieldType.MultipleList:
+                case FieldType.LovElement:
                     // For list fields searched by element, each item is rewritten to its value so
                     // the search matches stored values. An item that does not parse, parses to
                     // null or maps to an empty value is kept as given, so a bad item is passed
                     // through instead of failing the search.
-                    if (ishValueType == IshValueType.Element)
+                    if (ishValueType == IshValueType.element)
                     {
                         List<string> overridedValueList = new List<string>();
                         foreach (var innerItem in value)
@@ -43,7 +42,7 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                             try
                             {
                                 string overridedValue =
-                                    CardValueParser.ParseCardValue("value", innerItem, fieldDefinition.PossibleMembers, true, false)?.ToString(IshValueType.Value);
+                                    CardValueParser.ParseCardValue("value", innerItem, fieldDefinition.PossibleMembers, true, false)?.ToString(IshValueType.value);
                                     overridedValueList.Add(string.IsNullOrEmpty(overridedValue) ? innerItem : overridedValue);
                             }
                             catch
@@ -60,7 +59,7 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                 case FieldType.LOV:
                     // Same element-to-value rewrite as for lists, done through the field's LOV
                     // definition; items that fail or map to nothing are kept as given.
-                    if (ishValueType == IshValueType.Element)
+                    if (ishValueType == IshValueType.element)
                     {
                         List<string> overridedValueList = new List<string>();
                         foreach (var innerItem in value)
@@ -80,8 +79,8 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                     return new IshSearchStringFieldValue(fieldDefinition, ishLevel, ishSearchOperator, value);
 
                 case FieldType.Boolean:
-                case FieldType.Link:
-                case FieldType.Multilink:
+                case FieldType.CardReference:
+                case FieldType.MultiCard:
                 case FieldType.Text:
                 default:
                     return new IshSearchStringFieldValue(fieldDefinition, ishLevel, ishSearchOperator, value);
@@ -99,9 +98,9 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
             {
                 switch (ishValueType)
                 {
-                    case IshValueType.ID:
-                    case IshValueType.Element:
-                    case IshValueType.Value:
+                    case IshValueType.id:
+                    case IshValueType.element:
+                    case IshValueType.value:
                         // valid
                         break;
                     default:
@@ -112,18 +111,17 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
 
             switch (fieldDefinition.Type)
             {
-                case FieldType.List:
-                case FieldType.MultipleList:
+                case FieldType.LovElement:
                 case FieldType.LOV:
-                    if (ishValueType != IshValueType.Value && ishValueType != IshValueType.Element)
+                    if (ishValueType != IshValueType.value && ishValueType != IshValueType.element)
                         throw new InvalidValueTypeForFieldTypeException(ishValueType.ToString(), fieldDefinition.Name, $"The search by field type '{fieldDefinition.Type}' with the value type '{ishValueType}' is not supported. The allowed value types are 'element' or 'value'.", IshConverter.ToString(fieldDefinition.Id), fieldDefinition.Element, fieldDefinition.Type.ToString());
                     break;
                 case FieldType.Boolean:
-                case FieldType.Link:
-                case FieldType.Multilink:
+                case FieldType.CardReference:
+                case FieldType.MultiCard:
                 case FieldType.Text:
                 default:
-                    if (ishValueType != IshValueType.Value)
+                    if (ishValueType != IshValueType.value)
                         throw new InvalidValueTypeForFieldTypeException(ishValueType.ToString(), fieldDefinition.Name, $"The search by field type '{fieldDefinition.Type}' with the value type '{ishValueType}' is not supported. The allowed value type is 'value'.", IshConverter.ToString(fieldDefinition.Id), fieldDefinition.Element, fieldDefinition.Type.ToString());
                     break;
             }

@@ -1,4 +1,5 @@
 using System;
+using ISHLevel = Dalvovia.RalreRa.Configuration.ISHLevel;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Helpers;
@@ -15,6 +16,34 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
     internal class InvalidFieldValueException : InvalidValueLevelCardException
     {
         private const string ParameterNameReason = "reason";
+
+        /// <summary>
+        /// Creates the exception for a value of the given field on the given level that could not be set.
+        /// </summary>
+        /// <param name="innerException">The failure while converting or validating the value</param>
+        /// <param name="fieldDefinition">The field</param>
+        /// <param name="ishLevel">The level of the field</param>
+        /// <param name="value">The offending value</param>
+        /// <param name="objectName">The object the value was given for</param>
+        /// <param name="card">The card the field belongs to, if known</param>
+        public InvalidFieldValueException(Exception innerException, IFieldDefinition fieldDefinition, ISHLevel ishLevel, object value, string objectName = null, LevelCard card = null)
+            : base(innerException,
+                   Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture),
+                   fieldDefinition.Name,
+                   objectName ?? string.Empty,
+                   innerException.Message,
+                   card != null ? card.CardId.ToString(System.Globalization.CultureInfo.InvariantCulture) : string.Empty,
+                   card != null ? card.Element : string.Empty,
+                   card != null ? card.CardTypeElement.ToString() : string.Empty,
+                   fieldDefinition.Id.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                   fieldDefinition.Element,
+                   fieldDefinition.Type.ToString(),
+                   fieldDefinition.Min.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                   fieldDefinition.Max.ToString(System.Globalization.CultureInfo.InvariantCulture))
+        {
+            SetReasonParameter(innerException);
+            AddRelatedInfoIshField(fieldDefinition, ishLevel, value);
+        }
         #region Helper methods
         private void SetReasonParameter(Exception innerException)
         {

@@ -12,7 +12,6 @@ using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.Utilities.Common.Exceptions;
-using Dalvovia.Utilities.Logging.Base;
 using Dalvovia.Utilities.Logging.Helpers;
 
 namespace Dalvovia.RalreRa.BorderControl.Fields
@@ -172,7 +171,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
             FieldDefinition = fieldValue.FieldDefinition;
             IshLevel = ishLevel;
             // A field built from a ready FieldValue always reports the plain Value type.
-            IshValueType = IshValueType.Value;
+            IshValueType = IshValueType.value;
             _fieldValue = fieldValue;
         }
 
@@ -185,21 +184,21 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         {
             xmlWriter.WriteStartElement("ishfield");
             xmlWriter.WriteAttributeString("name", FieldValue.FieldDefinition.Element);
-            xmlWriter.WriteAttributeString("level", Enumerations.GetISHLevelAttribute(IshLevel));
+            xmlWriter.WriteAttributeString("level", RalreRa.Configuration.Enumerations.GetISHLevelAttribute(IshLevel));
             // xml:space="preserve" keeps leading, trailing and repeated whitespace in the value
             // intact when the XML is read back.
             xmlWriter.WriteAttributeString("xml", "space", "http://www.w3.org/XML/1998/namespace", "preserve");
             // Value is the default kind, so the attribute is written only for other kinds to keep
             // the output short.
-            if (ishValueType != IshValueType.Value)// conditional ishvaluetype
+            if (ishValueType != IshValueType.value)// conditional ishvaluetype
             {
-                xmlWriter.WriteAttributeString("ishvaluetype", Enumerations.ToStringFast(ishValueType));
+                xmlWriter.WriteAttributeString("ishvaluetype", RalreRa.Configuration.Enumerations.ToStringFast(ishValueType));
             }
             // A resolver may decline; then the field's own string form is used, and a null or
             // empty result writes an empty element.
             if(valueResolver == null || !valueResolver.TryResolve(FieldValue, ishValueType, out string resolvedValue))
             {
-                resolvedValue = ishValueType == IshValueType.Value ? FieldValue.ToString() : FieldValue.ToString(ishValueType);
+                resolvedValue = ishValueType == IshValueType.value ? FieldValue.ToString() : FieldValue.ToString(ishValueType);
             }
             if (!string.IsNullOrEmpty(resolvedValue))
             {
@@ -301,7 +300,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
             _value = ishField.Value;
             var levelAttr = ishField.GetAttribute("level", "");
             // A missing or empty level attribute means the field belongs to the object level.
-            IshLevel = string.IsNullOrEmpty(levelAttr) ? ISHLevel.Object : Enumerations.ConvertToISHLevel(levelAttr);
+            IshLevel = string.IsNullOrEmpty(levelAttr) ? ISHLevel.Logical : RalreRa.Configuration.Enumerations.ConvertToISHLevel(levelAttr);
             IshValueType = GetValueType(ishField);
 
             try
@@ -328,7 +327,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         {
             // For example, level Object and element FTITLE give "<level text>=FTITLE"; the level
             // comes first so keys group by level.
-            return Enumerations.ToStringFast(ishLevel) + "=" + fieldElement;
+            return RalreRa.Configuration.Enumerations.ToStringFast(ishLevel) + "=" + fieldElement;
         }
 
         #endregion

@@ -173,7 +173,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
         /// The overload for typed input such as lists, DateTime or decimal. The LongString path
         /// runs before the try, so its cast failure is not wrapped in InvalidFieldValueException.
         /// </summary>
-        public FieldValue CreateFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, object value, IshValueType ishValueType, string objectName) {
+        public FieldValue CreateFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, object value, IshValueType ishValueType, string objectName = null) {
             string fieldElement = fieldDefinition.Element;
 
             IshValueType resultIshValueType = ishValueType;
@@ -190,7 +190,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
                 try {
                     switch (fieldDefinition.Type) {
                         case FieldType.Card:
-                        case FieldType.CardTree:
+                        case FieldType.CardReference:
                             CardValues cardValues = null;
                             if (value != null) {
                                 // For cards, the runtime type of the value picks id parsing or
@@ -250,7 +250,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
         /// <summary>
         /// The overload for raw text input, where list values are parsed from the one string.
         /// </summary>
-        public FieldValue CreateFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, string value, IshValueType ishValueType, string objectName) {
+        public FieldValue CreateFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, string value, IshValueType ishValueType, string objectName = null) {
             string fieldElement = fieldDefinition.Element;
 
             // Validate the value type
@@ -261,7 +261,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
 
             // Whitespace is kept for long strings. This runs outside the try, so parse errors are
             // not wrapped.
-            if (fieldDefinition.Type == FieldType.LongString) { return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, StringParser.ParseString(fieldElement, value, allowWhiteSpace: true), null); }
+            if (fieldDefinition.Type == FieldType.LongString) { return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, StringParser.ParseString(fieldElement, value, allowEmpty: true, trimValue: false), null); }
 
             try {
                 bool isIshValueType_Element = resultIshValueType == IshValueType.element;
@@ -270,7 +270,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
                 if (fieldDefinition.IsMultiValue()) {
                     switch (fieldDefinition.Type) {
                         case FieldType.Card:
-                        case FieldType.CardTree:
+                        case FieldType.CardReference:
                             // Unlike the object overload, the 'id' value type, not the input type,
                             // chooses id parsing.
                             CardValues values = resultIshValueType == IshValueType.id
@@ -314,10 +314,10 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
                 }
             }
             if (ishValueType == IshValueType.label) { throw new InvalidValueTypeForFieldTypeException(ishValueType.ToString(), fieldDefinition.Element, "The value type 'label' is not supported", fieldDefinition.Id.ToString(), fieldDefinition.Element, fieldDefinition.Type.ToString()); }
-            if (ishValueType == IshValueType.undefined || ishValueType == IshValueType.value) { return ishValueType; }
+            if (ishValueType == IshValueType.none || ishValueType == IshValueType.value) { return ishValueType; }
             switch (fieldDefinition.Type) {
                 case FieldType.Card:
-                case FieldType.CardTree:
+                case FieldType.CardReference:
                 case FieldType.LOV: return ishValueType;
                 default: {
                     // A number field given 'element' logs this warning and is then treated as
@@ -369,7 +369,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
             string fieldElement = fieldDefinition.Element;
             switch (fieldDefinition.Type) {
                 case FieldType.Card:
-                case FieldType.CardTree:
+                case FieldType.CardReference:
                     CardValue cardValue = null;
                     if (!string.IsNullOrEmpty(value)) {
                         cardValue = CardValueParser.ParseCardValue(fieldElement, value, fieldDefinition.PossibleMembers, isElement, true);
@@ -386,7 +386,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
                 case FieldType.Number:
                     return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, StringParser.ParseDecimal(fieldElement, value, true), null);
                 default:
-                    return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, StringParser.ParseString(fieldElement, value, allowWhiteSpace: true), null);
+                    return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, StringParser.ParseString(fieldElement, value, allowEmpty: true, trimValue: false), null);
             }
         }
 

@@ -76,7 +76,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
         /// </summary>
         protected override void AddIshField(IshField ishField) {
             if (IshFields.ContainsKey(ishField.Key)) {
-                FieldAlreadySpecifiedException ex = new FieldAlreadySpecifiedException(ishField.Element, Enumerations.ToStringFast(ishField.IshLevel));
+                FieldAlreadySpecifiedException ex = new FieldAlreadySpecifiedException(ishField.Element, RalreRa.Configuration.Enumerations.ToStringFast(ishField.IshLevel));
                 ex.RelatedInfo.Add(Dalvovia.RalreRa.Core.Helpers.RelatedInfoHelper.CreateRelatedInfoIshField(ishField.Element, ishField.IshLevel, string.Empty));
                 throw ex;
             }

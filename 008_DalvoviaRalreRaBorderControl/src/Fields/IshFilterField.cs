@@ -146,7 +146,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         private void Initialize(string element, string level, string ishOperator, string value, string ishValueType)
         {
             // An empty level becomes ISHLevel.None instead of being parsed.
-            this.IshLevel = string.IsNullOrEmpty(level) ? ISHLevel.None : Enumerations.ConvertToISHLevel(level);
+            this.IshLevel = string.IsNullOrEmpty(level) ? ISHLevel.None : RalreRa.Configuration.Enumerations.ConvertToISHLevel(level);
             this.FieldDefinition = this.Configuration.GetFieldDefinition(element);
 
             // Without an operator, values are parsed first, because the operator is then chosen
@@ -173,12 +173,12 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
                 {
                     case FilterFieldValueOperator.Equal:
                     case FilterFieldValueOperator.NotEqual:
-                    case FilterFieldValueOperator.Smaller:
-                    case FilterFieldValueOperator.SmallerOrEqual:
-                    case FilterFieldValueOperator.Bigger:
-                    case FilterFieldValueOperator.BiggerOrEqual:
+                    case FilterFieldValueOperator.LessThan:
+                    case FilterFieldValueOperator.LessThanOrEqual:
+                    case FilterFieldValueOperator.GreaterThan:
+                    case FilterFieldValueOperator.GreaterThanOrEqual:
                     case FilterFieldValueOperator.StartWith:
-                    case FilterFieldValueOperator.NotStarWith:
+                    case FilterFieldValueOperator.NotStartWith:
                         this.FilterValues = new UniqueStringList(value);
                         break;
 
@@ -197,7 +197,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
             }
 
             // The value type is set last, just before validation.
-            this.IshValueType = string.IsNullOrEmpty(ishValueType) ? IshValueType.None : Enumerations.ToIshValueType(ishValueType);
+            this.IshValueType = string.IsNullOrEmpty(ishValueType) ? IshValueType.none : RalreRa.Configuration.Enumerations.ToIshValueType(ishValueType);
 
             ValidateValueType();
         }
@@ -212,7 +212,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
             // below.
             if (MetadataBindingHelper.IsFieldBound(this.FieldDefinition.Element))
             {
-                if (this.IshValueType != IshValueType.Id && this.IshValueType != IshValueType.FieldElement)
+                if (this.IshValueType != IshValueType.id && this.IshValueType != IshValueType.element)
                 {
                     throw new InvalidValueTypeForFieldTypeException(this.IshValueType.ToString(), this.FieldDefinition.Element, "Field has configured metadata binding and it's value type can only be 'id' or 'element'", IshConverter.ToString(this.FieldDefinition.Id), this.FieldDefinition.Element, this.FieldDefinition.Type.ToString());
                 }
@@ -221,12 +221,12 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
 
             switch (this.IshValueType)
             {
-                case IshValueType.Label:
+                case IshValueType.label:
                     // 'label' is rejected for filtering, although IshRequestedField accepts it.
                     throw new InvalidValueTypeForFieldTypeException(this.IshValueType.ToString(), this.FieldDefinition.Element, "The value type 'label' is not supported", IshConverter.ToString(this.FieldDefinition.Id), this.FieldDefinition.Element, this.FieldDefinition.Type.ToString());
 
-                case IshValueType.Id:
-                case IshValueType.FieldElement:
+                case IshValueType.id:
+                case IshValueType.element:
                     //those 2 are only valid for specific field types
                     if (MetadataBindingHelper.IsFieldBound(this.FieldDefinition.Element))
                     {
@@ -235,13 +235,13 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
 
                     switch (this.FieldDefinition.Type)
                     {
-                        case FieldType.Combo:
-                        case FieldType.ComboDynamic:
-                        case FieldType.ComboUsersGroupsRolesProfilesBaselines:
+                        case FieldType.LOV:
+                        case FieldType.CardReference:
+                        case FieldType.Card:
                             {
                                 // On combo fields, prefix operators are allowed with 'element' but
                                 // not with 'id'.
-                                if ((this.IshOperator == FilterFieldValueOperator.StartWith || this.IshOperator == FilterFieldValueOperator.NotStarWith) && this.IshValueType == IshValueType.Id)
+                                if ((this.IshOperator == FilterFieldValueOperator.StartWith || this.IshOperator == FilterFieldValueOperator.NotStartWith) && this.IshValueType == IshValueType.id)
                                 {
                                     throw new InvalidOperatorForFieldTypeException(this.IshOperator.ToString(), this.FieldDefinition.Element, "Combining operator '" + this.IshOperator.ToString().ToLower(CultureInfo.InvariantCulture) + "' with value type 'id' is not allowed", IshConverter.ToString(this.FieldDefinition.Id), this.FieldDefinition.Element, this.FieldDefinition.Type.ToString());
                                 }
@@ -252,14 +252,14 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
                             // Non-combo fields log a warning and fall back to 'value' instead of
                             // throwing.
                             LogService.Warn("Field '" + Element + "' only supports ishvaluetype 'value'. The ishvaluetype '" + IshValueType.ToString() + "' will be ignored.");
-                            this.IshValueType = IshValueType.Value;
+                            this.IshValueType = IshValueType.value;
                             break;
                     }
 
                     break;
                 // None and Value need no field-type check.
-                case IshValueType.None:
-                case IshValueType.Value:
+                case IshValueType.none:
+                case IshValueType.value:
                     break;
                 default:
                     throw new NotImplementedException(string.Format("Unknown IshValueType value: '{0}'", this.IshValueType));

@@ -107,13 +107,13 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         /// <summary>
         /// Constructor for IshRequestedField
         /// </summary>
-        public IshRequestedField(string element, ISHLevel ishLevel) : this(element, ishLevel, IshValueType.None)
+        public IshRequestedField(string element, ISHLevel ishLevel) : this(element, ishLevel, IshValueType.none)
         {
         }
         /// <summary>
         /// Constructor for IshRequestedField
         /// </summary>
-        public IshRequestedField(string element, ISHLevel ishLevel, IProjectConfiguration configuration) : this(element, ishLevel, IshValueType.None, configuration)
+        public IshRequestedField(string element, ISHLevel ishLevel, IProjectConfiguration configuration) : this(element, ishLevel, IshValueType.none, configuration)
         {
         }
         #endregion Using proper values as the source of metadata
@@ -189,8 +189,8 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
             // Unlike filter fields, 'label' is accepted when a field is requested.
             switch (this.IshValueType)
             {
-                case IshValueType.Id:
-                case IshValueType.FieldElement:
+                case IshValueType.id:
+                case IshValueType.element:
                     //those 2 are only valid for specific field types
                     if (MetadataBindingHelper.IsFieldBound(this.FieldDefinition.Element))
                     {
@@ -200,21 +200,21 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
 
                     switch (this.FieldDefinition.Type)
                     {
-                        case FieldType.Combo:
-                        case FieldType.ComboDynamic:
-                        case FieldType.ComboUsersGroupsRolesProfilesBaselines:
+                        case FieldType.LOV:
+                        case FieldType.CardReference:
+                        case FieldType.Card:
                             break;
                         default:
                             // On non-combo fields, 'id' and 'element' fall back to 'value' with a
                             // warning, before the key is built.
                             _logService.Warn("Field '" + element + "' only supports ishvaluetype 'value'. The ishvaluetype '" + IshValueType.ToString() + "' will be ignored.");
-                            this.IshValueType = IshValueType.Value;
+                            this.IshValueType = IshValueType.value;
                             break;
                     }
                     break;
-                case IshValueType.None:
-                case IshValueType.Value:
-                case IshValueType.Label:
+                case IshValueType.none:
+                case IshValueType.value:
+                case IshValueType.label:
                     break;
                 default:
                     throw new NotImplementedException(string.Format("Unknown IshValueType value: '{0}'", ishValueType));
@@ -229,9 +229,9 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         {
             string levelStr = ishField.GetAttribute("level", string.Empty);
             // A missing or empty level becomes ISHLevel.None.
-            ISHLevel ishLevel = levelStr?.Length > 0 ? Enumerations.ConvertToISHLevel(levelStr) : ISHLevel.None;
+            ISHLevel ishLevel = levelStr?.Length > 0 ? RalreRa.Configuration.Enumerations.ConvertToISHLevel(levelStr) : ISHLevel.None;
 
-            IshValueType ishValueType = IshRequestedField.GetValueType(ishField);
+            IshValueType ishValueType = GetValueType(ishField);
 
             Initialize(this.Element, ishLevel, ishValueType);
         }
@@ -243,7 +243,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         {
             // The format is level, element and value type joined by '='. Lookups by key must use
             // the same three parts, so None and Vers produce different keys.
-            return string.Format("{0}={1}={2}", Enumerations.ToStringFast(ishLevel), fieldElement, Enumerations.ToStringFast(ishValueType));
+            return string.Format("{0}={1}={2}", RalreRa.Configuration.Enumerations.ToStringFast(ishLevel), fieldElement, RalreRa.Configuration.Enumerations.ToStringFast(ishValueType));
         }
 
         private static readonly ILogService _logService = LogService.Create(null);

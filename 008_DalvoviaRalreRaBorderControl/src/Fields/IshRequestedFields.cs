@@ -68,9 +68,8 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         {
             foreach (IshRequestedField field in requestedFields)
             {
-                // base.AddIshField is still virtual, so the override below runs and duplicate keys
-                // are skipped.
-                base.AddIshField(field);
+                // The override below runs, so duplicate keys are skipped.
+                AddIshField(field);
             }
         }
         /// <summary>

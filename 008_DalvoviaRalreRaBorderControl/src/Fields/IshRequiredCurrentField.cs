@@ -1,6 +1,4 @@
 using System.Xml.XPath;
-using Dalvovia.RalreRa.BorderControl.Contexts;
-using Dalvovia.RalreRa.BorderControl.Utils;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
@@ -43,7 +41,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
 
 		// Minimal Convenience constructor
 		public IshRequiredCurrentField(string element, ISHLevel ishLevel, string value)
-			: this(element, ishLevel, value, IshValueType.Scalar){}
+			: this(element, ishLevel, value, IshValueType.value){}
 
 		// Full Convenience constructor
 		public IshRequiredCurrentField(string element, ISHLevel ishLevel, string value, IshValueType ishValueType)

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using Dalvovia.RalreRa.BorderControl.Helpers;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core.Identity;
-using Dalvovia.RalreRa.Core.Xml;
 using Dalvovia.RalreRa.Plugins.SDK;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
@@ -75,10 +75,10 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
       return value;
     }
 
-    // value type Original
+    // value type value
     public string GetFieldValueAsString(string name, IshLevel level)
     {
-      return GetFieldValueAsString(name, level, IshValueType.Original);
+      return GetFieldValueAsString(name, level, IshValueType.value);
     }
 
     public string GetFieldValueAsString(string name, IshLevel level, IshValueType valueType)
@@ -89,7 +89,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
 
     public decimal? GetNumberFieldValue(string name, IshLevel level)
     {
-      MetadataField metadataField = GetField(name, level, IshValueType.Original);
+      MetadataField metadataField = GetField(name, level, IshValueType.value);
       // The cast below relies on the parse in AddFields having stored a decimal for Number fields;
       // this check keeps other types from reaching it.
       if (metadataField.FieldType != global::Dalvovia.RalreRa.Plugins.SDK.FieldType.Number)
@@ -100,19 +100,19 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
 
     public DateTime? GetDateTimeFieldValue(string name, IshLevel level)
     {
-      MetadataField metadataField = GetField(name, level, IshValueType.Original);
+      MetadataField metadataField = GetField(name, level, IshValueType.value);
       if (metadataField.FieldType != global::Dalvovia.RalreRa.Plugins.SDK.FieldType.DateTime)
         throw new RalreRaInvalidOperationException(string.Format("Field '{0}' is not a date time field.", name));
       return (DateTime?)metadataField.Value;
     }
 
-    // value type Original
+    // value type value
     public string GetStringFieldValue(string name, IshLevel level)
     {
-      return GetStringFieldValue(name, level, IshValueType.Original);
+      return GetStringFieldValue(name, level, IshValueType.value);
     }
 
-    // value type Enumeration or Original
+    // value type none or value
     public string GetStringFieldValue(string name, IshLevel level, IshValueType valueType)
     {
       MetadataField metadataField = GetField(name, level, valueType);
@@ -123,7 +123,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
 
     public List<decimal> GetMultiNumberFieldValue(string name, IshLevel level)
     {
-      MetadataField metadataField = GetField(name, level, IshValueType.Original);
+      MetadataField metadataField = GetField(name, level, IshValueType.value);
       if (metadataField.FieldType != global::Dalvovia.RalreRa.Plugins.SDK.FieldType.MultiNumber)
         throw new RalreRaInvalidOperationException(string.Format("Field '{0}' is not a multi-numeric field.", name));
       return (List<decimal>)metadataField.Value;
@@ -131,19 +131,19 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
 
     public List<DateTime> GetMultiDateTimeFieldValue(string name, IshLevel level)
     {
-      MetadataField metadataField = GetField(name, level, IshValueType.Original);
+      MetadataField metadataField = GetField(name, level, IshValueType.value);
       if (metadataField.FieldType != global::Dalvovia.RalreRa.Plugins.SDK.FieldType.MultiDateTime)
         throw new RalreRaInvalidOperationException(string.Format("Field '{0}' is not a multi date time field.", name));
       return (List<DateTime>)metadataField.Value;
     }
 
-    // value type Original
+    // value type value
     public List<string> GetMultiStringFieldValue(string name, IshLevel level)
     {
-      return GetMultiStringFieldValue(name, level, IshValueType.Original);
+      return GetMultiStringFieldValue(name, level, IshValueType.value);
     }
 
-    // value type Enumeration or Original
+    // value type none or value
     public List<string> GetMultiStringFieldValue(string name, IshLevel level, IshValueType valueType)
     {
       MetadataField metadataField = GetField(name, level, valueType);
@@ -161,14 +161,14 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
     {
       switch (ishLevel)
       {
-        case ISHLevel.Event:
-          return IshLevel.Event;
-        case ISHLevel.Object:
-          return IshLevel.Object;
+        case ISHLevel.None:
+          return IshLevel.None;
+        case ISHLevel.Logical:
+          return IshLevel.Logical;
         case ISHLevel.Version:
           return IshLevel.Version;
         case ISHLevel.Lng:
-          return IshLevel.Lng;
+          return IshLevel.Language;
         default:
           throw new RalreRaInvalidOperationException(string.Format("IshLevel '{0}' is not supported.", ishLevel));
       }
@@ -177,16 +177,16 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
     {
       switch (ishValueType)
       {
-        case Configuration.IshValueType.Original:
-          return IshValueType.Original;
-        case Configuration.IshValueType.Enumeration:
-          return IshValueType.Enumeration;
-        case Configuration.IshValueType.Shortname:
-          return IshValueType.Shortname;
-        case Configuration.IshValueType.Description:
-          return IshValueType.Description;
-        case Configuration.IshValueType.Upn:
-          return IshValueType.Upn;
+        case Configuration.IshValueType.value:
+          return IshValueType.value;
+        case Configuration.IshValueType.none:
+          return IshValueType.none;
+        case Configuration.IshValueType.element:
+          return IshValueType.element;
+        case Configuration.IshValueType.id:
+          return IshValueType.id;
+        case Configuration.IshValueType.label:
+          return IshValueType.label;
         default:
           throw new RalreRaInvalidOperationException(string.Format("IshValueType '{0}' is not supported.", ishValueType));
       }
@@ -199,12 +199,12 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
       if (_metadataFields.TryGetValue(key, out value))
         return value;
 
-      // An Original request falls back to the Enumeration entry, and an Enumeration request to the
-      // Original entry; other value types get no fallback.
-      if (valueType == IshValueType.Original && _metadataFields.TryGetValue(GenerateFieldValueKey(name, level, IshValueType.Enumeration), out value))
+      // A value request falls back to the none entry, and a none request to the
+      // value entry; other value types get no fallback.
+      if (valueType == IshValueType.value && _metadataFields.TryGetValue(GenerateFieldValueKey(name, level, IshValueType.none), out value))
         return value;
 
-      if (valueType == IshValueType.Enumeration && _metadataFields.TryGetValue(GenerateFieldValueKey(name, level, IshValueType.Original), out value))
+      if (valueType == IshValueType.none && _metadataFields.TryGetValue(GenerateFieldValueKey(name, level, IshValueType.value), out value))
         return value;
 
       throw new InvalidObjectException("field", name, "key", key);
@@ -216,13 +216,13 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
     private string      GenerateFieldTypeKey(string name, IshLevel level)
     {
       var delimiter = "=";
-      // Example: level Object and name FTITLE give "Object=FTITLE=".
+      // Example: level Logical and name FTITLE give "Logical=FTITLE=".
       return level + delimiter + name + delimiter;
     }
     private string      GenerateFieldValueKey(string name, IshLevel level, IshValueType valueType)
     {
       var delimiter = "=";
-      // Example: level Object, name FTITLE and Original give "Object=FTITLE=Original".
+      // Example: level Logical, name FTITLE and value give "Logical=FTITLE=value".
       return level + delimiter + name + delimiter + valueType;
     }
 
@@ -236,15 +236,15 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
       {
         // Throws if the name or level attribute is missing, since GetNamedItem then returns null.
         string name = xmlNode.Attributes.GetNamedItem("name").Value;
-        IshLevel level = ConvertToIshLevel(Enumerations.ConvertToISHLevel(xmlNode.Attributes.GetNamedItem("level").Value));
-        // A field without ishvaluetype is stored as Enumeration, which GetField still finds for
-        // Original requests through its fallback.
+        IshLevel level = ConvertToIshLevel(RalreRa.Configuration.Enumerations.ConvertToISHLevel(xmlNode.Attributes.GetNamedItem("level").Value));
+        // A field without ishvaluetype is stored as none, which GetField still finds for
+        // value requests through its fallback.
         XmlNode valueTypeNode = xmlNode.Attributes.GetNamedItem("ishvaluetype");
         IshValueType ishValueType;
         if (valueTypeNode == null)
-          ishValueType = IshValueType.Enumeration;
+          ishValueType = IshValueType.none;
         else
-          ishValueType = ConvertToIshValueType(Enumerations.ToIshValueType(valueTypeNode.Value));
+          ishValueType = ConvertToIshValueType(RalreRa.Configuration.Enumerations.ToIshValueType(valueTypeNode.Value));
 
         // Record the type before the duplicate check: the type depends only on name and level, so
         // every value type of one field shares it.
@@ -303,24 +303,24 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         IFieldDefinition fieldDefinition = ProjectConfiguration.Current.GetFieldDefinition(name);
         switch (fieldDefinition.Type)
         {
-          case Configuration.FieldType.NumberFieldType:
+          case Configuration.FieldType.Number:
             fieldType = fieldDefinition.IsMultiValue() ? global::Dalvovia.RalreRa.Plugins.SDK.FieldType.MultiNumber : global::Dalvovia.RalreRa.Plugins.SDK.FieldType.Number;
             break;
 
-          case Configuration.FieldType.DateFieldType:
+          case Configuration.FieldType.Date:
             fieldType = fieldDefinition.IsMultiValue() ? global::Dalvovia.RalreRa.Plugins.SDK.FieldType.MultiDateTime : global::Dalvovia.RalreRa.Plugins.SDK.FieldType.DateTime;
             break;
 
           // A single enum is always String, whatever IsMultiValue reports.
-          case Configuration.FieldType.EnumFieldType:
+          case Configuration.FieldType.LovElement:
             fieldType = global::Dalvovia.RalreRa.Plugins.SDK.FieldType.String;
             break;
 
-          case Configuration.FieldType.EnumMultiFieldType:
-          case Configuration.FieldType.TextFieldType:
-          case Configuration.FieldType.TextMultiFieldType:
-          case Configuration.FieldType.UserFieldType:
-          case Configuration.FieldType.UserMultiFieldType:
+          case Configuration.FieldType.LOV:
+          case Configuration.FieldType.Text:
+          case Configuration.FieldType.MLText:
+          case Configuration.FieldType.Card:
+          case Configuration.FieldType.MultiCard:
             // These types pick single or multi from IsMultiValue, not from the type name alone.
             fieldType = fieldDefinition.IsMultiValue() ? global::Dalvovia.RalreRa.Plugins.SDK.FieldType.MultiString : global::Dalvovia.RalreRa.Plugins.SDK.FieldType.String;
             break;

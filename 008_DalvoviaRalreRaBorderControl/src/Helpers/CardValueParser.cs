@@ -1,5 +1,4 @@
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Management;
 using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;

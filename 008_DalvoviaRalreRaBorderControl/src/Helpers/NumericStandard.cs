@@ -66,11 +66,11 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
             // even when negatives are allowed.
             if (numericValue == 0 && !allowZero)
             {
-                throw new InvalidParameterException(objectName: objectName, value: IshConverter.ToString(numericValue), details: "Zero is not allowed as valid value.");
+                throw new InvalidParameterException(objectParameter: objectName, valueParameter: IshConverter.ToString(numericValue), reasonParameter: "Zero is not allowed as valid value.");
             }
             else if (numericValue < 0 && !allowNegative)
             {
-                throw new InvalidParameterException(objectName: objectName, value: IshConverter.ToString(numericValue), details: "The value cannot be negative.");
+                throw new InvalidParameterException(objectParameter: objectName, valueParameter: IshConverter.ToString(numericValue), reasonParameter: "The value cannot be negative.");
             }
             return numericValue;
         }
@@ -88,11 +88,11 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
         {
             if (numericValue == 0 && !allowZero)
             {
-                throw new InvalidParameterException(objectName: objectName, value: numericValue.ToString(), details: "Zero is not allowed as valid value.");
+                throw new InvalidParameterException(objectParameter: objectName, valueParameter: numericValue.ToString(), reasonParameter: "Zero is not allowed as valid value.");
             }
             else if (numericValue < 0 && !allowNegative)
             {
-                throw new InvalidParameterException(objectName: objectName, value: numericValue.ToString(), details: "The value cannot be negative.");
+                throw new InvalidParameterException(objectParameter: objectName, valueParameter: numericValue.ToString(), reasonParameter: "The value cannot be negative.");
             }
             return numericValue;
         }

@@ -215,7 +215,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
             // The level attribute is written only for a non-empty level, mapped through
             // Enumerations.GetISHLevelAttribute.
             if (!string.IsNullOrEmpty(level))
-                xmlWriter.WriteAttributeString("level", Enumerations.GetISHLevelAttribute(level));
+                xmlWriter.WriteAttributeString("level", RalreRa.Configuration.Enumerations.GetISHLevelAttribute(level));
             xmlWriter.WriteString(IshXmlHelper.RemoveInvalidXmlChars(value));
             xmlWriter.WriteEndElement();
         }

@@ -108,7 +108,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
         /// <param name="allowEmptyList">A boolean indicating if an empty list is allowed.</param>
         /// <param name="trimValue">True to set the StringList trim.</param>
         /// <returns> An ish standardized StringList.</returns>
-        public static UniqueStringList ParseStringList(string objectName, string stringList, bool allowEmptyList, bool trimValue)
+        public static UniqueStringList ParseStringList(string objectName, string stringList, bool allowEmptyList, bool trimValue = true)
         {
             UniqueStringList retval = new UniqueStringList();
 
@@ -137,7 +137,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
         /// <param name="trimValue">True to set the StringList trim.</param>
         /// <returns> A list of string that is standardized.</returns>
         public static UniqueStringList ParseStringList(string objectName, IList<string> stringList, bool allowEmptyList,
-            bool trimValue)
+            bool trimValue = true)
         {
             return ((IStringParser)new StringParser()).ParseStringList(objectName, stringList, allowEmptyList, trimValue);
         }
@@ -231,7 +231,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
         /// <param name="allowEmpty">A boolean indicating if an empty string is allowed.</param>
         /// <param name="trimValue">True to set the string trim.</param>
         /// <returns> A string that is ish standardized.</returns>
-        public static string ParseString(string objectName, string stringValue, bool allowEmpty, bool trimValue)
+        public static string ParseString(string objectName, string stringValue, bool allowEmpty, bool trimValue = true)
         {
             string retval = NormalizeString(stringValue, trimValue);
             AllowEmptyCheck(objectName, retval, allowEmpty);
@@ -274,7 +274,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
         /// <param name="dateTimeValue">The string that needs to be converted to a nullable DateTime.</param>
         /// <param name="allowEmpty">A boolean indicating if an empty string is allowed.</param>
         /// <returns> A nullable DateTime that is ish standardized.</returns>
-        public static DateTime? ParseDateTime(string objectName, string dateTimeValue, bool allowEmpty)
+        public static DateTime? ParseDateTime(string objectName, string dateTimeValue, bool allowEmpty = false)
         {
             string standard = NormalizeString(dateTimeValue, true);
             AllowEmptyCheck(objectName, standard, allowEmpty);
@@ -332,7 +332,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
         /// <param name="decimalValue">The string that needs to be converted to a nullable decimal.</param>
         /// <param name="allowEmpty">A boolean indicating if an empty string is allowed.</param>
         /// <returns> A nullable decimal that is ish standardized.</returns>
-        public static decimal? ParseDecimal(string objectName, string decimalValue, bool allowEmpty)
+        public static decimal? ParseDecimal(string objectName, string decimalValue, bool allowEmpty = false)
         {
             string standard = NormalizeString(decimalValue, true);
             AllowEmptyCheck(objectName, standard, allowEmpty);

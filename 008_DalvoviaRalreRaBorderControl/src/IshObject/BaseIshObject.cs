@@ -28,7 +28,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
 
         protected BaseIshObject()
         {
-            IshType = ISHType.Unknown;
+            IshType = ISHType.ISHNone;
             IshRef = string.Empty;
         }
 
@@ -191,7 +191,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         #region C'tor/D'tor
 
         public IshObjectAnnotation(Components.AnnotationObjects.Annotation annotation)
-            : base(ISHType.CMAnnotation, annotation.Element)
+            : base(ISHType.ISHAnnotation, annotation.Element)
         {
             _annotation = annotation;
         }
@@ -201,7 +201,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         /// reply adds only its own card id.
         /// </summary>
         public IshObjectAnnotation(Components.AnnotationObjects.AnnotationReply annotationReply)
-            : base(ISHType.CMAnnotation, annotationReply.Annotation.Element)
+            : base(ISHType.ISHAnnotation, annotationReply.Annotation.Element)
         {
             _annotation = annotationReply.Annotation;
             _reply = annotationReply.Reply;
@@ -377,7 +377,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         }
 
         /// <param name="componentLogical"></param>
-        protected IshObjectComponent(Components.ComponentObjects.Base.ComponentLogical componentLogical) : base(componentLogical.IshType, componentLogical.Id)
+        protected IshObjectComponent(Components.ComponentObjects.Base.ComponentLogical componentLogical) : base(componentLogical.IshType, componentLogical.Element)
         {
             ComponentLogical = componentLogical;
             ObjectName = ComponentLogical.ObjectName;
@@ -651,7 +651,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         #endregion Fields
 
         #region Properties
-        public string LogicalId => _folderLogicalObject.Logical.Id;
+        public string LogicalId => _folderLogicalObject.Logical.Element;
 
         public IshFolder IshFolder { get; }
 
@@ -692,7 +692,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
             xmlWriter.WriteStartElement("ishobject");
             // Both ishref and ishlogicalref take the folder's logical card, so the location points
             // to the folder card, not to any content it holds.
-            xmlWriter.WriteAttributeString("ishref", _folderLogicalObject.Logical.Id);
+            xmlWriter.WriteAttributeString("ishref", _folderLogicalObject.Logical.Element);
             xmlWriter.WriteAttributeString("ishtype", Dalvovia.RalreRa.Configuration.Enumerations.ToStringFast(_folderLogicalObject.Logical.IshType));
             xmlWriter.WriteAttributeString("ishlogicalref", IshConverter.ToString(_folderLogicalObject.Logical.CardId));
         }

@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         /// </summary>
         public override IshFields IshFields => throw new ObjectNotInitializedException(string.Empty, "IshFields");
 
-        public IshObjectNotFound(string ishRef) : base(ISHType.ISH, ishRef)
+        public IshObjectNotFound(string ishRef) : base(ISHType.ISHNotFound, ishRef)
         {
             _lngRef = string.Empty;
         }
@@ -28,7 +28,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         /// Looked up by language card id, so IshRef is empty and the id goes out as ishlngref
         /// instead.
         /// </summary>
-        public IshObjectNotFound(long lngRef) : base(ISHType.ISH, string.Empty)
+        public IshObjectNotFound(long lngRef) : base(ISHType.ISHNotFound, string.Empty)
         {
             _lngRef = IshConverter.ToString(lngRef);
         }

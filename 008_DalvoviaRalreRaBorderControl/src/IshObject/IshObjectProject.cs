@@ -4,6 +4,7 @@ using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.Components.ProjectObjects;
 using Dalvovia.RalreRa.BorderControl.Helpers;
 using System.Linq;
+using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.Utilities.Common;
@@ -44,7 +45,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
                 xmlWriter.WriteAttributeString("ishassigneeref", IshConverter.ToString(_assignee.CardId));
         }
 
-        public IshObjectProject(Project project) : base(ISHType.ISHPROJECT, project?.Element)
+        public IshObjectProject(Project project) : base(ISHType.ISHProject, project?.Element)
         {
             Project = project ?? throw new ArgumentNullException(nameof(project));
             ObjectName = project.ObjectName;
@@ -55,7 +56,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         /// The null check runs after the base call, and that call already guards only
         /// projectAssignee itself with "?.".
         /// </summary>
-        public IshObjectProject(ProjectAssigneeObject projectAssignee) : base(ISHType.ISHPROJECT, projectAssignee?.Project.Element)
+        public IshObjectProject(ProjectAssigneeObject projectAssignee) : base(ISHType.ISHProject, projectAssignee?.Project.Element)
         {
             if (projectAssignee == null) throw new ArgumentNullException(nameof(projectAssignee));
             Project = projectAssignee.Project;

@@ -95,7 +95,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         }
 
         public IshObjectPublicationOutput(PublicationLogical publicationLogical) :
-            base(ISHType.ISHPublicationOutput, publicationLogical.Element)
+            base(ISHType.ISHPublication, publicationLogical.Element)
         {
             Logical = publicationLogical;
             ObjectName = Logical.ObjectName;
@@ -103,7 +103,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         }
 
         public IshObjectPublicationOutput(PublicationObject publicationObject) :
-            base(ISHType.ISHPublicationOutput, publicationObject.LogicalId)
+            base(ISHType.ISHPublication, publicationObject.LogicalId)
         {
             PublicationObject = publicationObject;
             Logical = PublicationObject.Logical;
@@ -113,7 +113,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         }
 
         public IshObjectPublicationOutput(PublicationOutputObject publicationOutputObject, ILOVValueParser lovValueParser = null) :
-            base(ISHType.ISHPublicationOutput, publicationOutputObject.LogicalId)
+            base(ISHType.ISHPublication, publicationOutputObject.LogicalId)
         {
             // With no parser passed in, a default LOVValueParser is used.
             lovValueParser = lovValueParser ?? new LOVValueParser();

@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshTranslationJob
         #region C'tor/D'tor
 
         public IshTranslationJobTemplate()
-            : base(null)
+            : base((TranslationTemplate)null)
         {
         }
 
@@ -130,7 +130,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshTranslationJob
         #region C'tor/D'tor
 
         public IshTranslationJobWorkflow()
-            : base(null)
+            : base((TranslationJobWorkflow)null)
         {
         }
 

@@ -6,7 +6,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
     public class IshSearchScoreSortField : IshSearchSortField
     {
         public IshSearchScoreSortField(string fieldElement, string ishLevel, string ishSortOrder)
-            : base(fieldElement, FieldType.Single, ishLevel, false, ishSortOrder)
+            : base(fieldElement, FieldType.Number, ishLevel, false, ishSortOrder)
         {
             // Only the configured score field is accepted. Any other name throws even if its level
             // and order are valid.
@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
         }
 
         public IshSearchScoreSortField(string ishSortOrder)
-            : base(ProjectConfiguration.Current.SearchSetup.SearchFieldScore, FieldType.Single, ISHLevel.None.ToString(),
+            : base(ProjectConfiguration.Current.SearchSetup.SearchFieldScore, FieldType.Number, ISHLevel.None.ToString(),
                 false, ishSortOrder)
         {
         }

@@ -198,11 +198,11 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                 ISHLevel ishLevel;
                 if (level == String.Empty)
                 {
-                    ishLevel = ISHLevel.LU;
+                    ishLevel = ISHLevel.None;
                 }
                 else
                 {
-                    ishLevel = Enumerations.ConvertToISHLevel(level);
+                    ishLevel = RalreRa.Configuration.Enumerations.ConvertToISHLevel(level);
                 }
 
                 IshSearchOperator ishSearchOperator;
@@ -228,13 +228,13 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                 IshValueType ishValueTypeType;
                 if (string.IsNullOrWhiteSpace(ishValueType))
                 {
-                    ishValueTypeType = IshValueType.Value;
+                    ishValueTypeType = IshValueType.value;
                 }
                 else
                 {
                     try
                     {
-                        ishValueTypeType = Enumerations.ToIshValueType(ishValueType);
+                        ishValueTypeType = RalreRa.Configuration.Enumerations.ToIshValueType(ishValueType);
                     }
                     catch (Exception ex)
                     {

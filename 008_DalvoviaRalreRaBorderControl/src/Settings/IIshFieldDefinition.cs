@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Settings;
-using Dalvovia.RalreRa.Plugins.SDK.Exceptions;
 
 namespace Dalvovia.RalreRa.BorderControl.Settings
 {

@@ -90,12 +90,12 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
             // Starts empty, so the ishtype loop in GetXml never meets null for non-reference
             // columns.
             IshTypes = new List<IshType>();
-            if (columnDefinition.Type == ColumnType.DateTime)
+            if (columnDefinition.Type == ColumnType.Date)
             {
                 _fieldType = "datetime";
                 Type = IshFieldType.DateTime;
             }
-            else if (columnDefinition.Type == ColumnType.Long)
+            else if (columnDefinition.Type == ColumnType.Number)
             {
                 if (_columnDefinition.IshType != null)
                 {
@@ -148,7 +148,7 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
         {
             xmlWriter.WriteStartElement("ishfielddefinition");
             xmlWriter.WriteAttributeString("name", Name);
-            xmlWriter.WriteAttributeString("level", Enumerations.GetISHLevelAttribute(Level));
+            xmlWriter.WriteAttributeString("level", RalreRa.Configuration.Enumerations.GetISHLevelAttribute(Level));
             xmlWriter.WriteAttributeString("type", _fieldType);
             xmlWriter.WriteAttributeString("ismandatory", IsMandatory());
             xmlWriter.WriteAttributeString("ismultivalue", IsMultiValue());
@@ -193,7 +193,7 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
                     {
                         xmlWriter.WriteStartElement("ishtype");
                         xmlWriter.WriteAttributeString("ishref", ishType.ToString());
-                        xmlWriter.WriteAttributeString("level", Enumerations.GetISHLevelAttribute(ishType.IshLevel));
+                        xmlWriter.WriteAttributeString("level", RalreRa.Configuration.Enumerations.GetISHLevelAttribute(ishType.IshLevel));
                         xmlWriter.WriteEndElement();
                     }
                 }

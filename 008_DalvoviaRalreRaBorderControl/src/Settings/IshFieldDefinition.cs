@@ -149,9 +149,9 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
             {
                 switch (_fieldDefinition.Type)
                 {
-                    // Only EnumCard fields point to a list of values. Info and Card references are
+                    // Only LOV fields point to a list of values. CardReference and Card fields are
                     // listed through IshTypes instead, so they get null here.
-                    case RalreRa.Configuration.FieldType.EnumCard:
+                    case RalreRa.Configuration.FieldType.LOV:
                         return _fieldDefinition.LovDefinition.Element;
                     default:
                         return null;
@@ -246,13 +246,13 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
                 xmlWriter.WriteStartElement("ishreference");
                 switch (_fieldDefinition.Type)
                 {
-                    case FieldType.EnumCard:
+                    case FieldType.LOV:
                         xmlWriter.WriteStartElement("ishlov");
                         xmlWriter.WriteAttributeString("ishref", IshLovRef);
                         xmlWriter.WriteEndElement();
                         break;
                     default:
-                        // Reached only for Info and Card fields, the only ones for which
+                        // Reached only for CardReference and Card fields, the only ones for which
                         // Initialize creates _ishTypeDictionary.
                         foreach (KeyValuePair<IshType, ISHLevel> pair2 in _ishTypeDictionary)
                         {
@@ -303,14 +303,14 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
                 _fieldType = "longtext";
                 Type = IshFieldType.LongText;
             }
-            else if (_fieldDefinition.Type == FieldType.String || _fieldDefinition.Type == FieldType.PlanningCard)
+            else if (_fieldDefinition.Type == FieldType.String || _fieldDefinition.Type == FieldType.SimpleString)
             {
                 _fieldType = "string";
                 Type = IshFieldType.String;
             }
-            else if ( _fieldDefinition.Type == RalreRa.Configuration.FieldType.Info
+            else if ( _fieldDefinition.Type == RalreRa.Configuration.FieldType.CardReference
                      || _fieldDefinition.Type == RalreRa.Configuration.FieldType.Card
-                     || _fieldDefinition.Type == RalreRa.Configuration.FieldType.EnumCard)
+                     || _fieldDefinition.Type == RalreRa.Configuration.FieldType.LOV)
             {
                 _fieldType = "ishreference";
                 Type = IshFieldType.IshReference;
@@ -318,14 +318,14 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
             else
                 throw new System.NotImplementedException("Unknown FieldType");
 
-            // Runs regardless of the binding branch. An Info or Card field with a source ref still
+            // Runs regardless of the binding branch. A CardReference or Card field with a source ref still
             // gets IshTypes filled, although GetXml will not list them.
-            if (_fieldDefinition.Type == RalreRa.Configuration.FieldType.Info
+            if (_fieldDefinition.Type == RalreRa.Configuration.FieldType.CardReference
                      || _fieldDefinition.Type == RalreRa.Configuration.FieldType.Card)
             {
                 IshTypes = new List<IshType>();
                 _ishTypeDictionary = new Dictionary<IshType, ISHLevel>();
-                foreach (RalreRa.Configuration.Setup.CardTypeSetup.CardType member in _fieldDefinition.PossibleMembers)
+                foreach (long member in _fieldDefinition.PossibleMembers.List)
                 {
                     IshType memberIshType = new IshType("possibleMember", member, null);
                     IshTypes.Add(memberIshType);

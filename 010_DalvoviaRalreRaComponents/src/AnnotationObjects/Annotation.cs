@@ -117,6 +117,17 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
             // Read-only follows write access on the card's user group for the current user.
             return (Authorization.Current.HasWriteAccessOn(UserGroup) == false);
         }
+
+        /// <summary>
+        /// Throws when the card is read only for the current user (see ReadOnly).
+        /// </summary>
+        public void CheckReadOnly()
+        {
+            if (ReadOnly())
+            {
+                throw new ObjectIsReadOnlyException("annotation", Element, string.Empty, CardId.ToString(), Element, CardType.Element);
+            }
+        }
         #endregion
 
         /// <summary>Create a reply</summary>

@@ -57,6 +57,17 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
             return !Authorization.Current.HasWriteAccessOn(this.UserGroup);
         }
 
+        /// <summary>
+        /// Throws when the reply is read only for the current user (see ReadOnly).
+        /// </summary>
+        public void CheckReadOnly()
+        {
+            if (ReadOnly())
+            {
+                throw new Dalvovia.Utilities.Common.Exceptions.ObjectIsReadOnlyException("reply", Element, string.Empty, CardId.ToString(), Element, CardType.Element);
+            }
+        }
+
         private void Initialize()
         {
             FieldValueFactory fieldValueFactory = new FieldValueFactory(null);

@@ -244,6 +244,21 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects
             ComponentLanguages.Remove(componentObject.Language.CardId);
         }
 
+        /// <summary>
+        /// Removes the language card (the component object it belongs to) with its revisions.
+        /// </summary>
+        public void Remove(ComponentLanguage componentLanguage)
+        {
+            ComponentObject componentObject;
+            if (ComponentObjects.TryGetValue(componentLanguage.CardId, out componentObject))
+            {
+                Remove(componentObject);
+                return;
+            }
+            RemoveCard(componentLanguage);
+            ComponentLanguages.Remove(componentLanguage.CardId);
+        }
+
         private void RemoveCard(LevelCard levelCard)
         {
             if (LevelCards.ContainsKey(levelCard.CardId))

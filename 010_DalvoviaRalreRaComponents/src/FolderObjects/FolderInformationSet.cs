@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
     /// time.
     /// </summary>
     public class FolderInformationSet :
-        InformationSet
+        InformationSet, IEnumerable<Folder>
     {
         public Dictionary<long, Folder> Folders { get; }
 
@@ -244,6 +244,11 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
         public new IEnumerator<Folder> GetEnumerator()
         {
             return new DictionaryEnumerator<long, Folder>(this.Folders);
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

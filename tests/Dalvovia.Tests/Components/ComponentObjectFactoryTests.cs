@@ -90,20 +90,23 @@ namespace Dalvovia.Tests.Components
 
     /// <summary>
     /// The factory methods that build cards by id read the card types from the process-wide project
-    /// configuration. This class sets a stand-in configuration for the whole test process once.
+    /// configuration. This fixture sets a stand-in configuration for the collection and puts the previous one back.
     /// </summary>
-    public sealed class ProjectConfigurationFixture
+    public sealed class ProjectConfigurationFixture : IDisposable
     {
+        private static readonly System.Reflection.FieldInfo CurrentField =
+            typeof(ProjectConfiguration).GetField("_projectConfiguration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+
+        private readonly object _previous = CurrentField.GetValue(null);
+
         public ProjectConfigurationFixture()
         {
-            try
-            {
-                ProjectConfiguration.SetProjectConfiguration(ComponentsTestFakes.ProjectConfiguration());
-            }
-            catch (InvalidOperationException)
-            {
-                // Another test class set it already.
-            }
+            CurrentField.SetValue(null, ComponentsTestFakes.ProjectConfiguration());
+        }
+
+        public void Dispose()
+        {
+            CurrentField.SetValue(null, _previous);
         }
     }
 
