@@ -39,6 +39,7 @@ using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.RalreRa.Plugins.Host;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
+using MetadataBindingHelper = Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers.MetadataBindingHelper;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -86,7 +87,7 @@ namespace Dalvovia.RalreRa.Business
                     // The allowed target statuses are taken from the new, still empty annotation,
                     // before any caller field is applied. Both the request check and the check
                     // after plugins use this same list.
-                    Lov allowedStatuses = GetPossibleTargetStatuses(annotation, ActivityFilter.AllActivities);
+                    Lov allowedStatuses = GetPossibleTargetStatuses(annotation, ActivityFilter.None);
 
                     if (IsFieldExistAndSpecified(ishFields, "FISHANNOTATIONSTATUS", ISHLevel.Lng))
                     {
@@ -159,7 +160,7 @@ namespace Dalvovia.RalreRa.Business
             try
             {
                 AnnotationInformationSet informationSet = GetInformationSet(annotationId, ishFieldsRequestedMetadata);
-                FillInformationSet(informationSet, ishFieldsRequestedMetadata, ISHType.AnnotationInfoUnit);
+                FillInformationSet(informationSet, ishFieldsRequestedMetadata, ISHType.ISHAnnotation);
 
                 return IshObjectFactory.GenerateIshObjects(informationSet);
             }
@@ -223,7 +224,7 @@ namespace Dalvovia.RalreRa.Business
                 var informationSet = new AnnotationInformationSet();
                 informationSet.Add(resultSet);
 
-                FillInformationSet(informationSet, ishFieldsRequestedMetadata, ISHType.AnnotationInfoUnit);
+                FillInformationSet(informationSet, ishFieldsRequestedMetadata, ISHType.ISHAnnotation);
 
                 return IshObjectFactory.GenerateIshObjects(informationSet);
             }
@@ -252,9 +253,9 @@ namespace Dalvovia.RalreRa.Business
             {
                 var ishFieldsRequested = new IshRequestedFields
                 {
-                    new IshRequestedField("FISHANNOTATIONCREATOR", ISHLevel.Lng, IshValueType.Text),
-                    new IshRequestedField("FISHANNOTATIONREPLIES", ISHLevel.Lng, IshValueType.Text),
-                    new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Lng, IshValueType.Text)
+                    new IshRequestedField("FISHANNOTATIONCREATOR", ISHLevel.Lng, IshValueType.Value),
+                    new IshRequestedField("FISHANNOTATIONREPLIES", ISHLevel.Lng, IshValueType.Value),
+                    new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Lng, IshValueType.Value)
                 };
 
                 using (TransactionScope transaction = GetTransactionScope())
@@ -264,7 +265,7 @@ namespace Dalvovia.RalreRa.Business
                     // can be added between the check and the deletion.
                     informationSet.Lock();
 
-                    FillInformationSet(informationSet, ishFieldsRequested, ISHType.AnnotationInfoUnit);
+                    FillInformationSet(informationSet, ishFieldsRequested, ISHType.ISHAnnotation);
 
                     // Only the first annotation is used. The id lookup throws before this point if
                     // no annotation was found.
@@ -403,7 +404,7 @@ namespace Dalvovia.RalreRa.Business
                     // caller or by plugins can be detected later.
                     LOVFieldValue originalStatus = annotation.Status;
 
-                    Lov allowedStatuses = GetPossibleTargetStatuses(annotation, ActivityFilter.AllActivities);
+                    Lov allowedStatuses = GetPossibleTargetStatuses(annotation, ActivityFilter.None);
 
                     // When a status is sent, the transition check replaces the admin-only rule.
                     // When no status is sent, the rule applies unless only the address changed.
@@ -506,19 +507,19 @@ namespace Dalvovia.RalreRa.Business
 
                     var ishFieldsRequested = new IshRequestedFields
                     {
-                        new IshRequestedField("FUSERGROUP", ISHLevel.Lng, IshValueType.Text),
-                        new IshRequestedField("READ-ACCESS", ISHLevel.Lng, IshValueType.Text),
-                        new IshRequestedField("FISHANNOTATIONREPLIES", ISHLevel.Lng, IshValueType.Text),
+                        new IshRequestedField("FUSERGROUP", ISHLevel.Lng, IshValueType.Value),
+                        new IshRequestedField("READ-ACCESS", ISHLevel.Lng, IshValueType.Value),
+                        new IshRequestedField("FISHANNOTATIONREPLIES", ISHLevel.Lng, IshValueType.Value),
 
-                        new IshRequestedField("MODIFIED-ON", ISHLevel.Lng, IshValueType.Text),
+                        new IshRequestedField("MODIFIED-ON", ISHLevel.Lng, IshValueType.Value),
 
-                        new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Lng, IshValueType.Text),
+                        new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Lng, IshValueType.Value),
 
                         //Used to set the FISHANNOTSNAPSHOTID propery to the parent
-                        new IshRequestedField("FISHANNOTSNAPSHOTID", ISHLevel.Lng, IshValueType.Number)
+                        new IshRequestedField("FISHANNOTSNAPSHOTID", ISHLevel.Lng, IshValueType.Value)
                     };
 
-                    FillInformationSet(informationSet, ishFieldsRequested, ISHType.AnnotationInfoUnit);
+                    FillInformationSet(informationSet, ishFieldsRequested, ISHType.ISHAnnotation);
 
                     // only the system admin can create the reply to the annotation if the status is submitted,accepted or postponed
                     ValidateRequireStatusTransitionValidationRule(annotation,
@@ -590,10 +591,10 @@ namespace Dalvovia.RalreRa.Business
                 // validate if the annotation status is either 'submitted', 'accepted' or 'postponed'.
                 var ishFieldsRequested = new IshRequestedFields
                 {
-                    new IshRequestedField("FISHANNOTATIONCREATOR", ISHLevel.Rev, IshValueType.Text),
-                    new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Lng, IshValueType.Text),
-                    new IshRequestedField("FISHANNOTSNAPSHOTID", ISHLevel.Lng, IshValueType.Number),
-                    new IshRequestedField("MODIFIED-ON", ISHLevel.Lng, IshValueType.Number)
+                    new IshRequestedField("FISHANNOTATIONCREATOR", ISHLevel.Rev, IshValueType.Value),
+                    new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Lng, IshValueType.Value),
+                    new IshRequestedField("FISHANNOTSNAPSHOTID", ISHLevel.Lng, IshValueType.Value),
+                    new IshRequestedField("MODIFIED-ON", ISHLevel.Lng, IshValueType.Value)
                 };
 
                 using (TransactionScope transaction = GetTransactionScope())
@@ -603,7 +604,7 @@ namespace Dalvovia.RalreRa.Business
                     AnnotationInformationSet informationSet = GetInformationSet(replyRef, ishFieldsRequested);
                     informationSet.Lock();
 
-                    FillInformationSet(informationSet, ishFieldsRequested, ISHType.AnnotationInfoUnit);
+                    FillInformationSet(informationSet, ishFieldsRequested, ISHType.ISHAnnotation);
 
                     Reply reply = informationSet.Replies.Values.First();
 
@@ -1109,7 +1110,7 @@ namespace Dalvovia.RalreRa.Business
                 throw new VersionIsMandatoryException();
             }
 
-            var selector = new PublicationOutputSelectorService(ISHLevel.Info);
+            var selector = new PublicationOutputSelectorService(ISHLevel.Version);
             StringFilterFieldValue filterFieldValues =
                     CoreFilterFieldValueFactory.GenerateVersionFilterFieldValue(version);
             selector.Filter(out ObjectFilterResultSet resultSet, new UniqueStringList(logicalId), filterFieldValues);
@@ -1162,10 +1163,10 @@ namespace Dalvovia.RalreRa.Business
                     "'FISHPUBVERSION' field value must be provided when 'FISHPUBLOGICALID' is provided.");
             }
 
-            string publicationLogicalId = StringStandard.ConformPublicationOutputId("publicationLogicalId", ishFields["FISHPUBLOGICALID", ISHLevel.Lng].Value);
+            string publicationLogicalId = StringStandard.ConformPublicationOutputId("publicationLogicalId", ishFields["FISHPUBLOGICALID", ISHLevel.Lng].Value, false, false);
 
             IshVersion publicationVersion = VersionParser.ParseVersion("publicationVersion",
-                ishFields["FISHPUBVERSION", ISHLevel.Lng].Value);
+                ishFields["FISHPUBVERSION", ISHLevel.Lng].Value, false, false, false, false);
 
             ValidatePublicationExisting(publicationLogicalId, publicationVersion);
         }
@@ -1288,7 +1289,7 @@ namespace Dalvovia.RalreRa.Business
         }
 
         private static string GetRevisionId(IshFields ishFields) =>
-            StringStandard.ConformElementName("revisionId", ishFields["FISHREVISIONID", ISHLevel.Lng].Value);
+            StringStandard.ConformElementName("revisionId", ishFields["FISHREVISIONID", ISHLevel.Lng].Value, false);
 
         private static AnnotationInformationSet GetInformationSet(
             long replyRef,
@@ -1339,9 +1340,9 @@ namespace Dalvovia.RalreRa.Business
 
         private static Lov GetPossibleTargetStatuses(
             Components.AnnotationObjects.Annotation annotation,
-            ActivityFilter activityFilter = ActivityFilter.AllActivities)
+            ActivityFilter activityFilter = ActivityFilter.None)
         {
-            return WorkflowEngine.Create(TargetStatus.AnnotationStatus).GetPossibleTargetStatuses(
+            return WorkflowEngine.Create(TargetStatus.Annotation).GetPossibleTargetStatuses(
                 annotation,
                 GetUserRoleLabels(),
                 activityFilter);

@@ -76,7 +76,7 @@ namespace Dalvovia.RalreRa.Business
         public string Authenticate(System.Security.Principal.IIdentity identity)
         {
             // Identity-based sign-in is not supported here; every call throws.
-            throw new NotSupportedException();
+            throw new System.NotSupportedException();
         }
 
         public static string GetApplicationName(string authenticationContext)

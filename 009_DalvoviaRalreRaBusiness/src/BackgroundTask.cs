@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Transactions;
+using System.Linq;
 using Dalvovia.RalreRa.Business.BackgroundTasks.Helpers;
 using Dalvovia.RalreRa.Business.Base;
 using Dalvovia.RalreRa.Business.Factories;
 using Dalvovia.RalreRa.Business.Interfaces;
 using Dalvovia.RalreRa.BorderControl;
-using Dalvovia.RalreRa.BorderControl.Action;
 using Dalvovia.RalreRa.BorderControl.BackgroundTask;
 using Dalvovia.RalreRa.BorderControl.Helpers;
 using Dalvovia.RalreRa.BorderControl.Settings;
@@ -17,9 +17,7 @@ using Dalvovia.RalreRa.Components.BackgroundTaskObjects;
 using Dalvovia.RalreRa.Components.Settings.BackgroundTask;
 using Dalvovia.RalreRa.Components.Settings.Extension;
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Extension;
 using Dalvovia.RalreRa.Configuration.Setup.Table;
-using Dalvovia.RalreRa.Configuration.Setup.XML;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.BackgroundTask.Selector;
 using Dalvovia.RalreRa.Core.Helpers;
@@ -34,6 +32,7 @@ using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Logging.Tokens;
 using BackgroundTaskObjects = Dalvovia.RalreRa.Components.BackgroundTaskObjects;
 using LOVValue = Dalvovia.RalreRa.Configuration.LOVValue;
+using Enumerations = Dalvovia.RalreRa.Configuration.Enumerations;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -89,7 +88,7 @@ namespace Dalvovia.RalreRa.Business
             }
         }
 
-        internal long CreateBackgroundTask(IshLovValue eventType, string inputData, ref long progressId, string hashId, DateTime? startAfter = null)
+        internal long CreateBackgroundTask(IshLovValue eventType, string inputData, ref long progressId, string hashId = null, DateTime? startAfter = null)
         {
             // A null or empty string counts as no input, so no data row is stored.
             if (string.IsNullOrEmpty(inputData))
@@ -187,13 +186,13 @@ namespace Dalvovia.RalreRa.Business
                     var extraTableFieldValue = new NumberTableFieldValue(tableDefinition["INPUTDATAID"]);
                     // The input data id column is added only when the requested fields lack it, so
                     // it is never selected twice.
-                    if (!fieldValues.Contains(extraTableFieldValue, Enumerations.ToStringFast(ISHBackgroundTaskLevel.Normal)))
+                    if (!fieldValues.Contains(extraTableFieldValue, Enumerations.ToStringFast(ISHBackgroundTaskLevel.Task)))
                         fieldValues.Add(extraTableFieldValue);
                 }
 
                 var filterFieldValues = new FilterTableFieldValues();
                 // Matches exactly one task id.
-                filterFieldValues.Add(new NumberFilterTableFieldValue(tableDefinition["TASKID"], new UniqueStringList(taskId.ToString(System.Globalization.CultureInfo.CurrentCulture)), FilterFieldValueOperator.IsEqual));
+                filterFieldValues.Add(new NumberFilterTableFieldValue(tableDefinition["TASKID"], new UniqueStringList(taskId.ToString(System.Globalization.CultureInfo.CurrentCulture)), FilterFieldValueOperator.Equal));
                 var backgroundTaskSelector = new BackgroundTaskSelector(backgroundTaskLevel);
 
                 var results = new BackgroundTaskObjects.BackgroundTasks();
@@ -237,13 +236,13 @@ namespace Dalvovia.RalreRa.Business
                 var backgroundTaskLevel = RequestedLevelFactory.Calculate(requestedMetadata, metadataFilter);
 
                 AddModifiedSinceFilter(modifiedSince, metadataFilter);
-                if (userFilter != UserFilter.None)
+                if (userFilter != UserFilter.All)
                 {
                     var userIdentifierList = new UniqueStringList();
                     // Any UserFilter value other than None limits results to tasks of the
                     // signed-in user.
                     userIdentifierList.Add(Authorization.Current.UserCardId.ToString(System.Globalization.CultureInfo.CurrentCulture));
-                    var userFilterField = new IshBackgroundTaskFilterField("USERID", ISHBackgroundTaskLevel.Normal, FilterFieldValueOperator.IsEqual, userIdentifierList);
+                    var userFilterField = new IshBackgroundTaskFilterField("USERID", ISHBackgroundTaskLevel.Task, FilterFieldValueOperator.Equal, userIdentifierList);
                     metadataFilter.Add(userFilterField);
                 }
 
@@ -316,7 +315,7 @@ namespace Dalvovia.RalreRa.Business
             // The date is formatted in the signed-in user's input format as local time. The filter
             // keeps tasks modified at or after that moment.
             UniqueStringList values = new UniqueStringList { IshConverter.ToString(modifiedSince, Authorization.Current.InputDateTimeFormat, DateTimeKind.Local) };
-            IshBackgroundTaskFilterField modificationDateFilter = new IshBackgroundTaskFilterField("MODIFICATIONDATE", ISHBackgroundTaskLevel.Normal, FilterFieldValueOperator.IsGreatOrEqual, values);
+            IshBackgroundTaskFilterField modificationDateFilter = new IshBackgroundTaskFilterField("MODIFICATIONDATE", ISHBackgroundTaskLevel.Task, FilterFieldValueOperator.GreaterThanOrEqual, values);
             metadataFilter.Add(modificationDateFilter);
         }
 
@@ -328,12 +327,12 @@ namespace Dalvovia.RalreRa.Business
         /// </summary>
         internal override IshTypeDefinition GetIshTypeDefinition(ISHType ishType, MetadataBindings metadataBindings, bool enableSmartTagging)
         {
-            if (ishType != ISHType.BackgroundTask)
+            if (ishType != ISHType.ISHBackgroundTask)
             {
                 throw new Dalvovia.Utilities.Common.Exceptions.NotImplementedException("IshType definition is not applicable to type " + GetType().Name);
             }
             var config = ProjectConfiguration.Current;
-            var retVal = new IshTypeDefinition(new IshTableType(ISHType.BackgroundTask, config));
+            var retVal = new IshTypeDefinition(new IshTableType(ISHType.ISHBackgroundTask, config));
             var tableSetup = config.TableSetup;
             List<string> systemFieldsCreate = InitializeSystemFields(crudMode.Create);
             List<string> systemFieldsWrite = InitializeSystemFields(crudMode.Update);
@@ -341,13 +340,13 @@ namespace Dalvovia.RalreRa.Business
             // not changed afterwards.
             List<string> sharedInOverview = new List<string>() { "HASHID", "PROGRESSID", "TRACKINGID", "INPUTDATAID", "OUTPUTDATAID", "OUTPUT", "ERROR" };
             List<string> identifierFields = new List<string> { "TASKID" };
-            foreach (ColumnDefinition column in tableSetup.GetTableDefinition(ISHBackgroundTaskLevel.Normal))
+            foreach (ColumnDefinition column in tableSetup.GetTableDefinition(ISHBackgroundTaskLevel.Task))
             {
                 bool create = !systemFieldsCreate.Contains(column.Name);
                 bool update = !systemFieldsWrite.Contains(column.Name);
                 bool identifier = identifierFields.Contains(column.Name);
                 bool excludedTypes = !sharedInOverview.Contains(column.Name);
-                retVal.Add(new IshColumnDefinition(column, ISHLevel.BackgroundTaskNormal, create, update, identifier, excludedTypes));
+                retVal.Add(new IshColumnDefinition(column, ISHLevel.BackgroundTask, create, update, identifier, excludedTypes));
             }
             List<string> identifierFieldsHistory = new List<string> { "HISTORYID" };
             foreach (ColumnDefinition column in tableSetup.GetTableDefinition(ISHBackgroundTaskLevel.History))
@@ -427,7 +426,7 @@ namespace Dalvovia.RalreRa.Business
                 string message = "Request \"" + eventType + "\" will be handled synchronously.";
                 // The start is logged with the input attached before execution, so the request is
                 // recorded even if the run throws.
-                eventMonitor.AddEventDetail(progressId, EventLevel.Request, "Request started", message, DetailStatus.Success, EventDataType.Text, inputData);
+                eventMonitor.AddEventDetail(progressId, EventLevel.Request, "Request started", message, DetailStatus.Success, EventDataType.String, inputData);
                 LogService.Info(message);
 
                 // Passes the current authentication context so the task runs for the signed-in
@@ -439,13 +438,13 @@ namespace Dalvovia.RalreRa.Business
                 {
                     message = "Request \"" + eventType + "\" finished successfully.";
                     LogService.Info(message);
-                    eventMonitor.AddEventDetail(progressId, EventLevel.Request, "Request finished", message, DetailStatus.Success, EventDataType.Unknown);
+                    eventMonitor.AddEventDetail(progressId, EventLevel.Request, "Request finished", message, DetailStatus.Success, EventDataType.None);
                 }
                 else
                 {
                     message = $"Request \"{eventType}\" failed: {errorMessage} [errorCode:{errorCode}]";
                     LogService.Error(message);
-                    eventMonitor.AddEventDetail(progressId, EventLevel.Request, "Request failed", message, DetailStatus.Failure, EventDataType.Unknown);
+                    eventMonitor.AddEventDetail(progressId, EventLevel.Request, "Request failed", message, DetailStatus.Failed, EventDataType.None);
                     // The catch below rethrows this exception without logging it again, since the
                     // failure was already logged above.
                     throw new BackgroundTaskException(errorCode, errorMessage);
@@ -563,7 +562,7 @@ namespace Dalvovia.RalreRa.Business
                 }
                 catch (ArgumentOutOfRangeException)
                 {
-                    ResourceId = ExceptionConstants.ResourceIds.NONE;
+                    ResourceId = ExceptionConstants.ResourceIds.NoError;
                 }
             }
             catch (Exception ex)

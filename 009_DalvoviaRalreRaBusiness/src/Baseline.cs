@@ -50,8 +50,11 @@ using Dalvovia.RalreRa.Components.Factories;
 using Dalvovia.RalreRa.Components.PublicationObjects;
 using Dalvovia.RalreRa.Components.Settings.Extension;
 using Dalvovia.RalreRa.Plugins.SDK;
-using Dalvovia.RalreRa.Plugins.SDK.Core.Metadata;
 
+using Dalvovia.Utilities.Names;
+using Dalvovia.RalreRa.Configuration.Common;
+using MetadataBindingHelper = Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers.MetadataBindingHelper;
+using IshValueType = Dalvovia.RalreRa.Configuration.IshValueType;
 namespace Dalvovia.RalreRa.Business {
     /// <summary>
     /// Defines a set of methods to maintain baselines
@@ -138,9 +141,9 @@ namespace Dalvovia.RalreRa.Business {
             try {
                 LogService.MethodEnter(false);
                 #region Validation
-                UserGroup ug = null;
+                Components.UserGroup ug = null;
                 if (!userGroup.IsEmpty()) {
-                    ug = UserGroup.Get(userGroup.LovValue);
+                    ug = Components.UserGroup.Get(userGroup.LovValue);
                     //  Usergroup node level write authorization check if set
                     if (!Authorization.Current.HasWriteAccessOn(ug.CardId)) {
                         throw new UserCannotCreateObjectException(Authorization.Current.UserName, Authorization.Current.UserGroups.ToString(), userGroup.Value, "", "", "CTBASELINE");
@@ -184,7 +187,7 @@ namespace Dalvovia.RalreRa.Business {
             } catch (DalvoviaException tex) {
                 // A predicted duplicate-name error is turned into ObjectAlreadyExistException that
                 // carries the requested name. Every other Dalvovia error is rethrown unchanged.
-                if ((int)tex.ResourceId == (int)Dalvovia.RalreRa.Business.crudError.Create_Predicted_DuplicateObjectName) {
+                if ((int)tex.ResourceId == (int)ExceptionConstants.ResourceIds.ObjectAlreadyExist) {
                     ObjectAlreadyExistException ex = new ObjectAlreadyExistException(tex, baselineName);
                     LogService.ErrorException(null, ex);
                     throw ex;
@@ -239,7 +242,7 @@ namespace Dalvovia.RalreRa.Business {
             BaselineSelector baselineSelector = new BaselineSelector();
             baselineSelector.RetrieveBaselineEntries(out resultSet, sourceBaseline.CardId);
             DateTime now = BlockTimeStampHelper.Get();
-            CardValue user = User.GetCardValue(Authorization.Current.UserCardId);
+            CardValue user = Components.User.GetCardValue(Authorization.Current.UserCardId);
             BaselineContentEntries baselineContentEntries = new BaselineContentEntries();
             foreach (var resultEntry in resultSet) {
                 // Every copied entry gets the current user as author and the same block timestamp
@@ -313,7 +316,7 @@ namespace Dalvovia.RalreRa.Business {
                         populatorService.Fill(informationSet, modifiedFieldSet);
                         // ModifiedOn is set to the block timestamp in UTC after the fill, so the
                         // filled value does not overwrite it.
-                        baseline.SetFieldValue(Dalvovia.RalreRa.Business.Base.BusinessClass.FieldValueFactory.CreateFieldValue(ISHField.ModifiedOn, BlockTimeStampHelper.GetUTC(), baseline));
+                        baseline.SetFieldValue(Dalvovia.RalreRa.Business.Base.BusinessClass.FieldValueFactory.CreateFieldValue(FieldNames.ModifiedOn, BlockTimeStampHelper.GetUTC(), baseline));
                         
                         writePluginEngine.RunPlugins();
 
@@ -362,8 +365,8 @@ namespace Dalvovia.RalreRa.Business {
                     CardTypes cardTypes = CardTypes.Get(baseline.CardType);
                     FieldSet metaDataFieldSet = FieldSetFactory.Generate(ishFields, cardTypes);
                     // Always add modification-on if not provided yet, this is important. Among other things, it ensures the metadata binding with update strategy have a valid new 'ModifiedOn'
-                    if (!ishFields.Exists(ISHField.ModifiedOn, ISHLevel.None)) {
-                        metaDataFieldSet.Add(cardTypes, ISHField.ModifiedOn, true);
+                    if (!ishFields.Exists(FieldNames.ModifiedOn, ISHLevel.None)) {
+                        metaDataFieldSet.Add(cardTypes, FieldNames.ModifiedOn, true);
                     }
                     BaselineContext pluginContext = new BaselineContext(baseline, CurrentAction.SetMetadata);
                     WritePluginEngine writePluginEngine;
@@ -479,7 +482,7 @@ namespace Dalvovia.RalreRa.Business {
                     #region Cook up changes
                     // Freeze all version objects
                     DepositorService depositorService = new DepositorService();
-                    IFieldDefinition releaseLabelFieldDefinition = ProjectConfiguration.Current.GetFieldDefinition(ISHField.FISHRELEASELABEL);
+                    IFieldDefinition releaseLabelFieldDefinition = ProjectConfiguration.Current.GetFieldDefinition(FieldNames.ReferencedFrozenBaselines);
                     // The baseline's card value is appended as a release label to every used
                     // version. Unfreeze removes the same value again.
                     depositorService.AppendValue(componentInformationSet, usedVersionObjects, releaseLabelFieldDefinition, baseline.CardValue);
@@ -487,7 +490,7 @@ namespace Dalvovia.RalreRa.Business {
                     // Inform the baseline it's being frozen
                     LOVValue booleanTrue = (new LOVValueManagement()).GetLOVValue(GetLovDefinition("BOOLEAN").Id, "TRUE", true);
                     FieldSet frozenFileldSet = new FieldSet();
-                    frozenFileldSet.Add(CardTypeElement.Baseline, GetFieldDefinition(ISHField.ModifiedOn), true);
+                    frozenFileldSet.Add(CardTypeElement.Baseline, GetFieldDefinition(FieldNames.ModifiedOn), true);
                     CardTypes frozenCardTypes = CardTypes.Get(baseline.CardType);
                     BaselineContext pluginContext;
                     WritePluginEngine writePluginEngine;
@@ -508,7 +511,7 @@ namespace Dalvovia.RalreRa.Business {
                     populatorService.Fill(informationSet, frozenFileldSet);
                     // FISHLABELRELEASED is set to the TRUE value of the BOOLEAN LOV after the
                     // fill, so the fill cannot overwrite it.
-                    baseline.SetFieldValue(Dalvovia.RalreRa.Business.Base.BusinessClass.FieldValueFactory.CreateFieldValue(ISHField.FISHLABELRELEASED, booleanTrue, baseline));
+                    baseline.SetFieldValue(Dalvovia.RalreRa.Business.Base.BusinessClass.FieldValueFactory.CreateFieldValue(FieldNames.BaselineReleased, booleanTrue, baseline));
 
                     writePluginEngine.RunPlugins();
                     depositorService.Flush(informationSet);
@@ -559,7 +562,7 @@ namespace Dalvovia.RalreRa.Business {
                     #region Determine necessary baseline changes
                     UniqueLongList usedVersionObjects = new UniqueLongList();
                     foreach (IshObjectPublicationOutput publicationObject in publicationObjects) {
-                        string publicationTitle = publicationObject.PublicationObject.Logical.FieldValues[ISHField.FTitle].ToString();
+                        string publicationTitle = publicationObject.PublicationObject.Logical.FieldValues[FieldNames.Title].ToString();
                         string publicationLogVerId = $"{publicationObject.LogicalId}={publicationObject.Version.VersionNumber}";
                         LogService.Info("Baseline \"{0}\" is used by \"{1}\" [{2}]", baselineId, publicationTitle, publicationLogVerId);
                         // Publications with neither a master map nor resources are skipped here.
@@ -596,7 +599,7 @@ namespace Dalvovia.RalreRa.Business {
                     #region Cook up changes
                     // Tell the baseline it's cleaned up by using baseline items
                     FieldSet updateFieldSet = new FieldSet();
-                    updateFieldSet.Add(CardTypeElement.Baseline, GetFieldDefinition(ISHField.ModifiedOn), true);
+                    updateFieldSet.Add(CardTypeElement.Baseline, GetFieldDefinition(FieldNames.ModifiedOn), true);
                     CardTypes cardTypes = CardTypes.Get(baseline.CardType);
                     BaselineContext pluginContext;
                     WritePluginEngine writePluginEngine;
@@ -613,7 +616,7 @@ namespace Dalvovia.RalreRa.Business {
 
                     PopulatorService populatorService = new PopulatorService();
                     populatorService.Fill(informationSet, updateFieldSet);
-                    baseline.SetFieldValue(Dalvovia.RalreRa.Business.Base.BusinessClass.FieldValueFactory.CreateFieldValue(ISHField.ModifiedOn, BlockTimeStampHelper.GetUTC(), baseline));
+                    baseline.SetFieldValue(Dalvovia.RalreRa.Business.Base.BusinessClass.FieldValueFactory.CreateFieldValue(FieldNames.ModifiedOn, BlockTimeStampHelper.GetUTC(), baseline));
 
                     writePluginEngine.RunPlugins();
                     DepositorService depositorService = new DepositorService();
@@ -663,7 +666,7 @@ namespace Dalvovia.RalreRa.Business {
             publicationInformationSet.Lock();
             PopulatorService populatorService = new PopulatorService();
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.PublicationVersion, ISHField.FISHISRELEASED, true);
+            fieldSet.Add(CardTypeElement.CTPUBLICATIONV, FieldNames.PublicationReleased, true);
             populatorService.Fill(publicationInformationSet, fieldSet);
             // A single released publication is enough to stop the unfreeze. Depending on
             // throwException, this either throws or logs and returns false without changing
@@ -696,10 +699,10 @@ namespace Dalvovia.RalreRa.Business {
             DepositorService depositorService = new DepositorService();
             // RemoveValue removes only this baseline's card value from the release labels. Labels
             // from other baselines on the same versions are kept.
-            depositorService.RemoveValue(componentInformationSet, versionIds, ProjectConfiguration.Current.GetFieldDefinition(ISHField.FISHRELEASELABEL), baseline.CardValue);
+            depositorService.RemoveValue(componentInformationSet, versionIds, ProjectConfiguration.Current.GetFieldDefinition(FieldNames.ReferencedFrozenBaselines), baseline.CardValue);
 
             fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.Baseline, ISHField.ModifiedOn, true);
+            fieldSet.Add(CardTypeElement.Baseline, FieldNames.ModifiedOn, true);
             CardTypes cardTypes = CardTypes.Get(baseline.CardType);
 
             BaselineContext baselineContext = new BaselineContext(baseline, CurrentAction.Unfreeze);
@@ -710,7 +713,7 @@ namespace Dalvovia.RalreRa.Business {
             populatorService.Fill(informationSet, fieldSet);
             // FISHLABELRELEASED is set after the fill, so the fill cannot overwrite it. Here it is
             // given as the string "FALSE", whereas Freeze passes the LOV value TRUE.
-            baseline.SetFieldValue(Dalvovia.RalreRa.Business.Base.BusinessClass.FieldValueFactory.CreateFieldValue(ISHField.FISHLABELRELEASED, "FALSE", baseline));
+            baseline.SetFieldValue(Dalvovia.RalreRa.Business.Base.BusinessClass.FieldValueFactory.CreateFieldValue(FieldNames.BaselineReleased, "FALSE", baseline));
 
             writePluginEngine.RunPlugins();
             depositorService.Flush(informationSet);
@@ -729,7 +732,7 @@ namespace Dalvovia.RalreRa.Business {
                 LogService.MethodEnter(false);
                 #region Validation
                 // Either of the two privileges is enough to pass this rule.
-                RequirePrivilegeValidationRule requirePrivilegeValidationRule = new RequirePrivilegeValidationRule(ISHField.VPrivilegeUnreleasePublicationOutput, ISHField.VPrivilegeSystemAdministrator);
+                RequirePrivilegeValidationRule requirePrivilegeValidationRule = new RequirePrivilegeValidationRule(LOVElements.UnreleasePublicationOutput, LOVElements.SystemAdministratorPrivilege);
                 // Baseline unfreeze requires privilege VPRIVILEGEUNRELEASEPUBLICATIONOUTPUT
                 requirePrivilegeValidationRule.Validate(CreateValidationContext(null, true));
 
@@ -770,7 +773,7 @@ namespace Dalvovia.RalreRa.Business {
                 FilterFieldValues filterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
                 // The activity filter is always applied here. Find adds it only when the activity
                 // filter is not None.
-                FilterFieldValue activityFilterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, ISHLevel.None, filterFieldValues, ISHField.FISHBaselineActive);
+                FilterFieldValue activityFilterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, ISHLevel.None, filterFieldValues, FieldNames.BaselineActive);
 
                 ObjectFilterResultSet objectFilterResultSet;
                 baselineSelector.Filter(out objectFilterResultSet, baselineIds, activityFilterFieldValue);
@@ -800,7 +803,7 @@ namespace Dalvovia.RalreRa.Business {
                 FilterFieldValues filterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
                 BaselineSelectorService baselineSelector = new BaselineSelectorService();
                 if (activityFilter != ActivityFilter.None) {//  Add activity filter only when set
-                    FilterFieldValue activityFilterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, ISHLevel.None, filterFieldValues, ISHField.FISHBaselineActive);
+                    FilterFieldValue activityFilterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, ISHLevel.None, filterFieldValues, FieldNames.BaselineActive);
                     // The activity condition is placed in OR-tree index 1 alongside the metadata
                     // filters.
                     filterFieldValues.Add(1, activityFilterFieldValue);//OrTree index 1
@@ -1204,9 +1207,9 @@ namespace Dalvovia.RalreRa.Business {
                     // The out informationSet is reused for the candidate baseline. The
                     // contribution still receives the first baseline object.
                     Dalvovia.RalreRa.Components.BaselineObjects.Baseline extendBaseline = Dalvovia.RalreRa.Components.BaselineObjects.Baseline.Get(extendBaselineId, out informationSet);
-                    // Entries taken from the candidate are marked with ISHCandidateBaseline as
+                    // Entries taken from the candidate are marked with ExpandCandidate as
                     // their source.
-                    baselineContribution = new BaselineContributionByCandidateAndBaseline(BaselineEntrySource.ISHCandidateBaseline, extendBaseline, baseline);
+                    baselineContribution = new BaselineContributionByCandidateAndBaseline(BaselineEntrySource.ExpandCandidate, extendBaseline, baseline);
                 }
                 return ExpandAndComplete(baselineReportConfiguration, baselineContribution, startLogicalIds, startResourceLogicalIds, languages, illustrationLanguages, resourceLanguages, resolutions, level);
             } catch (Exception ex) {
@@ -1244,7 +1247,7 @@ namespace Dalvovia.RalreRa.Business {
                 } else {
                     InformationSet informationSet;
                     Dalvovia.RalreRa.Components.BaselineObjects.Baseline extendBaseline = Dalvovia.RalreRa.Components.BaselineObjects.Baseline.Get(extendBaselineId, out informationSet);
-                    baselineContribution = new BaselineContributionByCandidateAndReport(BaselineEntrySource.ISHCandidateBaseline, extendBaseline, ishBaselineReport.BaselineEntries);
+                    baselineContribution = new BaselineContributionByCandidateAndReport(BaselineEntrySource.ExpandCandidate, extendBaseline, ishBaselineReport.BaselineEntries);
                 }
                 return ExpandAndComplete(baselineReportConfiguration, baselineContribution, startLogicalIds, startResourceLogicalIds, languages, illustrationLanguages, resourceLanguages, resolutions, level);
             } catch (Exception ex) {
@@ -1272,9 +1275,9 @@ namespace Dalvovia.RalreRa.Business {
                 InformationSet informationSet;
                 Dalvovia.RalreRa.Components.BaselineObjects.Baseline extendBaseline = Dalvovia.RalreRa.Components.BaselineObjects.Baseline.Get(extendBaselineId, out informationSet);
 
-                // The entry source is set explicitly to ISHBaseline for entries taken from the
+                // The entry source is set explicitly to ExpandByBaseline for entries taken from the
                 // extending baseline, and nothing is auto-completed.
-                BaselineReportConfiguration baselineReportConfiguration = new BaselineReportConfiguration(ishBaselineReport.BaselineReference, BaselineEntrySource.ISHBaseline, AutoCompleteMode.None);
+                BaselineReportConfiguration baselineReportConfiguration = new BaselineReportConfiguration(ishBaselineReport.BaselineReference, BaselineEntrySource.ExpandByBaseline, AutoCompleteMode.None);
                 BaselineContributionByReportAndBaseline baselineContribution = new BaselineContributionByReportAndBaseline(baselineReportConfiguration.BaselineEntrySource, ishBaselineReport.BaselineEntries, extendBaseline);
                 return ExpandAndComplete(baselineReportConfiguration, baselineContribution, startLogicalIds, startResourceLogicalIds, languages, illustrationLanguages, resourceLanguages, resolutions, level);
             } catch (Exception ex) {
@@ -1302,9 +1305,9 @@ namespace Dalvovia.RalreRa.Business {
                 InformationSet informationSet;
                 Dalvovia.RalreRa.Components.BaselineObjects.Baseline extendBaseline = Dalvovia.RalreRa.Components.BaselineObjects.Baseline.Get(extendBaselineId, out informationSet);
 
-                // Entries taken from the candidate are marked ISHCandidateBaseline, and nothing is
+                // Entries taken from the candidate are marked ExpandCandidate, and nothing is
                 // auto-completed.
-                BaselineReportConfiguration baselineReportConfiguration = new BaselineReportConfiguration(ishBaselineReport.BaselineReference, BaselineEntrySource.ISHCandidateBaseline, AutoCompleteMode.None);
+                BaselineReportConfiguration baselineReportConfiguration = new BaselineReportConfiguration(ishBaselineReport.BaselineReference, BaselineEntrySource.ExpandCandidate, AutoCompleteMode.None);
                 BaselineContributionByReportAndCandidate baselineContribution = new BaselineContributionByReportAndCandidate(baselineReportConfiguration.BaselineEntrySource, ishBaselineReport.BaselineEntries, extendBaseline);
                 return ExpandAndComplete(baselineReportConfiguration, baselineContribution, startLogicalIds, startResourceLogicalIds, languages, illustrationLanguages, resourceLanguages, resolutions, level);
             } catch (Exception ex) {
@@ -1356,7 +1359,7 @@ namespace Dalvovia.RalreRa.Business {
         #region Baseline Private Members - Helper functions
         private static List<string> GetPrivateSystemFields() {
             return new List<string>() {
-                ISHField.ED
+                FieldNames.ElectronicDocument
             };
         }
 
@@ -1370,13 +1373,13 @@ namespace Dalvovia.RalreRa.Business {
             // The released flag, dates, read access and user group are in both the Create and
             // Update lists but not in the Read list, so they are reported as read-only.
             if (crudMode != crudMode.Read) {
-                systemFields.Add(ISHField.FISHLABELRELEASED);
+                systemFields.Add(FieldNames.BaselineReleased);
 
-                systemFields.Add(ISHField.CreatedOn);
-                systemFields.Add(ISHField.ModifiedOn);
+                systemFields.Add(FieldNames.CreatedOn);
+                systemFields.Add(FieldNames.ModifiedOn);
 
-                systemFields.Add(ISHField.ReadAccess);
-                systemFields.Add(ISHField.FUserGroup);
+                systemFields.Add(FieldNames.ReadAccess);
+                systemFields.Add(FieldNames.UserGroups);
             }
             // The private fields are added to every mode's list.
             foreach (string privateField in GetPrivateSystemFields()) {
@@ -1391,8 +1394,8 @@ namespace Dalvovia.RalreRa.Business {
         /// </summary>
         protected override void ValidateOnDeletion(LevelCard card, InformationSet informationSet) {
             IshRequestedFields ishRequestedFields = new IshRequestedFields();
-            ishRequestedFields.Add(new IshRequestedField(ISHField.FTitle, ISHLevel.Logical));
-            ishRequestedFields.Add(new IshRequestedField(ISHField.Version, ISHLevel.Version));
+            ishRequestedFields.Add(new IshRequestedField(FieldNames.Title, ISHLevel.Logical));
+            ishRequestedFields.Add(new IshRequestedField(FieldNames.Version, ISHLevel.Version));
             IshRequestedFields ishFieldsRequestedMetadata = ishRequestedFields;
 
             PublicationOutput publicationOutput = new PublicationOutput();
@@ -1403,7 +1406,7 @@ namespace Dalvovia.RalreRa.Business {
             if (usingBaselines.List.Count > 0) {
                 BaselineStillInUseException baselineStillInUseException = new BaselineStillInUseException(String.Empty);
                 foreach (IshObjectPublicationOutput usingBaseline in usingBaselines.List) {
-                    baselineStillInUseException.RelatedInfo.Add(new RelatedInfoVersion(usingBaseline.IshRef, usingBaseline.IshType.ToStringFast(), usingBaseline.IshFields[ISHField.FTitle, ISHLevel.Logical].FieldValue.ToString(), IshConverter.ToString(usingBaseline.LogicalCardId), IshConverter.ToString(usingBaseline.PublicationObject.Version.CardId), usingBaseline.Version.Version.ToString()));
+                    baselineStillInUseException.RelatedInfo.Add(new RelatedInfoVersion(usingBaseline.IshRef, usingBaseline.IshType.ToStringFast(), usingBaseline.IshFields[FieldNames.Title, ISHLevel.Logical].FieldValue.ToString(), IshConverter.ToString(usingBaseline.LogicalCardId), IshConverter.ToString(usingBaseline.PublicationObject.Version.CardId), usingBaseline.Version.Version.ToString()));
                 }
                 throw baselineStillInUseException;
             }
@@ -1450,39 +1453,39 @@ namespace Dalvovia.RalreRa.Business {
 
         /// <summary>
         /// Maps each entry source to the value stored in the database. A plain source and its
-        /// "Generated" variant become the same "Generated" value. For example, ISHReport and
-        /// ISHReportGenerated are both stored as ISHReportGenerated. ISHUnfrozen is stored
-        /// unchanged, and any other source is stored as Unknown.
+        /// "Save" variant become the same "Save" value. For example, Manual and
+        /// SaveManual are both stored as SaveManual. ISHUnfrozen is stored
+        /// unchanged, and any other source is stored as None.
         /// </summary>
         private LOVValue GetBaselineEntrySourceLovValue(BaselineEntrySource baselineEntrySource) {
             BaselineEntrySource mappedBaselineEntrySource;
             switch (baselineEntrySource) {
-                case BaselineEntrySource.ISHCandidate:
-                case BaselineEntrySource.ISHCandidateGenerated:
-                    mappedBaselineEntrySource = BaselineEntrySource.ISHCandidateGenerated;
+                case BaselineEntrySource.ExpandCandidate:
+                case BaselineEntrySource.SaveCandidate:
+                    mappedBaselineEntrySource = BaselineEntrySource.SaveCandidate;
                     break;
-                case BaselineEntrySource.ISHReport:
-                case BaselineEntrySource.ISHReportGenerated:
-                    mappedBaselineEntrySource = BaselineEntrySource.ISHReportGenerated;
+                case BaselineEntrySource.Manual:
+                case BaselineEntrySource.SaveManual:
+                    mappedBaselineEntrySource = BaselineEntrySource.SaveManual;
                     break;
                 case BaselineEntrySource.ISHCopy:
                 case BaselineEntrySource.ISHCopyGenerated:
                     mappedBaselineEntrySource = BaselineEntrySource.ISHCopyGenerated;
                     break;
-                case BaselineEntrySource.ISHBaseline:
-                case BaselineEntrySource.ISHBaselineGenerated:
-                    mappedBaselineEntrySource = BaselineEntrySource.ISHBaselineGenerated;
+                case BaselineEntrySource.ExpandByBaseline:
+                case BaselineEntrySource.SaveByBaseline:
+                    mappedBaselineEntrySource = BaselineEntrySource.SaveByBaseline;
                     break;
                 case BaselineEntrySource.ISHUnfrozen:
                     mappedBaselineEntrySource = BaselineEntrySource.ISHUnfrozen;
                     break;
                 default:
-                    mappedBaselineEntrySource = BaselineEntrySource.Unknown;
+                    mappedBaselineEntrySource = BaselineEntrySource.None;
                     break;
             }
             LOVValue lovValue;
             // The LOV value is looked up once per mapped source and then cached on this instance.
-            // Because the cache key is the mapped source, ISHCandidate and ISHCandidateGenerated
+            // Because the cache key is the mapped source, ExpandCandidate and SaveCandidate
             // share one lookup and one cached value.
             if (_baselineEntrySourceList.TryGetValue(mappedBaselineEntrySource, out lovValue) == false) { // Value not created yet.
                 LOVValueManagement lovValueManagement = new LOVValueManagement();
@@ -1510,15 +1513,15 @@ namespace Dalvovia.RalreRa.Business {
         /// <returns>Object list of publications</returns>
         private IshObjects GetPublications(Dalvovia.RalreRa.Components.BaselineObjects.Baseline baseline) {
             IshRequestedFields ishRequestedFieldsPublication = new IshRequestedFields();
-            ishRequestedFieldsPublication.Add(new IshRequestedField(ISHField.FTitle, ISHLevel.Logical)); // purely for reporting
+            ishRequestedFieldsPublication.Add(new IshRequestedField(FieldNames.Title, ISHLevel.Logical)); // purely for reporting
             // A publication has a master map, resources or both. Freeze and CleanUp treat
             // "neither" as a special case.
-            ishRequestedFieldsPublication.Add(new IshRequestedField(ISHField.FISHMASTERREF, ISHLevel.Version)); // both optional, but certainly one present
-            ishRequestedFieldsPublication.Add(new IshRequestedField(ISHField.FISHRESOURCES, ISHLevel.Version)); // both optional, but certainly one present
-            ishRequestedFieldsPublication.Add(new IshRequestedField(ISHField.FISHPUBSOURCELANGUAGES, ISHLevel.Version)); // optional, but depending on the publication type may be present or not. Publication reporing don't use it so NA.
-            ishRequestedFieldsPublication.Add(new IshRequestedField(ISHField.FISHREQUIREDRESOLUTIONS, ISHLevel.Version)); // optional, but depending on the publication type may be present or not. Publication reporing don't use it so NA.
-            ishRequestedFieldsPublication.Add(new IshRequestedField(ISHField.Version, ISHLevel.Version)); // for version number in report
-            ishRequestedFieldsPublication.Add(new IshRequestedField(ISHField.FISHBASELINE, ISHLevel.Version));
+            ishRequestedFieldsPublication.Add(new IshRequestedField(FieldNames.Master, ISHLevel.Version)); // both optional, but certainly one present
+            ishRequestedFieldsPublication.Add(new IshRequestedField(FieldNames.Resources, ISHLevel.Version)); // both optional, but certainly one present
+            ishRequestedFieldsPublication.Add(new IshRequestedField(FieldNames.WorkingLanguage, ISHLevel.Version)); // optional, but depending on the publication type may be present or not. Publication reporing don't use it so NA.
+            ishRequestedFieldsPublication.Add(new IshRequestedField(FieldNames.WorkingResolution, ISHLevel.Version)); // optional, but depending on the publication type may be present or not. Publication reporing don't use it so NA.
+            ishRequestedFieldsPublication.Add(new IshRequestedField(FieldNames.Version, ISHLevel.Version)); // for version number in report
+            ishRequestedFieldsPublication.Add(new IshRequestedField(FieldNames.Baseline, ISHLevel.Version));
             IshRequestedFields ishRequestedFields = ishRequestedFieldsPublication;
 
             PublicationOutput publicationOutput = new PublicationOutput();
@@ -1562,7 +1565,7 @@ namespace Dalvovia.RalreRa.Business {
             baselineFreezeReport = new IshBaselineFreezeReport(new IshObjectBaseline(baseline));
             componentInformationSet = new ComponentInformationSet();
             foreach (IshObjectPublicationOutput publicationOutput in publicationObjects) {
-                string publicationTitle = publicationOutput.PublicationObject.Logical.FieldValues[ISHField.FTitle].ToString();
+                string publicationTitle = publicationOutput.PublicationObject.Logical.FieldValues[FieldNames.Title].ToString();
                 string publicationLogVerId = $"{publicationOutput.LogicalId}={publicationOutput.Version.VersionNumber}";
                 LogService.Debug("Baseline \"{0}\" is used by \"{1}\" [{2}]", baseline.Element, publicationTitle, publicationLogVerId);
                 // A publication without a map and without resources stops the whole check with an
@@ -1595,24 +1598,24 @@ namespace Dalvovia.RalreRa.Business {
                     case BaselineProcessedEntryType.Unresolved:
                         RelatedInfoLogical relatedInfoLogical = new RelatedInfoLogical(ishBaselineReportEntry.LogicalId, ishBaselineReportEntry.IshType.ToStringFast());
                         NoVersionSelectedException noVersionSelectedException = new NoVersionSelectedException(ishBaselineReportEntry.LogicalId, relatedInfoLogical);
-                        logObject.Add(new LogEntry(LogType.Error, noVersionSelectedException));
+                        logObject.Add(new LogEntry(LogType.error, noVersionSelectedException));
                         break;
-                    // A missing entry is reported with empty language and resolution.
-                    case BaselineProcessedEntryType.Missing:
+                    // An invalid entry (its object is missing) is reported with empty language and resolution.
+                    case BaselineProcessedEntryType.Invalid:
                         RelatedInfoLanguageIncomplete relatedInfoLanguageIncomplete = new RelatedInfoLanguageIncomplete(ishBaselineReportEntry.LogicalId, ishBaselineReportEntry.IshType.ToStringFast(), ishBaselineReportEntry.VersionNumber, "", "");
                         ObjectMissingException objectMissingException = new ObjectMissingException(ishBaselineReportEntry.LogicalId, ishBaselineReportEntry.VersionNumber, "", "", relatedInfoLanguageIncomplete);
-                        logObject.Add(new LogEntry(LogType.Error, objectMissingException));
+                        logObject.Add(new LogEntry(LogType.error, objectMissingException));
                         break;
                     case BaselineProcessedEntryType.Valid:
                         // Walk through the reportItems to check for missing languages and unfrozen language
                         foreach (BaselineReportItem baselineReportItem in ishBaselineReportEntry.BaselineEntry.ReportItems) {
                             switch (baselineReportItem.BaselineReportItemType) {
-                                case BaselineReportItemType.Missing:
+                                case BaselineReportItemType.MissingItem:
                                     RelatedInfoLanguageIncomplete relatedInfoLanguageIncompleteReport = new RelatedInfoLanguageIncomplete(ishBaselineReportEntry.LogicalId, ishBaselineReportEntry.IshType.ToStringFast(), ishBaselineReportEntry.VersionNumber, baselineReportItem.ReportLanguage, baselineReportItem.ReportResolution);
                                     ObjectMissingException objectMissingExceptionReport = new ObjectMissingException(ishBaselineReportEntry.LogicalId, ishBaselineReportEntry.VersionNumber, baselineReportItem.ReportLanguage, baselineReportItem.ReportResolution, relatedInfoLanguageIncompleteReport);
-                                    logObject.Add(new LogEntry(LogType.Error, objectMissingExceptionReport));
+                                    logObject.Add(new LogEntry(LogType.error, objectMissingExceptionReport));
                                     break;
-                                case BaselineReportItemType.Component:
+                                case BaselineReportItemType.LanguageItem:
                                     BaselineReportLanguageItem baselineReportLanguageItem = (BaselineReportLanguageItem)baselineReportItem;
                                     // A language object that is not in a released status is an
                                     // error. It is still added to the component set, so it counts
@@ -1630,7 +1633,7 @@ namespace Dalvovia.RalreRa.Business {
                                             baselineReportItem.ReportResolution, 
                                             baselineReportLanguageItem.Status);
                                         ObjectNotReleasedException objectNotReleasedException = new ObjectNotReleasedException(ishBaselineReportEntry.LogicalId, ishBaselineReportEntry.VersionNumber, baselineReportItem.ReportLanguage, baselineReportItem.ReportResolution, baselineReportLanguageItem.Status, relatedInfoLanguageWithStatus);
-                                        logObject.Add(new LogEntry(LogType.Error, objectNotReleasedException));
+                                        logObject.Add(new LogEntry(LogType.error, objectNotReleasedException));
                                     }
                                     componentInformationSet.Add(baselineReportLanguageItem.ComponentObject);
                                     break;
@@ -1645,13 +1648,13 @@ namespace Dalvovia.RalreRa.Business {
             // Check hyperlinks, covers DITA/Topic/Illustration Hyperlinks
             CardTypes componentCardTypes = componentInformationSet.GetCardTypes();
             FieldSet serializedFields = new FieldSet();
-            serializedFields.Add(componentCardTypes, ISHField.FISHHYPERLINKS, false);
+            serializedFields.Add(componentCardTypes, FieldNames.Hyperlinks, false);
             // Check variable usage
-            serializedFields.Add(componentCardTypes, ISHField.FISHVARASSIGNED, false);
-            serializedFields.Add(componentCardTypes, ISHField.FISHVARINUSE, false);
+            serializedFields.Add(componentCardTypes, FieldNames.VariableIds, false);
+            serializedFields.Add(componentCardTypes, FieldNames.VariableLinks, false);
             // Check Conref
-            serializedFields.Add(componentCardTypes, ISHField.FISHTARGETS, false);
-            serializedFields.Add(componentCardTypes, ISHField.FISHFRAGMENTLINKS, false);
+            serializedFields.Add(componentCardTypes, FieldNames.TargetIds, false);
+            serializedFields.Add(componentCardTypes, FieldNames.FragmentLinks, false);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(componentInformationSet, serializedFields);
 
@@ -1897,13 +1900,13 @@ namespace Dalvovia.RalreRa.Business {
                 } else {
                     // The latest modes query at language level. Only versions that have a language
                     // matching the filters qualify.
-                    IshVersionNumber version = new IshVersionNumber(VersionKeyword.LatestAvailable);
+                    IshVersionNumber version = new IshVersionNumber(VersionKeyword.Latest);
 
                     DocumentObjectSelectorService documentObjectSelectorService = new DocumentObjectSelectorService(ISHLevel.Lng);
                     if (completeMode == AutoCompleteMode.ISHLatestReleased) {
                         // Latest released adds the Release status filter. Latest available takes
                         // the latest version regardless of status.
-                        NumberFilterFieldValue numberFilterFieldValue = CoreFilterFieldValueFactory.GenerateStatusFilterFieldValue(StatusFilter.Release);
+                        NumberFilterFieldValue numberFilterFieldValue = CoreFilterFieldValueFactory.GenerateStatusFilterFieldValue(StatusFilter.LatestReleasedVersions);
                         documentObjectSelectorService.FilterLatestVersion(out resultSet, missingLogicalIds, cardTypes, version, languageFilter, resolutionFilter, numberFilterFieldValue);
                     } else {
                         documentObjectSelectorService.FilterLatestVersion(out resultSet, missingLogicalIds, cardTypes, version, languageFilter, resolutionFilter, null);
@@ -1916,7 +1919,7 @@ namespace Dalvovia.RalreRa.Business {
                 // Completed entries share one block timestamp for creation and modification, and
                 // have the current user as author.
                 DateTime now = BlockTimeStampHelper.Get();
-                CardValue user = User.GetCardValue(Authorization.Current.UserCardId);
+                CardValue user = Components.User.GetCardValue(Authorization.Current.UserCardId);
                 foreach (ComponentVersionObject versionObject in informationSet.ComponentVersionObjects.Values) {
                     validBaselineEntries.Add(new ValidBaselineEntry(versionObject.LogicalId, versionObject.VersionNumber.ToString(), user, now, now, baselineEntrySource, versionObject.IshType, versionObject.Version.CardId));
                     // Found ids are removed from the caller's missingLogicalIds list, so the list
@@ -2012,7 +2015,7 @@ namespace Dalvovia.RalreRa.Business {
 
         private void AppendLinks(ComponentObject componentObject, ref UniqueStringList nextLevelLogicalIds) {
             try {
-                var textLinks = ((MultiStringFieldValue)componentObject.Language.FieldValues[ISHField.FISHLINKS]).Value;
+                var textLinks = ((MultiStringFieldValue)componentObject.Language.FieldValues[FieldNames.Links]).Value;
                 foreach (string logicalId in textLinks) {
                     // A logical id longer than 255 characters stops the expansion with
                     // LogicalIdTooLongException.
@@ -2029,7 +2032,7 @@ namespace Dalvovia.RalreRa.Business {
 
         private void AppendReusableObjects(ComponentObject componentObject, ref UniqueStringList nextLevelLogicalIds) {
             try {
-                var reusableObjects = ((MultiCardFieldValue)componentObject.Language.FieldValues[ISHField.FISHREUSABLEOBJECTS]).Value;
+                var reusableObjects = ((MultiCardFieldValue)componentObject.Language.FieldValues[FieldNames.ReusableObjects]).Value;
                 foreach (CardValue cardValue in reusableObjects) {
                     nextLevelLogicalIds.Add(cardValue.Element);
                 }
@@ -2041,7 +2044,7 @@ namespace Dalvovia.RalreRa.Business {
 
         private void AppendIllustrations(ComponentObject componentObject, ref UniqueStringList illustrationLogicalIds) {
             try {
-                MultiStringFieldValue listStrings = (MultiStringFieldValue)componentObject.Language.FieldValues[ISHField.FISHIMAGELINKS];
+                MultiStringFieldValue listStrings = (MultiStringFieldValue)componentObject.Language.FieldValues[FieldNames.ImageLinks];
                 foreach (string logicalId in listStrings) {
                     // Image links have the same 255-character limit as text links.
                     if (logicalId.Length > 255) {
@@ -2059,7 +2062,7 @@ namespace Dalvovia.RalreRa.Business {
             UniqueStringList illustrationCandidatesLogicalIds = new UniqueStringList();
             if (validBaselineEntries.Count > 0) {
                 foreach (ValidBaselineEntry validBaselineEntry in validBaselineEntries) {
-                    if (validBaselineEntry.IshType == ISHType.CT_ILLUSTRATION) {
+                    if (validBaselineEntry.IshType == ISHType.ISHIllustration) {
                         illustrationCandidatesLogicalIds.Add(validBaselineEntry.LogicalId);
                     }
                 }
@@ -2104,7 +2107,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="ishFields">Metadata requested by clients</param>
         private void FillInformationSet(ref InformationSet informationSet, IshRequestedFields ishFields) {
             // The field set is generated for CT_BASELINE.
-            FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.CT_BASELINE, true);
+            FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHBaseline, true);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(informationSet, fieldSet);
         }

@@ -69,20 +69,20 @@ namespace Dalvovia.RalreRa.Business {
       public BaselineReportConfiguration(string baselineReference, Baseline.AutoCompleteMode autoCompleteMode) {
          BaselineReference = baselineReference;
          AutoCompleteMode = autoCompleteMode;
-         // The entry source follows from the auto complete mode: None maps to Undefined, and each
+         // The entry source follows from the auto complete mode: None maps to ExpandNone, and each
          // ISH mode maps to its matching version source.
          switch (AutoCompleteMode) {
             case (Baseline.AutoCompleteMode.None):
-               BaselineEntrySource = BaselineEntrySource.Undefined;
+               BaselineEntrySource = BaselineEntrySource.ExpandNone;
                break;
             case (Baseline.AutoCompleteMode.ISHFirstVersion):
-               BaselineEntrySource = BaselineEntrySource.ISHFirstVersion;
+               BaselineEntrySource = BaselineEntrySource.ExpandFirstVersion;
                break;
             case (Baseline.AutoCompleteMode.ISHLatestAvailable):
-               BaselineEntrySource = BaselineEntrySource.ISHLatestAvailableVersion;
+               BaselineEntrySource = BaselineEntrySource.ExpandLatestAvailable;
                break;
             case (Baseline.AutoCompleteMode.ISHLatestReleased):
-               BaselineEntrySource = BaselineEntrySource.ISHLatestReleasedVersion;
+               BaselineEntrySource = BaselineEntrySource.ExpandLatestReleased;
                break;
             // Any mode value not listed, such as a new enum member or a cast integer, stops
             // construction here instead of leaving the entry source unset.
@@ -145,19 +145,19 @@ namespace Dalvovia.RalreRa.Business {
          _nonIllustrationCardTypes = new Dictionary<ISHLevel, CardTypes>();
          // Illustrations get a single card type per level, so they are kept apart from the five
          // non-illustration card types of that level.
-         AppendCardTypes(ref _illustrationCardTypes, ISHLevel.Module, new CardTypeElement[] { CardTypeElement.IllustrationModule });
-         AppendCardTypes(ref _illustrationCardTypes, ISHLevel.Map, new CardTypeElement[] { CardTypeElement.IllustrationMap });
-         AppendCardTypes(ref _illustrationCardTypes, ISHLevel.Publication, new CardTypeElement[] { CardTypeElement.IllustrationPublication });
+         AppendCardTypes(ref _illustrationCardTypes, ISHLevel.Logical, new CardTypeElement[] { CardTypeElement.CTIMG });
+         AppendCardTypes(ref _illustrationCardTypes, ISHLevel.Version, new CardTypeElement[] { CardTypeElement.CTIMGV });
+         AppendCardTypes(ref _illustrationCardTypes, ISHLevel.Language, new CardTypeElement[] { CardTypeElement.CTIMGL });
 
-         AppendCardTypes(ref _nonIllustrationCardTypes, ISHLevel.Module, new CardTypeElement[] { CardTypeElement.ReusableObject, CardTypeElement.Module, CardTypeElement.ModuleFolder, CardTypeElement.ModuleExternalContent, CardTypeElement.ModuleGraphic });
-         AppendCardTypes(ref _nonIllustrationCardTypes, ISHLevel.Map, new CardTypeElement[] { CardTypeElement.ReusableMap, CardTypeElement.Map, CardTypeElement.MapFolder, CardTypeElement.MapExternalContent, CardTypeElement.MapGraphic });
-         AppendCardTypes(ref _nonIllustrationCardTypes, ISHLevel.Publication, new CardTypeElement[] { CardTypeElement.ReusablePublication, CardTypeElement.Publication, CardTypeElement.PublicationFolder, CardTypeElement.PublicationExternalContent, CardTypeElement.PublicationGraphic });
+         AppendCardTypes(ref _nonIllustrationCardTypes, ISHLevel.Logical, new CardTypeElement[] { CardTypeElement.CTREUSEOBJ, CardTypeElement.CTMAP, CardTypeElement.CTMASTER, CardTypeElement.CTLIB, CardTypeElement.CTTEMPLATE });
+         AppendCardTypes(ref _nonIllustrationCardTypes, ISHLevel.Version, new CardTypeElement[] { CardTypeElement.CTREUSEOBJV, CardTypeElement.CTMAPV, CardTypeElement.CTMASTERV, CardTypeElement.CTLIBV, CardTypeElement.CTTEMPLATEV });
+         AppendCardTypes(ref _nonIllustrationCardTypes, ISHLevel.Language, new CardTypeElement[] { CardTypeElement.CTREUSEOBJL, CardTypeElement.CTMAPL, CardTypeElement.CTMASTERL, CardTypeElement.CTLIBL, CardTypeElement.CTTEMPLATEL });
 
          // The combined list per level is the illustration card type followed by that level's
          // non-illustration ones, so it must be kept in step with the two separate lists.
-         AppendCardTypes(ref _cardTypes, ISHLevel.Module, new CardTypeElement[] { CardTypeElement.IllustrationModule, CardTypeElement.ReusableObject, CardTypeElement.Module, CardTypeElement.ModuleFolder, CardTypeElement.ModuleExternalContent, CardTypeElement.ModuleGraphic });
-         AppendCardTypes(ref _cardTypes, ISHLevel.Map, new CardTypeElement[] { CardTypeElement.IllustrationMap, CardTypeElement.ReusableMap, CardTypeElement.Map, CardTypeElement.MapFolder, CardTypeElement.MapExternalContent, CardTypeElement.MapGraphic });
-         AppendCardTypes(ref _cardTypes, ISHLevel.Publication, new CardTypeElement[] { CardTypeElement.IllustrationPublication, CardTypeElement.ReusablePublication, CardTypeElement.Publication, CardTypeElement.PublicationFolder, CardTypeElement.PublicationExternalContent, CardTypeElement.PublicationGraphic });
+         AppendCardTypes(ref _cardTypes, ISHLevel.Logical, new CardTypeElement[] { CardTypeElement.CTIMG, CardTypeElement.CTREUSEOBJ, CardTypeElement.CTMAP, CardTypeElement.CTMASTER, CardTypeElement.CTLIB, CardTypeElement.CTTEMPLATE });
+         AppendCardTypes(ref _cardTypes, ISHLevel.Version, new CardTypeElement[] { CardTypeElement.CTIMGV, CardTypeElement.CTREUSEOBJV, CardTypeElement.CTMAPV, CardTypeElement.CTMASTERV, CardTypeElement.CTLIBV, CardTypeElement.CTTEMPLATEV });
+         AppendCardTypes(ref _cardTypes, ISHLevel.Language, new CardTypeElement[] { CardTypeElement.CTIMGL, CardTypeElement.CTREUSEOBJL, CardTypeElement.CTMAPL, CardTypeElement.CTMASTERL, CardTypeElement.CTLIBL, CardTypeElement.CTTEMPLATEL });
       }
 
       /// <summary>
@@ -184,7 +184,7 @@ namespace Dalvovia.RalreRa.Business {
       private void InitializeFieldSets() {
          // Only publication-level card types feed the field sets; the module and map lists are not
          // used for the report fields.
-         var illustrationCardTypes = GetIllustrationCardTypes(ISHLevel.Publication);
+         var illustrationCardTypes = GetIllustrationCardTypes(ISHLevel.Language);
          _illustrationBaselineReportItemFieldSet = new FieldSet();
          // Illustrations get only language and status fields, since the link fields below apply to
          // non-illustration content.
@@ -192,7 +192,7 @@ namespace Dalvovia.RalreRa.Business {
          _illustrationBaselineReportItemFieldSet.Add(illustrationCardTypes, "FISHSTATUSTYPE", false);
          _illustrationBaselineReportItemFieldSet.Add(illustrationCardTypes, "FSTATUS", false);
 
-         var nonIllustrationCardTypes = GetNonIllustrationCardTypes(ISHLevel.Publication);
+         var nonIllustrationCardTypes = GetNonIllustrationCardTypes(ISHLevel.Language);
          _nonIllustrationBaselineReportItemFieldSet = new FieldSet();
          _nonIllustrationBaselineReportItemFieldSet.Add(nonIllustrationCardTypes, "DOC-LANGUAGE", false);
          _nonIllustrationBaselineReportItemFieldSet.Add(nonIllustrationCardTypes, "FISHSTATUSTYPE", false);

@@ -10,8 +10,6 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Setup;
 using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Base;
-using Dalvovia.RalreRa.BorderControl.Collections;
-using Dalvovia.RalreRa.BorderControl.Interfaces;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.IshObject;
 using Dalvovia.RalreRa.Business.Factories;
@@ -20,12 +18,10 @@ using Dalvovia.RalreRa.Business.Interfaces;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
 using Dalvovia.RalreRa.Components.ComponentObjects;
 using Dalvovia.RalreRa.Components.Factories;
-using Dalvovia.RalreRa.Business.ActionEngine;
-using Dalvovia.RalreRa.Business.Constants;
 using Dalvovia.RalreRa.Components;
 using Dalvovia.RalreRa.BorderControl.Factories;
-using Type = Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup.Type;
 using System.Diagnostics.CodeAnalysis;
+using CardTypeSetup = Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -48,7 +44,7 @@ namespace Dalvovia.RalreRa.Business
 			{
 				LogService.MethodEnter(false);
 				CardTypeSetup.CardTypes coreCardtypes = GetCardTypes(ishTypeFilter);
-				if (statusFilter != StatusFilter.AllWorkinprogressObjects)
+				if (statusFilter != StatusFilter.NoStatusFilter)
 				{
 					// The status condition goes into the caller's filter collection before
 					// GenerateFilterFieldValues runs, so it ends up in filterFieldValues and is
@@ -194,7 +190,7 @@ namespace Dalvovia.RalreRa.Business
 				NumberFilterFieldValue statusFFV = null;
 				// For AllWorkinprogressObjects statusFFV stays null, and the status slot passes no
 				// condition to the selector.
-				if (statusFilter != StatusFilter.AllWorkinprogressObjects)
+				if (statusFilter != StatusFilter.NoStatusFilter)
 				{
 					statusFFV = CoreFilterFieldValueFactory.GenerateStatusFilterFieldValue(statusFilter);
 				}
@@ -251,7 +247,7 @@ namespace Dalvovia.RalreRa.Business
 			{
 				LogService.MethodEnter(false);
 
-				if (statusFilter != StatusFilter.AllWorkinprogressObjects)
+				if (statusFilter != StatusFilter.NoStatusFilter)
 				{
 					// The status condition goes into the caller's filter collection before filter
 					// values are generated and the level is calculated. AllWorkinprogressObjects
@@ -623,7 +619,7 @@ namespace Dalvovia.RalreRa.Business
 
 				// The status condition is added before RetrieveComponents, so it is part of the
 				// filter applied there.
-				if (statusFilter != StatusFilter.AllWorkinprogressObjects)
+				if (statusFilter != StatusFilter.NoStatusFilter)
 				{
 					ishFieldsMetadataFilter.Add(IshFilterFieldFactory.ToIshFilterField(statusFilter));
 				}

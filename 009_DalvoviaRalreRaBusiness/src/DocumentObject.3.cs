@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.Factories;
@@ -17,20 +18,18 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.Exceptions;
 using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
-using Dalvovia.RalreRa.Core.Populator.SortKey;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
-using Dalvovia.RalreRa.Core.Utilities.DebugDiagnostic;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.ConditionFilter;
 using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Logging.Tokens;
+using Revision = Dalvovia.RalreRa.Components.ComponentObjects.Revision;
 
 namespace Dalvovia.RalreRa.Business {
     /// <summary>
@@ -48,11 +47,11 @@ namespace Dalvovia.RalreRa.Business {
         public IshObjects RetrieveObjects(UniqueLongList lngRefs, string xmlProductDefinition, IshRequestedFields ishFieldsRequestedMetadata) {
             try {
                 BusinessClass.LogService.MethodEnter();
-                DocumentObjectSelectorService selectorDocumentObject = new DocumentObjectSelectorService(ISHLevel.L1RD);
-                // This overload selects by L1 references with NoDocumentRelations. The string
+                DocumentObjectSelectorService selectorDocumentObject = new DocumentObjectSelectorService(ISHLevel.Revision);
+                // This overload selects by language card references with DocumentRelations.None. The string
                 // overload selects by revision ids with DocumentObjectReusableObjects instead, so
                 // the two can return different related data for the same object.
-                selectorDocumentObject.Filter(out RevisionObjectFilterResultSet revisionObjectFilterResultSet, lngRefs, ISHLevel.L1R, DocumentRelations.NoDocumentRelations);
+                selectorDocumentObject.Filter(out RevisionObjectFilterResultSet revisionObjectFilterResultSet, lngRefs, ISHLevel.Language, DocumentRelations.None);
                 ComponentInformationSet componentInformationSet = InformationSetFactory.GenerateComponentInformationSet(revisionObjectFilterResultSet);
                 componentInformationSet.FillEDTInformation();
                 FieldSet fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, componentInformationSet.GetCardTypes(), false);
@@ -80,9 +79,9 @@ namespace Dalvovia.RalreRa.Business {
         public IshObjects RetrieveObjects(UniqueStringList revisionIds, string xmlProductDefinition, IshRequestedFields ishFieldsRequestedMetadata) {
             try {
                 BusinessClass.LogService.MethodEnter();
-                DocumentObjectSelectorService selectorDocumentObject = new DocumentObjectSelectorService(ISHLevel.L1RD);
+                DocumentObjectSelectorService selectorDocumentObject = new DocumentObjectSelectorService(ISHLevel.Revision);
                 // This overload selects by revision ids and asks for DocumentObjectReusableObjects
-                // relations, unlike the lngRef overload, which uses NoDocumentRelations.
+                // relations, unlike the lngRef overload, which uses DocumentRelations.None.
                 selectorDocumentObject.Filter(out RevisionObjectFilterResultSet revisionObjectFilterResultSet, revisionIds, DocumentRelations.DocumentObjectReusableObjects);
                 ComponentInformationSet componentInformationSet = InformationSetFactory.GenerateComponentInformationSet(revisionObjectFilterResultSet);
                 componentInformationSet.FillEDTInformation();
@@ -123,7 +122,7 @@ namespace Dalvovia.RalreRa.Business {
                 ComponentObject componentObject=ComponentObject.Get(lngRef,cardtypes, out ComponentInformationSet componentInformationSet);
                 FieldSet fieldset = new FieldSet();
                 // Collect all links stored over FISHLINKS, FISHIMAGELINKS and FISHREUSABLEOBJECTS
-                if (linkType == IshLinkType.Normal || linkType == IshLinkType.All) {
+                if (linkType == IshLinkType.ContentLink || linkType == IshLinkType.All) {
                     fieldset.Add(componentObject.Language.CardTypeElement, "FISHLINKS", false);
                     fieldset.Add(componentObject.Language.CardTypeElement, "FISHIMAGELINKS", false);
                     fieldset.Add(componentObject.Language.CardTypeElement, "FISHREUSABLEOBJECTS", false);
@@ -135,7 +134,7 @@ namespace Dalvovia.RalreRa.Business {
                 }
                 UniqueStringList uniqueStringList = new UniqueStringList();
                 // The fieldset only has an entry for the language card type when linkType is
-                // Normal, HyperLink or All. Any other link type adds no fields, so the method
+                // ContentLink, HyperLink or All. Any other link type adds no fields, so the method
                 // returns an empty list without running the populator.
                 if (!fieldset.TryGetValue(componentObject.Language.CardTypeElement, out CardTypeDefinition cardtypedefinitionLanguage)) {
                     return uniqueStringList.ToList();
@@ -167,11 +166,11 @@ namespace Dalvovia.RalreRa.Business {
                             // result.
                             switch (fielddef.Type) {
                                 case FieldType.LOV:
-                                    fieldvaluecollection = fieldvalue.ToStringList(IshValueType.FISHLOV, resolve: true, valueMatcherOptions: false);
+                                    fieldvaluecollection = fieldvalue.ToStringList(IshValueType.FISHLOV, true, false);
                                     break;
                                 case FieldType.MultiReference:
                                 case FieldType.Reference:
-                                    fieldvaluecollection = fieldvalue.ToStringList(IshValueType.FISHPUBLICATION_LOGICALID, resolve: true, valueMatcherOptions: false);
+                                    fieldvaluecollection = fieldvalue.ToStringList(IshValueType.FISHPUBLICATION_LOGICALID, true, false);
                                     break;
                                 default:
                                     //do nothing
@@ -250,9 +249,9 @@ namespace Dalvovia.RalreRa.Business {
             try {
                 BusinessClass.LogService.MethodEnter();
 
-                // All lookups in this method run at the L1R level, both the selector and the
+                // All lookups in this method run at the Language level, both the selector and the
                 // FISHCONDITIONS filter.
-                ISHLevel requestedISHLevel = ISHLevel.L1R;
+                ISHLevel requestedISHLevel = ISHLevel.Language;
                 CardTypes cardtypes;
                 // An empty type filter means all document card types, including reusable objects.
                 if (ishTypeFilter.Count == 0) {
@@ -263,7 +262,7 @@ namespace Dalvovia.RalreRa.Business {
                         cardtypes.Add(ishType.CardType);
                     }
                 }
-                if (statusFilter != StatusFilter.Any) {
+                if (statusFilter != StatusFilter.NoStatusFilter) {
                     // This adds the status filter to the caller's ishFieldsMetadataFilter
                     // instance, so the caller sees the extra entry afterwards. It has to happen
                     // before GenerateFilterFieldValues below, or the status would not be part of
@@ -280,14 +279,14 @@ namespace Dalvovia.RalreRa.Business {
                 // operator.
                 if (conditionValue == string.Empty) {
                     conditionExpression += "%";
-                    // FISHCONDITIONS is filtered at L1R, the same level the selector below is
+                    // FISHCONDITIONS is filtered at Language level, the same level the selector below is
                     // created with.
-                    filterFieldValueConditions = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHCONDITIONS", ISHLevel.L1R, conditionExpression, FilterFieldValueOperator.Singular);
+                    filterFieldValueConditions = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHCONDITIONS", ISHLevel.Language, conditionExpression, FilterFieldValueOperator.Equal);
                 } else {
                     conditionExpression += conditionValue;
                     // A non-empty value must match the whole stored "name:value" pair. For example
                     // ("Platform", "Windows") gives "Platform:Windows" with Equal.
-                    filterFieldValueConditions = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHCONDITIONS", ISHLevel.L1R, conditionExpression, FilterFieldValueOperator.Equal);
+                    filterFieldValueConditions = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHCONDITIONS", ISHLevel.Language, conditionExpression, FilterFieldValueOperator.Equal);
                 }
                 DocumentObjectSelectorService selectorDocumentObject = new DocumentObjectSelectorService(requestedISHLevel);
                 // The initial selection uses only the starting values pulled out above plus the
@@ -318,7 +317,7 @@ namespace Dalvovia.RalreRa.Business {
         public IshObjects ContainingVariable(string variable, UniqueList<IshType> ishTypeFilter, StatusFilter statusFilter, IshFilterFields ishFieldsMetadataFilter, IshRequestedFields ishFieldsRequestedMetadata) {
             try {
                 BusinessClass.LogService.MethodEnter();
-                ISHLevel requestedISHLevel = ISHLevel.L1R;
+                ISHLevel requestedISHLevel = ISHLevel.Language;
                 CardTypes cardtypes;
                 // An empty type filter means all document card types, including reusable objects.
                 if (ishTypeFilter.Count == 0) {
@@ -329,7 +328,7 @@ namespace Dalvovia.RalreRa.Business {
                         cardtypes.Add(ishType.CardType);
                     }
                 }
-                if (statusFilter != StatusFilter.Any) {
+                if (statusFilter != StatusFilter.NoStatusFilter) {
                     // This adds the status filter to the caller's ishFieldsMetadataFilter
                     // instance. It has to happen before GenerateFilterFieldValues, or the status
                     // filter would be left out.
@@ -339,7 +338,7 @@ namespace Dalvovia.RalreRa.Business {
                 GetStartingFilterValues(filterFieldValues, out StringFilterFieldValue filterFieldValueStatusId, out StringFilterFieldValue filterFieldValueQuery, out LOVFilterFieldValue filterValueLovValueTruncationReasonId, out LOVFilterFieldValue filterValueLovValueChangeStateReasonId, out NumberFilterFieldValue filterValueNewVersion, out FilterFieldValue filterFieldValuesFolderAware);
                 // The variable must match FISHVARINUSE exactly, because the Equal operator is used
                 // and no wildcard is added.
-                StringFilterFieldValue filterFieldValueConditionsInUse = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHVARINUSE", ISHLevel.L1R, variable, FilterFieldValueOperator.Equal);
+                StringFilterFieldValue filterFieldValueConditionsInUse = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHVARINUSE", ISHLevel.Language, variable, FilterFieldValueOperator.Equal);
                 DocumentObjectSelectorService selectorDocumentObject = new DocumentObjectSelectorService(requestedISHLevel);
                 selectorDocumentObject.Filter(out ObjectFilterResultSet objectFilterResultSet, cardtypes, filterFieldValueStatusId, filterFieldValueQuery, filterValueLovValueTruncationReasonId, filterValueLovValueChangeStateReasonId, filterValueNewVersion, filterFieldValueConditionsInUse);
                 // Refine narrows the initial selection with the full set of metadata filters.
@@ -371,7 +370,7 @@ namespace Dalvovia.RalreRa.Business {
                 ComponentLogical componentLogical = ComponentLogical.Get(logicalId, cardtypes, out _);
                 // Parents are searched over all statuses with no metadata filter and no requested
                 // metadata fields.
-                return ContainingLogicalId(componentLogical.Id, componentLogical, linkType, cardtypes, StatusFilter.Any, new IshFilterFields(), new IshRequestedFields());
+                return ContainingLogicalId(componentLogical.Id, componentLogical, linkType, cardtypes, StatusFilter.NoStatusFilter, new IshFilterFields(), new IshRequestedFields());
             } catch (Exception ex) {
                 BusinessClass.LogService.ErrorException(null, ex);
                 throw;
@@ -393,7 +392,7 @@ namespace Dalvovia.RalreRa.Business {
                 ComponentLogical componentLogical = ComponentObject.Get(lngRef, cardtypes, out _).Logical;
                 // The search uses all statuses, no metadata filter and no requested fields, the
                 // same as the logicalId overload.
-                return ContainingLogicalId(componentLogical.Id, componentLogical, linkType, cardtypes, StatusFilter.Any, new IshFilterFields(), new IshRequestedFields());
+                return ContainingLogicalId(componentLogical.Id, componentLogical, linkType, cardtypes, StatusFilter.NoStatusFilter, new IshFilterFields(), new IshRequestedFields());
             } catch (Exception ex) {
                 BusinessClass.LogService.ErrorException(null, ex);
                 throw;
@@ -443,7 +442,7 @@ namespace Dalvovia.RalreRa.Business {
                 // Reusable objects are excluded here, so logical ids of that type do not resolve
                 // and are left out of the result.
                 CardTypes cardtypes = GetCardTypes(false);
-                DocumentObjectSelectorService documentObjectSelectorService = new DocumentObjectSelectorService(ISHLevel.L1L);
+                DocumentObjectSelectorService documentObjectSelectorService = new DocumentObjectSelectorService(ISHLevel.Logical);
                 documentObjectSelectorService.Filter(out ObjectFilterResultSet objectFilterResultSet, logicalIds, cardtypes);
                 ComponentInformationSet informationSet = InformationSetFactory.GenerateComponentInformationSet(objectFilterResultSet);
                 // With no matching logicals the method returns an empty location object, and no
@@ -452,8 +451,8 @@ namespace Dalvovia.RalreRa.Business {
                     return new IshObjectsFolderLocation();
                 }
                 // The documents' level cards are matched against the folders' FDOCUMENTS field at
-                // L0F, which finds the folders that hold them.
-                CardFilterFieldValue filterFieldValueLevelcards = (CardFilterFieldValue)CoreFilterFieldValueFactory.GenerateCardFilter("FDOCUMENTS", ISHLevel.L0F, informationSet.LevelCards);
+                // None level, which finds the folders that hold them.
+                CardFilterFieldValue filterFieldValueLevelcards = (CardFilterFieldValue)CoreFilterFieldValueFactory.GenerateCardFilter("FDOCUMENTS", ISHLevel.None, informationSet.LevelCards);
                 // cardTypes holds the folder card types and cardtypes the document card types; the
                 // names differ only by case. Swapping them would request FISHFOLDERPATH for the
                 // wrong card types.
@@ -492,7 +491,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="resolution">resolution in cleartext</param>
         /// <param name="activityFilter">Configured activitylist (default 0) or custom activityList</param>
         /// <returns>Collection of status ids</returns>
-        public IshLovs GetPossibleTargetStatuses(string logicalId, ref IshVersion ishVersion, IshLovValue language, IshLovValue resolution, ActivityFilter activityFilter = ActivityFilter.Configured) {
+        public IshLovs GetPossibleTargetStatuses(string logicalId, ref IshVersion ishVersion, IshLovValue language, IshLovValue resolution, ActivityFilter activityFilter = ActivityFilter.None) {
             try {
                 // ishVersion is passed by ref and may hold a different version after selection, so
                 // the caller sees the version that was actually used. This overload includes
@@ -512,7 +511,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="lngRef">L1 reference.  Deliberate reference instead of logicalid.base</param>
         /// <param name="activityFilter">Configured activitylist (default 0) or custom activityList</param>
         /// <returns>Collection of status ids</returns>
-        public IshLovs GetPossibleTargetStatuses(long lngRef, ActivityFilter activityFilter = ActivityFilter.Configured) {
+        public IshLovs GetPossibleTargetStatuses(long lngRef, ActivityFilter activityFilter = ActivityFilter.None) {
             try {
                 // Unlike the logicalId overload, this one excludes reusable objects, so an L1
                 // reference of that type does not resolve here.
@@ -532,15 +531,15 @@ namespace Dalvovia.RalreRa.Business {
         /// </summary>
         /// <param name="includeReusableObjects">Whether to return reusableObjects as well, used in RetrieveObjects</param>
         /// <returns></returns>
-        public static CardTypes GetCardTypes(bool includeReusableObjects) {
+        public static CardTypes GetCardTypes(bool includeReusableObjects = false) {
             CardTypes cardtypes = new CardTypes();
-            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.FileIndesign));
-            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.Baseline));
-            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.PublicationOutput));
-            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.Graphic));
-            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.Meta));
+            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTMAP));
+            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTMASTER));
+            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTLIB));
+            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTTEMPLATE));
+            cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTIMG));
             if (includeReusableObjects) {
-                cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.ReusableObject));
+                cardtypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTREUSEOBJ));
             }
             return cardtypes;
         }

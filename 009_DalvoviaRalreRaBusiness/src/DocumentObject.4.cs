@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Transactions;
 using Dalvovia.RalreRa.BorderControl;
-using Dalvovia.RalreRa.BorderControl.EnumHelpers;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.IshObject;
-using Dalvovia.RalreRa.BorderControl.IshValue;
-using Dalvovia.RalreRa.BorderControl.IshValue.IshValueCardLookup;
 using Dalvovia.RalreRa.BorderControl.MetadataBinding;
 using Dalvovia.RalreRa.BorderControl.Settings;
 using Dalvovia.RalreRa.Business.Base;
@@ -24,10 +21,8 @@ using Dalvovia.RalreRa.Components.ComponentObjects.Containers;
 using Dalvovia.RalreRa.Components.Factories;
 using Dalvovia.RalreRa.Components.LovObjects;
 using Dalvovia.RalreRa.Components.Settings.Extension;
-using Dalvovia.RalreRa.Configuration.CaslSecurity.Rights;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.FilterFieldSet;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.RalreRa.Core.Services.Selector;
@@ -37,9 +32,8 @@ using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging.Tokens;
 using static Dalvovia.RalreRa.Business.Validation.ValidationContextFactory;
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.CaslSecurity.Rights.ObjectAccessRight;
 using Dalvovia.RalreRa.Configuration.Interfaces;
-using Dalvovia.RalreRa.Configuration.Setup.SecuritySetup;
+using Enumerations = Dalvovia.RalreRa.Configuration.Enumerations;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -59,7 +53,7 @@ namespace Dalvovia.RalreRa.Business
                 // The document's own language is passed as the XML language, separately from
                 // uiLanguage.
                 string xmlLanguage = cvo.DocumentLanguage;
-                EDT edt = cvo.Revision.EDT; // Represents the content type of the document.
+                Components.EDT edt = cvo.Revision.EDT; // Represents the content type of the document.
 
                 // The full revision content is buffered in memory. ToArray copies it again before
                 // smart tagging.
@@ -108,7 +102,7 @@ namespace Dalvovia.RalreRa.Business
                     GetComponentVersionObject(compareVersionStartDocument, cardTypes, ref compareVersion, false, out informationSet);
                 }
 
-                Helpers.DocumentObject.PublishEventData publishEventData = new Helpers.DocumentObject.PublishEventData(logicalId, version, ishType, outputFormat, languages, resources, baseline, autoCompleteMode, 
+                Helpers.PublishEventData publishEventData = new Helpers.PublishEventData(logicalId, version, ishType, outputFormat, languages, resources, baseline, autoCompleteMode, 
                     workingLanguage, workingResolution, fallbackLanguages, resourceFallbackLanguages, illustrationFallbackLanguages, xmlProductDefinition,
                     compareVersion, compareVersionStartDocument, compareVersionResources, compareVersionBaseline, compareVersionXmlProductDefinition, ishParameters);
                 // The event data is serialized before the transaction, so a serialization failure
@@ -236,13 +230,13 @@ namespace Dalvovia.RalreRa.Business
                 List<string> systemFieldsUpdate = InitializeSystemFields(crudMode.Update);
                 // Non-image types cannot change their language after creation. The Contains check
                 // keeps the entry from being added twice.
-                if (ishType != ISHType.CT_IMAGE && !systemFieldsUpdate.Contains("DOC-LANGUAGE"))
+                if (ishType != ISHType.ISHIllustration && !systemFieldsUpdate.Contains("DOC-LANGUAGE"))
                 {
                     systemFieldsUpdate.Add("DOC-LANGUAGE");
                 }
                 // Definitions are added level by level, so logical fields come before version
                 // fields and version fields before language fields.
-                foreach (ISHLevel level in new ISHLevel[3] { ISHLevel.Logical, ISHLevel.Version, ISHLevel.LanguageSpecific })
+                foreach (ISHLevel level in new ISHLevel[3] { ISHLevel.Logical, ISHLevel.Version, ISHLevel.Language })
                 {
                     CardTypeElement cardTypeElement = Enumerations.ToCardTypeElement(ishType, level);
                     FieldDefinitions fieldDefinitionsMinimal = GetMinimalFieldDefinitions(cardTypeElement);
@@ -371,10 +365,10 @@ namespace Dalvovia.RalreRa.Business
             CardTypes cardTypes, StatusFilter statusFilter, IshFilterFields ishFieldsMetadataFilter, IshRequestedFields ishFieldsRequestedMetadata)
         {
             //Add the status filter to the ishFieldsMetadataFilter
-            if (statusFilter != Core.StatusFilter.ReleasedOrDraftStatus)
+            if (statusFilter != Core.StatusFilter.DraftOrLatestReleasedVersions)
                 ishFieldsMetadataFilter.Add(IshFilterFieldFactory.ToIshFilterField(statusFilter));
 
-            ISHLevel ishLevel = ISHLevel.LanguageSpecific;
+            ISHLevel ishLevel = ISHLevel.Language;
             // The status filter added above is part of this filter, so the caller's
             // ishFieldsMetadataFilter is changed in place. ReleasedOrDraftStatus adds nothing.
             FilterFieldValues systemMetadataFilter = CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
@@ -398,15 +392,15 @@ namespace Dalvovia.RalreRa.Business
             // types search FISHLINKS. FISHHYPERLINKS is added for HyperLink or All.
             if (componentLogical != null)
             {
-                if (linkType == IshLinkType.Standard || linkType == IshLinkType.All)
+                if (linkType == IshLinkType.ContentLink || linkType == IshLinkType.All)
                 {
-                    if (componentLogical.IshType == ISHType.CT_REUSE)
+                    if (componentLogical.IshType == ISHType.ISHReusedObj)
                     {
                         objectFieldDefinitions.Add(GetFieldDefinition("FISHREUSABLEOBJECTS"));
                     }
                     else
                     {
-                        if (componentLogical.IshType == ISHType.CT_IMAGE)
+                        if (componentLogical.IshType == ISHType.ISHIllustration)
                         {
                             objectFieldDefinitions.Add(GetFieldDefinition("FISHIMAGELINKS"));
                             //Add also normal links in case an image is used in a table with a table as fragment link
@@ -424,7 +418,7 @@ namespace Dalvovia.RalreRa.Business
                 // Without a ComponentLogical there is no card value to match, so only string-typed
                 // link fields are kept. Those are matched against the logical ID text.
                 List<string> fieldDefinitionMetadata = new List<string>();
-                if (linkType == IshLinkType.Standard || linkType == IshLinkType.All)
+                if (linkType == IshLinkType.ContentLink || linkType == IshLinkType.All)
                 {
                     fieldDefinitionMetadata.Add("FISHIMAGELINKS");
                     fieldDefinitionMetadata.Add("FISHLINKS");
@@ -459,7 +453,7 @@ namespace Dalvovia.RalreRa.Business
                     case FieldType.CardReference:
                         CardFilterFieldValue cardFilterFieldValue =
                             (CardFilterFieldValue)Core.Factories.FilterFieldValueFactory.Generate(fieldDefinition,
-                                                                                                  ISHLevel.LanguageSpecific,
+                                                                                                  ISHLevel.Language,
                                                                                                   componentLogical?.CardValue,
                                                                                                   FilterFieldValueOperator.Equal);
                         objectIdFilter.Add(i, cardFilterFieldValue);
@@ -467,7 +461,7 @@ namespace Dalvovia.RalreRa.Business
                     case FieldType.String:
                         StringFilterFieldValue stringFilterFieldValue =
                             (StringFilterFieldValue)Core.Factories.FilterFieldValueFactory.Generate(fieldDefinition,
-                                                                                                    ISHLevel.LanguageSpecific,
+                                                                                                    ISHLevel.Language,
                                                                                                     logicalId,
                                                                                                     FilterFieldValueOperator.Equal);
                         objectIdFilter.Add(i, stringFilterFieldValue);
@@ -517,7 +511,7 @@ namespace Dalvovia.RalreRa.Business
                 // ReleasedOrDraftStatus together with empty filter and field collections means no
                 // extra filtering and no extra metadata.
                 return ContainingLogicalId(componentLogical.Id, componentLogical, IshLinkType.All, cardTypes,
-                                           Core.StatusFilter.ReleasedOrDraftStatus, new IshFilterFields(), new IshRequestedFields());
+                                           Core.StatusFilter.DraftOrLatestReleasedVersions, new IshFilterFields(), new IshRequestedFields());
             }
             return new IshObjects();
         }
@@ -531,7 +525,7 @@ namespace Dalvovia.RalreRa.Business
             PopulatorService populator = new PopulatorService();
             populator.Fill(informationSet, fieldSet);
 
-            var workflowEngine = WorkflowEngine.Create(TargetStatus.CommonDb);
+            var workflowEngine = WorkflowEngine.Create(TargetStatus.ContentObject);
             return new IshLovs(workflowEngine.GetPossibleTargetStatuses(componentObject, GetUserRoleLabels(), activityFilter));
         }
 
@@ -667,7 +661,7 @@ namespace Dalvovia.RalreRa.Business
             // without a resolution.
             LovValue resolution = ishResolution.IsEmpty() ? null : ishResolution.LovValue;
             ObjectFilterResultSet resultObject;
-            DocumentObjectSelectorService service = new DocumentObjectSelectorService(ISHLevel.LanguageSpecific);
+            DocumentObjectSelectorService service = new DocumentObjectSelectorService(ISHLevel.Language);
 
             bool foundLngObject;
             if (ishVersion.VersionNumber.IsExactVersionNumber)

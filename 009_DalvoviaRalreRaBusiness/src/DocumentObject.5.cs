@@ -18,40 +18,28 @@ using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Components.ComponentObjects;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
 using Dalvovia.RalreRa.Components.ComponentObjects.Containers;
-using Dalvovia.RalreRa.Components.EdtObjects;
 using Dalvovia.RalreRa.Components.Factories;
 using Dalvovia.RalreRa.Components.FolderObjects;
-using Dalvovia.RalreRa.Components.PreviewInputObjects;
 using Dalvovia.RalreRa.Components.PublicationObjects;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
-using Dalvovia.RalreRa.Core.Properties;
 using Dalvovia.RalreRa.Core.Services;
-using Dalvovia.RalreRa.Core.Services.Base;
 using Dalvovia.RalreRa.Core.Services.Depositor;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
-using Dalvovia.RalreRa.Core.Utilities.Validation;
-using Dalvovia.RalreRa.Core.XmlSchemaObjects;
-using Dalvovia.RalreRa.Core.XmlSchemaObjects.Base;
-using Dalvovia.RalreRa.Core.XmlSchemaObjects.Containers;
-using Dalvovia.RalreRa.Core.XmlSchemaObjects.MetaData;
 using Dalvovia.RalreRa.Plugins.Host;
-using Dalvovia.RalreRa.Plugins.Host.ObjectTypes;
 using Dalvovia.Utilities;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
-using Dalvovia.Utilities.ConditionFilter.Evaluator;
-using Dalvovia.Utilities.ConditionFilter.FieldTypes;
-using Dalvovia.Utilities.ConditionFilter.Operations.Base;
 using Dalvovia.Utilities.Logging.Tokens;
 using Dalvovia.RalreRa.Business.Factories;
 using Dalvovia.RalreRa.Business.Helpers;
-using VersionNumber = Dalvovia.RalreRa.Components.PublicationObjects.VersionNumber;
+using Dalvovia.Utilities.Names;
+using Enumerations = Dalvovia.RalreRa.Configuration.Enumerations;
+using Revision = Dalvovia.RalreRa.Components.ComponentObjects.Revision;
 using static Dalvovia.RalreRa.Components.Factories.InformationSetFactory;
 using static Dalvovia.RalreRa.BorderControl.Factories.FieldSetFactory;
-using static Dalvovia.RalreRa.Business.Helpers.LanguageObjectHelper;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -141,9 +129,9 @@ namespace Dalvovia.RalreRa.Business
         #endregion
         #region Document object metadata
 
-        private IshObjects GetMetadata(ComponentInformationSet informationSet, IshRequestedFields ishFieldsRequestedMetadata, bool includeActions, IIshFolder ishParentFolder)
+        private IshObjects GetMetadata(ComponentInformationSet informationSet, IshRequestedFields ishFieldsRequestedMetadata, bool includeActions = false, IIshFolder ishParentFolder = null)
         {
-            FieldSet fieldSet = Generate(ishFieldsRequestedMetadata, informationSet.GetCardTypes());
+            FieldSet fieldSet = Generate(ishFieldsRequestedMetadata, informationSet.GetCardTypes(), false);
             if (includeActions)
             {
                 AddValidationFields(fieldSet, informationSet);
@@ -176,10 +164,10 @@ namespace Dalvovia.RalreRa.Business
             // Only validation data for the logical level is required (status properties)
             foreach (CardType cardType in informationSet.GetCardTypes(ISHLevel.Logical))
             {
-                fieldSet.Add(cardType.CardTypeElement, ComponentLogicalFilter.FSTATUS, true);
-                fieldSet.Add(cardType.CardTypeElement, ComponentLogicalFilter.FISHSTATUSTYPE, true);
-                fieldSet.Add(cardType.CardTypeElement, ComponentLogicalFilter.CHECKED_OUT, true);
-                fieldSet.Add(cardType.CardTypeElement, ComponentLogicalFilter.FISHCHECKEDOUTBY, true);
+                fieldSet.Add(cardType.CardTypeElement, FieldNames.Status, true);
+                fieldSet.Add(cardType.CardTypeElement, FieldNames.StatusType, true);
+                fieldSet.Add(cardType.CardTypeElement, FieldNames.CheckedOut, true);
+                fieldSet.Add(cardType.CardTypeElement, FieldNames.CheckedOutBy, true);
             }
         }
 
@@ -211,8 +199,8 @@ namespace Dalvovia.RalreRa.Business
         private ComponentObjectList GetComponentObjects(UniqueLongList lngRefs)
         {
             ComponentInformationSet informationSet = this.RetrieveComponentsByIshLngRefs(lngRefs, new FilterFieldValues());
-            CardTypes cardTypes = this.GetCardTypes(false);
-            FieldSet fieldSet = FieldSetFactory.Generate(new IshRequestedFields(), cardTypes);
+            CardTypes cardTypes = GetCardTypes(false);
+            FieldSet fieldSet = FieldSetFactory.Generate(new IshRequestedFields(), cardTypes, false);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(informationSet, fieldSet);
             return informationSet.ComponentObjects;
@@ -257,7 +245,7 @@ namespace Dalvovia.RalreRa.Business
             {
                 switch (filterFieldValue.FieldDefinition.Element)
                 {
-                    case ComponentVersionObjectFilter.VERSION:
+                    case FieldNames.Version:
                         if (filterFieldValue.IshOperator == FilterFieldValueOperator.Equal || filterFieldValue.IshOperator == FilterFieldValueOperator.None)
                         {
                             if (version == null)
@@ -267,7 +255,7 @@ namespace Dalvovia.RalreRa.Business
                             }
                         }
                         break;
-                    case ComponentVersionObjectFilter.FISHBRANCHNR:
+                    case FieldNames.BranchNumber:
                         if (filterFieldValue.IshOperator == FilterFieldValueOperator.Equal || filterFieldValue.IshOperator == FilterFieldValueOperator.None)
                         {
                             if (branchNumber == null)
@@ -278,7 +266,7 @@ namespace Dalvovia.RalreRa.Business
                         }
                         break;
 
-                    case ComponentLanguageFilter.DOC_LANGUAGE:
+                    case FieldNames.ObjectLanguage:
                         if (filterFieldValue.IshOperator == FilterFieldValueOperator.Equal || filterFieldValue.IshOperator == FilterFieldValueOperator.None)
                         {
                             if (language == null)
@@ -289,7 +277,7 @@ namespace Dalvovia.RalreRa.Business
                         }
                         break;
 
-                    case ComponentLanguageFilter.FRESOLUTION:
+                    case FieldNames.Resolution:
                         if (filterFieldValue.IshOperator == FilterFieldValueOperator.Equal || filterFieldValue.IshOperator == FilterFieldValueOperator.None)
                         {
                             if (resolution == null)
@@ -299,7 +287,7 @@ namespace Dalvovia.RalreRa.Business
                             }
                         }
                         break;
-                    case ComponentLanguageFilter.FISHSTATUSTYPE:
+                    case FieldNames.StatusType:
                         statusType = (NumberFilterFieldValue)filterFieldValue;
                         result = true;
                         break;
@@ -370,7 +358,7 @@ namespace Dalvovia.RalreRa.Business
                 case ISHLevel.Language:
                     ComponentObject componentObject = GetComponentObject(logicalId, cardTypes, ref ishVersion, language, resolution, true, out informationSet);
                     IshField docLanguageIshField;
-                    if (ishFields.TryGetValue(ComponentLanguageFilter.DOC_LANGUAGE, ISHLevel.Language, out docLanguageIshField))
+                    if (ishFields.TryGetValue(FieldNames.ObjectLanguage, ISHLevel.Language, out docLanguageIshField))
                     {
                         // Corrent replace-ALL vs replace-ALL-discard functionality
                         if (!((MultiLOVFieldValue)GetFieldValue(docLanguageIshField, componentObject.Language)).Value.ContainsKey(language.Id))
@@ -391,7 +379,7 @@ namespace Dalvovia.RalreRa.Business
             CheckOutComponentObject(informationSet, componentObject, ishRequiredCurrentFields);
 
             // After CheckOut, we always fill up the requested fields
-            FieldSet fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, informationSet.GetCardTypes());
+            FieldSet fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, informationSet.GetCardTypes(), false);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(informationSet, fieldSet);
 

@@ -19,7 +19,6 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Factories;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.DatabaseSubSetup;
 using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Helpers;
@@ -93,7 +92,7 @@ namespace Dalvovia.RalreRa.Business
                             // anything is flagged.
                             FilterFieldValue filterFieldValue = FilterFieldValueFactory.Generate("FISHBRANCHNR",
                                                                                                      ISHLevel.Version, componentVersionObject.VersionNumber + ".%",
-                                                                                                     FilterFieldValueOperator.LIKE);
+                                                                                                     FilterFieldValueOperator.Like);
                             DocumentObjectSelectorService selectorService = new DocumentObjectSelectorService(ISHLevel.Version);
                             selectorService.Filter(out ObjectFilterResultSet objectVersions, new UniqueStringList(componentVersionObject.LogicalId), CardTypes.Get(componentVersionObject.Logical.CardType),
                                                    null, null, null, null, null, filterFieldValue);
@@ -106,7 +105,7 @@ namespace Dalvovia.RalreRa.Business
 
                     if (originalLevel != ISHLevel.Language)
                     { // Delete all member in all languages
-                        ObjectFilterResultSet languageResultSet = this.FindAllLanguageObjects(componentVersionObject);
+                        ObjectFilterResultSet languageResultSet = FindAllLanguageObjects(componentVersionObject);
                         // effeciently fill the possible language siblings with relevant information set that contains all previous input informationSet
                         ComponentInformationSet languageInformationSet = new ComponentInformationSet();
                         // Add previous root entry
@@ -138,7 +137,7 @@ namespace Dalvovia.RalreRa.Business
                     // We process dependent objects first, before checking if we're removing the last instance of a logical object
                     if (originalLevel != ISHLevel.Logical)
                     {
-                        ObjectFilterResultSet versionResultSet = this.FindAllVersionObjects(componentVersionObject.LogicalId, cardTypes);
+                        ObjectFilterResultSet versionResultSet = FindAllVersionObjects(componentVersionObject.LogicalId, cardTypes);
                         // The count still includes this version, which is flagged only further
                         // down, so one or less means no other version of the logical object
                         // remains. The logical object is deleted before this version is flagged
@@ -222,7 +221,7 @@ namespace Dalvovia.RalreRa.Business
                         // with branch checking on and with originalLevel still Language. That call
                         // skips its own language loop and its timestamp blocking, but still
                         // removes the logical object when this was the last version.
-                        if (this.FindAllLanguageObjects(componentObject.VersionObject).Count <= 1)
+                        if (FindAllLanguageObjects(componentObject.VersionObject).Count <= 1)
                         { // We were (naturally) deleting the last version; we shouldn't base the next computations on the info we fed in in the first place
                             // We need to delete logical plus all other objects that are sitting on it as well
                             // We're now resetting our settings to delete the logical as well!
@@ -317,7 +316,7 @@ namespace Dalvovia.RalreRa.Business
                 // like any requested field.
                 IshRequestedFields requestedPluginFields = new IshRequestedFields(pluginRequiredFields);
 
-                using (TransactionScope scope = TransactionScopeFactory.Create())
+                using (TransactionScope scope = TransactionScopeFactory.Create(TransactionScopeOption.Required))
                 {
                     informationSet.Lock(); // force a lock at the beginning of this transaction, preventing possible creation of NIOSH#PayloadId duplicates
                     FieldSet fieldSet = new FieldSet();
@@ -382,7 +381,7 @@ namespace Dalvovia.RalreRa.Business
                 writePluginEngine = CreateWritePluginEngine(metadataContext, out pluginRequiredFields);
                 IshRequestedFields requestedPluginFields = new IshRequestedFields(pluginRequiredFields);
 
-                using (TransactionScope scope = TransactionScopeFactory.Create())
+                using (TransactionScope scope = TransactionScopeFactory.Create(TransactionScopeOption.Required))
                 {
                     informationSet.Lock(); // force a lock at the beginning of this transaction, preventing possible creation of NIOSH#PayloadId duplicates
                     FieldSet fieldSet = new FieldSet();

@@ -33,13 +33,13 @@ using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.RalreRa.Core.Services.Depositor;
-using Dalvovia.RalreRa.Core.Services.Modifier;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.RalreRa.Plugins.Host;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
+using CardTypeSetup = Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -56,7 +56,7 @@ namespace Dalvovia.RalreRa.Business
                 CardTypeSetup.CardTypes cardTypes = informationSet.GetCardTypes();
                 bool isBlobSubmitted = false;
                 ComponentRevisionObject componentRevisionObject;
-                EDT newEdt = null;
+                Components.EDT newEdt = null;
                 DocumentObjectContext context = new DocumentObjectContext(componentObject, currentAction);
                 BlobContext blobContext = (BlobContext)context.BlobContext;
                 // A null or zero-length stream counts as no content. In that case only metadata is
@@ -64,7 +64,7 @@ namespace Dalvovia.RalreRa.Business
                 if (stream != null && stream.Length > 0)
                 {
                     isBlobSubmitted = true;
-                    newEdt = EDT.Get(edtId);
+                    newEdt = Components.EDT.Get(edtId);
                     if (!newEdt.IsSupported(componentObject.IshType))
                     {
                         throw new InvalidParameterException("edtId", edtId, "For objects of type ISHModule, ISHMasterDoc and ISHLibrary the EDT should be EDTXML");
@@ -129,7 +129,7 @@ namespace Dalvovia.RalreRa.Business
                     ValidateCurrentMetadataIsAsRequired(componentObject.Logical, ishRequiredCurrentFields);
                     ValidateCurrentMetadataIsAsRequired(componentObject.Version, ishRequiredCurrentFields);
                     ValidateCurrentMetadataIsAsRequired(componentObject.Language, ishRequiredCurrentFields);
-                    WorkflowEngine workflowEngine = WorkflowEngine.Create();
+                    WorkflowEngine workflowEngine = WorkflowEngine.Create(TargetStatus.ContentObject);
                     LOVFieldValue oldLastLovFieldValue = componentObject.Language.Status;
                     StatusType oldLastStatusType = componentObject.Language.StatusType;
                     StatusType newLastStatusType = workflowEngine.GetStatusType(oldLastLovFieldValue.Value.Element);
@@ -402,7 +402,7 @@ namespace Dalvovia.RalreRa.Business
         /// <param name="componentObject">Content object that holds the current revision and such</param>
         /// <param name="edt">For XML and Flat content</param>
         /// <returns>Revision that was just created</returns>
-        private ComponentRevisionObject CreateRevision(ComponentInformationSet informationSet, ComponentObject componentObject, EDT edt)
+        private ComponentRevisionObject CreateRevision(ComponentInformationSet informationSet, ComponentObject componentObject, Components.EDT edt)
         {
             // There are three cases. With no current revision, a new one is created. With
             // revisions enabled, the current revision is kept in FISHREVISIONS and a new one is

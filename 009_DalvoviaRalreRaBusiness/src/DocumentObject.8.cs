@@ -6,43 +6,31 @@ using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Services.Depositor;
 using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Logging.Tokens;
-using Dalvovia.RalreRa.Core.Services.Expressions;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Components.Factories;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using FieldValue = Dalvovia.RalreRa.Core.FieldValueObjects.Base.FieldValue;
-using Dalvovia.RalreRa.Components.Search;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.Utilities.Common;
-using Dalvovia.Utilities.Common.Search;
 using Dalvovia.Utilities.ConditionFilter;
 using Dalvovia.Utilities.Connect.SolrLucene;
-using Dalvovia.RalreRa.Core.Services.Indexer;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Business.Base;
 using Dalvovia.RalreRa.Business.Interfaces;
-using Dalvovia.RalreRa.Business.Events;
 using Dalvovia.RalreRa.Business.Validation.Rules;
-using Dalvovia.RalreRa.Business.Admin;
 using Dalvovia.RalreRa.Business.Factories;
-using Dalvovia.RalreRa.Components.Extensions;
 using Dalvovia.RalreRa.Components.Settings;
 using Dalvovia.RalreRa.Configuration.Setup;
-using Dalvovia.RalreRa.Metadata;
 using System.Collections.Concurrent;
-using Dalvovia.Utilities.Localization;
 using Dalvovia.Utilities.Common.Exceptions;
-using Dalvovia.Utilities.Common.ArrayList;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
-using Dalvovia.RalreRa.Components.Extensions.Search;
-using Dalvovia.RalreRa.Core.Enum;
 using Dalvovia.RalreRa.Components.ComponentObjects;
-using Dalvovia.RalreRa.Business.Search;
 using System.Linq;
 using System.Diagnostics;
-using CardType = Dalvovia.RalreRa.Configuration.Setup.CardType;
+using Dalvovia.RalreRa.Core.FieldValueObjects;
+using CardTypeSetup = Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -215,22 +203,22 @@ namespace Dalvovia.RalreRa.Business
                 .ToString();
         }
 
-        private void ValidateCheckOutFields(ComponentObject componentObject, Plugins.Host.CurrentAction currentAction)
+        private void ValidateCheckOutFields(ComponentObject componentObject, RalreRa.Plugins.Host.CurrentAction currentAction)
         {
             List<IValidationRule> validationRules = new List<IValidationRule>();
             // Undo-check-out and check-in both need the copy to be checked out by the current
             // user. Only undo-check-out also passes the two privilege names to the user rule.
-            if (currentAction.Equals(Plugins.Host.CurrentAction.UndoCheckOut))
+            if (currentAction.Equals(RalreRa.Plugins.Host.CurrentAction.UndoCheckOut))
             {
                 validationRules.Add(new RequireCheckedOutValidationRule());
                 validationRules.Add(new RequireUserNameValidationRule(GetCheckedOutBy(componentObject), "VPRIVILEGESYSTEMADMINISTRATOR", "VPRIVILEGEUNDOCHECKOUTCONTENT"));
             }
-            else if (currentAction.Equals(Plugins.Host.CurrentAction.CheckIn))
+            else if (currentAction.Equals(RalreRa.Plugins.Host.CurrentAction.CheckIn))
             {
                 validationRules.Add(new RequireCheckedOutValidationRule());
                 validationRules.Add(new RequireUserNameValidationRule(GetCheckedOutBy(componentObject)));
             }
-            else if (currentAction.Equals(Plugins.Host.CurrentAction.CheckOut))
+            else if (currentAction.Equals(RalreRa.Plugins.Host.CurrentAction.CheckOut))
             {
                 // Check-out and every other action both reject a copy that is already checked out.
                 // They differ only in the flag passed to the rule.

@@ -351,8 +351,8 @@ namespace Dalvovia.RalreRa.Business {
 				LogService.MethodEnter(false);
 				// The status condition is added to the caller's ishFieldsMetadataFilter, so
 				// reusing the same filter object across calls accumulates status fields.
-				// StatusFilter.all adds nothing.
-				if (statusFilter != StatusFilter.all) {
+				// StatusFilter.NoStatusFilter adds nothing.
+				if (statusFilter != StatusFilter.NoStatusFilter) {
 					ishFieldsMetadataFilter.Add(IshFilterFieldFactory.ToIshFilterField(statusFilter));
 				}
 				// This must run after the status field is added so that the status filter is
@@ -369,9 +369,9 @@ namespace Dalvovia.RalreRa.Business {
 		}
 
 		public IshObjects RetrieveMetadataByIshLngRefs(UniqueLongList lngRefs, IshRequestedFields ishFieldsRequestedMetadata, bool includeActions, IIshFolder ishParentFolder = null) {
-			// StatusFilter.all together with an empty IshFilterFields means no status or field
+			// StatusFilter.NoStatusFilter together with an empty IshFilterFields means no status or field
 			// condition is added before retrieval.
-			return RetrieveMetadataByIshLngRefs(lngRefs, StatusFilter.all, new IshFilterFields(), ishFieldsRequestedMetadata, includeActions, ishParentFolder);
+			return RetrieveMetadataByIshLngRefs(lngRefs, StatusFilter.NoStatusFilter, new IshFilterFields(), ishFieldsRequestedMetadata, includeActions, ishParentFolder);
 		}
 
 		public IshObjects RetrieveMetadataByBaselineReportLanguageItems(List<BaselineReportLanguageItem> reportItems, IshRequestedFields ishFieldsRequestedMetadata) {
@@ -407,7 +407,7 @@ namespace Dalvovia.RalreRa.Business {
 			try {
 				// The status condition is added to the caller's filter collection before it is
 				// converted below, so it ends up in fieldvalueFilter.
-				if (statusFilter != StatusFilter.all) {
+				if (statusFilter != StatusFilter.NoStatusFilter) {
 					ishFieldsMetadataFilter.Add(IshFilterFieldFactory.ToIshFilterField(statusFilter));
 				}
 				FilterFieldValues fieldvalueFilter = CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);

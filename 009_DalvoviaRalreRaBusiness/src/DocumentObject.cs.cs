@@ -7,7 +7,6 @@ using Dalvovia.RalreRa.BorderControl.Base;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.Business.Base;
 using Dalvovia.RalreRa.Business.BackgroundTasks.Helpers;
-using Dalvovia.RalreRa.Business.Exceptions;
 using Dalvovia.RalreRa.Business.Factories;
 using Dalvovia.RalreRa.Business.Helpers.Base;
 using Dalvovia.RalreRa.Business.Helpers.DocumentObject;
@@ -23,6 +22,7 @@ using Dalvovia.RalreRa.Plugins.Host;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging.Tokens;
+using CardTypeSetup = Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -153,7 +153,7 @@ namespace Dalvovia.RalreRa.Business
             {
                 // A null or empty edtId gives a null EDT, and DocumentObjectCreationHelper
                 // receives it as is. EDT.Get is not called in that case.
-                EDT edt = (string.IsNullOrEmpty(edtId)) ? null : EDT.Get(edtId);
+                Components.EDT edt = (string.IsNullOrEmpty(edtId)) ? null : Components.EDT.Get(edtId);
                 DocumentObjectCreationHelper helper = new DocumentObjectCreationHelper(folderRef, ishType, logicalId, ishVersion, language, resolution, ishFields, edt, data, GetUserRoleLabels(), DocumentObjectCreationHelper.CurrentAction.Create);
                 helper.Validate();
                 helper.Execute();
@@ -193,7 +193,7 @@ namespace Dalvovia.RalreRa.Business
             string blockName = BlockTimeStampHelper.Set();
             try
             {
-                EDT edt = (string.IsNullOrEmpty(edtId)) ? null : EDT.Get(edtId);
+                Components.EDT edt = (string.IsNullOrEmpty(edtId)) ? null : Components.EDT.Get(edtId);
                 DocumentObjectCreationHelper helper = new DocumentObjectCreationHelper(folderRef, ishType, logicalId, ishVersion, language, resolution, ishFields, edt, filePath, GetUserRoleLabels(), DocumentObjectCreationHelper.CurrentAction.Create);
                 helper.Validate();
                 helper.Execute();
@@ -230,7 +230,7 @@ namespace Dalvovia.RalreRa.Business
             string blockName = BlockTimeStampHelper.Set();
             try
             {
-                EDT edt = (string.IsNullOrEmpty(edtId)) ? null : EDT.Get(edtId);
+                Components.EDT edt = (string.IsNullOrEmpty(edtId)) ? null : Components.EDT.Get(edtId);
                 DocumentObjectCreationHelper helper = new DocumentObjectCreationHelper(folderRef, ishType, logicalId, ishVersion, language, resolution, ishFields, edt, data, GetUserRoleLabels(), DocumentObjectCreationHelper.CurrentAction.Create);
                 helper.Validate();
                 helper.Execute();
@@ -268,7 +268,7 @@ namespace Dalvovia.RalreRa.Business
 
                 // Unlike Create, there is no null-or-empty check here: edtId always goes to
                 // EDT.Get.
-                EDT edt = EDT.Get(edtId);
+                Components.EDT edt = Components.EDT.Get(edtId);
 
                 CreateTranslation(ishType, logicalId, ref ishVersion, language, resolution, ishFields, edt, data);
             }
@@ -283,7 +283,7 @@ namespace Dalvovia.RalreRa.Business
             }
         }
 
-        internal void CreateTranslation(IshType ishType, string logicalId, ref IshVersion ishVersion, IshLovValue language, IshLovValue resolution, IshFields ishFields, EDT edt, System.IO.Stream data)
+        internal void CreateTranslation(IshType ishType, string logicalId, ref IshVersion ishVersion, IshLovValue language, IshLovValue resolution, IshFields ishFields, Components.EDT edt, System.IO.Stream data)
         {
             TimerToken timerToken = LogService.MethodEnter(true);
             string blockName = BlockTimeStampHelper.Set();
@@ -590,7 +590,7 @@ namespace Dalvovia.RalreRa.Business
                         // componentObject is still null when ComponentObject.Get itself threw, so
                         // related info is attached only once the object was found.
                         if (componentObject != null) e.RelatedInfo.Add(componentObject.GetRelatedInfo());
-                        log.Add(new LogEntry(LogType.Error, e));
+                        log.Add(new LogEntry(LogType.error, e));
                     }
                 }
                 // submit the tasks

@@ -24,6 +24,7 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.Utilities.Logging.Tokens;
+using CardTypeSetup = Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -36,7 +37,7 @@ namespace Dalvovia.RalreRa.Business
         /// <summary>
         /// Use the EDT level as data for the <see cref="CardLevel"> card level </see> used in this business class.
         /// </summary>
-        private const ISHLevel EDTLevel = ISHLevel.EDT;
+        private const ISHLevel EDTLevel = ISHLevel.None;
         #endregion
 
         #region Public business methods
@@ -49,7 +50,7 @@ namespace Dalvovia.RalreRa.Business
         /// </returns>
         public string Create(string edtName, IshFields ishFields)
         {
-            TimerToken methodTimerToken = base.LogService.MethodEnter(true);
+            TimerToken methodTimerToken = LogService.MethodEnter(true);
             // The block timestamp set here is reset in finally on every exit path, including
             // failures. Keep the Set and Reset pair balanced.
             string blockEntryTimeStamp = BlockTimeStampHelper.Set();
@@ -95,7 +96,7 @@ namespace Dalvovia.RalreRa.Business
                 }
 
                 //log creation of Business Object and return result
-                base.LogService.Debug("EDT '" + edtName + "' created [c:" + id.ToString() + " ce:" + element + "]");
+                LogService.Debug("EDT '" + edtName + "' created [c:" + id.ToString() + " ce:" + element + "]");
 
                 return element;
             } 
@@ -106,24 +107,24 @@ namespace Dalvovia.RalreRa.Business
                 if ((int)dalvoviaException.ResourceId == -108)
                 {
                     ObjectAlreadyExistException objectAlreadyExistException = new ObjectAlreadyExistException(dalvoviaException, edtName);
-                    base.LogService.ErrorException(null, objectAlreadyExistException);
+                    LogService.ErrorException(null, objectAlreadyExistException);
                     throw objectAlreadyExistException;
                 }
                 else
                 {
-                    base.LogService.ErrorException(null, dalvoviaException);
+                    LogService.ErrorException(null, dalvoviaException);
                     throw;
                 }
             }
             catch(Exception exception)
             {
-                base.LogService.ErrorException(null, exception);
+                LogService.ErrorException(null, exception);
                 throw;
             }
             finally
             {
                 BlockTimeStampHelper.Reset(blockEntryTimeStamp);
-                base.LogService.MethodExit(methodTimerToken);
+                LogService.MethodExit(methodTimerToken);
             }
                 
         }
@@ -138,7 +139,7 @@ namespace Dalvovia.RalreRa.Business
         /// <param name="ishRequiredCurrentFields"></param>
         public void Update(string edtId, IshFields ishFields, IshRequiredCurrentFields ishRequiredCurrentFields)
         {
-            TimerToken methodTimerToken = base.LogService.MethodEnter(true);
+            TimerToken methodTimerToken = LogService.MethodEnter(true);
             string blockEntryTimeStamp = BlockTimeStampHelper.Set();
             try
             {
@@ -206,13 +207,13 @@ namespace Dalvovia.RalreRa.Business
             }
             catch(Exception exception)
             {
-                base.LogService.ErrorException(null, exception);
+                LogService.ErrorException(null, exception);
                 throw;
             }
             finally
             {
                 BlockTimeStampHelper.Reset(blockEntryTimeStamp);
-                base.LogService.MethodExit(methodTimerToken);
+                LogService.MethodExit(methodTimerToken);
             }
 
             
@@ -225,7 +226,7 @@ namespace Dalvovia.RalreRa.Business
         /// <param name="edtId"></param>
         public void Delete(string edtId)
         {
-            base.LogService.MethodEnter(false);
+            LogService.MethodEnter(false);
             string blockEntryTimeStamp = BlockTimeStampHelper.Set();
             try
             {
@@ -246,13 +247,13 @@ namespace Dalvovia.RalreRa.Business
             }
             catch(Exception exception)
             {
-                base.LogService.ErrorException(null, exception);
+                LogService.ErrorException(null, exception);
                 throw;
             }
             finally
             {
                 BlockTimeStampHelper.Reset(blockEntryTimeStamp);
-                base.LogService.MethodExit(null);
+                LogService.MethodExit(null);
             }
             
         }
@@ -270,7 +271,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                base.LogService.MethodEnter(false);
+                LogService.MethodEnter(false);
 
                 //retrieve EDT information
                 Components.EDT _edt;
@@ -287,12 +288,12 @@ namespace Dalvovia.RalreRa.Business
                 return _ishObjects;
             } catch(Exception exception)
             {
-                base.LogService.ErrorException(null, exception);
+                LogService.ErrorException(null, exception);
                 throw;
             }
             finally
             {
-                base.LogService.MethodExit(null);
+                LogService.MethodExit(null);
             }
 
         }
@@ -312,7 +313,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                base.LogService.MethodEnter(false);
+                LogService.MethodEnter(false);
 
                 //generate internal filter with same function as overload, and call overload
                 FilterFieldValues filterFieldValues = Factories.CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
@@ -323,7 +324,7 @@ namespace Dalvovia.RalreRa.Business
                 // ActivityFilter.None, active and inactive EDTs both match.
                 if (activityFilter != ActivityFilter.None)
                 {
-                    FilterFieldValue filterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, ISHLevel.EDT, filterFieldValues, "FISHOBJECTACTIVE");
+                    FilterFieldValue filterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, ISHLevel.None, filterFieldValues, "FISHOBJECTACTIVE");
                     // The activity condition goes in under key 1, so it is combined with the
                     // metadata filters generated above.
                     filterFieldValues.Add(1L, filterFieldValue);
@@ -336,12 +337,12 @@ namespace Dalvovia.RalreRa.Business
                 return RetrieveMetadata(objectFilterResultSet, ishFieldsRequestedMetadata);
             } catch(Exception exception)
             {
-                base.LogService.ErrorException(null, exception);
+                LogService.ErrorException(null, exception);
                 throw;
             }
             finally
             {
-                base.LogService.MethodExit(null);
+                LogService.MethodExit(null);
             }
 
         }
@@ -361,14 +362,14 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                base.LogService.MethodEnter(false);
+                LogService.MethodEnter(false);
 
                 FilterFieldValues filterFieldValues = Factories.CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
                 EDTSelectorService selectorService = new EDTSelectorService();
 
                 // Unlike Find, this overload always builds the activity condition, including for
                 // ActivityFilter.None, and filters the given ids with it.
-                FilterFieldValue filterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, ISHLevel.EDT, filterFieldValues, "FISHOBJECTACTIVE");
+                FilterFieldValue filterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, ISHLevel.None, filterFieldValues, "FISHOBJECTACTIVE");
                 ObjectFilterResultSet objectFilterResultSet;
                 selectorService.Filter(out objectFilterResultSet, edtIds, filterFieldValue);
                 selectorService.Refine(ref objectFilterResultSet, filterFieldValues);
@@ -376,12 +377,12 @@ namespace Dalvovia.RalreRa.Business
                 return RetrieveMetadata(objectFilterResultSet, ishFieldsRequestedMetadata);
             } catch(Exception exception)
             {
-                base.LogService.ErrorException(null, exception);
+                LogService.ErrorException(null, exception);
                 throw;
             }
             finally
             {
-                base.LogService.MethodExit(null);
+                LogService.MethodExit(null);
             }
         }
 
@@ -409,8 +410,8 @@ namespace Dalvovia.RalreRa.Business
                 List<string> readSystemFields = InitializeSystemFields(crudMode.Read);
                 List<string> createSystemFields = InitializeSystemFields(crudMode.Create);
                 List<string> updateSystemFields = InitializeSystemFields(crudMode.Update);
-                FieldDefinitions minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.CardTypeEdt);
-                foreach (IFieldDefinition fieldDefinition in GetFieldDefinitions(CardTypeElement.CardTypeEdt))
+                FieldDefinitions minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.EDT);
+                foreach (IFieldDefinition fieldDefinition in GetFieldDefinitions(CardTypeElement.EDT))
                 {
                     // READ-ACCESS is excluded here and never appears in the type definition, even
                     // though InitializeSystemFields also adds it to every list.
@@ -430,9 +431,9 @@ namespace Dalvovia.RalreRa.Business
 
                         MetadataBindingProperties metadataBindingProperties = MetadataBindingHelper.GetMetadataBindingProperties(metadataBindings, fieldDefinition, enableSmartTagging, ishType);
 
-                        // Every EDT field is described at ISHLevel.EDT, with the two remaining
+                        // Every EDT field is described at ISHLevel.None, with the two remaining
                         // flags always false.
-                        ishTypeDefinition.Add(new IshFieldDefinition(fieldDefinition, ISHLevel.EDT,
+                        ishTypeDefinition.Add(new IshFieldDefinition(fieldDefinition, ISHLevel.None,
                             isReadOnly, isRequiredForCreate, isRequiredForUpdate, false, isMinimal, false,
                             metadataBindingProperties.SourceRef));
                     }
@@ -441,7 +442,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                base.LogService.ErrorException(null, exception);
+                LogService.ErrorException(null, exception);
                 throw;
             }
             finally
@@ -472,7 +473,7 @@ namespace Dalvovia.RalreRa.Business
         /// <param name="crudMode"></param>
         ///	<returns scope="protected">
         ///		Returns a list of fields representing all FieldDefinition that are considered System-Only fields.
-        ///		Do not include standard ISHLevel.EDT specific fields.
+        ///		Do not include standard ISHLevel.None specific fields.
         ///		This is configurable through the crudMode input. 
         ///		Be sure to specify it via enumerations.
         ///	</returns>

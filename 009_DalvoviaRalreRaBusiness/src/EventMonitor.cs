@@ -82,7 +82,7 @@ namespace Dalvovia.RalreRa.Business
                 filterValues.Add(eventId);
                 var filterField = new IshEventFilterField(
                     "EVENTID",
-                    ISHEventMonitorLevel.Progress, FilterFieldValueOperator.EqualsTo, filterValues);
+                    ISHEventMonitorLevel.Progress, FilterFieldValueOperator.Equal, filterValues);
                 filterFields.Add(filterField);
                 var filterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(filterFields);
                 var progressRequestedMetadata = GenerateProgressRequestedMetadata();
@@ -299,7 +299,7 @@ namespace Dalvovia.RalreRa.Business
                         var levelFilterField =
                             new IshEventFilterField(
                                 "EVENTLEVEL", ISHEventMonitorLevel.Detail,
-                                FilterFieldValueOperator.LessThenOrEqualsTo, levelFilterValueSet);
+                                FilterFieldValueOperator.LessThanOrEqual, levelFilterValueSet);
                         metadataFilter.Add(levelFilterField);
                     }
 
@@ -310,7 +310,7 @@ namespace Dalvovia.RalreRa.Business
                         var detailFilterValueSet = new UniqueStringList(IshConverter.ToString(lastDetailId));
                         var detailFilterField = new IshEventFilterField(
                             "DETAILID", ISHEventMonitorLevel.Detail,
-                            FilterFieldValueOperator.GreaterThenOrEqualsTo, detailFilterValueSet);
+                            FilterFieldValueOperator.GreaterThanOrEqual, detailFilterValueSet);
                         metadataFilter.Add(detailFilterField);
                     }
                 }
@@ -374,7 +374,7 @@ namespace Dalvovia.RalreRa.Business
                     {
                         metadataFilter.Add(new IshEventFilterField(
                             "EVENTLEVEL", ISHEventMonitorLevel.Detail,
-                            FilterFieldValueOperator.LessThenOrEqualsTo,
+                            FilterFieldValueOperator.LessThanOrEqual,
                             new UniqueStringList(IshConverter.ToString((long) levelFilter))));
                     }
 
@@ -382,7 +382,7 @@ namespace Dalvovia.RalreRa.Business
                     {
                         metadataFilter.Add(new IshEventFilterField(
                             "DETAILID", ISHEventMonitorLevel.Detail,
-                            FilterFieldValueOperator.GreaterThenOrEqualsTo,
+                            FilterFieldValueOperator.GreaterThanOrEqual,
                             new UniqueStringList(IshConverter.ToString(lastDetailId))));
                     }
                 }
@@ -538,14 +538,14 @@ namespace Dalvovia.RalreRa.Business
                         nestedStatuses.Add(Enumerations.ConvertProgressStatusToString(ProgressStatus.Failed));
                     if ((statusFilter & ProgressStatusFilter.Success) == ProgressStatusFilter.Success)
                         nestedStatuses.Add(Enumerations.ConvertProgressStatusToString(ProgressStatus.Success));
-                    if ((statusFilter & ProgressStatusFilter.Error) == ProgressStatusFilter.Error)
+                    if ((statusFilter & ProgressStatusFilter.Failed) == ProgressStatusFilter.Failed)
                         nestedStatuses.Add(Enumerations.ConvertProgressStatusToString(ProgressStatus.Error));
 
                     var statusFilterField = nestedStatuses.Count == 1
                         ? new IshEventFilterField("STATUS", ISHEventMonitorLevel.Progress,
-                            FilterFieldValueOperator.EqualsTo, nestedStatuses)
+                            FilterFieldValueOperator.Equal, nestedStatuses)
                         : new IshEventFilterField("STATUS", ISHEventMonitorLevel.Progress,
-                            FilterFieldValueOperator.CircumfixOperator, nestedStatuses);
+                            FilterFieldValueOperator.In, nestedStatuses);
                     fltInfo.Add(statusFilterField);
                 }
 
@@ -566,7 +566,7 @@ namespace Dalvovia.RalreRa.Business
                     {
                         fltInfo.Add(new IshEventFilterField("PARENTPROGRESSID",
                             ISHEventMonitorLevel.Progress,
-                            FilterFieldValueOperator.NullOrEmpty, new UniqueStringList()));
+                            FilterFieldValueOperator.Empty, new UniqueStringList()));
                     }
 
                     var filterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(fltInfo);
@@ -588,11 +588,11 @@ namespace Dalvovia.RalreRa.Business
                     var otherfltInfo = new IshEventFilterFields();
                     var nestedOtherStatuses = new UniqueStringList
                     {
-                        Enumerations.ConvertProgressStatusToString(ProgressStatus.InProgress)
+                        Enumerations.ConvertProgressStatusToString(ProgressStatus.Busy)
                     };
                     var otherStatusFilterField = new IshEventFilterField("STATUS",
                         ISHEventMonitorLevel.Progress,
-                        FilterFieldValueOperator.CircumfixOperator, nestedOtherStatuses);
+                        FilterFieldValueOperator.In, nestedOtherStatuses);
                     otherfltInfo.Add(otherStatusFilterField);
                     AppendFilters(otherfltInfo, eventTypes, modifiedSince, userFilter);
                     var otherFilterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(otherfltInfo);
@@ -616,7 +616,7 @@ namespace Dalvovia.RalreRa.Business
                     };
                     var modifiedSinceFilterField = new IshEventFilterField("MODIFICATIONDATE",
                         ISHEventMonitorLevel.Progress,
-                        FilterFieldValueOperator.EqualOrGreater, stringList);
+                        FilterFieldValueOperator.GreaterThanOrEqual, stringList);
                     parentIdfltInfo.Add(modifiedSinceFilterField);
                     UniqueStringList uniqueStringList = new UniqueStringList();
                     if (progressIds != null)
@@ -624,7 +624,7 @@ namespace Dalvovia.RalreRa.Business
                         parentIdfltInfo.Add(
                             new IshEventFilterField("PARENTPROGRESSID",
                                 ISHEventMonitorLevel.Progress,
-                                FilterFieldValueOperator.CircumfixOperator,
+                                FilterFieldValueOperator.In,
                                 new UniqueStringList(progressIds
                                     .ToStringList())));
                     }
@@ -632,7 +632,7 @@ namespace Dalvovia.RalreRa.Business
                     {
                         parentIdfltInfo.Add(new IshEventFilterField("PARENTPROGRESSID",
                             ISHEventMonitorLevel.Progress,
-                            FilterFieldValueOperator.NotNullAndNotEmpty, uniqueStringList));
+                            FilterFieldValueOperator.NotEmpty, uniqueStringList));
                     }
 
                     var idFilterValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(parentIdfltInfo);
@@ -658,11 +658,11 @@ namespace Dalvovia.RalreRa.Business
                         var parentfltInfo = new IshEventFilterFields();
                         var nestedParentStatuses = new UniqueStringList
                         {
-                            Enumerations.ConvertProgressStatusToString(ProgressStatus.InProgress)
+                            Enumerations.ConvertProgressStatusToString(ProgressStatus.Busy)
                         };
                         var parentStatusFilterField = new IshEventFilterField("STATUS",
                             ISHEventMonitorLevel.Progress,
-                            FilterFieldValueOperator.CircumfixOperator, nestedParentStatuses);
+                            FilterFieldValueOperator.In, nestedParentStatuses);
                         parentfltInfo.Add(parentStatusFilterField);
                         // The date filter is deliberately left out here, because these parents are
                         // included for changes in their children, not in themselves.
@@ -852,7 +852,7 @@ namespace Dalvovia.RalreRa.Business
                 // An InProgress close on an event without children is turned into a final status
                 // from its details, so a leaf event never stays InProgress. With children the
                 // InProgress status is stored and later resolved by the overview.
-                if (status == ProgressStatus.InProgress &&
+                if (status == ProgressStatus.Busy &&
                     selector.RetrieveChildren(progressId, null).Count == 0)
                 {
                     status = CalculateFinalStatus(progressId);
@@ -912,7 +912,7 @@ namespace Dalvovia.RalreRa.Business
                 LogService.ErrorException(null, ex);
                 LogService.ErrorVariables(
                     new[] {"progressId", "level", "action", "description", "status", "dataType"},
-                    progressId, level, action, description, status, dataType);
+                    new object[] { progressId, level, action, description, status, dataType });
                 // With throwError false the failure is only logged, so a caller's work is not
                 // interrupted by monitoring errors.
                 if (throwError)
@@ -923,7 +923,7 @@ namespace Dalvovia.RalreRa.Business
         }
 
         public long AddEventDetail(long progressId, EventLevel level, string action, string description,
-            DetailStatus status, EventDataType dataType, Stream data)
+            DetailStatus status, EventDataType dataType = EventDataType.None, Stream data = null)
         {
             return this.AddEventDetailWithProgress(progressId, level
                 , action, description, status, dataType, data,
@@ -1244,7 +1244,7 @@ namespace Dalvovia.RalreRa.Business
                 var isChangeableField = !systemUpdateFields.Contains(tableColumn.Name);
                 var isIsIdField = isIdField.Contains(tableColumn.Name);
                 var isSortableField = !notDisplayableFields.Contains(tableColumn.Name);
-                ishTypeDefinition.Add(new IshColumnDefinition(tableColumn, ISHLevel.Event, isDisplayableField,
+                ishTypeDefinition.Add(new IshColumnDefinition(tableColumn, ISHLevel.EventProgress, isDisplayableField,
                     isChangeableField, isIsIdField, isSortableField));
             }
 
@@ -1260,7 +1260,7 @@ namespace Dalvovia.RalreRa.Business
                 var isDisplayableField = !systemCreateFields.Contains(tableColumn.Name);
                 var isIsIdField = isIdDetailField.Contains(tableColumn.Name);
                 var isSortableField = !notDisplayableFields.Contains(tableColumn.Name);
-                ishTypeDefinition.Add(new IshColumnDefinition(tableColumn, ISHLevel.Data, isDisplayableField,
+                ishTypeDefinition.Add(new IshColumnDefinition(tableColumn, ISHLevel.EventProgressDetail, isDisplayableField,
                     false, isIsIdField, isSortableField));
             }
 
@@ -1336,7 +1336,7 @@ namespace Dalvovia.RalreRa.Business
 
             var filterFields = new IshEventFilterFields();
             filterFields.Add(new IshEventFilterField("STATUS",
-                ISHEventMonitorLevel.Detail, FilterFieldValueOperator.EqualsTo,
+                ISHEventMonitorLevel.Detail, FilterFieldValueOperator.Equal,
                 new UniqueStringList(Enumerations.ConvertDetailStatusToString(DetailStatus.Failed))));
             var filterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(filterFields);
             // A null requested-field list is passed because only the presence of a matching detail
@@ -1349,7 +1349,7 @@ namespace Dalvovia.RalreRa.Business
 
             var filterFields2 = new IshEventFilterFields();
             filterFields2.Add(new IshEventFilterField("STATUS",
-                ISHEventMonitorLevel.Detail, FilterFieldValueOperator.EqualsTo,
+                ISHEventMonitorLevel.Detail, FilterFieldValueOperator.Equal,
                 new UniqueStringList(Enumerations.ConvertDetailStatusToString(DetailStatus.Error))));
             var filterFieldValues2 = CoreFilterFieldValueFactory.GenerateFilterFieldValues(filterFields2);
             var filterResultSet2 = selector.RetrieveByProgressIds(progressIds, filterFieldValues2, null);
@@ -1371,7 +1371,7 @@ namespace Dalvovia.RalreRa.Business
                 modifiedSinceFilterValues.Add(IshConverter.ToString(modifiedSince.Value,
                     Authorization.Current.InputDateTimeFormat, DateTimeKind.Local));
                 var modifiedSinceFilterField = new IshEventFilterField("MODIFICATIONDATE",
-                    ISHEventMonitorLevel.Progress, FilterFieldValueOperator.EqualOrGreater,
+                    ISHEventMonitorLevel.Progress, FilterFieldValueOperator.GreaterThanOrEqual,
                     modifiedSinceFilterValues);
                 metadataFilter.Add(modifiedSinceFilterField);
             }
@@ -1384,13 +1384,13 @@ namespace Dalvovia.RalreRa.Business
                 {
                     eventTypesFilterField =
                         new IshEventFilterField("EVENTTYPE", ISHEventMonitorLevel.Progress,
-                            FilterFieldValueOperator.EqualsTo, eventTypes);
+                            FilterFieldValueOperator.Equal, eventTypes);
                 }
                 else
                 {
                     eventTypesFilterField =
                         new IshEventFilterField("EVENTTYPE", ISHEventMonitorLevel.Progress,
-                            FilterFieldValueOperator.CircumfixOperator, eventTypes);
+                            FilterFieldValueOperator.In, eventTypes);
                 }
 
                 metadataFilter.Add(eventTypesFilterField);
@@ -1401,7 +1401,7 @@ namespace Dalvovia.RalreRa.Business
                 var userIdFilterValues = new UniqueStringList(
                     IshConverter.ToString(Authorization.Current.UserCardId));
                 var userIdFilterField = new IshEventFilterField("USERID",
-                    ISHEventMonitorLevel.Progress, FilterFieldValueOperator.EqualsTo,
+                    ISHEventMonitorLevel.Progress, FilterFieldValueOperator.Equal,
                     userIdFilterValues);
                 metadataFilter.Add(userIdFilterField);
             }
@@ -1415,7 +1415,7 @@ namespace Dalvovia.RalreRa.Business
         private void CalculateOverallStatus(EventProgress eventProgress, EventMonitorSelector selector, bool calculateCurrentProgress,
             bool calculateMaximumProgress)
         {
-            if (eventProgress.Status == ProgressStatus.InProgress)
+            if (eventProgress.Status == ProgressStatus.Busy)
             {
                 var requestedMetadata = new IshEventRequestedFields();
                 requestedMetadata.Add(new IshEventRequestedField("STATUS",
@@ -1548,7 +1548,7 @@ namespace Dalvovia.RalreRa.Business
                     eventList.ProgressList.Add(eventProgress.ProgressId, eventProgress);
                 }
 
-                if ((statusFilter & ProgressStatusFilter.Error) == ProgressStatusFilter.Error &&
+                if ((statusFilter & ProgressStatusFilter.Failed) == ProgressStatusFilter.Failed &&
                     eventProgress.Status == ProgressStatus.Error)
                 {
                     eventList.ProgressList.Add(eventProgress.ProgressId, eventProgress);

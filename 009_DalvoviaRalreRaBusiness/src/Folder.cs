@@ -60,7 +60,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
                 CardRelationFilterResultSet folders;
                 new FolderSelectorService().GetParentFolder(out folders, logicalCard);
                 // An object without a parent folder is treated as a system failure, not as a
@@ -122,7 +122,7 @@ namespace Dalvovia.RalreRa.Business
         /// </summary>
         public void Rename(long folderRef, string newFolderName)
         {
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
 
             try
@@ -194,7 +194,7 @@ namespace Dalvovia.RalreRa.Business
         /// </summary>
         public void Move(long folderRef, long toFolderRef)
         {
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
 
             try
@@ -397,7 +397,7 @@ namespace Dalvovia.RalreRa.Business
         /// </summary>
         public void Delete(long folderRef)
         {
-            LogService.MethodEnter(verbose: false);
+            LogService.MethodEnter(createTimer: false);
             string blockStamp = BlockTimeStampHelper.Set();
 
             try
@@ -489,7 +489,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
                 RuleValidator alwaysDenyValidator = new RuleValidator(new DenyReadOnlyValidationRule());
 
                 Components.FolderObjects.Folder folder = Components.FolderObjects.Folder.Get(folderRef, out var securityInformationSet);
@@ -583,7 +583,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
                 IshObjects ishObjects = new IshObjects();
                 ComponentInformationSet componentInformationSet = new ComponentInformationSet();
                 PublicationInformationSet publicationInformationSet = new PublicationInformationSet();
@@ -604,23 +604,23 @@ namespace Dalvovia.RalreRa.Business
                 // nothing, and an unknown type throws.
                 switch (folder.ContentType)
                 {
-                    case FolderContentType.EditorProject:
+                    case FolderContentType.DocumentReferences:
                         InformationSetFactory.GenerateInformationSets(folder.FolderContentReferences,
                             ref componentInformationSet, ref publicationInformationSet);
                         break;
 
-                    case FolderContentType.MetadataQuery:
+                    case FolderContentType.Query:
                         IshFolderQuery ishFolderQuery = new IshFolderQuery(folder.FolderContentQuery.ToString());
                         InformationSetFactory.GenerateInformationSets(ExecuteQueryFolder(ishFolderQuery),
                             ref componentInformationSet, ref publicationInformationSet);
                         break;
 
-                    case FolderContentType.Component:
-                    case FolderContentType.Publication:
-                    case FolderContentType.Multi:
-                    case FolderContentType.Graphic:
-                    case FolderContentType.DitaMap:
-                    case FolderContentType.Empty:
+                    case FolderContentType.Modules:
+                    case FolderContentType.Publications:
+                    case FolderContentType.Libraries:
+                    case FolderContentType.Illustrations:
+                    case FolderContentType.MasterDocuments:
+                    case FolderContentType.Templates:
                         InformationSetFactory.GenerateInformationSets(folder.FolderContents,
                             ref componentInformationSet,
                             ref publicationInformationSet);
@@ -656,7 +656,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
                 return GetFolderId(baseFolder, folderPath, throwException: false, out folderRef);
             }
             catch (Exception e)
@@ -676,7 +676,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
 
                 GetFolderId(baseFolder, folderPath, throwException: true, out long folderCardRef);
 
@@ -698,7 +698,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
 
                 long baseFolderCardId = GetBaseFolder(baseFolder).CardId;
 
@@ -720,11 +720,11 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
 
                 Components.FolderObjects.Folder folder = Components.FolderObjects.Folder.Get(folderRef, out var folderInformationSet);
 
-                FieldSet folderFieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, requestElements: true);
+                FieldSet folderFieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, throwOnUnlinkedField: true);
                 PopulatorService poplulator = new PopulatorService();
                 poplulator.Fill(folderInformationSet, folderFieldSet);
 
@@ -746,7 +746,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
                 if (folderPath == null || folderPath.Count == 0)
                 {
                     throw new InvalidInputParametersException(nameof(folderPath),
@@ -779,7 +779,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
 
                 FolderInformationSet folderInformationSet = new FolderInformationSet();
                 foreach (long folderRef in folderRefs)
@@ -787,7 +787,7 @@ namespace Dalvovia.RalreRa.Business
                     folderInformationSet.Add(folderRef);
                 }
 
-                FieldSet fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, ISHType.ISHFolder, requestElements: true);
+                FieldSet fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, ISHType.ISHFolder, throwOnUnlinkedField: true);
                 PopulatorService poplulator = new PopulatorService();
                 poplulator.Fill(folderInformationSet, fieldSet);
 
@@ -820,7 +820,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
 
                 long folderCardRef = GetBaseFolder(baseFolder).CardId;
 
@@ -842,9 +842,9 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
 
-                FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, requestElements: true);
+                FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, throwOnUnlinkedField: true);
 
                 PopulatorService popService = new PopulatorService();
 
@@ -881,7 +881,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
                 folderPath = new List<string>();
                 folderRefs = new List<long>();
 
@@ -940,7 +940,7 @@ namespace Dalvovia.RalreRa.Business
 
         private List<IIshFolder> GetFolderLocation(long folderRef, IshRequestedFields ishFields)
         {
-            FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, requestElements: true);
+            FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, throwOnUnlinkedField: true);
             fieldSet.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
 
             FolderInformationSet folderInformationSet = new FolderInformationSet();
@@ -997,8 +997,8 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(verbose: false);
-                FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, requestElements: true);
+                LogService.MethodEnter(createTimer: false);
+                FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, throwOnUnlinkedField: true);
                 fieldSet.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
 
                 FolderInformationSet folderInformationSet = new FolderInformationSet();
@@ -1037,7 +1037,7 @@ namespace Dalvovia.RalreRa.Business
         /// <inheritdoc />
         public void AddShortCut(long toFolderRef, string logicalId)
         {
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
 
 
@@ -1065,7 +1065,7 @@ namespace Dalvovia.RalreRa.Business
         public LogObject AddShortCuts(long folderRef, List<string> logicalIds)
         {
             LogObject logObject = new LogObject();
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
 
             try
@@ -1092,7 +1092,7 @@ namespace Dalvovia.RalreRa.Business
                                 logicalCard.IshType.ToStringFast()));
                         }
 
-                        logObject.Add(new LogEntry(LogType.Error, e));
+                        logObject.Add(new LogEntry(LogType.error, e));
                     }
                 }
 
@@ -1113,7 +1113,7 @@ namespace Dalvovia.RalreRa.Business
         /// <inheritdoc />
         public void RemoveShortCut(long toFolderRef, string logicalId)
         {
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
 
             try
@@ -1140,7 +1140,7 @@ namespace Dalvovia.RalreRa.Business
         public LogObject RemoveShortCuts(long folderRef, List<string> logicalIds)
         {
             LogObject logObject = new LogObject();
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
 
             try
@@ -1166,7 +1166,7 @@ namespace Dalvovia.RalreRa.Business
                                 logicalCard.IshType.ToStringFast()));
                         }
 
-                        logObject.Add(new LogEntry(LogType.Error, e));
+                        logObject.Add(new LogEntry(LogType.error, e));
                     }
                 }
 
@@ -1188,7 +1188,7 @@ namespace Dalvovia.RalreRa.Business
         public LogObject MoveObjects(long toFolderRef, List<string> logicalIds, long fromFolderRef)
         {
             LogObject logObject = new LogObject();
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
 
             try
@@ -1219,7 +1219,7 @@ namespace Dalvovia.RalreRa.Business
                     }
                     catch (DalvoviaException e)
                     {
-                        logObject.Add(new LogEntry(LogType.Error, e));
+                        logObject.Add(new LogEntry(LogType.error, e));
                     }
                 }
 
@@ -1240,7 +1240,7 @@ namespace Dalvovia.RalreRa.Business
         /// <inheritdoc />
         public void MoveObject(long toFolderRef, string logicalId)
         {
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
 
             try
@@ -1277,7 +1277,7 @@ namespace Dalvovia.RalreRa.Business
         internal override IshTypeDefinition GetIshTypeDefinition(ISHType ishType, MetadataBindings metadataBindings,
             bool enableSmartTagging)
         {
-            TimerToken timerToken = LogService.MethodEnter(nameof(ishType), ishType.ToStringFast(), verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(nameof(ishType), ishType.ToStringFast(), createTimer: true);
             IshTypeDefinition ishTypeDefinition = new IshTypeDefinition(ishType);
             try
             {
@@ -1308,26 +1308,27 @@ namespace Dalvovia.RalreRa.Business
                         ishTypeDefinition.Add(new IshFieldDefinition(
                             fieldDefinition: fieldDefinition,
                             level: ISHLevel.None,
-                            isReadOnly: isReadOnly,
-                            isInDataOnly: isInDataOnly,
-                            isOutDataOnly: isOutDataOnly,
-                            editMode: false,
-                            isMinimalMetadata: isMinimalMetadata,
-                            isMandatory: true,
-                            isLookup: false,
-                            sourceRef: validationRuleProperties.SourceRef));
+                            allowOnRead: isReadOnly,
+                            allowOnCreate: isInDataOnly,
+                            allowOnUpdate: isOutDataOnly,
+                            allowOnSearch: false,
+                            isDescriptive: isMinimalMetadata,
+                            isBasic: true,
+                            allowOnSmartTagging: false,
+                            metadataBindingSourceRef: validationRuleProperties.SourceRef));
                     }
                     else
                     {
                         ishTypeDefinition.Add(new IshFieldDefinition(
                             fieldDefinition: fieldDefinition,
                             level: ISHLevel.None,
-                            isReadOnly: isReadOnly,
-                            isInDataOnly: isInDataOnly,
-                            isOutDataOnly: isOutDataOnly,
-                            editMode: false,
-                            isMinimalMetadata: isMinimalMetadata,
-                            sourceRef: validationRuleProperties.SourceRef));
+                            allowOnRead: isReadOnly,
+                            allowOnCreate: isInDataOnly,
+                            allowOnUpdate: isOutDataOnly,
+                            allowOnSearch: false,
+                            isDescriptive: isMinimalMetadata,
+                            allowOnSmartTagging: false,
+                            metadataBindingSourceRef: validationRuleProperties.SourceRef));
                     }
                 }
                 return ishTypeDefinition;
@@ -1393,7 +1394,7 @@ namespace Dalvovia.RalreRa.Business
             // files.
             if (cardTypes == null || cardTypes.Count == 0L)
             {
-                cardTypes = DocumentObject.GetCardTypes(documentReferencesOnly: false);
+                cardTypes = DocumentObject.GetCardTypes(false);
                 cardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.File));
             }
 
@@ -1420,7 +1421,7 @@ namespace Dalvovia.RalreRa.Business
         private void AddOrRemoveShortcut(Components.FolderObjects.Folder folder, LogicalCard logicalCard,
             FolderInformationSet folderInformationSet, InformationSet objectInformationSet, bool add)
         {
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
 
             try
             {
@@ -1531,7 +1532,7 @@ namespace Dalvovia.RalreRa.Business
         private long CreateFolder(long parentFolderRef, string folderName, LOVValue ownedBy, LOVValues readAccess,
             LOVValue folderContentType, IshFolderQuery ishFolderQuery)
         {
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
             long newFolderRef;
 
@@ -1698,7 +1699,7 @@ namespace Dalvovia.RalreRa.Business
         /// <param name="ishFolderQuery">Only for metadata query containers, the filters.</param>
         private void UpdateFolder(long folderRef, string newFolderName, LOVValues readAccess, IshFolderQuery ishFolderQuery)
         {
-            TimerToken timerToken = LogService.MethodEnter(verbose: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockStamp = BlockTimeStampHelper.Set();
 
             try
@@ -1746,7 +1747,7 @@ namespace Dalvovia.RalreRa.Business
                         updatedFolder.SetFieldValue(folderNameField);
 
                         // Check for duplicate foldername only if there is parent folder and the foldername got updated. 
-                        if (updatedFolder.FolderName.Status == FieldValueStatus.Dirty && parentFolder != null)
+                        if (updatedFolder.FolderName.Status == FieldValueStatus.Updated && parentFolder != null)
                         {
                             ValidateDuplicateFolder(parentFolder.CardId, newFolderName, updatedFolder.CardId);
                         }
@@ -1757,7 +1758,7 @@ namespace Dalvovia.RalreRa.Business
                     {
                         // A query may only be set on a metadata-query folder. Other folder types
                         // reject FISHQUERY.
-                        if (updatedFolder.ContentType != FolderContentType.MetadataQuery)
+                        if (updatedFolder.ContentType != FolderContentType.Query)
                         {
                             throw new InvalidFieldForTypeException("FISHQUERY",
                                 updatedFolder.FolderContentType.Value.Element);
@@ -1777,7 +1778,7 @@ namespace Dalvovia.RalreRa.Business
                     // The folder's content and annotations are re-secured only when READ-ACCESS
                     // actually changed. Setting the same value leaves the status clean and skips
                     // all of this.
-                    if (updatedFolder.FieldValues["READ-ACCESS"].Status == FieldValueStatus.Dirty)
+                    if (updatedFolder.FieldValues["READ-ACCESS"].Status == FieldValueStatus.Updated)
                     {
                         if (parentFolder != null)
                         {
@@ -2279,7 +2280,7 @@ namespace Dalvovia.RalreRa.Business
             string folderName = string.Empty;
             try
             {
-                LogService.MethodEnter(verbose: false);
+                LogService.MethodEnter(createTimer: false);
                 folderRef = GetBaseFolder(baseFolder).CardId;
 
                 foreach (string relativeFolderName in folderPath)
@@ -2536,7 +2537,7 @@ namespace Dalvovia.RalreRa.Business
                         // move or administrator privileges, before the move is allowed.
                         RequireEqualRightsResource resource =
                             new RequireEqualRightsResource(fromFolderWithSecurityApplied, toFolder);
-                        IValidationContext rightsContext = CreateValidationContext(resource, loadSecurityAcl: true);
+                        IValidationContext rightsContext = CreateValidationContext(resource, true);
                         moveValidator.Validate(rightsContext);
 
                         // Security is pushed down to the object only when the owner group or the

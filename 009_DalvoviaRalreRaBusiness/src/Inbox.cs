@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Business {
             try {
                 LogService.MethodEnter();
                 Components.Settings.Inbox.InboxConfiguration inboxConfiguration = Components.Settings.Inbox.InboxConfiguration.Get();
-                Configuration.LOVValues statusRegistry = new Core.Management.LOVValueManagement().GetLOVValues(GetLovDefinition("DSTATUS").Id, Core.ActivityFilter.Undefined);
+                Configuration.LOVValues statusRegistry = new Core.Management.LOVValueManagement().GetLOVValues(GetLovDefinition("DSTATUS").Id, Core.ActivityFilter.None);
                 List<BorderControl.IshInboxDefinition> inboxes = new List<BorderControl.IshInboxDefinition>();
                 List<string> userRoles = Core.CallContext.RepositoryContext.UserContext.UserRoles.ToStringList();
                 foreach (Components.Settings.Inbox.InboxDefinition inbox in inboxConfiguration.Inboxes) {
@@ -67,7 +67,7 @@ namespace Dalvovia.RalreRa.Business {
                 // TryGetValueByName, so an unknown name fails with InvalidObjectException.
                 Components.Settings.Inbox.InboxConfiguration.Get().Inboxes.TryGetValueByName(inboxName, out inboxDefinition);
                 if (inboxDefinition == null)
-                    throw new Utilities.Common.Exceptions.InvalidObjectException("Inbox name", inboxName, "inboxName", inboxName);
+                    throw new Dalvovia.Utilities.Common.Exceptions.InvalidObjectException("Inbox name", inboxName, "inboxName", inboxName);
                 return GetInboxContent(inboxDefinition, ishRequestedFields);
             } catch (Exception e) {
                 LogService.ErrorException(null, e);
@@ -94,7 +94,7 @@ namespace Dalvovia.RalreRa.Business {
                 // name.
                 Components.Settings.Inbox.InboxConfiguration.Get().Inboxes.TryGetValueById(inboxId, out inboxDefinition);
                 if (inboxDefinition == null)
-                    throw new Utilities.Common.Exceptions.InvalidObjectException("Inbox id", inboxId, "inboxId", inboxId);
+                    throw new Dalvovia.Utilities.Common.Exceptions.InvalidObjectException("Inbox id", inboxId, "inboxId", inboxId);
                 return GetInboxContent(inboxDefinition, ishRequestedFields);
             } catch (Exception e) {
                 LogService.ErrorException(null, e);
@@ -132,7 +132,7 @@ namespace Dalvovia.RalreRa.Business {
             DocumentObject documentObject = new DocumentObject();
 
             // A unique list keeps each type once even if the inbox definition repeats it.
-            Utilities.Common.UniqueList<BorderControl.IshType> ishTypes = new Utilities.Common.UniqueList<BorderControl.IshType>();
+            Dalvovia.Utilities.Common.UniqueList<BorderControl.IshType> ishTypes = new Dalvovia.Utilities.Common.UniqueList<BorderControl.IshType>();
             foreach (Configuration.ISHType ishType in inboxDefinition.IshTypes) {
                 ishTypes.Add(ToIshType(ishType));
             }
@@ -143,7 +143,7 @@ namespace Dalvovia.RalreRa.Business {
                 // and the filter matches the current user id only, as an id-typed value;
                 // SingleOrDefault throws if "$ME" appears more than once.
                 filterFields.Add(inboxField.Values.SingleOrDefault(x => x == "$ME") != null ? // Replace the "$ME" by the current user id
-                                    new BorderControl.Fields.IshFilterField(inboxField.FieldDefinition.Element, inboxField.IshLevel, inboxField.IshOperator, new Utilities.Common.UniqueStringList(Core.CallContext.RepositoryContext.UserContext.UserId), Configuration.IshValueType.Id) :
+                                    new BorderControl.Fields.IshFilterField(inboxField.FieldDefinition.Element, inboxField.IshLevel, inboxField.IshOperator, new Dalvovia.Utilities.Common.UniqueStringList(Core.CallContext.RepositoryContext.UserContext.UserId), Configuration.IshValueType.Id) :
                                     new BorderControl.Fields.IshFilterField(inboxField.FieldDefinition.Element, inboxField.IshLevel, inboxField.IshOperator, inboxField.Values, inboxField.IshValueType)
                                 );
             }
@@ -159,19 +159,19 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="ishType">IshType from the rdbms</param>
         /// <returns>IshType as registered in the changeset</returns>
         static private BorderControl.IshType ToIshType(Configuration.ISHType ishType) {
-            return new BorderControl.IshType("ishType", ishType);
+            return new BorderControl.IshType("ishType", ishType, false);
         }
 
         #region Abstract members of BusinessClass
 
         internal override BorderControl.Settings.IshTypeDefinition GetIshTypeDefinition(Configuration.ISHType ishType, Components.Settings.Extension.MetadataBindings metadataBindings, bool enableSmartTagging) {
             // Inbox has no type definition of its own, so this always throws.
-            throw new Utilities.Common.Exceptions.NotImplementedException("IshType definition is not applicable to type " + this.GetType().Name);
+            throw new Dalvovia.Utilities.Common.Exceptions.NotImplementedException("IshType definition is not applicable to type " + this.GetType().Name);
         }
         protected override List<string> InitializeSystemFields(crudMode crudMode) {
             // Always throws; inbox content is only read, never created or changed, so system
             // fields are not used.
-            throw new Utilities.Common.Exceptions.NotImplementedException(""); // Inbox doesnt need these
+            throw new Dalvovia.Utilities.Common.Exceptions.NotImplementedException(""); // Inbox doesnt need these
         }
         #endregion
     }

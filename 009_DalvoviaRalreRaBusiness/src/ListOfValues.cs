@@ -13,7 +13,6 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging.Tokens;
 using Dalvovia.RalreRa.Plugins.SDK;
-using Dalvovia.RalreRa.Core.PrivilegeValidation;
 using Dalvovia.RalreRa.Configuration.Setup;
 using Dalvovia.RalreRa.Components.Factories;
 using Dalvovia.RalreRa.Core.Helpers;
@@ -120,11 +119,11 @@ namespace Dalvovia.RalreRa.Business {
                     scope.Complete();
                     LogService.Debug(String.Format("LovValue '{0}' created [lv:{1} lve:{2}]", label, lovValue.Id, lovValueId));
                 }
-            } catch (Utilities.Common.Exceptions.DalvoviaException te) {
+            } catch (Dalvovia.Utilities.Common.Exceptions.DalvoviaException te) {
                 // A duplicate value is reported with the label, not the value id, as the clashing
                 // object.
                 if ((int)te.ResourceId == UniqueConstraintViolatedResourceId) {
-                    Utilities.Common.Exceptions.ObjectAlreadyExistException ex = new Utilities.Common.Exceptions.ObjectAlreadyExistException(te, label);
+                    Dalvovia.Utilities.Common.Exceptions.ObjectAlreadyExistException ex = new Dalvovia.Utilities.Common.Exceptions.ObjectAlreadyExistException(te, label);
                     LogService.ErrorException(null, ex);
                     throw ex;
                 } else {
@@ -157,11 +156,11 @@ namespace Dalvovia.RalreRa.Business {
                     lovValue.Flush();
                     scope.Complete();
                 }
-            } catch (Utilities.Common.Exceptions.DalvoviaException te) {
+            } catch (Dalvovia.Utilities.Common.Exceptions.DalvoviaException te) {
                 // Changing a label to one already used in the list is reported as
                 // ObjectAlreadyExistException.
                 if ((int)te.ResourceId == UniqueConstraintViolatedResourceId) {
-                    Utilities.Common.Exceptions.ObjectAlreadyExistException ex = new Utilities.Common.Exceptions.ObjectAlreadyExistException(te, label);
+                    Dalvovia.Utilities.Common.Exceptions.ObjectAlreadyExistException ex = new Dalvovia.Utilities.Common.Exceptions.ObjectAlreadyExistException(te, label);
                     LogService.ErrorException(null, ex);
                     throw ex;
                 } else {
@@ -198,13 +197,13 @@ namespace Dalvovia.RalreRa.Business {
                         // This return is the only normal exit from the loop; every other path
                         // rethrows.
                         return; // Only way out!
-                    } catch (Utilities.Common.Exceptions.DalvoviaException te) {
+                    } catch (Dalvovia.Utilities.Common.Exceptions.DalvoviaException te) {
                         // Only errors with the retryable resource id are retried; any other error
                         // leaves the loop at once.
                         if ((int)te.ResourceId != RetryableDeleteResourceId) // Only trying again for unique and LOV-Key-init-deadlocks
                             throw;
                         else if (attempt >= 5) {
-                            LogService.Error<Utilities.Common.Exceptions.DalvoviaException>(String.Format("Deleting '{0}' failed after {1} attempts", lovValueId, attempt), te);
+                            LogService.Error<Dalvovia.Utilities.Common.Exceptions.DalvoviaException>(String.Format("Deleting '{0}' failed after {1} attempts", lovValueId, attempt), te);
                             throw;
                         } else {
                             LogService.Warn(String.Format("Deleting '{0}' failed [attempt:{1}]: {2}", lovValueId, attempt, te.InvariantMessage));
@@ -231,11 +230,11 @@ namespace Dalvovia.RalreRa.Business {
 
         #region Abstract members of BusinessClass
         internal override BorderControl.Settings.IshTypeDefinition GetIshTypeDefinition(ISHType ishType, Components.Settings.Extension.MetadataBindings metadataBindings, bool enableSmartTagging) {
-            throw new Utilities.Common.Exceptions.NotImplementedException("IshType definition is not applicable to type " + this.GetType().Name);
+            throw new Dalvovia.Utilities.Common.Exceptions.NotImplementedException("IshType definition is not applicable to type " + this.GetType().Name);
         }
 
         protected override List<string> InitializeSystemFields(crudMode crudMode) {
-            throw new Utilities.Common.Exceptions.NotImplementedException(""); // LOV doesnt need these
+            throw new Dalvovia.Utilities.Common.Exceptions.NotImplementedException(""); // LOV doesnt need these
         }
         /// <summary>
         /// The set is rebuilt on every call; these lists hold system objects that have their own

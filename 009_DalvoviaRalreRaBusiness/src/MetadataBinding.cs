@@ -47,7 +47,7 @@ namespace Dalvovia.RalreRa.Business
                 // A null or empty EDT name is allowed and maps to a null EDT, not to a lookup
                 // failure. The smart-tagging feature check and the language default both happen in
                 // the internal overload.
-                EDT edtObject = string.IsNullOrEmpty(edt) ? null : EDT.Get(edt);
+                Components.EDT edtObject = string.IsNullOrEmpty(edt) ? null : Components.EDT.Get(edt);
                 return SmartTag(ishFieldTags, language, edtObject, data, objectName, dataLanguage, overwrite);
             }
             catch (System.Exception ex)
@@ -280,7 +280,7 @@ namespace Dalvovia.RalreRa.Business
                     {
                         handler = CreateAndInitializeHandler(fieldName, out string handlerName, out metadataBindingHandlerFactory);
                         // Only the ishvalue form of the field value is passed to the handler.
-                        ValidateContext validateContext = ValidateContext.Create(fieldName, ishField.IshLevel, fieldsFilter, ishField.FieldValue.ToStringList(IshValueType.ishvalue), language);
+                        ValidateContext validateContext = ValidateContext.Create(fieldName, ishField.IshLevel, fieldsFilter, ishField.FieldValue.ToStringList(IshValueType.Value, false), language);
                         IValidateResult validateResult;
                         try
                         {
@@ -295,7 +295,7 @@ namespace Dalvovia.RalreRa.Business
                         // This line runs only when the handler returned. A handler exception is
                         // rethrown wrapped, which stops the loop, so fields after it are not
                         // validated and the caller gets no partial result.
-                        ishValidateResult.Add(fieldName, ishField.IshLevel.GetISHLevelAttribute(), validateResult);
+                        ishValidateResult.Add(fieldName, Dalvovia.RalreRa.Configuration.Enumerations.GetISHLevelAttribute(ishField.IshLevel), validateResult);
                     }
                     finally
                     {
@@ -330,7 +330,7 @@ namespace Dalvovia.RalreRa.Business
             throw new NotImplementedException("IshType definition is not applicable to type " + GetType().Name);
         }
 
-        internal static IshSmartTagResult SmartTag(IshFieldTags ishFieldTags, string language, EDT edt, byte[] data, string objectName, string dataLanguage, bool overwrite = false)
+        internal static IshSmartTagResult SmartTag(IshFieldTags ishFieldTags, string language, Components.EDT edt, byte[] data, string objectName, string dataLanguage, bool overwrite = false)
         {
             // This runs before any handler is created, so with smart tagging disabled the call
             // fails with FeatureNotEnabledException and no plugin is touched.
@@ -356,7 +356,7 @@ namespace Dalvovia.RalreRa.Business
                         // come from this same list, so a match is expected; with duplicate field
                         // names only the first entry's level and tags are used.
                         IshFieldTag ishFieldTag = ishFieldTags.List.First(x => x.IshFieldName == ishField);
-                        targetFields.Add(new TargetField(ishField, PluginTypesConverter.ConvertIshLevel(ishFieldTag.IshFieldLevel.ConvertToISHLevel()), ishFieldTag.Tags.List.Select(x => x.Id)));
+                        targetFields.Add(new TargetField(ishField, PluginTypesConverter.ConvertIshLevel(Dalvovia.RalreRa.Configuration.Enumerations.ConvertToISHLevel(ishFieldTag.IshFieldLevel)), ishFieldTag.Tags.List.Select(x => x.Id)));
                     }
 
                     // The MIME type is passed only when an EDT was given; a null or empty EDT name

@@ -16,9 +16,7 @@ using Dalvovia.RalreRa.Components;
 using Dalvovia.RalreRa.Components.Settings;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.Exceptions;
 using Dalvovia.RalreRa.Core.Helpers;
-using Dalvovia.RalreRa.Core.Metadata;
 using Dalvovia.RalreRa.Core.Services.Depositor;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.RalreRa.Core.Services.Selector;
@@ -26,6 +24,9 @@ using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging;
+using Dalvovia.RalreRa.Business.Validation;
+using Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers;
+using Dalvovia.RalreRa.Components.Settings.Extension;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -109,7 +110,7 @@ namespace Dalvovia.RalreRa.Business
                 using (TransactionScope transactionScope = GetTransactionScope(TransactionScopeOption.Required))
                 {
                     // Retrieve the output EDT
-                    EDT edt = EDT.Get(edtOutput);
+                    Components.EDT edt = Components.EDT.Get(edtOutput);
 
                     // Create new outputformat Card
                     var newOutputFormat = new Components.OutputFormat(outputFormatName);
@@ -143,18 +144,18 @@ namespace Dalvovia.RalreRa.Business
             {
                 // Only the duplicate-object error is rewrapped, with the format name attached.
                 // Every other DalvoviaException is rethrown unchanged after logging.
-                if (dalvoviaException.ResourceId == ResourceId.ObjectAlreadyExistError)
+                if (dalvoviaException.ResourceId == ExceptionConstants.ResourceIds.ObjectAlreadyExist)
                 {
                     var objectAlreadyExistException = new ObjectAlreadyExistException(dalvoviaException, outputFormatName);
-                    LogService.ErrorException(inner: objectAlreadyExistException);
+                    LogService.ErrorException(exception: objectAlreadyExistException);
                     throw objectAlreadyExistException;
                 }
-                LogService.ErrorException(inner: dalvoviaException);
+                LogService.ErrorException(exception: dalvoviaException);
                 throw;
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -196,7 +197,7 @@ namespace Dalvovia.RalreRa.Business
                     //Set Out-Edt if needed
                     if (!string.IsNullOrEmpty(edtOutput))
                     {
-                        EDT newEdt = EDT.Get(edtOutput);
+                        Components.EDT newEdt = Components.EDT.Get(edtOutput);
                         ishFields.Add(new IshField(FieldValueFactory.CreateFieldValue("FISHOUTPUTEDT", newEdt.CardId), outputFormat.IshLevel));
                     }
 
@@ -234,7 +235,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -271,7 +272,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -295,7 +296,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally { LogService.MethodExit(); }
@@ -312,7 +313,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally { LogService.MethodExit(); }
@@ -362,7 +363,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally { LogService.MethodExit(); }
@@ -379,7 +380,7 @@ namespace Dalvovia.RalreRa.Business
                 // Every field configured for the output format card type is requested, and system
                 // fields are then removed by FilterSystemFields.
                 foreach (var fd in ProjectConfiguration.Current.GetFieldDefinitions(CardTypeElement.OutputFormat))
-                    ishFieldsRequestedMetadata.Add(new IshRequestedField(fd.Element));
+                    ishFieldsRequestedMetadata.Add(new IshRequestedField(fd.Element, OutputFormatLevel));
                 ishFieldsRequestedMetadata = FilterSystemFields(ishFieldsRequestedMetadata);
 
                 // Request common metadata
@@ -387,7 +388,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally { LogService.MethodExit(); }
@@ -427,7 +428,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally { LogService.MethodExit(); }
@@ -464,7 +465,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally { LogService.MethodExit(); }
@@ -492,7 +493,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally { LogService.MethodExit(); }
@@ -536,7 +537,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(inner: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -598,7 +599,7 @@ namespace Dalvovia.RalreRa.Business
         {
             // Fields are generated for the OutputFormat type with the third flag set.
             // FISHOUTPUTEDT is then always added, whatever was requested.
-            FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.OutputFormat, true);
+            FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHOutputFormat, true);
 
             fieldSet.Add(CardTypeElement.OutputFormat, "FISHOUTPUTEDT");
 

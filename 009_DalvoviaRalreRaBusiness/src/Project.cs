@@ -51,6 +51,9 @@ using Dalvovia.Utilities.Common.Exceptions.RelatedInfo.Base;
 using Dalvovia.Utilities.Logging.Tokens;
 using Dalvovia.RalreRa.Business.Plugins;
 
+using Dalvovia.RalreRa.Configuration.Common;
+using Dalvovia.Utilities.Names;
+using MetadataBindingHelper = Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers.MetadataBindingHelper;
 namespace Dalvovia.RalreRa.Business
 {
     /// <summary>
@@ -103,11 +106,11 @@ namespace Dalvovia.RalreRa.Business
             var timeStamp = BlockTimeStampHelper.Set();
             try
             {
-                ValidateRequirePrivilegeValidationRule(PrivilegeDefinition.VprivilegeProjectManagement, PrivilegeDefinition.VprivilegeSystemAdministrator);
+                ValidateRequirePrivilegeValidationRule(LOVElements.ProjectManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
 
                 // With an empty assignee list, the current user becomes the only assignee, so a
                 // new project always has at least one assignee.
-                CardValues assigneeCardValues = assignees.Count > 0 ? CardValueParser.ParseCardValueList(new ElementName(ISHType.User).ToString(), assignees, new FieldPossibleMembers(CardTypeElement.User, null), true) : CardValueParser.ParseCardValueList(new ElementName(ISHType.User).ToString(), new UniqueStringList { CurrentUserId }, new FieldPossibleMembers(CardTypeElement.User, null), true);
+                CardValues assigneeCardValues = assignees.Count > 0 ? CardValueParser.ParseCardValueList(new ElementName(ISHType.ISHUser.ToString()).ToString(), assignees, new FieldPossibleMembers(CardTypeElement.User, null), true, false, false) : CardValueParser.ParseCardValueList(new ElementName(ISHType.ISHUser.ToString()).ToString(), new UniqueStringList { CurrentUserId }, new FieldPossibleMembers(CardTypeElement.User, null), true, false, false);
 
                 // Everything below, including the assignee cards written by AddAssignees, runs in
                 // one transaction and is rolled back unless Complete is reached.
@@ -118,7 +121,7 @@ namespace Dalvovia.RalreRa.Business
                     ValidateLevel(ishFields, ISHLevel.Lng);
 
                     var project = new Components.ProjectObjects.Project();
-                    var activityFilter = ActivityFilter.NetChangeOnly;
+                    var activityFilter = ActivityFilter.None;
                     // The project is new here, so the allowed statuses are computed from an empty
                     // project. Only a requested status that differs from the current one is
                     // checked against them.
@@ -200,7 +203,7 @@ namespace Dalvovia.RalreRa.Business
 
                         // Statuses are computed again after the plugins. A status changed by a
                         // plugin must also be a valid transition.
-                        activityFilter = ActivityFilter.NetChangeOnly;
+                        activityFilter = ActivityFilter.None;
                         allowedStatuses = GetPossibleTargetStatuses(project, activityFilter);
                         ValidateStatusTransition(project, allowedStatuses);
                         // Data is flushed before plugin tasks are submitted, so tasks are only
@@ -243,7 +246,7 @@ namespace Dalvovia.RalreRa.Business
             var timeStamp = BlockTimeStampHelper.Set();
             try
             {
-                ValidateRequirePrivilegeValidationRule(PrivilegeDefinition.VprivilegeProjectManagement, PrivilegeDefinition.VprivilegeSystemAdministrator);
+                ValidateRequirePrivilegeValidationRule(LOVElements.ProjectManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
 
                 // Assignee metadata lives at Ver level. FishAssignee is required and must not be
                 // empty.
@@ -276,7 +279,7 @@ namespace Dalvovia.RalreRa.Business
                     // New assignees cannot be added to a released project.
                     denyReleasedValidationRule.Validate(CreateValidationContext(project));
 
-                    var assigneeCardValue = CardValueParser.ParseCardValue(new ElementName(ISHType.User).ToString(), ((CardFieldValue)assigneeIshField.FieldValue).Value.Element, new FieldPossibleMembers(CardTypeElement.User, null), true);
+                    var assigneeCardValue = CardValueParser.ParseCardValue(new ElementName(ISHType.ISHUser.ToString()).ToString(), ((CardFieldValue)assigneeIshField.FieldValue).Value.Element, new FieldPossibleMembers(CardTypeElement.User, null), true, false);
 
                     // One user can be assigned to a project only once; a duplicate throws
                     // ObjectAlreadyExistException.
@@ -471,7 +474,7 @@ namespace Dalvovia.RalreRa.Business
         {
             // There is no object to check yet, so only the privilege is validated.
             var validationContext = CreateValidationContext(null, throwException);
-            return new RequirePrivilegeValidationRule(PrivilegeDefinition.VprivilegeProjectManagement, PrivilegeDefinition.VprivilegeSystemAdministrator).Validate(validationContext);
+            return new RequirePrivilegeValidationRule(LOVElements.ProjectManagementPrivilege, LOVElements.SystemAdministratorPrivilege).Validate(validationContext);
         }
 
         /// <summary>
@@ -514,7 +517,7 @@ namespace Dalvovia.RalreRa.Business
                 // The required-current fields must also be at Lng level; they are compared against
                 // stored values before anything is written.
                 ValidateLevel(ishRequiredCurrentFields, ISHLevel.Lng);
-                ValidateRequirePrivilegeValidationRule(PrivilegeDefinition.VprivilegeProjectManagement, PrivilegeDefinition.VprivilegeSystemAdministrator);
+                ValidateRequirePrivilegeValidationRule(LOVElements.ProjectManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
 
                 using (var txScope = GetTransactionScope())
                 {
@@ -591,7 +594,7 @@ namespace Dalvovia.RalreRa.Business
             var timeStamp = BlockTimeStampHelper.Set();
             try
             {
-                ValidateRequirePrivilegeValidationRule(PrivilegeDefinition.VprivilegeProjectManagement, PrivilegeDefinition.VprivilegeSystemAdministrator);
+                ValidateRequirePrivilegeValidationRule(LOVElements.ProjectManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
 
                 using (var txScope = GetTransactionScope())
                 {
@@ -670,14 +673,14 @@ namespace Dalvovia.RalreRa.Business
 
                     // A released project blocks assignee edits except for holders of the listed
                     // privileges.
-                    ValidateDenyReleasedValidationRule(projectAssignee, PrivilegeDefinition.VprivilegeSystemAdministrator, PrivilegeDefinition.VprivilegeProjectManagement);
+                    ValidateDenyReleasedValidationRule(projectAssignee, LOVElements.SystemAdministratorPrivilege, LOVElements.ProjectManagementPrivilege);
                     ValidateCurrentMetadataIsAsRequired(projectAssignee.Project, ISHLevel.Lng, ishRequiredCurrentFields[ISHLevel.Lng]);
                     // Both levels of the caller's expected state are compared: the project at Lng
                     // level and the assignee at Ver level.
                     ValidateCurrentMetadataIsAsRequired(projectAssignee.Assignee, ISHLevel.Ver, ishRequiredCurrentFields[ISHLevel.Ver]);
                     // Here an assignee may edit only their own card unless they hold one of the
                     // listed privileges.
-                    ValidateRequireUserNameValidationRule(projectAssignee, string.Empty, PrivilegeDefinition.VprivilegeSystemAdministrator, PrivilegeDefinition.VprivilegeProjectManagement);
+                    ValidateRequireUserNameValidationRule(projectAssignee, string.Empty, LOVElements.SystemAdministratorPrivilege, LOVElements.ProjectManagementPrivilege);
 
                     foreach (var ishField in ishFields)
                     {
@@ -719,7 +722,7 @@ namespace Dalvovia.RalreRa.Business
             try
             {
                 ValidateLevel(ishRequiredCurrentFields, ISHLevel.Ver);
-                ValidateRequirePrivilegeValidationRule(PrivilegeDefinition.VprivilegeProjectManagement, PrivilegeDefinition.VprivilegeSystemAdministrator);
+                ValidateRequirePrivilegeValidationRule(LOVElements.ProjectManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
 
                 using (var txScope = GetTransactionScope())
                 {
@@ -731,12 +734,12 @@ namespace Dalvovia.RalreRa.Business
                     var cardTypes = informationSet.GetCardTypes();
                     var fieldSet = new FieldSet();
 
-                    fieldSet.Add(CardTypeElement.Project, FieldNames.FishTotalAssigneesCount, true);
-                    fieldSet.Add(CardTypeElement.Project, FieldNames.FishApprovedAssigneesCount, true);
-                    fieldSet.Add(CardTypeElement.Project, FieldNames.FishAssignees, true);
+                    fieldSet.Add(CardTypeElement.CTPROJECT, FieldNames.FishTotalAssigneesCount, true);
+                    fieldSet.Add(CardTypeElement.CTPROJECT, FieldNames.FishApprovedAssigneesCount, true);
+                    fieldSet.Add(CardTypeElement.CTPROJECT, FieldNames.FishAssignees, true);
                     // The signoff status is loaded so that the approved counter can be corrected
                     // when a signed-off assignee is removed.
-                    fieldSet.Add(CardTypeElement.ProjectAssignee, FieldNames.FishSignoffStatus, true);
+                    fieldSet.Add(CardTypeElement.CTPROJECTASSIGNEE, FieldNames.FishSignoffStatus, true);
 
                     AddAdditionalFieldsForUpdate(fieldSet, projectAssignee.Project);
 
@@ -768,7 +771,7 @@ namespace Dalvovia.RalreRa.Business
                     var status = (assignee.FieldValues[FieldNames.FishSignoffStatus] as LOVFieldValue)?.Value;
                     // The approved counter only drops when the removed assignee had signed off,
                     // which keeps approved at or below total.
-                    if (status.Element == FieldValuesDefinition.VsignoffstatusDone)
+                    if (status.Element == "VSIGNOFFSTATUSDONE")
                     {
                         decimal? approvedAssigneeCount = (project.FieldValues[FieldNames.FishApprovedAssigneesCount] as NumberFieldValue)?.Value;
                         project.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.FishApprovedAssigneesCount, approvedAssigneeCount - 1, project));
@@ -804,7 +807,7 @@ namespace Dalvovia.RalreRa.Business
                 // Only the first matching project is reported, even when several exist.
                 var cardValue = CardValueManagement.Create(CardValueType.Logical).GetCardValue(outputCardRelationResultSet[0].CardId, false);
                 var publicationInUseException = new PublicationInUseException(publicationObject.Logical.Id, publicationObject.Version.Version.Value, cardValue.Element);
-                publicationInUseException.RelatedInfo.Add(new RelatedInfoLogical(cardValue.Element, ISHType.Project.ToStringFast()));
+                publicationInUseException.RelatedInfo.Add(new RelatedInfoLogical(cardValue.Element, ISHType.ISHProject.ToStringFast()));
                 throw publicationInUseException;
             }
         }
@@ -950,7 +953,7 @@ namespace Dalvovia.RalreRa.Business
 
             FieldValue currentApprovedAssigneeCount = projectAssignee.Project.FieldValues[FieldNames.FishApprovedAssigneesCount];
             decimal? approvedAssigneesCount = (currentApprovedAssigneeCount as NumberFieldValue)?.Value;
-            if ((signoffStatus as LOVFieldValue)?.Value.Element == FieldValuesDefinition.VsignoffstatusDone)
+            if ((signoffStatus as LOVFieldValue)?.Value.Element == "VSIGNOFFSTATUSDONE")
             {
                 // The user check is skipped when it already ran for the message above, so it runs
                 // once.
@@ -978,14 +981,14 @@ namespace Dalvovia.RalreRa.Business
 
         private static void AddAdditionalUpdateFieldsForAssignee(FieldSet fieldSet)
         {
-            fieldSet.Add(CardTypeElement.Project, FieldNames.FishProjectStatus, true);
-            fieldSet.Add(CardTypeElement.Project, FieldNames.FishApprovedAssigneesCount, true);
-            fieldSet.Add(CardTypeElement.Project, FieldNames.ModifiedOn, true);
-            fieldSet.Add(CardTypeElement.Project, FieldNames.FishModifiedBy, true);
+            fieldSet.Add(CardTypeElement.CTPROJECT, FieldNames.FishProjectStatus, true);
+            fieldSet.Add(CardTypeElement.CTPROJECT, FieldNames.FishApprovedAssigneesCount, true);
+            fieldSet.Add(CardTypeElement.CTPROJECT, FieldNames.ModifiedOn, true);
+            fieldSet.Add(CardTypeElement.CTPROJECT, FieldNames.FishModifiedBy, true);
 
-            fieldSet.Add(CardTypeElement.ProjectAssignee, FieldNames.ModifiedOn, true);
-            fieldSet.Add(CardTypeElement.ProjectAssignee, FieldNames.FishSignoffDate, true);
-            fieldSet.Add(CardTypeElement.ProjectAssignee, FieldNames.FishSignoffMessage, true);
+            fieldSet.Add(CardTypeElement.CTPROJECTASSIGNEE, FieldNames.ModifiedOn, true);
+            fieldSet.Add(CardTypeElement.CTPROJECTASSIGNEE, FieldNames.FishSignoffDate, true);
+            fieldSet.Add(CardTypeElement.CTPROJECTASSIGNEE, FieldNames.FishSignoffMessage, true);
         }
 
         private bool AllowUpdate(IshObjectProject ishObject, bool throwException = true)
@@ -994,7 +997,7 @@ namespace Dalvovia.RalreRa.Business
             var validationContext = CreateValidationContext(ishObject.Project, throwException);
             var ruleList = new List<IValidationRule>();
             ruleList.Add(new DenyReadOnlyValidationRule());
-            ruleList.Add(new RequirePrivilegeValidationRule(PrivilegeDefinition.VprivilegeProjectManagement, PrivilegeDefinition.VprivilegeSystemAdministrator));
+            ruleList.Add(new RequirePrivilegeValidationRule(LOVElements.ProjectManagementPrivilege, LOVElements.SystemAdministratorPrivilege));
             var ruleValidator = new RuleValidator(ruleList);
 
             return ruleValidator.Validate(validationContext);
@@ -1058,14 +1061,14 @@ namespace Dalvovia.RalreRa.Business
                 return GenerateIshObjects(informationSet, includeActions, false);
             }
 
-            var outputRepositorySelectorService = new PublicationOutputSelectorService(ISHLevel.Root);
+            var outputRepositorySelectorService = new PublicationOutputSelectorService(ISHLevel.Version);
             var fieldSetPublication = new FieldSet();
-            fieldSetPublication.Add(CardTypeElement.PubLogical, FieldNames.Title, true);
-            fieldSetPublication.Add(CardTypeElement.PubVersionBaseline, FieldNames.VersionNumber, true);
+            fieldSetPublication.Add(CardTypeElement.CTPUBLICATION, FieldNames.Title, true);
+            fieldSetPublication.Add(CardTypeElement.CTPUBLICATIONV, FieldNames.VersionNumber, true);
 
             if (includeActions)
             {
-                fieldSetPublication.Add(CardTypeElement.PubVersionBaseline, FieldNames.FishPubSourceLanguages, true);
+                fieldSetPublication.Add(CardTypeElement.CTPUBLICATIONV, FieldNames.FishPubSourceLanguages, true);
             }
 
             var populatorServicePublication = new PopulatorService();
@@ -1081,7 +1084,7 @@ namespace Dalvovia.RalreRa.Business
                 uniqueCardIds.AddRange(cards);
             }
 
-            outputRepositorySelectorService.Filter(out var publicationOutputCardSet, uniqueCardIds, ISHLevel.Root);
+            outputRepositorySelectorService.Filter(out var publicationOutputCardSet, uniqueCardIds, ISHLevel.Version);
             var publicationSet = InformationSetFactory.GeneratePublicationInformationSet(publicationOutputCardSet);
 
             populatorServicePublication.Fill(publicationSet, fieldSetPublication);
@@ -1230,16 +1233,16 @@ namespace Dalvovia.RalreRa.Business
             var cardValue = publications.Value.First();
             var outputCardIdSet = new UniqueLongList() { cardValue.Id };
 
-            var service = new PublicationOutputSelectorService(ISHLevel.Root);
-            service.Filter(out var publicationsOutputSet, outputCardIdSet, ISHLevel.Root);
+            var service = new PublicationOutputSelectorService(ISHLevel.Version);
+            service.Filter(out var publicationsOutputSet, outputCardIdSet, ISHLevel.Version);
 
             var publicationsInformationSet = InformationSetFactory.GeneratePublicationInformationSet(publicationsOutputSet);
             publicationsInformationSet.Lock();
 
             var publicationFieldSet = new FieldSet();
-            publicationFieldSet.Add(CardTypeElement.PubLogical, FieldNames.Title, true);
-            publicationFieldSet.Add(CardTypeElement.PubVersionBaseline, FieldNames.ReadAccess, true);
-            publicationFieldSet.Add(CardTypeElement.PubVersionBaseline, FieldNames.VersionNumber, true);
+            publicationFieldSet.Add(CardTypeElement.CTPUBLICATION, FieldNames.Title, true);
+            publicationFieldSet.Add(CardTypeElement.CTPUBLICATIONV, FieldNames.ReadAccess, true);
+            publicationFieldSet.Add(CardTypeElement.CTPUBLICATIONV, FieldNames.VersionNumber, true);
 
             var populatorService = new PopulatorService();
             populatorService.Fill(publicationsInformationSet, publicationFieldSet);
@@ -1255,7 +1258,7 @@ namespace Dalvovia.RalreRa.Business
             throw new InvalidValueLevelCardException(cardValue.Element, publications.FieldDefinition.Name, string.Empty, string.Empty, cardValue.Id.ToString(CultureInfo.InvariantCulture), cardValue.Element, cardValue.CardTypeId.ToString(CultureInfo.InvariantCulture), string.Empty, publications.FieldDefinition.Element, publications.FieldDefinition.Type.ToString(), publications.FieldDefinition.Min.ToString(CultureInfo.InvariantCulture), "1");
         }
 
-        private static Lov GetPossibleTargetStatuses(Components.ProjectObjects.Project project, ActivityFilter activityFilter = ActivityFilter.NetChangeOnly)
+        private static Lov GetPossibleTargetStatuses(Components.ProjectObjects.Project project, ActivityFilter activityFilter = ActivityFilter.None)
         {
             return WorkflowEngine.Create(TargetStatus.Project).GetPossibleTargetStatuses(project, GetUserRoleLabels(), activityFilter);
         }

@@ -8,17 +8,12 @@ using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Factories;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.IshObject;
-using Dalvovia.RalreRa.BorderControl.Service;
 using Dalvovia.RalreRa.BorderControl.Settings;
 using Dalvovia.RalreRa.Business.Base;
 using Dalvovia.RalreRa.Business.BackgroundTasks.Helpers;
 using Dalvovia.RalreRa.Business.Factories;
 using Dalvovia.RalreRa.Business.Helpers;
-using Dalvovia.RalreRa.Business.Helpers.OutputNames;
 using Dalvovia.RalreRa.Business.Helpers.PublicationOutput;
-using Dalvovia.RalreRa.Business.Helpers.PublicationOutput.TrackReferences;
-using Dalvovia.RalreRa.Business.Helpers.Resolve;
-using Dalvovia.RalreRa.Business.Helpers.Saxon;
 using Dalvovia.RalreRa.Business.Helpers.Workflow;
 using Dalvovia.RalreRa.Business.Interfaces;
 using Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers;
@@ -27,9 +22,7 @@ using Dalvovia.RalreRa.Business.Plugins.Base;
 using Dalvovia.RalreRa.Business.Resources;
 using Dalvovia.RalreRa.Business.Validation;
 using Dalvovia.RalreRa.Business.Validation.Actions;
-using Dalvovia.RalreRa.Business.Validation.PublicationOutput;
 using Dalvovia.RalreRa.Business.Validation.Rules;
-using Dalvovia.RalreRa.Common.Helpers;
 using Dalvovia.RalreRa.Components.LovObjects;
 using Dalvovia.RalreRa.Components.PublicationObjects;
 using Dalvovia.RalreRa.Configuration;
@@ -38,41 +31,27 @@ using Dalvovia.RalreRa.Configuration.Factories;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Baseline.Selector;
-using Dalvovia.RalreRa.Core.Converter;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
-using Dalvovia.RalreRa.Core.Files;
-using Dalvovia.RalreRa.Core.Files.XopPackage;
 using Dalvovia.RalreRa.Core.Helpers;
-using Dalvovia.RalreRa.Core.Helpers.CorePlugins;
 using Dalvovia.RalreRa.Core.Identity;
-using Dalvovia.RalreRa.Core.LogicalValidation;
-using Dalvovia.RalreRa.Core.LogicalValidation.ProjectQuery;
-using Dalvovia.RalreRa.Core.LogicalValidation.ScopedSourceDuplicate;
 using Dalvovia.RalreRa.Core.Management;
-using Dalvovia.RalreRa.Core.Publish.PublishEngine;
-using Dalvovia.RalreRa.Core.Serialization.Base;
-using Dalvovia.RalreRa.Core.Services.Base;
-using Dalvovia.RalreRa.Core.Services.Cleaner;
 using Dalvovia.RalreRa.Core.Services.Depositor;
 using Dalvovia.RalreRa.Core.Services.Populator;
-using Dalvovia.RalreRa.Core.Services.Reference;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Base;
-using Dalvovia.RalreRa.Core.SimpleConverter;
-using Dalvovia.RalreRa.Core.TempFileUsage;
-using Dalvovia.RalreRa.Core.Validation;
-using Dalvovia.RalreRa.Core.Validation.Base;
-using Dalvovia.RalreRa.Core.Validation.Service;
-using Dalvovia.RalreRa.Core.Version.Segmentation;
 using Dalvovia.RalreRa.Plugins;
 using Dalvovia.RalreRa.Plugins.Host;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.ConditionFilter;
+using Dalvovia.Utilities.Names.Lovs;
 
+using Dalvovia.Utilities.Names;
+using Enumerations = Dalvovia.RalreRa.Configuration.Enumerations;
+using Dalvovia.RalreRa.Configuration.Interfaces;
 namespace Dalvovia.RalreRa.Business {
     public class PublicationOutput : BusinessClass, IPublicationOutput {
         public IshVersion CalculateNextBranchNumber(string logicalId, IshVersion fromVersion) {
@@ -207,7 +186,7 @@ namespace Dalvovia.RalreRa.Business {
                             tex.RelatedInfo.Add(publicationOutputObject.GetRelatedInfo());
                         }
 
-                        logObject.Add(new LogEntry(LogType.Error, tex));
+                        logObject.Add(new LogEntry(LogType.error, tex));
                     }
                 }
 
@@ -380,7 +359,7 @@ namespace Dalvovia.RalreRa.Business {
 
                     // A report can only be stored while the output is publishing. Status and
                     // publisher were loaded above for this check and the user check that follows.
-                    if (publicationOutputObject.PublicationOutput.Status.Value.Element != LocalizedStrings.PublicationStatusPublishing)
+                    if (publicationOutputObject.PublicationOutput.Status.Value.Element != PublicationOutputStatusNames.Publishing)
                         throw new InvalidStatusForActionException();
                     ValidateRequireUserNameValidationRule(publicationOutputObject,
                         LocalizedStrings.PublicationOutput_SetPublishReportByIshLngRef_Error_UserIsNotPublisher,
@@ -427,11 +406,11 @@ namespace Dalvovia.RalreRa.Business {
         /// <returns>System.String: EventId</returns>
         public string Publish(long lngRef, IshRequiredCurrentFields ishRequiredCurrentFields) {
             IshFields ishMetadataPublish = new IshFields();
-            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHPENDING", IshValueType.Lov));
+            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHPENDING", IshValueType.Element));
             SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields, out var publicationOutputObject);
             // The publish event id is read after SetMetadata returns. It is expected to have been
             // filled during the status change to publish pending.
-            return publicationOutputObject.PublicationOutput.FieldValues[ReservedFieldName.PublishEventId].ToString();
+            return publicationOutputObject.PublicationOutput.FieldValues[FieldNames.PublishEventId].ToString();
         }
 
 
@@ -443,7 +422,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <returns>System.String: EventId</returns>
         public string Unpublish(long lngRef, IshRequiredCurrentFields ishRequiredCurrentFields) {
             IshFields ishMetadataPublish = new IshFields();
-            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSUNPUBLISHPENDING", IshValueType.Lov));
+            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSUNPUBLISHPENDING", IshValueType.Element));
             SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields, out var publicationOutputObject);
             // TryGetValue leaves unpublishEventId null when the field is not loaded, and the
             // ToString call would then fail.
@@ -458,7 +437,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="ishRequiredCurrentFields">List of fields indicating which existing values should be verified before changes should be applied (usefull to prevent overwriting changes by others)</param>
         public void Release(long lngRef, IshRequiredCurrentFields ishRequiredCurrentFields) {
             IshFields ishMetadataPublish = new IshFields();
-            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSRELEASED", IshValueType.Lov));
+            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSRELEASED", IshValueType.Element));
             // Release needs a frozen baseline. SetMetadata checks this and also sets the version's
             // released flag and the released status type.
             SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields);
@@ -471,7 +450,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="ishRequiredCurrentFields">List of fields indicating which existing values should be verified before changes should be applied (usefull to prevent overwriting changes by others)</param>
         public void Unrelease(long lngRef, IshRequiredCurrentFields ishRequiredCurrentFields) {
             IshFields ishMetadataPublish = new IshFields();
-            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHEDDRAFT", IshValueType.Lov));
+            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHEDDRAFT", IshValueType.Element));
             // Returning to published draft from released is how an output is unreleased. It needs
             // the unrelease privilege and may also unfreeze the baseline.
             SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields);
@@ -536,12 +515,12 @@ namespace Dalvovia.RalreRa.Business {
                 using (TransactionScope ts = GetTransactionScope(TransactionScopeOption.Required, deadLockTimeout)) {
                     informationSet.Lock();
                     var modifiedOnFieldDef = ProjectConfiguration.Current.GetFieldDefinition("MODIFIED-ON");
-                    var revCounterFieldDef = ProjectConfiguration.Current.GetFieldDefinition(ReservedFieldName.RevCounter);
+                    var revCounterFieldDef = ProjectConfiguration.Current.GetFieldDefinition(FieldNames.RevisionCounter);
                     FieldSet fieldSet = new FieldSet();
                     fieldSet.Add(CardTypeElement.PublicationOutput, modifiedOnFieldDef);
                     fieldSet.Add(CardTypeElement.PublicationOutput, revCounterFieldDef);
                     fieldSet.Add(CardTypeElement.Revision, modifiedOnFieldDef);
-                    fieldSet.Add(CardTypeElement.Revision,ReservedFieldName.Name);
+                    fieldSet.Add(CardTypeElement.Revision,FieldNames.Name);
                     FieldSetFactory.AppendToFieldSet(fieldSet, ishRequiredCurrentFields, informationSet.GetCardTypes());
                     PopulatorService populator = new PopulatorService();
                     populator.Fill(informationSet, fieldSet);
@@ -555,7 +534,7 @@ namespace Dalvovia.RalreRa.Business {
                     publicationOutputRevisionObject.Revision.Rename();
                     // A revision counter that has never been set starts at 1. A counter that
                     // already has a value is left as it is here.
-                    if (publicationOutputRevisionObject.PublicationOutput.FieldValues[ReservedFieldName.RevCounter].IsEmpty()) {
+                    if (publicationOutputRevisionObject.PublicationOutput.FieldValues[FieldNames.RevisionCounter].IsEmpty()) {
                         publicationOutputRevisionObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(revCounterFieldDef, 1));
                     }
                     publicationOutputRevisionObject.Revision.SetStream(inStream, deadLockTimeout);
@@ -597,7 +576,7 @@ namespace Dalvovia.RalreRa.Business {
         public IshObjects RetrieveMetadata(UniqueStringList logicalIdList, StatusFilter statusFilter, IshFilterFields ishFieldsMetadataFilter, IshRequestedFields ishFieldsRequestedMetadata, bool includeActions) {
             try {
                 LogService.MethodEnter(false);
-                if (statusFilter != StatusFilter.All) {
+                if (statusFilter != StatusFilter.NoStatusFilter) {
                     ishFieldsMetadataFilter.Add(IshFilterFieldFactory.ToIshFilterField(statusFilter));
                 }
 
@@ -642,7 +621,7 @@ namespace Dalvovia.RalreRa.Business {
         #endregion
 
         public IshObjects RetrieveMetadataByIshLngRefs(UniqueLongList lngRefs, IshRequestedFields ishFieldsRequestedMetadata, bool includeActions = false, IIshFolder ishParentFolder = null) {
-            return RetrieveMetadataByIshLngRefs(lngRefs, StatusFilter.All, IshFilterFields.Empty, ishFieldsRequestedMetadata, includeActions);
+            return RetrieveMetadataByIshLngRefs(lngRefs, StatusFilter.NoStatusFilter, IshFilterFields.Empty, ishFieldsRequestedMetadata, includeActions);
         }
 
         public IshObjects RetrieveMetadataByIshLngRefs(UniqueLongList lngRefs, StatusFilter statusFilter, IshFilterFields ishFieldsMetadataFilter, IshRequestedFields ishFieldsRequestedMetadata, bool includeActions = false) {
@@ -651,7 +630,7 @@ namespace Dalvovia.RalreRa.Business {
                 // Output references always point to outputs, so the level is fixed to language
                 // whatever fields are requested.
                 ISHLevel requestedLevel = ISHLevel.Language;
-                if (statusFilter != StatusFilter.All) {
+                if (statusFilter != StatusFilter.NoStatusFilter) {
                     ishFieldsMetadataFilter.Add(IshFilterFieldFactory.ToIshFilterField(statusFilter));
                 }
 
@@ -677,7 +656,7 @@ namespace Dalvovia.RalreRa.Business {
 
         public IshObjects RetrieveMetadataByIshVersionRefs(UniqueLongList versionRefs, StatusFilter statusFilter, IshFilterFields ishFieldsMetadataFilter, IshRequestedFields ishFieldsRequestedMetadata, bool includeActions, IIshFolder ishParentFolder = null) {
             try {
-                if (statusFilter != StatusFilter.All) {
+                if (statusFilter != StatusFilter.NoStatusFilter) {
                     ishFieldsMetadataFilter.Add(IshFilterFieldFactory.ToIshFilterField(statusFilter));
                 }
 
@@ -737,7 +716,7 @@ namespace Dalvovia.RalreRa.Business {
         public IshObjects Find(StatusFilter statusFilter, IshFilterFields ishFieldsMetadataFilter, IshRequestedFields ishFieldsRequestedMetadata, bool includeActions = false) {
             try {
                 LogService.MethodEnter(false);
-                if (statusFilter != StatusFilter.All) {
+                if (statusFilter != StatusFilter.NoStatusFilter) {
                     ishFieldsMetadataFilter.Add(IshFilterFieldFactory.ToIshFilterField(statusFilter));
                 }
 
@@ -785,7 +764,7 @@ namespace Dalvovia.RalreRa.Business {
             try {
                 LogService.MethodEnter(false);
                 IshFields ishMetadataPublish = new IshFields();
-                ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHINGCANCELLED", IshValueType.Lov));
+                ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHINGCANCELLED", IshValueType.Element));
                 SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields);
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -966,14 +945,14 @@ namespace Dalvovia.RalreRa.Business {
                     return new IshObjectsFolderLocation();
                 }
 
-                CardFilterFieldValue folderRelation = (CardFilterFieldValue)CoreFilterFieldValueFactory.GenerateCardFilter("FDOCUMENTS", ISHLevel.Folder, informationSet.LevelCards);
+                CardFilterFieldValue folderRelation = (CardFilterFieldValue)CoreFilterFieldValueFactory.GenerateCardFilter("FDOCUMENTS", ISHLevel.None, informationSet.LevelCards);
                 CardRelationFilterResultSet folderResultSet;
                 new FolderSelectorService().GetParentFolder(out folderResultSet, folderRelation);
                 var folderLogicalObjects = Dalvovia.RalreRa.Components.Factories.InformationSetFactory.GenerateFolderLogicalObjects(folderResultSet, informationSet);
                 folderLogicalObjects.LogicalInformationSet.Validate();
                 PopulatorService populator = new PopulatorService();
                 FieldSet fieldSet = new FieldSet();
-                fieldSet.Add(Dalvovia.RalreRa.Components.FolderObjects.Folder.GetCardTypes(), ReservedFieldName.FolderPath);
+                fieldSet.Add(Dalvovia.RalreRa.Components.FolderObjects.Folder.GetCardTypes(), FieldNames.FolderPath);
                 populator.Fill(folderLogicalObjects.FolderInformationSet, fieldSet);
                 foreach (Dalvovia.RalreRa.Components.FolderObjects.FolderLogicalObject folderLogicalObject in folderLogicalObjects.FolderLogicalObjectList) {
                     // Folders are expanded up to the root, so each result holds its full path.
@@ -992,7 +971,7 @@ namespace Dalvovia.RalreRa.Business {
 
         #endregion
 
-        public IshLovs GetPossibleTargetStatuses(string logicalId, ref IshVersion ishVersion, IshLovValue outputFormat, IshLanguageCombination languageCombination, ActivityFilter activityFilter = ActivityFilter.All) {
+        public IshLovs GetPossibleTargetStatuses(string logicalId, ref IshVersion ishVersion, IshLovValue outputFormat, IshLanguageCombination languageCombination, ActivityFilter activityFilter = ActivityFilter.None) {
             try {
                 var publicationOutputObject = GetPublicationOutputObject(logicalId, ref ishVersion, outputFormat, languageCombination, false, true, out var informationSet);
                 return GetPossibleTargetStatuses(informationSet, publicationOutputObject, activityFilter);
@@ -1004,7 +983,7 @@ namespace Dalvovia.RalreRa.Business {
             }
         }
 
-        public IshLovs GetPossibleTargetStatuses(long lngRef, ActivityFilter activityFilter = ActivityFilter.All) {
+        public IshLovs GetPossibleTargetStatuses(long lngRef, ActivityFilter activityFilter = ActivityFilter.None) {
             try {
                 PublicationOutputObject publicationOutputObject = PublicationOutputObject.Get(lngRef, true, out var informationSet);
                 return GetPossibleTargetStatuses(informationSet, publicationOutputObject, activityFilter);
@@ -1027,7 +1006,7 @@ namespace Dalvovia.RalreRa.Business {
 
                 // The detail size is needed by callers to know how many chunks to request before
                 // reading the log.
-                moreComplexProgressPerLng.IshFields.TryGetValue(ReservedFieldName.EventDataSize, ISHEventMonitorLevel.Detail, out var eventDataSize);
+                moreComplexProgressPerLng.IshFields.TryGetValue(FieldNames.EventDataSize, ISHEventMonitorLevel.Detail, out var eventDataSize);
                 int size = IshConverter.ToInteger("size", eventDataSize.Value);
                 IshPublishLogObjects ishPublishLogObjects = new IshPublishLogObjects();
                 ishPublishLogObjects.Add(lngRef, new IshPublishLogObject(lngRef, moreComplexProgressPerLng.DetailId, size));
@@ -1065,10 +1044,10 @@ namespace Dalvovia.RalreRa.Business {
 
         private IshEvent GetPublishLogEvent(PublicationOutputObject publicationOutputObject, Dalvovia.RalreRa.Components.PublicationObjects.PublicationInformationSet informationSet) {
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.PublicationOutput, ReservedFieldName.PublishEventId);
+            fieldSet.Add(CardTypeElement.PublicationOutput, FieldNames.PublishEventId);
             PopulatorService populator = new PopulatorService();
             populator.Fill(informationSet, fieldSet);
-            string publishEventId = publicationOutputObject.PublicationOutput.FieldValues[ReservedFieldName.PublishEventId].ToString();
+            string publishEventId = publicationOutputObject.PublicationOutput.FieldValues[FieldNames.PublishEventId].ToString();
             // When no publish has been started, the publish event id is empty, and the output then
             // has no publish log.
             if (string.IsNullOrEmpty(publishEventId)) {
@@ -1078,9 +1057,9 @@ namespace Dalvovia.RalreRa.Business {
             EventMonitor eventMonitor = new EventMonitor();
             long progressId = eventMonitor.GetProgressId(publishEventId);
             IshEventFilterFields ishFieldsEventFilter = new IshEventFilterFields();
-            ishFieldsEventFilter.Add(new IshEventFilterField(ReservedFieldName.EventDataType, ISHEventMonitorLevel.Detail, FilterFieldValueOperator.Equals, new UniqueStringList(30.ToString(CultureInfo.InvariantCulture))));
+            ishFieldsEventFilter.Add(new IshEventFilterField(FieldNames.EventDataType, ISHEventMonitorLevel.Detail, FilterFieldValueOperator.Equal, new UniqueStringList(30.ToString(CultureInfo.InvariantCulture))));
             IshEventRequestedFields requestedEventFields = new IshEventRequestedFields();
-            requestedEventFields.Add(new IshEventRequestedField(ReservedFieldName.EventDataSize, ISHEventMonitorLevel.Detail, IshValueType.Integer));
+            requestedEventFields.Add(new IshEventRequestedField(FieldNames.EventDataSize, ISHEventMonitorLevel.Detail, IshValueType.Value));
             UniqueLongList progressIds = new UniqueLongList();
             progressIds.Add(progressId);
             // The -1 is passed as is to the event monitor query for this one progress id.
@@ -1162,7 +1141,7 @@ namespace Dalvovia.RalreRa.Business {
                         MetadataBindingProperties ishFieldMetadataBindingProperties = MetadataBindingHelper.GetMetadataBindingProperties(metadataBindings, fieldDefinition, enableSmartTagging, ishType);
                         // Read access, user group and document language are defined without the
                         // filterable flag that the other fields take from the minimal field set.
-                        if (fieldDefinition.Element == ReservedFieldName.ReadAccess || fieldDefinition.Element == ReservedFieldName.UserGroup || fieldDefinition.Element == ReservedFieldName.DocLanguage) {
+                        if (fieldDefinition.Element == FieldNames.ReadAccess || fieldDefinition.Element == FieldNames.UserGroups || fieldDefinition.Element == FieldNames.ObjectLanguage) {
                             result.Add(new IshFieldDefinition(fieldDefinition, ishLevel, ishFieldsRetrievable, ishFieldsCreatable, ishFieldsUpdatable, false, false, false, false, ishFieldMetadataBindingProperties.SourceRef));
                         } else {
                             result.Add(new IshFieldDefinition(fieldDefinition, ishLevel, ishFieldsRetrievable, ishFieldsCreatable, ishFieldsUpdatable, false, ishFieldsFilterable, false, ishFieldMetadataBindingProperties.SourceRef));
@@ -1196,33 +1175,33 @@ namespace Dalvovia.RalreRa.Business {
             var list = new List<string>();
             if (crudMode == crudMode.Read || crudMode == crudMode.Update) {
                 list.Add("FISHMODIFIEDON");
-                list.Add(ReservedFieldName.IsReleased);
-                list.Add(ReservedFieldName.UnpublishEventId);
-                list.Add(ReservedFieldName.PublishEventId); 
-                list.Add(ReservedFieldName.Publisher);
+                list.Add(FieldNames.PublicationReleased);
+                list.Add("FISHUNPUBLISHEVENTID");
+                list.Add(FieldNames.PublishEventId); 
+                list.Add(FieldNames.Publisher);
                 list.Add("FISHPUBSTARTDATE");
                 list.Add("FISHPUBENDDATE");
                 list.Add("FISHOUTPUTFORMATREF");
-                list.Add(ReservedFieldName.Name);
-                list.Add(ReservedFieldName.Ancestor);
-                list.Add(ReservedFieldName.Version);
-                list.Add(ReservedFieldName.BranchNr);
-                list.Add(ReservedFieldName.MapId);
-                list.Add(ReservedFieldName.StatusType);
-                list.Add(ReservedFieldName.DocLanguage);
-                list.Add(ReservedFieldName.RevCounter);
-                list.Add(ReservedFieldName.RevisionLog);
-                list.Add(ReservedFieldName.ED);
-                list.Add(ReservedFieldName.RevisionsSummary);
-                list.Add(ReservedFieldName.CreatedOn);
-                list.Add(ReservedFieldName.ModifiedOn);
-                list.Add(ReservedFieldName.ReadAccess);
-                list.Add(ReservedFieldName.UserGroup);
+                list.Add(FieldNames.Name);
+                list.Add(FieldNames.Ancestor);
+                list.Add(FieldNames.Version);
+                list.Add(FieldNames.BranchNumber);
+                list.Add(FieldNames.LogicalId);
+                list.Add(FieldNames.StatusType);
+                list.Add(FieldNames.ObjectLanguage);
+                list.Add(FieldNames.RevisionCounter);
+                list.Add(FieldNames.RevisionLog);
+                list.Add(FieldNames.ElectronicDocument);
+                list.Add(FieldNames.Revisions);
+                list.Add(FieldNames.CreatedOn);
+                list.Add(FieldNames.ModifiedOn);
+                list.Add(FieldNames.ReadAccess);
+                list.Add(FieldNames.UserGroups);
             }
             // The language combination is listed only for update. It can be given when an output
             // is created, but it is part of the output's identity afterwards.
             if (crudMode == crudMode.Update) {
-                list.Add(ReservedFieldName.PublicationOutputLanguageCombination);
+                list.Add(FieldNames.PublicationOutputLanguageCombination);
             }
 
             foreach (var privateSystemField in GetPrivateSystemFields())
@@ -1386,7 +1365,7 @@ namespace Dalvovia.RalreRa.Business {
                     // plugins run. Both checks are inside the scope, so a failed transition rolls
                     // everything back.
                     MetadataValidation.ValidateUpdatingPublicationOutputIsAllowed(publicationOutputObject);
-                    WorkflowEngine directStatusUpdateEngine = WorkflowEngine.Create(TargetStatus.InformationSet);
+                    WorkflowEngine directStatusUpdateEngine = WorkflowEngine.Create(TargetStatus.Publication);
                     Lov possibleTargetStatuses = directStatusUpdateEngine.GetPossibleTargetStatuses(publicationOutputObject, GetUserRoleLabels());
                     publicationOutputObject.PublicationOutput.CheckValidStatusTransition(possibleTargetStatuses);
                     LogService.TimerLap(timer, "Metadata set");
@@ -1412,67 +1391,67 @@ namespace Dalvovia.RalreRa.Business {
                     // The end date is stamped only when the status was really changed in this call
                     // and the stored value before the change was publishing, so a publish run that
                     // ends in any other status records when it stopped.
-                    if (statusUpdatedByUser && oldPublicationOutputStatus.OriginalValue.Element == LocalizedStrings.PublicationStatusPublishing) {
+                    if (statusUpdatedByUser && oldPublicationOutputStatus.OriginalValue.Element == PublicationOutputStatusNames.Publishing) {
                         publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBENDDATE", BlockTimeStampHelper.Get()));
                     }
                     // The switch looks at the new status value, while OriginalValue gives the
                     // status before this call. The same new status can therefore need different
                     // handling depending on where it came from.
                     switch (oldPublicationOutputStatus.Value.Element) {
-                        case LocalizedStrings.PublicationStatusPublishPending: {
+                        case PublicationOutputStatusNames.PublishPending: {
                                 if (statusUpdatedByUser) {
                                     publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBSTARTDATE", BlockTimeStampHelper.Get()));
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBENDDATE", null));
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.Publisher, Authorization.Current.UserCardId));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBENDDATE", (string)null));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.Publisher, Authorization.Current.UserCardId));
                                 }
                                 break;
                             }
-                        case LocalizedStrings.PublicationStatusPublishing: {
+                        case PublicationOutputStatusNames.Publishing: {
                                 if (statusUpdatedByUser) {
                                     publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBSTARTDATE", BlockTimeStampHelper.Get()));
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBENDDATE", null));
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.Publisher, Authorization.Current.UserCardId));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBENDDATE", (string)null));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.Publisher, Authorization.Current.UserCardId));
                                 }
                                 break;
                             }
-                        case LocalizedStrings.PublicationStatusPublishingCancelled: {
+                        case PublicationOutputStatusNames.PublishingCancelled: {
                                 if (statusUpdatedByUser) {
                                     // Cancelling an unpublish only clears the unpublish event id
                                     // and keeps the publish dates, publisher and publish event id.
                                     // Cancelling from any other status needs the publisher or a
                                     // listed privilege, and it resets those publish fields.
-                                    if (oldPublicationOutputStatus.OriginalValue.Element == LocalizedStrings.PublicationStatusUnpublishPending) {
-                                        publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.UnpublishEventId, ""));
+                                    if (oldPublicationOutputStatus.OriginalValue.Element == PublicationOutputStatusNames.UnpublishPending) {
+                                        publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHUNPUBLISHEVENTID", ""));
                                     } else { // Cancelled from another state
                                         ValidateRequireUserNameValidationRule(publicationOutputObject,
                                             LocalizedStrings.PublicationOutput_SetMetadata_Error_UserIsNotPublisher,
                                             new [] { "VPRIVILEGESYSTEMADMINISTRATOR", "VPRIVILEGESYSTEMADMINISTRATOR" });
-                                        publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBSTARTDATE", null));
-                                        publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBENDDATE", null));
-                                        publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.PublishEventId, ""));
+                                        publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBSTARTDATE", (string)null));
+                                        publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBENDDATE", (string)null));
+                                        publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.PublishEventId, ""));
                                     }
                                 }
                                 break;
                             }
-                        case LocalizedStrings.PublicationStatusDeployingDraft: {
+                        case PublicationOutputStatusNames.DeployingDraft: {
                                 if (statusUpdatedByUser) {
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.IsDeployed, TrueFalse.True, true));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBISDEPLOYED", BooleanNames.True, true));
                                 }
                                 break;
                             }
-                        case LocalizedStrings.PublicationStatusDeployingReleaseCandidate: {
+                        case PublicationOutputStatusNames.DeployingReleaseCandidate: {
                                 if (statusUpdatedByUser) {
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.IsDeployed, TrueFalse.True, true));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBISDEPLOYED", BooleanNames.True, true));
                                 }
                                 break;
                             }
-                        case LocalizedStrings.PublicationStatusUnpublishPending: {
+                        case PublicationOutputStatusNames.UnpublishPending: {
                                 RuleValidator ruleValidator = new RuleValidator(new List<IValidationRule> { new RequireIsDeployedValidationRule() });
                                 IValidationContext validationContext = CreateValidationContext(publicationOutputObject);
                                 ruleValidator.Validate(validationContext);
                                 break;
                             }
-                        case LocalizedStrings.PublicationStatusReleased: {
+                        case PublicationOutputStatusNames.Released: {
                                 // Releasing needs a frozen baseline. This check runs even when the
                                 // status did not change in this call, so any metadata update on a
                                 // released output whose baseline is not frozen also fails.
@@ -1481,20 +1460,20 @@ namespace Dalvovia.RalreRa.Business {
                                 }
                                 if (statusUpdatedByUser) {
                                     LOVValue trueLOV = new LOVValueManagement().GetLOVValue(GetLovDefinition("BOOLEAN").Id, "TRUE");
-                                    publicationOutputObject.Version.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.IsReleased, trueLOV));
+                                    publicationOutputObject.Version.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.PublicationReleased, trueLOV));
                                     publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue("FISHPUBENDDATE", BlockTimeStampHelper.Get()));
                                     // A status type of 20 marks the output as released. Delete
                                     // refuses outputs with this value, and the unrelease branch
                                     // below looks for other outputs of the version that carry it.
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.StatusType, 20));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.StatusType, 20));
                                 }
                                 break;
                             }
-                        case LocalizedStrings.PublicationStatusPublishedDraft: {
+                        case PublicationOutputStatusNames.PublishedDraft: {
                                 // The version flag is touched only when going from released back
                                 // to published draft, and only with the unrelease or system
                                 // administrator privilege.
-                                if (statusUpdatedByUser && oldPublicationOutputStatus.OriginalValue.Element == LocalizedStrings.PublicationStatusReleased) {
+                                if (statusUpdatedByUser && oldPublicationOutputStatus.OriginalValue.Element == PublicationOutputStatusNames.Released) {
                                     ValidateRequirePrivilegeValidationRule(new[] {
                                         "VPRIVILEGEUNRELEASEPUBLICATIONOUTPUT",
                                         "VPRIVILEGESYSTEMADMINISTRATOR"
@@ -1502,9 +1481,9 @@ namespace Dalvovia.RalreRa.Business {
                                     // Setting the type back to 10 only changes the in-memory
                                     // object. The query below reads the stored rows, so this
                                     // output still counts as released there until the flush.
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.StatusType, 10));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.StatusType, 10));
                                     var selectorService = new PublicationOutputSelectorService(ISHLevel.Language);
-                                    var statusTypeFilter = Dalvovia.RalreRa.Core.Factories.FilterFieldValueFactory.Generate(ReservedFieldName.StatusType, ISHLevel.Language, 20.ToString(CultureInfo.InvariantCulture));
+                                    var statusTypeFilter = Dalvovia.RalreRa.Core.Factories.FilterFieldValueFactory.Generate(FieldNames.StatusType, ISHLevel.Language, 20.ToString(CultureInfo.InvariantCulture));
                                     UniqueLongList versionRefs = new UniqueLongList(publicationOutputObject.PublicationObject.Version.CardId);
                                     selectorService.Filter(out var resultSet, versionRefs, ISHLevel.Version, statusTypeFilter);
                                     LogService.Info($"Number of released output of {publicationOutputObject.LogicalId}-{publicationOutputObject.VersionNumber} is {resultSet.Count}");
@@ -1514,7 +1493,7 @@ namespace Dalvovia.RalreRa.Business {
                                     // released.
                                     if (resultSet.Count == 1 && resultSet[0].LanguageCardId == publicationOutputObject.PublicationOutput.CardId) {
                                         // No others release language is OK to unreleased, currently released is is released
-                                        publicationOutputObject.Version.SetFieldValue(FieldValueFactory.CreateFieldValue(ReservedFieldName.IsReleased, TrueFalse.False, true));
+                                        publicationOutputObject.Version.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.PublicationReleased, BooleanNames.False, true));
                                         var depositor = new DepositorService();
                                         // This flush runs before TryUnfreeze, so the version's
                                         // released flag is already in the store when the baseline
@@ -1522,7 +1501,7 @@ namespace Dalvovia.RalreRa.Business {
                                         // scope.
                                         depositor.Flush(informationSet);
                                         var baseline = new Baseline();
-                                        baseline.TryUnfreeze(publicationOutputObject.Baseline);
+                                        baseline.TryUnfreeze(publicationOutputObject.Baseline, false);
                                     }
                                 }
                                 break;
@@ -1653,7 +1632,7 @@ namespace Dalvovia.RalreRa.Business {
                             // Branches of a version have branch numbers that start with the
                             // version number and a dot. For example, version 3 matches branch
                             // numbers like "3.1" or "3.2.1".
-                            FilterFieldValue branchNrChildren = Dalvovia.RalreRa.Core.Factories.FilterFieldValueFactory.Generate(ReservedFieldName.BranchNr, ISHLevel.Version, publicationObject.VersionNumber + ".%", FilterFieldValueOperator.WildCardString);
+                            FilterFieldValue branchNrChildren = Dalvovia.RalreRa.Core.Factories.FilterFieldValueFactory.Generate(FieldNames.BranchNumber, ISHLevel.Version, publicationObject.VersionNumber + ".%", FilterFieldValueOperator.Like);
                             PublicationOutputSelectorService selectorService = new PublicationOutputSelectorService(ISHLevel.Version);
                             selectorService.Filter(out var branchObjectResultSet, new UniqueStringList(publicationObject.LogicalId), null, null, null, null, null, branchNrChildren);
                             if (branchObjectResultSet.Count > 0) {
@@ -1661,7 +1640,7 @@ namespace Dalvovia.RalreRa.Business {
                             }
                         }
 
-                        if (((LOVFieldValue)publicationObject.Version.FieldValues[ReservedFieldName.IsReleased]).Value.Element == Dalvovia.RalreRa.Configuration.TrueFalse.True) {
+                        if (((LOVFieldValue)publicationObject.Version.FieldValues[FieldNames.PublicationReleased]).Value.Element == BooleanNames.True) {
                             throw new ObjectIsReleasedException(publicationObject.ObjectName);
                         }
 
@@ -1733,14 +1712,14 @@ namespace Dalvovia.RalreRa.Business {
                     ValidateCurrentMetadataIsAsRequired(publicationOutputObject.PublicationOutput, ishRequiredCurrentFields);
                     // A status type of 20 is what Release-time handling writes. Such an output has
                     // to be unreleased before it can be deleted.
-                    if (((NumberFieldValue)publicationOutputObject.PublicationOutput.FieldValues[ReservedFieldName.StatusType]).Value == 20) {
+                    if (((NumberFieldValue)publicationOutputObject.PublicationOutput.FieldValues[FieldNames.StatusType]).Value == 20) {
                         throw new ObjectIsReleasedException(publicationOutputObject.ObjectName);
                     }
 
                     LOVFieldValue pubStatus = publicationOutputObject.PublicationOutput.Status;
                     // An output that is waiting to publish or is publishing cannot be deleted.
                     // Cancelling the publish moves it out of these statuses.
-                    if (pubStatus.Value.Element == LocalizedStrings.PublicationStatusPublishing || pubStatus.Value.Element == LocalizedStrings.PublicationStatusPublishPending) {
+                    if (pubStatus.Value.Element == PublicationOutputStatusNames.Publishing || pubStatus.Value.Element == PublicationOutputStatusNames.PublishPending) {
                         throw new InvalidStatusForActionException();
                     }
 
@@ -1789,10 +1768,10 @@ namespace Dalvovia.RalreRa.Business {
             FieldSet fieldSet = new FieldSet();
             // The current publish status has to be loaded before the workflow can list the
             // possible next statuses.
-            fieldSet.Add(publicationOutputObject.PublicationOutput.CardTypeElement, ReservedFieldName.PublishStatus);
+            fieldSet.Add(publicationOutputObject.PublicationOutput.CardTypeElement, FieldNames.PublicationOutputStatus);
             PopulatorService populator = new PopulatorService();
             populator.Fill(informationSet, fieldSet);
-            var workflowAccess = WorkflowEngine.Create(TargetStatus.InformationSet);
+            var workflowAccess = WorkflowEngine.Create(TargetStatus.Publication);
             return new IshLovs(workflowAccess.GetPossibleTargetStatuses(publicationOutputObject, GetUserRoleLabels(), activityFilter));
         }
 
@@ -1966,13 +1945,13 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="informationSet">information set to query</param>
         private void AddValidationFields(FieldSet fieldSet, InformationSet informationSet) {
             foreach (var cardType in informationSet.GetCardTypes(ISHLevel.Language)) {
-                fieldSet.Add(cardType.CardTypeElement, ReservedFieldName.PublishStatus); // FISHPUBSTATUS
-                fieldSet.Add(cardType.CardTypeElement, ReservedFieldName.StatusType); // FISHSTATUSTYPE
-                fieldSet.Add(cardType.CardTypeElement, ReservedFieldName.IsDeployed); // FISHPUBISDEPLOYED
+                fieldSet.Add(cardType.CardTypeElement, FieldNames.PublicationOutputStatus); // FISHPUBSTATUS
+                fieldSet.Add(cardType.CardTypeElement, FieldNames.StatusType); // FISHSTATUSTYPE
+                fieldSet.Add(cardType.CardTypeElement, "FISHPUBISDEPLOYED"); // FISHPUBISDEPLOYED
             }
 
             foreach (var cardType in informationSet.GetCardTypes(ISHLevel.Version)) {
-                fieldSet.Add(cardType.CardTypeElement, ReservedFieldName.IsReleased);
+                fieldSet.Add(cardType.CardTypeElement, FieldNames.PublicationReleased);
             }
         }
 
@@ -1998,7 +1977,7 @@ namespace Dalvovia.RalreRa.Business {
 
         private NumberFilterFieldValue GetStatusTypeFilterValue(FilterFieldValues metadataFilterFieldValues) {
             foreach (FilterFieldValue filterFieldValue in metadataFilterFieldValues) {
-                if (filterFieldValue.FieldDefinition.Element == ReservedFieldName.StatusType) {
+                if (filterFieldValue.FieldDefinition.Element == FieldNames.StatusType) {
                     return (NumberFilterFieldValue)filterFieldValue;
                 }
             }
@@ -2021,31 +2000,31 @@ namespace Dalvovia.RalreRa.Business {
             firstFilterFieldValue = null;
             foreach (FilterFieldValue publicationFilterFieldValue in metadataFilterFieldValues) {
                 switch (publicationFilterFieldValue.FieldDefinition.Element) {
-                    case ReservedFieldName.Version:
-                        if (publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.Equals ||
+                    case FieldNames.Version:
+                        if (publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.Equal ||
                             publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.In) {
                             version = (StringFilterFieldValue)publicationFilterFieldValue;
                             found = true;
                         }
 
                         break;
-                    case ReservedFieldName.BranchNr:
-                        if (publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.Equals ||
+                    case FieldNames.BranchNumber:
+                        if (publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.Equal ||
                             publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.In) {
                             branchNumber = (StringFilterFieldValue)publicationFilterFieldValue;
                             found = true;
                         }
                         break;
-                    case ReservedFieldName.OutputFormatRef:
-                        if (publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.Equals ||
+                    case FieldNames.OutputFormat:
+                        if (publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.Equal ||
                             publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.In) {
                             outputFormat = (CardFilterFieldValue)publicationFilterFieldValue;
                             found = true;
                         }
 
                         break;
-                    case ReservedFieldName.PublicationOutputLanguageCombination:
-                        if (publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.Equals ||
+                    case FieldNames.PublicationOutputLanguageCombination:
+                        if (publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.Equal ||
                             publicationFilterFieldValue.IshOperator == FilterFieldValueOperator.In) {
                             languageCombination = (StringFilterFieldValue)publicationFilterFieldValue;
                             found = true;
@@ -2054,7 +2033,7 @@ namespace Dalvovia.RalreRa.Business {
                         break;
                     // The status type is cast to a number filter with no operator check, so it has
                     // to be defined as a number field.
-                    case ReservedFieldName.StatusType:
+                    case FieldNames.StatusType:
                         statusType = (NumberFilterFieldValue)publicationFilterFieldValue;
                         found = true;
                         break;
@@ -2075,7 +2054,7 @@ namespace Dalvovia.RalreRa.Business {
                 return null;
             }
 
-            return (CardFilterFieldValue)CoreFilterFieldValueFactory.GenerateCardFilter(ReservedFieldName.OutputFormatRef, ISHLevel.Language, Dalvovia.RalreRa.Components.OutputFormat.GetCardValue(outputFormat));
+            return (CardFilterFieldValue)CoreFilterFieldValueFactory.GenerateCardFilter(FieldNames.OutputFormat, ISHLevel.Language, Dalvovia.RalreRa.Components.OutputFormat.GetCardValue(outputFormat));
         }
 
         private StringFilterFieldValue GenerateLanguageCombinationFilterFieldValue(IshLanguageCombination languageCombination) {
@@ -2088,7 +2067,7 @@ namespace Dalvovia.RalreRa.Business {
                 return null;
             }
 
-            return (StringFilterFieldValue)Dalvovia.RalreRa.Core.Factories.FilterFieldValueFactory.Generate(ReservedFieldName.PublicationOutputLanguageCombination, ISHLevel.Language, languageCombination.ToString());
+            return (StringFilterFieldValue)Dalvovia.RalreRa.Core.Factories.FilterFieldValueFactory.Generate(FieldNames.PublicationOutputLanguageCombination, ISHLevel.Language, languageCombination.ToString());
         }
 
         private static ObjectFilterResultSet FindAllVersionObjects(string logicalId, CardTypes cardTypes) {

@@ -34,6 +34,7 @@ using Dalvovia.Utilities.Connect;
 using Dalvovia.Utilities.Connect.SolrLucene;
 using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Logging.Tokens;
+using Enumerations = Dalvovia.Utilities.Connect.SolrLucene.Enumerations;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -103,7 +104,7 @@ namespace Dalvovia.RalreRa.Business
 				IshSearchSort ishSearchSort = new IshSearchSort();
 				// Results limited to an id list are always ordered by descending score; the sort
 				// given on the query is not used here.
-				ishSearchSort.Add(new IshSearchScoreSortField(IshSearchSortOrder.Descending.ToString()));
+				ishSearchSort.Add(new IshSearchScoreSortField(IshSearchSortOrder.desc.ToString()));
 
 				// With no ids there is nothing to limit the search to, so no query is run and an
 				// empty result with zero hits comes back. Running the query with an empty list
@@ -160,13 +161,13 @@ namespace Dalvovia.RalreRa.Business
 				LogService.MethodEnter();
 
 				// Retrieve actual publication requesting specific IshFields, so later we are sure on the eligible entries
-				IshLovValue outputFormatIshLovValue = LOVValueParser.ParseOutputFormat("outputFormat", "");
-				IshLanguageCombination publishingTargetIshLanguageCombination = new IshLanguageCombination("languageCombination", "");
+				IshLovValue outputFormatIshLovValue = LOVValueParser.ParseOutputFormat("outputFormat", "", true);
+				IshLanguageCombination publishingTargetIshLanguageCombination = new IshLanguageCombination("languageCombination", "", true);
 				IshRequestedFields ishRequestedFields = new IshRequestedFields()
 				{
-					new IshRequestedField("FISHBASELINE", ISHLevel.Lng, IshValueType.literal),
-					new IshRequestedField("FISHMASTERREF", ISHLevel.Lng, IshValueType.literal),
-					new IshRequestedField("FISHRESOURCES", ISHLevel.Lng, IshValueType.literal),
+					new IshRequestedField("FISHBASELINE", ISHLevel.Lng, IshValueType.value),
+					new IshRequestedField("FISHMASTERREF", ISHLevel.Lng, IshValueType.value),
+					new IshRequestedField("FISHRESOURCES", ISHLevel.Lng, IshValueType.value),
 					new IshRequestedField("FISHPUBSOURCELANGUAGES", ISHLevel.Lng, IshValueType.element),
 					new IshRequestedField("FISHREQUIREDRESOLUTIONS", ISHLevel.Lng, IshValueType.element)
 				};
@@ -181,7 +182,7 @@ namespace Dalvovia.RalreRa.Business
 				// list stays empty.
 				if (publicationOutputMetadata.Version.MasterFieldValue.Value != null)
 					baselineMasterDocumentFolder.Add(publicationOutputMetadata.Version.MasterFieldValue.Value.Element);
-				var baselineResourceDocumentFolders = new UniqueStringList(publicationOutputMetadata.Version.ResourcesFieldValue.Value.ToStringList(IshValueType.literal));
+				var baselineResourceDocumentFolders = new UniqueStringList(publicationOutputMetadata.Version.ResourcesFieldValue.Value.ToStringList(IshValueType.value, false));
 				var baselineMasterSourceLanguage = new IshLovValues(new Components.LovObjects.LovValue(publicationOutputMetadata.Version.SourceLanguage.Value));
 				var baselineMasterSourceResolution = new IshLovValues(new Components.LovObjects.LovValue(publicationOutputMetadata.Version.SourceResolution.Value));
 				Baseline baselineAction = new Baseline();
@@ -276,18 +277,18 @@ namespace Dalvovia.RalreRa.Business
 		{
 			// Authorization
 			queryBuilder.StartAnd();
-			queryBuilder.AddFilterField(SearchSetup.GetSolrLuceneField(SearchSetup.SearchFieldReadSecurity, ISHLevel.LogicalALL), IshSearchOperator.OR.ToString(), SearchSetup.GetSearchReadSecurity(Core.Identity.Authorization.Current.UserRights));
+			queryBuilder.AddFilterField(SearchSetup.GetSolrLuceneField(SearchSetup.SearchFieldReadSecurity, ISHLevel.LogicalALL), IshSearchTokenType.or.ToString(), SearchSetup.GetSearchReadSecurity(Core.Identity.Authorization.Current.UserRights));
 
 			// lngRefs filter
 			if (lngRefs != null && lngRefs.Count > 0)
 			{
-				queryBuilder.AddFilterField(SearchSetup.GetSolrLuceneField(SearchSetup.SearchFieldLanguageCardId, ISHLevel.LogicalALL), IshSearchOperator.OR.ToString(), lngRefs.ToStringList());
+				queryBuilder.AddFilterField(SearchSetup.GetSolrLuceneField(SearchSetup.SearchFieldLanguageCardId, ISHLevel.LogicalALL), IshSearchTokenType.or.ToString(), lngRefs.ToStringList());
 			}
 
 			// IshType filter
 			if (ishSearchQuery.IshTypeFilter.Count > 0)
 			{
-				queryBuilder.AddFilterField(SearchSetup.GetSolrLuceneField(SearchSetup.SearchFieldIshType, ISHLevel.Logical), IshSearchOperator.OR.ToString(), ishSearchQuery.IshTypeFilter);
+				queryBuilder.AddFilterField(SearchSetup.GetSolrLuceneField(SearchSetup.SearchFieldIshType, ISHLevel.Logical), IshSearchTokenType.or.ToString(), ishSearchQuery.IshTypeFilter);
 			}
 
 			// IshLanguage filter
@@ -296,7 +297,7 @@ namespace Dalvovia.RalreRa.Business
 				// Each language is wrapped in wildcards so that it matches as an =-delimited part
 				// of the unique key field.
 				IEnumerable<string> lovValueStrings = ishSearchQuery.IshLanguageFilter.Select<string, string>(x => "*=" + x + "=*");
-				queryBuilder.AddFilterField(SearchSetup.GetSolrLuceneField(SearchSetup.SearchFieldUniqueKey, ISHLevel.Logical), IshSearchOperator.OR.ToString(), lovValueStrings.ToList());
+				queryBuilder.AddFilterField(SearchSetup.GetSolrLuceneField(SearchSetup.SearchFieldUniqueKey, ISHLevel.Logical), IshSearchTokenType.or.ToString(), lovValueStrings.ToList());
 			}
 			queryBuilder.EndAnd();
 		}
@@ -313,13 +314,13 @@ namespace Dalvovia.RalreRa.Business
 			{
 				switch (searchToken.Type)
 				{
-					case IshSearchTokenType.OperatorOR:
+					case IshSearchTokenType.or:
 						AppendSearchFieldsRecursive((IshSearchOperatorOR)searchToken, ref queryBuilder);
 						break;
-					case IshSearchTokenType.OperatorAND:
+					case IshSearchTokenType.and:
 						AppendSearchFieldsRecursive((IshSearchOperatorAND)searchToken, ref queryBuilder);
 						break;
-					case IshSearchTokenType.FieldValue:
+					case IshSearchTokenType.ishfield:
 						AppendSearchField((IshSearchFieldValue)searchToken, ref queryBuilder);
 						break;
 					default:
@@ -339,13 +340,13 @@ namespace Dalvovia.RalreRa.Business
 			{
 				switch (searchToken.Type)
 				{
-					case IshSearchTokenType.OperatorOR:
+					case IshSearchTokenType.or:
 						AppendSearchFieldsRecursive((IshSearchOperatorOR)searchToken, ref queryBuilder);
 						break;
-					case IshSearchTokenType.OperatorAND:
+					case IshSearchTokenType.and:
 						AppendSearchFieldsRecursive((IshSearchOperatorAND)searchToken, ref queryBuilder);
 						break;
-					case IshSearchTokenType.FieldValue:
+					case IshSearchTokenType.ishfield:
 						AppendSearchField((IshSearchFieldValue)searchToken, ref queryBuilder);
 						break;
 					default:
@@ -493,7 +494,7 @@ namespace Dalvovia.RalreRa.Business
 			this.AppendFilters(lngRefs, ishSearchQuery, ref queryBuilder);
 			// Any root token that is not an OR is cast to the AND form, so the root must be one of
 			// the two operators. A bare field value at the root would fail the cast.
-			if (ishSearchQuery.IshSearchToken.Type == IshSearchTokenType.OperatorOR)
+			if (ishSearchQuery.IshSearchToken.Type == IshSearchTokenType.or)
 			{
 				AppendSearchFieldsRecursive((IshSearchOperatorOR)ishSearchQuery.IshSearchToken, ref queryBuilder);
 			}
@@ -522,7 +523,7 @@ namespace Dalvovia.RalreRa.Business
 			ValidBaselineEntries validBaselineEntries = new ValidBaselineEntries();
 			foreach (IshBaselineReportEntry baselineReportEntry in baselineReportOut.IshBaselineReportEntries)
 			{
-				if (baselineReportEntry.BaselineEntryType == BaselineProcessedEntryType.Included)
+				if (baselineReportEntry.BaselineEntryType == BaselineProcessedEntryType.Valid)
 				{
 					validBaselineEntries.Add((ValidBaselineEntry)baselineReportEntry.BaselineEntry);
 				}

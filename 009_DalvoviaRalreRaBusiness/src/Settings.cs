@@ -17,7 +17,6 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
 using ConfigurationCard = Dalvovia.RalreRa.Components.Settings.ConfigurationCard;
-using Dalvovia.RalreRa.Core.CallContext;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Services.Depositor;
 using Dalvovia.RalreRa.Core.Services.Populator;
@@ -29,8 +28,6 @@ using Dalvovia.Utilities.ConditionFilter;
 using Dalvovia.Utilities.Logging.Tokens;
 using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.RalreRa.Configuration.Interfaces;
-using Dalvovia.RalreRa.Core.CallContext.Contexts;
-using Dalvovia.RalreRa.Core.Services.TransactionService;
 using System.Transactions;
 using Dalvovia.RalreRa.Business.Base;
 using Dalvovia.RalreRa.Business.Interfaces;
@@ -100,15 +97,15 @@ namespace Dalvovia.RalreRa.Business
                 if (queryISHTypes.Count == 0)
                 {
                     queryISHTypes.Add(ISHType.ISHConfiguration);
-                    queryISHTypes.Add(ISHType.ISHDocumentObj);
+                    queryISHTypes.Add(ISHType.ISHModule);
                     queryISHTypes.Add(ISHType.ISHIllustration);
                     queryISHTypes.Add(ISHType.ISHLibrary);
-                    queryISHTypes.Add(ISHType.ISHBomObj);
-                    queryISHTypes.Add(ISHType.ISHItemGrouping);
+                    queryISHTypes.Add(ISHType.ISHMasterDoc);
+                    queryISHTypes.Add(ISHType.ISHTemplate);
                     queryISHTypes.Add(ISHType.ISHFolder);
                     queryISHTypes.Add(ISHType.ISHEDT);
                     queryISHTypes.Add(ISHType.ISHOutputFormat);
-                    queryISHTypes.Add(ISHType.ISHPublicationOutput);
+                    queryISHTypes.Add(ISHType.ISHPublication);
                     queryISHTypes.Add(ISHType.ISHBaseline);
                     queryISHTypes.Add(ISHType.ISHTranslationJob);
                     queryISHTypes.Add(ISHType.ISHUser);
@@ -116,7 +113,7 @@ namespace Dalvovia.RalreRa.Business
                     queryISHTypes.Add(ISHType.ISHUserRole);
                     queryISHTypes.Add(ISHType.ISHAnnotation);
                     queryISHTypes.Add(ISHType.ISHProject);
-                    queryISHTypes.Add(ISHType.ISHEventMonitor);
+                    queryISHTypes.Add(ISHType.ISHEvent);
                     queryISHTypes.Add(ISHType.ISHBackgroundTask);
                 }
 
@@ -126,18 +123,18 @@ namespace Dalvovia.RalreRa.Business
                     switch (queryISHType)
                     {
                         case ISHType.ISHConfiguration:             ishFieldSetup.Add(GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                        break;
-                        case ISHType.ISHDocumentObj:
-                        case ISHType.ISHBomObj:
+                        case ISHType.ISHModule:
+                        case ISHType.ISHMasterDoc:
                         case ISHType.ISHIllustration:
                         case ISHType.ISHLibrary:                
                         // All five document-like types share the DocumentObject definition
                         // builder. Each one still gets its own definition, because the actual type
                         // is passed through.
-                        case ISHType.ISHItemGrouping:              ishFieldSetup.Add(new DocumentObject().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                 break;
+                        case ISHType.ISHTemplate:              ishFieldSetup.Add(new DocumentObject().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                 break;
                         case ISHType.ISHFolder:                    ishFieldSetup.Add(new Folder().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                                break;
                         case ISHType.ISHEDT:                       ishFieldSetup.Add(new EDT().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                                  break;
                         case ISHType.ISHOutputFormat:              ishFieldSetup.Add(new OutputFormat().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                         break;
-                        case ISHType.ISHPublicationOutput:         ishFieldSetup.Add(new PublicationOutput().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                    break;
+                        case ISHType.ISHPublication:         ishFieldSetup.Add(new PublicationOutput().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                    break;
                         case ISHType.ISHBaseline:                  ishFieldSetup.Add(new Baseline().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                             break;
                         case ISHType.ISHTranslationJob:            ishFieldSetup.Add(new TranslationJob().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                       break;
                         case ISHType.ISHUser:                      ishFieldSetup.Add(new User().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                                break;
@@ -145,7 +142,7 @@ namespace Dalvovia.RalreRa.Business
                         case ISHType.ISHUserRole:                  ishFieldSetup.Add(new UserRole().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                            break;
                         case ISHType.ISHAnnotation:                ishFieldSetup.Add(new Annotation().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                          break;
                         case ISHType.ISHProject:                   ishFieldSetup.Add(new Project().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                             break;
-                        case ISHType.ISHEventMonitor:              ishFieldSetup.Add(new EventMonitor().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                        break;
+                        case ISHType.ISHEvent:              ishFieldSetup.Add(new EventMonitor().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                        break;
                         case ISHType.ISHBackgroundTask:            ishFieldSetup.Add(new BackgroundTask().GetIshTypeDefinition(queryISHType, metadataBindings, enableSmartTagging));                      break;
                         // Any ISHType added to the caller's list without a case here fails the
                         // whole request, not just that one type.
@@ -176,7 +173,7 @@ namespace Dalvovia.RalreRa.Business
                 ConfigurationCard configurationCard = ConfigurationCard.Get(out informationSet);
                 // The field set is built for the configuration type. The populator fills the same
                 // information set that the card returned below wraps.
-                FieldSet fieldSet = Factories.FieldSetFactory.Generate(ishFieldsRequestedMetadata, ISHType.ISHConfiguration, true);
+                FieldSet fieldSet = BorderControl.Factories.FieldSetFactory.Generate(ishFieldsRequestedMetadata, ISHType.ISHConfiguration, true);
                 new PopulatorService().Fill(informationSet, fieldSet);
                 IshObjects ishObjects = new IshObjects();
                 ishObjects.Add(new IshObjectConfiguration(configurationCard));
@@ -219,8 +216,8 @@ namespace Dalvovia.RalreRa.Business
                     // serialized for the lifetime of the scope.
                     informationSet.Lock();
                     CardTypes cardTypes = ConfigurationCard.GetCardTypes();
-                    FieldSet fieldSet = Factories.FieldSetFactory.Generate(ishFields, cardTypes);
-                    Factories.FieldSetFactory.AppendToFieldSet(fieldSet, ishRequiredCurrentFields, cardTypes);
+                    FieldSet fieldSet = BorderControl.Factories.FieldSetFactory.Generate(ishFields, cardTypes);
+                    BorderControl.Factories.FieldSetFactory.AppendToFieldSet(fieldSet, ishRequiredCurrentFields, cardTypes);
                     // MODIFIED-ON is always loaded, even when the caller does not set it. The
                     // populated current value is then available for the required-current-fields
                     // comparison and for the depositor when it writes the record.
@@ -391,21 +388,21 @@ namespace Dalvovia.RalreRa.Business
                 // Any status type that the configuration leaves undefined gets the default
                 // reference shown. The result therefore always holds all five translation status
                 // types.
-                if (!translationStatuses.ContainsKey(TranslationStatusType.TranslationToBeTranslated))
+                if (!translationStatuses.ContainsKey(TranslationStatusType.Initial))
                 {
-                    translationStatuses.Add(TranslationStatusType.TranslationToBeTranslated, "VSTATUSTOBETRANSLATED");
+                    translationStatuses.Add(TranslationStatusType.Initial, "VSTATUSTOBETRANSLATED");
                 }
-                if (!translationStatuses.ContainsKey(TranslationStatusType.TranslationInProgress))
+                if (!translationStatuses.ContainsKey(TranslationStatusType.InTranslation))
                 {
-                    translationStatuses.Add(TranslationStatusType.TranslationInProgress, "VSTATUSINTRANSLATION");
+                    translationStatuses.Add(TranslationStatusType.InTranslation, "VSTATUSINTRANSLATION");
                 }
                 if (!translationStatuses.ContainsKey(TranslationStatusType.TranslationInReview))
                 {
                     translationStatuses.Add(TranslationStatusType.TranslationInReview, "VSTATUSTRANSLATIONINREVIEW");
                 }
-                if (!translationStatuses.ContainsKey(TranslationStatusType.TranslationTranslated))
+                if (!translationStatuses.ContainsKey(TranslationStatusType.TranslationApproved))
                 {
-                    translationStatuses.Add(TranslationStatusType.TranslationTranslated, "VSTATUSTRANSLATED");
+                    translationStatuses.Add(TranslationStatusType.TranslationApproved, "VSTATUSTRANSLATED");
                 }
                 if (!translationStatuses.ContainsKey(TranslationStatusType.TranslationRejected))
                 {
@@ -456,7 +453,7 @@ namespace Dalvovia.RalreRa.Business
             TimerToken logToken = LogService.MethodEnter("ishType", ishType.ToStringFast(), true);
             IshTypeDefinition ishTypeDefinition = new IshTypeDefinition(ishType);
             ISHLevel ishLevel = ISHLevel.None;
-            CardTypeElement cardType = CardTypeElement.CclIshConfigurationObj;
+            CardTypeElement cardType = CardTypeElement.CTCONFIGURATION;
             try
             {
                 List<string> privateSystemFields = GetPrivateSystemFields();

@@ -50,6 +50,9 @@ using Dalvovia.Utilities.ConditionFilter;
 using Dalvovia.Utilities.Connect.SolrLucene;
 using Dalvovia.Utilities.Logging.Tokens;
 
+using Dalvovia.RalreRa.Configuration.Common;
+using Dalvovia.Utilities.Names;
+using Enumerations = Dalvovia.RalreRa.Configuration.Enumerations;
 namespace Dalvovia.RalreRa.Business
 {
   public class TranslationJob : BusinessClass
@@ -254,7 +257,7 @@ namespace Dalvovia.RalreRa.Business
       try
       {
         // Validation logic
-        ValidateRequirePrivilegeValidationRule(ProjectConstants.Privileges.TranslationManagement, ProjectConstants.Privileges.SystemAdministrator);
+        ValidateRequirePrivilegeValidationRule(LOVElements.TranslationManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
         // Write access is checked before the transaction starts. A request with no write-access
         // groups passes, and otherwise the user must belong to at least one of the listed groups.
         ValidateWriteAccess(writeAccess);
@@ -264,7 +267,7 @@ namespace Dalvovia.RalreRa.Business
           translationJob = new Components.TranslationJobObjects.TranslationJob();
 
           // Only validate correct default value when the user passes it in
-          if (ishFields.Exists(FieldElement.FISHTRANSJOBSTATUS, TranslationJobLevel))
+          if (ishFields.Exists(FieldNames.TranslationJobStatus, TranslationJobLevel))
           {
             ValidateStatusTransition(translationJob, ishFields);
           }
@@ -330,7 +333,7 @@ namespace Dalvovia.RalreRa.Business
       try
       {
         // Validation logic
-        ValidateRequirePrivilegeValidationRule(ProjectConstants.Privileges.TranslationManagement, ProjectConstants.Privileges.SystemAdministrator);
+        ValidateRequirePrivilegeValidationRule(LOVElements.TranslationManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
         ValidateWriteAccess(writeAccess);
         InformationSet informationSet;
         Components.TranslationJobObjects.TranslationJob translationJob = Components.TranslationJobObjects.TranslationJob.Get(translationJobId, out informationSet);
@@ -344,26 +347,26 @@ namespace Dalvovia.RalreRa.Business
           CardTypes cardTypes = CardTypes.Get(translationJob.CardType);
           FieldSet fieldSet = new FieldSet();
           // Retrieve current current modified on and modified by for concurrency reasons and since they are not part of the Metadata, they should be read-only and thus are mandatory in case they are not passed
-          fieldSet.Add(CardTypeElement.CTTRANSJOB, FieldElement.MODIFIEDON, true);
-          fieldSet.Add(CardTypeElement.CTTRANSJOB, FieldElement.FUSERGROUP, true);
-          fieldSet.Add(CardTypeElement.CTTRANSJOB, FieldElement.READACCESS, true);
+          fieldSet.Add(CardTypeElement.CTTRANSJOB, FieldNames.ModifiedOn, true);
+          fieldSet.Add(CardTypeElement.CTTRANSJOB, FieldNames.UserGroups, true);
+          fieldSet.Add(CardTypeElement.CTTRANSJOB, FieldNames.ReadAccess, true);
           // When not part of the ishFields, required metadata is added to the fieldset, they are mandatory in FIELDS but not passed
-          if (!ishFields.Exists(FieldElement.FISHTRANSJOBSTATUS, TranslationJobLevel))
+          if (!ishFields.Exists(FieldNames.TranslationJobStatus, TranslationJobLevel))
           {
             // Status and lease holder are always loaded, even when not passed in.
             // SetTranslationJobLeases compares status values and reads FISHLEASEDBY and its
             // original value.
-            fieldSet.Add(cardTypes, FieldElement.FISHTRANSJOBSTATUS, true);
+            fieldSet.Add(cardTypes, FieldNames.TranslationJobStatus, true);
           }
-          if (!ishFields.Exists(FieldElement.FISHLEASEDBY, TranslationJobLevel))
+          if (!ishFields.Exists("FISHLEASEDBY", TranslationJobLevel))
           {
-            fieldSet.Add(cardTypes, FieldElement.FISHLEASEDBY, true);
+            fieldSet.Add(cardTypes, "FISHLEASEDBY", true);
           }
           // When a new lease holder is passed without a lease time, the stored lease time is
           // loaded so the field is present for the update.
-          if (ishFields.Exists(FieldElement.FISHLEASEDBY, TranslationJobLevel) && !ishFields.Exists(FieldElement.FISHLEASEDON, TranslationJobLevel))
+          if (ishFields.Exists("FISHLEASEDBY", TranslationJobLevel) && !ishFields.Exists("FISHLEASEDON", TranslationJobLevel))
           {
-            fieldSet.Add(cardTypes, FieldElement.FISHLEASEDON, true);
+            fieldSet.Add(cardTypes, "FISHLEASEDON", true);
           }
           // Append MetadataFields to FieldSet
           FieldSetFactory.AppendToFieldSet(fieldSet, ishFields, cardTypes);
@@ -377,13 +380,13 @@ namespace Dalvovia.RalreRa.Business
           // Only validate required current fields
           ValidateCurrentMetadataIsAsRequired(translationJob, ishRequiredCurrentFields);
           // Only validate correct default value when the user passes it in
-          if (ishFields.Exists(FieldElement.FISHTRANSJOBSTATUS, TranslationJobLevel))
+          if (ishFields.Exists(FieldNames.TranslationJobStatus, TranslationJobLevel))
           {
             ValidateStatusTransition(translationJob, ishFields);
           }
 
           // Metadata
-          translationJob.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldElement.MODIFIEDON, BlockTimeStampHelper.GetUTC()));
+          translationJob.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.ModifiedOn, BlockTimeStampHelper.GetUTC()));
           foreach (IshField ishField in ishFields)
           {
             translationJob.SetFieldValue(GetFieldValue(ishField, translationJob));
@@ -421,7 +424,7 @@ namespace Dalvovia.RalreRa.Business
       try
       {
         // Validation logic
-        ValidateRequirePrivilegeValidationRule(ProjectConstants.Privileges.TranslationManagement, ProjectConstants.Privileges.SystemAdministrator);
+        ValidateRequirePrivilegeValidationRule(LOVElements.TranslationManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
         InformationSet informationSet;
         Components.TranslationJobObjects.TranslationJob translationJob = Components.TranslationJobObjects.TranslationJob.Get(translationJobId, out informationSet);
         ValidateDenyReadOnlyValidationRule(translationJob);
@@ -455,7 +458,7 @@ namespace Dalvovia.RalreRa.Business
       try
       {
         // Validation logic
-        ValidateRequirePrivilegeValidationRule(ProjectConstants.Privileges.TranslationManagement, ProjectConstants.Privileges.SystemAdministrator);
+        ValidateRequirePrivilegeValidationRule(LOVElements.TranslationManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
         InformationSet informationSet;
         Components.TranslationJobObjects.TranslationJob translationJob = Components.TranslationJobObjects.TranslationJob.Get(translationJobId, out informationSet);
         ValidateDenyReadOnlyValidationRule(translationJob);
@@ -489,7 +492,7 @@ namespace Dalvovia.RalreRa.Business
       try
       {
         // Validation logic
-        ValidateRequirePrivilegeValidationRule(ProjectConstants.Privileges.TranslationManagement, ProjectConstants.Privileges.SystemAdministrator);
+        ValidateRequirePrivilegeValidationRule(LOVElements.TranslationManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
         InformationSet informationSet;
         Components.TranslationJobObjects.TranslationJob translationJob = Components.TranslationJobObjects.TranslationJob.Get(translationJobId, out informationSet);
         ValidateDenyReadOnlyValidationRule(translationJob);
@@ -524,7 +527,7 @@ namespace Dalvovia.RalreRa.Business
       try
       {
         // Validation logic
-        ValidateRequirePrivilegeValidationRule(ProjectConstants.Privileges.TranslationManagement, ProjectConstants.Privileges.SystemAdministrator);
+        ValidateRequirePrivilegeValidationRule(LOVElements.TranslationManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
         InformationSet informationSet;
         Components.TranslationJobObjects.TranslationJob translationJob = Components.TranslationJobObjects.TranslationJob.Get(translationJobId, out informationSet);
         ValidateDenyReadOnlyValidationRule(translationJob);
@@ -558,7 +561,7 @@ namespace Dalvovia.RalreRa.Business
       try
       {
         // Validation logic
-        ValidateRequirePrivilegeValidationRule(ProjectConstants.Privileges.TranslationManagement, ProjectConstants.Privileges.SystemAdministrator);
+        ValidateRequirePrivilegeValidationRule(LOVElements.TranslationManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
         InformationSet informationSet;
         Components.TranslationJobObjects.TranslationJob translationJob = Components.TranslationJobObjects.TranslationJob.Get(translationJobId, out informationSet);
         ValidateDenyReadOnlyValidationRule(translationJob);
@@ -594,14 +597,14 @@ namespace Dalvovia.RalreRa.Business
       try
       {
         // Validation logic
-        ValidateRequirePrivilegeValidationRule(ProjectConstants.Privileges.TranslationManagement, ProjectConstants.Privileges.SystemAdministrator);
+        ValidateRequirePrivilegeValidationRule(LOVElements.TranslationManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
         InformationSet informationSet;
         Components.TranslationJobObjects.TranslationJob translationJob = Components.TranslationJobObjects.TranslationJob.Get(translationJobId, out informationSet);
         ValidateDenyReadOnlyValidationRule(translationJob);
         // Only the status is needed to decide whether deletion is allowed.
         IshRequestedFields ishRequestedFields = new IshRequestedFields
                                                 {
-                                                  new IshRequestedField(FieldElement.FISHTRANSJOBSTATUS)
+                                                  new IshRequestedField(FieldNames.TranslationJobStatus, TranslationJobLevel)
                                                 };
 
 
@@ -611,7 +614,7 @@ namespace Dalvovia.RalreRa.Business
           informationSet.Lock();
 
           // Load data (required as we can only soft delete when the state is allowed to do so)
-          FillInformationSet(informationSet, ishRequestedFields, ISHType.CT_TRANSLATION_JOB);
+          FillInformationSet(informationSet, ishRequestedFields, ISHType.ISHTranslationJob);
 
           ValidateUserHasRightsAndStatusIsAllowed(translationJob);
 
@@ -645,7 +648,7 @@ namespace Dalvovia.RalreRa.Business
       try
       {
         // Validation logic
-        ValidateRequirePrivilegeValidationRule(ProjectConstants.Privileges.TranslationManagement, ProjectConstants.Privileges.SystemAdministrator);
+        ValidateRequirePrivilegeValidationRule(LOVElements.TranslationManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
         InformationSet informationSet;
         Components.TranslationJobObjects.TranslationJob translationJob = Components.TranslationJobObjects.TranslationJob.Get(translationJobId, out informationSet);
         ValidateDenyReadOnlyValidationRule(translationJob);
@@ -662,21 +665,21 @@ namespace Dalvovia.RalreRa.Business
           FieldSetFactory.AppendToFieldSet(fieldSet, ishRequiredCurrentFields, cardTypes);
           // MODIFIEDON is loaded for concurrency, but unlike Update this method does not restamp
           // it.
-          if (!ishFields.Exists(FieldElement.MODIFIEDON, TranslationJobLevel))
+          if (!ishFields.Exists(FieldNames.ModifiedOn, TranslationJobLevel))
           {
-            fieldSet.Add(cardTypes, FieldElement.MODIFIEDON, true);
+            fieldSet.Add(cardTypes, FieldNames.ModifiedOn, true);
           }
-          if (!ishFields.Exists(FieldElement.FISHTRANSJOBSTATUS, TranslationJobLevel))
+          if (!ishFields.Exists(FieldNames.TranslationJobStatus, TranslationJobLevel))
           {
-            fieldSet.Add(cardTypes, FieldElement.FISHTRANSJOBSTATUS, true);
+            fieldSet.Add(cardTypes, FieldNames.TranslationJobStatus, true);
           }
-          if (!ishFields.Exists(FieldElement.FISHLEASEDBY, TranslationJobLevel))
+          if (!ishFields.Exists("FISHLEASEDBY", TranslationJobLevel))
           {
-            fieldSet.Add(cardTypes, FieldElement.FISHLEASEDBY, true);
+            fieldSet.Add(cardTypes, "FISHLEASEDBY", true);
           }
-          if (ishFields.Exists(FieldElement.FISHLEASEDBY, TranslationJobLevel) && !ishFields.Exists(FieldElement.FISHLEASEDON, TranslationJobLevel))
+          if (ishFields.Exists("FISHLEASEDBY", TranslationJobLevel) && !ishFields.Exists("FISHLEASEDON", TranslationJobLevel))
           {
-            fieldSet.Add(cardTypes, FieldElement.FISHLEASEDON, true);
+            fieldSet.Add(cardTypes, "FISHLEASEDON", true);
           }
 
           PopulatorService populatorService = new PopulatorService();
@@ -685,7 +688,7 @@ namespace Dalvovia.RalreRa.Business
           // Don't validate the new fields, only the required once
           ValidateCurrentMetadataIsAsRequired(translationJob, ishRequiredCurrentFields);
           // Only validate correct default value when the user passes it in
-          if (ishFields.Exists(FieldElement.FISHTRANSJOBSTATUS, TranslationJobLevel))
+          if (ishFields.Exists(FieldNames.TranslationJobStatus, TranslationJobLevel))
           {
             ValidateStatusTransition(translationJob, ishFields);
           }
@@ -735,7 +738,7 @@ namespace Dalvovia.RalreRa.Business
         Components.TranslationJobObjects.TranslationJob translationJob = Components.TranslationJobObjects.TranslationJob.Get(translationJobId, out informationSet);
         // The current status must be loaded before the workflow engine can list targets from it.
         FieldSet fieldSet = new FieldSet();
-        fieldSet.Add(translationJob.CardTypeElement, FieldElement.FISHTRANSJOBSTATUS, true);
+        fieldSet.Add(translationJob.CardTypeElement, FieldNames.TranslationJobStatus, true);
         PopulatorService populatorService = new PopulatorService();
         populatorService.Fill(informationSet, fieldSet);
 
@@ -802,8 +805,8 @@ namespace Dalvovia.RalreRa.Business
     {
       return new List<string>
       {
-        ProjectConstants.Elements.ReadAccess,
-        ProjectConstants.Elements.Fusergroup
+        FieldNames.ReadAccess,
+        FieldNames.UserGroups
       };
     }
 
@@ -818,10 +821,10 @@ namespace Dalvovia.RalreRa.Business
       // not set them directly.
       if (crudMode != crudMode.Read)
       {
-        systemFields.Add(ProjectConstants.Elements.CreatedOn);
-        systemFields.Add(ProjectConstants.Elements.ModifiedOn);
-        systemFields.Add(ProjectConstants.Elements.Name);
-        systemFields.Add(ProjectConstants.Elements.FishLeasedOn);
+        systemFields.Add(FieldNames.CreatedOn);
+        systemFields.Add(FieldNames.ModifiedOn);
+        systemFields.Add(FieldNames.Name);
+        systemFields.Add("FISHLEASEDON");
       }
       foreach (string privateSystemField in this.GetPrivateSystemFields())
       {
@@ -836,7 +839,7 @@ namespace Dalvovia.RalreRa.Business
       var rules = new List<IValidationRule>();
       // Deleting requires the job to be in a status that the release rule accepts for the given
       // privileges.
-      rules.Add(new RequireReleasedValidationRule(ProjectConstants.Privileges.SystemAdministrator, ProjectConstants.Privileges.SystemAdministrator));
+      rules.Add(new RequireReleasedValidationRule(LOVElements.SystemAdministratorPrivilege, LOVElements.SystemAdministratorPrivilege));
       var validator = new RuleValidator(rules);
       validationContext = CreateValidationContext(translationJob);
       validator.Validate(validationContext);
@@ -870,7 +873,7 @@ namespace Dalvovia.RalreRa.Business
     {
       // The field set is built for the translation job card type, so requested fields outside that
       // type do not reach the populator.
-      FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.CT_TRANSLATION_JOB, true);
+      FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHTranslationJob, true);
       PopulatorService populatorService = new PopulatorService();
       populatorService.Fill(informationSet, fieldSet);
     }
@@ -878,19 +881,19 @@ namespace Dalvovia.RalreRa.Business
     private TableFieldValues GenerateContainerRequestedMetadata()
     {
       TableFieldValues requestedMetadata = new TableFieldValues();
-      AppendMetadataField(requestedMetadata, ProjectConstants.ProjectElements.Tables.TRANSJOBCONTAINER, ProjectConstants.ObjectProperties.CARD_ID);
-      AppendMetadataField(requestedMetadata, ProjectConstants.ProjectElements.Tables.TRANSJOBCONTAINER, ProjectConstants.ObjectProperties.LOGICALID);
-      AppendMetadataField(requestedMetadata, ProjectConstants.ProjectElements.Tables.TRANSJOBCONTAINER, ProjectConstants.ObjectProperties.VERSIONNUMBER);
-      AppendMetadataField(requestedMetadata, ProjectConstants.ProjectElements.Tables.TRANSJOBCONTAINER, ProjectConstants.ObjectProperties.CONTAINERTYPE);
+      AppendMetadataField(requestedMetadata, TableNames.TranslationJobContainerTable, TableNames.ColumnNameCardId);
+      AppendMetadataField(requestedMetadata, TableNames.TranslationJobContainerTable, TableNames.ColumnNameLogicalId);
+      AppendMetadataField(requestedMetadata, TableNames.TranslationJobContainerTable, TableNames.ColumnNameVersionNumber);
+      AppendMetadataField(requestedMetadata, TableNames.TranslationJobContainerTable, TableNames.TranslationJobContainerColumnNameContainerType);
       return requestedMetadata;
     }
 
     private TableFieldValues GenerateWorkflowRequestedMetadata()
     {
       TableFieldValues requestedMetadata = new TableFieldValues();
-      AppendMetadataField(requestedMetadata, ProjectConstants.ProjectElements.Tables.TRANSJOBWORKFLOW, ProjectConstants.ObjectProperties.CARD_ID);
-      AppendMetadataField(requestedMetadata, ProjectConstants.ProjectElements.Tables.TRANSJOBWORKFLOW, ProjectConstants.ObjectProperties.WORKFLOWREF);
-      AppendMetadataField(requestedMetadata, ProjectConstants.ProjectElements.Tables.TRANSJOBWORKFLOW, "LNG");
+      AppendMetadataField(requestedMetadata, TableNames.TranslationJobWorkflowTable, TableNames.ColumnNameCardId);
+      AppendMetadataField(requestedMetadata, TableNames.TranslationJobWorkflowTable, TableNames.TranslationJobWorkflowColumnNameWorkflowRef);
+      AppendMetadataField(requestedMetadata, TableNames.TranslationJobWorkflowTable, "LNG");
       return requestedMetadata;
     }
 
@@ -898,20 +901,20 @@ namespace Dalvovia.RalreRa.Business
     {
       // ISH_TRANSJOBITEM object
       IshTranslationJobItemFields requestedMetadata = new IshTranslationJobItemFields();
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.CARD_ID, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.LOGICALID, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.VERSIONNUMBER, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.TARGETLNG, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.RESOLUTION, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.ISHTYPE, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.TYPE, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.EDT, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.EXTERNALJOBID, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.EXTERNALREF, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.STATUS, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.ATTEMPTS, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.ERROR, string.Empty, IshValueType.Number));
-      requestedMetadata.Add(new IshTranslationJobItemField(ProjectConstants.ObjectProperties.EXTERNALSTATUS, string.Empty, IshValueType.Number));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameCardId, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameLogicalId, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameVersionNumber, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameTargetLanguage, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameResolution, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameIshType, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField("TYPE", string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameEdt, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameExternalJobId, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameExternalRef, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameStatus, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameAttempts, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameError, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameExternalStatus, string.Empty, IshValueType.Value));
       return requestedMetadata;
     }
 
@@ -919,15 +922,15 @@ namespace Dalvovia.RalreRa.Business
     {
       // ISH_EXTERNALTRANSJOB object
       TableFieldValues requestedMetadata = new TableFieldValues();
-      AppendMetadataField(requestedMetadata, ProjectConstants.ProjectElements.Tables.EXTERNALTRANSJOB, ProjectConstants.ObjectProperties.CARD_ID);
-      AppendMetadataField(requestedMetadata, ProjectConstants.ProjectElements.Tables.EXTERNALTRANSJOB, ProjectConstants.ObjectProperties.EXTERNALJOBREF);
+      AppendMetadataField(requestedMetadata, TableNames.ExternalTranslationJobTable, TableNames.ColumnNameCardId);
+      AppendMetadataField(requestedMetadata, TableNames.ExternalTranslationJobTable, TableNames.ExternalTranslationJobColumnNameExternalJobRef);
       return requestedMetadata;
     }
 
     private void CreateContainers(Components.TranslationJobObjects.TranslationJob translationJob, IshTranslationJobContainers containers)
     {
       // Storage ISH_TRANSJOBCONTAINER object
-      NumberTableFieldValue filterElementValue = new NumberTableFieldValue(ProjectConfiguration.Current.GetColumnDefinition(ProjectConstants.ProjectElements.Tables.TRANSJOBCONTAINER, ProjectConstants.ObjectProperties.CARD_ID), translationJob.CardId);
+      NumberTableFieldValue filterElementValue = new NumberTableFieldValue(ProjectConfiguration.Current.GetColumnDefinition(TableNames.TranslationJobContainerTable, TableNames.ColumnNameCardId), translationJob.CardId);
       // Existing rows for the job are deleted before inserting, which makes this a full
       // replacement. Repeating the call with the same input gives the same rows.
       TableDepositor tableDepositor = new TableDepositor();
@@ -944,7 +947,7 @@ namespace Dalvovia.RalreRa.Business
     private void CreateWorkflows(Components.TranslationJobObjects.TranslationJob translationJob, IshTranslationJobWorkflows workflows)
     {
       // Storage ISH_TRANSJOBWORKFLOW object
-      NumberTableFieldValue filterElementValue = new NumberTableFieldValue(ProjectConfiguration.Current.GetColumnDefinition(ProjectConstants.ProjectElements.Tables.TRANSJOBCONTAINER, ProjectConstants.ObjectProperties.CARD_ID), translationJob.CardId);
+      NumberTableFieldValue filterElementValue = new NumberTableFieldValue(ProjectConfiguration.Current.GetColumnDefinition(TableNames.TranslationJobContainerTable, TableNames.ColumnNameCardId), translationJob.CardId);
       TableDepositor tableDepositor = new TableDepositor();
       tableDepositor.Delete(TranslationJobWorkflow.WorkflowTableDefinition, new List<TableFieldValue> { filterElementValue });
       foreach (IshTranslationJobWorkflow workflow in workflows)
@@ -971,7 +974,7 @@ namespace Dalvovia.RalreRa.Business
     private void DeleteItems(Components.TranslationJobObjects.TranslationJob translationJob)
     {
       // Storage ISH_TRANSJOBITEM object
-      NumberTableFieldValue filterElementValue = new NumberTableFieldValue(ProjectConfiguration.Current.GetColumnDefinition(ProjectConstants.ProjectElements.Tables.TRANSJOBCONTAINER, ProjectConstants.ObjectProperties.CARD_ID), translationJob.CardId);
+      NumberTableFieldValue filterElementValue = new NumberTableFieldValue(ProjectConfiguration.Current.GetColumnDefinition(TableNames.TranslationJobContainerTable, TableNames.ColumnNameCardId), translationJob.CardId);
       TableDepositor tableDepositor = new TableDepositor();
       tableDepositor.Delete(TranslationJobItem.ItemTableDefinition, new List<TableFieldValue> { filterElementValue });
     }
@@ -1008,7 +1011,7 @@ namespace Dalvovia.RalreRa.Business
     private void DeleteExternalJobs(Components.TranslationJobObjects.TranslationJob translationJob)
     {
       // Storage ISH_EXTERNALTRANSJOB object
-      NumberTableFieldValue filterElementValue = new NumberTableFieldValue(ProjectConfiguration.Current.GetColumnDefinition(ProjectConstants.ProjectElements.Tables.EXTERNALTRANSJOB, ProjectConstants.ObjectProperties.CARD_ID), translationJob.CardId);
+      NumberTableFieldValue filterElementValue = new NumberTableFieldValue(ProjectConfiguration.Current.GetColumnDefinition(TableNames.ExternalTranslationJobTable, TableNames.ColumnNameCardId), translationJob.CardId);
       TableDepositor tableDepositor = new TableDepositor();
       tableDepositor.Delete(TranslationJobExternalJob.ExternalTranslationJobTableDefinition, new List<TableFieldValue> { filterElementValue });
     }
@@ -1017,11 +1020,11 @@ namespace Dalvovia.RalreRa.Business
     {
       IshTranslationJobContainers containers = new IshTranslationJobContainers();
       TableSelector tableSelector = new TableSelector();
-      ColumnDefinition translationJobIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(ProjectConstants.ProjectElements.Tables.TRANSJOBCONTAINER, ProjectConstants.ObjectProperties.CARD_ID);
+      ColumnDefinition translationJobIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(TableNames.TranslationJobContainerTable, TableNames.ColumnNameCardId);
       FilterTableFieldValues filterTableFieldValues = new FilterTableFieldValues();
       // The lookup is by the owning job's CardId, so only this job's containers are returned. None
       // found gives an empty collection that still carries the job id.
-      filterTableFieldValues.Add(new NumberFilterTableFieldValue(translationJobIdColumnDefinition, new UniqueStringList { translationJob.CardId.ToString() }, FilterFieldValueOperator.EqualTo));
+      filterTableFieldValues.Add(new NumberFilterTableFieldValue(translationJobIdColumnDefinition, new UniqueStringList { translationJob.CardId.ToString() }, FilterFieldValueOperator.Equal));
       IEnumerable<FilterResultSetEntry> filterResultSetEntries = tableSelector.Retrieve(TranslationJobContainer.ContainerTableDefinition, filterTableFieldValues, GenerateContainerRequestedMetadata());
       foreach (FilterResultSetEntry entry in filterResultSetEntries)
       {
@@ -1036,9 +1039,9 @@ namespace Dalvovia.RalreRa.Business
     {
       IshTranslationJobWorkflows workflows = new IshTranslationJobWorkflows();
       TableSelector tableSelector = new TableSelector();
-      ColumnDefinition translationJobIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(ProjectConstants.ProjectElements.Tables.TRANSJOBWORKFLOW, ProjectConstants.ObjectProperties.CARD_ID);
+      ColumnDefinition translationJobIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(TableNames.TranslationJobWorkflowTable, TableNames.ColumnNameCardId);
       FilterTableFieldValues filterTableFieldValues = new FilterTableFieldValues();
-      filterTableFieldValues.Add(new NumberFilterTableFieldValue(translationJobIdColumnDefinition, new UniqueStringList { translationJob.CardId.ToString() }, FilterFieldValueOperator.EqualTo));
+      filterTableFieldValues.Add(new NumberFilterTableFieldValue(translationJobIdColumnDefinition, new UniqueStringList { translationJob.CardId.ToString() }, FilterFieldValueOperator.Equal));
       IEnumerable<FilterResultSetEntry> filterResultSetEntries = tableSelector.Retrieve(TranslationJobWorkflow.WorkflowTableDefinition, filterTableFieldValues, GenerateWorkflowRequestedMetadata());
       foreach (FilterResultSetEntry entry in filterResultSetEntries)
       {
@@ -1061,24 +1064,24 @@ namespace Dalvovia.RalreRa.Business
 
       // Append container.card_id filter
       FilterTableFieldValues filterTableFieldValues = new FilterTableFieldValues();
-      ColumnDefinition translationJobIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(ProjectConstants.ProjectElements.Tables.TRANSJOBITEM, ProjectConstants.ObjectProperties.CARD_ID);
+      ColumnDefinition translationJobIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(TableNames.TranslationJobItemTable, TableNames.ColumnNameCardId);
       // The job filter and the optional id filter are both added to one filter set, so an item
       // must match both.
-      NumberFilterTableFieldValue filterById = new NumberFilterTableFieldValue(translationJobIdColumnDefinition, new UniqueStringList { translationJob.CardId.ToString() }, FilterFieldValueOperator.EqualTo);
+      NumberFilterTableFieldValue filterById = new NumberFilterTableFieldValue(translationJobIdColumnDefinition, new UniqueStringList { translationJob.CardId.ToString() }, FilterFieldValueOperator.Equal);
       filterTableFieldValues.Add(filterById);
 
       // Append items.objectid filter
       if (translationJobItems != null)
       {
         // Generate filter on translation job items.objectid filter
-        ColumnDefinition itemIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(ProjectConstants.ProjectElements.Tables.TRANSJOBITEM, ProjectConstants.ObjectProperties.ItemId);
+        ColumnDefinition itemIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(TableNames.TranslationJobItemTable, TableNames.TranslationJobItemColumnNameItemId);
         List<string> itemIds = new List<string>();
         foreach (IshTranslationJobItem ishTranslationJobItem in translationJobItems)
         {
           itemIds.Add(ishTranslationJobItem.ObjectId.ToString());
         }
         // OneOf matches any of the listed ids. Duplicate ids collapse in the unique list.
-        NumberFilterTableFieldValue filterItemById = new NumberFilterTableFieldValue(itemIdColumnDefinition, new UniqueStringList(itemIds), FilterFieldValueOperator.OneOf);
+        NumberFilterTableFieldValue filterItemById = new NumberFilterTableFieldValue(itemIdColumnDefinition, new UniqueStringList(itemIds), FilterFieldValueOperator.In);
         // Append to filter on translation job items.container.card_id filter
         filterTableFieldValues.Add(filterItemById);
       }
@@ -1101,9 +1104,9 @@ namespace Dalvovia.RalreRa.Business
     {
       IshTranslationJobExternalJobs jobs = new IshTranslationJobExternalJobs();
       TableSelector tableSelector = new TableSelector();
-      ColumnDefinition translationJobIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(ProjectConstants.ProjectElements.Tables.EXTERNALTRANSJOB, ProjectConstants.ObjectProperties.CARD_ID);
+      ColumnDefinition translationJobIdColumnDefinition = ProjectConfiguration.Current.GetColumnDefinition(TableNames.ExternalTranslationJobTable, TableNames.ColumnNameCardId);
       FilterTableFieldValues filterTableFieldValues = new FilterTableFieldValues();
-      filterTableFieldValues.Add(new NumberFilterTableFieldValue(translationJobIdColumnDefinition, new UniqueStringList { translationJob.CardId.ToString() }, FilterFieldValueOperator.EqualTo));
+      filterTableFieldValues.Add(new NumberFilterTableFieldValue(translationJobIdColumnDefinition, new UniqueStringList { translationJob.CardId.ToString() }, FilterFieldValueOperator.Equal));
       IEnumerable<FilterResultSetEntry> filterResultSetEntries = tableSelector.Retrieve(TranslationJobExternalJob.ExternalTranslationJobTableDefinition, filterTableFieldValues, GenerateExternalJobRequestedMetadata());
       foreach (FilterResultSetEntry entry in filterResultSetEntries)
       {
@@ -1138,7 +1141,7 @@ namespace Dalvovia.RalreRa.Business
         }
       }
       // The message names only the first requested group, although all of them were checked.
-      throw new UserCannotCreateObjectException(userContext.UserName, string.Join(", ", userUserGroups), writeAccess[0].Value, "", "", ProjectConstants.ProjectElements.CardTypes.TRANSJOB);
+      throw new UserCannotCreateObjectException(userContext.UserName, string.Join(", ", userUserGroups), writeAccess[0].Value, "", "", "CTTRANSJOB");
     }
 
     private void AppendMetadataField(TableFieldValues requestedMetadata, string tableName, string columnName)
@@ -1157,7 +1160,7 @@ namespace Dalvovia.RalreRa.Business
     {
       // When the caller passes a status whose value is not a LOV value, the cast gives null. The
       // equality check then fails, no target status matches, and the transition is rejected.
-      LOVFieldValue statusFieldValue = ishFields[FieldElement.FISHTRANSJOBSTATUS, TranslationJobLevel].FieldValue as LOVFieldValue;
+      LOVFieldValue statusFieldValue = ishFields[FieldNames.TranslationJobStatus, TranslationJobLevel].FieldValue as LOVFieldValue;
       // Writing back the current status is always allowed, even if the workflow offers no
       // transition to itself.
       if (translationJob.Status == statusFieldValue)
@@ -1201,17 +1204,17 @@ namespace Dalvovia.RalreRa.Business
       // The four flags below compare the status before and after this change, and only when the
       // status field was changed in this call. If the status was not touched, all four stay false
       // and the method returns without reading the configuration card.
-      bool toSending = ((FieldValue)translationJob.Status).IsUpdated() && translationJob.Status.Value.Element == LovValueTranslationJobStatus.VTRANSJOBSTATUSSENDING;
+      bool toSending = ((FieldValue)translationJob.Status).IsUpdated() && translationJob.Status.Value.Element == "VTRANSJOBSTATUSSENDING";
 
       // Both rollback statuses share one lease with sending, so a rollback and a send-out can
       // never hold it at the same time.
-      bool toRollback = ((FieldValue)translationJob.Status).IsUpdated() && (translationJob.Status.Value.Element == LovValueTranslationJobStatus.VTRANSJOBSTATUSITEMSROLLBACK || translationJob.Status.Value.Element == LovValueTranslationJobStatus.VTRANSJOBSTATUSJOBROLLBACK);
+      bool toRollback = ((FieldValue)translationJob.Status).IsUpdated() && (translationJob.Status.Value.Element == "VTRANSJOBSTATUSITEMSROLLBACK" || translationJob.Status.Value.Element == "VTRANSJOBSTATUSJOBROLLBACK");
 
       // The "from" flags test OriginalValue, the status loaded from storage, while the "to" flags
       // test the value being written.
-      bool fromSending = ((FieldValue)translationJob.Status).IsUpdated() && translationJob.Status.OriginalValue.Element == LovValueTranslationJobStatus.VTRANSJOBSTATUSSENDING;
+      bool fromSending = ((FieldValue)translationJob.Status).IsUpdated() && translationJob.Status.OriginalValue.Element == "VTRANSJOBSTATUSSENDING";
 
-      bool fromRollback = ((FieldValue)translationJob.Status).IsUpdated() && (translationJob.Status.OriginalValue.Element == LovValueTranslationJobStatus.VTRANSJOBSTATUSITEMSROLLBACK || translationJob.Status.OriginalValue.Element == LovValueTranslationJobStatus.VTRANSJOBSTATUSJOBROLLBACK);
+      bool fromRollback = ((FieldValue)translationJob.Status).IsUpdated() && (translationJob.Status.OriginalValue.Element == "VTRANSJOBSTATUSITEMSROLLBACK" || translationJob.Status.OriginalValue.Element == "VTRANSJOBSTATUSJOBROLLBACK");
 
       // Most status changes involve neither sending nor rollback, and they skip the lock on the
       // shared configuration card entirely.
@@ -1228,8 +1231,8 @@ namespace Dalvovia.RalreRa.Business
       FieldSet fieldSet = new FieldSet();
       // MODIFIEDON is loaded with the leases, presumably so the later flush can apply the card's
       // own concurrency check.
-      fieldSet.Add(ConfigurationCard.GetCardTypes(), ProjectConstants.Elements.ModifiedOn, true);
-      fieldSet.Add(ConfigurationCard.GetCardTypes(), ProjectConstants.Elements.FishTransJobLeases, true);
+      fieldSet.Add(ConfigurationCard.GetCardTypes(), FieldNames.ModifiedOn, true);
+      fieldSet.Add(ConfigurationCard.GetCardTypes(), "FISHTRANSJOBLEASES", true);
 
       PopulatorService populatorService = new PopulatorService();
       populatorService.Fill(infoSet, fieldSet);
@@ -1239,7 +1242,7 @@ namespace Dalvovia.RalreRa.Business
       string currentLease = configurationCard.TranslationJobLeases.Xml.Element("ishtransjobleases").Element("sendlease").Value;
       // The new lease holder is whatever FISHLEASEDBY value this call is writing. Update and
       // SetMetadata load FISHLEASEDBY when it is not passed in, so the field is present.
-      string postedLease = translationJob.FieldValues[FieldElement.FISHLEASEDBY].ToString();
+      string postedLease = translationJob.FieldValues["FISHLEASEDBY"].ToString();
 
       // The "to" test runs first, so a change from one leased status straight to another takes
       // this branch. That change needs the lease to be empty and does not release it first. For
@@ -1258,13 +1261,13 @@ namespace Dalvovia.RalreRa.Business
         {
           // The lease is already held, whether by this same holder or another. A second send-out
           // or rollback is refused and the whole transaction is abandoned.
-          throw new LeaseNotAvailableException("Only one service is allowed to send out translation jobs or roll back topics", ProjectConstants.ProjectElements.CardTypes.CONFIGURATION, ProjectConstants.Elements.FishTransJobLeases, "sendlease", currentLease);
+          throw new LeaseNotAvailableException("Only one service is allowed to send out translation jobs or roll back topics", "CTCONFIGURATION", "FISHTRANSJOBLEASES", "sendlease", currentLease);
         }
       }
       else if (fromSending || fromRollback)
       {
         //from => same behaviour for rollback
-        string currentOriginalLease = ((StringFieldValue)translationJob.FieldValues[FieldElement.FISHLEASEDBY]).OriginalValue;
+        string currentOriginalLease = ((StringFieldValue)translationJob.FieldValues["FISHLEASEDBY"]).OriginalValue;
         if ((string.IsNullOrEmpty(currentLease) && string.IsNullOrEmpty(currentOriginalLease)) || currentLease == currentOriginalLease)
         {
           // Releasing writes an empty string, which is the same "free" marker that the claim
@@ -1274,7 +1277,7 @@ namespace Dalvovia.RalreRa.Business
         }
         else
         {
-          throw new LeaseNotAvailableException("Another service is sending out translation jobs or rolling back topics", ProjectConstants.ProjectElements.CardTypes.CONFIGURATION, ProjectConstants.Elements.FishTransJobLeases, "sendlease", currentLease);
+          throw new LeaseNotAvailableException("Another service is sending out translation jobs or rolling back topics", "CTCONFIGURATION", "FISHTRANSJOBLEASES", "sendlease", currentLease);
         }
       }
       // This is reached only after one of the branches above has changed the lease, because both

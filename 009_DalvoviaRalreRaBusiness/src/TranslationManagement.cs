@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Transactions;
 using Dalvovia.RalreRa.BorderControl;
-using Dalvovia.RalreRa.BorderControl.BaselineObject;
-using Dalvovia.RalreRa.BorderControl.Comparers;
 using Dalvovia.RalreRa.BorderControl.Factories;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.IshBaseline;
 using Dalvovia.RalreRa.BorderControl.IshObject;
-using Dalvovia.RalreRa.BorderControl.IshSearch;
 using Dalvovia.RalreRa.BorderControl.Settings;
-using Dalvovia.RalreRa.BorderControl.Xml;
 using Dalvovia.RalreRa.Business.Base;
 using Dalvovia.RalreRa.Business.BackgroundTasks;
 using Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagement;
@@ -20,44 +16,21 @@ using Dalvovia.RalreRa.Components;
 using Dalvovia.RalreRa.Components.BaselineObjects;
 using Dalvovia.RalreRa.Components.ComponentObjects;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.Depositors;
-using Dalvovia.RalreRa.Components.Depositors.Base;
-using Dalvovia.RalreRa.Components.DocumentObjects;
-using Dalvovia.RalreRa.Components.DocumentObjects.Base;
 using Dalvovia.RalreRa.Components.Settings.Extension;
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Constants;
-using Dalvovia.RalreRa.Configuration.EventResults;
-using Dalvovia.RalreRa.Configuration.EventResults.CustomDetails;
 using Dalvovia.RalreRa.Configuration.Interfaces;
-using Dalvovia.RalreRa.Configuration.Interfaces.CardTypeSetup;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.Exceptions;
 using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
-using Dalvovia.RalreRa.Core.HistoryObjects;
-using Dalvovia.RalreRa.Core.Services.Depositing;
-using Dalvovia.RalreRa.Core.Services.Depositing.BlobStore;
-using Dalvovia.RalreRa.Core.Services.Depositing.CardIdentity;
-using Dalvovia.RalreRa.Core.Services.Depositing.FieldValue;
-using Dalvovia.RalreRa.Core.Services.Depositing.FieldValueLink;
-using Dalvovia.RalreRa.Core.Services.Depositing.FieldValuePlainText;
-using Dalvovia.RalreRa.Core.Services.Depositing.History;
-using Dalvovia.RalreRa.Core.Services.Depositing.Relation;
-using Dalvovia.RalreRa.Core.Services.Depositing.SightCard;
 using Dalvovia.RalreRa.Core.Services.Populator;
-using Dalvovia.RalreRa.Core.Services.Search;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
-using Dalvovia.RalreRa.Core.Utilities;
-using Dalvovia.Utilities.ApacheTika;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.ConditionFilter;
 using Dalvovia.Utilities.Logging.Tokens;
-using Dalvovia.Utilities.XmlTransform;
 using NotImplementedException = Dalvovia.Utilities.Common.Exceptions.NotImplementedException;
 
 namespace Dalvovia.RalreRa.Business
@@ -144,11 +117,11 @@ namespace Dalvovia.RalreRa.Business
             {
                 // Only Single entries are inspected; every other entry type contributes nothing to
                 // the information set.
-                if (baselineReportEntry.BaselineEntryType == BaselineProcessedEntryType.Single)
+                if (baselineReportEntry.BaselineEntryType == BaselineProcessedEntryType.Valid)
                 {
                     foreach (BaselineReportItem baselineReportItem in baselineReportEntry.BaselineEntry.ReportItems)
                     {
-                        if (baselineReportItem.BaselineReportItemType == BaselineReportItemType.Language)
+                        if (baselineReportItem.BaselineReportItemType == BaselineReportItemType.LanguageItem)
                         {
                             BaselineReportLanguageItem baselineReportLanguageItem = (BaselineReportLanguageItem)baselineReportItem;
                             // Language items that are not released are dropped here, before any
@@ -311,7 +284,7 @@ namespace Dalvovia.RalreRa.Business
             }
 
             // Step 2: Retrieve the objectfilterresult set with all indexversioninstancecardid fieldvalue links
-            LOVFilterFieldValue languageFilterVersionFieldValue = (LOVFilterFieldValue)FilterFieldValueFactory.Generate(ProjectConfiguration.Current.GetFieldDefinition("DOC-LANGUAGE"), ISHLevel.Language, targetLanguages, FilterFieldValueOperator.Has);
+            LOVFilterFieldValue languageFilterVersionFieldValue = (LOVFilterFieldValue)FilterFieldValueFactory.Generate(ProjectConfiguration.Current.GetFieldDefinition("DOC-LANGUAGE"), ISHLevel.Language, targetLanguages, FilterFieldValueOperator.In);
             ObjectFilterResultSet objectFilterResultSet;
             DocumentObjectSelectorService documentObjectSelectorService = new DocumentObjectSelectorService(ISHLevel.Language);
             documentObjectSelectorService.Filter(out objectFilterResultSet, cardIdsToEvaluate, ISHLevel.Version, cardTypes, null, null, languageFilterVersionFieldValue, null, null, null);

@@ -20,8 +20,6 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Components;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
-using Dalvovia.RalreRa.Configuration.Setup.FolderSetup;
-using Dalvovia.RalreRa.Configuration.Setup.LOVSetup;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Identity;
@@ -31,25 +29,22 @@ using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
-using Dalvovia.RalreRa.Core.LOVValueObjects;
 using Dalvovia.RalreRa.Core.Table;
 using Dalvovia.RalreRa.Core.Table.Depositor;
 using Dalvovia.RalreRa.Business.Helpers;
 using Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers;
 using Dalvovia.RalreRa.BorderControl.Factories;
 using Dalvovia.RalreRa.BorderControl.Settings;
-using Dalvovia.RalreRa.BorderControl.Settings.Factories;
 using Dalvovia.RalreRa.Components.FolderObjects;
 using Dalvovia.RalreRa.Components.LovObjects;
 using Dalvovia.RalreRa.Components.PreferenceObjects;
 using Dalvovia.RalreRa.Components.Settings;
 using Dalvovia.RalreRa.Components.Settings.Extension;
-using Dalvovia.RalreRa.Core.Search;
 using Dalvovia.Utilities;
-using Dalvovia.Utilities.ConditionFilter.Operators;
 using Dalvovia.Utilities.Logging.Tokens;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
+using MetadataBindingHelper = Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers.MetadataBindingHelper;
 
 namespace Dalvovia.RalreRa.Business
 {
@@ -92,7 +87,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -121,7 +116,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -148,7 +143,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -189,7 +184,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -227,7 +222,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -255,7 +250,7 @@ namespace Dalvovia.RalreRa.Business
                 var filterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
                 var selector = new UserSelectorService();
                 
-                if (activityFilter != ActivityFilter.IncludeInactive)
+                if (activityFilter != ActivityFilter.None)
                 {
                     var activityFilterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, UserLevel, filterFieldValues);
                     // This is the only place the activity condition is added. With IncludeInactive
@@ -271,7 +266,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -385,7 +380,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -512,18 +507,18 @@ namespace Dalvovia.RalreRa.Business
                 // A duplicate-object fault from the data layer is rethrown as
                 // ObjectAlreadyExistException naming the user. Every other DalvoviaException
                 // passes through unchanged.
-                if (dalvoviaException.ResourceId == ResourceIds.RalreRaMetadataCoreDBObjectAlreadyExistFault)
+                if (dalvoviaException.ResourceId == ExceptionConstants.ResourceIds.ObjectAlreadyExist)
                 {
                     var objectAlreadyExistException = new ObjectAlreadyExistException(dalvoviaException, userName);
-                    LogService.ErrorException(ex: objectAlreadyExistException);
+                    LogService.ErrorException(exception: objectAlreadyExistException);
                     throw objectAlreadyExistException;
                 }
-                LogService.ErrorException(ex: dalvoviaException);
+                LogService.ErrorException(exception: dalvoviaException);
                 throw;
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -687,7 +682,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -719,7 +714,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -790,7 +785,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -829,7 +824,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -922,7 +917,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -985,7 +980,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -1048,9 +1043,9 @@ namespace Dalvovia.RalreRa.Business
                 List<string> readFields = InitializeSystemFields(crudMode.Read);
                 List<string> createFields = InitializeSystemFields(crudMode.Create);
                 List<string> updateFields = InitializeSystemFields(crudMode.Update);
-                FieldDefinitions mandatoryFields = GetMinimalFieldDefinitions(CardTypeElement.CTUSER);
+                FieldDefinitions mandatoryFields = GetMinimalFieldDefinitions(CardTypeElement.USER);
 
-                foreach (IFieldDefinition metadataField in GetFieldDefinitions(CardTypeElement.CTUSER))
+                foreach (IFieldDefinition metadataField in GetFieldDefinitions(CardTypeElement.USER))
                 {
                     // We are using a blacklist of fields to make sure all custom metadata fields are returned
                     if (privateFields.Contains(metadataField.Element))
@@ -1086,7 +1081,7 @@ namespace Dalvovia.RalreRa.Business
             }
             catch (Exception exception)
             {
-                LogService.ErrorException(ex: exception);
+                LogService.ErrorException(exception: exception);
                 throw;
             }
             finally
@@ -1301,7 +1296,7 @@ namespace Dalvovia.RalreRa.Business
 
             var exception = new MissingValueLevelCardException(
                 "PASSWORD", objectName, "The password must be set for an internal user", "", "",
-                CardTypeElement.CTUSER.ToString(),
+                CardTypeElement.USER.ToString(),
                 passwordFieldDefinition.Id.ToString(),
                 passwordFieldDefinition.Element,
                 passwordFieldDefinition.Type.ToString(),
@@ -1319,7 +1314,7 @@ namespace Dalvovia.RalreRa.Business
             {
                 throw new MissingValueLevelCardException(
                     "FISHEXTERNALID", objectName, "The ExternalId must be set for an external user", "", "",
-                    CardTypeElement.CTUSER.ToString(),
+                    CardTypeElement.USER.ToString(),
                     externalIdFieldDefinition.Id.ToString(),
                     externalIdFieldDefinition.Element,
                     externalIdFieldDefinition.Type.ToString(),
@@ -1333,7 +1328,7 @@ namespace Dalvovia.RalreRa.Business
             {
                 throw new MissingValueLevelCardException(
                     "FISHEXTERNALID", objectName, "The ExternalId cannot be empty for an external user", "", "",
-                    CardTypeElement.CTUSER.ToString(),
+                    CardTypeElement.USER.ToString(),
                     externalIdFieldDefinition.Id.ToString(),
                     externalIdFieldDefinition.Element,
                     externalIdFieldDefinition.Type.ToString(),
@@ -1353,7 +1348,7 @@ namespace Dalvovia.RalreRa.Business
             var userTypeFieldValue = (LOVFieldValue)user.FieldValues["FISHUSERTYPE"];
             var externalIdsFieldValue = (MultiStringFieldValue)user.FieldValues["FISHEXTERNALID"];
 
-            if (userTypeFieldValue.Status == FieldValueStatus.modified)
+            if (userTypeFieldValue.Status == FieldValueStatus.Updated)
             {
                 // String comparison for "a" == "a"
                 switch (userTypeFieldValue.Value.Element)
@@ -1369,7 +1364,7 @@ namespace Dalvovia.RalreRa.Business
                         return;
                 }
             }
-            else if (externalIdsFieldValue.Status == FieldValueStatus.modified)
+            else if (externalIdsFieldValue.Status == FieldValueStatus.Updated)
             {
                 // String comparison for "a" == "a"
                 switch (userTypeFieldValue.Value.Element)

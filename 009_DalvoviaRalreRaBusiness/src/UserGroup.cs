@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Transactions;
-using Dalvovia.RalreRa.BorderControl.DocumentObj;
 using Dalvovia.RalreRa.BorderControl.Factories;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.IshObject;
@@ -9,7 +8,6 @@ using Dalvovia.RalreRa.BorderControl.Settings;
 using Dalvovia.RalreRa.Business.Base;
 using Dalvovia.RalreRa.Business.Factories;
 using Dalvovia.RalreRa.Business.Helpers;
-using Dalvovia.RalreRa.Business.Helpers.SmartTagging;
 using Dalvovia.RalreRa.Business.Interfaces;
 using Dalvovia.RalreRa.Business.MetadataBindingObjects;
 using Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers;
@@ -20,12 +18,9 @@ using Dalvovia.RalreRa.Components;
 using Dalvovia.RalreRa.Components.Settings;
 using Dalvovia.RalreRa.Components.Settings.Extension;
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Interface;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.DataLayer;
-using Dalvovia.RalreRa.Core.Exceptions;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Services.Depositor;
@@ -36,6 +31,8 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging.Tokens;
 
+using Dalvovia.RalreRa.Configuration.Common;
+using Dalvovia.Utilities.Names;
 namespace Dalvovia.RalreRa.Business
 {
     /// <summary>
@@ -62,7 +59,7 @@ namespace Dalvovia.RalreRa.Business
             // No card is passed because creation depends only on the caller's privileges, not on
             // an existing group.
             IValidationContext context = CreateValidationContext(null, throwException);
-            RequirePrivilegeValidationRule requirePrivilegeValidationRule = new RequirePrivilegeValidationRule(Privileges.VPRIVILEGEUSERMANAGEMENT, Privileges.VPRIVILEGESYSTEMADMINISTRATOR);
+            RequirePrivilegeValidationRule requirePrivilegeValidationRule = new RequirePrivilegeValidationRule(LOVElements.UserManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
             bool isAllowed = requirePrivilegeValidationRule.Validate(context);
             return isAllowed;
         }
@@ -75,7 +72,7 @@ namespace Dalvovia.RalreRa.Business
             // Validation runs on the group's card so the read-only rule can inspect that group;
             // user management or system administrator privilege is also required.
             IValidationContext context = CreateValidationContext(ishObjectUserGroup.NoneCard, throwException);
-            RequirePrivilegeValidationRule requirePrivilegeValidationRule = new RequirePrivilegeValidationRule(Privileges.VPRIVILEGEUSERMANAGEMENT, Privileges.VPRIVILEGESYSTEMADMINISTRATOR);
+            RequirePrivilegeValidationRule requirePrivilegeValidationRule = new RequirePrivilegeValidationRule(LOVElements.UserManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
             // Both rules are evaluated in one validator, so a read-only group is refused even for
             // a caller who holds the privilege.
             RuleValidator validator = new RuleValidator(new List<IValidationRule>() { new DenyReadOnlyValidationRule(), requirePrivilegeValidationRule });
@@ -141,7 +138,7 @@ namespace Dalvovia.RalreRa.Business
                 FilterFieldValues filterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
                 UserGroupSelectorService selectorService = new UserGroupSelectorService();
                 // The activity value is built from the same filter values so it agrees with them;
-                // unlike Find, this path always applies it, even for ActivityFilter.Nothing.
+                // unlike Find, this path always applies it, even for ActivityFilter.None.
                 FilterFieldValue activityFilterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, UserGroupLevel, filterFieldValues);
                 // Filter narrows to the given ids and activity state first; Refine then applies
                 // the metadata filters to that smaller set.
@@ -176,9 +173,9 @@ namespace Dalvovia.RalreRa.Business
                 LogService.MethodEnter();
                 FilterFieldValues filterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
                 UserGroupSelectorService selectorService = new UserGroupSelectorService();
-                // With ActivityFilter.Nothing no activity condition is added, so active and
+                // With ActivityFilter.None no activity condition is added, so active and
                 // inactive groups alike are found.
-                if (ActivityFilter.Nothing != activityFilter)
+                if (ActivityFilter.None != activityFilter)
                 {
                     FilterFieldValue activityFilterFieldValue = CoreFilterFieldValueFactory.GenerateActivityFilterFieldValue(activityFilter, UserGroupLevel, filterFieldValues);
                     // Using the slot with key 1 for the activity filter keeps it apart from the
@@ -212,13 +209,13 @@ namespace Dalvovia.RalreRa.Business
         /// <exception cref="ObjectAlreadyExistException">The UserGroup already exists</exception>
         public string Create(string userGroupName, IshFields ishFields)
         {
-            TimerToken timerToken = LogService.MethodEnter(isDebugEnabled: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             // The block time stamp taken here must be released in finally, so a failed create does
             // not leave it set.
             string blockTimeStamp = BlockTimeStampHelper.Set();
             try
             {
-                ValidateRequirePrivilegeValidationRule(Privileges.VPRIVILEGEUSERMANAGEMENT, Privileges.VPRIVILEGESYSTEMADMINISTRATOR);
+                ValidateRequirePrivilegeValidationRule(LOVElements.UserManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
                 long id;
                 string element;
                 // Required joins an ambient transaction if one exists, so this create commits or
@@ -257,7 +254,7 @@ namespace Dalvovia.RalreRa.Business
                 // A duplicate-name error from the data layer is wrapped as
                 // ObjectAlreadyExistException so callers can catch it separately; other data
                 // errors are rethrown unchanged.
-                if (ex.ResourceId == ExceptionConstants.DL_OBJECTWITHNAMEEXISTS_w_objectname)
+                if (ex.ResourceId == ExceptionConstants.ResourceIds.ObjectAlreadyExist)
                 {
                     ObjectAlreadyExistException exNew = new ObjectAlreadyExistException(ex, userGroupName);
                     LogService.ErrorException(null, exNew);
@@ -285,14 +282,14 @@ namespace Dalvovia.RalreRa.Business
         /// <param name="ishFields">Metadata to update</param>
         public void Update(string userGroupId, IshFields ishFields)
         {
-            TimerToken timerToken = LogService.MethodEnter(isDebugEnabled: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockTimeStamp = BlockTimeStampHelper.Set();
             try
             {
                 // The group is loaded before the privilege check, so an unknown id fails before
                 // the privilege error would.
                 Components.UserGroup currentUserGroup = Components.UserGroup.Get(userGroupId, out InformationSet informationSet);
-                ValidateRequirePrivilegeValidationRule(Privileges.VPRIVILEGEUSERMANAGEMENT, Privileges.VPRIVILEGESYSTEMADMINISTRATOR);
+                ValidateRequirePrivilegeValidationRule(LOVElements.UserManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
                 using (TransactionScope transactionScope = GetTransactionScope(TransactionScopeOption.Required))
                 {
                     // The lock is taken inside the transaction scope, after the privilege check,
@@ -301,11 +298,11 @@ namespace Dalvovia.RalreRa.Business
                     informationSet.Lock();
 
                     //Use the logical version to check (in case it's updated from a non-read only version).
-                    ProcessMatchingLovField(currentUserGroup.UserGroupName.Value, ishFields, currentUserGroup.IshLevel, ElementConstants.FISHUSERGROUPNAME);
+                    ProcessMatchingLovField(currentUserGroup.UserGroupName.Value, ishFields, currentUserGroup.IshLevel, FieldNames.UserGroupName);
                     CardTypes cardType = CardTypes.Get(currentUserGroup.CardType);
                     FieldSet fieldSet = FieldSetFactory.Generate(ishFields, cardType);
                     //Hardcoded the modified-on to always update. Note this is ignored if the full save mode is actived
-                    if (!ishFields.Exists(ElementConstants.MODIFIEDON, currentUserGroup.IshLevel)) { fieldSet.Add(cardType, ElementConstants.MODIFIEDON, true); }
+                    if (!ishFields.Exists(FieldNames.ModifiedOn, currentUserGroup.IshLevel)) { fieldSet.Add(cardType, FieldNames.ModifiedOn, true); }
 
                     PopulatorService populatorService = new PopulatorService();
                     // The populator fills the requested fields before the new values are set, so
@@ -340,14 +337,14 @@ namespace Dalvovia.RalreRa.Business
         /// <param name="userGroupId">The usergroup's version-id in the unique-string notation</param>
         public void Delete(string userGroupId)
         {
-            TimerToken timerToken = LogService.MethodEnter(isDebugEnabled: true);
+            TimerToken timerToken = LogService.MethodEnter(createTimer: true);
             string blockTimeStamp = BlockTimeStampHelper.Set();
             try
             {
                 // Loading first makes an unknown id fail here, before the privilege check and the
                 // delete.
                 Components.UserGroup userGroup = Components.UserGroup.Get(userGroupId, out InformationSet informationSet);
-                ValidateRequirePrivilegeValidationRule(Privileges.VPRIVILEGEUSERMANAGEMENT, Privileges.VPRIVILEGESYSTEMADMINISTRATOR);
+                ValidateRequirePrivilegeValidationRule(LOVElements.UserManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
                 Delete(userGroup, null);
             }
             catch (Exception ex)
@@ -415,7 +412,7 @@ namespace Dalvovia.RalreRa.Business
         /// <returns></returns>
         private List<string> GetPrivateSystemFields()
         {
-            return new List<string> { ElementConstants.READACCESS };
+            return new List<string> { FieldNames.ReadAccess };
         }
 
         /// <summary>
@@ -429,18 +426,18 @@ namespace Dalvovia.RalreRa.Business
             // in the type definition, because it inverts this list.
             if (crudMode == crudMode.Read)
             {
-                systemFields.Add(ElementConstants.FISHUSERGROUPNAME);
-                systemFields.Add(ElementConstants.NAME);
+                systemFields.Add(FieldNames.UserGroupName);
+                systemFields.Add(FieldNames.Name);
                 //The 'FISHOBJECT' fields are read-only     <-- If you directly add the fisObjectActive inside a yaml field settings file.
-                systemFields.Add(ElementConstants.FISHOBJECTACTIVE);
+                systemFields.Add(FieldNames.ObjectActive);
             }
             // Create and update both withhold the created-on and modified-on fields, so clients
             // can never write them directly; Update sets modified-on itself.
             if (crudMode != crudMode.Read)
             {
                 //The 'Modified/creation on field are system and read-only
-                systemFields.Add(ElementConstants.CREATEDON);
-                systemFields.Add(ElementConstants.MODIFIEDON);
+                systemFields.Add(FieldNames.CreatedOn);
+                systemFields.Add(FieldNames.ModifiedOn);
             }
             //Private System fields
             foreach (string privateSystemField in GetPrivateSystemFields())

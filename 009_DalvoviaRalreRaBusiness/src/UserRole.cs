@@ -26,7 +26,6 @@ using Dalvovia.RalreRa.Core.Services;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet;
-using Dalvovia.RalreRa.Business.Validation.Rules.SimpleValidationRules;
 using Dalvovia.RalreRa.BorderControl.Factories;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Services.Depositor;
@@ -252,7 +251,7 @@ namespace Dalvovia.RalreRa.Business
             {
                 // A duplicate value is rethrown as ObjectAlreadyExistException carrying the
                 // requested role name. Any other DalvoviaException is rethrown unchanged.
-                if (dalvoviaException.ResourceId == ResourceIdentifier.ObjectWithValueAlreadyExistCode)
+                if (dalvoviaException.ResourceId == ExceptionConstants.ResourceIds.ObjectAlreadyExist)
                 {
                     var wrappedException = new ObjectAlreadyExistException(dalvoviaException, userRoleName);
                     LogService.ErrorException(null, wrappedException);
@@ -311,13 +310,13 @@ namespace Dalvovia.RalreRa.Business
                     // the update still writes a modification stamp.
                     if (!ishFields.Exists("MODIFIED-ON", userRole.IshLevel))
                     {
-                        fieldSet.Add(cardType, "MODIFIED-ON", fill: true);
+                        fieldSet.Add(cardType, "MODIFIED-ON", true);
                     }
 
                     // The stored values are filled into the information set before the new values
                     // are applied, so that fields not in ishFields keep their loaded content when
                     // the set is flushed.
-                    IPopulatorService populatorService = new PopulatorService();
+                    PopulatorService populatorService = new PopulatorService();
                     populatorService.Fill(informationSet, fieldSet);
 
                     foreach (var ishField in ishFields)
@@ -426,7 +425,7 @@ namespace Dalvovia.RalreRa.Business
                         bool mandatorymodified = !updateSystemFields.Contains(fieldDefinition.Element);
                         bool cdataExists = minimalFieldDefinitions.Exists(fieldDefinition.Element);
                         var metadataBindingProperties = MetadataBindingHelper.GetMetadataBindingProperties(metadataBindings, fieldDefinition, enableSmartTagging, ishType);
-                        ishTypeDefinition.Add(new IshFieldDefinition(fieldDefinition, ISHLevel.None, readonly_, mandatorycreated, mandatorymodified, derived: false, cdataExists, false, metadataBindingProperties.SourceRef));
+                        ishTypeDefinition.Add(new IshFieldDefinition(fieldDefinition, ISHLevel.None, readonly_, mandatorycreated, mandatorymodified, false, cdataExists, false, metadataBindingProperties.SourceRef));
                     }
                 }
 
@@ -510,8 +509,8 @@ namespace Dalvovia.RalreRa.Business
                 }
             }
 
-            var fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, ISHType.ISHUserRole);
-            IPopulatorService populatorService = new PopulatorService();
+            var fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, ISHType.ISHUserRole, true);
+            PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(informationSet, fieldSet);
 
             IshObjects ishObjects = new IshObjects();
@@ -549,8 +548,8 @@ namespace Dalvovia.RalreRa.Business
         /// </summary>
         private IshObjects GetMetadata(Components.UserRole userRole, InformationSet informationSet, IshRequestedFields ishFieldsRequestedMetadata, bool includeActions)
         {
-            var fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, ISHType.ISHUserRole);
-            IPopulatorService populatorService = new PopulatorService();
+            var fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, ISHType.ISHUserRole, true);
+            PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(informationSet, fieldSet);
 
             var ishObjectUserRole = new IshObjectUserRole(userRole);
@@ -568,7 +567,7 @@ namespace Dalvovia.RalreRa.Business
         private void SetAvailableActions(IshObjectNone ishObjectUserRole)
         {
             // Actions are computed from the role's NoneCard, with the baseline left out.
-            ishObjectUserRole.AvailableActions = ActionProvider.Value.GetActions(ishObjectUserRole.NoneCard, withBaseline: false);
+            ishObjectUserRole.AvailableActions = ActionProvider.Value.GetActions(ishObjectUserRole.NoneCard, false);
         }
 
         /// <summary>

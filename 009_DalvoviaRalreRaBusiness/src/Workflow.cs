@@ -6,7 +6,6 @@ using Dalvovia.RalreRa.Components.Settings.Status.Base;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Management;
-using Dalvovia.RalreRa.Core.SearchQueryObjects;
 using Dalvovia.Utilities.Logging;
 using System;
 using System.Collections.Generic;
@@ -43,7 +42,7 @@ namespace Dalvovia.RalreRa.Business
         /// </summary>
         public IList<IshStatusDefinition> GetStatusDefinitions()
         {
-            LogService.MethodEnter(isApiMethod: false);
+            LogService.MethodEnter(createTimer: false);
             var listIshStatusDefinition = new List<IshStatusDefinition>();
 
             var statusLovValues = new LOVValueManagement().GetLOVValues(ProjectConfiguration.Current.GetLOVDefinition("DSTATUS").Id, ActivityFilter.None);
@@ -77,7 +76,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(isApiMethod: false);
+                LogService.MethodEnter(createTimer: false);
                 var statusLovValue = new LOVValueManagement().GetLOVValue(ProjectConfiguration.Current.GetLOVDefinition("DSTATUS").Id, id);
                 ContentObjectStatusConfiguration statusConfig = ContentObjectStatusConfiguration.Get();
                 return new IshStatusDefinition(statusConfig.StatusDefinitions[statusLovValue.Element].StatusType, new IshLovValue(new Components.LovObjects.LovValue(new LOVValue(statusLovValue))));
@@ -101,7 +100,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(isApiMethod: false);
+                LogService.MethodEnter(createTimer: false);
                 var listOfValues = new Dalvovia.RalreRa.Business.ListOfValues();
                 listOfValues.UpdateValue("DSTATUS", id, label, description, active);
                 return;
@@ -125,7 +124,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(isApiMethod: false);
+                LogService.MethodEnter(createTimer: false);
                 // The value creation and the configuration write share this scope, so a failure in
                 // either leaves neither committed.
                 using (var scope = GetTransactionScope(TransactionScopeOption.Required))
@@ -187,7 +186,7 @@ namespace Dalvovia.RalreRa.Business
         {
             try
             {
-                LogService.MethodEnter(isApiMethod: false);
+                LogService.MethodEnter(createTimer: false);
                 var listOfValues = new Dalvovia.RalreRa.Business.ListOfValues();
                 listOfValues.DeleteValue("DSTATUS", id);
                 return;

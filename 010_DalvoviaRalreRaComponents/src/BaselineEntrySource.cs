@@ -20,6 +20,9 @@ namespace Dalvovia.RalreRa.Components
         SaveCandidate,
         SaveFirstVersion,
         SaveCopy,
-        SaveCreateReuse
+        SaveCreateReuse,
+        ISHCopy,
+        ISHCopyGenerated,
+        ISHUnfrozen
     }
 }

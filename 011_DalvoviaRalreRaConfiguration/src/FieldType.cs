@@ -96,6 +96,15 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>A field with a reference.</summary>
       Reference,
 
+      /// <summary>A table field.</summary>
+      Table,
+
+      /// <summary>An illustration field.</summary>
+      Illustration,
+
+      /// <summary>A link field.</summary>
+      Link,
+
       /// <summary>The same as Text.</summary>
       String = Text,
 

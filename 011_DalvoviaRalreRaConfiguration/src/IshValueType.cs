@@ -102,6 +102,9 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The value given as persistent.</summary>
       persistent,
 
+      /// <summary>The value given as its element path.</summary>
+      ELMPATH,
+
       /// <summary>The same as value.</summary>
       Value = value,
 

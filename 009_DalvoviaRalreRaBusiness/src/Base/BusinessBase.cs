@@ -26,7 +26,6 @@ using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.Helpers;
 using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.RalreRa.Core.Services.Depositor;
-using Dalvovia.RalreRa.Core.Services.Depositor.Exceptions;
 using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.RalreRa.Plugins.Host;
 using Dalvovia.RalreRa.Plugins.SDK;
@@ -35,6 +34,8 @@ using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Common.Exceptions.RelatedInfo;
 using Dalvovia.Utilities.Logging;
 using System.Threading;
+using IshValueType = Dalvovia.RalreRa.Configuration.IshValueType;
+using ILogService = Dalvovia.Utilities.Logging.ILogService;
 
 namespace Dalvovia.RalreRa.Business.Base
 {
@@ -263,7 +264,7 @@ namespace Dalvovia.RalreRa.Business.Base
             return ValidationContextFactory.CreateContext(resource, RepositoryContext.User, RepositoryContext.UserContext, throwException, true);
         }
 
-        protected void ValidateRequireUserNameValidationRule(object resource, string errorReason, params string[] excludePrivileges)
+        protected void ValidateRequireUserNameValidationRule(object resource, string errorReason = "", params string[] excludePrivileges)
         {
             RequireUserNameValidationRule validationRule = new RequireUserNameValidationRule(errorReason, excludePrivileges);
             validationRule.Validate(CreateValidationContext(resource, true));
@@ -299,7 +300,7 @@ namespace Dalvovia.RalreRa.Business.Base
             validationRule.Validate(CreateValidationContext(resource, true));
         }
 
-        protected TransactionScope GetTransactionScope(TransactionScopeOption transactionScopeOption)
+        protected TransactionScope GetTransactionScope(TransactionScopeOption transactionScopeOption = TransactionScopeOption.Required)
         {
             return TransactionScopeFactory.Create(transactionScopeOption);
         }
@@ -440,7 +441,7 @@ namespace Dalvovia.RalreRa.Business.Base
             {
                 switch (ishFieldValueType.IshValueType)
                 {
-                    case IshValueType.ELEMENT:
+                    case IshValueType.Element:
                         {
                             if (ishFieldValueType.Value != matchingLovValue.Element)
                             {
@@ -452,7 +453,7 @@ namespace Dalvovia.RalreRa.Business.Base
                             ishFields.Remove(ishFieldValueType);
                             break;
                         }
-                    case IshValueType.ID:
+                    case IshValueType.Id:
                         {
                             if (ishFieldValueType.Value != matchingLovValue.Id.ToString())
                             {
@@ -492,15 +493,15 @@ namespace Dalvovia.RalreRa.Business.Base
                     if (existingValue != ishFieldName.Value)
                     {
                         // Show overwriting of NAME only at debug level, because this is done often by GUI clients
-                        LogService.Debug("The value '" + ishFieldName.Value + "' of field NAME is overwritten by the value '" + existingValue + "' specified on field " + matchingLOVField.Element + " " + ((matchingLOVField.IshValueType == IshValueType.DEFAULT) ? "" : "(IshValueType:" + (matchingLOVField.IshValueType).ToStringFast() + ")") + ".");
+                        LogService.Debug("The value '" + ishFieldName.Value + "' of field NAME is overwritten by the value '" + existingValue + "' specified on field " + matchingLOVField.Element + " " + ((matchingLOVField.IshValueType == IshValueType.Value) ? "" : "(IshValueType:" + (matchingLOVField.IshValueType).ToStringFast() + ")") + ".");
 
                         ishFields.Remove(ishFieldName);
-                        ishFields.Add(new IshField("NAME", matchingLOVField.IshLevel, existingValue, IshValueType.TEXT));
+                        ishFields.Add(new IshField("NAME", matchingLOVField.IshLevel, existingValue, IshValueType.Value));
                     }
                 }
                 else
                 {
-                    ishFields.Add(new IshField("NAME", matchingLOVField.IshLevel, existingValue, IshValueType.TEXT));
+                    ishFields.Add(new IshField("NAME", matchingLOVField.IshLevel, existingValue, IshValueType.Value));
                 }
             }
             ishFields.Remove(matchingLOVField);
@@ -527,7 +528,7 @@ namespace Dalvovia.RalreRa.Business.Base
                 }
                 catch (DalvoviaException dalvoviaException)
                 {
-                    if (dalvoviaException.ResourceId != ResourceIds.IDSERR_Tx_DeadLock)
+                    if (dalvoviaException.ResourceId != ExceptionConstants.ResourceIds.ObjectInUse)
                     {
                         throw;
                     }

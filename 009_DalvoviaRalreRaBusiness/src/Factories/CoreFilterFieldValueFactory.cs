@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Business.Factories
             // A null or empty version gives no branch filter, not one on an empty value.
             if (ishVersion != null && ishVersion.IsEmpty() == false)
             {
-                return FilterFieldValueFactory.Generate("FISHBRANCHNR", ISHLevel.Logical, ishVersion.VersionNumber.BranchNumber);
+                return (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHBRANCHNR", ISHLevel.Logical, ishVersion.VersionNumber.BranchNumber);
             }
 
             return null;
@@ -47,7 +47,7 @@ namespace Dalvovia.RalreRa.Business.Factories
             // unchanged.
             if (string.Empty != version)
             {
-                return FilterFieldValueFactory.Generate("VERSION", ISHLevel.Logical, version);
+                return (StringFilterFieldValue)FilterFieldValueFactory.Generate("VERSION", ISHLevel.Logical, version);
             }
 
             return null;
@@ -61,23 +61,23 @@ namespace Dalvovia.RalreRa.Business.Factories
             // on the thread culture.
             switch (statusFilter) {
                 // Between uses the first value as the lower bound and the second as the upper, so
-                // OnHold must be added before InProcess.
-                case StatusFilter.InProcessAndOnHold:
+                // Draft must be added before Released.
+                case StatusFilter.DraftOrLatestReleasedVersions:
                     ishOperator = FilterFieldValueOperator.Between;
-                    values.Add(((int)StatusValue.OnHold).ToString(CultureInfo.InvariantCulture));
-                    values.Add(((int)StatusValue.InProcess).ToString(CultureInfo.InvariantCulture));
+                    values.Add(((int)StatusType.Draft).ToString(CultureInfo.InvariantCulture));
+                    values.Add(((int)StatusType.Released).ToString(CultureInfo.InvariantCulture));
                     break;
-                case StatusFilter.InProcessOnly:
+                case StatusFilter.LatestReleasedVersions:
                     ishOperator = FilterFieldValueOperator.Equal;
-                    values.Add(((int)StatusValue.InProcess).ToString(CultureInfo.InvariantCulture));
+                    values.Add(((int)StatusType.Released).ToString(CultureInfo.InvariantCulture));
                     break;
-                case StatusFilter.InProcessAndLater:
+                case StatusFilter.AllReleasedVersions:
                     ishOperator = FilterFieldValueOperator.GreaterThanOrEqual;
-                    values.Add(((int)StatusValue.InProcess).ToString(CultureInfo.InvariantCulture));
+                    values.Add(((int)StatusType.Released).ToString(CultureInfo.InvariantCulture));
                     break;
                 // Any adds no restriction, so it returns null and the switch never reaches the
                 // Generate call.
-                case StatusFilter.Any:
+                case StatusFilter.NoStatusFilter:
                     return null;
                 // New StatusFilter members must be added here and in ToIshFilterField, or they
                 // throw at runtime.
@@ -85,14 +85,14 @@ namespace Dalvovia.RalreRa.Business.Factories
                     throw new NotImplementedException($"Unknown statusFilter '{statusFilter.ToString()}'.");
             }
 
-            return FilterFieldValueFactory.Generate("FISHSTATUSTYPE", ISHLevel.Lng, values, ishOperator);
+            return (NumberFilterFieldValue)FilterFieldValueFactory.Generate("FISHSTATUSTYPE", ISHLevel.Lng, values, ishOperator);
         }
         
         public static LOVFilterFieldValue GenerateLanguageFilterFieldValue(IshLovValues language)
         {
             if (language != null && language.Count > 0)
             {
-                return FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language.LovValues, FilterFieldValueOperator.In);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language.LovValues, FilterFieldValueOperator.In);
             }
 
             return null;
@@ -101,7 +101,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             if (language != null && language.Count > 0)
             {
-                return FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language, FilterFieldValueOperator.In);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language, FilterFieldValueOperator.In);
             }
 
             return null;
@@ -110,7 +110,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             if (resolution != null && resolution.Count > 0)
             {
-                return FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Lng, resolution.LovValues, FilterFieldValueOperator.In);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Lng, resolution.LovValues, FilterFieldValueOperator.In);
             }
 
             return null;
@@ -120,7 +120,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             if (language != null && language.IsEmpty() == false)
             {
-                return FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language.LovValue, FilterFieldValueOperator.Equal);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language.LovValue, FilterFieldValueOperator.Equal);
             }
 
             return null;
@@ -129,7 +129,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             if (resolution != null && resolution.IsEmpty() == false)
             {
-                return FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Lng, resolution.LovValue, FilterFieldValueOperator.Equal);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Lng, resolution.LovValue, FilterFieldValueOperator.Equal);
             }
 
             return null;
@@ -171,7 +171,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             // AllObjects adds no new condition. It hands back an active-flag filter the caller
             // already has, or null when there is none.
-            if (activityFilter == ActivityFilter.AllObjects)
+            if (activityFilter == ActivityFilter.None)
             {
                 foreach (FilterFieldValue filterFieldValue in filterFieldValues)
                 {
@@ -189,7 +189,7 @@ namespace Dalvovia.RalreRa.Business.Factories
                 LOVValueManagement lovValueManagement = new LOVValueManagement();
                 // Any value other than ActiveObjects and AllObjects filters on FALSE, meaning
                 // inactive objects only.
-                if (activityFilter == ActivityFilter.ActiveObjects)
+                if (activityFilter == ActivityFilter.Active)
                 {
                     lovValue = lovValueManagement.GetLOVValue(ProjectConfiguration.Current.GetLOVDefinition("BOOLEAN").Id, "TRUE", true);
                 }
@@ -345,7 +345,7 @@ namespace Dalvovia.RalreRa.Business.Factories
                     factor = 1;
                     break;
                 case FieldType.Number:
-                    if (filterFieldValueOperator == FilterFieldValueOperator.Like || filterFieldValueOperator == FilterFieldValueOperator.StringContainsInsensitive)
+                    if (filterFieldValueOperator == FilterFieldValueOperator.Like || filterFieldValueOperator == FilterFieldValueOperator.CiLike)
                     {
                         factor = 30;
                     }
@@ -356,7 +356,7 @@ namespace Dalvovia.RalreRa.Business.Factories
                     break;
                 case FieldType.String:
                 case FieldType.LongText:
-                    if (filterFieldValueOperator == FilterFieldValueOperator.Like || filterFieldValueOperator == FilterFieldValueOperator.StringContainsInsensitive)
+                    if (filterFieldValueOperator == FilterFieldValueOperator.Like || filterFieldValueOperator == FilterFieldValueOperator.CiLike)
                     {
                         factor = 40;
                     }
@@ -408,7 +408,7 @@ namespace Dalvovia.RalreRa.Business.Factories
                 case FilterFieldValueOperator.Like:
                 // Like and StringContainsInsensitive share factor 12, so on the same field and
                 // level only their sequence keeps them apart.
-                case FilterFieldValueOperator.StringContainsInsensitive:
+                case FilterFieldValueOperator.CiLike:
                     return 12;
                 default:
                     return 15;

@@ -8,6 +8,7 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.Table.FieldValues;
+using Enumerations = Dalvovia.RalreRa.Configuration.Enumerations;
 
 namespace Dalvovia.RalreRa.Business.Factories
 {
@@ -38,10 +39,10 @@ namespace Dalvovia.RalreRa.Business.Factories
             // level covers only creation date.
             CoreTableFieldValueFactory.AddDateTimeKindColumnIfNotRequested(ishFields,
                 new[] {"CREATIONDATE", "MODIFICATIONDATE"},
-                ISHEventMonitorLevel.Logical, tableFieldValues);
+                ISHEventMonitorLevel.Progress, tableFieldValues);
             CoreTableFieldValueFactory.AddDateTimeKindColumnIfNotRequested(ishFields,
                 new[] {"CREATIONDATE"},
-                ISHEventMonitorLevel.Reference, tableFieldValues);
+                ISHEventMonitorLevel.Detail, tableFieldValues);
             return tableFieldValues;
         }
         

@@ -17,22 +17,22 @@ namespace Dalvovia.RalreRa.Business.Factories
             FilterFieldValueOperator ishOperator;
             UniqueStringList values = new UniqueStringList();
             switch (statusFilter) {
-                case StatusFilter.InProcessAndOnHold:
+                case StatusFilter.DraftOrLatestReleasedVersions:
                     ishOperator = FilterFieldValueOperator.Between;
-                    // Between takes OnHold as the lower bound and InProcess as the upper, so the
+                    // Between takes Draft as the lower bound and Released as the upper, so the
                     // order of these two lines matters.
-                    values.Add(((int)StatusValue.OnHold).ToString());
-                    values.Add(((int)StatusValue.InProcess).ToString());
+                    values.Add(((int)StatusType.Draft).ToString());
+                    values.Add(((int)StatusType.Released).ToString());
                     break;
-                case StatusFilter.InProcessOnly:
+                case StatusFilter.LatestReleasedVersions:
                     ishOperator = FilterFieldValueOperator.Equal;
-                    values.Add(((int)StatusValue.InProcess).ToString());
+                    values.Add(((int)StatusType.Released).ToString());
                     break;
-                case StatusFilter.InProcessAndLater:
+                case StatusFilter.AllReleasedVersions:
                     ishOperator = FilterFieldValueOperator.GreaterThanOrEqual;
-                    values.Add(((int)StatusValue.InProcess).ToString());
+                    values.Add(((int)StatusType.Released).ToString());
                     break;
-                case StatusFilter.Any:
+                case StatusFilter.NoStatusFilter:
                     return null;
                 default:
                     throw new NotImplementedException($"Unknown statusFilter '{statusFilter.ToString()}'.");

@@ -14,21 +14,21 @@ namespace Dalvovia.RalreRa.Business.Factories
             // checked from highest to lowest, so the deepest requested level wins.
             if (ishFieldsRequestedMetadata.Count > 0)
             {
-                if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Critical))
+                if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Language))
                 {
-                    return ISHLevel.Critical;
+                    return ISHLevel.Language;
                 }
-                else if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Informational))
+                else if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Version))
                 {
-                    return ISHLevel.Informational;
+                    return ISHLevel.Version;
                 }
-                else if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Meta))
+                else if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Logical))
                 {
-                    return ISHLevel.Meta;
+                    return ISHLevel.Logical;
                 }
-                else if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Core))
+                else if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.None))
                 {
-                    return ISHLevel.Core;
+                    return ISHLevel.None;
                 }
             }
             return defaultLevel;
@@ -38,7 +38,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             // Meta is the default when no fields are requested, so an empty field list still reads
             // metadata before version or language are considered.
-            ISHLevel level = Calculate(ishFieldsRequestedMetadata, ISHLevel.Meta);
+            ISHLevel level = Calculate(ishFieldsRequestedMetadata, ISHLevel.Logical);
             return Calculate(level, logicalId, ishVersion, language, resolution);
         }
 
@@ -46,7 +46,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             // Same as the overload above, but the level is raised by output format and language
             // combination instead of language and resolution.
-            ISHLevel level = Calculate(ishFieldsRequestedMetadata, ISHLevel.Meta);
+            ISHLevel level = Calculate(ishFieldsRequestedMetadata, ISHLevel.Logical);
             return Calculate(level, logicalId, ishVersion, outputFormat, languageCombination);
         }
 
@@ -60,17 +60,17 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             // The filter counts as much as the requested fields, because filtering on a deeper
             // field needs that data read. Core is never returned, and the floor is Meta.
-            if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Critical) || ishFieldsMetadataFilter.HasLevel(ISHLevel.Critical))
+            if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Language) || ishFieldsMetadataFilter.HasLevel(ISHLevel.Language))
             {
-                return ISHLevel.Critical;
+                return ISHLevel.Language;
             }
-            else if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Informational) || ishFieldsMetadataFilter.HasLevel(ISHLevel.Informational))
+            else if (ishFieldsRequestedMetadata.HasLevel(ISHLevel.Version) || ishFieldsMetadataFilter.HasLevel(ISHLevel.Version))
             {
-                return ISHLevel.Informational;
+                return ISHLevel.Version;
             }
             else // default will be 'Meta'
             {
-                return ISHLevel.Meta;
+                return ISHLevel.Logical;
             }
         }
 
@@ -78,17 +78,17 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             // The required current fields count as much as the fields being set. Here too Meta is
             // the floor.
-            if (ishFields.HasLevel(ISHLevel.Critical) || ishRequiredCurrentFields.HasLevel(ISHLevel.Critical))
+            if (ishFields.HasLevel(ISHLevel.Language) || ishRequiredCurrentFields.HasLevel(ISHLevel.Language))
             {
-                return ISHLevel.Critical;
+                return ISHLevel.Language;
             }
-            else if (ishFields.HasLevel(ISHLevel.Informational) || ishRequiredCurrentFields.HasLevel(ISHLevel.Informational))
+            else if (ishFields.HasLevel(ISHLevel.Version) || ishRequiredCurrentFields.HasLevel(ISHLevel.Version))
             {
-                return ISHLevel.Informational;
+                return ISHLevel.Version;
             }
             else
             {
-                return ISHLevel.Meta;
+                return ISHLevel.Logical;
             }
         }
 
@@ -103,44 +103,44 @@ namespace Dalvovia.RalreRa.Business.Factories
             if (requestedMetadata.Count > 0)
             {
                 // Critical in the request wins at once, so the filter is not consulted.
-                if (requestedMetadata.HasLevel(ISHEventMonitorLevel.Critical))
+                if (requestedMetadata.HasLevel(ISHEventMonitorLevel.Data))
                 {
-                    return ISHEventMonitorLevel.Critical;
+                    return ISHEventMonitorLevel.Data;
                 }
-                if (requestedMetadata.HasLevel(ISHEventMonitorLevel.Informational))
+                if (requestedMetadata.HasLevel(ISHEventMonitorLevel.Detail))
                 {
                     // The filter can only raise the level above what the requested fields give.
                     // Here only Critical is higher than Informational.
-                    if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Critical))
+                    if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Data))
                     {
-                        return ISHEventMonitorLevel.Critical;
+                        return ISHEventMonitorLevel.Data;
                     }
-                    return ISHEventMonitorLevel.Informational;
+                    return ISHEventMonitorLevel.Detail;
                 }
-                if (requestedMetadata.HasLevel(ISHEventMonitorLevel.Meta))
+                if (requestedMetadata.HasLevel(ISHEventMonitorLevel.Progress))
                 {
-                    if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Critical))
+                    if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Data))
                     {
-                        return ISHEventMonitorLevel.Critical;
+                        return ISHEventMonitorLevel.Data;
                     }
-                    if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Informational))
+                    if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Detail))
                     {
-                        return ISHEventMonitorLevel.Informational;
+                        return ISHEventMonitorLevel.Detail;
                     }
-                    return ISHEventMonitorLevel.Meta;
+                    return ISHEventMonitorLevel.Progress;
                 }
             }
             // This is reached when nothing is requested, or when the requested fields carry none
             // of the three checked levels. The filter alone then decides, with Meta as the floor.
-            if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Critical))
+            if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Data))
             {
-                return ISHEventMonitorLevel.Critical;
+                return ISHEventMonitorLevel.Data;
             }
-            if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Informational))
+            if (metadataFilter!.HasLevel(ISHEventMonitorLevel.Detail))
             {
-                return ISHEventMonitorLevel.Informational;
+                return ISHEventMonitorLevel.Detail;
             }
-            return ISHEventMonitorLevel.Meta;
+            return ISHEventMonitorLevel.Progress;
         }
         
         public static ISHBackgroundTaskLevel Calculate(IshBackgroundTaskRequestedFields requestedMetadata, IshBackgroundTaskFilterFields? metadataFilter)
@@ -148,65 +148,65 @@ namespace Dalvovia.RalreRa.Business.Factories
             if (requestedMetadata.Count > 0)
             {
                 // Critical in the request wins at once, as in the event-monitor rules.
-                if (requestedMetadata.HasLevel(ISHBackgroundTaskLevel.Critical))
+                if (requestedMetadata.HasLevel(ISHBackgroundTaskLevel.History))
                 {
-                    return ISHBackgroundTaskLevel.Critical;
+                    return ISHBackgroundTaskLevel.History;
                 }
-                if (requestedMetadata.HasLevel(ISHBackgroundTaskLevel.Informational))
+                if (requestedMetadata.HasLevel(ISHBackgroundTaskLevel.Task))
                 {
-                    if (metadataFilter!.HasLevel(ISHBackgroundTaskLevel.Critical))
+                    if (metadataFilter!.HasLevel(ISHBackgroundTaskLevel.History))
                     {
-                        return ISHBackgroundTaskLevel.Critical;
+                        return ISHBackgroundTaskLevel.History;
                     }
-                    return ISHBackgroundTaskLevel.Informational;
+                    return ISHBackgroundTaskLevel.Task;
                 }
             }
             // Background tasks have no Meta step. The lowest result is Informational, even with no
             // fields and no filter.
-            if (metadataFilter!.HasLevel(ISHBackgroundTaskLevel.Critical))
+            if (metadataFilter!.HasLevel(ISHBackgroundTaskLevel.History))
             {
-                return ISHBackgroundTaskLevel.Critical;
+                return ISHBackgroundTaskLevel.History;
             }
-            return ISHBackgroundTaskLevel.Informational;
+            return ISHBackgroundTaskLevel.Task;
         }
 
         private static ISHLevel Calculate(ISHLevel currentLevel, string? logicalId, IshVersion? ishVersion, IshLovValue? language, IshLovValue? resolution)
         {
-            if (currentLevel != ISHLevel.Critical) // due to else optimization
+            if (currentLevel != ISHLevel.Language) // due to else optimization
             {
                 // Any given language or resolution forces Critical, whatever lower level the
                 // fields produced, so a Core or Meta request still reads language-level data once
                 // one is named.
                 if (!language.IsEmpty() || !resolution.IsEmpty())
                 {
-                    return ISHLevel.Critical;
+                    return ISHLevel.Language;
                 }
             }
             // A version lifts only Meta to Informational. Informational and Critical already cover
             // it, and Core is left as it is. For example, Meta with a version gives Informational,
             // and Meta with a language gives Critical.
-            if ((currentLevel == ISHLevel.Meta) && (!(ishVersion is null) && !ishVersion.IsEmpty()))
+            if ((currentLevel == ISHLevel.Logical) && (!(ishVersion is null) && !ishVersion.IsEmpty()))
             {
-                return ISHLevel.Informational;
+                return ISHLevel.Version;
             }
             return currentLevel;
         }
 
         private static ISHLevel Calculate(ISHLevel currentLevel, string? logicalId, IshVersion? ishVersion, IshLovValue? outputFormat, IshLanguageCombination? languageCombination)
         {
-            if (currentLevel != ISHLevel.Critical) // due to else optimization
+            if (currentLevel != ISHLevel.Language) // due to else optimization
             {
                 // Output format and language combination play the role that language and
                 // resolution play in the other overload. Either one forces Critical.
                 if (!outputFormat.IsEmpty() || !languageCombination.IsEmpty())
                 {
-                    return ISHLevel.Critical;
+                    return ISHLevel.Language;
                 }
             }
             // The version rule matches the other overload: it raises only Meta to Informational.
-            if ((currentLevel == ISHLevel.Meta) && (!(ishVersion is null) && !ishVersion.IsEmpty()))
+            if ((currentLevel == ISHLevel.Logical) && (!(ishVersion is null) && !ishVersion.IsEmpty()))
             {
-                return ISHLevel.Informational;
+                return ISHLevel.Version;
             }
             return currentLevel;
         }

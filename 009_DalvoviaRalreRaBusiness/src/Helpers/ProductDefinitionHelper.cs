@@ -27,7 +27,7 @@ namespace Dalvovia.RalreRa.Business.Helpers
         /// Turns the output format into metadata XML and hands it to the MetadataProvider overload,
         /// so both entry points yield the same conditions.
         /// </summary>
-        internal static void AddOutputFormatConditions(Dictionary<string, List<string>> conditions, OutputFormat outputFormat)
+        internal static void AddOutputFormatConditions(Dictionary<string, List<string>> conditions, Components.OutputFormat outputFormat)
         {
             if (outputFormat == null) throw new RequiredParameterNotFoundException("outputFormat");
 
@@ -62,7 +62,7 @@ namespace Dalvovia.RalreRa.Business.Helpers
             var xmlDocument = new System.Xml.XmlDocument();
             // The reader is disposed as soon as the document has loaded, so the provider below
             // works on the in-memory document only.
-            using (var reader = Utilities.Common.Helpers.IshXmlHelper.CreateXmlReader(ishOutputFormat.ToString(requestedFields, xmlResolver)))
+            using (var reader = Dalvovia.Utilities.Common.Helpers.IshXmlHelper.CreateXmlReader(ishOutputFormat.ToString(requestedFields, xmlResolver)))
             {
                 xmlDocument.Load(reader);
             }
@@ -79,7 +79,7 @@ namespace Dalvovia.RalreRa.Business.Helpers
             var outputFormatName = metadataProvider.GetStringFieldValue("FISHOUTPUTFORMATNAME", IshLevel.None);
             // The same field is read twice, as value and as element path; both go under the bare
             // prefix key, e.g. ISHOutputFormat = [value, element].
-            var outputFormatType = metadataProvider.GetStringFieldValue("FISHOUTPUTFORMATNAME", IshLevel.None, IshValueType.ELMPATH);
+            var outputFormatType = metadataProvider.GetStringFieldValue("FISHOUTPUTFORMATNAME", IshLevel.None, IshValueType.element);
 
             conditions.Add(OutputFormatPrefix, new List<string> { ToConditionValue(outputFormatName), ToConditionValue(outputFormatType) });
             foreach (var field in metadataProvider.GetList())
@@ -94,18 +94,18 @@ namespace Dalvovia.RalreRa.Business.Helpers
                 // FieldType; a mismatch throws InvalidCastException.
                 switch (field.FieldType)
                 {
-                    case FieldType.Lov:
+                    case FieldType.MultiString:
                         var lovValues = (List<string>)field.Value;
                         values.AddRange(lovValues.Select(x => ToConditionValue(x)));
                         break;
-                    case FieldType.Text:
+                    case FieldType.String:
                         var stringValue = field.ToString();
                         if (!string.IsNullOrEmpty(stringValue))
                         {
                             values.Add(ToConditionValue(stringValue));
                         }
                         break;
-                    case FieldType.DateTimes:
+                    case FieldType.MultiDateTime:
                         var dateTimes = (List<DateTime>)field.Value;
                         // Dates become yyyyMMdd, so the time of day is dropped and two times on
                         // the same day give the same condition value.
@@ -116,7 +116,7 @@ namespace Dalvovia.RalreRa.Business.Helpers
                         if (dateTime.HasValue)
                             values.Add(IshConverter.ToString(dateTime.Value, ConditionDateFormat, DateTimeKind.Local));
                         break;
-                    case FieldType.Numbers:
+                    case FieldType.MultiNumber:
                         var numbers = (List<decimal>)field.Value;
                         // The separator is passed explicitly, so number conditions always use a
                         // dot.
@@ -159,7 +159,7 @@ namespace Dalvovia.RalreRa.Business.Helpers
                 case IshLevel.Version:
                     value.Add("version");
                     break;
-                case IshLevel.Lng:
+                case IshLevel.Language:
                     value.Add("lng");
                     break;
                 case IshLevel.None:

@@ -8,9 +8,12 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core.Identity;
 using Dalvovia.RalreRa.Plugins.SDK;
 using Dalvovia.Utilities.Common;
+using IshValueType = Dalvovia.RalreRa.Configuration.IshValueType;
 
 namespace Dalvovia.RalreRa.Business.Helpers
 {
+    using User = Dalvovia.RalreRa.Components.User;
+
     /// <summary>PublishEventData holds context details and documentobject/resource information</summary>
 
     public class PublishEventData

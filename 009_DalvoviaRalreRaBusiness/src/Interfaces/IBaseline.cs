@@ -4,7 +4,6 @@ using Dalvovia.RalreRa.BorderControl.IshBaseline;
 using Dalvovia.RalreRa.BorderControl.IshObject;
 using Dalvovia.RalreRa.Components.BaselineObjects;
 using Dalvovia.RalreRa.Components.ComponentObjects;
-using Dalvovia.RalreRa.Components.ComponentObjects.BaselineComponents;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 

@@ -2,7 +2,6 @@ using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.IshObject;
 using Dalvovia.RalreRa.Components.BaselineObjects;
-using Dalvovia.RalreRa.Components.ComponentObjects.BaselineComponents;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System.ComponentModel.Composition;
-using Dalvovia.RalreRa.Core.Customization.FeatureToggling;
 
 namespace Dalvovia.RalreRa.Business.Interfaces {
     /// <summary>

@@ -8,7 +8,6 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.ConditionFilter;
-using Dalvovia.Utilities.Connect.Solr.Query;
 
 namespace Dalvovia.RalreRa.Business.Interfaces {
     /// <summary> Business provides a centralized logical layer of Save work. It also centralizes a repeatable set of operations for WorkflowCleanup, Scheduler and BorderControl. </summary>

@@ -3,7 +3,6 @@ using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.ConditionFilter;
-using Dalvovia.Utilities.Connect.Solr.Query;
 
 namespace Dalvovia.RalreRa.Business.Interfaces {
     /// <summary>

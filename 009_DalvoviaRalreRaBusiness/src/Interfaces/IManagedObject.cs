@@ -3,7 +3,6 @@ using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.IshObject;
 using Dalvovia.RalreRa.BorderControl.MetadataBinding;
-using Dalvovia.RalreRa.BorderControl.ProcessingInstructions;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 

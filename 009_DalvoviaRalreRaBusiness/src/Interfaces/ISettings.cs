@@ -6,7 +6,6 @@ using Dalvovia.RalreRa.BorderControl.Settings;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.ConditionFilter;
-using Dalvovia.Utilities.Connect.Solr.Query;
 
 namespace Dalvovia.RalreRa.Business.Interfaces {
     /// <summary>
@@ -20,7 +19,7 @@ namespace Dalvovia.RalreRa.Business.Interfaces {
         /// The possible statuses depend on the object type, the user's roles and fromStatus; only
         /// activated values are returned unless another filter is given.
         /// </summary>
-        IshLovs GetPossibleTargetStatuses( TargetStatus targetStatus, IshType ishObjectType, UniqueStringList userRoles, string fromStatus, ActivityFilter activityFilter = ActivityFilter.ActivatedOnly );
+        IshLovs GetPossibleTargetStatuses( TargetStatus targetStatus, IshType ishObjectType, UniqueStringList userRoles, string fromStatus, ActivityFilter activityFilter = ActivityFilter.Active );
         IshLovValue GetDefaultInitialStatus( TargetStatus targetStatus, IshType ishObjectType );
         void SetMetadata( IshFields ishFields, IshRequiredCurrentFields ishRequiredCurrentFields );
         /// <summary>

@@ -8,7 +8,6 @@ using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.ConditionFilter;
-using Dalvovia.Utilities.Connect.Solr.Query;
 
 namespace Dalvovia.RalreRa.Business.Interfaces {
     /// <summary>

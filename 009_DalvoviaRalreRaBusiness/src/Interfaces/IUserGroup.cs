@@ -5,7 +5,6 @@ using Dalvovia.RalreRa.BorderControl.IshObject;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.ConditionFilter;
-using Dalvovia.Utilities.Connect.Solr.Query;
 
 namespace Dalvovia.RalreRa.Business.Interfaces {
     /// <summary>

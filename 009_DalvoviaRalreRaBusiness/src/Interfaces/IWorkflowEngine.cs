@@ -9,6 +9,9 @@ using Dalvovia.Utilities.Common;
 
 namespace Dalvovia.RalreRa.Business.Interfaces
 {
+   using Annotation = Dalvovia.RalreRa.Components.AnnotationObjects.Annotation;
+   using Project = Dalvovia.RalreRa.Components.ProjectObjects.Project;
+
    /// <summary>
    /// Contract for listing the workflow statuses an item may move to next; each overload returns
    /// the possible target statuses as a Lov, narrowed by the caller's roles and an activity filter.

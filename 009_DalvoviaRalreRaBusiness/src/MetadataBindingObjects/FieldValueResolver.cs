@@ -201,7 +201,7 @@ namespace Dalvovia.RalreRa.Business.MetadataBindingObjects
         private void LoadTagLabels(IDictionary<string, HashSet<string>> handlersWithTagIds)
         {
             // Read once, so every handler gets the same user language.
-            Authorization authorization = Authorization.Current;
+            var authorization = Authorization.Current;
             foreach (var dic in handlersWithTagIds)
             {
                 //create a handler for each handler id and call the ResolveIds method of every handler. the handler has to

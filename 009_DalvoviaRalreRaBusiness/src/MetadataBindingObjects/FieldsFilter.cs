@@ -65,9 +65,9 @@ namespace Dalvovia.RalreRa.Business.MetadataBindingObjects {
         /// <param name="name">The name of the requested field. In XPath notation, the prefix is omitted, e.g. ./@projectname.</param>
         /// <param name="level">The level at which the requested field's value should be resolved.</param>
         public string GetStringFieldValue(string name, IshLevel level) {
-            // Defaults to ReferenceRepository, so callers that give no value type get the stored
-            // reference form of the value.
-            return GetStringFieldValue(name, level, IshValueType.ReferenceRepository);
+            // Defaults to value, so callers that give no value type get the stored form of the
+            // value.
+            return GetStringFieldValue(name, level, IshValueType.value);
         }
 
         /// <summary>
@@ -123,9 +123,9 @@ namespace Dalvovia.RalreRa.Business.MetadataBindingObjects {
         /// <param name="name">The name of the requested field. In XPath notation, the prefix is omitted, e.g. ./@projectname.</param>
         /// <param name="level">The level at which the requested field's value should be resolved.</param>
         public List<string> GetMultiStringFieldValue(string name, IshLevel level) {
-            // Same default as the single-string overload: ReferenceRepository is used when no
-            // value type is given.
-            return GetMultiStringFieldValue(name, level, IshValueType.ReferenceRepository);
+            // Same default as the single-string overload: value is used when no value type is
+            // given.
+            return GetMultiStringFieldValue(name, level, IshValueType.value);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Dalvovia.RalreRa.BorderControl.Fields;
-using Dalvovia.RalreRa.BorderControl.UPIdx;
 using Dalvovia.RalreRa.Business.MetadataBindingObjects.Logging;
 using Dalvovia.RalreRa.Plugins.SDK;
 using Dalvovia.RalreRa.Plugins.SDK.Extensions.MetadataBinding;
@@ -9,6 +8,7 @@ using Dalvovia.Utilities.Logging;
 
 namespace Dalvovia.RalreRa.Business.MetadataBindingObjects
 {
+    using ILogService = Dalvovia.RalreRa.Plugins.SDK.ILogService;
     /// <summary>
     /// Business rules implementation of <see cref="IHandlerConfiguration"/>.
     /// </summary>

@@ -1,4 +1,3 @@
-using Dalvovia.RalreRa.Core.Identity.Identities;
 using Dalvovia.RalreRa.Plugins.SDK;
 using Dalvovia.RalreRa.Plugins.SDK.Extensions.MetadataBinding;
 using Dalvovia.Utilities.Common;

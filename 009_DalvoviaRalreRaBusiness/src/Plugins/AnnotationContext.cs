@@ -15,6 +15,7 @@ using SDK = Dalvovia.RalreRa.Plugins.SDK;
 
 namespace Dalvovia.RalreRa.Business.Plugins
 {
+    using Annotation = Dalvovia.RalreRa.Components.AnnotationObjects.Annotation;
     /// <summary>
     /// Plugin context for a single annotation or a single reply; which constructor ran decides
     /// whether the annotation or the reply backing field is set, and IshLevel tells the two apart.
@@ -33,7 +34,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
             if (annotation == null)
                 throw new RequiredParameterNotFoundException(nameof(annotation), string.Empty);
 
-            UserGroup = annotation.UserGroup.ToStringList(IshValueType.LIV_ISH_ELEMENT, true);
+            UserGroup = annotation.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
             IshLevel = PluginTypesConverter.ConvertIshLevel(annotation.IshLevel);
             IshType = PluginTypesConverter.ConvertIshType(annotation.IshType);
             LogicalId = annotation.Element;
@@ -59,7 +60,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
             if (reply == null)
                 throw new RequiredParameterNotFoundException(nameof(reply), string.Empty);
 
-            UserGroup = reply.UserGroup.ToStringList(IshValueType.LIV_ISH_ELEMENT, true);
+            UserGroup = reply.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
             IshLevel = PluginTypesConverter.ConvertIshLevel(reply.IshLevel);
             IshType = PluginTypesConverter.ConvertIshType(reply.IshType);
             _reply = reply;
@@ -185,12 +186,12 @@ namespace Dalvovia.RalreRa.Business.Plugins
         {
             if (_reply != null)
             {
-                if (_reply.LevelCardStatus == LevelCardStatus.Inserted ||
-                    _reply.LevelCardStatus == LevelCardStatus.Updated)
+                if (_reply.LevelCardStatus == LevelCardStatus.Create ||
+                    _reply.LevelCardStatus == LevelCardStatus.Update)
                     return true;
             }
-            else if (_annotation.LevelCardStatus == LevelCardStatus.Inserted ||
-                _annotation.LevelCardStatus == LevelCardStatus.Updated)
+            else if (_annotation.LevelCardStatus == LevelCardStatus.Create ||
+                _annotation.LevelCardStatus == LevelCardStatus.Update)
                 return true;
             return false;
         }
@@ -257,7 +258,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
             }
             
             // IshType None adds no "ISHType" condition.
-            if (IshType != SDK.IshType.None)
+            if (IshType != SDK.IshType.ISHNone)
                 conditions.Add("ISHType",
                                new List<string>
                                {

@@ -10,6 +10,7 @@ using Dalvovia.Utilities.ConditionFilter;
 
 namespace Dalvovia.RalreRa.Business.Plugins
 {
+    using Baseline = Dalvovia.RalreRa.Components.BaselineObjects.Baseline;
     /// <summary>
     /// Context for a baseline, optionally carrying the entries about to be inserted, updated or
     /// deleted.

@@ -50,8 +50,8 @@ namespace Dalvovia.RalreRa.Business.Plugins
       var mapping = new Dictionary<IshLevel, List<string>>
       {
         {IshLevel.Logical, new List<string> {"logical"}},
-        {IshLevel.LogicalVersion, new List<string> {"version"}},
-        {IshLevel.LogicalVersionTranslation, new List<string> {"lng"}}
+        {IshLevel.Version, new List<string> {"version"}},
+        {IshLevel.Language, new List<string> {"lng"}}
       };
       AppendIshLevelCondition(conditions, IshLevel, "ISHLevel", mapping);
       AppendIshLevelCondition(conditions, OriginalLevel, "OriginalLevel", mapping);

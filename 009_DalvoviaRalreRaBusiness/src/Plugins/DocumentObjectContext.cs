@@ -53,10 +53,6 @@ namespace Dalvovia.RalreRa.Business.Plugins
                     break;
                 // Known levels that this context does not write raise NotSupportedException, while
                 // unrecognised values raise RalreRaInvalidOperationException.
-                case IshLevel.Publication:
-                case IshLevel.Folder:
-                case IshLevel.Document:
-                case IshLevel.Image:
                     throw new NotSupportedException($"Level '{level}' is not supported.");
                 default:
                     throw new RalreRaInvalidOperationException($"Level '{level}' is not supported.");
@@ -96,19 +92,19 @@ namespace Dalvovia.RalreRa.Business.Plugins
             // updated level returns true.
             if (ComponentLanguage != null)
             {
-                if (ComponentLanguage.LevelCardStatus == LevelCardStatus.Insert || ComponentLanguage.LevelCardStatus == LevelCardStatus.Update)
+                if (ComponentLanguage.LevelCardStatus == LevelCardStatus.Create || ComponentLanguage.LevelCardStatus == LevelCardStatus.Update)
                 {
                     return true;
                 }
             }
             if (ComponentVersion != null)
             {
-                if (ComponentVersion.LevelCardStatus == LevelCardStatus.Insert || ComponentVersion.LevelCardStatus == LevelCardStatus.Update)
+                if (ComponentVersion.LevelCardStatus == LevelCardStatus.Create || ComponentVersion.LevelCardStatus == LevelCardStatus.Update)
                 {
                     return true;
                 }
             }
-            if (ComponentLogical.LevelCardStatus == LevelCardStatus.Insert || ComponentLogical.LevelCardStatus == LevelCardStatus.Update)
+            if (ComponentLogical.LevelCardStatus == LevelCardStatus.Create || ComponentLogical.LevelCardStatus == LevelCardStatus.Update)
             {
                 return true;
             }

@@ -7,6 +7,7 @@ using IshValueType = Dalvovia.RalreRa.Plugins.SDK.IshValueType;
 
 namespace Dalvovia.RalreRa.Business.Plugins
 {
+    using EDT = Dalvovia.RalreRa.Components.EDT;
     /// <summary>
     /// Converts in both directions between configuration enums and plugin SDK enums; any value not
     /// listed throws rather than mapping to a default.
@@ -14,8 +15,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
     public static class PluginTypesConverter
     {
         /// <summary>
-        /// ISHFolder maps into the SDK type, but the reverse method below has no ISHFolder case and
-        /// throws for it.
+        /// Only the types that the SDK knows are mapped; any other type throws.
         /// </summary>
         public static IshType ConvertIshType(ISHType ishType)
         {
@@ -30,26 +30,23 @@ namespace Dalvovia.RalreRa.Business.Plugins
                     return IshType.ISHIllustration;
                 case ISHType.ISHMasterDoc:
                     return IshType.ISHMasterDoc;
-                case ISHType.ISHUser:
-                    return IshType.ISHUser;
-                case ISHType.ISHXEP:
-                    return IshType.ISHXEP;
-                case ISHType.ISHFolder:
-                    return IshType.ISHFolder;
                 case ISHType.ISHTemplate:
                     return IshType.ISHTemplate;
                 case ISHType.ISHProject:
                     return IshType.ISHProject;
-                case ISHType.ISHExternalPub:
-                    return IshType.ISHExternalPub;
+                case ISHType.ISHPublication:
+                    return IshType.ISHPublication;
+                case ISHType.ISHAnnotation:
+                    return IshType.ISHAnnotation;
+                case ISHType.ISHBaseline:
+                    return IshType.ISHBaseline;
                 default:
                     throw new RalreRaInvalidOperationException($"IshType '{ishType}' is not supported.");
             }
         }
 
         /// <summary>
-        /// IshType.ISHFolder is not handled here, so a round trip through both methods fails for
-        /// folders.
+        /// Maps the SDK types back; any other type throws.
         /// </summary>
         public static ISHType ConvertIshType(IshType ishType)
         {
@@ -63,43 +60,43 @@ namespace Dalvovia.RalreRa.Business.Plugins
                     return ISHType.ISHIllustration;
                 case IshType.ISHMasterDoc:
                     return ISHType.ISHMasterDoc;
-                case IshType.ISHUser:
-                    return Configuration.ISHType.ISHUser;
-                case IshType.ISHXEP:
-                    return ISHType.ISHXEP;
                 case IshType.ISHTemplate:
                     return ISHType.ISHTemplate;
                 case IshType.ISHProject:
                     return Configuration.ISHType.ISHProject;
-                case IshType.ISHExternalPub:
-                    return ISHType.ISHExternalPub;
+                case IshType.ISHPublication:
+                    return ISHType.ISHPublication;
+                case IshType.ISHAnnotation:
+                    return ISHType.ISHAnnotation;
+                case IshType.ISHBaseline:
+                    return ISHType.ISHBaseline;
                 default:
                     throw new RalreRaInvalidOperationException($"IshType '{ishType}' is not supported.");
             }
         }
 
         /// <summary>
-        /// Application, ManualError and Validation map as well as the document and project levels.
+        /// Every SDK level maps; any other configuration level throws.
         /// </summary>
         public static IshLevel ConvertIshLevel(ISHLevel ishLevel)
         {
             // ReSharper disable once SwitchStatementMissingSomeCases
             switch (ishLevel)
             {
-                case ISHLevel.Application:
-                    return IshLevel.Application;
+                case ISHLevel.None:
+                    return IshLevel.None;
                 case ISHLevel.Logical:
                     return IshLevel.Logical;
                 case ISHLevel.Version:
                     return IshLevel.Version;
                 case ISHLevel.Lng:
-                    return IshLevel.Lng;
-                case ISHLevel.ManualError:
-                    return IshLevel.ManualError;
-                case ISHLevel.Validation:
-                    return IshLevel.Validation;
+                    return IshLevel.Language;
                 case ISHLevel.Project:
                     return IshLevel.Project;
+                case ISHLevel.Annotation:
+                    return IshLevel.Annotation;
+                case ISHLevel.Reply:
+                    return IshLevel.Reply;
                 default:
                     throw new RalreRaInvalidOperationException($"ISHLevel '{ishLevel}' is not supported.");
             }
@@ -109,20 +106,20 @@ namespace Dalvovia.RalreRa.Business.Plugins
         {
             switch (ishLevel)
             {
-                case IshLevel.Application:
-                    return ISHLevel.Application;
+                case IshLevel.None:
+                    return ISHLevel.None;
                 case IshLevel.Logical:
                     return ISHLevel.Logical;
                 case IshLevel.Version:
                     return ISHLevel.Version;
-                case IshLevel.Lng:
+                case IshLevel.Language:
                     return ISHLevel.Lng;
-                case IshLevel.ManualError:
-                    return ISHLevel.ManualError;
-                case IshLevel.Validation:
-                    return ISHLevel.Validation;
                 case IshLevel.Project:
                     return ISHLevel.Project;
+                case IshLevel.Annotation:
+                    return ISHLevel.Annotation;
+                case IshLevel.Reply:
+                    return ISHLevel.Reply;
                 default:
                     throw new RalreRaInvalidOperationException($"ISHLevel '{ishLevel}' is not supported.");
             }
@@ -138,15 +135,9 @@ namespace Dalvovia.RalreRa.Business.Plugins
             switch (ishValueType)
             {
                 case Configuration.IshValueType.Element:
-                    return IshValueType.Element;
-                case Configuration.IshValueType.Text:
-                    return IshValueType.Text;
+                    return IshValueType.element;
                 case Configuration.IshValueType.Value:
-                    return IshValueType.Value;
-                case Configuration.IshValueType.Expression:
-                    return IshValueType.Expression;
-                case Configuration.IshValueType.FloatingValue:
-                    return IshValueType.FloatingValue;
+                    return IshValueType.value;
                 default:
                     throw new RalreRaInvalidOperationException($"IshValueType '{ishValueType}' is not supported.");
             }
@@ -156,16 +147,10 @@ namespace Dalvovia.RalreRa.Business.Plugins
         {
             switch (ishValueType)
             {
-                case IshValueType.Element:
+                case IshValueType.element:
                     return Configuration.IshValueType.Element;
-                case IshValueType.Text:
-                    return Configuration.IshValueType.Text;
-                case IshValueType.Value:
+                case IshValueType.value:
                     return Configuration.IshValueType.Value;
-                case IshValueType.Expression:
-                    return Configuration.IshValueType.Expression;
-                case IshValueType.FloatingValue:
-                    return Configuration.IshValueType.FloatingValue;
                 default:
                     throw new RalreRaInvalidOperationException($"IshValueType '{ishValueType}' is not supported.");
             }

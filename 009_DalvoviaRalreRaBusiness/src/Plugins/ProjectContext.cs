@@ -15,6 +15,7 @@ using Dalvovia.Utilities.ConditionFilter;
 
 namespace Dalvovia.RalreRa.Business.Plugins
 {
+    using Project = Dalvovia.RalreRa.Components.ProjectObjects.Project;
     /// <summary>
     /// Plugin data reflecting Project
     /// </summary>
@@ -163,7 +164,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
         {
             // Only Updated and Created count as changed; every other card status reports no
             // change.
-            return _project.LevelCardStatus == LevelCardStatus.Updated || _project.LevelCardStatus == LevelCardStatus.Created;
+            return _project.LevelCardStatus == LevelCardStatus.Update || _project.LevelCardStatus == LevelCardStatus.Create;
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using Dalvovia.Utilities.ConditionFilter;
 
 namespace Dalvovia.RalreRa.Business.Plugins
 {
+    using PublicationOutput = Dalvovia.RalreRa.Components.PublicationObjects.PublicationOutput;
     /// <summary>
     /// <see cref="PublicationOutputContext"/> is a helper class to share functionality between publication output plugins.
     /// It shares the generation of a product definition.
@@ -82,13 +83,9 @@ namespace Dalvovia.RalreRa.Business.Plugins
                 case IshLevel.Version:
                     PublicationVersion.SetFieldValue(fieldValue);
                     break;
-                case IshLevel.Lng:
+                case IshLevel.Language:
                     PublicationOutput.SetFieldValue(fieldValue);
                     break;
-                case IshLevel.Module:
-                case IshLevel.ModuleInstance:
-                case IshLevel.ObjectRef:
-                case IshLevel.Element:
                     throw new NotSupportedException($"Level '{level}' is not supported.");
                 default:
                     throw new RalreRaInvalidOperationException($"Level '{level}' is not supported.");
@@ -101,7 +98,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
 
             // The output format condition applies only at language-output level, and only when an
             // EDT definition was resolved.
-            if (IshLevel == IshLevel.Lng && BlobContext.EdtDefinition != null)
+            if (IshLevel == IshLevel.Language && BlobContext.EdtDefinition != null)
             {
                 // Dictionary.Add throws if the basic condition set already holds an "EDT" key.
                 baseProductDefinition.Add("EDT", new List<string> { BlobContext.EdtDefinition.Element });
@@ -113,7 +110,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
                                                                                    {
                                                                                        { IshLevel.Logical, new List<string> { "logical" } },
                                                                                        { IshLevel.Version, new List<string> { "logical", "version" } },
-                                                                                       { IshLevel.Lng, new List<string> { "logical", "version", "lng" } }
+                                                                                       { IshLevel.Language, new List<string> { "logical", "version", "lng" } }
                                                                                    });
 
             return new ProductDefinition(baseProductDefinition);
@@ -128,21 +125,21 @@ namespace Dalvovia.RalreRa.Business.Plugins
         {
             if (PublicationOutput != null)
             {
-                if (PublicationOutput.LevelCardStatus == LevelCardStatus.Modified ||
-                    PublicationOutput.LevelCardStatus == LevelCardStatus.Created)
+                if (PublicationOutput.LevelCardStatus == LevelCardStatus.Update ||
+                    PublicationOutput.LevelCardStatus == LevelCardStatus.Create)
                 {
                     return true;
                 }
             }
             if (PublicationVersion != null)
             {
-                if (PublicationVersion.LevelCardStatus == LevelCardStatus.Modified ||
-                    PublicationVersion.LevelCardStatus == LevelCardStatus.Created)
+                if (PublicationVersion.LevelCardStatus == LevelCardStatus.Update ||
+                    PublicationVersion.LevelCardStatus == LevelCardStatus.Create)
                 {
                     return true;
                 }
             }
-            return PublicationLogical.LevelCardStatus == LevelCardStatus.Modified || PublicationLogical.LevelCardStatus == LevelCardStatus.Created;
+            return PublicationLogical.LevelCardStatus == LevelCardStatus.Update || PublicationLogical.LevelCardStatus == LevelCardStatus.Create;
         }
     }
 }

@@ -45,11 +45,11 @@ namespace Dalvovia.RalreRa.Business.Utilities
 						string documentLanguage = componentObject.Language.DocumentLanguage;
 						// Resolution is filled only for CT_INSTANCE objects and left empty for all
 						// other types.
-						string resolution = componentObject.IshType == ISHType.CT_INSTANCE ? componentObject.Language.Resolution : string.Empty;
+						string resolution = componentObject.IshType == ISHType.ISHIllustration ? componentObject.Language.Resolution : string.Empty;
 						string languageId = componentObject.Language.CardId.ToString();
 						string status = componentObject.Language.Status.ToString();
 						RelatedInfoLanguageWithStatus rif = new RelatedInfoLanguageWithStatus(objectId, objectType, string.Empty, logicalId, versionId, versionNumber, languageId, documentLanguage, resolution, status);
-						xReturn.Add(new LogEntry(LogType.Error, new ConrefNotResolvedException(inUseItem.Key, objectId, versionNumber, documentLanguage, rif, new RelatedInfoConRef(inUseItem.Key))));
+						xReturn.Add(new LogEntry(LogType.error, new ConrefNotResolvedException(inUseItem.Key, objectId, versionNumber, documentLanguage, rif, new RelatedInfoConRef(inUseItem.Key))));
 					}
 				}
 			}

@@ -42,11 +42,11 @@ namespace Dalvovia.RalreRa.Business.Utilities
 						string versionId = componentObject.Version.CardId.ToString();
 						string documentLanguage = componentObject.Language.DocumentLanguage;
 						// Resolution is filled only for CT_INSTANCE objects.
-						string resolution = componentObject.IshType == ISHType.CT_INSTANCE ? componentObject.Language.Resolution : string.Empty;
+						string resolution = componentObject.IshType == ISHType.ISHIllustration ? componentObject.Language.Resolution : string.Empty;
 						string languageId = componentObject.Language.CardId.ToString();
 						string status = componentObject.Language.Status.ToString();
 						RelatedInfoLanguageWithStatus rif = new RelatedInfoLanguageWithStatus(objectId, objectType, string.Empty,  logicalId,  versionId, versionNumber, languageId, documentLanguage, resolution, status);
-						xReturn.Add(new LogEntry(LogType.Error, new HyperlinkTargetMissingException(inUseItem.Key, objectId, versionNumber, documentLanguage, rif, new RelatedInfoHyperlink(inUseItem.Key))));
+						xReturn.Add(new LogEntry(LogType.error, new HyperlinkTargetMissingException(inUseItem.Key, objectId, versionNumber, documentLanguage, rif, new RelatedInfoHyperlink(inUseItem.Key))));
 					}
 				}
 			}

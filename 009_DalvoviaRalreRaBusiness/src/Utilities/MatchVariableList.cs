@@ -31,7 +31,7 @@ namespace Dalvovia.RalreRa.Business.Utilities
 						// Resolution is passed for every type here, unlike the content reuse and
 						// hyperlink matchers.
 						RelatedInfoLanguageWithStatus rif = new RelatedInfoLanguageWithStatus(componentObject.LogicalId, componentObject.IshType.ToStringFast(), string.Empty, componentObject.Logical.CardId.ToString(), componentObject.Version.CardId.ToString(), componentObject.Version.VersionNumber.ToString(), componentObject.Language.CardId.ToString(), componentObject.Language.DocumentLanguage, componentObject.Language.Resolution, componentObject.Language.Status.ToString());
-						xReturn.Add(new LogEntry(LogType.Error, new DuplicateVariableAssignmentInPublicationException(assignedItem.Key, componentObject.LogicalId, componentObject.VersionNumber.ToString(), componentObject.DocumentLanguage, rif, new RelatedInfoVariable(assignedItem.Key))));
+						xReturn.Add(new LogEntry(LogType.error, new DuplicateVariableAssignmentInPublicationException(assignedItem.Key, componentObject.LogicalId, componentObject.VersionNumber.ToString(), componentObject.DocumentLanguage, rif, new RelatedInfoVariable(assignedItem.Key))));
 					}
 				}
 			}
@@ -45,7 +45,7 @@ namespace Dalvovia.RalreRa.Business.Utilities
 					foreach (ComponentObject componentObject in inUseItem.Value)
 					{
 						RelatedInfoLanguageWithStatus rif = new RelatedInfoLanguageWithStatus(componentObject.LogicalId, componentObject.IshType.ToStringFast(), string.Empty, componentObject.Logical.CardId.ToString(), componentObject.Version.CardId.ToString(), componentObject.Version.VersionNumber.ToString(), componentObject.Language.CardId.ToString(), componentObject.Language.DocumentLanguage, componentObject.Language.Resolution, componentObject.Language.Status.ToString());
-						xReturn.Add(new LogEntry(LogType.Error, new VariableNotResolvedException(inUseItem.Key, componentObject.LogicalId, componentObject.VersionNumber.ToString(), componentObject.DocumentLanguage, rif, new RelatedInfoVariable(inUseItem.Key))));
+						xReturn.Add(new LogEntry(LogType.error, new VariableNotResolvedException(inUseItem.Key, componentObject.LogicalId, componentObject.VersionNumber.ToString(), componentObject.DocumentLanguage, rif, new RelatedInfoVariable(inUseItem.Key))));
 					}
 				}
 			}

@@ -1,5 +1,4 @@
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.Exceptions;
 using System;
 using System.Security.Claims;
 

@@ -19,6 +19,7 @@ using Dalvovia.Utilities.Logging;
 
 namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers
 {
+    using BackgroundTask = Dalvovia.RalreRa.Components.BackgroundTaskObjects.BackgroundTask;
     /// <summary>
     /// A helper-class which handles all aggregation-based-tasks.
     /// </summary>

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers
         {
             string translation = string.Empty;
 
-            EventMonitor.EventMonitor eventMonitor = new EventMonitor.EventMonitor();
+            EventMonitor eventMonitor = new EventMonitor();
             // The event type name is passed both as name and description, with 0 and 1 as the last
             // numeric arguments.
             return eventMonitor.StartEvent(
@@ -26,7 +26,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers
 
         public static void LogRequestStarted(long progressId, string eventTypeName, long taskId, Stream inputData)
         {
-            EventMonitor.EventMonitor eventMonitor = new EventMonitor.EventMonitor();
+            EventMonitor eventMonitor = new EventMonitor();
             string message = $"Request \"{eventTypeName}\" will be handled asynchronously [taskId:{taskId}]";
 
             // The input data stream is attached to the detail and left open, as the caller

@@ -7,7 +7,6 @@ using Dalvovia.RalreRa.Business.Helpers.Workflow;
 using Dalvovia.RalreRa.Business.Validation;
 using Dalvovia.RalreRa.Business.Validation.Rules;
 using Dalvovia.RalreRa.Components;
-using Dalvovia.RalreRa.Components.Enumerations;
 using Dalvovia.RalreRa.Components.FolderObjects;
 using Dalvovia.RalreRa.Components.LovObjects;
 using Dalvovia.RalreRa.Components.Settings.Plugins;
@@ -25,13 +24,15 @@ using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Logging.Tokens;
 
 namespace Dalvovia.RalreRa.Business.Helpers.Base {
+    using Folder = Dalvovia.RalreRa.Components.FolderObjects.Folder;
+
     /// <summary>
     /// Handles the <see cref="LogicalCard"/> and <see cref="NewVersionCard"/> creation data pre-processing. Validates general access constraints, plugin initialization etc.
     /// </summary>
     internal abstract class CreationHelper {
         #region Logging & Tracing
 
-        protected static ILogService LogService { get; } = Utilities.Logging.LogService.Create();
+        protected static ILogService LogService { get; } = Dalvovia.Utilities.Logging.LogService.Create();
         protected TimerToken TimerToken { get; set; }
 
         #endregion
@@ -286,7 +287,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.Base {
             RuleValidator ruleValidator = new RuleValidator(new DenyReadOnlyValidationRule());
             // Only the read-only rule is applied. Processed and retired objects are explicitly not
             // rejected here.
-            ValidationContext validationContext = new ValidationContext(levelCard, user, userContext, ignoreObjectIsProcessed: true, ignoreObjectIsRetired: true);
+            ValidationContext validationContext = new ValidationContext(levelCard, user, userContext, true);
             ruleValidator.Validate(validationContext);
         } 
         #endregion

@@ -3,6 +3,7 @@ using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
+using Dalvovia.RalreRa.Core;
 
 namespace Dalvovia.RalreRa.Business.Helpers.Base {
     /// <summary>

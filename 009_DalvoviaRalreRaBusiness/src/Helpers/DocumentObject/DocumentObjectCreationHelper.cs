@@ -2,7 +2,6 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
 {
     using BorderControl;
     using BorderControl.Fields;
-    using Business.Helpers.Version;
     using Business.Helpers.Workflow;
     using Business.Plugins;
     using Components;
@@ -10,7 +9,6 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
     using Components.ComponentObjects.Base;
     using Components.Factories;
     using Components.IshTableObjects;
-    using Components.Services.Serialization;
     using Configuration;
     using Configuration.Factories;
     using Core;
@@ -24,16 +22,15 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
     using Core.Services.Populator;
     using Core.Services.Selector;
     using Core.Services.Selector.FilterResultSet;
-    using Core.Services.Serialization;
     using Core.Table.Depositor;
-    using Plugins.Host;
+    using RalreRa.Plugins.Host;
     using System;
     using System.Collections.Generic;
     using System.IO;
     using System.Transactions;
-    using Utilities.Common;
-    using Utilities.Common.Exceptions;
-    using Utilities.Common.Exceptions.RelatedInfo;
+    using Dalvovia.Utilities.Common;
+    using Dalvovia.Utilities.Common.Exceptions;
+    using Dalvovia.Utilities.Common.Exceptions.RelatedInfo;
 
     internal class DocumentObjectCreationHelper : Base.CreationHelper
     {
@@ -190,14 +187,14 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
                         if (NewLanguage)
                         {
                             CreateComponentObject();
-                            WorkflowEngine = WorkflowEngine.Create(TargetStatus.Initial);
+                            WorkflowEngine = WorkflowEngine.Create(TargetStatus.ContentObject);
                             InitialStatuses = WorkflowEngine.GetPossibleTargetStatuses(_componentObject, UserRoleLabels);
 
                             // For translations, the configured RequestedForTranslation status is
                             // allowed as an initial status even when the workflow does not offer
                             // it. It is added only if it is not already in the list.
                             if (_currentAction == CurrentAction.CreateTranslation &&
-                                new Settings().GetTranslationStatuses(new IshType("ISHType", _componentLogical.IshType)).TryGetValue(TranslationStatusType.RequestedForTranslation, out var language) &&
+                                new Settings().GetTranslationStatuses(new IshType("ISHType", _componentLogical.IshType, false)).TryGetValue(TranslationStatusType.Initial, out var language) &&
                                 !InitialStatuses.Values.ContainsKey(language.Id))
                             {
                                 InitialStatuses.Add(language.LovValue);
@@ -780,11 +777,11 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
             DocumentObjectSelectorService queryService = new DocumentObjectSelectorService(ISHLevel.Language);
             StringFilterFieldValue versionFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("VERSION", ISHLevel.Version, versionNumber.ToString());
             StringFilterFieldValue branchNrFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHBRANCHNR", ISHLevel.Version, versionNumber.BranchNumber);
-            LOVFilterFieldValue langFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, _documentLanguage, FilterFieldValueOperator.Equals);
+            LOVFilterFieldValue langFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, _documentLanguage, FilterFieldValueOperator.Equal);
             LOVFilterFieldValue resolutionFilter = null;
             if (_resolution != null)
             {
-                resolutionFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, _resolution, FilterFieldValueOperator.Equals);
+                resolutionFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, _resolution, FilterFieldValueOperator.Equal);
             }
             queryService.Filter(out ObjectFilterResultSet objectFilterResultSet, new UniqueStringList(LogicalId), CardTypes, versionFilter, branchNrFilter, langFilter, resolutionFilter, (NumberFilterFieldValue)null, (FilterFieldValue)null);
             if (objectFilterResultSet.Count > 0)
@@ -804,11 +801,11 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
             DocumentObjectSelectorService queryService = new DocumentObjectSelectorService(ISHLevel.Language);
             StringFilterFieldValue versionFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("VERSION", ISHLevel.Version, versionNumber.ToString());
             StringFilterFieldValue branchNrFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHBRANCHNR", ISHLevel.Version, versionNumber.BranchNumber);
-            LOVFilterFieldValue sourceLanguageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FSOURCELANGUAGE", ISHLevel.Language, _sourceLanguage, FilterFieldValueOperator.Equals);
+            LOVFilterFieldValue sourceLanguageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FSOURCELANGUAGE", ISHLevel.Language, _sourceLanguage, FilterFieldValueOperator.Equal);
             LOVFilterFieldValue resolutionFilter = null;
             if (_resolution != null)
             {
-                resolutionFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, _resolution, FilterFieldValueOperator.Equals);
+                resolutionFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, _resolution, FilterFieldValueOperator.Equal);
             }
             queryService.Filter(out ObjectFilterResultSet objectFRS, new UniqueStringList(LogicalId), CardTypes, versionFilter, branchNrFilter, sourceLanguageFilter, resolutionFilter, (NumberFilterFieldValue)null, (FilterFieldValue)null);
 
@@ -852,7 +849,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
             LOVFilterFieldValue resolutionFilter = null;
             if (_resolution != null)
             {
-                resolutionFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, _resolution, FilterFieldValueOperator.Equals);
+                resolutionFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, _resolution, FilterFieldValueOperator.Equal);
             }
             queryService.Filter(out ObjectFilterResultSet objectFilterResultSet, new UniqueStringList(LogicalId), CardTypes, versionFilter, branchNrFilter, (LOVFilterFieldValue)null, resolutionFilter, (NumberFilterFieldValue)null, (FilterFieldValue)null);
             
@@ -920,7 +917,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
 
         private DocumentObjectContext InitializePluginEngineContext(Stream stream, CurrentAction currentAction)
         {
-            Plugins.Host.CurrentAction localCurrentAction = (currentAction == CurrentAction.CreateTranslation) ? Plugins.Host.CurrentAction.CreateTranslation : Plugins.Host.CurrentAction.Create;
+            RalreRa.Plugins.Host.CurrentAction localCurrentAction = (currentAction == CurrentAction.CreateTranslation) ? RalreRa.Plugins.Host.CurrentAction.CreateTranslation : RalreRa.Plugins.Host.CurrentAction.Create;
             DocumentObjectContext pluginContext;
             if (Level.Contains(ISHLevel.Language))
             {

@@ -14,6 +14,8 @@ using Dalvovia.Utilities.Logging;
 
 namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
 {
+    using EDT = Dalvovia.RalreRa.Components.EDT;
+
     /// <summary>Simple data holder to synchronize the content table</summary>
     internal class LanguageApplicability
     {

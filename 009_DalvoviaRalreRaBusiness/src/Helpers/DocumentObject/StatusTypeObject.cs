@@ -192,7 +192,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
             // The filters are combined with AND, and a null resolution filter applies only to
             // non-illustrations.
             StringFilterFieldValue branchFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHBRANCHNR", Configuration.ISHLevel.Logical, _componentObject.Version.VersionNumber.BranchNumber, Core.FilterFieldValueOperator.Equal);
-            LOVFilterFieldValue languageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, _componentObject.Language.DocumentLanguageFieldValue.Value, Core.FilterFieldValueOperator.Contains);
+            LOVFilterFieldValue languageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, _componentObject.Language.DocumentLanguageFieldValue.Value, Core.FilterFieldValueOperator.In);
             LOVFilterFieldValue resolutionFilter = null;
             if (_componentObject.IshType == ISHType.ISHIllustration)
             {
@@ -200,11 +200,11 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
             }
             // Excludes versions that are already out of date, so they are not rewritten.
             UniqueStringList statusvalues = new UniqueStringList { ((int)(StatusType.OutOfDateReleased)).ToString(), ((int)(StatusType.OutOfDateDraft)).ToString() };
-            NumberFilterFieldValue statusTypeFilter = (NumberFilterFieldValue)FilterFieldValueFactory.Generate("FISHSTATUSTYPE", ISHLevel.Language, statusvalues, Core.FilterFieldValueOperator.NotContains);
+            NumberFilterFieldValue statusTypeFilter = (NumberFilterFieldValue)FilterFieldValueFactory.Generate("FISHSTATUSTYPE", ISHLevel.Language, statusvalues, Core.FilterFieldValueOperator.NotIn);
             var selectorService = new DocumentObjectSelectorService(ISHLevel.Language);
             // criterias are AND !
             selectorService.Filter(out ObjectFilterResultSet resultSet, new UniqueStringList(_componentObject.LogicalId), CardTypes.Get(_componentObject.Logical.CardType), null, branchFilter, languageFilter, resolutionFilter, statusTypeFilter);
-            var components = resultSet.GenerateComponentInformationSet();
+            var components = InformationSetFactory.GenerateComponentInformationSet(resultSet);
             var fields = new FieldSet();
             fields.Add(_componentObject.Language.CardTypeElement, "MODIFIED-ON", true);
             fields.Add(_componentObject.Language.CardTypeElement, "FISHSTATUSTYPE", true);
@@ -323,11 +323,11 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
 
         private ComponentInformationSet FindLatestVersion(string logicalId, CardTypes cardType, string branchNumber, Configuration.LOVValue language, LOVFilterFieldValue resolutionFilterFilter, NumberFilterFieldValue statusTypeFilter)
         {
-            LOVFilterFieldValue languageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, language, Core.FilterFieldValueOperator.Contains);
+            LOVFilterFieldValue languageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, language, Core.FilterFieldValueOperator.In);
             var selectorService = new DocumentObjectSelectorService(ISHLevel.Language);
             // criterias are AND !
             selectorService.FilterLatestVersion(out ObjectFilterResultSet resultSet, logicalId, cardType, VersionKeyword.Latest, branchNumber, languageFilter, resolutionFilterFilter, statusTypeFilter);
-            var result = resultSet.GenerateComponentInformationSet();
+            var result = InformationSetFactory.GenerateComponentInformationSet(resultSet);
             // The result is used only if it holds this logical id in the requested language;
             // otherwise null is returned so the caller does not merge it.
             if (result.ComponentObjects.Values.Any(component => component.LogicalId == logicalId && component.DocumentLanguageFieldValue.Contains(language)))
@@ -340,11 +340,11 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
 
         private ComponentInformationSet FindAllVersions(string logicalId, CardTypes cardType, StringFilterFieldValue branchNumber, Configuration.LOVValue language, LOVFilterFieldValue resolutionFilterFilter, NumberFilterFieldValue statusTypeFilter)
         {
-            LOVFilterFieldValue languageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, language, Core.FilterFieldValueOperator.Contains);
+            LOVFilterFieldValue languageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, language, Core.FilterFieldValueOperator.In);
             var selectorService = new DocumentObjectSelectorService(ISHLevel.Language);
             // criterias are AND !
             selectorService.Filter(out ObjectFilterResultSet resultSet, new UniqueStringList(logicalId), cardType, null, branchNumber, languageFilter, resolutionFilterFilter, statusTypeFilter);
-            var result = resultSet.GenerateComponentInformationSet();
+            var result = InformationSetFactory.GenerateComponentInformationSet(resultSet);
             if (result.ComponentObjects.Values.Any(component => component.LogicalId == logicalId && component.DocumentLanguageFieldValue.Contains(language)))
             {
                 return result;

@@ -6,7 +6,6 @@ using System.Transactions;
 using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.Business.Helpers.Base;
-using Dalvovia.RalreRa.Business.Helpers.Common.LevelStrategies;
 using Dalvovia.RalreRa.Business.Helpers.Workflow;
 using Dalvovia.RalreRa.Business.Plugins;
 using Dalvovia.RalreRa.Components;
@@ -37,6 +36,8 @@ using ComponentBaseline = Dalvovia.RalreRa.Components.BaselineObjects.Baseline;
 
 namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
 {
+    using OutputFormat = Dalvovia.RalreRa.Components.OutputFormat;
+
     /// <summary>
     /// Helper service used for creating publication objects.
     /// Logical object: Before creating you must first validate the request. This helper service will then check if the Logical object doesn't yet exists. If it doesn't exists it will create the Logical object, else it will use the Logical object and create an Version object for it.
@@ -64,7 +65,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
         /// </summary>
         public PublicationOutputCreationHelper(long folderRef, string logicalId, IshVersion ishVersion, IshLovValue outputFormat,
             IshLanguageCombination languageCombination, IshFields ishFields, UniqueStringList userRoleLabels)
-            : base(folderRef, CardTypeElement.Logical, logicalId, ishVersion, ishFields, userRoleLabels)
+            : base(folderRef, CardTypeElement.CTPUBLICATION, logicalId, ishVersion, ishFields, userRoleLabels)
         {
             _outputFormatName = outputFormat.LovValue;
             _languageCombination = languageCombination;
@@ -77,7 +78,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
         public override void Execute()
         {
             TimerToken = LogService.TimerBegin();
-            BasePluginEngine pluginEngine = null;
+            WritePluginEngine pluginEngine = null;
 
             try
             {
@@ -116,7 +117,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
                             // The workflow engine is built for the initial target status, so only
                             // statuses that are allowed for a brand-new output pass the transition
                             // check.
-                            WorkflowEngine = WorkflowEngine.Create(TargetStatus.Initial);
+                            WorkflowEngine = WorkflowEngine.Create(TargetStatus.Publication);
                             InitialStatuses = WorkflowEngine.GetPossibleTargetStatuses(_publicationOutputObject, UserRoleLabels);
                             _publicationOutputObject.PublicationOutput.CheckValidStatusTransition(InitialStatuses);
                             LogService.TimerLap(TimerToken, "Status validated");
@@ -423,7 +424,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
                     if (!_versionHelper.TryGetLatestVersion(inputVersionNumber.VersionKeyword, inputVersionNumber.BranchNumber, out targetPublicationObject))
                         throw new ObjectNotFoundException("version object", objectName, "vo", objectName);
 
-                    IshVersion = new IshVersion(IshVersion.ObjectName, targetPublicationObject.Version.VersionNumber.ToString());
+                    IshVersion = new IshVersion(IshVersion.ObjectName, targetPublicationObject.Version.VersionNumber.ToString(), false);
                 }
             }
 
@@ -505,7 +506,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
                     versionNumber.BranchNumber, out var publicationObject, out var result))
                 {
                     FieldSet fieldSet = new FieldSet();
-                    fieldSet.Add(CardTypeElement.Version, "FISHBASELINE", true);
+                    fieldSet.Add(CardTypeElement.CTPUBLICATIONV, "FISHBASELINE", true);
                     var populatorService = new PopulatorService();
                     // FISHBASELINE has to be loaded into the previous version before its
                     // BaselineId is read.
@@ -685,7 +686,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
             //Revision logic assumes an IEditor and thus a single workflow step for a language object
             OutputFormat outputFormat = OutputFormat.Get(_outputFormat.Element, out InformationSet outputFormatInformationSet);
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.OutputEdt, "FISHOUTPUTEDT", true);
+            fieldSet.Add(CardTypeElement.CTOUTPUTFORMAT, "FISHOUTPUTEDT", true);
             var populatorService = new PopulatorService();
             populatorService.Fill(outputFormatInformationSet, fieldSet);
 

@@ -12,6 +12,7 @@ using Dalvovia.RalreRa.Core.Management;
 using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
+using Enumerations = Dalvovia.RalreRa.Configuration.Enumerations;
 
 
 namespace Dalvovia.RalreRa.Business.Helpers.Workflow
@@ -82,7 +83,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.Workflow
                             }
                         }
                         break;
-                    case ActivityFilter.All:
+                    case ActivityFilter.None:
                     default:
                         {
                             lovValueObjects.Add(new LovValue(lovValue));
@@ -96,9 +97,9 @@ namespace Dalvovia.RalreRa.Business.Helpers.Workflow
 
         private CardTypeElement GetCardTypeElement(ISHType ishObjectType)
         {
-            // Unknown maps to None, which turns off card-type matching; any other type is compared
+            // ISHNone maps to None, which turns off card-type matching; any other type is compared
             // at logical level.
-            return ishObjectType == ISHType.Unknown ? CardTypeElement.None : Enumerations.ToCardTypeElement(ishObjectType, ISHLevel.Logical);
+            return ishObjectType == ISHType.ISHNone ? CardTypeElement.None : Enumerations.ToCardTypeElement(ishObjectType, ISHLevel.Logical);
         }
 
         private List<string> ToUniqueElementList()

@@ -15,6 +15,10 @@ using Dalvovia.Utilities.Common.Exceptions;
 
 namespace Dalvovia.RalreRa.Business.Helpers.Workflow
 {
+    using Annotation = Dalvovia.RalreRa.Components.AnnotationObjects.Annotation;
+    using Project = Dalvovia.RalreRa.Components.ProjectObjects.Project;
+    using TranslationJob = Dalvovia.RalreRa.Components.TranslationJobObjects.TranslationJob;
+
     /// <summary>
     /// The WorkflowEngine transforms pre-configured workflow statuses and transitions into practical use.
     /// For instance the engine and respecting the scope you decide via service settings.
@@ -55,7 +59,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.Workflow
                 case TargetStatus.ContentObject:
                     StatusConfiguration = ContentObjectStatusConfiguration.Get();
                     break;
-                case TargetStatus.PublicationOutput:
+                case TargetStatus.Publication:
                     StatusConfiguration = PublicationOutputStatusConfiguration.Get();
                     break;
                 case TargetStatus.TranslationJob:
@@ -124,7 +128,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.Workflow
         /// <param name="userRoles">Adhere OR operators on the workflow properties like userRoles</param>
         /// <param name="activityFilter">Indicates if all, only active or only inactive statuses need to be returned.</param>
         /// <returns>Lov with all the possible statuses</returns>
-        public Lov GetPossibleTargetStatuses(ComponentObject componentObject, UniqueStringList userRoles, ActivityFilter activityFilter)
+        public Lov GetPossibleTargetStatuses(ComponentObject componentObject, UniqueStringList userRoles, ActivityFilter activityFilter = ActivityFilter.None)
         {
             // The status comes from the language card, but field filters below are checked against
             // the logical card.
@@ -144,12 +148,12 @@ namespace Dalvovia.RalreRa.Business.Helpers.Workflow
         /// <param name="userRoles">Adhere OR operators on the workflow properties like userRoles</param>
         /// <param name="activityFilter">Indicates if all, only active or only inactive statuses need to be returned.</param>
         /// <returns>Lov with all the possible statuses</returns>
-        public Lov GetPossibleTargetStatuses(PublicationOutputObject publicationOutputObject, UniqueStringList userRoles, ActivityFilter activityFilter)
+        public Lov GetPossibleTargetStatuses(PublicationOutputObject publicationOutputObject, UniqueStringList userRoles, ActivityFilter activityFilter = ActivityFilter.None)
         {
             var fromStatus = publicationOutputObject.PublicationOutput.Status.OriginalValue;
-            // Unknown disables card-type matching, so card types on transitions are ignored for
+            // ISHNone disables card-type matching, so card types on transitions are ignored for
             // publication outputs.
-            var possibleStatusTransitions = PossibleStatusTransitions.Create(StatusConfiguration, ISHType.Unknown, userRoles, fromStatus);
+            var possibleStatusTransitions = PossibleStatusTransitions.Create(StatusConfiguration, ISHType.ISHNone, userRoles, fromStatus);
             if (_shouldFilterStatusesWithFieldValues)
                 possibleStatusTransitions.Filter(publicationOutputObject.Logical);
             return possibleStatusTransitions.GetStatuses(activityFilter);
@@ -165,7 +169,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.Workflow
         public Lov GetPossibleTargetStatuses(TranslationJob translationJob, UniqueStringList userRoles, ActivityFilter activityFilter)
         {
             var fromStatus = translationJob.Status.OriginalValue;
-            var possibleStatusTransitions = PossibleStatusTransitions.Create(StatusConfiguration, ISHType.Unknown, userRoles, fromStatus);
+            var possibleStatusTransitions = PossibleStatusTransitions.Create(StatusConfiguration, ISHType.ISHNone, userRoles, fromStatus);
             // Filtered even when the engine was created with filtering off.
             possibleStatusTransitions.Filter(translationJob);
             return possibleStatusTransitions.GetStatuses(activityFilter);
@@ -182,7 +186,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.Workflow
         {
             var fromStatus = annotation.Status.OriginalValue;
             // Passing Annotation means card-type restrictions on transitions are applied.
-            var possibleStatusTransitions = PossibleStatusTransitions.Create(StatusConfiguration, ISHType.Annotation, userRoles, fromStatus);
+            var possibleStatusTransitions = PossibleStatusTransitions.Create(StatusConfiguration, ISHType.ISHAnnotation, userRoles, fromStatus);
             if (_shouldFilterStatusesWithFieldValues)
                 possibleStatusTransitions.Filter(annotation);
             return possibleStatusTransitions.GetStatuses(activityFilter);
@@ -199,7 +203,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.Workflow
         {
             var fromStatus = project.Status.OriginalValue;
             // No field filtering for projects, even when the engine was created with it on.
-            return PossibleStatusTransitions.Create(StatusConfiguration, ISHType.Project, userRoles, fromStatus).GetStatuses(activityFilter);
+            return PossibleStatusTransitions.Create(StatusConfiguration, ISHType.ISHProject, userRoles, fromStatus).GetStatuses(activityFilter);
         }
 
         public StatusType GetStatusType(string element)

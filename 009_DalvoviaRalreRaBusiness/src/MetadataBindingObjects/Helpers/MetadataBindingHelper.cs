@@ -9,6 +9,7 @@ using Dalvovia.Utilities.Logging;
 
 namespace Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers
 {
+    using MetadataBinding = Dalvovia.RalreRa.Components.Settings.Extension.MetadataBinding;
     /// <summary>
     /// Helper for common actions on metadata binding handler
     /// </summary>
@@ -31,7 +32,7 @@ namespace Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers
             // Set before any return, so the out value is null whenever false is returned.
             handler = null;
             // Fields that are not bound return false before the extension configuration is read.
-            if (!fieldName.IsFieldBound())
+            if (!Dalvovia.RalreRa.BorderControl.Helpers.MetadataBindingHelper.IsFieldBound(fieldName))
             {
                 return false;
             }

@@ -111,7 +111,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // The level is set before the card ids and field values are read, because
             // ComponentLogical, ComponentVersion and ComponentLanguage are dereferenced directly
             // and must all be non-null.
-            IshLevel = IshLevel.Lng;
+            IshLevel = IshLevel.Language;
 
             if (ComponentLogical.CardId > 0)
             {
@@ -184,7 +184,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             Dictionary<string, List<string>> dict = base.BuildBasicCondition();
             // The source language and resolution conditions are added only for language-level
             // contexts, because only they set these properties.
-            if (IshLevel == IshLevel.Lng)
+            if (IshLevel == IshLevel.Language)
             {
                 if (SourceLanguage != null)
                 {
@@ -219,7 +219,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
                     return ComponentLogical.FieldValues;
                 case IshLevel.Version:
                     return ComponentVersion.FieldValues;
-                case IshLevel.Lng:
+                case IshLevel.Language:
                     return ComponentLanguage.FieldValues;
                 default:
                     throw new RalreRaInvalidOperationException(string.Format("Level '{0}' is not supported.", level));
@@ -294,7 +294,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // Add throws if the base has already registered any of these levels.
             SystemFieldsReadOnly.Add(IshLevel.Logical, logicalReadOnly);
             SystemFieldsReadOnly.Add(IshLevel.Version, versionReadOnly);
-            SystemFieldsReadOnly.Add(IshLevel.Lng, languageReadOnly);
+            SystemFieldsReadOnly.Add(IshLevel.Language, languageReadOnly);
 
             List<string> logicalNoAccess = new List<string>();
             List<string> versionNoAccess = new List<string>();
@@ -313,7 +313,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
 
             SystemFieldsNoAccess.Add(IshLevel.Logical, logicalNoAccess);
             SystemFieldsNoAccess.Add(IshLevel.Version, versionNoAccess);
-            SystemFieldsNoAccess.Add(IshLevel.Lng, languageNoAccess);
+            SystemFieldsNoAccess.Add(IshLevel.Language, languageNoAccess);
         }
         #endregion
     }

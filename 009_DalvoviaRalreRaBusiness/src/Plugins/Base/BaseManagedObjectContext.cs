@@ -58,9 +58,9 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             {
                 conditions.Add(nameof(CurrentAction), new List<string> { CurrentAction.ToString() });
             }
-            // IshType.Invalid is skipped so that an unconverted type never appears as a condition
+            // IshType.ISHNone is skipped so that an unconverted type never appears as a condition
             // value.
-            if (IshType != IshType.Invalid)
+            if (IshType != IshType.ISHNone)
             {
                 conditions.Add("ISHType", new List<string> { IshType.ToString() });
             }
@@ -75,7 +75,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
                 conditions.Add("VERSION", new List<string> { Version });
             }
             // Always add Document-Language, even when empty
-            if (IshLevel == IshLevel.Output)
+            if (IshLevel == IshLevel.Language)
             {
                 // At output level the key is always added, even with an empty list, because this
                 // level always carries a language. Each language contributes two entries, its
@@ -114,13 +114,10 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             {
                 case IshLevel.Logical:
                 case IshLevel.Version:
-                case IshLevel.Output:
+                case IshLevel.Language:
                     conditions.Add(conditionName, condtionValues[ishLevel]);
                     break;
                 case IshLevel.None:
-                case IshLevel.Unknown:
-                case IshLevel.BaseLine:
-                case IshLevel.EDT:
                     // The message reports the context's own IshLevel property, not the ishLevel
                     // argument that was rejected.
                     throw new NotSupportedException($"Level '{IshLevel}' is not supported.");
@@ -137,15 +134,13 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             {
                 case IshLevel.Logical:
                 case IshLevel.Version:
-                case IshLevel.Output:
+                case IshLevel.Language:
                     // This relies on Logical < Version < Output in the enum order, so a level is
                     // available when it is at or above the object's own level. For example, an
                     // Output context can read Logical, Version and Output, while a Logical context
                     // can read only Logical.
                     return level <= IshLevel;
                 case IshLevel.None:
-                case IshLevel.Unknown:
-                case IshLevel.EDT:
                 default:
                     return false;
             }

@@ -14,6 +14,7 @@ using NotSupportedException = Dalvovia.Utilities.Common.Exceptions.NotSupportedE
 
 namespace Dalvovia.RalreRa.Business.Plugins.Base
 {
+    using PublicationOutput = Dalvovia.RalreRa.Components.PublicationObjects.PublicationOutput;
     /// <summary>
     /// BasePublicationOutputContext holds all the information to build a condition filter based on the PublicationLogical/Version/PublicationOutputObject
     /// </summary>
@@ -42,7 +43,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             LogicalId = publicationLogical.Id;
             IshType = PluginTypesConverter.ConvertIshType(PublicationLogical.IshType);
             MapId = publicationLogical.Id;
-            UserGroup = PublicationLogical.UserGroup.ToStringList(IshValueType.Element, true);
+            UserGroup = PublicationLogical.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
             InitializeSystemFields();
         }
         /// <summary>
@@ -79,7 +80,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // Version is stored as text so that it can be added directly as a VERSION condition
             // value.
             Version = publicationObject.VersionNumber.ToString();
-            UserGroup = publicationObject.UserGroup.ToStringList(IshValueType.Element, true);
+            UserGroup = publicationObject.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
             InitializeSystemFields();
         }
 
@@ -100,7 +101,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             PublicationLogical = publicationOutputObject.Logical;
             PublicationVersion = publicationOutputObject.Version;
             PublicationOutput = publicationOutputObject.PublicationOutput;
-            IshLevel = IshLevel.Output;
+            IshLevel = IshLevel.Language;
             if (PublicationLogical.CardId > 0)
             {
                 IshLogicalRef = PublicationLogical.CardId;
@@ -125,7 +126,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // being built.
             DocumentLanguage = ((MultiLOVFieldValue)(publicationOutputObject.PublicationOutput.FieldValues["DOC-LANGUAGE"])).Value;
             LanguageCombination = publicationOutputObject.LanguageCombination;
-            UserGroup = publicationOutputObject.UserGroup.ToStringList(IshValueType.Element, true);
+            UserGroup = publicationOutputObject.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
             string outputFormatRef = publicationOutputObject.OutputFormat.Value.Element;
             // The lookup result is discarded, so OutputFormat can be null. BuildBasicCondition
             // checks for null before using it.
@@ -157,7 +158,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
         /// <summary>
         /// OutputFormat of the <see cref="PublicationOutput"/>.
         /// </summary>
-        protected OutputFormat OutputFormat { get; }
+        protected Components.OutputFormat OutputFormat { get; }
         #endregion
 
         /// <summary>
@@ -176,12 +177,9 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
                     return PublicationLogical.FieldValues;
                 case IshLevel.Version:
                     return PublicationVersion.FieldValues;
-                case IshLevel.Output:
+                case IshLevel.Language:
                     return PublicationOutput.FieldValues;
                 case IshLevel.None:
-                case IshLevel.BaseLine:
-                case IshLevel.Unknown:
-                case IshLevel.EDT:
                     // The message reports the context's IshLevel rather than the requested level,
                     // unlike the default branch.
                     throw new NotSupportedException(string.Format("Level '{0}' is not supported.", IshLevel));
@@ -197,7 +195,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
         protected override Dictionary<string, List<string>> BuildBasicCondition()
         {
             Dictionary<string, List<string>> conditions = base.BuildBasicCondition();
-            if (IshLevel == IshLevel.Output)
+            if (IshLevel == IshLevel.Language)
             {
                 // Always add OutputFormat condition when available
                 if (OutputFormat != null)
@@ -261,7 +259,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // instance. Each constructor calls it exactly once, as its last step.
             SystemFieldsReadOnly.Add(IshLevel.Logical, systemFieldsLogical);
             SystemFieldsReadOnly.Add(IshLevel.Version, systemFieldsVersion);
-            SystemFieldsReadOnly.Add(IshLevel.Output, systemFieldsOutput);
+            SystemFieldsReadOnly.Add(IshLevel.Language, systemFieldsOutput);
             
             // SystemFields that entirely forbid reading by not returning these fields:
             var systemFieldsNoAccessCommon = new List<string>();
@@ -282,7 +280,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // pairing in mind.
             SystemFieldsNoAccess.Add(IshLevel.Logical, systemFieldsNoAccessCommon);
             SystemFieldsNoAccess.Add(IshLevel.Version, systemFieldsNoAccessLogical);
-            SystemFieldsNoAccess.Add(IshLevel.Output, systemFieldsNoAccessOutput);
+            SystemFieldsNoAccess.Add(IshLevel.Language, systemFieldsNoAccessOutput);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
                 IshLogicalRef = noneCard.CardId;
                 HashId = noneCard.CardId;
             }
-            UserGroup = noneCard.UserGroup.ToStringList(IshValueType.Element, true);
+            UserGroup = noneCard.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
         }
 
         /// <inheritdoc />
@@ -49,7 +49,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
         {
             // Only Deleted or Modified count as changed. Every other status, including new,
             // reports no change.
-            return _card.LevelCardStatus == LevelCardStatus.Deleted || _card.LevelCardStatus == LevelCardStatus.Modified;
+            return _card.LevelCardStatus == LevelCardStatus.Deleted || _card.LevelCardStatus == LevelCardStatus.Update;
         }
         /// <inheritdoc cref="PluginEngineMetadataContext.IsLevelAvailable" />
         protected override bool IsLevelAvailable(IshLevel level)
@@ -85,7 +85,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             {
                 conditions.Add(nameof(CurrentAction), new List<string> { CurrentAction.ToString() });
             }
-            // ISHType is always added, even when the type is Invalid, unlike
+            // ISHType is always added, even when the type is ISHNone, unlike
             // BaseManagedObjectContext.BuildBasicCondition.
             conditions.Add("ISHType", new List<string> { IshType.ToString() });
             if (UserGroup != null)

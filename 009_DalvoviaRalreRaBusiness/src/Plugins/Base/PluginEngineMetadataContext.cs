@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Plugins.Host;
 using Dalvovia.RalreRa.Plugins.SDK;
-using Dalvovia.Utilities.Diagnostics;
 using System.Linq;
 using NLog;
 using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
@@ -142,7 +141,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // check forbidden fields
             if (SystemFieldsNoAccess[level].Exists(x => x.Equals(name, StringComparison.OrdinalIgnoreCase)))
             {
-                throw new ActionProtectedFieldException(name, "Write");
+                throw new ActionProtectedFieldException(name, "Write", "");
             }
 
             // check if field exists
@@ -164,27 +163,27 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             switch (fieldValue)
             {
                 case NumberFieldValue _:
-                    return FieldType.NUMBER;
+                    return FieldType.Number;
 
                 case DateFieldValue _:
-                    return FieldType.DATETIME;
+                    return FieldType.DateTime;
 
                 case StringFieldValue _:
                 case LongStringFieldValue _:
                 case LOVFieldValue _:
                 case CardFieldValue _:
-                    return FieldType.STRING;
+                    return FieldType.String;
 
                 case MultiNumberFieldValue _:
-                    return FieldType.MULTINUMBER;
+                    return FieldType.MultiNumber;
 
                 case MultiDateFieldValue _:
-                    return FieldType.MULTIDATETIME;
+                    return FieldType.MultiDateTime;
 
                 case MultiStringFieldValue _:
                 case MultiLOVFieldValue _:
                 case MultiCardFieldValue _:
-                    return FieldType.MULTISTRING;
+                    return FieldType.MultiString;
 
                 default:
                     // Any FieldValue subtype not listed above ends here, including long-string
@@ -225,7 +224,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
         /// <returns>The value of the field.</returns>
         public string GetStringFieldValue(string name, IshLevel level)
         {
-            return GetStringFieldValue(name, level, IshValueType.Value);
+            return GetStringFieldValue(name, level, IshValueType.value);
         }
 
         /// <summary>
@@ -259,7 +258,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // This casts the plugin enum straight to the configuration enum, so it relies on both
             // having the same numeric values. The overloads that take a value type use
             // PluginTypesConverter instead.
-            return GetFieldValueByLevel(name, level).ToString((Configuration.IshValueType)IshValueType.Display);
+            return GetFieldValueByLevel(name, level).ToString((Configuration.IshValueType)IshValueType.value);
         }
 
         /// <summary>
@@ -283,7 +282,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
         public string GetOriginalFieldValueAsString(string name, IshLevel level)
         {
             // original: true reads the value as it was before any pending change in this context.
-            return GetFieldValueByLevel(name, level).ToString((Configuration.IshValueType)IshValueType.Display, original: true);
+            return GetFieldValueByLevel(name, level).ToString((Configuration.IshValueType)IshValueType.value, original: true);
         }
 
         /// <summary>
@@ -344,7 +343,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
         /// <returns>The value of the field.</returns>
         public List<string> GetMultiStringFieldValue(string name, IshLevel level)
         {
-            return GetMultiStringFieldValue(name, level, IshValueType.Value);
+            return GetMultiStringFieldValue(name, level, IshValueType.value);
         }
 
         /// <summary>
@@ -363,7 +362,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             {
                 throw new RalreRaInvalidOperationException($"Field '{name}' is not a multi-string field.");
             }
-            return value.ToStringList(PluginTypesConverter.ConvertIshValueType(valueType));
+            return value.ToStringList(PluginTypesConverter.ConvertIshValueType(valueType), false);
         }
 
         /// <summary>
@@ -406,7 +405,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
         /// <returns>The value of the field.</returns>
         public string GetOriginalStringFieldValue(string name, IshLevel level)
         {
-            return GetOriginalStringFieldValue(name, level, IshValueType.Value);
+            return GetOriginalStringFieldValue(name, level, IshValueType.value);
         }
 
         /// <summary>
@@ -464,7 +463,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
         /// <returns>The value of the field.</returns>
         public List<string> GetOriginalMultiStringFieldValue(string name, IshLevel level)
         {
-            return GetOriginalMultiStringFieldValue(name, level, IshValueType.Value);
+            return GetOriginalMultiStringFieldValue(name, level, IshValueType.value);
         }
 
         /// <summary>
@@ -481,7 +480,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             {
                 throw new RalreRaInvalidOperationException($"Field '{name}' is not a multi-string field.");
             }
-            return value.ToStringList(PluginTypesConverter.ConvertIshValueType(valueType), original: true);
+            return value.ToStringList(PluginTypesConverter.ConvertIshValueType(valueType), false, original: true);
         }
 
         /// <summary>
@@ -524,15 +523,15 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // level, all before anything is written.
             FieldValue fl = GetFieldValueByLevel(name, level); // use a placeholder to grab the necessary information regarding the field
             // The declared field type, not the runtime type of the stored value, decides whether
-            // the display flag is passed to the factory.
+            // the element flag is passed to the factory.
             switch (fl.FieldDefinition.Type)
             {
-                case Configuration.FieldType.STRING:
-                case Configuration.FieldType.LIST_OF_VALUE:
-                case Configuration.FieldType.CARD_REFERENCE:
+                case Configuration.FieldType.Text:
+                case Configuration.FieldType.LOV:
+                case Configuration.FieldType.CardReference:
                     // Text-like fields written through this overload are always treated as the
-                    // non-display (value) representation.
-                    fieldValue = _fieldValueFactory.CreateFieldValue(name, value, display: false);
+                    // value representation, never as an element.
+                    fieldValue = _fieldValueFactory.CreateFieldValue(name, value, isElement: false);
                     break;
                 default:
                     // All other field types get the factory's default handling, and their text is
@@ -556,13 +555,13 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             FieldValue fl = GetFieldValueByLevel(name, level); // use a placeholder to grab the necessary information regarding the field
             switch (fl.FieldDefinition.Type)
             {
-                case Configuration.FieldType.STRING:
-                case Configuration.FieldType.LIST_OF_VALUE:
-                case Configuration.FieldType.CARD_REFERENCE:
-                    // The display flag is true only for IshValueType.Display. Any other value
+                case Configuration.FieldType.Text:
+                case Configuration.FieldType.LOV:
+                case Configuration.FieldType.CardReference:
+                    // The element flag is true only for IshValueType.element. Any other value
                     // type, and any field type outside these three, is written as a value
                     // representation.
-                    fieldValue = _fieldValueFactory.CreateFieldValue(name, value, valueType == IshValueType.Display);
+                    fieldValue = _fieldValueFactory.CreateFieldValue(name, value, valueType == IshValueType.element);
                     break;
                 default:
                     fieldValue = _fieldValueFactory.CreateFieldValue(name, value);
@@ -622,10 +621,10 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             FieldValue fl = GetFieldValueByLevel(name, level); // use a placeholder to grab the necessary information regarding the field
             switch (fl.FieldDefinition.Type)
             {
-                case Configuration.FieldType.STRING:
-                case Configuration.FieldType.LIST_OF_VALUE:
-                case Configuration.FieldType.CARD_REFERENCE:
-                    fieldValue = _fieldValueFactory.CreateFieldValue(name, value, display: false);
+                case Configuration.FieldType.Text:
+                case Configuration.FieldType.LOV:
+                case Configuration.FieldType.CardReference:
+                    fieldValue = _fieldValueFactory.CreateFieldValue(name, value, isElement: false);
                     break;
                 default:
                     fieldValue = _fieldValueFactory.CreateFieldValue(name, value);
@@ -651,12 +650,12 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             FieldValue fl = GetFieldValueByLevel(name, level); // use a placeholder to grab the necessary information regarding the field
             switch (fl.FieldDefinition.Type)
             {
-                case Configuration.FieldType.STRING:
-                case Configuration.FieldType.LIST_OF_VALUE:
-                case Configuration.FieldType.CARD_REFERENCE:
-                    // As in the single-string overload, only Display sets the display flag, and
+                case Configuration.FieldType.Text:
+                case Configuration.FieldType.LOV:
+                case Configuration.FieldType.CardReference:
+                    // As in the single-string overload, only element sets the element flag, and
                     // only for these three field types.
-                    fieldValue = _fieldValueFactory.CreateFieldValue(name, value, valueType == IshValueType.Display);
+                    fieldValue = _fieldValueFactory.CreateFieldValue(name, value, valueType == IshValueType.element);
                     break;
                 default:
                     fieldValue = _fieldValueFactory.CreateFieldValue(name, value);
@@ -693,7 +692,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // ignores case, so "FTITLE" and "ftitle" are both blocked when either is listed.
             if (SystemFieldsNoAccess.TryGetValue(level, out List<string> list) && list.Exists(x => x.Equals(name, StringComparison.OrdinalIgnoreCase)))
             {
-                throw new ActionProtectedFieldException(name, nameof(GetFieldValueByLevel));
+                throw new ActionProtectedFieldException(name, nameof(GetFieldValueByLevel), "");
             }
 
             // An unknown name throws instead of returning null, so callers of this method never
@@ -718,12 +717,12 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // exception with the action "Write".
             if (SystemFieldsNoAccess[level].Exists(x => x.Equals(fieldName, StringComparison.OrdinalIgnoreCase)))
             {
-                throw new ActionProtectedFieldException(fieldName, "Write");
+                throw new ActionProtectedFieldException(fieldName, "Write", "");
             }
 
             if (SystemFieldsReadOnly[level].Exists(x => x.Equals(fieldName, StringComparison.OrdinalIgnoreCase)))
             {
-                throw new ActionProtectedFieldException(fieldName, "Write");
+                throw new ActionProtectedFieldException(fieldName, "Write", "");
             }
         }
 

@@ -25,6 +25,13 @@ using Dalvovia.RalreRa.Business.Validation.Actions.Rules.EventMonitor;
 
 namespace Dalvovia.RalreRa.Business.Validation.Actions
 {
+    using Folder = Dalvovia.RalreRa.Components.FolderObjects.Folder;
+    using User = Dalvovia.RalreRa.Components.User;
+    using UserGroup = Dalvovia.RalreRa.Components.UserGroup;
+    using UserRole = Dalvovia.RalreRa.Components.UserRole;
+    using Project = Dalvovia.RalreRa.Components.ProjectObjects.Project;
+    using PublicationOutput = Dalvovia.RalreRa.Components.PublicationObjects.PublicationOutput;
+    using OutputFormat = Dalvovia.RalreRa.Components.OutputFormat;
     /// <summary>
     /// Filters the possible actions according to the passed resource.
     /// </summary>

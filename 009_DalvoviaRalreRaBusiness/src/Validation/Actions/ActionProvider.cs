@@ -14,6 +14,13 @@ using Dalvovia.Utilities.Common;
 
 namespace Dalvovia.RalreRa.Business.Validation.Actions
 {
+    using Folder = Dalvovia.RalreRa.Components.FolderObjects.Folder;
+    using User = Dalvovia.RalreRa.Components.User;
+    using UserGroup = Dalvovia.RalreRa.Components.UserGroup;
+    using UserRole = Dalvovia.RalreRa.Components.UserRole;
+    using Project = Dalvovia.RalreRa.Components.ProjectObjects.Project;
+    using PublicationOutput = Dalvovia.RalreRa.Components.PublicationObjects.PublicationOutput;
+    using OutputFormat = Dalvovia.RalreRa.Components.OutputFormat;
     /// <summary>
     /// ActionProvider provides a list of IshActions grouped by object level.
     /// </summary>
@@ -306,17 +313,14 @@ namespace Dalvovia.RalreRa.Business.Validation.Actions
             // therefore be added to one of these case groups.
             switch (folder.ContentType)
             {
-                case FolderContentType.ISHBaseline:
-                case FolderContentType.ISHIllustration:
-                case FolderContentType.ISHLibrary:
-                case FolderContentType.ISHMasterDoc:
-                case FolderContentType.ISHModule:
-                case FolderContentType.ISHTemplate:
+                case FolderContentType.Illustrations:
+                case FolderContentType.Libraries:
+                case FolderContentType.MasterDocuments:
+                case FolderContentType.Modules:
+                case FolderContentType.Templates:
                     baseActions.Add(new IshAction("CreateObject"));
                     break;
-                case FolderContentType.ISHNone:
-                case FolderContentType.ISHProjectForWorkingFolder:
-                case FolderContentType.ISHProjectForSubmittedFolder:
+                case FolderContentType.None:
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(folder), folder.ContentType, FormattableString.Invariant($"Unknown {nameof(FolderContentType)} '{folder.ContentType}' was requested."));
@@ -398,7 +402,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Actions
             {
                 // Search folders only hold shortcuts, so only removal is offered there instead of
                 // move or add.
-                if (ishParentFolder.FolderType == IshFolderType.ISHSearch)
+                if (ishParentFolder.FolderType == IshFolderType.ISHQuery)
                 {
                     list.Add(new IshAction("RemoveShortcut"));
                 }

@@ -1,10 +1,7 @@
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.Extensions;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
-using Dalvovia.RalreRa.Core.Languages;
-using Dalvovia.RalreRa.Core.Versions;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging;
 using System;

@@ -3,8 +3,6 @@ using Dalvovia.RalreRa.Components.ComponentObjects.Base;
 using Dalvovia.RalreRa.Components.ProjectObjects;
 using Dalvovia.RalreRa.Components.PublicationObjects;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.RalreRa.Core.Exceptions;
-using Dalvovia.RalreRa.Utilities;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging;
 using System;

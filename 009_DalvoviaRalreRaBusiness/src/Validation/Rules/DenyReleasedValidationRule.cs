@@ -1,13 +1,11 @@
 using Dalvovia.RalreRa.Components;
 using Dalvovia.RalreRa.Components.ComponentObjects;
 using Dalvovia.RalreRa.Components.ComponentObjects.Base;
-using Dalvovia.RalreRa.Components.Extensions;
 using Dalvovia.RalreRa.Components.ProjectObjects;
 using Dalvovia.RalreRa.Components.PublicationObjects;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
-using Dalvovia.RalreRa.Utilities;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging;
 using System;
@@ -16,6 +14,8 @@ using Dalvovia.RalreRa.Business.Validation.Rules.Base;
 
 namespace Dalvovia.RalreRa.Business.Validation.Rules
 {
+    using Project = Dalvovia.RalreRa.Components.ProjectObjects.Project;
+    using User = Dalvovia.RalreRa.Components.User;
     /// <summary>
     /// Deny validation rule that validates resources that are released.
     /// </summary>
@@ -72,7 +72,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
                 createValidationException = () => new ObjectIsReleasedException(componentObject.ObjectName);
                 // A component is denied only when its current status is of the released type,
                 // which AddStatusDefinition can assign to new statuses.
-                return new StatusTypeObject(componentObject).CurrentStatusType != StatusType.ReleasedStatus;
+                return new StatusTypeObject(componentObject).CurrentStatusType != StatusType.Released;
             }
             
             if (resource is PublicationObject publicationObject)

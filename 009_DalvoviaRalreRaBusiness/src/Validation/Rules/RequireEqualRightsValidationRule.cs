@@ -7,6 +7,7 @@ using System;
 
 namespace Dalvovia.RalreRa.Business.Validation.Rules
 {
+    using Folder = Dalvovia.RalreRa.Components.FolderObjects.Folder;
     /// <summary>
     /// Pairs the source and target folders of a move; both are required, so the rule never sees a
     /// null folder.

@@ -10,6 +10,7 @@ using Dalvovia.Utilities.Common.Exceptions;
 
 namespace Dalvovia.RalreRa.Business.Validation.Rules
 {
+    using Annotation = Dalvovia.RalreRa.Components.AnnotationObjects.Annotation;
     public sealed class RequireInitialStatusValidationRule : PrivilegeValidationRule
     {
         /// <summary>
@@ -85,7 +86,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
                 return new InvalidStatusTransitionException(objectName);
             };
 
-            return WorkflowEngine.GetPossibleTargetStatuses(type, _userRoles).Values.Count > 0;
+            return WorkflowEngine.GetPossibleTargetStatuses(type, _userRoles, ActivityFilter.None).Values.Count > 0;
         }
 
     }

@@ -9,6 +9,7 @@ using System;
 
 namespace Dalvovia.RalreRa.Business.Validation.Rules
 {
+    using TranslationJob = Dalvovia.RalreRa.Components.TranslationJobObjects.TranslationJob;
     /// <summary>
     /// Passes only when the translation job's current status maps to StatusType.Released in the
     /// translation job workflow.

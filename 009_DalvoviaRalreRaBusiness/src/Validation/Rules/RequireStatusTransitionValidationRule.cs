@@ -12,6 +12,7 @@ using System;
 
 namespace Dalvovia.RalreRa.Business.Validation.Rules
 {
+    using Annotation = Dalvovia.RalreRa.Components.AnnotationObjects.Annotation;
     /// <summary>
     /// Passes when the user's roles allow at least one status change from the object's current
     /// status.
@@ -56,7 +57,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
                         throw new ArgumentException("Invalid target status type for object of type ComponentObject. The WorkflowEngine must be initialized with target status type ContentObject.");
                     }
                     objectName = docLan.ObjectName;
-                    statuses = this.WorkflowEngine.GetPossibleTargetStatuses(docLan, userRoles);
+                    statuses = this.WorkflowEngine.GetPossibleTargetStatuses(docLan, userRoles, ActivityFilter.None);
                     // The current status type is filled only for language-level components, so the
                     // released-specific error below can arise only for them.
                     currentStatusType = new Business.Helpers.DocumentObject.StatusTypeObject(docLan).CurrentStatusType;
@@ -72,7 +73,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
                         throw new ArgumentException("Invalid target status type for object of type AnnotationObject. The WorkflowEngine must be initialized with target status type Annotation.");
                     }
                     objectName = annotation.ObjectName;
-                    statuses = this.WorkflowEngine.GetPossibleTargetStatuses(annotation, userRoles);
+                    statuses = this.WorkflowEngine.GetPossibleTargetStatuses(annotation, userRoles, ActivityFilter.None);
                     currentStatus = annotation.Status.ToString();
                     break;
                 // These objects have no status, so the rule always fails with a plain
@@ -97,7 +98,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
                         throw new ArgumentException("Invalid target status type for object of type PublicationOutputObject. The WorkflowEngine must be initialized with target status type Publication.");
                     }
                     objectName = publicationOutputObject.ObjectName;
-                    statuses = this.WorkflowEngine.GetPossibleTargetStatuses(publicationOutputObject, userRoles);
+                    statuses = this.WorkflowEngine.GetPossibleTargetStatuses(publicationOutputObject, userRoles, ActivityFilter.None);
                     currentStatus = publicationOutputObject.PublicationOutput.Status.ToString();
                     break;
                 default:

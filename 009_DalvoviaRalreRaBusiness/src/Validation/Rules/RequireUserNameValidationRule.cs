@@ -11,6 +11,7 @@ using ProjectAssigneeObject = Dalvovia.RalreRa.Components.ProjectObjects.Project
 
 namespace Dalvovia.RalreRa.Business.Validation.Rules
 {
+    using Annotation = Dalvovia.RalreRa.Components.AnnotationObjects.Annotation;
     /// <summary>
     /// Passes when the current user matches the user tied to the resource (publisher,
     /// checked-out-by, creator or assignee), ignoring case.

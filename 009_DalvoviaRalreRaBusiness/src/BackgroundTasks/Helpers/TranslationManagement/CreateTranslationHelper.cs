@@ -32,6 +32,7 @@ using Dalvovia.Utilities.Logging.Tokens;
 
 namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagement
 {
+    using EDT = Dalvovia.RalreRa.Components.EDT;
     /// <summary>
     /// Creates the missing translations for the language objects of a single logical object. One
     /// instance handles one request: the constructor records the input, and Execute does the work.
@@ -461,7 +462,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                 fieldValueResolution = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Lng, resolution, FilterFieldValueOperator.Equal);
             }
 
-            service.Filter(out ObjectFilterResultSet resultSet, new UniqueStringList(logicalId), cardTypes, fieldValueVersion, fieldValueBranchNumber, fieldValueLanguage, fieldValueResolution);
+            service.Filter(out ObjectFilterResultSet resultSet, new UniqueStringList(logicalId), cardTypes, fieldValueVersion, fieldValueBranchNumber, fieldValueLanguage, fieldValueResolution, null, null);
             if (resultSet.Count == 0)
             {
                 return false;
@@ -490,7 +491,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                     // in "=" whatever the resolution.
                     LogCreateNewTranslation(targetLanguageObject.LogicalId, targetLanguageObject.VersionNumber, targetLanguageObject.SourceLanguage.ToString()!, "", targetLanguageObject.TargetLanguage.ToString()!);
                     DocumentObject documentObject = new DocumentObject();
-                    documentObject.CreateTranslation(new IshType("ISHType", targetLanguageObject.IshType), targetLanguageObject.LogicalId, ref ishVersion, targetLanguageObject.IshTargetLanguage, targetLanguageObject.IshResolution, metadataFields, targetLanguageObject.EDT, metadataFile);
+                    documentObject.CreateTranslation(new IshType("ISHType", targetLanguageObject.IshType, false), targetLanguageObject.LogicalId, ref ishVersion, targetLanguageObject.IshTargetLanguage, targetLanguageObject.IshResolution, metadataFields, targetLanguageObject.EDT, metadataFile);
                 }
             }
             catch (Exception exception)
@@ -678,7 +679,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                 Settings settings = new Settings();
                 // A missing Initial entry leaves _initialStatus null, which Execute turns into an
                 // Error.
-                if (!settings.GetTranslationStatuses(new IshType("ISHType", _logicalObject!.IshType)).TryGetValue(TranslationStatusType.Initial, out IshLovValue? ishLovValue))
+                if (!settings.GetTranslationStatuses(new IshType("ISHType", _logicalObject!.IshType, false)).TryGetValue(TranslationStatusType.Initial, out IshLovValue? ishLovValue))
                 {
                     return;
                 }

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 
 namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagement
 {
+    using EDT = Dalvovia.RalreRa.Components.EDT;
     /// <summary>
     /// Describes one target-language translation of a source document, reading type, logical id,
     /// version, language, resolution and user group from the source object and caching the values

@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules.Base {
         /// A new log service is created each time the property is read, so each rule built without
         /// one gets its own instance.
         /// </summary>
-        private static ILogService DefaultLogService => LogService.Create(null);
+        private static ILogService DefaultLogService => Dalvovia.Utilities.Logging.LogService.Create(null);
 
         protected string RuleName { get; }
 

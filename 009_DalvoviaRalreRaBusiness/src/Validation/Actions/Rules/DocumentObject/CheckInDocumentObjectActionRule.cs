@@ -16,7 +16,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Actions.Rules.DocumentObject
                  {
                      new DenyReadOnlyValidationRule(),
                      new RequireCheckedOutValidationRule(),
-                     new RequireUserNameValidationRule(),
+                     new RequireUserNameValidationRule(string.Empty),
                      new RequireStatusTransitionValidationRule("VPRIVILEGESYSTEMADMINISTRATOR", "VPRIVILEGESYSTEMADMINISTRATOR")
                  })
         {
@@ -32,7 +32,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Actions.Rules.DocumentObject
                                                                                       {
                                                                                           new DenyReadOnlyValidationRule(),
                                                                                           new RequireCheckedOutValidationRule(),
-                                                                                          new RequireUserNameValidationRule(),
+                                                                                          new RequireUserNameValidationRule(string.Empty),
                                                                                           new RequireStatusTransitionValidationRule(workflowEngine, "VPRIVILEGESYSTEMADMINISTRATOR", "VPRIVILEGESYSTEMADMINISTRATOR")
                                                                                       })
         {

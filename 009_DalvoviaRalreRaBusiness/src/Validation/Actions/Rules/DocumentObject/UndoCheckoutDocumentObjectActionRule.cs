@@ -17,7 +17,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Actions.Rules.DocumentObject
                  {
                      new DenyReadOnlyValidationRule(),
                      new RequireCheckedOutValidationRule(),
-                     new RequireUserNameValidationRule("VPRIVILEGEUNDOCHECKOUTCONTENT", "VPRIVILEGESYSTEMADMINISTRATOR"),
+                     new RequireUserNameValidationRule(string.Empty, "VPRIVILEGEUNDOCHECKOUTCONTENT", "VPRIVILEGESYSTEMADMINISTRATOR"),
                      new RequireStatusTransitionValidationRule("VPRIVILEGESYSTEMADMINISTRATOR", "VPRIVILEGESYSTEMADMINISTRATOR")
                  })
         {
@@ -33,7 +33,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Actions.Rules.DocumentObject
                                                                                            {
                                                                                                new DenyReadOnlyValidationRule(),
                                                                                                new RequireCheckedOutValidationRule(),
-                                                                                               new RequireUserNameValidationRule("VPRIVILEGEUNDOCHECKOUTCONTENT", "VPRIVILEGESYSTEMADMINISTRATOR"),
+                                                                                               new RequireUserNameValidationRule(string.Empty, "VPRIVILEGEUNDOCHECKOUTCONTENT", "VPRIVILEGESYSTEMADMINISTRATOR"),
                                                                                                new RequireStatusTransitionValidationRule(workflowEngine, "VPRIVILEGESYSTEMADMINISTRATOR", "VPRIVILEGESYSTEMADMINISTRATOR")
                                                                                            })
         {

@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Security.Claims;
+using Dalvovia.RalreRa.Business.Interfaces;
+using Dalvovia.RalreRa.Business.Validation;
+using Dalvovia.RalreRa.Business.Validation.Actions;
+using Dalvovia.RalreRa.Business.Validation.Actions.Rules;
+using Dalvovia.RalreRa.Business.Validation.Rules;
+using Dalvovia.RalreRa.BorderControl.Validation;
+using Dalvovia.RalreRa.Core;
+using Xunit;
+using FolderRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.Folder;
+using OutputFormatRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.OutputFormat;
+using ProjectRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.Project;
+using PublicationRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.Publication;
+using UserGroupRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.UserGroup;
+using UserRoleRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.UserRole;
+using UserRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.User;
+
+namespace Dalvovia.Tests.Business
+{
+    internal sealed class SwitchableFeatureToggles : IFeatureToggleHelper
+    {
+        public bool DraftSpace { get; set; }
+        public bool ReviewSpace { get; set; }
+
+        public bool IsDraftSpaceEnabled() => DraftSpace;
+        public bool IsSmartTaggingEnabled() => false;
+        public bool IsReviewSpaceEnabled() => ReviewSpace;
+        public bool IsDraftSpaceDocumentHistoryEnabled() => false;
+        public bool IsReviewSpaceDocumentHistoryEnabled() => false;
+        public bool IsDraftCompanionEnabled() => false;
+    }
+
+    internal sealed class InMemoryRepositoryContext : IRepositoryContext
+    {
+        public InMemoryRepositoryContext(IUserContext userContext)
+        {
+            UserContext = userContext;
+            User = ValidationTestSupport.User(userContext.UserName);
+        }
+
+        public string Id => "test";
+        public ClaimsPrincipal User { get; }
+        public RepositoryCache Cache => null;
+        public BlockTimeStamp BlockTimeStamp { get; set; }
+        public IUserContext UserContext { get; }
+        public IRepositoryFormatSettings FormatSettings { get; set; }
+        public void Dispose() { }
+    }
+
+    /// <summary>
+    /// The action rules that guard the operations offered on objects and folders, grouped by what
+    /// they check. Each group: a passing case and a failing case.
+    /// </summary>
+    public class ActionRuleTests
+    {
+        public static IEnumerable<object[]> UserManagementRules()
+        {
+            yield return new object[] { (Func<IValidationRule>)(() => new UserRules.CreateUserActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new UserGroupRules.CreateUserGroupActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new UserGroupRules.UpdateUserGroupActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new UserGroupRules.DeleteUserGroupActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new UserRoleRules.CreateUserRoleActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new UserRoleRules.UpdateUserRoleActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new UserRoleRules.DeleteUserRoleActionRule()) };
+        }
+
+        public static IEnumerable<object[]> OutputFormatRulesList()
+        {
+            yield return new object[] { (Func<IValidationRule>)(() => new OutputFormatRules.CreateOutputFormatActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new OutputFormatRules.UpdateOutputFormatActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new OutputFormatRules.DeleteOutputFormatActionRule()) };
+        }
+
+        public static IEnumerable<object[]> ReadOnlyGuardedRules()
+        {
+            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.CreateFolderActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.UpdateFolderActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.DeleteFolderActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.MoveFolderActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.CreateObjectActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.MoveObjectActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.AddShortcutActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.RemoveShortcutActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new PublicationRules.PublishActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new PublicationRules.CancelPublishActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new PublicationRules.ReleasePublicationActionRule()) };
+            yield return new object[] { (Func<IValidationRule>)(() => new PublicationRules.DeletePartialPublicationActionRule()) };
+        }
+
+        [Theory]
+        [MemberData(nameof(UserManagementRules))]
+        public void UserManagement_PassWithUserManagementOrAdministrator_FailWithout(Func<IValidationRule> create)
+        {
+            Assert.True(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEUSERMANAGEMENT"))));
+            Assert.True(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGESYSTEMADMINISTRATOR"))));
+            Assert.False(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEOUTPUTFORMATSMANAGEMENT"))));
+        }
+
+        [Theory]
+        [MemberData(nameof(OutputFormatRulesList))]
+        public void OutputFormats_PassWithOutputFormatManagement_FailWithout(Func<IValidationRule> create)
+        {
+            Assert.True(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEOUTPUTFORMATSMANAGEMENT"))));
+            Assert.False(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEUSERMANAGEMENT"))));
+        }
+
+        [Fact]
+        public void CreateProject_PassWithProjectManagement_FailWithout()
+        {
+            Assert.True(new ProjectRules.CreateProjectActionRule().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEPROJECTMANAGEMENT"))));
+            Assert.False(new ProjectRules.CreateProjectActionRule().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"))));
+        }
+
+        [Fact]
+        public void DeleteProject_NeedsPrivilegeAndAWritableProject()
+        {
+            var manager = new RuleTestUserContext("anna", "VPRIVILEGEPROJECTMANAGEMENT");
+
+            Assert.True(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), manager)));
+            Assert.False(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: true), manager)));
+            Assert.False(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), new RuleTestUserContext("bert"))));
+        }
+
+        [Theory]
+        [MemberData(nameof(ReadOnlyGuardedRules))]
+        public void ReadOnlyGuarded_PassOnWritable_FailOnReadOnly(Func<IValidationRule> create)
+        {
+            var userContext = new RuleTestUserContext("anna");
+
+            Assert.True(create().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), userContext)));
+            Assert.False(create().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: true), userContext)));
+        }
+
+        [Fact]
+        public void ValidAndInvalidActionRules_AreFixed()
+        {
+            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"));
+
+            Assert.True(new ValidActionRule().Validate(context));
+            Assert.True(new ValidActionRule().IsValid);
+            Assert.False(new InvalidActionRule().Validate(context));
+            Assert.False(new InvalidActionRule().IsValid);
+        }
+
+        [Fact]
+        public void OpenPublicationManager_HasNoRules_AndPasses()
+        {
+            var rule = new PublicationRules.OpenPublicationManagerActionRule();
+
+            Assert.Empty(rule.Rules);
+            Assert.True(rule.Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"))));
+        }
+
+        [Fact]
+        public void DraftAndReviewSpace_FollowTheirFeatureToggles()
+        {
+            var toggles = new SwitchableFeatureToggles();
+            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"));
+
+            Assert.False(new ProjectRules.OpenDraftSpaceActionRule(toggles).Validate(context));
+            Assert.False(new PublicationRules.OpenReviewSpaceActionRule(toggles).Validate(context));
+
+            toggles.DraftSpace = true;
+            toggles.ReviewSpace = true;
+
+            Assert.True(new ProjectRules.OpenDraftSpaceActionRule(toggles).Validate(context));
+            Assert.True(new PublicationRules.OpenReviewSpaceActionRule(toggles).Validate(context));
+            Assert.True(new ProjectRules.OpenReviewSpaceActionRule(toggles).IsValid);
+        }
+    }
+
+    public class ActionFilterTests
+    {
+        private static ActionFilter Filter(IUserContext userContext)
+        {
+            return new ActionFilter(new ValidationContextFactory(), new InMemoryRepositoryContext(userContext), new SwitchableFeatureToggles());
+        }
+
+        [Fact]
+        public void UnknownResource_GetsTheFailClosedRule_AndEveryActionIsFilteredOut()
+        {
+            var filter = Filter(new RuleTestUserContext("anna", "VPRIVILEGESYSTEMADMINISTRATOR"));
+            var actions = new List<IshAction> { new IshAction("Update"), new IshAction("Delete") };
+
+            Assert.IsType<InvalidActionRule>(filter.GetRule("Update", "not an object"));
+            Assert.Empty(filter.FilterActions(actions, "not an object"));
+        }
+
+        [Fact]
+        public void NullArguments_Throw()
+        {
+            var filter = Filter(new RuleTestUserContext("anna"));
+
+            Assert.Throws<ArgumentNullException>(() => filter.FilterActions(null, new object()));
+            Assert.Throws<ArgumentNullException>(() => filter.FilterActions(new List<IshAction>(), null));
+        }
+
+        [Fact]
+        public void NoActions_GiveAnEmptyList()
+        {
+            Assert.Empty(Filter(new RuleTestUserContext("anna")).FilterActions(new List<IshAction>(), new object()));
+        }
+    }
+}

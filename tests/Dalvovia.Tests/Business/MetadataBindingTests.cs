@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dalvovia.RalreRa.BorderControl.Fields;
+using Dalvovia.RalreRa.Business.MetadataBindingObjects;
+using Dalvovia.RalreRa.Business.MetadataBindingObjects.Helpers;
+using Dalvovia.RalreRa.Configuration;
+using Dalvovia.RalreRa.Core.FieldValueObjects;
+using Dalvovia.RalreRa.Plugins.SDK;
+using Dalvovia.RalreRa.Plugins.SDK.Extensions.MetadataBinding;
+using Dalvovia.Utilities.Common.Exceptions;
+using Xunit;
+using RalreRaInvalidOperationException = Dalvovia.Utilities.Common.Exceptions.RalreRaInvalidOperationException;
+using ConfigurationFieldType = Dalvovia.RalreRa.Configuration.FieldType;
+using ConfigurationIshValueType = Dalvovia.RalreRa.Configuration.IshValueType;
+
+namespace Dalvovia.Tests.Business
+{
+    /// <summary>
+    /// Metadata binding: which requested fields get their stored tag ids resolved to labels, and the
+    /// contexts handed to the binding handlers. A handler and the extension configuration that names
+    /// it live in the database, so only the paths that need neither are covered here.
+    /// </summary>
+    public class FieldValueResolverTests
+    {
+        private static StringFieldValue TagField() => new StringFieldValue(new InMemoryFieldDefinition("FTAGS", ConfigurationFieldType.Text));
+
+        [Theory]
+        [InlineData(ConfigurationIshValueType.Element)]
+        [InlineData(ConfigurationIshValueType.Id)]
+        [InlineData(ConfigurationIshValueType.Label)]
+        public void ValueTypesThatAreNotResolved_GiveNoLabels(ConfigurationIshValueType valueType)
+        {
+            var resolver = new FieldValueResolver();
+
+            Assert.False(resolver.TryResolve(TagField(), valueType, out List<string> labels));
+            Assert.NotNull(labels);
+            Assert.Empty(labels);
+            Assert.False(resolver.TryResolve(TagField(), valueType, out string joined));
+            Assert.Null(joined);
+        }
+
+        [Fact]
+        public void AResolvedValueType_WithoutAHandlerForTheField_GivesNoLabels()
+        {
+            var resolver = new FieldValueResolver();
+
+            Assert.False(resolver.TryResolve(TagField(), ConfigurationIshValueType.Value, out List<string> labels));
+            Assert.Empty(labels);
+        }
+
+        [Fact]
+        public void LoadFields_WithNothingRequested_CallsNoHandler()
+        {
+            var resolver = new FieldValueResolver();
+
+            resolver.LoadFields(new IshFields(), new IshRequestedFields());
+
+            Assert.False(resolver.TryResolve(TagField(), ConfigurationIshValueType.Value, out List<string> labels));
+            Assert.Empty(labels);
+        }
+
+        [Fact]
+        public void ResolverIsTheBorderControlFieldValueResolver()
+        {
+            Assert.IsAssignableFrom<IFieldValueResolver>(new FieldValueResolver());
+        }
+    }
+
+    public class MetadataBindingHelperTests
+    {
+        [Fact]
+        public void NoBindings_GiveDefaultProperties()
+        {
+            var properties = MetadataBindingHelper.GetMetadataBindingProperties(null, new InMemoryFieldDefinition("FTAGS", ConfigurationFieldType.Text), true, ISHType.ISHModule);
+
+            Assert.False(properties.AllowOnSmartTagging);
+            Assert.Null(properties.SourceRef);
+        }
+    }
+
+    public class MetadataBindingContextTests
+    {
+        [Fact]
+        public void TargetField_CarriesNameLevelAndIds()
+        {
+            var field = new TargetField("FTAGS", IshLevel.Language, new[] { "t1", "t2" });
+
+            ITargetField target = field;
+            Assert.Equal("FTAGS", target.FieldName);
+            Assert.Equal(IshLevel.Language, target.FieldLevel);
+            Assert.Equal(new[] { "t1", "t2" }, target.Ids);
+        }
+
+        [Fact]
+        public void ResolveIdsContext_CarriesIdsAndLanguage()
+        {
+            var ids = new HashSet<string> { "t1", "t2" };
+
+            IResolveIdsContext context = ResolveIdsContext.Create(ids, "en");
+
+            Assert.Same(ids, context.Ids);
+            Assert.Equal("en", context.Language);
+        }
+
+        [Fact]
+        public void RetrieveTagsContext_ConvertsTheFieldLevelForTheHandler()
+        {
+            var filter = new FieldsFilter(new IshFields());
+
+            var context = RetrieveTagsContext.Create("FTAGS", ISHLevel.Language, "ab", filter, "en", 25);
+
+            Assert.Equal("FTAGS", context.TargetFieldName);
+            Assert.Equal(IshLevel.Language, context.TargetFieldLevel);
+            Assert.Equal("ab", context.InputFilter);
+            Assert.Same(filter, context.FieldsFilter);
+            Assert.Equal("en", context.Language);
+            Assert.Equal(25, context.MaxTagsToReturn);
+        }
+
+        [Fact]
+        public void RetrieveTagStructureContext_ConvertsTheFieldLevelForTheHandler()
+        {
+            var context = RetrieveTagStructureContext.Create("FTAGS", ISHLevel.Logical, null, "de");
+
+            Assert.Equal(IshLevel.Logical, context.TargetFieldLevel);
+            Assert.Equal("de", context.Language);
+        }
+
+        [Fact]
+        public void ValidateContext_WrapsTheFieldsInAFilter()
+        {
+            var context = ValidateContext.Create("FTAGS", ISHLevel.Version, new IshFields(), new[] { "t1" }, "en");
+
+            Assert.Equal(IshLevel.Version, context.TargetFieldLevel);
+            Assert.IsType<FieldsFilter>(context.FieldsFilter);
+            Assert.Equal(new[] { "t1" }, context.Ids);
+        }
+
+        [Fact]
+        public void ContextsForALevelTheSdkDoesNotKnow_Throw()
+        {
+            Assert.Throws<RalreRaInvalidOperationException>(() => RetrieveTagsContext.Create("FTAGS", ISHLevel.BackgroundTask, "", null, "en", 1));
+        }
+
+        [Fact]
+        public void FieldsFilter_OverNoFields_HasNothingToGive()
+        {
+            IFieldsFilter filter = new FieldsFilter(new IshFields());
+
+            Assert.False(filter.IsFieldAvailable("FTAGS", IshLevel.Logical));
+            Assert.Throws<RalreRaInvalidOperationException>(() => filter.GetStringFieldValue("FTAGS", IshLevel.Logical));
+            Assert.Throws<RalreRaInvalidOperationException>(() => filter.GetFieldType("FTAGS", IshLevel.Logical));
+        }
+
+        [Fact]
+        public void HandlerConfiguration_KeepsTheParameters_AndGivesTheHandlerALog()
+        {
+            var parameters = new Dictionary<string, string> { { "url", "http://localhost" } };
+
+            IHandlerConfiguration configuration = new HandlerConfiguration(parameters);
+
+            Assert.Same(parameters, configuration.Parameters);
+            Assert.NotNull(configuration.LogService);
+        }
+    }
+}

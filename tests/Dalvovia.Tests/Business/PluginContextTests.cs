@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using Dalvovia.RalreRa.Business.Plugins;
+using Dalvovia.RalreRa.Business.Plugins.Base;
+using Dalvovia.RalreRa.Configuration;
+using Dalvovia.RalreRa.Core.FieldValueObjects;
+using Dalvovia.RalreRa.Core.FieldValueObjects.Base;
+using Dalvovia.RalreRa.Plugins.Host;
+using Dalvovia.RalreRa.Plugins.SDK;
+using Dalvovia.Utilities.Common.Exceptions;
+using Dalvovia.Utilities.ConditionFilter;
+using Xunit;
+using RalreRaInvalidOperationException = Dalvovia.Utilities.Common.Exceptions.RalreRaInvalidOperationException;
+using ActionProtectedFieldException = Dalvovia.Utilities.Common.Exceptions.ActionProtectedFieldException;
+using ConfigurationFieldType = Dalvovia.RalreRa.Configuration.FieldType;
+using ConfigurationIshValueType = Dalvovia.RalreRa.Configuration.IshValueType;
+using SdkFieldType = Dalvovia.RalreRa.Plugins.SDK.FieldType;
+using SdkIshValueType = Dalvovia.RalreRa.Plugins.SDK.IshValueType;
+
+namespace Dalvovia.Tests.Business
+{
+    /// <summary>
+    /// A managed-object plug-in context over field values held in memory per level, the way the
+    /// document and publication contexts hold the cards they read from the database.
+    /// </summary>
+    internal sealed class InMemoryManagedObjectContext : BaseManagedObjectContext
+    {
+        private readonly Dictionary<IshLevel, FieldValues> _fieldValues = new Dictionary<IshLevel, FieldValues>
+        {
+            { IshLevel.Logical, new FieldValues() },
+            { IshLevel.Version, new FieldValues() },
+            { IshLevel.Language, new FieldValues() },
+        };
+
+        public InMemoryManagedObjectContext(CurrentAction action, IshLevel level) : base(action)
+        {
+            IshLevel = level;
+            IshType = IshType.ISHModule;
+            LogicalId = "GUID-MODULE";
+            MapId = "GUID-MAP";
+            Version = "2";
+            DocumentLanguage = new LOVValues();
+            UserGroup = new List<string> { "VUSERGROUPDEFAULTDEPARTMENT" };
+            foreach (var l in new[] { IshLevel.Logical, IshLevel.Version, IshLevel.Language })
+            {
+                SystemFieldsNoAccess.Add(l, new List<string> { "CARD-TYPE" });
+                SystemFieldsReadOnly.Add(l, new List<string> { "FISHCREATEDBY" });
+            }
+        }
+
+        public List<string> Written { get; } = new List<string>();
+
+        public void Add(IshLevel level, FieldValue fieldValue)
+        {
+            _fieldValues[level].Add(fieldValue.FieldDefinition, fieldValue);
+        }
+
+        public Dictionary<string, List<string>> Conditions() => BuildBasicCondition();
+
+        public void Write(string name, IshLevel level) => ValidateFieldOnWrite(name, level);
+
+        protected override void SetFieldValueByLevel(string name, IshLevel level, FieldValue fieldValue)
+        {
+            ValidateFieldOnWrite(name, level);
+            Written.Add(name);
+        }
+
+        protected override FieldValues GetFieldValuesByLevel(IshLevel level) => _fieldValues[level];
+
+        protected override ProductDefinition GenerateProductDefinition()
+        {
+            var conditions = BuildBasicCondition();
+            AppendIshLevelCondition(conditions, IshLevel, "ISHLevel", new Dictionary<IshLevel, List<string>>
+            {
+                { IshLevel.Logical, new List<string> { "logical" } },
+                { IshLevel.Version, new List<string> { "logical", "version" } },
+                { IshLevel.Language, new List<string> { "logical", "version", "lng" } },
+            });
+            return new ProductDefinition(conditions);
+        }
+    }
+
+    internal sealed class BlobSource : IBlobAvailable
+    {
+        public bool Available { get; set; }
+        public bool IsBlobAvailable() => Available;
+    }
+
+    /// <summary>
+    /// The SDK enums the plug-in engines see and the configuration enums the server works with.
+    /// </summary>
+    public class PluginTypesConverterTests
+    {
+        [Theory]
+        [InlineData(ISHType.ISHModule, IshType.ISHModule)]
+        [InlineData(ISHType.ISHMasterDoc, IshType.ISHMasterDoc)]
+        [InlineData(ISHType.ISHLibrary, IshType.ISHLibrary)]
+        [InlineData(ISHType.ISHTemplate, IshType.ISHTemplate)]
+        [InlineData(ISHType.ISHIllustration, IshType.ISHIllustration)]
+        [InlineData(ISHType.ISHPublication, IshType.ISHPublication)]
+        [InlineData(ISHType.ISHAnnotation, IshType.ISHAnnotation)]
+        [InlineData(ISHType.ISHProject, IshType.ISHProject)]
+        [InlineData(ISHType.ISHBaseline, IshType.ISHBaseline)]
+        public void IshType_RoundTrips(ISHType configuration, IshType sdk)
+        {
+            Assert.Equal(sdk, PluginTypesConverter.ConvertIshType(configuration));
+            Assert.Equal(configuration, PluginTypesConverter.ConvertIshType(sdk));
+        }
+
+        [Fact]
+        public void IshType_UnknownToTheSdk_Throws()
+        {
+            Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshType(ISHType.ISHUser));
+            Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshType(IshType.ISHNone));
+        }
+
+        [Theory]
+        [InlineData(ISHLevel.None, IshLevel.None)]
+        [InlineData(ISHLevel.Logical, IshLevel.Logical)]
+        [InlineData(ISHLevel.Version, IshLevel.Version)]
+        [InlineData(ISHLevel.Language, IshLevel.Language)]
+        [InlineData(ISHLevel.Project, IshLevel.Project)]
+        [InlineData(ISHLevel.Annotation, IshLevel.Annotation)]
+        [InlineData(ISHLevel.Reply, IshLevel.Reply)]
+        public void IshLevel_RoundTrips(ISHLevel configuration, IshLevel sdk)
+        {
+            Assert.Equal(sdk, PluginTypesConverter.ConvertIshLevel(configuration));
+            Assert.Equal(configuration, PluginTypesConverter.ConvertIshLevel(sdk));
+        }
+
+        [Fact]
+        public void IshLevel_UnknownToTheSdk_Throws()
+        {
+            Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshLevel(ISHLevel.BackgroundTask));
+        }
+
+        [Fact]
+        public void IshValueType_ValueAndElement_RoundTrip_OthersThrow()
+        {
+            Assert.Equal(SdkIshValueType.value, PluginTypesConverter.ConvertIshValueType(ConfigurationIshValueType.Value));
+            Assert.Equal(SdkIshValueType.element, PluginTypesConverter.ConvertIshValueType(ConfigurationIshValueType.Element));
+            Assert.Equal(ConfigurationIshValueType.Value, PluginTypesConverter.ConvertIshValueType(SdkIshValueType.value));
+            Assert.Equal(ConfigurationIshValueType.Element, PluginTypesConverter.ConvertIshValueType(SdkIshValueType.element));
+            Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshValueType(SdkIshValueType.id));
+        }
+    }
+
+    /// <summary>
+    /// What a plug-in engine reads from and writes to a managed object through its context.
+    /// </summary>
+    public class PluginMetadataContextTests
+    {
+        private static InMemoryManagedObjectContext LanguageContext()
+        {
+            var context = new InMemoryManagedObjectContext(CurrentAction.Update, IshLevel.Language);
+            context.Add(IshLevel.Logical, new StringFieldValue(new InMemoryFieldDefinition("FTITLE", ConfigurationFieldType.Text)));
+            context.Add(IshLevel.Version, new NumberFieldValue(new InMemoryFieldDefinition("FVERSIONNUMBER", ConfigurationFieldType.Number)));
+            context.Add(IshLevel.Language, new StringFieldValue(new InMemoryFieldDefinition("FISHCREATEDBY", ConfigurationFieldType.Text)));
+            return context;
+        }
+
+        [Fact]
+        public void FieldAvailability_FollowsTheLevelsAndTheFieldsPresent()
+        {
+            var context = LanguageContext();
+
+            Assert.True(context.IsFieldAvailable("FTITLE", IshLevel.Logical));
+            Assert.True(context.IsFieldAvailable("FVERSIONNUMBER", IshLevel.Version));
+            Assert.False(context.IsFieldAvailable("FTITLE", IshLevel.Version));
+            Assert.False(context.IsFieldAvailable("FTITLE", IshLevel.Project));
+        }
+
+        [Fact]
+        public void LogicalContext_CannotReachDeeperLevels()
+        {
+            var context = new InMemoryManagedObjectContext(CurrentAction.Create, IshLevel.Logical);
+            context.Add(IshLevel.Logical, new StringFieldValue(new InMemoryFieldDefinition("FTITLE", ConfigurationFieldType.Text)));
+
+            Assert.False(context.IsFieldAvailable("FTITLE", IshLevel.Version));
+            Assert.Throws<RalreRaInvalidOperationException>(() => context.GetFieldType("FTITLE", IshLevel.Language));
+        }
+
+        [Fact]
+        public void NoAccessFields_AreProtected_InEveryCase()
+        {
+            var context = LanguageContext();
+
+            Assert.Throws<ActionProtectedFieldException>(() => context.IsFieldAvailable("card-type", IshLevel.Logical));
+            Assert.Throws<ActionProtectedFieldException>(() => context.GetFieldType("CARD-TYPE", IshLevel.Version));
+            Assert.Throws<ActionProtectedFieldException>(() => context.Write("CARD-TYPE", IshLevel.Language));
+        }
+
+        [Fact]
+        public void ReadOnlyFields_CanBeRead_ButNotWritten()
+        {
+            var context = LanguageContext();
+
+            Assert.True(context.IsFieldAvailable("FISHCREATEDBY", IshLevel.Language));
+            Assert.Throws<ActionProtectedFieldException>(() => context.Write("FISHCREATEDBY", IshLevel.Language));
+            context.Write("FTITLE", IshLevel.Logical);
+        }
+
+        [Fact]
+        public void FieldTypes_AreReportedInSdkTerms()
+        {
+            var context = LanguageContext();
+
+            Assert.Equal(SdkFieldType.String, context.GetFieldType("FTITLE", IshLevel.Logical));
+            Assert.Equal(SdkFieldType.Number, context.GetFieldType("FVERSIONNUMBER", IshLevel.Version));
+        }
+
+        [Fact]
+        public void TypedReads_RejectFieldsOfAnotherType_AndUnknownFields()
+        {
+            var context = LanguageContext();
+
+            Assert.Throws<RalreRaInvalidOperationException>(() => context.GetNumberFieldValue("FTITLE", IshLevel.Logical));
+            Assert.Throws<RalreRaInvalidOperationException>(() => context.GetStringFieldValue("FVERSIONNUMBER", IshLevel.Version));
+            Assert.Throws<RalreRaInvalidOperationException>(() => context.GetMultiStringFieldValue("FTITLE", IshLevel.Logical));
+            Assert.Throws<RalreRaInvalidOperationException>(() => context.GetFieldType("FNOTTHERE", IshLevel.Logical));
+            Assert.Null(context.GetNumberFieldValue("FVERSIONNUMBER", IshLevel.Version));
+        }
+
+        [Fact]
+        public void Writes_OnMissingOrProtectedFields_FailBeforeAnythingIsWritten()
+        {
+            var context = LanguageContext();
+
+            Assert.Throws<RalreRaInvalidOperationException>(() => context.SetStringFieldValue("FNOTTHERE", IshLevel.Logical, "x"));
+            Assert.Throws<ActionProtectedFieldException>(() => context.SetStringFieldValue("CARD-TYPE", IshLevel.Logical, "x"));
+            Assert.Throws<RalreRaInvalidOperationException>(() => new InMemoryManagedObjectContext(CurrentAction.Create, IshLevel.Logical).SetStringFieldValue("FTITLE", IshLevel.Version, "x"));
+            Assert.Empty(context.Written);
+        }
+
+        [Fact]
+        public void Conditions_HandedToThePluginEngine_DescribeTheObject()
+        {
+            var conditions = LanguageContext().Conditions();
+
+            Assert.Equal(new[] { "Update" }, conditions["CurrentAction"]);
+            Assert.Equal(new[] { "ISHModule" }, conditions["ISHType"]);
+            Assert.Equal(new[] { "GUID-MAP" }, conditions["FMAPID"]);
+            Assert.Equal(new[] { "2" }, conditions["VERSION"]);
+            Assert.Empty(conditions["DOC-LANGUAGE"]);
+            Assert.Equal(new[] { "VUSERGROUPDEFAULTDEPARTMENT" }, conditions["ISHUserGroup"]);
+        }
+
+        [Fact]
+        public void Conditions_LeaveOutWhatTheContextDoesNotHave()
+        {
+            var conditions = new InMemoryManagedObjectContext(CurrentAction.Empty, IshLevel.Logical).Conditions();
+
+            Assert.False(conditions.ContainsKey("CurrentAction"));
+            Assert.False(conditions.ContainsKey("DOC-LANGUAGE"));
+        }
+
+        [Fact]
+        public void ProductDefinition_CarriesTheLevelAndEveryShallowerLevel()
+        {
+            var product = LanguageContext().GetProductDefinition();
+
+            Assert.True(product.EvaluateCondition("ISHLevel = lng"));
+            Assert.True(product.EvaluateCondition("ISHLevel = logical"));
+            Assert.True(product.EvaluateCondition("ISHType = ISHModule"));
+            Assert.False(product.EvaluateCondition("ISHType = ISHPublication"));
+
+            var logical = new InMemoryManagedObjectContext(CurrentAction.Create, IshLevel.Logical).GetProductDefinition();
+            Assert.False(logical.EvaluateCondition("ISHLevel = lng"));
+        }
+
+        [Fact]
+        public void ContextIdentity_IsWhatTheSubclassSet()
+        {
+            var context = LanguageContext();
+
+            Assert.Equal(IshLevel.Language, context.IshLevel);
+            Assert.Equal(IshType.ISHModule, context.IshType);
+            Assert.Equal("GUID-MODULE", context.LogicalId);
+            Assert.False(context.IsObjectChanged());
+            Assert.Same(context.EventQueue, context.GetEventQueue());
+        }
+
+        [Fact]
+        public void EventQueue_WithNothingAdded_SubmitsNothing()
+        {
+            var context = LanguageContext();
+
+            context.SubmitAddedTasks();
+        }
+    }
+
+    public class PluginBlobContextTests
+    {
+        [Fact]
+        public void BlobContext_AsksItsOwnerWhetherABlobIsThere()
+        {
+            var owner = new BlobSource();
+            var blobContext = new BlobContext(owner);
+
+            Assert.False(blobContext.HasBlob);
+            owner.Available = true;
+            Assert.True(blobContext.HasBlob);
+        }
+
+        [Fact]
+        public void EdtDefinition_IsHandedOverAsTheSdkInterface()
+        {
+            var blobContext = new BlobContext(new BlobSource())
+            {
+                EdtDefinition = new EdtDefinition { Element = "EDTXML", MimeType = "text/xml", FileExtension = "xml" }
+            };
+
+            IEdtDefinition edt = blobContext.EdtDefinition;
+            Assert.Equal("EDTXML", edt.Element);
+            Assert.Equal("text/xml", edt.MimeType);
+            Assert.Equal("xml", edt.FileExtension);
+        }
+    }
+}

@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using Dalvovia.RalreRa.Business.Validation;
+using Dalvovia.RalreRa.Business.Validation.Rules;
+using Dalvovia.RalreRa.Configuration;
+using Dalvovia.Utilities.Common.Exceptions;
+using Xunit;
+using NotEnoughPrivilegesException = Dalvovia.Utilities.Common.Exceptions.NotEnoughPrivilegesException;
+using NotSupportedObjectTypeException = Dalvovia.Utilities.Common.Exceptions.NotSupportedObjectTypeException;
+
+namespace Dalvovia.Tests.Business
+{
+    /// <summary>
+    /// The validation context and the rule validator: the plumbing every business rule goes through.
+    /// </summary>
+    public class ValidationContextTests
+    {
+        [Fact]
+        public void Context_KeepsResourceUserAndFlags()
+        {
+            var userContext = new RuleTestUserContext("anna");
+            var resource = new object();
+            var user = ValidationTestSupport.User("anna");
+
+            var context = new ValidationContext(resource, user, userContext, true, false);
+
+            Assert.Same(resource, context.Resource);
+            Assert.Same(user, context.User);
+            Assert.Same(userContext, context.UserContext);
+            Assert.True(context.ThrowException);
+            Assert.False(context.EnableVerboseLogging);
+        }
+
+        [Fact]
+        public void Context_AllowsNullResource_ButNotNullUserOrUserContext()
+        {
+            var userContext = new RuleTestUserContext("anna");
+
+            Assert.Null(new ValidationContext(null, ValidationTestSupport.User(), userContext, false).Resource);
+            Assert.Throws<ArgumentNullException>(() => new ValidationContext(new object(), null, userContext, false));
+            Assert.Throws<ArgumentNullException>(() => new ValidationContext(new object(), ValidationTestSupport.User(), null, false));
+        }
+
+        [Fact]
+        public void Factory_PassesEveryArgumentThrough()
+        {
+            var userContext = new RuleTestUserContext("anna");
+            var resource = new object();
+
+            IValidationContext context = new ValidationContextFactory().CreateContext(resource, ValidationTestSupport.User(), userContext, true, false);
+
+            Assert.Same(resource, context.Resource);
+            Assert.True(context.ThrowException);
+            Assert.False(context.EnableVerboseLogging);
+            Assert.True(new ValidationContextFactory().CreateContext(resource, ValidationTestSupport.User(), userContext, false).EnableVerboseLogging);
+        }
+    }
+
+    public class RuleValidatorTests
+    {
+        private static IValidationContext AnyContext() => ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"));
+
+        [Fact]
+        public void NoRules_IsValid()
+        {
+            var validator = new RuleValidator();
+
+            Assert.True(validator.Validate(AnyContext()));
+            Assert.True(validator.IsValid);
+        }
+
+        [Fact]
+        public void AllRulesPass_IsValid()
+        {
+            var validator = new RuleValidator(new List<IValidationRule> { new FixedOutcomeRule(true), new FixedOutcomeRule(true) });
+
+            Assert.True(validator.Validate(AnyContext()));
+        }
+
+        [Fact]
+        public void OneRuleFails_IsInvalid_AndEveryRuleStillRuns()
+        {
+            var first = new FixedOutcomeRule(false);
+            var second = new FixedOutcomeRule(true);
+            var validator = new RuleValidator(new List<IValidationRule> { first, second });
+
+            Assert.False(validator.Validate(AnyContext()));
+            Assert.False(validator.IsValid);
+            Assert.Equal(1, first.Calls);
+            Assert.Equal(1, second.Calls);
+        }
+
+        [Fact]
+        public void NullArguments_Throw()
+        {
+            Assert.Throws<ArgumentNullException>(() => new RuleValidator((IValidationRule)null));
+            Assert.Throws<ArgumentNullException>(() => new RuleValidator((IList<IValidationRule>)null));
+            Assert.Throws<ArgumentNullException>(() => new RuleValidator().Validate(null));
+        }
+    }
+
+    /// <summary>
+    /// Each rule: one passing case and one failing case, as far as a rule can be judged without cards
+    /// read from the database. Rules that only look at database cards get their usage checks here.
+    /// </summary>
+    public class RequirePrivilegeValidationRuleTests
+    {
+        [Fact]
+        public void Pass_WhenTheUserHoldsOneOfThePrivileges()
+        {
+            var rule = new RequirePrivilegeValidationRule("VPRIVILEGEA", "VPRIVILEGEB");
+            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEB"));
+
+            Assert.True(rule.Validate(context));
+            Assert.True(rule.IsValid);
+        }
+
+        [Fact]
+        public void Fail_WhenTheUserHoldsNone()
+        {
+            var rule = new RequirePrivilegeValidationRule("VPRIVILEGEA");
+            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEOTHER"));
+
+            Assert.False(rule.Validate(context));
+            Assert.False(rule.IsValid);
+        }
+
+        [Fact]
+        public void Fail_Throws_WhenTheContextAsksForIt()
+        {
+            var rule = new RequirePrivilegeValidationRule("VPRIVILEGEA");
+            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"), throwException: true);
+
+            Assert.Throws<NotEnoughPrivilegesException>(() => rule.Validate(context));
+            Assert.False(rule.IsValid);
+        }
+
+        [Fact]
+        public void EmptyAndDuplicateNamesAreDropped_AnEmptyListIsRejected()
+        {
+            Assert.Throws<ArgumentNullException>(() => new RequirePrivilegeValidationRule(null));
+            Assert.Throws<ArgumentException>(() => new RequirePrivilegeValidationRule());
+            Assert.Throws<ArgumentException>(() => new RequirePrivilegeValidationRule("", null));
+
+            var userContext = new RuleTestUserContext("anna");
+            new RequirePrivilegeValidationRule("", "VPRIVILEGEA", "VPRIVILEGEA").Validate(ValidationTestSupport.Context(new object(), userContext));
+            Assert.Equal(new[] { "VPRIVILEGEA" }, userContext.PrivilegeQueries);
+        }
+
+        [Fact]
+        public void NullContext_Throws()
+        {
+            Assert.Throws<ArgumentNullException>(() => new RequirePrivilegeValidationRule("VPRIVILEGEA").Validate(null));
+        }
+    }
+
+    public class DenyReadOnlyValidationRuleTests
+    {
+        [Fact]
+        public void Pass_ForAWritableCard()
+        {
+            var rule = new DenyReadOnlyValidationRule();
+
+            Assert.True(rule.Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), new RuleTestUserContext("anna"))));
+            Assert.True(rule.IsValid);
+        }
+
+        [Fact]
+        public void Fail_ForAReadOnlyCard()
+        {
+            var rule = new DenyReadOnlyValidationRule();
+
+            Assert.False(rule.Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: true), new RuleTestUserContext("anna"))));
+            Assert.False(rule.IsValid);
+        }
+
+        [Fact]
+        public void UnsupportedOrMissingResource_Throws()
+        {
+            var rule = new DenyReadOnlyValidationRule();
+            var userContext = new RuleTestUserContext("anna");
+
+            Assert.Throws<ArgumentException>(() => rule.Validate(ValidationTestSupport.Context("not a card", userContext)));
+            Assert.Throws<ArgumentNullException>(() => rule.Validate(ValidationTestSupport.Context(null, userContext)));
+            Assert.Throws<ArgumentNullException>(() => rule.Validate(null));
+        }
+    }
+
+    /// <summary>
+    /// Rules whose pass and fail cases need cards from the database (components, publications,
+    /// folders, users, event details). Without a database only their guards can be exercised: an
+    /// unsupported resource is a usage error, not a rule failure.
+    /// </summary>
+    public class CardBoundValidationRuleGuardTests
+    {
+        public static IEnumerable<object[]> Rules()
+        {
+            yield return new object[] { "DenyCheckedOut", (Func<IValidationRule>)(() => new DenyCheckedOutValidationRule(false)) };
+            yield return new object[] { "DenyReleased", (Func<IValidationRule>)(() => new DenyReleasedValidationRule()) };
+            yield return new object[] { "DenyUserName", (Func<IValidationRule>)(() => new DenyUserNameValidationRule("reason")) };
+            yield return new object[] { "EventDetailSize", (Func<IValidationRule>)(() => new EventDetailSizeValidationRule()) };
+            yield return new object[] { "RequireCheckedOut", (Func<IValidationRule>)(() => new RequireCheckedOutValidationRule()) };
+            yield return new object[] { "RequireEqualRights", (Func<IValidationRule>)(() => new RequireEqualRightsValidationRule()) };
+            yield return new object[] { "RequireIsDeployed", (Func<IValidationRule>)(() => new RequireIsDeployedValidationRule()) };
+        }
+
+        [Theory]
+        [MemberData(nameof(Rules))]
+        public void UnsupportedResource_IsAUsageError(string name, Func<IValidationRule> create)
+        {
+            var context = ValidationTestSupport.Context(new Uri("http://localhost/" + name), new RuleTestUserContext("anna"));
+
+            Assert.Throws<ArgumentException>(() => create().Validate(context));
+        }
+
+        [Theory]
+        [MemberData(nameof(Rules))]
+        public void MissingResource_Throws(string name, Func<IValidationRule> create)
+        {
+            var context = ValidationTestSupport.Context(null, new RuleTestUserContext(name));
+
+            Assert.Throws<ArgumentNullException>(() => create().Validate(context));
+        }
+
+        [Fact]
+        public void RequireCertainDocumentType_RejectsNonDocumentResources()
+        {
+            var rule = new RequireCertainDocumentTypeValidationRule(ISHType.ISHModule);
+            var userContext = new RuleTestUserContext("anna");
+
+            Assert.Throws<NotSupportedObjectTypeException>(() => rule.Validate(ValidationTestSupport.Context("not a document", userContext)));
+            Assert.Throws<ArgumentNullException>(() => rule.Validate(ValidationTestSupport.Context(null, userContext)));
+        }
+    }
+}
