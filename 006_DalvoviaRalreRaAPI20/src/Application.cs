@@ -77,9 +77,9 @@ namespace Dalvovia.RalreRa.API20
             try
             {
                 // validate correct <paramref name="baseName"/>
-                baseName = StringParser.ParseString("baseName", baseName);
+                baseName = StringParser.ParseString("baseName", baseName, false, true);
                 // parse language arguments to determine language object
-                language = StringParser.ParseString("language", language, true);
+                language = StringParser.ParseString("language", language, true, true);
                 // baseName is required, while language may be null or empty so the business layer
                 // can choose a language itself.
                 return this._application.GetResource(baseName, language);

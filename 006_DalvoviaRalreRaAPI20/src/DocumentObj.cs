@@ -9,6 +9,7 @@ using Dalvovia.RalreRa.BorderControl.Helpers;
 using Dalvovia.RalreRa.Business;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
+using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Logging.Tokens;
 
 namespace Dalvovia.RalreRa.API20
@@ -56,13 +57,13 @@ namespace Dalvovia.RalreRa.API20
             RefreshCache();
             try
             {
-                logicalId = StringStandard.ConformContentObjectId("logicalId", logicalId, false, true);
+                logicalId = StringStandard.ConformContentObjectId("logicalId", logicalId, false, true, false);
                 // Version is required but its format is not validated, and max-version and
                 // max-label forms are allowed, so the business layer resolves them to a real
                 // version.
-                IshVersion ishVersion = VersionParser.ParseVersion("version", version, required: true, validateFormat: false, allowMaxVersion: true, allowMaxLabel: true);
-                IshLovValue ishLanguageLov = LOVValueParser.ParseLanguage("language", language, required: false);
-                IshLovValue ishResolutionLov = LOVValueParser.ParseResolution("resolution", resolution);
+                IshVersion ishVersion = VersionParser.ParseVersion("version", version, allowEmpty: false, allowNew: false, allowLatest: true, allowLatestAfterFilter: true);
+                IshLovValue ishLanguageLov = LOVValueParser.ParseLanguage("language", language, allowEmpty: true);
+                IshLovValue ishResolutionLov = LOVValueParser.ParseResolution("resolution", resolution, true);
                 // ishVersion is passed by ref so a resolved version can flow back to the caller.
                 IshLovs statusDescriptorValues = _documentObject.GetPossibleTargetStatuses(logicalId, ref ishVersion, ishLanguageLov, ishResolutionLov);
                 statusList = ConvertToStringArray(statusDescriptorValues, statusValueOption);
@@ -137,12 +138,12 @@ namespace Dalvovia.RalreRa.API20
             {
                 // The object type is validated on construction, so a bad name throws before the
                 // roles are parsed.
-                IshType ishType = new IshType("ishObjectType", ishObjectType);
+                IshType ishType = new IshType("ishObjectType", ishObjectType, false);
                 // Parsing into a UniqueStringList implies duplicate roles are not kept twice.
-                UniqueStringList stringList = StringParser.ParseStringList("userRoles", userRoles);
-                // TargetStatus.Any asks for statuses from any source state, which gives the
-                // statuses allowed when an object is first created.
-                var statusDescriptorValues = new Settings().GetPossibleTargetStatuses(TargetStatus.Any, ishType, stringList);
+                UniqueStringList stringList = StringParser.ParseStringList("userRoles", userRoles, true, true);
+                // No source status asks for statuses from any source state of the content object
+                // workflow, which gives the statuses allowed when an object is first created.
+                var statusDescriptorValues = new Settings().GetPossibleTargetStatuses(TargetStatus.ContentObject, ishType, stringList, null);
                 statusList = ConvertToStringArray(statusDescriptorValues, statusValueOption);
             }
             catch (Exception ex)

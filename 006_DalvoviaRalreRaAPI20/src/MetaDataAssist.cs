@@ -4,14 +4,12 @@ using System.Security.Permissions;
 using Dalvovia.RalreRa.API.Enumerations.API20;
 using Dalvovia.RalreRa.API.Interfaces.API20;
 using Dalvovia.RalreRa.API20.Base;
-using Dalvovia.RalreRa.API20.FactoryClasses;
 using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Helpers;
 using Dalvovia.RalreRa.Business;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
-using Dalvovia.Utilities.Logging.Attributes;
 using Dalvovia.Utilities.Logging.Tokens;
 
 namespace Dalvovia.RalreRa.API20
@@ -48,7 +46,7 @@ namespace Dalvovia.RalreRa.API20
                 // any other failure.
                 UniqueStringList lovIds = new UniqueStringList(StringStandard.ConformElementName("lovId", lovId, false));
                 ListOfValues lovMgr = new ListOfValues();
-                IshLovs ishLovs = lovMgr.RetrieveValues(lovIds);
+                IshLovs ishLovs = lovMgr.RetrieveValues(lovIds, ActivityFilter.None);
                 IshLov ishLov;
                 // The lookup uses the raw lovId, so it only hits when the validated form matches
                 // the input key.
@@ -91,7 +89,7 @@ namespace Dalvovia.RalreRa.API20
             {
                 UniqueStringList lovIds = new UniqueStringList(StringStandard.ConformElementName("lovId", lovId, false));
                 ListOfValues lovMgr = new ListOfValues();
-                IshLovs ishLovs = lovMgr.RetrieveValues(lovIds);
+                IshLovs ishLovs = lovMgr.RetrieveValues(lovIds, ActivityFilter.None);
                 IshLov ishLov;
 
                 if (ishLovs.TryGetValue(lovId, out ishLov))

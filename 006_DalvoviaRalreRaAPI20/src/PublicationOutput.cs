@@ -7,7 +7,6 @@ using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.Helpers;
 using Dalvovia.RalreRa.BorderControl.IshObject;
-using Dalvovia.RalreRa.BorderControl.TagObjectModel.Expressions;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 using Dalvovia.RalreRa.API.Enumerations.API20;
@@ -52,7 +51,7 @@ namespace Dalvovia.RalreRa.API20 {
             RefreshCache();
             try {
                 NumericStandard.ConformCardId("lngRef", lngRef);
-                IshLovs ishLovs = _publicationOutput.GetPossibleTargetStatuses(lngRef, ActivityFilter.Manual);
+                IshLovs ishLovs = _publicationOutput.GetPossibleTargetStatuses(lngRef, ActivityFilter.Active);
                 statusList = ConvertToStringArray(ishLovs, statusValueOption);
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -74,7 +73,7 @@ namespace Dalvovia.RalreRa.API20 {
             try {
                 var ishType = new IshType("ishObjectType", String.Empty, true, null);
                 UniqueStringList roles = StringParser.ParseStringList("userRoles", userRoles, true, true);
-                IshLovs ishLovs = new Business.Settings().GetPossibleTargetStatuses(TargetStatus.Initial, ishType, roles, null, ActivityFilter.Manual);
+                IshLovs ishLovs = new Business.Settings().GetPossibleTargetStatuses(TargetStatus.Publication, ishType, roles, null, ActivityFilter.Active);
                 statusList = ConvertToStringArray(ishLovs, statusValueOption);
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -156,7 +155,7 @@ namespace Dalvovia.RalreRa.API20 {
                 }
 
                 var logObject = new LogObject();
-                logObject.Add(new LogEntry(LogType.Warning, new PublicationContainsNoStatusReportException()));
+                logObject.Add(new LogEntry(LogType.warning, new PublicationContainsNoStatusReportException()));
                 xmlReport = logObject.ToString();
                 return string.Empty;
             } catch (Exception ex) {
@@ -202,7 +201,7 @@ namespace Dalvovia.RalreRa.API20 {
             RefreshCache();
             try {
                 long cardId = NumericStandard.ConformCardId("lngRef", lngRef);
-                Schema.Validate(SchemaId.IshCMIf, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshRequiredCurrentFields ishRequiredCurrentFields = new IshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 XmlDocument reportDocument = new XmlDocument();
                 reportDocument.XmlResolver = null;
@@ -235,7 +234,7 @@ namespace Dalvovia.RalreRa.API20 {
             List<string> statusValueList = new List<string>();
             foreach (IshLov ishLov in ishLovs) {
                 foreach (IshLovValue ishLovValue in ishLov.Values) {
-                    statusValueList.Add(statusValueOption == StatusValueOption.ReturnTechnicalValues ? ishLovValue.Element : ishLovValue.Value);
+                    statusValueList.Add(statusValueOption == StatusValueOption.Element ? ishLovValue.Element : ishLovValue.Value);
                 }
             }
 

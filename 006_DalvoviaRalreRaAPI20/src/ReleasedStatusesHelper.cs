@@ -24,7 +24,7 @@ namespace Dalvovia.RalreRa.API20
                 // method's try/finally has ended. Errors raised while enumerating are not wrapped
                 // here.
                 var results = new Workflow().GetStatusDefinitions()
-                    .Where(ishStatusDefinition => ishStatusDefinition.StatusType == StatusType.Release)
+                    .Where(ishStatusDefinition => ishStatusDefinition.StatusType == StatusType.Released)
                     .Select(statusDefinition => statusDefinition.Status.LovValue.Value);
                 return results;
             }

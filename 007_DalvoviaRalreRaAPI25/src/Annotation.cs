@@ -61,7 +61,7 @@ namespace Dalvovia.RalreRa.API25 {
 				// requested-field documents in the other methods are required. Validate takes the
 				// string by ref, so later steps and the error log see the value as Validate leaves
 				// it.
-				Schema.Validate(SchemaId.IshField, "xmlMetadata", ref xmlMetadata, false);
+				Schema.Validate(SchemaId.ISHAnnotationFields, "xmlMetadata", ref xmlMetadata, false);
 				
                 IshFields ishFields = CreateIshFields(xmlMetadata);
                 // System fields are checked in Create mode, so the rules for which fields a caller
@@ -85,8 +85,8 @@ namespace Dalvovia.RalreRa.API25 {
 			InitializeMethod();
 
 			try {
-				annotationId = StringStandard.ConformElementName("annotationId", annotationId);
-				Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, required: true);
+				annotationId = StringStandard.ConformElementName("annotationId", annotationId, false);
+				Schema.Validate(SchemaId.ISHAnnotationRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
 
 				IshRequestedFields requestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
 				_annotation.CheckSystemFields(requestedFields);
@@ -95,7 +95,7 @@ namespace Dalvovia.RalreRa.API25 {
 				string xmlObjectList = _annotation.GetMetadata(annotationId, requestedFields).ToString(requestedFields);
 				// The response is checked against the object-list schema before it is returned, so
 				// malformed output fails as an RalreRaException instead of reaching the caller.
-				Schema.Validate(SchemaId.ObjectListTopicUi, "xmlObjectList", xmlObjectList);
+				Schema.Validate(SchemaId.ISHObjectsAnnotation, "xmlObjectList", xmlObjectList);
 				return xmlObjectList;
 			} catch (Exception ex) {
 				LogService.ErrorException(null, ex);
@@ -120,8 +120,8 @@ namespace Dalvovia.RalreRa.API25 {
 				// name, so duplicate ids are collapsed before the business call.
 				UniqueStringList uniqueAnnotationIds = StringStandard.ConformElementName("annotationIds", StringParser.ParseStringList("annotationIds", annotationIds, false, true));
 
-				Schema.Validate(SchemaId.IshFilter, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-				Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+				Schema.Validate(SchemaId.ISHAnnotationFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+				Schema.Validate(SchemaId.ISHAnnotationRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
 
 				IshFilterFields ishFilterFields = CreateIshFilterFields(xmlMetadataFilter);
 				IshRequestedFields requestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
@@ -130,7 +130,7 @@ namespace Dalvovia.RalreRa.API25 {
 				_annotation.CheckSystemFields(ishFilterFields);
 				_annotation.CheckSystemFields(requestedFields);
 				string xmlObjectList = _annotation.RetrieveMetadata(uniqueAnnotationIds, ishFilterFields, requestedFields).ToString(requestedFields);
-				Schema.Validate(SchemaId.ObjectListTopicUi, "xmlObjectList", xmlObjectList);
+				Schema.Validate(SchemaId.ISHObjectsAnnotation, "xmlObjectList", xmlObjectList);
 				return xmlObjectList;
 			} catch (Exception ex) {
 				LogService.ErrorException(null, ex);
@@ -150,7 +150,7 @@ namespace Dalvovia.RalreRa.API25 {
 			InitializeMethod();
 
 			try {
-				annotationId = StringStandard.ConformElementName("annotationId", annotationId);
+				annotationId = StringStandard.ConformElementName("annotationId", annotationId, false);
 				// Delete maps business errors the same way Update does: a user who is not allowed
 				// to act gets a read-only error naming the annotation, and a workflow violation
 				// becomes an administrator-rights error.
@@ -173,14 +173,14 @@ namespace Dalvovia.RalreRa.API25 {
 			InitializeMethod();
 
 			try {
-				Schema.Validate(SchemaId.IshFilter, "xmlMetadataFilter", ref xmlMetadataFilter, required: true);
-				Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, required: true);
+				Schema.Validate(SchemaId.ISHAnnotationFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, allowEmptyXml: true);
+				Schema.Validate(SchemaId.ISHAnnotationRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
 				IshFilterFields ishFilterFields = CreateIshFilterFields(xmlMetadataFilter);
 				IshRequestedFields requestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
 				_annotation.CheckSystemFields(ishFilterFields);
 				_annotation.CheckSystemFields(requestedFields);
 				string xmlObjectList = _annotation.Find(ishFilterFields, requestedFields).ToString(requestedFields);
-				Schema.Validate(SchemaId.ObjectListTopicUi, "xmlObjectList", xmlObjectList);
+				Schema.Validate(SchemaId.ISHObjectsAnnotation, "xmlObjectList", xmlObjectList);
 				return xmlObjectList;
 			} catch (Exception ex) {
 				LogService.ErrorException(null, ex);
@@ -199,12 +199,12 @@ namespace Dalvovia.RalreRa.API25 {
 			InitializeMethod();
 
 			try {
-				annotationId = StringStandard.ConformElementName("annotationId", annotationId);
+				annotationId = StringStandard.ConformElementName("annotationId", annotationId, false);
 				// The new values are optional, but the required-current document is mandatory, so
 				// every update carries the values the caller expects to find before the change is
 				// applied.
-				Schema.Validate(SchemaId.IshField, "xmlMetadata", ref xmlMetadata, false);
-				Schema.Validate(SchemaId.IshField, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, required: true);
+				Schema.Validate(SchemaId.ISHAnnotationFields, "xmlMetadata", ref xmlMetadata, false);
+				Schema.Validate(SchemaId.ISHAnnotationFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, allowEmptyXml: true);
 				
                 IshFields ishFields = CreateIshFields(xmlMetadata);
 				IshRequiredCurrentFields ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
@@ -238,8 +238,8 @@ namespace Dalvovia.RalreRa.API25 {
 			InitializeMethod();
 
 			try {
-				annotationId = StringStandard.ConformElementName("annotationId", annotationId);
-				Schema.Validate(SchemaId.IshField, "xmlMetadata", ref xmlMetadata, false);
+				annotationId = StringStandard.ConformElementName("annotationId", annotationId, false);
+				Schema.Validate(SchemaId.ISHAnnotationFields, "xmlMetadata", ref xmlMetadata, false);
 				IshFields ishFields = CreateIshFields(xmlMetadata);
                 _annotation.CheckSystemFields(ishFields, Business.crudMode.Create);
                 // Only the workflow violation is translated here; unlike Update and Delete, an
@@ -292,8 +292,8 @@ namespace Dalvovia.RalreRa.API25 {
 
 			try {
 				replyRef = NumericStandard.ConformCardId("replyRef", replyRef);
-				Schema.Validate(SchemaId.IshField, "xmlMetadata", ref xmlMetadata, false);
-				Schema.Validate(SchemaId.IshField, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, required: true);
+				Schema.Validate(SchemaId.ISHAnnotationFields, "xmlMetadata", ref xmlMetadata, false);
+				Schema.Validate(SchemaId.ISHAnnotationFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, allowEmptyXml: true);
 				
                 IshFields ishFields = CreateIshFields(xmlMetadata);
 				IshRequiredCurrentFields ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
@@ -316,10 +316,10 @@ namespace Dalvovia.RalreRa.API25 {
 
 		#region Private Methods
 		/// <summary>
-		/// Names are conformed in strict mode for this class.
+		/// Names are conformed with no extra rule for this class; only trimming and the empty check apply.
 		/// </summary>
 		protected override StringConformMode GetNameStringConformMode() {
-			return StringConformMode.Strict;
+			return StringConformMode.None;
 		}
 		/// <summary>
 		/// The business component is only stored here. Every public method calls _annotation, so

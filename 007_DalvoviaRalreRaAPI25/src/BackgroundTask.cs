@@ -142,13 +142,13 @@ namespace Dalvovia.RalreRa.API25
 
                 // Validation by ref can normalise the requested metadata before the field list is
                 // built from it.
-                Schema.Validate(SchemaId.IshBackgroundTask_IshRequestedMetadata, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHBackgroundTaskFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 BorderControl.BackgroundTask.IshBackgroundTaskRequestedFields taskFields = CreateTaskFields(xmlRequestedMetadata);
 
                 string xmlTaskList = _backgroundTask.GetBackgroundTask(id, taskFields, includeInputData, out inputData).ToString();
                 // The outgoing XML is validated against the task list schema as well, so a
                 // malformed business result fails here instead of reaching the client.
-                Schema.Validate(SchemaId.IshBackgroundTaskList, "xmlTaskList", xmlTaskList);
+                Schema.Validate(SchemaId.ISHBackgroundTasks, "xmlTaskList", xmlTaskList);
                 return xmlTaskList;
             }
             catch (Exception exc)
@@ -180,16 +180,16 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                Schema.Validate(SchemaId.IshBackgroundTask_IshRequestedMetadata, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHBackgroundTaskFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 // Both XML inputs are validated before either field object is built, so a bad
                 // filter fails before any query runs.
-                Schema.Validate(SchemaId.IshBackgroundTask_IshFilterMetadata, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                Schema.Validate(SchemaId.ISHBackgroundTaskFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
                 BorderControl.BackgroundTask.IshBackgroundTaskFilterFields taskFilterFields = CreateTaskFilterFields(xmlMetadataFilter);
                 BorderControl.BackgroundTask.IshBackgroundTaskRequestedFields taskFields = CreateTaskFields(xmlRequestedMetadata);
 
                 // The API user filter is converted to the core enumeration at this border.
                 string xmlTaskList = _backgroundTask.Find(modifiedSince, userFilter.ToCore(), taskFilterFields, taskFields).ToString();
-                Schema.Validate(SchemaId.IshBackgroundTaskList, "xmlTaskList", xmlTaskList);
+                Schema.Validate(SchemaId.ISHBackgroundTasks, "xmlTaskList", xmlTaskList);
                 return xmlTaskList;
             }
             catch (Exception exc)
@@ -223,7 +223,7 @@ namespace Dalvovia.RalreRa.API25
 
                 string result = _backgroundTask.RetrieveDataObjectByIshDataRefs(ishDataRefsLongList).ToString();
                 // The result is checked against the data-objects schema before it is returned.
-                Schema.Validate(SchemaId.IshBackgroundTaskDataObjects, "ishBackgroundTaskDataObjects", result);
+                Schema.Validate(SchemaId.ISHBackgroundTaskDataObjects, "ishBackgroundTaskDataObjects", result);
                 return result;
             }
             catch (Exception exc)

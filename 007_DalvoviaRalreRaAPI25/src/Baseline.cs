@@ -15,6 +15,8 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Logging.Tokens;
 using System;
 using System.Collections.Generic;
+using ActivityFilter = Dalvovia.RalreRa.API.Enumerations.API25.ActivityFilter;
+using ISHLevel = Dalvovia.RalreRa.Configuration.ISHLevel;
 
 namespace Dalvovia.RalreRa.API25
 {
@@ -68,7 +70,7 @@ namespace Dalvovia.RalreRa.API25
         [Obsolete("Use a method with the same name with additional ActivityFilter parameter which returns a value instead of out parameter.")]
         public void RetrieveMetadata(List<string> baselineIds, string xmlMetadataFilter, string xmlRequestedMetadata, out string xmlObjectList)
         {
-            xmlObjectList = RetrieveMetadata(baselineIds, xmlMetadataFilter, xmlRequestedMetadata, ActivityFilter.actfLatestVersion);
+            xmlObjectList = RetrieveMetadata(baselineIds, xmlMetadataFilter, xmlRequestedMetadata, ActivityFilter.None);
         }
 
         /// <summary>
@@ -93,8 +95,8 @@ namespace Dalvovia.RalreRa.API25
                 UniqueStringList baselineIdList = StringStandard.ConformElementName("baselineIds",  StringParser.ParseStringList("baselineIds", baselineIds, false, true));
                 // The validated string is passed by ref and then read again, so the field objects
                 // below are built from what Validate leaves in the variable.
-                Schema.Validate(SchemaId.ishfilter, "xmlMetadataFilter", ref xmlMetadataFilter);
-                Schema.Validate(SchemaId.ishrequested, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields inputIshFilterFields = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields requestedIshFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Both the filter and the requested field set go through the system-field check
@@ -106,7 +108,7 @@ namespace Dalvovia.RalreRa.API25
                 string result = _baseline.RetrieveMetadata(baselineIdList, inputIshFilterFields, requestedIshFields, activityFilter.ToCore()).ToString(requestedIshFields);
                 // Output is validated before it is returned. XML that does not match ishobjects
                 // ends in an exception, not a return value.
-                Schema.Validate(SchemaId.ishobjects, "xmlObjectList", result);
+                Schema.Validate(SchemaId.ISHObjectsBaseline, "xmlObjectList", result);
                 return result;
             }
             catch (Exception ex)
@@ -146,13 +148,13 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The conformed id replaces the parameter. If conforming succeeds and a later step
                 // fails, the catch logs the conformed value, not the one the caller sent.
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
-                Schema.Validate(SchemaId.ishrequested, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields requestedIshFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _baseline.CheckSystemFields(requestedIshFields);
                 // The requested fields drive both the lookup and the serialization.
                 string result = _baseline.GetMetadata(baselineId, requestedIshFields).ToString(requestedIshFields);
-                Schema.Validate(SchemaId.ishobjects, "xmlObjectList", result);
+                Schema.Validate(SchemaId.ISHObjectsBaseline, "xmlObjectList", result);
                 return result;
             }
             catch (Exception ex)
@@ -174,7 +176,7 @@ namespace Dalvovia.RalreRa.API25
         [Obsolete("This method is obsolete. Use the 'Find' method instead")]
         public void GetList(string xmlMetadataFilter, string xmlRequestedMetadata, out string xmlObjectList)
         {
-            xmlObjectList = Find(ActivityFilter.actfLatestVersion, xmlMetadataFilter, xmlRequestedMetadata);
+            xmlObjectList = Find(ActivityFilter.None, xmlMetadataFilter, xmlRequestedMetadata);
         }
 
         /// <summary>
@@ -200,8 +202,8 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                Schema.Validate(SchemaId.ishfilter, "xmlMetadataFilter", ref xmlMetadataFilter);
-                Schema.Validate(SchemaId.ishrequested, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields inputIshFilterFields = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields requestedIshFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 // The filter and the requested fields are checked separately, as in
@@ -211,7 +213,7 @@ namespace Dalvovia.RalreRa.API25
                 // The API ActivityFilter is translated to its core counterpart before it reaches
                 // the business layer.
                 string result = _baseline.Find(activityFilter.ToCore(), inputIshFilterFields, requestedIshFields).ToString(requestedIshFields);
-                Schema.Validate(SchemaId.ishobjects, "xmlObjectList", result);
+                Schema.Validate(SchemaId.ISHObjectsBaseline, "xmlObjectList", result);
                 return result;
             }
             catch (Exception ex)
@@ -239,7 +241,7 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 return _baseline.GetBaselineName(baselineId);
             }
             catch (Exception ex)
@@ -266,7 +268,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The validated name replaces the parameter, so the error log shows the validated
                 // form if a later step fails.
-                baselineName = ValidateName("baselineName", baselineName);
+                baselineName = ValidateName("baselineName", baselineName, false);
                 return _baseline.GetBaselineId(baselineName);
             }
             catch (Exception ex)
@@ -310,12 +312,12 @@ namespace Dalvovia.RalreRa.API25
                 logicalId = StringStandard.ConformContentObjectId("logicalId", logicalId, false, true, false);
                 // The version text is parsed into an IshVersion up front, so a malformed version
                 // fails before any business call.
-                IshVersion ishVersion = VersionParser.ParseVersion("versionNumber", versionNumber);
-                Schema.Validate(SchemaId.ishrequested, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                IshVersion ishVersion = VersionParser.ConformExactVersion("versionNumber", versionNumber);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields requestedIshFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _baseline.CheckSystemFields(requestedIshFields);
                 string result = _baseline.Containing(logicalId, ishVersion, requestedIshFields).ToString(requestedIshFields);
-                Schema.Validate(SchemaId.ishobjects, "xmlObjectList", result);
+                Schema.Validate(SchemaId.ISHObjectsBaseline, "xmlObjectList", result);
                 return result;
             }
             catch (Exception ex)
@@ -358,8 +360,8 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
-                Schema.Validate(SchemaId.ishrequested, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields requestedIshFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _baseline.CheckSystemFields(requestedIshFields);
                 // Both values are filled in by the business call through out parameters.
@@ -372,8 +374,8 @@ namespace Dalvovia.RalreRa.API25
                 string xmlOutBaseline = outBaselineContent.ToString();
                 // Both outputs are validated before returning, so one bad document fails the whole
                 // call even if the other is valid.
-                Schema.Validate(SchemaId.ishobjects, "xmlObjectList", xmlObjectList);
-                Schema.Validate(SchemaId.isbaseline, "xmlBaseline", xmlOutBaseline);
+                Schema.Validate(SchemaId.ISHObjectsBaseline, "xmlObjectList", xmlObjectList);
+                Schema.Validate(SchemaId.ISHBaselineContent, "xmlBaseline", xmlOutBaseline);
                 return xmlOutBaseline;
             }
             catch (Exception ex)
@@ -408,7 +410,7 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 // The start resource ids are parsed into a unique list and then conformed as
                 // content-object ids.
                 UniqueStringList resourceLogicalIds = StringStandard.ConformContentObjectId("startResourceLogicalIds",  StringParser.ParseStringList("startResourceLogicalIds", startResourceLogicalIds, true, true), false, true);
@@ -419,10 +421,10 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValues inIllustrationLanguages = LOVValueParser.ParseLanguage("illustrationLanguages", illustrationLanguages, true);
                 IshLovValues inResourceLanguages = LOVValueParser.ParseLanguage("resourceLanguages", resourceLanguages, true);
                 // Resolutions have their own parser and take no such flag.
-                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions);
+                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions, true);
                 string result = _baseline.GetReport(baselineId, resourceLogicalIds, inLanguages, inIllustrationLanguages, inResourceLanguages, inResolutions).ToString();
                 // The report is checked against isbaselinereport before it is returned.
-                Schema.Validate(SchemaId.isbaselinereport, "outXmlBaselineReport", result);
+                Schema.Validate(SchemaId.ISHBaselineReport_Out, "outXmlBaselineReport", result);
                 return result;
             }
             catch (Exception ex)
@@ -463,7 +465,7 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 // Start objects and start resources are parsed and conformed the same way but kept
                 // in separate lists.
                 UniqueStringList outStartLogicalIds = StringStandard.ConformContentObjectId("startLogicalIds",  StringParser.ParseStringList("startLogicalIds", startLogicalIds, true, true), false, true);
@@ -471,12 +473,12 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValues inLanguages = LOVValueParser.ParseLanguage("languages", languages, false);
                 IshLovValues inIllustrationLanguages = LOVValueParser.ParseLanguage("illustrationLanguages", illustrationLanguages, true);
                 IshLovValues inResourceLanguages = LOVValueParser.ParseLanguage("resourceLanguages", resourceLanguages, true);
-                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions);
+                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions, true);
 
                 // The business result is serialized and then validated against the report schema
                 // below.
                 string result = _baseline.ExpandBaseline(baselineId, outStartLogicalIds, outStartResourceLogicalIds, inLanguages, inIllustrationLanguages, inResourceLanguages, inResolutions, level).ToString();
-                Schema.Validate(SchemaId.isbaselinereport, "outXmlBaselineReport", result);
+                Schema.Validate(SchemaId.ISHBaselineReport_Out, "outXmlBaselineReport", result);
                 return result;
             }
             catch (Exception ex)
@@ -528,19 +530,19 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValues inLanguages = LOVValueParser.ParseLanguage("languages", languages, false);
                 IshLovValues inIllustrationLanguages = LOVValueParser.ParseLanguage("illustrationLanguages", illustrationLanguages, true);
                 IshLovValues inResourceLanguages = LOVValueParser.ParseLanguage("resourceLanguages", resourceLanguages, true);
-                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions);
+                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions, true);
 
                 // The incoming report is checked against the input report schema,
                 // isbaselinereport_in, not the output schema. Validate is called with false as its
                 // last argument here, while the metadata and filter checks above use the default.
-                Schema.Validate(SchemaId.isbaselinereport_in, "xmlBaselineReport", ref xmlBaselineReport, false);
+                Schema.Validate(SchemaId.ISHBaselineReport_In, "xmlBaselineReport", ref xmlBaselineReport, false);
                 // The report object is built from the string as Validate left it.
                 IshBaselineReport_In inIshBaselineReport = new IshBaselineReport_In(xmlBaselineReport);
 
                 string result = _baseline.ExpandReport(inIshBaselineReport, outStartLogicalIds, outStartResourceLogicalIds, inLanguages, inIllustrationLanguages, inResourceLanguages, inResolutions, level).ToString();
                 // The output is checked against the output report schema, so input and output
                 // follow different schemas.
-                Schema.Validate(SchemaId.isbaselinereport, "outXmlBaselineReport", result);
+                Schema.Validate(SchemaId.ISHBaselineReport_Out, "outXmlBaselineReport", result);
                 return result;
             }
             catch (Exception ex)
@@ -583,18 +585,18 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The baseline id is conformed first, so an invalid id fails before any list is
                 // parsed.
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 UniqueStringList outStartLogicalIds = StringStandard.ConformContentObjectId("startLogicalIds",  StringParser.ParseStringList("startLogicalIds", startLogicalIds, true, true), false, true);
                 UniqueStringList outStartResourceLogicalIds = StringStandard.ConformContentObjectId("startResourceLogicalIds",  StringParser.ParseStringList("startResourceLogicalIds", startResourceLogicalIds, true, true), false, true);
                 IshLovValues inLanguages = LOVValueParser.ParseLanguage("languages", languages, false);
                 IshLovValues inIllustrationLanguages = LOVValueParser.ParseLanguage("illustrationLanguages", illustrationLanguages, true);
                 IshLovValues inResourceLanguages = LOVValueParser.ParseLanguage("resourceLanguages", resourceLanguages, true);
-                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions);
+                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions, true);
 
                 // The mode is translated inside the try, so an unmapped value ends up wrapped in
                 // RalreRaException.
                 string result = _baseline.CompleteBaselineByMode(baselineId, ToBusinessAutoCompleteMode(autoCompleteMode), outStartLogicalIds, outStartResourceLogicalIds, inLanguages, inIllustrationLanguages, inResourceLanguages, inResolutions, level).ToString();
-                Schema.Validate(SchemaId.isbaselinereport, "outXmlBaselineReport", result);
+                Schema.Validate(SchemaId.ISHBaselineReport_Out, "outXmlBaselineReport", result);
                 return result;
             }
             catch (Exception ex)
@@ -644,13 +646,13 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValues inLanguages = LOVValueParser.ParseLanguage("languages", languages, false);
                 IshLovValues inIllustrationLanguages = LOVValueParser.ParseLanguage("illustrationLanguages", illustrationLanguages, true);
                 IshLovValues inResourceLanguages = LOVValueParser.ParseLanguage("resourceLanguages", resourceLanguages, true);
-                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions);
+                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions, true);
 
                 // The input report is checked against isbaselinereport_in, as in ExpandReport.
-                Schema.Validate(SchemaId.isbaselinereport_in, "xmlBaselineReport", ref xmlBaselineReport, false);
+                Schema.Validate(SchemaId.ISHBaselineReport_In, "xmlBaselineReport", ref xmlBaselineReport, false);
                 IshBaselineReport_In inIshBaselineReport = new IshBaselineReport_In(xmlBaselineReport);
                 string result = _baseline.CompleteReportByMode(inIshBaselineReport, ToBusinessAutoCompleteMode(autoCompleteMode), outStartLogicalIds, outStartResourceLogicalIds, inLanguages, inIllustrationLanguages, inResourceLanguages, inResolutions, level).ToString();
-                Schema.Validate(SchemaId.isbaselinereport, "outXmlBaselineReport", result);
+                Schema.Validate(SchemaId.ISHBaselineReport_Out, "outXmlBaselineReport", result);
                 return result;
             }
             catch (Exception ex)
@@ -693,7 +695,7 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 // extendBaselineId is conformed with an extra true flag, while baselineId is not.
                 // ExtendReportByBaseline and ExtendReportByCandidate conform their
                 // extendBaselineId without the flag.
@@ -703,12 +705,12 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValues inLanguages = LOVValueParser.ParseLanguage("languages", languages, false);
                 IshLovValues inIllustrationLanguages = LOVValueParser.ParseLanguage("illustrationLanguages", illustrationLanguages, true);
                 IshLovValues inResourceLanguages = LOVValueParser.ParseLanguage("resourceLanguages", resourceLanguages, true);
-                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions);
+                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions, true);
 
                 // Both ids and the translated mode go to the business layer together with the
                 // parsed lists.
                 string result = _baseline.CompleteBaselineByCandidateAndMode(baselineId,  extendBaselineId, ToBusinessAutoCompleteMode(autoCompleteMode), outStartLogicalIds, outStartResourceLogicalIds, inLanguages, inIllustrationLanguages, inResourceLanguages, inResolutions, level).ToString();
-                Schema.Validate(SchemaId.isbaselinereport, "outXmlBaselineReport", result);
+                Schema.Validate(SchemaId.ISHBaselineReport_Out, "outXmlBaselineReport", result);
                 return result;
             }
             catch (Exception ex)
@@ -759,14 +761,14 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValues inLanguages = LOVValueParser.ParseLanguage("languages", languages, false);
                 IshLovValues inIllustrationLanguages = LOVValueParser.ParseLanguage("illustrationLanguages", illustrationLanguages, true);
                 IshLovValues inResourceLanguages = LOVValueParser.ParseLanguage("resourceLanguages", resourceLanguages, true);
-                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions);
+                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions, true);
 
                 // The input report is checked against the input schema before the report object is
                 // built.
-                Schema.Validate(SchemaId.isbaselinereport_in, "xmlBaselineReport", ref xmlBaselineReport, false);
+                Schema.Validate(SchemaId.ISHBaselineReport_In, "xmlBaselineReport", ref xmlBaselineReport, false);
                 IshBaselineReport_In inIshBaselineReport = new IshBaselineReport_In(xmlBaselineReport);
                 string result = _baseline.CompleteReportByCandidateAndMode(inIshBaselineReport, extendBaselineId, ToBusinessAutoCompleteMode(autoCompleteMode), outStartLogicalIds, outStartResourceLogicalIds, inLanguages, inIllustrationLanguages, inResourceLanguages, inResolutions, level).ToString();
-                Schema.Validate(SchemaId.isbaselinereport, "outXmlBaselineReport", result);
+                Schema.Validate(SchemaId.ISHBaselineReport_Out, "outXmlBaselineReport", result);
                 return result;
             }
             catch (Exception ex)
@@ -811,19 +813,19 @@ namespace Dalvovia.RalreRa.API25
             {
                 // Here extendBaselineId is conformed without the extra flag used by the
                 // CandidateAndMode methods.
-                extendBaselineId = StringStandard.ConformElementName("extendBaselineId", extendBaselineId);
+                extendBaselineId = StringStandard.ConformElementName("extendBaselineId", extendBaselineId, false);
                 UniqueStringList outStartLogicalIds = StringStandard.ConformContentObjectId("startLogicalIds",  StringParser.ParseStringList("startLogicalIds", startLogicalIds, true, true), false, true);
                 UniqueStringList outStartResourceLogicalIds = StringStandard.ConformContentObjectId("startResourceLogicalIds",  StringParser.ParseStringList("startResourceLogicalIds", startResourceLogicalIds, true, true), false, true);
                 IshLovValues inLanguages = LOVValueParser.ParseLanguage("languages", languages, false);
                 IshLovValues inIllustrationLanguages = LOVValueParser.ParseLanguage("illustrationLanguages", illustrationLanguages, true);
                 IshLovValues inResourceLanguages = LOVValueParser.ParseLanguage("resourceLanguages", resourceLanguages, true);
-                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions);
+                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions, true);
 
                 // The report XML is checked last, after all list arguments have been parsed.
-                Schema.Validate(SchemaId.isbaselinereport_in, "xmlBaselineReport", ref xmlBaselineReport, false);
+                Schema.Validate(SchemaId.ISHBaselineReport_In, "xmlBaselineReport", ref xmlBaselineReport, false);
                 IshBaselineReport_In inIshBaselineReport = new IshBaselineReport_In(xmlBaselineReport);
                 string result = _baseline.ExtendReportByBaseline(inIshBaselineReport, extendBaselineId, outStartLogicalIds, outStartResourceLogicalIds, inLanguages, inIllustrationLanguages, inResourceLanguages, inResolutions, level).ToString();
-                Schema.Validate(SchemaId.isbaselinereport, "outXmlBaselineReport", result);
+                Schema.Validate(SchemaId.ISHBaselineReport_Out, "outXmlBaselineReport", result);
                 return result;
             }
             catch (Exception ex)
@@ -865,18 +867,18 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 // Conformed without the extra flag, as in ExtendReportByBaseline.
-                extendBaselineId = StringStandard.ConformElementName("extendBaselineId", extendBaselineId);
+                extendBaselineId = StringStandard.ConformElementName("extendBaselineId", extendBaselineId, false);
                 UniqueStringList outStartLogicalIds = StringStandard.ConformContentObjectId("startLogicalIds",  StringParser.ParseStringList("startLogicalIds", startLogicalIds, true, true), false, true);
                 UniqueStringList outStartResourceLogicalIds = StringStandard.ConformContentObjectId("startResourceLogicalIds",  StringParser.ParseStringList("startResourceLogicalIds", startResourceLogicalIds, true, true), false, true);
                 IshLovValues inLanguages = LOVValueParser.ParseLanguage("languages", languages, false);
                 IshLovValues inIllustrationLanguages = LOVValueParser.ParseLanguage("illustrationLanguages", illustrationLanguages, true);
                 IshLovValues inResourceLanguages = LOVValueParser.ParseLanguage("resourceLanguages", resourceLanguages, true);
-                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions);
+                IshLovValues inResolutions = LOVValueParser.ParseResolution("resolutions", resolutions, true);
 
-                Schema.Validate(SchemaId.isbaselinereport_in, "xmlBaselineReport", ref xmlBaselineReport, false);
+                Schema.Validate(SchemaId.ISHBaselineReport_In, "xmlBaselineReport", ref xmlBaselineReport, false);
                 IshBaselineReport_In inIshBaselineReport = new IshBaselineReport_In(xmlBaselineReport);
                 string result = _baseline.ExtendReportByCandidate(inIshBaselineReport, extendBaselineId, outStartLogicalIds, outStartResourceLogicalIds, inLanguages, inIllustrationLanguages, inResourceLanguages, inResolutions, level).ToString();
-                Schema.Validate(SchemaId.isbaselinereport, "outXmlBaselineReport", result);
+                Schema.Validate(SchemaId.ISHBaselineReport_Out, "outXmlBaselineReport", result);
                 return result;
             }
             catch (Exception ex)
@@ -942,7 +944,7 @@ namespace Dalvovia.RalreRa.API25
                 // first.
                 IshLovValue ishLovValue = LOVValueParser.ParseWriteAccess("userGroup", userGroup);
                 // Only the source id is conformed. The new name is passed on as given.
-                sourceBaselineId = StringStandard.ConformElementName("sourceBaselineId", sourceBaselineId);
+                sourceBaselineId = StringStandard.ConformElementName("sourceBaselineId", sourceBaselineId, false);
                 return _baseline.Copy(baselineName, ishLovValue, sourceBaselineId);
             }
             catch (Exception ex)
@@ -969,10 +971,10 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 // The change XML must match isbaselinemodifications before the modifications
                 // object is built from it.
-                Schema.Validate(SchemaId.isbaselinemodifications, "xmlChanges", ref xmlChanges);
+                Schema.Validate(SchemaId.ISHBaselineModifications, "xmlChanges", ref xmlChanges, false);
                 IshBaselineModifications ishBaselineModifications = new IshBaselineModifications(xmlChanges);
                 _baseline.Update(baselineId, ishBaselineModifications);
             }
@@ -999,20 +1001,20 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 // Validated with false as the last argument, like the report inputs.
-                Schema.Validate(SchemaId.ishfields, "xmlMetadata", ref xmlMetadata, false);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, false);
                 IshFields ishFields = CreateIshFields(xmlMetadata);
-                // The system-field check runs in Modify mode here. The read methods call it
+                // The system-field check runs in Update mode here. The read methods call it
                 // without a mode.
-                _baseline.CheckSystemFields(ishFields, crudMode.Modify);
+                _baseline.CheckSystemFields(ishFields, crudMode.Update);
                 // The conform mode comes from the business baseline through
                 // GetNameStringConformMode, so NAME and FISHDOCUMENTRELEASE follow the same rule.
                 StringConformMode defaultConformMode = this.GetNameStringConformMode();
                 // The values are conformed after the system-field check and before the fields are
                 // stored.
-                StringStandard.Conform("xmlMetadata", ishFields, "NAME", ISHLevel.Default, defaultConformMode);
-                StringStandard.Conform("xmlMetadata", ishFields, "FISHDOCUMENTRELEASE", ISHLevel.Default, defaultConformMode);
+                StringStandard.Conform("xmlMetadata", ishFields, "NAME", ISHLevel.None, defaultConformMode);
+                StringStandard.Conform("xmlMetadata", ishFields, "FISHDOCUMENTRELEASE", ISHLevel.None, defaultConformMode);
                 _baseline.SetMetadata(baselineId, ishFields);
             }
             catch (Exception ex)
@@ -1037,7 +1039,7 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 _baseline.Delete(baselineId);
             }
             catch (Exception ex)
@@ -1062,14 +1064,14 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 IshBaselineFreezeReport outXmlBaselineFreezeReport;
                 bool result = _baseline.Freeze(baselineId, out outXmlBaselineFreezeReport);
                 // The business report is turned into XML first and then validated. A report that
                 // fails the schema turns the whole call into an exception, whatever the bool
                 // result was.
                 xmlBaselineFreezeReport = outXmlBaselineFreezeReport.GetXml();
-                Schema.Validate(SchemaId.isbaselinefreezereport, "xmlBaselineFreezeReport", ref xmlBaselineFreezeReport, false);
+                Schema.Validate(SchemaId.ISHBaselineFreezeReport, "xmlBaselineFreezeReport", ref xmlBaselineFreezeReport, false);
                 return result;
             }
             catch (Exception ex)
@@ -1093,12 +1095,12 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 IshBaselineFreezeReport outXmlBaselineFreezeReport;
                 bool result = _baseline.CanBeFrozen(baselineId, out outXmlBaselineFreezeReport);
                 // The report is converted and validated exactly as in Freeze.
                 xmlBaselineFreezeReport = outXmlBaselineFreezeReport.GetXml();
-                Schema.Validate(SchemaId.isbaselinefreezereport, "xmlBaselineFreezeReport", ref xmlBaselineFreezeReport, false);
+                Schema.Validate(SchemaId.ISHBaselineFreezeReport, "xmlBaselineFreezeReport", ref xmlBaselineFreezeReport, false);
                 return result;
             }
             catch (Exception ex)
@@ -1122,7 +1124,7 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                baselineId = StringStandard.ConformElementName("baselineId", baselineId);
+                baselineId = StringStandard.ConformElementName("baselineId", baselineId, false);
                 _baseline.CleanUp(baselineId);
             }
             catch (Exception ex)
@@ -1138,21 +1140,21 @@ namespace Dalvovia.RalreRa.API25
         } // End CleanUp
 
         /// <summary>
-        /// Maps the API auto-complete enum to the business enum one-to-one by member name. A new
-        /// API member must get its own case here.
+        /// Maps the API auto-complete enum to the business enum one-to-one (API ISHNone is business
+        /// None). A new API member must get its own case here.
         /// </summary>
         internal static Dalvovia.RalreRa.Business.Baseline.AutoCompleteMode ToBusinessAutoCompleteMode(BaselineAutoCompleteMode autoCompleteMode)
         {
             switch (autoCompleteMode)
             {
-                case BaselineAutoCompleteMode.AllContextDocumentsMode:
-                    return Dalvovia.RalreRa.Business.Baseline.AutoCompleteMode.AllContextDocumentsMode;
-                case BaselineAutoCompleteMode.PreferLanguagePackMode:
-                    return Dalvovia.RalreRa.Business.Baseline.AutoCompleteMode.PreferLanguagePackMode;
-                case BaselineAutoCompleteMode.ReferenceLanguagePackMode:
-                    return Dalvovia.RalreRa.Business.Baseline.AutoCompleteMode.ReferenceLanguagePackMode;
-                case BaselineAutoCompleteMode.ReferenceObjectMode:
-                    return Dalvovia.RalreRa.Business.Baseline.AutoCompleteMode.ReferenceObjectMode;
+                case BaselineAutoCompleteMode.ISHNone:
+                    return Dalvovia.RalreRa.Business.Baseline.AutoCompleteMode.None;
+                case BaselineAutoCompleteMode.ISHFirstVersion:
+                    return Dalvovia.RalreRa.Business.Baseline.AutoCompleteMode.ISHFirstVersion;
+                case BaselineAutoCompleteMode.ISHLatestReleased:
+                    return Dalvovia.RalreRa.Business.Baseline.AutoCompleteMode.ISHLatestReleased;
+                case BaselineAutoCompleteMode.ISHLatestAvailable:
+                    return Dalvovia.RalreRa.Business.Baseline.AutoCompleteMode.ISHLatestAvailable;
                 // Any value not listed, including a number cast to the enum, throws
                 // NotImplementedException. The public callers wrap it in RalreRaException.
                 default:

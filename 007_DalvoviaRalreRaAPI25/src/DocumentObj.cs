@@ -14,6 +14,7 @@ using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Logging.Tokens;
 using System;
 using System.Collections.Generic;
+using ISHLevel = Dalvovia.RalreRa.Configuration.ISHLevel;
 
 
 namespace Dalvovia.RalreRa.API25
@@ -113,7 +114,7 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValue cvb = BorderControl.Helpers.LOVValueParser.ParseBaseline("compareVersionBaselineId", compareVersionBaselineId, true);
                 // Validation comes before the IshParameters constructor, and takes xmlParameters
                 // by ref, so the constructor receives the value left by validation.
-                Schema.Validate(SchemaId.IshParameters, "xmlParameters", ref xmlParameters, true);
+                Schema.Validate(SchemaId.ISHParameters, "xmlParameters", ref xmlParameters, true);
                 IshParameters ishPar = new IshParameters(xmlParameters);
                 // The event type is parsed last. Every other argument has already been rejected or
                 // accepted before it.
@@ -215,7 +216,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The metadata XML is validated and parsed before any id is conformed, so
                 // malformed metadata fails before the id and folder checks run.
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
                 IshFields f = CreateIshFields(xmlMetadata);
                 _documentObject.CheckSystemFields(f, crudMode.Create);
                 // logicalId must be conformed before the folder check, because the folderRef rule
@@ -232,7 +233,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     lngFolderRef = NumericStandard.Conform("folderRef", folderRef, true, true);
                 }
-                IshType st = new IshType("ishType", ishType.ToCore());
+                IshType st = new IshType("ishType", ishType.ToCore(), false);
                 // Create is the only caller of ParseVersion here that passes all four flags as
                 // true.
                 IshVersion v = VersionParser.ParseVersion("version", version, true, true, true, true);
@@ -286,7 +287,7 @@ namespace Dalvovia.RalreRa.API25
                 IshVersion v = VersionParser.ParseVersion("version", version, true, false, true, true);
                 IshLovValue l = LOVValueParser.ParseLanguage("language", language, true);
                 IshLovValue r = LOVValueParser.ParseResolution("resolution", resolution, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshRequiredCurrentFields f = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 // The required-current fields are checked before the delete is attempted, so a bad
                 // condition never reaches the delete.
@@ -341,7 +342,7 @@ namespace Dalvovia.RalreRa.API25
                 // The conformed card id goes to the business call. The exception messages below
                 // use the caller's raw lngRef text.
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshRequiredCurrentFields f = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _documentObject.CheckSystemFields(f);
                 // The exception translation here matches the logical-id Delete overload, with
@@ -392,8 +393,8 @@ namespace Dalvovia.RalreRa.API25
             {
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
                 string edtId = StringStandard.ConformElementName("edt", edt, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshFields f = CreateIshFields(xmlMetadata);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 // New metadata is checked in Update mode and the required-current fields
@@ -456,8 +457,8 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValue lovValueLanguage = LOVValueParser.ParseLanguage("language", language, true);
                 IshLovValue lovValueResolution = LOVValueParser.ParseResolution("resolution", resolution, true);
                 string edtId = StringStandard.ConformElementName("edt", edt, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshFields f = CreateIshFields(xmlMetadata);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _documentObject.CheckSystemFields(f, crudMode.Update);
@@ -509,8 +510,8 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshFields f = CreateIshFields(xmlMetadata);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _documentObject.CheckSystemFields(f, crudMode.Update);
@@ -557,8 +558,8 @@ namespace Dalvovia.RalreRa.API25
                 IshVersion v = VersionParser.ParseVersion("version", version, true, false, true, true);
                 IshLovValue lovValueLanguage = LOVValueParser.ParseLanguage("language", language, true);
                 IshLovValue lovValueResolution = LOVValueParser.ParseResolution("resolution", resolution, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshFields f = CreateIshFields(xmlMetadata);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _documentObject.CheckSystemFields(f, crudMode.Update);
@@ -610,8 +611,8 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 var l = StringParser.ParseLongList("lngRefs", lngRefs, false);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshFields f = CreateIshFields(xmlMetadata);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _documentObject.CheckSystemFields(f, crudMode.Update);
@@ -621,7 +622,7 @@ namespace Dalvovia.RalreRa.API25
                 var xmlErrorReport = errorReport.GetXml();
                 // The generated report is schema-validated before it leaves the service. The false
                 // flag here differs from the true used for caller-supplied XML.
-                BorderControl.Schema.Validate(SchemaId.IshErrorReport, "xmlErrorReport", ref xmlErrorReport, false);
+                BorderControl.Schema.Validate(SchemaId.ISHLogObject, "xmlErrorReport", ref xmlErrorReport, false);
                 return xmlErrorReport;
             }
             catch (Exception ex)
@@ -648,7 +649,7 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _documentObject.CheckSystemFields(pf);
                 // Only ObjectIsReleasedException is translated here. Other business exceptions
@@ -689,7 +690,7 @@ namespace Dalvovia.RalreRa.API25
                 IshVersion ishVersion = VersionParser.ParseVersion("version", version, false, false, false, false);
                 IshLovValue languageLovValue = LOVValueParser.ParseLanguage("language", language, false);
                 IshLovValue resolutionLovValue = LOVValueParser.ParseResolution("resolution", resolution, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _documentObject.CheckSystemFields(pf);
                 ThrowOnException<ObjectIsReleasedException>(() => _documentObject.UndoCheckOut(logicalId, ishVersion, languageLovValue, resolutionLovValue, pf),
@@ -729,8 +730,8 @@ namespace Dalvovia.RalreRa.API25
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
                 // CheckIn conforms edt with false where Create and Update use true.
                 string edtId = StringStandard.ConformElementName("edt", edt, false);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshFields f = CreateIshFields(xmlMetadata);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _documentObject.CheckSystemFields(f, crudMode.Update);
@@ -779,8 +780,8 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValue lovValueLanguage = LOVValueParser.ParseLanguage("language", language, false);
                 IshLovValue lovValueResolution = LOVValueParser.ParseResolution("resolution", resolution, true);
                 string edtId = StringStandard.ConformElementName("edt", edt, false);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshFields f = CreateIshFields(xmlMetadata);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _documentObject.CheckSystemFields(f, crudMode.Update);
@@ -830,8 +831,8 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Requested fields are checked before required-current fields here, the reverse of
@@ -844,9 +845,9 @@ namespace Dalvovia.RalreRa.API25
                     () => ThrowOnException<ObjectIsReleasedException, IshObjects>(() => _documentObject.CheckOut(lngCardId, pf, rf),
                         innerException => new LngIsReleasedException(innerException, lngRef.ToString(), innerException.GetParameter("reason"))),
                     innerException => new LngIsReleasedException(innerException, lngRef.ToString(), innerException.GetParameter("reason"))).ToString(rf);
-                // The outgoing object list is validated against the IshObjects schema before it is
+                // The outgoing object list is validated against the ISHObjects schema before it is
                 // returned.
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -896,8 +897,8 @@ namespace Dalvovia.RalreRa.API25
                 IshVersion ishVersion = VersionParser.ParseVersion("version", version, false, false, true, true);
                 IshLovValue languageLovValue = LOVValueParser.ParseLanguage("language", language, false);
                 IshLovValue resolutionLovValue = LOVValueParser.ParseResolution("resolution", resolution, true);
-                BorderControl.Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequiredCurrentFields pf = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(pf);
@@ -911,7 +912,7 @@ namespace Dalvovia.RalreRa.API25
                 // version receives the version the business layer resolved during check-out.
                 version = ishVersion.ToString();
                 string xmlObjectList = docObjects.ToString(rf);
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -962,13 +963,13 @@ namespace Dalvovia.RalreRa.API25
                 // and an empty object list is returned.
                 if (l.Count > 0)
                 {
-                    BorderControl.Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                    BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                    BorderControl.Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                    BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                     IshFilterFields mdf = CreateIshFilterFields(xmlMetadataFilter);
                     IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                     _documentObject.CheckSystemFields(mdf);
                     _documentObject.CheckSystemFields(rf);
-                    xmlObjectList = _documentObject.RetrieveMetadata(l, statusFilter.ToCore(), mdf, rf).ToString(rf);
+                    xmlObjectList = _documentObject.RetrieveMetadata(l, statusFilter.ToCore(), mdf, rf, false).ToString(rf);
                 }
                 else
                 {
@@ -976,7 +977,7 @@ namespace Dalvovia.RalreRa.API25
                     // result.
                     xmlObjectList = new IshObjects().ToString();
                 }
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1031,14 +1032,14 @@ namespace Dalvovia.RalreRa.API25
                 // Unlike the logical-id and version-ref retrievals, an empty lngRefs list is not
                 // short-circuited here; it still goes through validation and the business call.
                 var l = StringParser.ParseLongList("lngRefs", lngRefs, false);
-                BorderControl.Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields mdf = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(mdf);
                 _documentObject.CheckSystemFields(rf);
                 string xmlObjectList = _documentObject.RetrieveMetadataByIshLngRefs(l, statusFilter.ToCore(), mdf, rf, false).ToString(rf);
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1085,8 +1086,8 @@ namespace Dalvovia.RalreRa.API25
                 // XML arguments.
                 if (l.Count > 0)
                 {
-                    BorderControl.Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                    BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                    BorderControl.Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                    BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                     IshFilterFields mdf = CreateIshFilterFields(xmlMetadataFilter);
                     IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                     _documentObject.CheckSystemFields(mdf);
@@ -1097,7 +1098,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     xmlObjectList = new IshObjects().ToString();
                 }
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1142,7 +1143,7 @@ namespace Dalvovia.RalreRa.API25
                     // The version is parsed only when there are ids to look up, so a bad version
                     // goes unreported for an empty list.
                     IshVersion vCurrent = VersionParser.ParseVersion("version", version, false, false, true, false);
-                    BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                    BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                     IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                     // Version metadata may request only logical and version level fields. Any
                     // lng-level field makes the request invalid.
@@ -1157,7 +1158,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     xmlObjectList = new IshObjects().ToString();
                 }
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1210,7 +1211,7 @@ namespace Dalvovia.RalreRa.API25
                     IshVersion vCurrent = VersionParser.ParseVersion("version", version, false, false, true, true);
                     IshLovValues lovValueLanguageList = LOVValueParser.ParseLanguage("languages", languages, true);
                     IshLovValues lovValueResolutionList = LOVValueParser.ParseResolution("resolutions", resolutions, true);
-                    BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                    BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                     IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                     // An empty requested-field set is accepted. A non-empty set must reach lng
                     // level.
@@ -1225,7 +1226,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     xmlObjectList = new IshObjects().ToString();
                 }
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1271,14 +1272,14 @@ namespace Dalvovia.RalreRa.API25
             {
                 // ishTypeFilter is a single string parsed into a list of types.
                 var l = StringParser.ParseIshTypeList("ishTypeFilter", ishTypeFilter, true);
-                BorderControl.Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields mdf = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(mdf);
                 _documentObject.CheckSystemFields(rf);
                 string xmlObjectList = _documentObject.Find(l, statusFilter.ToCore(), mdf, rf, false).ToString(rf);
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1326,14 +1327,14 @@ namespace Dalvovia.RalreRa.API25
                 IshVersion v = VersionParser.ParseVersion("version", version, true, false, true, true);
                 IshLovValue l = LOVValueParser.ParseLanguage("language", language, true);
                 IshLovValue r = LOVValueParser.ParseResolution("resolution", resolution, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(rf);
                 // The version may be resolved by the business call and is copied back to the
                 // caller only after a successful lookup.
                 string xmlObjectList = _documentObject.GetMetadata(logicalId, ref v, l, r, rf, false).ToString(rf);
                 version = v.ToString();
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1374,7 +1375,7 @@ namespace Dalvovia.RalreRa.API25
                 IshVersion v = VersionParser.ParseVersion("version", version, true, false, true, true);
                 IshLovValue l = LOVValueParser.ParseLanguage("language", language, true);
                 IshLovValue r = LOVValueParser.ParseResolution("resolution", resolution, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(rf);
                 IshObjects xmlObjects;
@@ -1385,7 +1386,7 @@ namespace Dalvovia.RalreRa.API25
                     xmlObjectList = xmlObjects.ToString(rf);
                     // version is updated only when the object was found.
                     version = v.ToString();
-                    BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                    BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                     return true;
                 }
                 return false;
@@ -1420,11 +1421,11 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(rf);
                 string xmlObjectList = _documentObject.GetMetadata(lngCardId, rf, false).ToString(rf);
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1455,13 +1456,13 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 var l = StringParser.ParseLongList("lngRefs", lngRefs, false);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(rf);
                 string xmlObjectList = _documentObject.RetrieveRevisionInfo(l, rf, false).ToString(rf);
                 // Revision info is validated against its own schema, IshRevisionInfo, not
                 // IshObjects.
-                BorderControl.Schema.Validate(SchemaId.IshRevisionInfo, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjectsRevisionInfo, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1510,15 +1511,15 @@ namespace Dalvovia.RalreRa.API25
                 // value for the error log.
                 string conformedLogicalId = StringStandard.ConformContentObjectId("logicalId", logicalId, false, true, false);
                 var l = StringParser.ParseIshTypeList("ishTypeFilter", ishTypeFilter, true);
-                BorderControl.Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields ff = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(ff);
                 _documentObject.CheckSystemFields(rf);
                 // The link type is mapped first. Unsupported values throw before the search runs.
                 string xmlObjectList = _documentObject.ContainingLogicalId(conformedLogicalId, ToBusinessLinkType(linkType), l, statusFilter.ToCore(), ff, rf).ToString(rf);
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1571,14 +1572,14 @@ namespace Dalvovia.RalreRa.API25
                 // flags.
                 conditionValue = StringParser.ParseString("conditionValue", conditionValue, true, true);
                 var l = StringParser.ParseIshTypeList("ishTypeFilter", ishTypeFilter, true);
-                BorderControl.Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields ff = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(ff);
                 _documentObject.CheckSystemFields(rf);
                 string xmlObjectList = _documentObject.ContainingCondition(conditionName, conditionValue, l, statusFilter.ToCore(), ff, rf).ToString(rf);
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1627,14 +1628,14 @@ namespace Dalvovia.RalreRa.API25
             {
                 variable = StringParser.ParseString("variable", variable, false, true);
                 var l = StringParser.ParseIshTypeList("ishTypeFilter", ishTypeFilter, true);
-                BorderControl.Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields ff = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(ff);
                 _documentObject.CheckSystemFields(rf);
                 string xmlObjectList = _documentObject.ContainingVariable(variable, l, statusFilter.ToCore(), ff, rf).ToString(rf);
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1731,7 +1732,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     xmlObjLocationList = new IshObjectsFolderLocation().ToString();
                 }
-                BorderControl.Schema.Validate(SchemaId.IshObjectsFolderLocation, "xmlObjLocationList", xmlObjLocationList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjectsFolderLocation, "xmlObjLocationList", xmlObjLocationList);
                 return xmlObjLocationList;
             }
             catch (Exception ex)
@@ -1761,7 +1762,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
                 string xmlIshDataObjects = _documentObject.GetDataObjectInfoByIshLngRef(lngCardId).ToString();
-                BorderControl.Schema.Validate(SchemaId.IshDataObjects, "xmlIshDataObjects", xmlIshDataObjects);
+                BorderControl.Schema.Validate(SchemaId.ISHDataObjects, "xmlIshDataObjects", xmlIshDataObjects);
                 return xmlIshDataObjects;
             }
             catch (Exception ex)
@@ -1792,7 +1793,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 var l = StringParser.ParseLongList("lngRefs", lngRefs, false);
                 string xmlIshDataObjects = _documentObject.RetrieveDataObjectInfoByIshLngRefs(l).ToString();
-                BorderControl.Schema.Validate(SchemaId.IshDataObjects, "xmlIshDataObjects", xmlIshDataObjects);
+                BorderControl.Schema.Validate(SchemaId.ISHDataObjects, "xmlIshDataObjects", xmlIshDataObjects);
                 return xmlIshDataObjects;
             }
             catch (Exception ex)
@@ -1840,14 +1841,14 @@ namespace Dalvovia.RalreRa.API25
                 IshVersion v = VersionParser.ParseVersion("version", version, true, false, true, true);
                 IshLovValue l = LOVValueParser.ParseLanguage("language", language, true);
                 IshLovValue r = LOVValueParser.ParseResolution("resolution", resolution, true);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(rf);
                 // The product definition XML is passed through without schema validation. Only the
                 // requested fields are validated.
                 string xmlObjectList = _documentObject.GetObject(logicalId, ref v, l, r, xmlProductDefinition, rf).ToString(rf);
                 version = v.ToString();
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1897,8 +1898,8 @@ namespace Dalvovia.RalreRa.API25
                 var l = StringStandard.ConformContentObjectId("logicalIds", StringParser.ParseStringList("logicalIds", logicalIds, false, true), false, true);
                 if (l.Count > 0)
                 {
-                    BorderControl.Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                    BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                    BorderControl.Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                    BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                     IshFilterFields mdf = CreateIshFilterFields(xmlMetadataFilter);
                     IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                     _documentObject.CheckSystemFields(mdf);
@@ -1911,7 +1912,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     xmlObjectList = new IshObjects().ToString();
                 }
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -1953,11 +1954,11 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 var l = StringParser.ParseLongList("lngRefs", lngRefs, false);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(rf);
                 string xmlObjectList = _documentObject.RetrieveObjects(l, xmlProductDefinition, rf).ToString(rf);
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -2000,11 +2001,11 @@ namespace Dalvovia.RalreRa.API25
                 // Revision ids are conformed with the flags (true, false), the reverse of the
                 // logical-id lists.
                 var l = StringStandard.ConformContentObjectId("revisionIds", StringParser.ParseStringList("revisionIds", revisionIds, false, true), true, false);
-                BorderControl.Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                BorderControl.Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                 _documentObject.CheckSystemFields(rf);
                 string xmlObjectList = _documentObject.RetrieveObjects(l, xmlProductDefinition, rf).ToString(rf);
-                BorderControl.Schema.Validate(SchemaId.IshObjects, "xmlObjectList", xmlObjectList);
+                BorderControl.Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -2094,10 +2095,10 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValue l = LOVValueParser.ParseLanguage("language", language, false);
                 IshLovValue r = LOVValueParser.ParseResolution("resolution", resolution, true);
                 // The statuses offered are those allowed from the current activity, per
-                // Core.ActivityFilter.Current. version receives the resolved value afterwards.
-                string xmlLovValueList = _documentObject.GetPossibleTargetStatuses(logicalId, ref v, l, r, Core.ActivityFilter.Current).ToString(true);
+                // Core.ActivityFilter.Active. version receives the resolved value afterwards.
+                string xmlLovValueList = _documentObject.GetPossibleTargetStatuses(logicalId, ref v, l, r, Core.ActivityFilter.Active).ToString(true);
                 version = v.ToString();
-                BorderControl.Schema.Validate(SchemaId.IshLovValueList, "xmlLovValueList", xmlLovValueList);
+                BorderControl.Schema.Validate(SchemaId.ISHLovValues, "xmlLovValueList", xmlLovValueList);
                 return xmlLovValueList;
             }
             catch (Exception ex)
@@ -2128,8 +2129,8 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
-                string xmlLovValueList = _documentObject.GetPossibleTargetStatuses(lngRef, Core.ActivityFilter.Current).ToString(true);
-                BorderControl.Schema.Validate(SchemaId.IshLovValueList, "xmlLovValueList", xmlLovValueList);
+                string xmlLovValueList = _documentObject.GetPossibleTargetStatuses(lngRef, Core.ActivityFilter.Active).ToString(true);
+                BorderControl.Schema.Validate(SchemaId.ISHLovValues, "xmlLovValueList", xmlLovValueList);
                 return xmlLovValueList;
             }
             catch (Exception ex)
@@ -2154,12 +2155,12 @@ namespace Dalvovia.RalreRa.API25
             {
                 long lngCardId = NumericStandard.ConformCardId("lngRef", lngRef);
                 // The field tags are validated and then parsed into IshFieldTags.
-                BorderControl.Schema.Validate(SchemaId.IshFieldTags, "xmlFieldTags", ref xmlFieldTags, false);
+                BorderControl.Schema.Validate(SchemaId.ISHFieldTags_In, "xmlFieldTags", ref xmlFieldTags, false);
                 IshFieldTags fieldTags = new IshFieldTags(xmlFieldTags);
                 // uiLanguage is parsed with the flags (true, false).
                 uiLanguage = StringParser.ParseString("uiLanguage", uiLanguage, true, false);
                 string xmlSmartTagResultList = _documentObject.SmartTagByIshLngRef(lngCardId, fieldTags, uiLanguage).ToString();
-                BorderControl.Schema.Validate(SchemaId.IshSmartTagResultList, "xmlSmartTagResultList", xmlSmartTagResultList);
+                BorderControl.Schema.Validate(SchemaId.ISHFieldTags_Out, "xmlSmartTagResultList", xmlSmartTagResultList);
                 return xmlSmartTagResultList;
             }
             catch (Exception ex)
@@ -2183,12 +2184,12 @@ namespace Dalvovia.RalreRa.API25
         {
             switch (linkType)
             {
-                case LinkType.CustomChildToParent:
-                    return IshLinkType.CustomChildToParent;
-                case LinkType.ParentToCustomChild:
-                    return IshLinkType.ParentToCustomChild;
-                case LinkType.RelatedChildToParent:
-                    return IshLinkType.RelatedChildToParent;
+                case LinkType.ContentLink:
+                    return IshLinkType.ContentLink;
+                case LinkType.HyperLink:
+                    return IshLinkType.HyperLink;
+                case LinkType.All:
+                    return IshLinkType.All;
                 default:
                     throw new Dalvovia.Utilities.Common.Exceptions.NotImplementedException("Unknown LinkType");
             }
@@ -2199,7 +2200,7 @@ namespace Dalvovia.RalreRa.API25
         {
             // Names handled by this class only have leading and trailing whitespace removed when
             // conformed.
-            return BorderControl.StringConformMode.RemoveLeadingTrailingWhiteSpace;
+            return BorderControl.StringConformMode.None;
         }
     }
 }

@@ -15,6 +15,7 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging.Tokens;
 using ActivityFilter = Dalvovia.RalreRa.API.Enumerations.API25.ActivityFilter;
+using ISHLevel = Dalvovia.RalreRa.Configuration.ISHLevel;
 
 namespace Dalvovia.RalreRa.API25
 {
@@ -65,7 +66,7 @@ namespace Dalvovia.RalreRa.API25
         {
             // Only edtName goes into the entry log; the possibly large XML is traced separately so
             // it appears only at trace level.
-            TimerToken tt = LogService.MethodEnter(new string[] { "edtName" }, new object[] {edtName}, debugMethodCallParams: true);
+            TimerToken tt = LogService.MethodEnter(new string[] { "edtName" }, new object[] {edtName}, createTimer: true);
             LogService.TraceVariables("xmlMetadata", xmlMetadata);
             // InitializeMethod runs before the try, so an exception from it is neither logged by
             // the catch below nor wrapped, and MethodExit is not reached for it.
@@ -73,10 +74,10 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 String outEDTId = String.Empty;
-                String name = ValidateName("edtName", edtName);
+                String name = ValidateName("edtName", edtName, false);
                 // The XML is passed by ref so validation can replace the string, and
                 // CreateIshFields then parses the validated text rather than the raw input.
-                Schema.Validate(Dalvovia.RalreRa.BorderControl.SchemaId.IshObjectListInsert25, "xmlMetadata", ref xmlMetadata);
+                Schema.Validate(Dalvovia.RalreRa.BorderControl.SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
                 IshFields ishFields = CreateIshFields(xmlMetadata);
                 // System fields are checked in Create mode, which can differ from the Update mode
                 // check used in Update.
@@ -116,7 +117,7 @@ namespace Dalvovia.RalreRa.API25
         /// <param name="xmlRequiredCurrentMetadata">XML snippet that represents the set of fields that the client requires to have the latest available value</param>
         public void Update(string edtId, string xmlMetadata, string xmlRequiredCurrentMetadata)
         {
-            TimerToken tt = LogService.MethodEnter(new string[] { "edtId" }, new object[] { edtId }, debugMethodCallParams: true);
+            TimerToken tt = LogService.MethodEnter(new string[] { "edtId" }, new object[] { edtId }, createTimer: true);
             LogService.TraceVariables("xmlMetadata", xmlMetadata);
             LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
             InitializeMethod();
@@ -124,11 +125,11 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The id is conformed as an EDT element name before use; the raw edtId is kept for
                 // error messages and the read-only exception.
-                string name = StringStandard.ConformElementName("EDT", edtId);
-                Schema.Validate(Dalvovia.RalreRa.BorderControl.SchemaId.IshObjectListInsert25, "xmlMetadata", ref xmlMetadata);
+                string name = StringStandard.ConformElementName("EDT", edtId, false);
+                Schema.Validate(Dalvovia.RalreRa.BorderControl.SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
                 // The trailing true is passed only for the optional XML inputs; xmlMetadata on the
                 // line above is validated without it.
-                Schema.Validate(BorderControl.SchemaId.IshObjectListInsert25, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                Schema.Validate(BorderControl.SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshFields ishFields = CreateIshFields(xmlMetadata);
                 // Required-current fields are built from their own validated XML and checked
                 // separately from the fields being written.
@@ -168,7 +169,7 @@ namespace Dalvovia.RalreRa.API25
         /// <param name="edtId">The EDT name that needs to be deleted.</param>
         public void Delete(string edtId)
         {
-            TimerToken tt = LogService.MethodEnter(new string[] { "edtId" }, new object[] { edtId }, debugMethodCallParams: true);
+            TimerToken tt = LogService.MethodEnter(new string[] { "edtId" }, new object[] { edtId }, createTimer: true);
             InitializeMethod();
             try
             {
@@ -178,7 +179,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     // As in Update, a missing privilege is reported as a read-only object rather
                     // than an administrator-rights error.
-                    _edt.Delete(StringStandard.ConformElementName("EDT", edtId));
+                    _edt.Delete(StringStandard.ConformElementName("EDT", edtId, false));
                 }, innerException => { return CreateObjectIsReadOnlyException(innerException, "EDT", edtId, "ISHEDT"); });
             }
             catch (Exception exc)
@@ -220,7 +221,7 @@ namespace Dalvovia.RalreRa.API25
                 outXmlObjectList = this._edt.Find(Dalvovia.RalreRa.Core.ActivityFilter.None, new IshFilterFields(), _requestedFields).ToString(_requestedFields);
                 // The output is checked against the metadataset schema before the caller can use
                 // it; a mismatch ends in RalreRaException.
-                Schema.Validate(BorderControl.SchemaId.IshObjectMetadataset25, "outXmlObjectList", outXmlObjectList);
+                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "outXmlObjectList", outXmlObjectList);
             }
             catch (Exception exc)
             {
@@ -254,15 +255,15 @@ namespace Dalvovia.RalreRa.API25
         /// <returns>XML list of EDTs in ISHLib format</returns>
         public String GetMetadata(String edtId, String xmlRequestedMetadata)
         {
-            TimerToken tt = LogService.MethodEnter(new string[] { "edtId" }, new object[] { edtId }, debugMethodCallParams: true);
+            TimerToken tt = LogService.MethodEnter(new string[] { "edtId" }, new object[] { edtId }, createTimer: true);
             LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
             InitializeMethod();
             try
             {
                 // The conformed name is used for the lookup, while the original edtId is kept for
                 // the error log.
-                string name = StringStandard.ConformElementName("EDT", edtId);
-                Schema.Validate(BorderControl.SchemaId.IshFieldNamesRequested25, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                string name = StringStandard.ConformElementName("EDT", edtId, false);
+                Schema.Validate(BorderControl.SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields requestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Requested fields are checked against the system field rules before any data is
                 // read.
@@ -270,7 +271,7 @@ namespace Dalvovia.RalreRa.API25
                 string _xmlObjectList = _edt.GetMetadata(name, requestedFields).ToString(requestedFields);
                 // The result is validated by ref, so the string that is returned is the one
                 // produced by validation.
-                Schema.Validate(BorderControl.SchemaId.IshObjectMetadataset25, "xmlObjectList", ref _xmlObjectList);
+                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "xmlObjectList", ref _xmlObjectList, false);
                 return _xmlObjectList;
             }
             catch (Exception exc)
@@ -309,7 +310,7 @@ namespace Dalvovia.RalreRa.API25
         /// <returns>XML list of matching EDTs that contains the requestedMetadata</returns>
         public String Find(ActivityFilter activityFilter, String xmlMetadataFilter, String xmlRequestedMetadata)
         {
-            TimerToken tt = LogService.MethodEnter(new string[] { "activityFilter" }, new object[] { activityFilter }, debugMethodCallParams: true);
+            TimerToken tt = LogService.MethodEnter(new string[] { "activityFilter" }, new object[] { activityFilter }, createTimer: true);
             LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
             LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
             InitializeMethod();
@@ -317,8 +318,8 @@ namespace Dalvovia.RalreRa.API25
             {
                 // Both XML inputs are validated before they are parsed into filter and requested
                 // field sets.
-                Schema.Validate(BorderControl.SchemaId.IshFieldNamesFilter25, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                Schema.Validate(BorderControl.SchemaId.IshFieldNamesRequested25, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                Schema.Validate(BorderControl.SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                Schema.Validate(BorderControl.SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields filterFields = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields requestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _edt.CheckSystemFields(filterFields);
@@ -326,7 +327,7 @@ namespace Dalvovia.RalreRa.API25
                 // ToCore maps the API25 ActivityFilter, aliased in the usings, onto the core enum
                 // that the business layer expects.
                 string _xmlObjectList = _edt.Find(activityFilter.ToCore(), filterFields, requestedFields).ToString(requestedFields);
-                Schema.Validate(BorderControl.SchemaId.IshObjectMetadataset25, "xmlObjectList", _xmlObjectList);
+                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "xmlObjectList", _xmlObjectList);
                 return _xmlObjectList;
             }
             catch (Exception exc)
@@ -371,7 +372,7 @@ namespace Dalvovia.RalreRa.API25
         {
             // The id list and the activity filter are logged together on entry; the XML inputs are
             // traced separately.
-            TimerToken tt = LogService.MethodEnter(new string[] { "edtIds", "activityFilter" }, new object[] { edtIds, activityFilter }, debugMethodCallParams: true);
+            TimerToken tt = LogService.MethodEnter(new string[] { "edtIds", "activityFilter" }, new object[] { edtIds, activityFilter }, createTimer: true);
             LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
             LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
             InitializeMethod();
@@ -380,8 +381,8 @@ namespace Dalvovia.RalreRa.API25
                 // The ids are parsed into a list and each one is conformed as an element name,
                 // giving a UniqueStringList that the business call takes in place of the raw List.
                 UniqueStringList edtUniqueStringList = StringStandard.ConformElementName("edtIds", StringParser.ParseStringList("edtIds", edtIds, false, true));
-                Schema.Validate(BorderControl.SchemaId.IshFieldNamesFilter25, "xmlMetadataFilter", ref xmlMetadataFilter, true);
-                Schema.Validate(BorderControl.SchemaId.IshFieldNamesRequested25, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                Schema.Validate(BorderControl.SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                Schema.Validate(BorderControl.SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields filterFields = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields requestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _edt.CheckSystemFields(filterFields);
@@ -389,7 +390,7 @@ namespace Dalvovia.RalreRa.API25
                 // Id selection, activity filter and metadata filter are all passed together in a
                 // single business call.
                 string _xmlObjectList = _edt.RetrieveMetadata(edtUniqueStringList, activityFilter.ToCore(), filterFields, requestedFields).ToString(requestedFields);
-                Schema.Validate(BorderControl.SchemaId.IshObjectMetadataset25, "xmlObjectList", _xmlObjectList);
+                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "xmlObjectList", _xmlObjectList);
                 return _xmlObjectList;
             }
             catch (Exception exc)
@@ -416,9 +417,8 @@ namespace Dalvovia.RalreRa.API25
         /// </summary>
         protected override StringConformMode GetNameStringConformMode()
         {
-            // The four flags are OR-ed together, so all four transformations apply to each
-            // conformed name.
-            return StringConformMode.UppercaseWords | StringConformMode.UnderscoreToWhitespace | StringConformMode.NameNDash | StringConformMode.WhitespaceContraction;
+            // No extra rule applies; a conformed name is only trimmed and checked for empty.
+            return StringConformMode.None;
         }
 
     #endregion

@@ -15,6 +15,12 @@ using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Logging.Tokens;
+using EventLevel = Dalvovia.RalreRa.API.Enumerations.API25.EventLevel;
+using DetailStatus = Dalvovia.RalreRa.API.Enumerations.API25.DetailStatus;
+using EventDataType = Dalvovia.RalreRa.API.Enumerations.API25.EventDataType;
+using ProgressStatus = Dalvovia.RalreRa.API.Enumerations.API25.ProgressStatus;
+using ProgressStatusFilter = Dalvovia.RalreRa.API.Enumerations.API25.ProgressStatusFilter;
+using UserFilter = Dalvovia.RalreRa.API.Enumerations.API25.UserFilter;
 
 namespace Dalvovia.RalreRa.API25
 {
@@ -130,7 +136,7 @@ namespace Dalvovia.RalreRa.API25
                 long conformDetailId = NumericStandard.ConformCardId("detailId", detailId);
                 // Validation takes the request XML by ref and may replace it. The validated text
                 // is what gets parsed and logged on error.
-                Schema.Validate(SchemaId.IshEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshEventRequestedFields ishRequestedData = new IshEventRequestedFields(xmlRequestedMetadata);
                 // The same requested-fields object is passed both to the query and to
                 // serialisation, so the output contains only the requested fields. The includeData
@@ -139,7 +145,7 @@ namespace Dalvovia.RalreRa.API25
 
                 // The produced XML is checked against the IshEvents schema before it is returned,
                 // so a malformed result fails here instead of reaching the caller.
-                Schema.Validate(SchemaId.IshEvents, "xmlEventList", xmlEventList);
+                Schema.Validate(SchemaId.ISHEvents, "xmlEventList", xmlEventList);
                 // Only the length is logged, not the content, because the list can be large.
                 LogService.InfoVariables("xmlEventList", xmlEventList.Length);
                 return xmlEventList;
@@ -218,8 +224,8 @@ namespace Dalvovia.RalreRa.API25
                 // parsed. An empty IshEvents document is returned instead.
                 if (dedupProgressIds.Count > 0)
                 {
-                    Schema.Validate(SchemaId.IshEventFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter);
-                    Schema.Validate(SchemaId.IshEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                    Schema.Validate(SchemaId.ISHEventFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                    Schema.Validate(SchemaId.ISHEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                     IshEventFilterFields ishMetadataFilter = new IshEventFilterFields(xmlMetadataFilter);
                     IshEventRequestedFields ishRequestedData = new IshEventRequestedFields(xmlRequestedMetadata);
                     // The public level enum is mapped to the core enum before the call. The value
@@ -232,7 +238,7 @@ namespace Dalvovia.RalreRa.API25
                 }
                 // This runs on both branches, so the empty result is schema-checked the same way
                 // as a real one.
-                Schema.Validate(SchemaId.IshEvents, "xmlEventList", xmlEventListString);
+                Schema.Validate(SchemaId.ISHEvents, "xmlEventList", xmlEventListString);
                 return xmlEventListString;
             }
             catch (Exception ex)
@@ -271,8 +277,8 @@ namespace Dalvovia.RalreRa.API25
                 // Both filter documents are validated only when there is at least one id to query.
                 if (dedupParentProgressIds.Count > 0)
                 {
-                    Schema.Validate(SchemaId.IshEventFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter);
-                    Schema.Validate(SchemaId.IshEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                    Schema.Validate(SchemaId.ISHEventFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                    Schema.Validate(SchemaId.ISHEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                     IshEventFilterFields ishMetadataFilter = new IshEventFilterFields(xmlMetadataFilter);
                     IshEventRequestedFields ishRequestedData = new IshEventRequestedFields(xmlRequestedMetadata);
                     xmlEventListString = _eventMonitor.RetrieveEventsByParentProgressIds(dedupParentProgressIds, levelFilter.ToCore(), conformLastDetailId, ishMetadataFilter, ishRequestedData, false).ToString(ishRequestedData);
@@ -281,7 +287,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     xmlEventListString = new IshEvents().ToString();
                 }
-                Schema.Validate(SchemaId.IshEvents, "xmlEventList", xmlEventListString);
+                Schema.Validate(SchemaId.ISHEvents, "xmlEventList", xmlEventListString);
                 return xmlEventListString;
             }
             catch (Exception ex)
@@ -314,7 +320,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // Event types are de-duplicated as strings before filtering.
                 UniqueStringList dedupEventTypes = StringParser.ParseStringList("eventTypes", eventTypes, true, true);
-                Schema.Validate(SchemaId.IshEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshEventRequestedFields ishRequestedData = new IshEventRequestedFields(xmlRequestedMetadata);
 
                 // DateTime.MinValue, the default of DateTime, means no date filter. Any later
@@ -325,7 +331,7 @@ namespace Dalvovia.RalreRa.API25
                     nullableModifiedSince = modifiedSince;
 
                 string xmlEventListString = _eventMonitor.RetrieveEventOverview(dedupEventTypes, statusFilter.ToCore(), nullableModifiedSince, userFilter.ToCore(), ishRequestedData).ToString(ishRequestedData);
-                Schema.Validate(SchemaId.IshEvents, "xmlEventList", xmlEventListString);
+                Schema.Validate(SchemaId.ISHEvents, "xmlEventList", xmlEventListString);
                 return xmlEventListString;
             }
             catch (Exception ex)
@@ -360,7 +366,7 @@ namespace Dalvovia.RalreRa.API25
                 // ids instead of event types, through the id-list overload of
                 // RetrieveEventOverview.
                 UniqueLongList dedupProgressIds = StringParser.ParseLongList("progressIds", progressIds, false);
-                Schema.Validate(SchemaId.IshEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHEventRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshEventRequestedFields ishRequestedData = new IshEventRequestedFields(xmlRequestedMetadata);
 
                 DateTime? nullableModifiedSince = null;
@@ -369,7 +375,7 @@ namespace Dalvovia.RalreRa.API25
 
                 string xmlEventListString = _eventMonitor.RetrieveEventOverview(dedupProgressIds, statusFilter.ToCore(), nullableModifiedSince, userFilter.ToCore(), ishRequestedData).ToString(ishRequestedData);
 
-                Schema.Validate(SchemaId.IshEvents, "xmlEventList", xmlEventListString);
+                Schema.Validate(SchemaId.ISHEvents, "xmlEventList", xmlEventListString);
                 return xmlEventListString;
             }
             catch (Exception ex)

@@ -5,7 +5,6 @@ using Dalvovia.RalreRa.API.Interfaces.API25;
 using Dalvovia.RalreRa.API25.Base;
 using Dalvovia.RalreRa.API25.Extensions;
 using Dalvovia.RalreRa.BorderControl;
-using Dalvovia.RalreRa.BorderControl.Core;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.Helpers;
 using Dalvovia.RalreRa.Business;
@@ -15,6 +14,8 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging.Tokens;
 using BaseFolder = Dalvovia.RalreRa.API.Enumerations.API25.BaseFolder;
+using IshFolderType = Dalvovia.RalreRa.API.Enumerations.API25.IshFolderType;
+using ISHLevel = Dalvovia.RalreRa.Configuration.ISHLevel;
 
 namespace Dalvovia.RalreRa.API25
 {
@@ -331,7 +332,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The field request must be schema valid before it is turned into requested
                 // fields; the reference lets the validator hand back its own form of the XML.
-                Schema.Validate(SchemaId.IshField, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Requested fields are checked against the folder system fields before any data is
                 // read, so a bad field request fails without a lookup.
@@ -339,11 +340,11 @@ namespace Dalvovia.RalreRa.API25
 
                 // The same requested fields drive both the lookup and the XML output, so only the
                 // asked-for fields show up in the result.
-                string xmlFolderList = _folder.GetMetadata(baseFolder.ToCore(), ishRequestedFields).ToString(ishRequestedFields);
+                string xmlFolderList = _folder.GetMetadata(baseFolder.ToCore(), ishRequestedFields).ToString(ishRequestedFields, false);
 
                 // The produced XML is checked against the folder list schema before it is
                 // returned; a mismatch is thrown as an error instead of being returned.
-                Schema.Validate(SchemaId.IshFolderList, "xmlFolderList", ref xmlFolderList, false);
+                Schema.Validate(SchemaId.ISHFolders, "xmlFolderList", ref xmlFolderList, false);
 
                 return xmlFolderList;
             }
@@ -377,14 +378,14 @@ namespace Dalvovia.RalreRa.API25
             {
                 NumericStandard.ConformCardId("folderRef", folderRef);
 
-                Schema.Validate(SchemaId.IshField, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
 
                 IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _folder.CheckSystemFields(ishRequestedFields);
 
-                string xmlFolderList = _folder.GetMetadata(folderRef, ishRequestedFields).ToString(ishRequestedFields);
+                string xmlFolderList = _folder.GetMetadata(folderRef, ishRequestedFields).ToString(ishRequestedFields, false);
 
-                Schema.Validate(SchemaId.IshFolderList, "xmlFolderList", ref xmlFolderList, false);
+                Schema.Validate(SchemaId.ISHFolders, "xmlFolderList", ref xmlFolderList, false);
 
                 return xmlFolderList;
             }
@@ -418,7 +419,7 @@ namespace Dalvovia.RalreRa.API25
 
             try
             {
-                Schema.Validate(SchemaId.IshField, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _folder.CheckSystemFields(ishRequestedFields);
 
@@ -427,14 +428,14 @@ namespace Dalvovia.RalreRa.API25
                 // overload without a path.
                 if (null == folderPath || 0 == folderPath.Count)
                 {
-                    xmlFolderList = _folder.GetMetadata(baseFolder.ToCore(), ishRequestedFields).ToString(ishRequestedFields);
+                    xmlFolderList = _folder.GetMetadata(baseFolder.ToCore(), ishRequestedFields).ToString(ishRequestedFields, false);
                 }
                 else
                 {
-                    xmlFolderList = _folder.GetMetadata(baseFolder.ToCore(), folderPath, ishRequestedFields).ToString(ishRequestedFields);
+                    xmlFolderList = _folder.GetMetadata(baseFolder.ToCore(), folderPath, ishRequestedFields).ToString(ishRequestedFields, false);
                 }
 
-                Schema.Validate(SchemaId.IshFolderList, "xmlFolderList", ref xmlFolderList, false);
+                Schema.Validate(SchemaId.ISHFolders, "xmlFolderList", ref xmlFolderList, false);
 
                 return xmlFolderList;
             }
@@ -471,7 +472,7 @@ namespace Dalvovia.RalreRa.API25
                 // before the lookup; the false flag is passed through to the parser unchanged.
                 UniqueLongList folderRefList = StringParser.ParseLongList("folderRefs", folderRefs, false);
          
-                Schema.Validate(SchemaId.IshField, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _folder.CheckSystemFields(ishRequestedFields);
 
@@ -480,7 +481,7 @@ namespace Dalvovia.RalreRa.API25
 
                 // Multi-folder results are checked against the MTOM variant of the folder list
                 // schema, not the plain folder list schema used by the single-folder reads.
-                Schema.Validate(SchemaId.IshFolderListMTOM, "xmlFolderList", ref xmlFolderList, false);
+                Schema.Validate(SchemaId.ISHFolders, "xmlFolderList", ref xmlFolderList, false);
 
                 return xmlFolderList;
             }
@@ -522,7 +523,7 @@ namespace Dalvovia.RalreRa.API25
                 // metadata reads use the one-argument form.
                 string xmlFolderList = _folder.GetSubFolders(baseFolder.ToCore(), ishRequestedFields).ToString(ishRequestedFields, true);
 
-                Schema.Validate(SchemaId.IshFolderList, "xmlFolderList", ref xmlFolderList, false);
+                Schema.Validate(SchemaId.ISHFolders, "xmlFolderList", ref xmlFolderList, false);
 
                 return xmlFolderList;
             }
@@ -563,7 +564,7 @@ namespace Dalvovia.RalreRa.API25
 
                 string xmlFolderList = _folder.GetSubFolders(folderRef, ishRequestedFields).ToString(ishRequestedFields, true);
 
-                Schema.Validate(SchemaId.IshFolderList, "xmlFolderList", ref xmlFolderList, false);
+                Schema.Validate(SchemaId.ISHFolders, "xmlFolderList", ref xmlFolderList, false);
 
                 return xmlFolderList;
             }
@@ -599,7 +600,7 @@ namespace Dalvovia.RalreRa.API25
                 string xmlObjectList = _folder.GetContents(folderRef).ToString(null);
 
                 // The object list is checked against its schema before being returned.
-                Schema.Validate(SchemaId.IshObjectList, "xmlObjectList", ref xmlObjectList, false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref xmlObjectList, false);
 
                 return xmlObjectList;
             }
@@ -673,7 +674,7 @@ namespace Dalvovia.RalreRa.API25
                 xmlErrorReport = _folder.AddShortCuts(folderRef, logicalIds).GetXml();
 
                 // The error report must match the logical id error schema before it is returned.
-                Schema.Validate(SchemaId.IshLogicalIdErrors, "xmlErrorReport", ref xmlErrorReport, false);
+                Schema.Validate(SchemaId.ISHLogObject, "xmlErrorReport", ref xmlErrorReport, false);
 
                 return xmlErrorReport;
             }
@@ -710,7 +711,7 @@ namespace Dalvovia.RalreRa.API25
                 // thrown.
                 xmlErrorReport = _folder.RemoveShortCuts(folderRef, logicalIds).GetXml();
 
-                Schema.Validate(SchemaId.IshLogicalIdErrors, "xmlErrorReport", ref xmlErrorReport, false);
+                Schema.Validate(SchemaId.ISHLogObject, "xmlErrorReport", ref xmlErrorReport, false);
 
                 return xmlErrorReport;
             }
@@ -747,7 +748,7 @@ namespace Dalvovia.RalreRa.API25
                 // per-id problems are returned in the report.
                 xmlErrorReport = _folder.MoveObjects(toFolderRef, logicalIds, fromFolderRef).GetXml();
 
-                Schema.Validate(SchemaId.IshLogicalIdErrors, "xmlErrorReport", ref xmlErrorReport, false);
+                Schema.Validate(SchemaId.ISHLogObject, "xmlErrorReport", ref xmlErrorReport, false);
 
                 return xmlErrorReport;
             }
@@ -775,28 +776,28 @@ namespace Dalvovia.RalreRa.API25
             // member needs a case here or Create will throw for it.
             switch (ishFolderType)
             {
-                case IshFolderType.None:
+                case IshFolderType.ISHNone:
                     value = "VDOCTYPENONE";
                     break;
-                case IshFolderType.Map:
+                case IshFolderType.ISHModule:
                     value = "VDOCTYPEMAP";
                     break;
-                case IshFolderType.Master:
+                case IshFolderType.ISHMasterDoc:
                     value = "VDOCTYPEMASTER";
                     break;
-                case IshFolderType.Library:
+                case IshFolderType.ISHLibrary:
                     value = "VDOCTYPELIB";
                     break;
-                case IshFolderType.Template:
+                case IshFolderType.ISHTemplate:
                     value = "VDOCTYPETEMPLATE";
                     break;
-                case IshFolderType.Illustration:
+                case IshFolderType.ISHIllustration:
                     value = "VDOCTYPEILLUSTRATION";
                     break;
-                case IshFolderType.Publication:
+                case IshFolderType.ISHPublication:
                     value = "VDOCTYPEPUBLICATION";
                     break;
-                case IshFolderType.Reference:
+                case IshFolderType.ISHReference:
                     value = "VDOCTYPEREFERENCE";
                     break;
                 // A value outside the listed members, such as an integer cast to the enum, stops
@@ -829,7 +830,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The query XML must pass the folder query schema before it is parsed, so the
                 // IshFolderQuery constructor only ever sees schema-valid input.
-                Schema.Validate(SchemaId.IshFolderQuery, "xmlQuery", ref xmlQuery, false);
+                Schema.Validate(SchemaId.ISHFolderQuery, "xmlQuery", ref xmlQuery, false);
 
                 return new Dalvovia.RalreRa.BorderControl.IshFolderQuery(xmlQuery);
             }
@@ -855,10 +856,9 @@ namespace Dalvovia.RalreRa.API25
         }
         protected override StringConformMode GetNameStringConformMode()
         {
-            // Newlines become spaces before trimming, so a multi-line name ends up as one line
-            // with no stray edge spaces; the base class presumably applies this mode to names
-            // passed through ValidateName.
-            return StringConformMode.ReplaceNewLinesWithSpaces | StringConformMode.Trim;
+            // Names are only trimmed; the base class applies this mode to names passed through
+            // ValidateName.
+            return StringConformMode.None;
         }
         #endregion Sub
     }

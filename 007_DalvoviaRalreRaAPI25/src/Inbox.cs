@@ -114,12 +114,12 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                // The name is parsed as a required, non-empty string and then forced to
-                // PascalCasing, so "my inbox" and "My Inbox" can resolve to the same inbox.
+                // The name is parsed as a required, non-empty string and then conformed with the
+                // name mode of this class.
                 inboxName = StringStandard.Conform("inboxName", StringParser.ParseString("inboxName", inboxName, false, false), this.GetNameStringConformMode());
                 // The ref argument lets the validator hand back a normalized form of the XML, and
                 // that form is the one parsed on the next line.
-                Schema.Validate(SchemaId.ishfields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                   // requestedFields keeps exactly what the caller asked for; only this set is
                   // written to the output XML.
                   IshRequestedFields requestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
@@ -224,9 +224,8 @@ namespace Dalvovia.RalreRa.API25
         /// </summary>
         protected override StringConformMode GetNameStringConformMode()
         {
-            // Inbox names are forced to PascalCasing, and GetInboxContent relies on this when it
-            // conforms the inbox name.
-            return StringConformMode.ForcePascalCasing;
+            // GetInboxContent uses this mode when it conforms the inbox name.
+            return StringConformMode.None;
         }
 
         /// <summary>

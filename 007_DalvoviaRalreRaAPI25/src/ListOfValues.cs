@@ -92,7 +92,7 @@ namespace Dalvovia.RalreRa.API25
                 string xmlLovList = _listOfValues.RetrieveLists(filters).ToString(false);
                 // The result is checked against the LOV list schema before it is returned, so
                 // malformed output throws instead of reaching the caller.
-                Schema.Validate(SchemaId.ishLOVList, "xmlLovList", xmlLovList);
+                Schema.Validate(SchemaId.ISHLovs, "xmlLovList", xmlLovList);
                 return xmlLovList;
             }
             catch (Exception exc)
@@ -137,7 +137,7 @@ namespace Dalvovia.RalreRa.API25
                 // The business result is serialized with ToString(true), while RetrieveLists uses
                 // false.
                 string xmlLovValueList = _listOfValues.RetrieveValues(filters, activityFilter.ToCore()).ToString(true);
-                Schema.Validate(SchemaId.ishLOVValueList, "xmlLovValueList", xmlLovValueList);
+                Schema.Validate(SchemaId.ISHLovValues, "xmlLovValueList", xmlLovValueList);
                 return xmlLovValueList;
             }
             catch (Exception exc)

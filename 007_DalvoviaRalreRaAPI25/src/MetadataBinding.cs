@@ -119,15 +119,15 @@ namespace Dalvovia.RalreRa.API25
 
         string edtValue = StringStandard.ConformElementName("edt", edt, false);
         // The trailing `true` differs from ResolveIds, which builds IshFieldTags with `false`;
-        // this validates against the ishfieldtags2 schema id, not the one ResolveIds uses, so the
+        // this validates against the smart-tag field tags schema id, not the one ResolveIds uses, so the
         // two methods are not interchangeable on input.
-        Schema.Validate(SchemaId.ishfieldtags2_36adfd2f, "xmlFieldTags", ref xmlFieldTags, t_validationRequired: false);
+        Schema.Validate(SchemaId.ISHSmartTagFieldTags_In, "xmlFieldTags", ref xmlFieldTags, allowEmptyXml: false);
         // No ishFieldsIn to IshFieldTag, since we only require the values in Metadata Binding context
         IshFieldTags ishFieldTags = new IshFieldTags(xmlFieldTags, true);
         #endregion
 
         #region Process trough the core function
-        string returnString = _metadataBinding.SmartTag(ishFieldTags, language, edtValue, data, dataLanguage: dataLanguage).ToString();
+        string returnString = _metadataBinding.SmartTag(ishFieldTags, language, edtValue, data, objectName: null, dataLanguage: dataLanguage).ToString();
         #endregion
 
         #region Output
@@ -135,7 +135,7 @@ namespace Dalvovia.RalreRa.API25
         // The returned string is checked against the OK schema before it leaves the API, so a core
         // result that fails the schema surfaces as an exception and goes through the catch block
         // below rather than reaching the caller.
-        Schema.Validate(SchemaId.OK_35b22978, "xmlFieldTags", returnString);
+        Schema.Validate(SchemaId.ISHFieldTags_Out, "xmlFieldTags", returnString);
         return returnString;
         #endregion
       }
@@ -207,7 +207,7 @@ namespace Dalvovia.RalreRa.API25
         language = StringParser.ParseString("language", language, true, false);
         // xmlFieldTags is passed by ref, so the value used afterwards, and logged on error, is the
         // one Schema.Validate leaves behind.
-        Schema.Validate(SchemaId.ishfieldtags_36adfd2f, "xmlFieldTags", ref xmlFieldTags, t_validationRequired: false);
+        Schema.Validate(SchemaId.ISHFieldTags_In, "xmlFieldTags", ref xmlFieldTags, allowEmptyXml: false);
         // The `false` flag here differs from the `true` passed in SmartTag for the same type.
         IshFieldTags ishFieldTags = new IshFieldTags(xmlFieldTags, false);
         #endregion
@@ -222,7 +222,7 @@ namespace Dalvovia.RalreRa.API25
         #region Output
         // The output is validated against the OK schema, the same id SmartTag and RetrieveTags
         // use, not the ishfieldtags schema the input is checked against.
-        Schema.Validate(SchemaId.OK_35b22978, "xmlFieldTags", returnString);
+        Schema.Validate(SchemaId.ISHFieldTags_Out, "xmlFieldTags", returnString);
         return returnString;
         #endregion
 
@@ -380,18 +380,18 @@ namespace Dalvovia.RalreRa.API25
         // above goes through ConformElementName instead.
         inputFilter = StringParser.ParseString("inputFilter", inputFilter, true, false);
         language = StringParser.ParseString("language", language, true, false);
-        // Unlike the ishfieldtags checks in SmartTag and ResolveIds, this call passes no
-        // t_validationRequired argument, so it runs with whatever default Schema.Validate has.
-        Schema.Validate(SchemaId.ishfields, "xmlFieldsFilter", ref xmlFieldsFilter);
+        // Unlike the field tags checks in SmartTag and ResolveIds, this call accepts an empty
+        // filter.
+        Schema.Validate(SchemaId.ISHMetadataBindingFields, "xmlFieldsFilter", ref xmlFieldsFilter, true);
         // The filter is validated before CreateIshFields parses it, so a filter that fails the
         // schema never reaches the core call.
         FieldsFilter ishFieldsFilter = new FieldsFilter(CreateIshFields(xmlFieldsFilter));
 
         // Process through the core function
-        string returnString = _metadataBinding.RetrieveTags(fieldName, fieldLevel: fieldLevel.ToCore(), inputFilter: inputFilter, ishFieldsFilter: ishFieldsFilter, language: language, maxTagsToReturn: maxTagsToReturn).ToString();
+        string returnString = _metadataBinding.RetrieveTags(fieldName, fieldLevel: fieldLevel.ToCore(), inputFilter: inputFilter, fieldsFilter: ishFieldsFilter, language: language, maxTagsToReturn: maxTagsToReturn).ToString();
 
         // Post-processed Output Schema check
-        Schema.Validate(SchemaId.OK_35b22978, "xmlFieldTags", returnString);
+        Schema.Validate(SchemaId.ISHFieldTags_Out, "xmlFieldTags", returnString);
         // maxTagsToReturn is passed through unchanged; no range check is made on it in this
         // method.
         return returnString;
@@ -483,14 +483,14 @@ namespace Dalvovia.RalreRa.API25
         fieldName = StringStandard.ConformElementName("fieldName", fieldName, false);
         language = StringParser.ParseString("language", language, true, false);
         // Validation precedes parsing so CreateIshFields only sees schema-checked XML.
-        Schema.Validate(SchemaId.ishfields, "xmlFieldsFilter", ref xmlFieldsFilter);
+        Schema.Validate(SchemaId.ISHMetadataBindingFields, "xmlFieldsFilter", ref xmlFieldsFilter, true);
         FieldsFilter ishFieldsFilter = new FieldsFilter(CreateIshFields(xmlFieldsFilter));
 
         // Process through the core function
         string returnString = _metadataBinding.RetrieveTagStructure(fieldName, fieldLevel.ToCore(), ishFieldsFilter, language).ToString();
 
         // Post-processed Output Schema check
-        Schema.Validate(SchemaId.OK_35b22978, "xmlFieldTags", returnString);
+        Schema.Validate(SchemaId.ISHFieldTags_Out, "xmlFieldTags", returnString);
         // The OK schema check just above is the same output rule used by RetrieveTags.
         return returnString;
       }
@@ -567,9 +567,9 @@ namespace Dalvovia.RalreRa.API25
         // xmlMetadata and xmlFieldsFilter are both checked against the ishfields schema and parsed
         // the same way; the first holds the values to check and the second the controlling field
         // definitions.
-        Schema.Validate(SchemaId.ishfields, "xmlMetadata", ref xmlMetadata);
+        Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, true);
         IshFields ishFieldsIn = CreateIshFields(xmlMetadata);
-        Schema.Validate(SchemaId.ishfields, "xmlFieldsFilter", ref xmlFieldsFilter);
+        Schema.Validate(SchemaId.ISHMetadataBindingFields, "xmlFieldsFilter", ref xmlFieldsFilter, true);
         IshFields ishFieldsControl = CreateIshFields(xmlFieldsFilter);
 
         #endregion
@@ -584,7 +584,7 @@ namespace Dalvovia.RalreRa.API25
         #region Output
         // Output is checked against the ishvalidateresult schema rather than the OK schema the
         // other methods use, because this method returns a validation result.
-        Schema.Validate(SchemaId.ishvalidateresult, "xmlFieldTags", returnString);
+        Schema.Validate(SchemaId.ISHFieldTagValidations_Out, "xmlFieldTags", returnString);
         return returnString;
         #endregion
       }
@@ -612,7 +612,7 @@ namespace Dalvovia.RalreRa.API25
     /// </summary>
     protected override StringConformMode GetNameStringConformMode()
     {
-      return StringConformMode.Default;
+      return StringConformMode.None;
     }
   }
 }

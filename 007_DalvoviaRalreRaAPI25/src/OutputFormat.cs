@@ -13,6 +13,8 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using B = Dalvovia.RalreRa.Business;
 using E = Dalvovia.RalreRa.Core;
+using Dalvovia.Utilities.Logging.Tokens;
+using ISHLevel = Dalvovia.RalreRa.Configuration.ISHLevel;
 
 namespace Dalvovia.RalreRa.API25
 {
@@ -74,11 +76,11 @@ namespace Dalvovia.RalreRa.API25
                 // argument.
                 var clOEDTId = StringStandard.ConformElementName("outputEDT", outputEDT, false);
                 // XSD needs to be enforced as you want to protect database
-                Schema.Validate(SchemaId.ISHOutputFormat, "xmlMetadata", ref xmlMetadata, false);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, false);
                 var ishFields = CreateIshFields(xmlMetadata);
                 // System fields are checked before the privilege-guarded create, so bad metadata
                 // is rejected even for callers without rights.
-                _outputFormat.CheckSystemFields(ishFields);
+                _outputFormat.CheckSystemFields(ishFields, B.crudMode.Create);
                 string createdOutputFormat = string.Empty;
                 // A missing privilege from the business layer is reported as
                 // AdministratorRightRequiredException, so callers see that creation requires
@@ -118,13 +120,13 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                var clditemId = StringStandard.ConformElementName("OutputFormat", outputFormatId);
+                var clditemId = StringStandard.ConformElementName("OutputFormat", outputFormatId, false);
                 var clOEDTId = StringStandard.ConformElementName("outputEDT", outputEDT, true);
-                Schema.Validate(SchemaId.ISHOutputFormat, "xmlMetadata", ref xmlMetadata, false);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, false);
                 var ishFields = CreateIshFields(xmlMetadata);
                 // Update passes crudMode.Update, so the system-field check can apply update rules
                 // rather than create rules.
-                _outputFormat.CheckSystemFields(ishFields, crudMode.Update);
+                _outputFormat.CheckSystemFields(ishFields, B.crudMode.Update);
                 // Name fields are conformed only on Update; Create conforms the name argument
                 // through ValidateName instead.
                 StringConformMode nameStringConformMode = GetNameStringConformMode();
@@ -167,7 +169,7 @@ namespace Dalvovia.RalreRa.API25
                 // The id is conformed inside the guarded call, so a malformed id raises its own
                 // exception, not the read-only one.
                 ThrowOnException<NotEnoughPrivilegesException>(
-                    () => { _outputFormat.Delete(StringStandard.ConformElementName("OutputFormat", outputFormatId)); },
+                    () => { _outputFormat.Delete(StringStandard.ConformElementName("OutputFormat", outputFormatId, false)); },
                     innerException => CreateObjectIsReadOnlyException(innerException, "outputFormat", outputFormatId, "ISHOutputFormat"));
             }
             catch (Exception ex)
@@ -196,7 +198,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The parameter is reassigned, so the catch block logs the conformed id when
                 // conforming succeeded.
-                outputFormatId = StringStandard.ConformElementName("OutputFormat", outputFormatId);
+                outputFormatId = StringStandard.ConformElementName("OutputFormat", outputFormatId, false);
                 return _outputFormat.GetOutputFormatName(outputFormatId);
             }
             catch (Exception ex)
@@ -262,7 +264,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The conformed result is discarded, so this call only serves to reject a
                 // malformed id; the raw outputFormatId is what is passed on below.
-                StringStandard.ConformElementName("OutputFormat", outputFormatId);
+                StringStandard.ConformElementName("OutputFormat", outputFormatId, false);
                 var outputEDTAsIshManaged = false;
                 IshRequestedFields ishRequestedFields;
                 // The business call returns the EDT through the out parameter and the field list
@@ -270,7 +272,7 @@ namespace Dalvovia.RalreRa.API25
                 var xmlObjectList = _outputFormat.Get(outputFormatId, out outputEDT, out ishRequestedFields).ToString(ishRequestedFields);
                 // The outgoing list is validated against the list schema before returning, so a
                 // response the schema rejects surfaces as an error instead of reaching the caller.
-                Schema.Validate(SchemaId.ISHOutputFormatList, "xmlObjectList", ref xmlObjectList, false);
+                Schema.Validate(SchemaId.ISHObjectsOutputFormat, "xmlObjectList", ref xmlObjectList, false);
                 // Checks the returned EDT with the ISH-managed flag set to false; a failure here
                 // still throws after the data was fetched.
                 StringParser.ParseString("outputEDT", outputEDT, false, outputEDTAsIshManaged);
@@ -317,14 +319,14 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                var ditaMapId = StringStandard.ConformElementName("OutputFormat", outputFormatId);
-                Schema.Validate(SchemaId.ISHRequestedMetadata, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                var ditaMapId = StringStandard.ConformElementName("OutputFormat", outputFormatId, false);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _outputFormat.CheckSystemFields(ishRequestedFields);
                 // The same ishRequestedFields drive both the query and the serialization, keeping
                 // returned XML limited to the requested fields.
                 var xmlObjectList = _outputFormat.GetMetadata(ditaMapId, ishRequestedFields, out outputEDT).ToString(ishRequestedFields);
-                Schema.Validate(SchemaId.ISHOutputFormatList, "xmlObjectList", ref xmlObjectList, false);
+                Schema.Validate(SchemaId.ISHObjectsOutputFormat, "xmlObjectList", ref xmlObjectList, false);
                 StringParser.ParseString("outputEDT", outputEDT, false, false);
                 return xmlObjectList;
             }
@@ -365,9 +367,9 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The id list is parsed first and then each element is conformed; both run before
                 // any schema work, so bad ids fail fast.
-                var outputFormatIdsAsStringList = StringStandard.ConformElementName("outputFormatIds", StringParser.ParseStringList("outputFormatIds", outputFormatIds));
-                Schema.Validate(SchemaId.ISHMetadataFilter, "xmlMetadataFilter", ref xmlMetadataFilter);
-                Schema.Validate(SchemaId.ISHRequestedMetadata, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                var outputFormatIdsAsStringList = StringStandard.ConformElementName("outputFormatIds", StringParser.ParseStringList("outputFormatIds", outputFormatIds, false, true));
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields metadataFilter = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Filter and requested fields are both checked against system-field rules before
@@ -377,7 +379,7 @@ namespace Dalvovia.RalreRa.API25
                 var xmlObjectList = _outputFormat.RetrieveMetadata(outputFormatIdsAsStringList, activityFilter.ToCore(), metadataFilter, ishRequestedFields).ToString(ishRequestedFields);
                 // This Validate overload takes the XML by value, so unlike the ref calls above it
                 // cannot normalise the returned text.
-                Schema.Validate(SchemaId.ISHOutputFormatList, "xmlObjectList", xmlObjectList);
+                Schema.Validate(SchemaId.ISHObjectsOutputFormat, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -417,16 +419,16 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                Schema.Validate(SchemaId.ISHMetadataFilter, "xmlMetadataFilter", ref xmlMetadataFilter);
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
                 // Find has no id list, so results are bounded only by the activity filter and
                 // metadata filter.
-                Schema.Validate(SchemaId.ISHRequestedMetadata, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshFilterFields metadataFilter = CreateIshFilterFields(xmlMetadataFilter);
                 IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _outputFormat.CheckSystemFields(metadataFilter);
                 _outputFormat.CheckSystemFields(ishRequestedFields);
                 var xmlObjectList = _outputFormat.Find(activityFilter.ToCore(), metadataFilter, ishRequestedFields).ToString(ishRequestedFields);
-                Schema.Validate(SchemaId.ISHOutputFormatList, "xmlObjectList", xmlObjectList);
+                Schema.Validate(SchemaId.ISHObjectsOutputFormat, "xmlObjectList", xmlObjectList);
                 return xmlObjectList;
             }
             catch (Exception ex)
@@ -450,10 +452,8 @@ namespace Dalvovia.RalreRa.API25
         protected override StringConformMode GetNameStringConformMode()
         {
             return
-              StringConformMode.Qtrim |
-              StringConformMode.XNameDef |
-              StringConformMode.NotEmpty |
-              StringConformMode.MaxLength;
+              StringConformMode.XmlText |
+              StringConformMode.LovValue;
         }
     }
 }

@@ -16,6 +16,7 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Common.Exceptions.RelatedInfo;
 using core=Dalvovia.RalreRa.Core;
+using ISHLevel = Dalvovia.RalreRa.Configuration.ISHLevel;
 
 namespace Dalvovia.RalreRa.API25
 {
@@ -102,8 +103,8 @@ namespace Dalvovia.RalreRa.API25
                 var lngCardId = NumericStandard.ConformCardId(nameof(lngRef), lngRef);
                 // Validation comes before parsing, and both XML strings are passed by ref, so the
                 // parsers always read the validated form.
-                Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, isInputData: true);
-                Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, isInputData: true);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, allowEmptyXml: true);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, allowEmptyXml: true);
                 var ishFields = CreateIshFields(xmlMetadata);
                 var ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 
@@ -153,14 +154,14 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The logical id is conformed and written back into the parameter, so error logs
                 // show the conformed value.
-                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId);
+                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId, false, false);
                 // Null stands for "no specific version" and a latest-version marker is accepted;
                 // an empty string is refused.
-                var ishVersion = VersionParser.ParseVersion(nameof(version), version, acceptNull: true, acceptEmpty: false, acceptValueVersion: true, acceptLatestVersion: true);
-                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat);
-                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination);
-                Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, isInputData: true);
-                Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, isInputData: true);
+                var ishVersion = VersionParser.ParseVersion(nameof(version), version, allowEmpty: false, allowNew: false, allowLatest: true, allowLatestAfterFilter: false);
+                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat, false);
+                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination, false, null);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, allowEmptyXml: true);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, allowEmptyXml: true);
                 var ishFields = CreateIshFields(xmlMetadata);
                 var ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 
@@ -217,9 +218,9 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 // References are parsed into a unique list first, so duplicates are updated once.
-                var cleanLngRefs = StringParser.ParseLongList(nameof(lngRefs), lngRefs);
-                Schema.Validate(SchemaId.IshFields, "xmlMetadata", ref xmlMetadata, isInputData: true);
-                Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, isInputData: true);
+                var cleanLngRefs = StringParser.ParseLongList(nameof(lngRefs), lngRefs, false);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, allowEmptyXml: true);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, allowEmptyXml: true);
                 var ishFields = CreateIshFields(xmlMetadata);
                 var ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 
@@ -232,7 +233,7 @@ namespace Dalvovia.RalreRa.API25
                 // The error report is checked against the error schema before it leaves the
                 // service, so a malformed report surfaces as an exception instead of reaching the
                 // client.
-                Schema.Validate(SchemaId.IshError, "xmlErrorReport", ref result, isInputData: false);
+                Schema.Validate(SchemaId.ISHLogObject, "xmlErrorReport", ref result, allowEmptyXml: false);
                 return result;
             }
             catch (Exception ex)
@@ -259,7 +260,7 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                Schema.Validate(SchemaId.IshFields, nameof(xmlMetadata), ref xmlMetadata, isInputData: true);
+                Schema.Validate(SchemaId.ISHGeneralFields, nameof(xmlMetadata), ref xmlMetadata, allowEmptyXml: true);
                 var ishFields = CreateIshFields(xmlMetadata);
                 // System fields are checked in create mode, which applies rules other than those
                 // for update.
@@ -268,21 +269,21 @@ namespace Dalvovia.RalreRa.API25
                 // Null and empty ids are both accepted here, unlike the other calls on this class,
                 // so the caller may leave the logical id for the business layer to fill in; the
                 // conformed id is written back through the ref parameter.
-                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId, acceptNull: true, acceptEmpty: true);
+                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId, checkMaxLength: false, allowEmpty: true);
                 // The folder rule depends on whether a logical id was supplied: with no id, zero
                 // is refused but a negative value passes this check; with an id, zero is accepted
                 // and negatives are refused. The id has to be conformed first because this choice
                 // reads its conformed value.
                 var cleanFolderRef =
                     string.IsNullOrEmpty(logicalId)
-                    ? NumericStandard.Conform(nameof(folderRef), folderRef, acceptZero: false, noNegative: false)
-                    : NumericStandard.Conform(nameof(folderRef), folderRef, acceptZero: true, noNegative: true);
+                    ? NumericStandard.Conform(nameof(folderRef), folderRef, allowNegative: true, allowZero: false)
+                    : NumericStandard.Conform(nameof(folderRef), folderRef, allowNegative: false, allowZero: true);
 
                 // Version may be null or empty on create, which is looser than every other call
                 // here that takes a version string.
-                var ishVersion = VersionParser.ParseVersion(nameof(version), version, acceptNull: true, acceptEmpty: true, acceptValueVersion: true, acceptLatestVersion: true);
-                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat);
-                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination);
+                var ishVersion = VersionParser.ParseVersion(nameof(version), version, allowEmpty: true, allowNew: false, allowLatest: true, allowLatestAfterFilter: false);
+                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat, false);
+                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination, false, null);
 
                 _publicationOutput.CheckSystemFields(ishFields, crudMode.Create);
 
@@ -321,15 +322,15 @@ namespace Dalvovia.RalreRa.API25
             try
             {
 
-                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId);
+                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId, false, false);
                 // Delete takes only null or an explicit version: value versions and the latest
                 // marker are both refused, so a delete never resolves its target indirectly.
-                var ishVersion = VersionParser.ParseVersion(nameof(version), version, acceptNull: true, acceptEmpty: false, acceptValueVersion: false, acceptLatestVersion: false);
-                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat);
-                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination);
+                var ishVersion = VersionParser.ParseVersion(nameof(version), version, allowEmpty: false, allowNew: false, allowLatest: false, allowLatestAfterFilter: false);
+                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat, false);
+                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination, false, null);
                 // Required-current metadata is the only XML input to a delete; it is validated and
                 // checked before the delete is issued.
-                Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, isInputData: true);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, allowEmptyXml: true);
                 var ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 
                 _publicationOutput.CheckSystemFields(ishRequiredCurrentFields);
@@ -361,7 +362,7 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 var lngCardId = NumericStandard.ConformCardId(nameof(lngRef), lngRef);
-                Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, isInputData: true);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, allowEmptyXml: true);
                 var ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 
                 _publicationOutput.CheckSystemFields(ishRequiredCurrentFields);
@@ -404,7 +405,7 @@ namespace Dalvovia.RalreRa.API25
                 // The data-object info is turned into XML and checked against the data-objects
                 // schema before being returned.
                 var result = _publicationOutput.GetDataObjectInfoByIshLngRef(lngCardId).ToString();
-                Schema.Validate(SchemaId.IshDataObjectsInfo, "xmlIshDataObjects", ref result, isInputData: false);
+                Schema.Validate(SchemaId.ISHDataObjects, "xmlIshDataObjects", ref result, allowEmptyXml: false);
                 return result;
             }
             catch (Exception ex)
@@ -441,10 +442,10 @@ namespace Dalvovia.RalreRa.API25
                 // The offset is conformed with zero refused and negatives refused, so reading must
                 // start past zero; the business layer may advance it through the ref parameter for
                 // the next call.
-                offSet = NumericStandard.Conform(nameof(offSet), offSet, acceptZero: false, noNegative: true);
+                offSet = NumericStandard.Conform(nameof(offSet), offSet, allowNegative: false, allowZero: false);
                 // The size is conformed with zero refused; the business layer may shrink it
                 // through the ref parameter to the number of bytes actually returned.
-                size = NumericStandard.Conform(nameof(size), size, acceptZero: false, noNegative: false);
+                size = NumericStandard.Conform(nameof(size), size, allowNegative: true, allowZero: false);
 
                 // The data reference must be a valid element name; the false argument here is
                 // passed the same way in every element-name check in this class.
@@ -509,7 +510,7 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 var lngCardId = NumericStandard.ConformCardId(nameof(lngRef), lngRef);
-                Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, isInputData: true);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, allowEmptyXml: true);
                 var ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 
                 _publicationOutput.CheckSystemFields(ishRequiredCurrentFields);
@@ -550,15 +551,15 @@ namespace Dalvovia.RalreRa.API25
                 // The ids are parsed into a list first, then each is conformed as a publication
                 // output id; the same two-step pattern is used by every call that takes a list of
                 // logical ids.
-                var cleanLogicalIds = StringStandard.ConformPublicationOutputId(nameof(logicalIds), StringParser.ParseStringList(nameof(logicalIds), logicalIds));
+                var cleanLogicalIds = StringStandard.ConformPublicationOutputId(nameof(logicalIds), StringParser.ParseStringList(nameof(logicalIds), logicalIds, false, true), false);
                 string ishObjectsOutput;
                 // With no ids after parsing, the filters are neither validated nor parsed, and an
                 // empty object list is returned. Malformed filter XML therefore only fails when at
                 // least one id is given.
                 if (cleanLogicalIds.Count > 0)
                 {
-                    Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, isInputData: true);
-                    Schema.Validate(SchemaId.IshFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                    Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, allowEmptyXml: true);
+                    Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
 
                     var metadataFilter = CreateIshFilterFields(xmlMetadataFilter);
                     var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
@@ -579,7 +580,7 @@ namespace Dalvovia.RalreRa.API25
                 }
                 // Every returned object list is validated against the output schema, including the
                 // empty one built locally.
-                Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref ishObjectsOutput, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref ishObjectsOutput, allowEmptyXml: false);
                 return ishObjectsOutput;
             }
             catch (Exception ex)
@@ -616,13 +617,13 @@ namespace Dalvovia.RalreRa.API25
             {
                 // ParseLongList yields a UniqueLongList, so duplicate references are collapsed
                 // before the business call.
-                UniqueLongList cleanLngRefs = StringParser.ParseLongList(nameof(lngRefs), lngRefs);
+                UniqueLongList cleanLngRefs = StringParser.ParseLongList(nameof(lngRefs), lngRefs, false);
                 string ishObjectsOutput;
                 // An empty reference list skips validation of the requested metadata and returns
                 // an empty object list, which is still checked against the output schema below.
                 if (cleanLngRefs.Count > 0)
                 {
-                    Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                    Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
 
                     var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                     _publicationOutput.CheckSystemFields(requestedMetadata);
@@ -634,7 +635,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     ishObjectsOutput = new IshObjects().ToString();
                 }
-                Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref ishObjectsOutput, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref ishObjectsOutput, allowEmptyXml: false);
                 return ishObjectsOutput;
             }
             catch (Exception ex)
@@ -667,12 +668,12 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                var cleanVersionRefs = StringParser.ParseLongList(nameof(versionRefs), versionRefs);
+                var cleanVersionRefs = StringParser.ParseLongList(nameof(versionRefs), versionRefs, false);
                 string ishObjectsOutput;
                 if (cleanVersionRefs.Count > 0)
                 {
-                    Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, isInputData: true);
-                    Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                    Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, allowEmptyXml: true);
+                    Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
 
                     var metadataFilter = CreateIshFilterFields(xmlMetadataFilter);
                     var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
@@ -686,7 +687,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     ishObjectsOutput = new IshObjects().ToString();
                 }
-                Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref ishObjectsOutput, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref ishObjectsOutput, allowEmptyXml: false);
 
                 return ishObjectsOutput;
             }
@@ -721,15 +722,15 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                var cleanLogicalIds = StringStandard.ConformPublicationOutputId(nameof(logicalIds), StringParser.ParseStringList(nameof(logicalIds), logicalIds));
+                var cleanLogicalIds = StringStandard.ConformPublicationOutputId(nameof(logicalIds), StringParser.ParseStringList(nameof(logicalIds), logicalIds, false, true), false);
                 string ishObjectsOutput;
                 if (cleanLogicalIds.Count > 0)
                 {
                     // The version is parsed only inside the non-empty branch, so an invalid
                     // version with an empty id list returns an empty result instead of an error.
-                    var ishVersion = VersionParser.ParseVersion(nameof(version), version, acceptNull: false, acceptEmpty: false, acceptValueVersion: true, acceptLatestVersion: false);
+                    var ishVersion = VersionParser.ParseVersion(nameof(version), version, allowEmpty: false, allowNew: false, allowLatest: false, allowLatestAfterFilter: false);
 
-                    Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                    Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
 
                     var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                     // Requested metadata that reaches the language level is refused because this
@@ -747,7 +748,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     ishObjectsOutput = new IshObjects().ToString();
                 }
-                Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref ishObjectsOutput, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref ishObjectsOutput, allowEmptyXml: false);
                 return ishObjectsOutput;
             }
             catch (Exception ex)
@@ -781,8 +782,8 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                Schema.Validate(SchemaId.IshFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, isInputData: true);
-                Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, allowEmptyXml: true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
 
                 var metadataFilter = CreateIshFilterFields(xmlMetadataFilter);
                 var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
@@ -792,7 +793,7 @@ namespace Dalvovia.RalreRa.API25
                 var ishObjectsOutput = 
                     _publicationOutput.Find(statusFilter.ToCore(), metadataFilter, requestedMetadata, false).ToString(requestedMetadata);
 
-                Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref ishObjectsOutput, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref ishObjectsOutput, allowEmptyXml: false);
                 return ishObjectsOutput;
             }
             catch (Exception ex)
@@ -819,11 +820,11 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId);
-                var ishVersion = VersionParser.ParseVersion(nameof(version), version, acceptNull: true, acceptEmpty: false, acceptValueVersion: true, acceptLatestVersion: true);
-                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat);
-                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination);
-                Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId, false, false);
+                var ishVersion = VersionParser.ParseVersion(nameof(version), version, allowEmpty: false, allowNew: false, allowLatest: true, allowLatestAfterFilter: false);
+                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat, false);
+                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination, false, null);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
                 var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 _publicationOutput.CheckSystemFields(requestedMetadata);
 
@@ -836,7 +837,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     xmlObjectList = objectList.ToString(requestedMetadata);
                     version = ishVersion.ToString();
-                    Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref xmlObjectList, isInputData: false);
+                    Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref xmlObjectList, allowEmptyXml: false);
                 }
                 else
                 {
@@ -878,11 +879,11 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId);
-                var ishVersion = VersionParser.ParseVersion(nameof(version), version, acceptNull: true, acceptEmpty: false, acceptValueVersion: true, acceptLatestVersion: true);
-                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat);
-                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination);
-                Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId, false, false);
+                var ishVersion = VersionParser.ParseVersion(nameof(version), version, allowEmpty: false, allowNew: false, allowLatest: true, allowLatestAfterFilter: false);
+                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat, false);
+                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination, false, null);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
                 var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 _publicationOutput.CheckSystemFields(requestedMetadata);
 
@@ -891,7 +892,7 @@ namespace Dalvovia.RalreRa.API25
                 // The resolved version is written back before output validation, so a schema
                 // failure still leaves the caller holding the resolved version.
                 version = ishVersion.ToString();
-                Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref returnValue, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref returnValue, allowEmptyXml: false);
                 return returnValue;
             }
             catch (Exception ex)
@@ -924,13 +925,13 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 var cleanLngRef = NumericStandard.ConformCardId(nameof(lngRef), lngRef);
-                Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
                 var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 _publicationOutput.CheckSystemFields(requestedMetadata);
 
                 var returnValue =
                     _publicationOutput.GetMetadata(cleanLngRef, requestedMetadata, false).ToString(requestedMetadata);
-                Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref returnValue, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref returnValue, allowEmptyXml: false);
                 return returnValue;
             }
             catch (Exception ex)
@@ -962,11 +963,11 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId);
+                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId, false, false);
                 // Containing needs an explicit version number: null, empty, value and latest forms
                 // are all refused.
-                var ishVersion = VersionParser.ParseVersion(nameof(versionNumber), versionNumber, acceptNull: false, acceptEmpty: false, acceptValueVersion: false, acceptLatestVersion: false);
-                Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                var ishVersion = VersionParser.ParseVersion(nameof(versionNumber), versionNumber, allowEmpty: false, allowNew: false, allowLatest: false, allowLatestAfterFilter: false);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
                 var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 // The same language-level restriction as in RetrieveVersionMetadata, for the same
                 // reason: results stop at version level.
@@ -978,7 +979,7 @@ namespace Dalvovia.RalreRa.API25
 
                 var returnValue =
                     _publicationOutput.Containing(logicalId, ishVersion, requestedMetadata).ToString(requestedMetadata);
-                Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref returnValue, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref returnValue, allowEmptyXml: false);
                 return returnValue;
             }
             catch (Exception ex)
@@ -1014,7 +1015,7 @@ namespace Dalvovia.RalreRa.API25
                 // The baseline id is conformed as an element name and logged under the label
                 // "baseline", not the parameter name, so errors about it name it that way.
                 baselineId = StringStandard.ConformElementName("baseline", baselineId, false);
-                Schema.Validate(SchemaId.IshRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, isInputData: true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, allowEmptyXml: true);
                 var requestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Baseline usage likewise returns only logical and version level objects, so
                 // language-level fields are refused.
@@ -1027,7 +1028,7 @@ namespace Dalvovia.RalreRa.API25
 
                 var returnValue =
                     _publicationOutput.UsingBaseline(baselineId, requestedMetadata).ToString(requestedMetadata);
-                Schema.Validate(SchemaId.IshObjects, "xmlObjectList", ref returnValue, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjects, "xmlObjectList", ref returnValue, allowEmptyXml: false);
                 return returnValue;
             }
             catch (Exception ex)
@@ -1052,7 +1053,7 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId);
+                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId, false, false);
                 // The folder path and references are passed straight through from the business
                 // layer; only the base folder is converted to the API enumeration.
                 _publicationOutput.FolderLocation(logicalId, out var coreBaseFolder, out folderPath, out folderRefs);
@@ -1088,7 +1089,7 @@ namespace Dalvovia.RalreRa.API25
                 // Unlike the other list lookups, null entries are accepted when conforming these
                 // ids.
                 var cleanLogicalIds = 
-                    StringStandard.ConformPublicationOutputId(nameof(logicalIds), StringParser.ParseStringList(nameof(logicalIds), logicalIds), acceptNull: true);
+                    StringStandard.ConformPublicationOutputId(nameof(logicalIds), StringParser.ParseStringList(nameof(logicalIds), logicalIds, false, true), false);
                 string xmlObjFolderPathList;
                 if (cleanLogicalIds.Count > 0)
                 {
@@ -1100,7 +1101,7 @@ namespace Dalvovia.RalreRa.API25
                     // passes the output schema check below.
                     xmlObjFolderPathList = new IshObjectsFolderLocation().ToString() ;
                 }
-                Schema.Validate(SchemaId.IshObjectsFolderPath, "xmlObjLocationList", ref xmlObjFolderPathList, isInputData: false);
+                Schema.Validate(SchemaId.ISHObjectsFolderLocation, "xmlObjLocationList", ref xmlObjFolderPathList, allowEmptyXml: false);
                 return xmlObjFolderPathList;
             }
             catch (Exception ex)
@@ -1130,18 +1131,18 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId);
-                var ishVersion = VersionParser.ParseVersion(nameof(version), version, acceptNull: true, acceptEmpty: false, acceptValueVersion: true, acceptLatestVersion: true);
-                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat);
-                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination);
+                logicalId = StringStandard.ConformPublicationOutputId(nameof(logicalId), logicalId, false, false);
+                var ishVersion = VersionParser.ParseVersion(nameof(version), version, allowEmpty: false, allowNew: false, allowLatest: true, allowLatestAfterFilter: false);
+                var ishOutputFormat = LOVValueParser.ParseOutputFormat(nameof(outputFormat), outputFormat, false);
+                var ishLanguageCombination = new IshLanguageCombination(nameof(languageCombination), languageCombination, false, null);
                 var returnValue =
-                    _publicationOutput.GetPossibleTargetStatuses(logicalId, ref ishVersion, ishOutputFormat, ishLanguageCombination, core.ActivityFilter.All).ToString(suppressNameForNonEditable: true);
+                    _publicationOutput.GetPossibleTargetStatuses(logicalId, ref ishVersion, ishOutputFormat, ishLanguageCombination, core.ActivityFilter.None).ToString(true);
                 // The business call may resolve an absent or latest version; the concrete version
                 // is returned through the ref parameter.
                 version = ishVersion.ToString();
                 // This overload of Validate takes the value without ref, so the returned string is
                 // exactly what the business layer produced.
-                Schema.Validate(SchemaId.IshLovValues, "xmlLovValueList", returnValue);
+                Schema.Validate(SchemaId.ISHLovValues, "xmlLovValueList", returnValue);
                 return returnValue;
             }
             catch (Exception ex)
@@ -1177,8 +1178,8 @@ namespace Dalvovia.RalreRa.API25
                 // call.
                 NumericStandard.ConformCardId(nameof(lngRef), lngRef);
                 var returnValue =
-                    _publicationOutput.GetPossibleTargetStatuses(lngRef, core.ActivityFilter.All).ToString(suppressNameForNonEditable: true);
-                Schema.Validate(SchemaId.IshLovValues, "xmlLovValueList", returnValue);
+                    _publicationOutput.GetPossibleTargetStatuses(lngRef, core.ActivityFilter.None).ToString(true);
+                Schema.Validate(SchemaId.ISHLovValues, "xmlLovValueList", returnValue);
                 return returnValue;
             }
             catch (Exception ex)
@@ -1213,7 +1214,7 @@ namespace Dalvovia.RalreRa.API25
 
                 // The publish log info is validated against its own schema before returning.
                 var result = _publicationOutput.GetPublishLogObjectInfoByIshLngRef(lngCardId).ToString();
-                Schema.Validate(SchemaId.IshPublishLogObjects, "xmlIshPublishLogObjects", ref result, isInputData: false);
+                Schema.Validate(SchemaId.ISHPublishLogObjects, "xmlIshPublishLogObjects", ref result, allowEmptyXml: false);
                 return result;
             }
             catch (Exception ex)
@@ -1247,11 +1248,11 @@ namespace Dalvovia.RalreRa.API25
                 var lngCardId = NumericStandard.ConformCardId(nameof(lngRef), lngRef);
                 // The same offset and size rules as the data-object chunk reader apply to the
                 // publish log.
-                offSet = NumericStandard.Conform(nameof(offSet), offSet, acceptZero: false, noNegative: true);
-                size = NumericStandard.Conform(nameof(size), size, acceptZero: false, noNegative: false);
+                offSet = NumericStandard.Conform(nameof(offSet), offSet, allowNegative: false, allowZero: false);
+                size = NumericStandard.Conform(nameof(size), size, allowNegative: true, allowZero: false);
                 // The publish log reference is refused when zero; negatives are not refused by
                 // this check.
-                publishLogRef = NumericStandard.Conform(nameof(publishLogRef), publishLogRef, acceptZero: false, noNegative: false);
+                publishLogRef = NumericStandard.Conform(nameof(publishLogRef), publishLogRef, allowNegative: true, allowZero: false);
                 
                 _publicationOutput.GetNextPublishLogObjectChunkByIshLngRef(lngCardId, publishLogRef, ref offSet, ref size, out var outBytes);
                 return outBytes;
@@ -1290,7 +1291,7 @@ namespace Dalvovia.RalreRa.API25
                 var lngCardId = NumericStandard.ConformCardId(nameof(lngRef), lngRef);
                 // The publish report info is validated against its own schema before returning.
                 var result = _publicationOutput.GetPublishReportInfoByIshLngRef(lngCardId).ToString();
-                Schema.Validate(SchemaId.IshPublishReportInfo, "xmlIshPublishReportInfoObjects", ref result, isInputData: false);
+                Schema.Validate(SchemaId.ISHPublishReportDataObjects, "xmlIshPublishReportInfoObjects", ref result, allowEmptyXml: false);
                 return result;
             }
             catch (Exception ex)
@@ -1324,8 +1325,8 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 var lngCardId = NumericStandard.ConformCardId(nameof(lngRef), lngRef);
-                offSet = NumericStandard.Conform(nameof(offSet), offSet, acceptZero: false, noNegative: true);
-                size = NumericStandard.Conform(nameof(size), size, acceptZero: false, noNegative: false);
+                offSet = NumericStandard.Conform(nameof(offSet), offSet, allowNegative: false, allowZero: false);
+                size = NumericStandard.Conform(nameof(size), size, allowNegative: true, allowZero: false);
 
                 // Offset and size are passed by ref so the caller can continue from where this
                 // chunk ended.
@@ -1359,8 +1360,8 @@ namespace Dalvovia.RalreRa.API25
                 // The report stream is checked against the error schema before anything else is
                 // written, so a report that does not match is refused before the object is
                 // touched.
-                Schema.Validate(SchemaId.IshError, "publishReport", publishReport, isInputData: false);
-                Schema.Validate(SchemaId.IshFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, isInputData: true);
+                Schema.Validate(SchemaId.ISHLogObject, "publishReport", publishReport, allowEmptyXml: false);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, allowEmptyXml: true);
 
                 var ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 _publicationOutput.CheckSystemFields(ishRequiredCurrentFields);
@@ -1390,8 +1391,8 @@ namespace Dalvovia.RalreRa.API25
         /// <inheritdoc cref="BaseDisposableService.GetNameStringConformMode"/>
         protected override StringConformMode GetNameStringConformMode()
         {
-            // Names in this service are conformed as XML entity names.
-            return StringConformMode.XmlEntityName;
+            // Names in this service must be writable as XML text.
+            return StringConformMode.XmlText;
         }
         #endregion
     }

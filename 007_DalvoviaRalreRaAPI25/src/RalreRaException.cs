@@ -6,7 +6,6 @@ using Dalvovia.Utilities.Logging.Helpers;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Common.Exceptions.RelatedInfo.Base;
 using Dalvovia.Utilities.Common.Helpers;
-using Dalvovia.Utilities.Common.Linq;
 
 using Dalvovia.RalreRa.Business;
 using Dalvovia.RalreRa.BorderControl.Helpers;
@@ -248,6 +247,14 @@ namespace Dalvovia.RalreRa.API25
             get
             {
                 return this;
+            }
+        }
+
+        List<BaseRelatedInfo> IInternalException.RelatedInfo
+        {
+            get
+            {
+                return _dalvoviaException?.RelatedInfo;
             }
         }
 

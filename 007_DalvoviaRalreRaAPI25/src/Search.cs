@@ -83,7 +83,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // Validation may rewrite the query through the ref argument, so everything below
                 // uses the validated text rather than the caller's original.
-                Schema.Validate(SchemaId.SearchQuery, "xmlSearchQuery", ref xmlSearchQuery, false);
+                Schema.Validate(SchemaId.ISHSearchQuery, "xmlSearchQuery", ref xmlSearchQuery, false);
                 Dalvovia.RalreRa.BorderControl.Helpers.NumericStandard.Conform("maxHitsToReturn", maxHitsToReturn, false, true);
 
                 // This second flattening is taken after validation, so it traces the query as
@@ -97,7 +97,7 @@ namespace Dalvovia.RalreRa.API25
                 // schema before it is returned, so a result that does not fit the schema surfaces
                 // as an exception instead of a reply.
                 var xmlSearchResults = _search.PerformSearch(ishSearchQuery, maxHitsToReturn, out totalHitsFound).ToString();
-                Schema.Validate(SchemaId.SearchResults, "xmlSearchResults", ref xmlSearchResults, true);
+                Schema.Validate(SchemaId.ISHSearchResults, "xmlSearchResults", ref xmlSearchResults, true);
                 LogService.TraceVariables("xmlSearchResults", xmlSearchResults);
                 return xmlSearchResults;
             }
@@ -171,22 +171,22 @@ namespace Dalvovia.RalreRa.API25
                 // The text version is parsed into an IshVersion that the business call may change
                 // through ref; the caller's string is only updated on success.
                 IshVersion versionEnum = Dalvovia.RalreRa.BorderControl.Helpers.VersionParser.ParseVersion("version", version, true, false, true, true);
-                Schema.Validate(SchemaId.SearchQuery, "xmlSearchQuery", ref xmlSearchQuery, false);
+                Schema.Validate(SchemaId.ISHSearchQuery, "xmlSearchQuery", ref xmlSearchQuery, false);
                 Dalvovia.RalreRa.BorderControl.Helpers.NumericStandard.Conform("maxHitsToReturn", maxHitsToReturn, false, true);
                 var oneLineXmlSearchEnhancedQuery = xmlSearchQuery.Replace(Environment.NewLine, "");
                 LogService.Debug("Search query enhance completed");
                 LogService.TraceVariables("xmlSearchEnhancedQuery", oneLineXmlSearchEnhancedQuery);
 
-                // The version filter is left unspecified because the publication version is passed
-                // separately to the business call.
-                var ishSearchQuery = new IshSearchQuery(xmlSearchQuery, IshVersionFilter.Unspecified);
+                // The version filter is left at all versions because the publication version is
+                // passed separately to the business call.
+                var ishSearchQuery = new IshSearchQuery(xmlSearchQuery, IshVersionFilter.AllVersions);
                 var xmlSearchResults = _search.PerformSearchInPublication(logicalId, ref versionEnum, Baseline.ToBusinessAutoCompleteMode(autoCompleteMode), ishSearchQuery, maxHitsToReturn, out totalHitsFound).ToString();
 
                 // Writes the version the business layer resolved back to the caller, for example
                 // when auto-complete picked a concrete version; if the search throws, the caller's
                 // version string stays as passed in.
                 version = versionEnum.ToString(); // Parsed out parameter
-                Schema.Validate(SchemaId.SearchResults, "xmlSearchResults", ref xmlSearchResults, true);
+                Schema.Validate(SchemaId.ISHSearchResults, "xmlSearchResults", ref xmlSearchResults, true);
                 LogService.TraceVariables("xmlSearchResults", xmlSearchResults);
                 return xmlSearchResults;
             }

@@ -14,6 +14,7 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging;
 using API25Enumerations = Dalvovia.RalreRa.API.Enumerations.API25;
+using Tokens = Dalvovia.Utilities.Logging.Tokens;
 
 namespace Dalvovia.RalreRa.API25
 {
@@ -80,7 +81,7 @@ namespace Dalvovia.RalreRa.API25
                 string xmlSettings = _settings.GetTimeZone().ToString();
                 // The time zone XML is checked against the settings schema before it is returned,
                 // so a reply that does not match causes an exception.
-                Schema.Validate(SchemaId.Settings, "xmlSettings", xmlSettings);
+                Schema.Validate(SchemaId.ISHApplicationSettings, "xmlSettings", xmlSettings);
                 return xmlSettings;
             }
             catch (Exception exception)
@@ -141,7 +142,7 @@ namespace Dalvovia.RalreRa.API25
                 // possible-action-list schema rather than the settings schema named in the
                 // documentation.
                 string xmlLovValueList = _settings.GetPossibleTargetStatuses(targetStatus.ToCore(), ishTypeEnum, ishUserRoles, ishFromStatus).ToString(true);
-                Schema.Validate(SchemaId.PossibleActionList, "xmlLovValueList", xmlLovValueList);
+                Schema.Validate(SchemaId.ISHLovValues, "xmlLovValueList", xmlLovValueList);
                 return xmlLovValueList;
             }
             catch (Exception exception)
@@ -178,7 +179,7 @@ namespace Dalvovia.RalreRa.API25
                 // differently.
                 IshType ishTypeEnum = new IshType("ishType", ishType, false);
                 string xmlTranslationStatuses = _settings.GetTranslationStatuses(ishTypeEnum).ToString();
-                Schema.Validate(SchemaId.TranslationStatuses, "xmlTranslationStatuses", xmlTranslationStatuses);
+                Schema.Validate(SchemaId.ISHTranslationStatuses, "xmlTranslationStatuses", xmlTranslationStatuses);
                 return xmlTranslationStatuses;
             }
             catch (Exception exception)
@@ -228,14 +229,14 @@ namespace Dalvovia.RalreRa.API25
             {
                 // Validation can rewrite the XML through ref; the fields are built from that
                 // rewritten text.
-                Schema.Validate(SchemaId.RequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Only system fields are checked here, before any metadata is read.
                 _settings.CheckSystemFields(ishRequestedFields);
                 // The output is shaped by the same requested fields, so only those fields appear
                 // in the returned object list.
                 string xmlObjectList = _settings.GetMetadata(ishRequestedFields).ToString(ishRequestedFields);
-                Schema.Validate(SchemaId.ObjectList, "xmlObjectList", ref xmlObjectList, false);
+                Schema.Validate(SchemaId.ISHObjectsConfiguration, "xmlObjectList", ref xmlObjectList, false);
                 return xmlObjectList;
             }
             catch (Exception exception)
@@ -265,10 +266,10 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                Schema.Validate(SchemaId.Metadata, "xmlMetadata", ref xmlMetadata, false);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, false);
                 // Both documents use the metadata schema, but the required-current metadata is
                 // validated with true while the new metadata uses false.
-                Schema.Validate(SchemaId.Metadata, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
                 IshFields ishFields = CreateIshFields(xmlMetadata);
                 IshRequiredCurrentFields ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
                 // The fields to set are checked in update mode, while the required-current fields
@@ -329,7 +330,7 @@ namespace Dalvovia.RalreRa.API25
                 string xmlFieldSetup = _settings.RetrieveFieldSetupByIshType(ishTypesEnum).ToString();
                 // The field setup XML is checked against the field-setup schema before it is
                 // returned; a mismatch reaches the caller as RalreRaException.
-                Schema.Validate(SchemaId.FieldSetup, "xmlFieldSetup", xmlFieldSetup);
+                Schema.Validate(SchemaId.ISHFieldSetup, "xmlFieldSetup", xmlFieldSetup);
                 return xmlFieldSetup;
             }
             catch (Exception exception)

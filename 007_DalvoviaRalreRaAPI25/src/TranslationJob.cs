@@ -97,12 +97,12 @@ namespace Dalvovia.RalreRa.API25
 			{
 				// The ID is conformed and reassigned before use, so the business call and the
 				// error log both see the conformed form.
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 	
 				// Validate takes the XML by ref and may hand back a replaced string, so it must
 				// run before CreateIshRequestedFields. That way the parser only sees the validated
 				// value.
-				Schema.Validate(SchemaId.FieldRequestedList, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+				Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
 				IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
 				_translationJob.CheckSystemFields(ishRequestedFields);
 
@@ -110,7 +110,7 @@ namespace Dalvovia.RalreRa.API25
 	
 				// The serialized result is validated against the object-list schema after the
 				// business call. A mismatch surfaces as an RalreRaException, not as a reply.
-				Schema.Validate(SchemaId.IshObjectList, "xmlObjectList", xmlObjectList);
+				Schema.Validate(SchemaId.ISHObjectsTranslationJob, "xmlObjectList", xmlObjectList);
 				return xmlObjectList;
 			}
 			catch (System.Exception ex)
@@ -144,9 +144,9 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
-				Schema.Validate(SchemaId.FieldRequestedList, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+				Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
 				IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
 				_translationJob.CheckSystemFields(ishRequestedFields);
 				IshTranslationJobContainers ishTranslationJobContainers;
@@ -161,9 +161,9 @@ namespace Dalvovia.RalreRa.API25
 				// All three outputs are validated, each against its own schema. The out parameters
 				// are already assigned at this point, but a validation failure ends in an
 				// exception.
-				Schema.Validate(SchemaId.IshObjectList, "xmlObjectList", xmlObjectList);
-				Schema.Validate(SchemaId.IshTranslationJobContainerListResult, "xmlTranslationJobContainerList", xmlTranslationJobContainerList);
-				Schema.Validate(SchemaId.IshTranslationJobWorkflowListResult, "xmlTranslationJobWorkflowList", xmlTranslationJobWorkflowList);
+				Schema.Validate(SchemaId.ISHObjectsTranslationJob, "xmlObjectList", xmlObjectList);
+				Schema.Validate(SchemaId.ISHTranslationJobContainers_Out, "xmlTranslationJobContainerList", xmlTranslationJobContainerList);
+				Schema.Validate(SchemaId.ISHTranslationJobWorkflows_Out, "xmlTranslationJobWorkflowList", xmlTranslationJobWorkflowList);
 				return;
 			}
 			catch (System.Exception ex)
@@ -208,14 +208,14 @@ namespace Dalvovia.RalreRa.API25
 				// The IDs are parsed first and then conformed, and the result is a
 				// UniqueStringList, so a duplicate ID is looked up only once. The conform mode set
 				// by GetNameStringConformMode applies here as well.
-				UniqueStringList uniqueTranslationJobIds = StringStandard.ConformElementName("translationJobIds", StringParser.ParseStringList("translationJobIds", translationJobIds));
+				UniqueStringList uniqueTranslationJobIds = StringStandard.ConformElementName("translationJobIds", StringParser.ParseStringList("translationJobIds", translationJobIds, false, true));
 				// For an empty ID list nothing is fetched, and the filter and requested metadata
 				// are neither validated nor parsed. The caller gets an empty object list, which is
 				// still validated against the output schema below.
 				if (uniqueTranslationJobIds.Count > 0)
 				{
-					Schema.Validate(SchemaId.FilterMetadataXmlSimplePattern, "xmlMetadataFilter", ref xmlMetadataFilter);
-					Schema.Validate(SchemaId.FieldRequestedList, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+					Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+					Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
 	
 					// The filter and requested fields are parsed only after both schema checks
 					// have passed, because the ref validations may have replaced the strings.
@@ -237,7 +237,7 @@ namespace Dalvovia.RalreRa.API25
 	                xmlObjectList = new IshObjects().ToString();
 	            }
 	
-				Schema.Validate(SchemaId.IshObjectList, "xmlObjectList", xmlObjectList);
+				Schema.Validate(SchemaId.ISHObjectsTranslationJob, "xmlObjectList", xmlObjectList);
 				return xmlObjectList;
 			}
 			catch (System.Exception ex)
@@ -280,8 +280,8 @@ namespace Dalvovia.RalreRa.API25
 			{
 				// Find has no ID list, so unlike RetrieveMetadata it always validates and parses
 				// both inputs and always calls the business layer.
-				Schema.Validate(SchemaId.FilterMetadataXmlSimplePattern, "xmlMetadataFilter", ref xmlMetadataFilter);
-				Schema.Validate(SchemaId.FieldRequestedList, "xmlRequestedMetadata", ref xmlRequestedMetadata);
+				Schema.Validate(SchemaId.ISHGeneralFilterFields, "xmlMetadataFilter", ref xmlMetadataFilter, true);
+				Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
 	
 				IshFilterFields ishMetadataFilter = CreateIshFilterFields(xmlMetadataFilter);
 				IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
@@ -291,7 +291,7 @@ namespace Dalvovia.RalreRa.API25
 
 				string xmlObjectList = _translationJob.Find(ishMetadataFilter, ishRequestedFields).ToString(ishRequestedFields);
 	
-				Schema.Validate(SchemaId.IshObjectList, "xmlObjectList", xmlObjectList);
+				Schema.Validate(SchemaId.ISHObjectsTranslationJob, "xmlObjectList", xmlObjectList);
 				return xmlObjectList;
 			}
 			catch (System.Exception ex)
@@ -330,9 +330,9 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 	
-				Schema.Validate(SchemaId.FieldRequestedList, "xmlRequestedTranslationJobItemData", ref xmlRequestedTranslationJobItemData);
+				Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedTranslationJobItemData", ref xmlRequestedTranslationJobItemData, true);
 				// The requested item data is validated against the requested-field schema, but it
 				// is parsed into IshTranslationJobItemFields rather than through
 				// CreateIshRequestedFields. CheckSystemFields is not applied to it.
@@ -340,7 +340,7 @@ namespace Dalvovia.RalreRa.API25
 
 				string xmlTranslationJobItemList = _translationJob.RetrieveTranslationJobItems(translationJobId, ishRequestedTranslationJobItemData).ToString();
 
-				Schema.Validate(SchemaId.IshTranslationJobItemList, "xmlTranslationJobItemList", xmlTranslationJobItemList);
+				Schema.Validate(SchemaId.ISHTranslationJobItems, "xmlTranslationJobItemList", xmlTranslationJobItemList);
 				return xmlTranslationJobItemList;
 			}
 			catch (System.Exception ex)
@@ -377,13 +377,13 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
 				// This method has no request XML. Only the conformed ID goes in, and only the
 				// serialized list is validated.
 				string xmlTranslationJobExternalJobList = _translationJob.RetrieveExternalTranslationJobs(translationJobId).ToString();
 				
-				Schema.Validate(SchemaId.IshTranslationJobExternalJobList, "xmlTranslationJobExternalJobList", xmlTranslationJobExternalJobList);
+				Schema.Validate(SchemaId.ISHTranslationJobExternalJobs, "xmlTranslationJobExternalJobList", xmlTranslationJobExternalJobList);
 				return xmlTranslationJobExternalJobList;
 			}
 			catch (System.Exception ex)
@@ -422,10 +422,10 @@ namespace Dalvovia.RalreRa.API25
 			{
 				// The item IDs are parsed into a UniqueLongList, so a duplicate ID is passed on
 				// only once.
-				UniqueLongList uniqueItemIds = StringParser.ParseLongList("itemIds", itemIds);
+				UniqueLongList uniqueItemIds = StringParser.ParseLongList("itemIds", itemIds, false);
 				// Status values are parsed as translation job item statuses, so a value that is
 				// not a valid item status fails here, before the business call.
-				IshLovValues ishTranslationJobItemStatusValues = LOVValueParser.ParseTranslationJobItemStatus("itemStatusFilter", itemStatusFilter);
+				IshLovValues ishTranslationJobItemStatusValues = LOVValueParser.ParseTranslationJobItemStatus("itemStatusFilter", itemStatusFilter, true);
 				
 				// The result is a list of longs rather than XML, so no output schema check
 				// follows.
@@ -469,21 +469,21 @@ namespace Dalvovia.RalreRa.API25
 
 				// xmlMetadata is validated with a trailing false, while xmlRequiredCurrentMetadata
 				// uses the default overload. Keep the two calls distinct when editing.
-				Schema.Validate(SchemaId.FieldList, "xmlMetadata", ref xmlMetadata, false);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, false);
 				// The container and workflow lists are validated without ref, so the constructors
 				// below receive the caller's string exactly as passed. Only the ref calls can
 				// replace their input.
-				Schema.Validate(SchemaId.IshTranslationJobContainerList, "xmlTranslationJobContainerList", xmlTranslationJobContainerList);
-				Schema.Validate(SchemaId.IshTranslationJobWorkflowList, "xmlTranslationJobWorkflowList", xmlTranslationJobWorkflowList);
+				Schema.Validate(SchemaId.ISHTranslationJobContainers_In, "xmlTranslationJobContainerList", xmlTranslationJobContainerList);
+				Schema.Validate(SchemaId.ISHTranslationJobWorkflows_In, "xmlTranslationJobWorkflowList", xmlTranslationJobWorkflowList);
 
 				// Every input is validated and parsed before CheckSystemFields and Create run. If
 				// any one of them fails, nothing has been created yet.
 				IshFields ishFields = CreateIshFields(xmlMetadata);
 				IshTranslationJobContainers translationJobContainers = new IshTranslationJobContainers(xmlTranslationJobContainerList);
 				IshTranslationJobWorkflows translationJobWorkflows = new IshTranslationJobWorkflows(xmlTranslationJobWorkflowList);
-				// Create mode is checked here, whereas Update and SetMetadata check Modify. The
+				// Create mode is checked here, whereas Update and SetMetadata check Update. The
 				// same field list can pass one mode and fail the other.
-				_translationJob.CheckSystemFields((ishFields as IIshFields), crudMode.Create);
+				_translationJob.CheckSystemFields(ishFields, crudMode.Create);
 
 				// The returned value is the ID of the created object, passed through as is.
 				return _translationJob.Create(ishWriteValue, ishReadAccess, ishFields, translationJobContainers, translationJobWorkflows);
@@ -526,15 +526,15 @@ namespace Dalvovia.RalreRa.API25
 			{
 				// The ID is reassigned in place. If conforming succeeds, the catch logs the
 				// conformed ID; if it throws, the catch logs the caller's original value.
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
 				IshLovValues ishWriteValue = LOVValueParser.ParseWriteAccess("writeAccess", writeAccess);
 				IshLovValues ishReadAccess = LOVValueParser.ParseReadAccess("readAccess", readAccess);
 
-				Schema.Validate(SchemaId.FieldList, "xmlMetadata", ref xmlMetadata, false);
-				Schema.Validate(SchemaId.FieldList, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata);
-				Schema.Validate(SchemaId.IshTranslationJobContainerList, "xmlTranslationJobContainerList", xmlTranslationJobContainerList);
-				Schema.Validate(SchemaId.IshTranslationJobWorkflowList, "xmlTranslationJobWorkflowList", xmlTranslationJobWorkflowList);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, false);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
+				Schema.Validate(SchemaId.ISHTranslationJobContainers_In, "xmlTranslationJobContainerList", xmlTranslationJobContainerList);
+				Schema.Validate(SchemaId.ISHTranslationJobWorkflows_In, "xmlTranslationJobWorkflowList", xmlTranslationJobWorkflowList);
 				// All five inputs are parsed before anything is written, so an invalid container
 				// or workflow list stops the update before Update is called.
 				IshFields ishFields = CreateIshFields(xmlMetadata);
@@ -542,10 +542,10 @@ namespace Dalvovia.RalreRa.API25
 				IshTranslationJobContainers translationJobContainers = new IshTranslationJobContainers(xmlTranslationJobContainerList);
 				IshTranslationJobWorkflows translationJobWorkflows = new IshTranslationJobWorkflows(xmlTranslationJobWorkflowList);
 
-				_translationJob.CheckSystemFields(ishFields as IIshFields, crudMode.Modify);
+				_translationJob.CheckSystemFields(ishFields, crudMode.Update);
 				// The required-current fields hold the values the caller expects the job to have
 				// now. They are checked separately from the new metadata, which is checked in
-				// Modify mode.
+				// Update mode.
 				_translationJob.CheckSystemFields(ishRequiredCurrentFields);
 				// The update is a single call that applies rights, metadata, containers and
 				// workflows together, guarded by the required-current fields.
@@ -583,12 +583,12 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
-				Schema.Validate(SchemaId.FieldList, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
 				// The item list is validated without ref, so the IshTranslationJobItems
 				// constructor gets the caller's string unchanged.
-				Schema.Validate(SchemaId.IshTranslationJobItemList, "xmlTranslationJobItemList", xmlTranslationJobItemList);
+				Schema.Validate(SchemaId.ISHTranslationJobItems, "xmlTranslationJobItemList", xmlTranslationJobItemList);
 				
 				IshRequiredCurrentFields ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 				IshTranslationJobItems ishTranslationJobItems = new IshTranslationJobItems(xmlTranslationJobItemList);
@@ -626,12 +626,12 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
-				Schema.Validate(SchemaId.FieldList, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
 				// As in CreateTranslationJobItems, the item list is validated without ref and
 				// handed unchanged to IshTranslationJobItems.
-				Schema.Validate(SchemaId.IshTranslationJobItemList, "xmlTranslationJobItemList", xmlTranslationJobItemList);
+				Schema.Validate(SchemaId.ISHTranslationJobItems, "xmlTranslationJobItemList", xmlTranslationJobItemList);
 
 				IshRequiredCurrentFields ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 				IshTranslationJobItems ishTranslationJobItems = new IshTranslationJobItems(xmlTranslationJobItemList);
@@ -666,9 +666,9 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
-				Schema.Validate(SchemaId.FieldList, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
 				IshRequiredCurrentFields ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 				
 				// Only the required-current fields are checked, because the delete takes no item
@@ -702,12 +702,12 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
-				Schema.Validate(SchemaId.FieldList, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
 				// The external job list is validated without ref, so IshTranslationJobExternalJobs
 				// receives the caller's string as passed.
-				Schema.Validate(SchemaId.IshTranslationJobExternalJobList, "xmlExternalTranslationJobList", xmlExternalTranslationJobList);
+				Schema.Validate(SchemaId.ISHTranslationJobExternalJobs, "xmlExternalTranslationJobList", xmlExternalTranslationJobList);
 
 				IshRequiredCurrentFields ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 				IshTranslationJobExternalJobs ishTranslationJobExternalJobs = new IshTranslationJobExternalJobs(xmlExternalTranslationJobList);
@@ -741,9 +741,9 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
-				Schema.Validate(SchemaId.FieldList, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
 				IshRequiredCurrentFields ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 
 				_translationJob.CheckSystemFields(ishRequiredCurrentFields);
@@ -773,7 +773,7 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
 				// An ObjectIsNotReleasedException from the business delete is replaced by an
 				// AdministratorRightRequiredException carrying it as the inner exception. Any
@@ -813,19 +813,19 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
-				Schema.Validate(SchemaId.FieldList, "xmlMetadata", ref xmlMetadata, false);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, false);
 				// xmlRequiredCurrentMetadata is the optimistic-locking guard described in the
 				// summary. It is validated and checked just like the new metadata, before
 				// SetMetadata is called.
-				Schema.Validate(SchemaId.FieldList, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata);
+				Schema.Validate(SchemaId.ISHGeneralFields, "xmlRequiredCurrentMetadata", ref xmlRequiredCurrentMetadata, true);
 				IshFields ishFields = CreateIshFields(xmlMetadata);
 				IshRequiredCurrentFields ishRequiredCurrentFields = CreateIshRequiredCurrentFields(xmlRequiredCurrentMetadata);
 
-				// The new metadata is checked in Modify mode and the required-current fields are
+				// The new metadata is checked in Update mode and the required-current fields are
 				// checked without a mode. Both checks must pass before SetMetadata runs.
-				_translationJob.CheckSystemFields(ishFields as IIshFields, crudMode.Modify);
+				_translationJob.CheckSystemFields(ishFields, crudMode.Update);
 				_translationJob.CheckSystemFields(ishRequiredCurrentFields);
 				_translationJob.SetMetadata(translationJobId, ishFields, ishRequiredCurrentFields);
 				return;
@@ -865,16 +865,16 @@ namespace Dalvovia.RalreRa.API25
 
 			try
 			{
-				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId);
+				translationJobId = StringStandard.ConformElementName("translationJobId", translationJobId, false);
 
-				// ActivityFilter.SingleStatus restricts which target statuses come back.
+				// ActivityFilter.Active restricts which target statuses come back.
 				// ToString(true) selects the serialization whose output is then validated against
-				// the LovValueList schema.
-				string xmlLovValueList = _translationJob.GetPossibleTargetStatuses(translationJobId, ActivityFilter.SingleStatus).ToString(true);
+				// the LOV values schema.
+				string xmlLovValueList = _translationJob.GetPossibleTargetStatuses(translationJobId, ActivityFilter.Active).ToString(true);
 
 				// The output is validated before it is returned, so a caller gets an
 				// RalreRaException rather than XML that fails the schema.
-				Schema.Validate(SchemaId.LovValueList, "xmlLovValueList", xmlLovValueList);
+				Schema.Validate(SchemaId.ISHLovValues, "xmlLovValueList", xmlLovValueList);
 				return xmlLovValueList;
 			}
 			catch (System.Exception ex)
@@ -895,10 +895,8 @@ namespace Dalvovia.RalreRa.API25
 		/// <returns></returns>
 		protected override StringConformMode GetNameStringConformMode()
 		{
-			// The returned flags make name conforming ignore case and replace whitespace with
-			// underscores. Every ConformElementName call on a translation job ID in this class is
-			// shaped by this, so changing it changes which IDs match.
-			return StringConformMode.IgnoreCase | StringConformMode.GlobalReplaceWhiteSpaceToUnderscore;
+			// No extra rule applies; names are only trimmed and checked for empty.
+			return StringConformMode.None;
 		}
 	}
 }

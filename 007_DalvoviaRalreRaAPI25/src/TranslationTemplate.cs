@@ -69,7 +69,7 @@ namespace Dalvovia.RalreRa.API25 {
                 // The result is validated against the result schema, not the input schema used by
                 // Create, so a business layer that produces invalid XML fails this call instead of
                 // handing bad output to clients.
-                Schema.Validate(SchemaId.TranslationTemplateListResult_xsd, "xmlTranslationTemplateList", result);
+                Schema.Validate(SchemaId.ISHTranslationTemplates_Out, "xmlTranslationTemplateList", result);
                 return result;
             } catch (Exception exception) {
                 LogService.ErrorException(null, exception);
@@ -95,7 +95,7 @@ namespace Dalvovia.RalreRa.API25 {
             try {
                 // The input is checked against the list schema before parsing, so malformed XML
                 // fails here and never reaches IshTranslationJobTemplates or the database.
-                Schema.Validate(SchemaId.TranslationTemplateList_xsd, "xmlTranslationTemplateList", xmlTranslationTemplateList);
+                Schema.Validate(SchemaId.ISHTranslationTemplates_In, "xmlTranslationTemplateList", xmlTranslationTemplateList);
                 var templateList = new IshTranslationJobTemplates(xmlTranslationTemplateList);
                 // Only a NotEnoughPrivilegesException from the business call is mapped to
                 // AdministratorRightRequiredException; the catch below still wraps that result in
@@ -155,7 +155,7 @@ namespace Dalvovia.RalreRa.API25 {
                 // The job type string is parsed before the delete runs, so an unknown value fails
                 // without touching the database; the parameter name is passed so the error can
                 // name it.
-                var jobTypeLovValue = LOVValueParser.ParseTranslationJobType("translationJobType", translationJobType);
+                var jobTypeLovValue = LOVValueParser.ParseTranslationJobType("translationJobType", translationJobType, false);
                 ThrowOnException(
                     () => _translationTemplate.Delete(jobTypeLovValue, alias),
                     (NotEnoughPrivilegesException innerException) => new AdministratorRightRequiredException(innerException));
@@ -179,8 +179,7 @@ namespace Dalvovia.RalreRa.API25 {
         /// </summary>
         /// <returns></returns>
         override protected StringConformMode GetNameStringConformMode() {
-            // Names for this class are conformed in Tcm mode instead of the base class default.
-            return StringConformMode.Tcm;
+            return StringConformMode.None;
         }
         #endregion private methods
 

@@ -14,6 +14,7 @@ using Dalvovia.RalreRa.API25.Extensions;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging.Tokens;
+using ISHLevel = Dalvovia.RalreRa.Configuration.ISHLevel;
 
 namespace Dalvovia.RalreRa.API25 {
     /// <summary>
@@ -70,7 +71,7 @@ namespace Dalvovia.RalreRa.API25 {
                 long cardId = NumericStandard.ConformCardId(nameof(userRef), userRef);
                 // Validation may normalize the requested-fields XML through the ref parameter, so
                 // the field list is built from the validated text.
-                Schema.Validate(SchemaId.ParameterIshField, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
                 var ishFieldsRequestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Requested fields are checked against system fields before the lookup, so a
                 // disallowed field fails without reading any user.
@@ -83,7 +84,7 @@ namespace Dalvovia.RalreRa.API25 {
                 ).ToString(ishFieldsRequestedMetadata);
                 // The produced object list is validated against the complete schema before it is
                 // returned, so malformed output fails as an error rather than reaching the caller.
-                Schema.Validate(SchemaId.Complete, "xmlObjectList", xmlReturnObjectList);
+                Schema.Validate(SchemaId.ISHObjectsUser, "xmlObjectList", xmlReturnObjectList);
                 return xmlReturnObjectList;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -108,14 +109,14 @@ namespace Dalvovia.RalreRa.API25 {
                 // The false argument makes the user id mandatory; the conformed name, not the raw
                 // id, is used for the lookup.
                 string elementName = StringStandard.ConformElementName(nameof(userId), userId, false);
-                Schema.Validate(SchemaId.ParameterIshField, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
                 var ishFieldsRequestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 _user.CheckSystemFields(ishFieldsRequestedMetadata);
                 string xmlReturnObjectList = ThrowOnException(
                     () => _user.GetMetadata(elementName, ishFieldsRequestedMetadata, false)
                     , (InvalidUserForActionException innerException) => new AdministratorRightRequiredException(innerException)
                 ).ToString(ishFieldsRequestedMetadata);
-                Schema.Validate(SchemaId.Complete, "xmlObjectList", xmlReturnObjectList);
+                Schema.Validate(SchemaId.ISHObjectsUser, "xmlObjectList", xmlReturnObjectList);
                 return xmlReturnObjectList;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -139,11 +140,11 @@ namespace Dalvovia.RalreRa.API25 {
             try {
                 // Reads the metadata of the logged-in user, so no id is conformed and no rights
                 // mapping is applied.
-                Schema.Validate(SchemaId.ParameterIshField, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
                 IshRequestedFields ishFieldsRequestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 _user.CheckSystemFields(ishFieldsRequestedMetadata);
                 string xmlReturnObjectList = _user.GetMyMetadata(ishFieldsRequestedMetadata).ToString(ishFieldsRequestedMetadata);
-                Schema.Validate(SchemaId.Complete, "xmlObjectList", xmlReturnObjectList);
+                Schema.Validate(SchemaId.ISHObjectsUser, "xmlObjectList", xmlReturnObjectList);
                 return xmlReturnObjectList;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -168,8 +169,8 @@ namespace Dalvovia.RalreRa.API25 {
                 // The ids are parsed into a unique list, so duplicates are looked up once; the
                 // false argument makes the list required.
                 UniqueStringList elementNames = StringStandard.ConformElementName(nameof(userIds), StringParser.ParseStringList(nameof(userIds), userIds, false, true));
-                Schema.Validate(SchemaId.ParameterIshFilter, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
-                Schema.Validate(SchemaId.ParameterIshField, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
                 var ishFieldsFilter = CreateIshFilterFields(xmlMetadataFilter);
                 var ishFieldsRequestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Both the filter and the requested fields go through the system field check, the
@@ -177,7 +178,7 @@ namespace Dalvovia.RalreRa.API25 {
                 _user.CheckSystemFields(ishFieldsFilter);
                 _user.CheckSystemFields(ishFieldsRequestedMetadata);
                 string xmlReturnObjectList = _user.RetrieveMetadata(elementNames, activityFilter.ToCore(), ishFieldsFilter, ishFieldsRequestedMetadata, false).ToString(ishFieldsRequestedMetadata);
-                Schema.Validate(SchemaId.Complete, "xmlObjectList", xmlReturnObjectList);
+                Schema.Validate(SchemaId.ISHObjectsUser, "xmlObjectList", xmlReturnObjectList);
                 return xmlReturnObjectList;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -206,14 +207,14 @@ namespace Dalvovia.RalreRa.API25 {
             try {
                 // Duplicate references collapse in the unique list before retrieval.
                 UniqueLongList cardIds = StringParser.ParseLongList(nameof(userRefs), userRefs, false);
-                Schema.Validate(SchemaId.ParameterIshFilter, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
-                Schema.Validate(SchemaId.ParameterIshField, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
                 var ishFieldsFilter = CreateIshFilterFields(xmlMetadataFilter);
                 var ishFieldsRequestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 _user.CheckSystemFields(ishFieldsFilter);
                 _user.CheckSystemFields(ishFieldsRequestedMetadata);
                 string xmlReturnObjectList = _user.RetrieveMetadata(cardIds, activityFilter.ToCore(), ishFieldsFilter, ishFieldsRequestedMetadata).ToString(ishFieldsRequestedMetadata);
-                Schema.Validate(SchemaId.Complete, "xmlObjectList", xmlReturnObjectList);
+                Schema.Validate(SchemaId.ISHObjectsUser, "xmlObjectList", xmlReturnObjectList);
                 return xmlReturnObjectList;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -243,14 +244,14 @@ namespace Dalvovia.RalreRa.API25 {
             LogService.TraceVariables(nameof(xmlRequestedMetadata), xmlRequestedMetadata);
             InitializeMethod();
             try {
-                Schema.Validate(SchemaId.ParameterIshFilter, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
-                Schema.Validate(SchemaId.ParameterIshField, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
                 var ishFieldsFilter = CreateIshFilterFields(xmlMetadataFilter);
                 var ishFieldsRequestedMetadata = CreateIshRequestedFields(xmlRequestedMetadata);
                 _user.CheckSystemFields(ishFieldsFilter);
                 _user.CheckSystemFields(ishFieldsRequestedMetadata);
                 string xmlReturnObjectList = _user.Find(activityFilter.ToCore(), ishFieldsFilter, ishFieldsRequestedMetadata, false).ToString(ishFieldsRequestedMetadata);
-                Schema.Validate(SchemaId.Complete, "xmlObjectList", xmlReturnObjectList);
+                Schema.Validate(SchemaId.ISHObjectsUser, "xmlObjectList", xmlReturnObjectList);
                 return xmlReturnObjectList;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -297,13 +298,13 @@ namespace Dalvovia.RalreRa.API25 {
                 ValidateName(nameof(userName), userName, false);
                 // The final true lets the metadata be left out, so the FUSERGROUP check below is
                 // what rejects a create without a group.
-                Schema.Validate(SchemaId.ParameterIshMetadata, nameof(xmlMetadata), ref xmlMetadata, true);
+                Schema.Validate(SchemaId.ISHGeneralFields, nameof(xmlMetadata), ref xmlMetadata, true);
                 IshFields ishFields = CreateIshFields(xmlMetadata);
                 _user.CheckSystemFields(ishFields, Business.crudMode.Create);
                 // Creation requires FUSERGROUP on the master level with a non-empty value; a
                 // missing field and an empty one are reported separately, both before any user is
                 // created.
-                if (ishFields.TryGetValue("FUSERGROUP", ISHLevel.Master, out IshField ishFieldTd)) {
+                if (ishFields.TryGetValue("FUSERGROUP", ISHLevel.None, out IshField ishFieldTd)) {
                     if (ishFieldTd.FieldValue.IsEmpty(false)) {
                         throw new RequiredParameterNotFoundException("FUSERGROUP", "It was found as empty so we could not set up the default");
                     }
@@ -349,17 +350,17 @@ namespace Dalvovia.RalreRa.API25 {
                 StringStandard.ConformElementName(nameof(userId), userId, false);
                 // Unlike Create, metadata is not optional here, so an update without fields is
                 // rejected by the schema check.
-                Schema.Validate(SchemaId.ParameterIshMetadata, nameof(xmlMetadata), ref xmlMetadata, false);
+                Schema.Validate(SchemaId.ISHGeneralFields, nameof(xmlMetadata), ref xmlMetadata, false);
                 IshFields ishFields = CreateIshFields(xmlMetadata);
                 _user.CheckSystemFields(ishFields, Business.crudMode.Update);
                 // NAME and USERNAME are standardized and validated with the mode from
                 // GetNameStringConformMode before the update is passed on.
                 StringConformMode conformMode = this.GetNameStringConformMode();
-                StringStandard.Conform(nameof(xmlMetadata), ishFields, "NAME", ISHLevel.Master, conformMode);
-                StringStandard.Conform(nameof(xmlMetadata), ishFields, "USERNAME", ISHLevel.Master, conformMode);
+                StringStandard.Conform(nameof(xmlMetadata), ishFields, "NAME", ISHLevel.None, conformMode);
+                StringStandard.Conform(nameof(xmlMetadata), ishFields, "USERNAME", ISHLevel.None, conformMode);
                 // Unlike Create, a missing FUSERGROUP is allowed here and leaves the group
                 // unchanged; only an explicitly empty value is rejected.
-                if (ishFields.TryGetValue("FUSERGROUP", ISHLevel.Master, out IshField ishFieldTd) && ishFieldTd.FieldValue.IsEmpty(false)) {
+                if (ishFields.TryGetValue("FUSERGROUP", ISHLevel.None, out IshField ishFieldTd) && ishFieldTd.FieldValue.IsEmpty(false)) {
                     throw new RequiredParameterNotFoundException("FUSERGROUP", "It was found as empty so we could not setup the default");
                 }
                 // Two mappings are layered: an InvalidUserForActionException becomes a read-only
@@ -439,7 +440,7 @@ namespace Dalvovia.RalreRa.API25 {
                 StringStandard.ConformElementName(nameof(userId), userId, false);
                 // Preferences are required and must match the preference schema before they are
                 // parsed.
-                Schema.Validate(SchemaId.Preference, nameof(xmlPreferences), ref xmlPreferences, false);
+                Schema.Validate(SchemaId.ISHPreferences, nameof(xmlPreferences), ref xmlPreferences, false);
                 var ishUserPreferences = new IshPreferences(xmlPreferences);
                 ThrowOnException(
                     () => _user.SetPreferences(userId, ishUserPreferences)
@@ -467,7 +468,7 @@ namespace Dalvovia.RalreRa.API25 {
                     () => _user.RetrievePreferences(userId, setNames).ToString()
                     , (InvalidUserForActionException innerException) => new AdministratorRightRequiredException(innerException)
                 );
-                Schema.Validate(SchemaId.Preference, nameof(xmlPreferences), ref xmlPreferences, false);
+                Schema.Validate(SchemaId.ISHPreferences, nameof(xmlPreferences), ref xmlPreferences, false);
                 return xmlPreferences;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -489,7 +490,7 @@ namespace Dalvovia.RalreRa.API25 {
                     () => _user.FindPreferences(userId, setNameFilter, itemNameFilter).ToString()
                     , (InvalidUserForActionException innerException) => new AdministratorRightRequiredException(innerException)
                 );
-                Schema.Validate(SchemaId.Preference, nameof(xmlPreferences), ref xmlPreferences, false);
+                Schema.Validate(SchemaId.ISHPreferences, nameof(xmlPreferences), ref xmlPreferences, false);
                 return xmlPreferences;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -526,11 +527,10 @@ namespace Dalvovia.RalreRa.API25 {
         }
 
         /// <summary>
-        /// Names of users are both standardized and validated, used above for NAME and USERNAME on
-        /// update.
+        /// Conform mode for the names of users, used above for NAME and USERNAME on update.
         /// </summary>
         protected override StringConformMode GetNameStringConformMode() {
-            return StringConformMode.Standardize | StringConformMode.Validate;
+            return StringConformMode.None;
         }
     }
 }

@@ -65,17 +65,17 @@ namespace Dalvovia.RalreRa.API25
     public string GetMetadata(string userGroupId, string xmlRequestedMetadata 
     )
     {
-      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(userGroupId) }, userGroupId);
+      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(userGroupId) }, new object[] { userGroupId });
       LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
       // InitializeMethod runs before the try, so an exception it throws bypasses the error logging
       // below and MethodExit in the finally block.
       InitializeMethod();
       try
       {
-        string userGroupIdConformed = StringStandard.ConformElementName(nameof(userGroupId), userGroupId);
+        string userGroupIdConformed = StringStandard.ConformElementName(nameof(userGroupId), userGroupId, false);
         // The request is passed by ref, so the value used from here on, and logged on error, is
         // the one Schema.Validate leaves behind.
-        Schema.Validate(SchemaId.ishfields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata);
+        Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
         IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
         
         // Requested system fields are checked before the lookup, so an invalid request fails
@@ -84,7 +84,7 @@ namespace Dalvovia.RalreRa.API25
         string xmlObjectList = _userGroup.GetMetadata(userGroupIdConformed, ishRequestedFields, false).ToString(ishRequestedFields);
         // The generated result is validated against the objectlist schema before it is returned. A
         // failure here goes through the catch block like any input error.
-        Schema.Validate(SchemaId.objectlist, nameof(xmlObjectList), xmlObjectList);
+        Schema.Validate(SchemaId.ISHObjectsUserGroup, nameof(xmlObjectList), xmlObjectList);
         return xmlObjectList;
       }
       catch (Exception e)
@@ -118,7 +118,7 @@ namespace Dalvovia.RalreRa.API25
     public string RetrieveMetadata(List<string> userGroupIds, ActivityFilter activityFilter, string xmlMetadataFilter, string xmlRequestedMetadata 
 )
     {
-      TimerToken methodTimer = LogService.MethodEnter(new string[] {nameof(userGroupIds), nameof(activityFilter)}, userGroupIds, activityFilter);
+      TimerToken methodTimer = LogService.MethodEnter(new string[] {nameof(userGroupIds), nameof(activityFilter)}, new object[] { userGroupIds, activityFilter });
       LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
       LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
       InitializeMethod();
@@ -126,9 +126,9 @@ namespace Dalvovia.RalreRa.API25
       {
         // The raw list is parsed first and then conformed, giving a UniqueStringList for the
         // lookup.
-        UniqueStringList userGroupIdsConformed = StringStandard.ConformElementName(nameof(userGroupIds), StringParser.ParseStringList(nameof(userGroupIds), userGroupIds));
-        Schema.Validate(SchemaId.ishfilterfields, nameof(xmlMetadataFilter), ref xmlMetadataFilter);
-        Schema.Validate(SchemaId.ishfields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata);
+        UniqueStringList userGroupIdsConformed = StringStandard.ConformElementName(nameof(userGroupIds), StringParser.ParseStringList(nameof(userGroupIds), userGroupIds, false, true));
+        Schema.Validate(SchemaId.ISHGeneralFilterFields, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
+        Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
         IshFilterFields ishFilterFields = CreateIshFilterFields(xmlMetadataFilter);
         IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
         
@@ -139,7 +139,7 @@ namespace Dalvovia.RalreRa.API25
         // The API ActivityFilter is converted with ToCore before it is passed to the business
         // layer.
         string xmlObjectList = _userGroup.RetrieveMetadata(userGroupIdsConformed, activityFilter.ToCore(), ishFilterFields, ishRequestedFields, false).ToString(ishRequestedFields);
-        Schema.Validate(SchemaId.objectlist, nameof(xmlObjectList), xmlObjectList);
+        Schema.Validate(SchemaId.ISHObjectsUserGroup, nameof(xmlObjectList), xmlObjectList);
         return xmlObjectList;
       }
       catch (Exception e)
@@ -172,21 +172,21 @@ namespace Dalvovia.RalreRa.API25
     public string Find(ActivityFilter activityFilter, string xmlMetadataFilter, string xmlRequestedMetadata 
 )
     {
-      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(activityFilter) }, activityFilter);
+      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(activityFilter) }, new object[] { activityFilter });
       LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
       LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
       InitializeMethod();
       try
       {
-        Schema.Validate(SchemaId.ishfilterfields, nameof(xmlMetadataFilter), ref xmlMetadataFilter);
-        Schema.Validate(SchemaId.ishfields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata);
+        Schema.Validate(SchemaId.ISHGeneralFilterFields, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
+        Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
         IshFilterFields ishFilterFields = CreateIshFilterFields(xmlMetadataFilter);
         IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
         
         _userGroup.CheckSystemFields(ishFilterFields);
         _userGroup.CheckSystemFields(ishRequestedFields);
         string xmlObjectList = _userGroup.Find(activityFilter.ToCore(), ishFilterFields, ishRequestedFields, false).ToString(ishRequestedFields);
-        Schema.Validate(SchemaId.objectlist, nameof(xmlObjectList), xmlObjectList);
+        Schema.Validate(SchemaId.ISHObjectsUserGroup, nameof(xmlObjectList), xmlObjectList);
         return xmlObjectList;
       }
       catch (Exception e)
@@ -206,20 +206,20 @@ namespace Dalvovia.RalreRa.API25
     /// <inheritdoc cref="Dalvovia.RalreRa.API.Interfaces.API25.IUserGroup25.Create"/>
     public string Create(string userGroupName, string xmlMetadata)
     {
-      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(userGroupName) }, userGroupName);
+      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(userGroupName) }, new object[] { userGroupName });
       LogService.TraceVariables("xmlMetadata", xmlMetadata);
       InitializeMethod();
       try
       {
         // The name is validated before the metadata schema check, so an invalid name is reported
         // even when the metadata is also invalid.
-        ValidateName(nameof(userGroupName), userGroupName);
-        Schema.Validate(SchemaId.ishmetadata, nameof(xmlMetadata), ref xmlMetadata);
+        ValidateName(nameof(userGroupName), userGroupName, false);
+        Schema.Validate(SchemaId.ISHGeneralFields, nameof(xmlMetadata), ref xmlMetadata, true);
         IshFields ishFields = CreateIshFields(xmlMetadata);
         
         // System fields are checked in create mode before the business call, so an invalid field
         // fails before anything is written.
-        _userGroup.CheckSystemFields(ishFields, crudMode.create);
+        _userGroup.CheckSystemFields(ishFields, crudMode.Create);
         // A NotEnoughPrivilegesException from creating the group is reported as an
         // AdministratorRightRequiredException. The catch below then wraps that exception in an
         // RalreRaException like any other failure.
@@ -243,25 +243,25 @@ namespace Dalvovia.RalreRa.API25
     public void Update(string userGroupId, string xmlMetadata 
   )
     {
-      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(userGroupId) }, userGroupId);
+      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(userGroupId) }, new object[] { userGroupId });
       LogService.TraceVariables("xmlMetadata", xmlMetadata);
       InitializeMethod();
       try
       {
-        StringStandard.ConformElementName(nameof(userGroupId), userGroupId);
-        Schema.Validate(SchemaId.ishmetadata, nameof(xmlMetadata), ref xmlMetadata, false);
+        StringStandard.ConformElementName(nameof(userGroupId), userGroupId, false);
+        Schema.Validate(SchemaId.ISHGeneralFields, nameof(xmlMetadata), ref xmlMetadata, false);
         IshFields ishFields = CreateIshFields(xmlMetadata);
         
         // System fields are checked in update mode, so the rules may differ from the create-mode
         // check in Create.
-        _userGroup.CheckSystemFields(ishFields, crudMode.update);
+        _userGroup.CheckSystemFields(ishFields, crudMode.Update);
 
         // The mode is fetched once and applied to both name fields below.
         StringConformMode stringConformMode = GetNameStringConformMode();
         // NAME and FISHUSERGROUPNAME are both conformed at user level, using the mode from
         // GetNameStringConformMode, which this class overrides.
-        StringStandard.Conform(nameof(xmlMetadata), ishFields, "NAME", Configuration.ISHLevel.User, stringConformMode);
-        StringStandard.Conform(nameof(xmlMetadata), ishFields, "FISHUSERGROUPNAME", Configuration.ISHLevel.User, stringConformMode);
+        StringStandard.Conform(nameof(xmlMetadata), ishFields, "NAME", Configuration.ISHLevel.None, stringConformMode);
+        StringStandard.Conform(nameof(xmlMetadata), ishFields, "FISHUSERGROUPNAME", Configuration.ISHLevel.None, stringConformMode);
 
         // Missing privileges on update are reported as a read-only error for this group id, not as
         // an administrator-rights error as in Create.
@@ -284,11 +284,11 @@ namespace Dalvovia.RalreRa.API25
     /// <inheritdoc cref="Dalvovia.RalreRa.API.Interfaces.API25.IUserGroup25.Delete"/>
     public void Delete(string userGroupId)
     {
-      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(userGroupId) }, userGroupId);
+      TimerToken methodTimer = LogService.MethodEnter(new string[] { nameof(userGroupId) }, new object[] { userGroupId });
       InitializeMethod();
       try
       {
-        StringStandard.ConformElementName(nameof(userGroupId), userGroupId);
+        StringStandard.ConformElementName(nameof(userGroupId), userGroupId, false);
         // As in Update, missing privileges on delete are reported as a read-only error naming the
         // group id and the ISHUserGroup card type.
         ThrowOnException<NotEnoughPrivilegesException>(() => _userGroup.Delete(userGroupId), 
@@ -311,9 +311,8 @@ namespace Dalvovia.RalreRa.API25
     /// </summary>
     protected override StringConformMode GetNameStringConformMode()
     {
-      // User group names are conformed in TrimRegexErrorpath mode. This value is the mode Update
-      // applies to the name fields.
-      return StringConformMode.TrimRegexErrorpath;
+      // This value is the mode Update applies to the name fields.
+      return StringConformMode.None;
     }
   }
 }

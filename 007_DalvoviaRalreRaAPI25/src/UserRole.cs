@@ -113,10 +113,10 @@ namespace Dalvovia.RalreRa.API25
                 // The return value is discarded, so the call acts only as a check that throws on
                 // an id that is not a valid element name; the raw userRoleId is what is passed on
                 // below.
-                StringStandard.ConformElementName(nameof(userRoleId), userRoleId);
+                StringStandard.ConformElementName(nameof(userRoleId), userRoleId, false);
                 // Validate takes the XML by ref and may replace it, so the parsed fields are built
                 // from the validated text rather than the caller's original.
-                Schema.Validate(SchemaId.ISHRequestFieldslist, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
                 var ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 // Runs before the fetch, so a request naming a disallowed system field fails
                 // without touching the database.
@@ -127,7 +127,7 @@ namespace Dalvovia.RalreRa.API25
                 var result = _userRole.GetMetadata(userRoleId, ishRequestedFields, false).ToString(ishRequestedFields);
                 // The output is checked against the result schema before it is returned, so a
                 // malformed result surfaces as an exception here rather than at the caller.
-                Schema.Validate(SchemaId.ISHLObject, "xmlObjectList", result);
+                Schema.Validate(SchemaId.ISHObjectsUserRole, "xmlObjectList", result);
                 return result;
             }
             catch (Exception e)
@@ -203,18 +203,17 @@ namespace Dalvovia.RalreRa.API25
         {
             // Ids and the activity filter are logged on entry; both XML inputs go to trace level
             // only.
-            TimerToken timerToken = LogService.MethodEnter(nameof(userRoleIds), userRoleIds, nameof(activityFilter), activityFilter);
+            TimerToken timerToken = LogService.MethodEnter(new string[] { nameof(userRoleIds), nameof(activityFilter) }, new object[] { userRoleIds, activityFilter });
             LogService.TraceVariables(nameof(xmlMetadataFilter), xmlMetadataFilter);
             LogService.TraceVariables(nameof(xmlRequestedMetadata), xmlRequestedMetadata);
             InitializeMethod();
             try
             {
-                // Duplicates are allowed, so a list such as ["USERROLE_2", "USERROLE_2"] is
-                // accepted rather than rejected. elementNames is false, so entries are not
-                // conformed as element names the way the single id in GetMetadata is.
-                UniqueStringList conformedUserRoleIds = StringParser.ParseStringList(nameof(userRoleIds), userRoleIds, elementNames: false, allowDuplicates: true);
-                Schema.Validate(SchemaId.Filter, nameof(xmlMetadataFilter), ref xmlMetadataFilter);
-                Schema.Validate(SchemaId.ISHRequestFieldslist, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata);
+                // The ids are parsed as a plain string list; entries are not conformed as element
+                // names the way the single id in GetMetadata is.
+                UniqueStringList conformedUserRoleIds = StringParser.ParseStringList(nameof(userRoleIds), userRoleIds, false, true);
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
 
                 var ishMetadataFilter = CreateIshFilterFields(xmlMetadataFilter);
                 var ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
@@ -226,7 +225,7 @@ namespace Dalvovia.RalreRa.API25
                 // ToCore throws on an ActivityFilter value it has no mapping for, and that error
                 // is wrapped like any other failure.
                 var result = _userRole.RetrieveMetadata(conformedUserRoleIds, activityFilter.ToCore(), ishMetadataFilter, ishRequestedFields, false).ToString(ishRequestedFields);
-                Schema.Validate(SchemaId.ISHLObject, "xmlObjectList", result);
+                Schema.Validate(SchemaId.ISHObjectsUserRole, "xmlObjectList", result);
                 return result;
             }
             catch (Exception ex)
@@ -307,8 +306,8 @@ namespace Dalvovia.RalreRa.API25
             {
                 // Both XML inputs are validated before either is parsed, so a bad requested-field
                 // list fails before any filter work is done.
-                Schema.Validate(SchemaId.Filter, nameof(xmlMetadataFilter), ref xmlMetadataFilter);
-                Schema.Validate(SchemaId.ISHRequestFieldslist, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata);
+                Schema.Validate(SchemaId.ISHGeneralFilterFields, nameof(xmlMetadataFilter), ref xmlMetadataFilter, true);
+                Schema.Validate(SchemaId.ISHGeneralRequestedFields, nameof(xmlRequestedMetadata), ref xmlRequestedMetadata, true);
 
                 var ishMetadataFilter = CreateIshFilterFields(xmlMetadataFilter);
                 var ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
@@ -320,7 +319,7 @@ namespace Dalvovia.RalreRa.API25
                 // With no id list, the metadata filter alone selects which roles are returned; the
                 // result may hold zero roles.
                 var result = _userRole.Find(activityFilter.ToCore(), ishMetadataFilter, ishRequestedFields, false).ToString(ishRequestedFields);
-                Schema.Validate(SchemaId.ISHLObject, "xmlObjectList", result);
+                Schema.Validate(SchemaId.ISHObjectsUserRole, "xmlObjectList", result);
                 return result;
             }
             catch (Exception ex)
@@ -370,9 +369,9 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 // Sanitize input
-                string conformedUserRoleName = ValidateName(nameof(userRoleName), userRoleName);
-                // Strict schema check, unlike Update, which passes throwException:false.
-                Schema.Validate(SchemaId.ISHFieldsInitialMax1, nameof(xmlMetadata), ref xmlMetadata);
+                string conformedUserRoleName = ValidateName(nameof(userRoleName), userRoleName, false);
+                // Schema check; unlike Update, an empty metadata XML passes here.
+                Schema.Validate(SchemaId.ISHGeneralFields, nameof(xmlMetadata), ref xmlMetadata, true);
                 var ishFields = CreateIshFields(xmlMetadata);
                 // The Create mode lets the business layer apply its create-time rules about which
                 // system fields may be set.
@@ -430,22 +429,22 @@ namespace Dalvovia.RalreRa.API25
             try
             {
                 // Sanitize input
-                var elementName = StringStandard.ConformElementName(nameof(userRoleId), userRoleId);
-                // throwException:false means a schema mismatch here does not stop the update, so
-                // malformed metadata carries on to CreateIshFields and the field checks below.
-                Schema.Validate(SchemaId.ISHFieldsInitialMax1, nameof(xmlMetadata), ref xmlMetadata, throwException:false);
+                var elementName = StringStandard.ConformElementName(nameof(userRoleId), userRoleId, false);
+                // Empty metadata is rejected here; the schema check runs before CreateIshFields and
+                // the field checks below.
+                Schema.Validate(SchemaId.ISHGeneralFields, nameof(xmlMetadata), ref xmlMetadata, allowEmptyXml: false);
                 var ishFields = CreateIshFields(xmlMetadata);
                 _userRole.CheckSystemFields(ishFields, crudMode.Update);
 
-                // The mode comes from the override at the bottom of this class, so role names are
-                // conformed as WinText.
+                // The mode comes from the override at the bottom of this class, so role names
+                // follow it.
                 StringConformMode stringStandardExtension = GetNameStringConformMode();
 
                 // Conform the name fields in the metadata
-                StringStandard.Conform(nameof(xmlMetadata), ishFields, "NAME", Configuration.ISHLevel.Default, stringStandardExtension);
+                StringStandard.Conform(nameof(xmlMetadata), ishFields, "NAME", Configuration.ISHLevel.None, stringStandardExtension);
                 // Both the NAME field and the FISHUSERROLENAME field are conformed, so a rename
                 // gets the same name rules whichever field name the caller used.
-                StringStandard.Conform(nameof(xmlMetadata), ishFields, "FISHUSERROLENAME", Configuration.ISHLevel.Default, stringStandardExtension);
+                StringStandard.Conform(nameof(xmlMetadata), ishFields, "FISHUSERROLENAME", Configuration.ISHLevel.None, stringStandardExtension);
 
                 // Here a missing-privilege failure becomes a read-only-object exception for this
                 // role, unlike Create, which reports missing administrator rights.
@@ -480,7 +479,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // Only validates the id; the raw userRoleId, not a conformed value, is passed to
                 // Delete.
-                StringStandard.ConformElementName(nameof(userRoleId), userRoleId);
+                StringStandard.ConformElementName(nameof(userRoleId), userRoleId, false);
                 // As in Update, a missing-privilege failure is reported as the role being
                 // read-only.
                 ThrowOnException<NotEnoughPrivilegesException>(() => { _userRole.Delete(userRoleId); },
@@ -503,9 +502,8 @@ namespace Dalvovia.RalreRa.API25
         /// <summary>Conform mode used for ISHUserRole names</summary>
         protected override StringConformMode GetNameStringConformMode()
         {
-            // Used by Update, and by the base class wherever it conforms names, so every
-            // ISHUserRole name follows WinText rules.
-            return StringConformMode.WinText;
+            // Used by Update, and by the base class wherever it conforms names.
+            return StringConformMode.None;
         }
     }
 }

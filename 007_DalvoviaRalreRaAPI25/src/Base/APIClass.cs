@@ -12,7 +12,7 @@ using Dalvovia.RalreRa.BorderControl.Fields;
 
 namespace Dalvovia.RalreRa.API25.Base {
     public abstract partial class APIClass : BaseDisposableService {
-        protected abstract Dalvovia.RalreRa.BorderControl.StringConformMode GetNameStringConformMode();
+        protected virtual Dalvovia.RalreRa.BorderControl.StringConformMode GetNameStringConformMode() => Dalvovia.RalreRa.BorderControl.StringConformMode.None;
 
         /// <summary>
         /// Defaults to the ambient authorization; only the protected constructor replaces it.
@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.API25.Base {
 
         public APIClass(bool initializeCallContext) {
             if (initializeCallContext) {
-                this.Contract.InitializeCallContext(null);
+                Contract.InitializeCallContext(null);
             }
         }
 
@@ -33,7 +33,7 @@ namespace Dalvovia.RalreRa.API25.Base {
         protected APIClass(IAuthorizationService authorizationService, ILogService logService, bool initializeCallContext) : base(logService) {
             _authorizationService = authorizationService;
             if (initializeCallContext) {
-                this.Contract.InitializeCallContext(null);
+                Contract.InitializeCallContext(null);
             }
         }
 

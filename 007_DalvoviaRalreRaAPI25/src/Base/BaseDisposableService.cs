@@ -7,6 +7,7 @@ namespace Dalvovia.RalreRa.API25.Base {
         /// built with its own log service.
         /// </summary>
         protected static ILogService LogService { get; private set; } = Dalvovia.Utilities.Logging.LogService.Create("Dalvovia.RalreRa.API25");
+        protected static ILogService DisposableLogService => LogService;
         public BaseDisposableService() { }
         protected BaseDisposableService(ILogService logService) {
             LogService = logService;

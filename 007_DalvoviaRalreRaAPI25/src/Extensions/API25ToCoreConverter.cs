@@ -12,20 +12,20 @@ namespace Dalvovia.RalreRa.API25.Extensions
     internal static class API25ToCoreConverter
     {
         /// <summary>
-        /// None is mapped explicitly, so it passes through rather than falling into the throw.
+        /// Each API25 base folder maps to the core folder of the same name.
         /// </summary>
         public static Core.BaseFolder ToCore(this API.Enumerations.API25.BaseFolder baseFolder)
         {
             switch (baseFolder)
             {
-                case API.Enumerations.API25.BaseFolder.None:
-                    return Core.BaseFolder.None;
                 case API.Enumerations.API25.BaseFolder.Data:
                     return Core.BaseFolder.Data;
-                case API.Enumerations.API25.BaseFolder.Content:
-                    return Core.BaseFolder.Content;
-                case API.Enumerations.API25.BaseFolder.Relations:
-                    return Core.BaseFolder.Relations;
+                case API.Enumerations.API25.BaseFolder.System:
+                    return Core.BaseFolder.System;
+                case API.Enumerations.API25.BaseFolder.Favorites:
+                    return Core.BaseFolder.Favorites;
+                case API.Enumerations.API25.BaseFolder.EditorTemplate:
+                    return Core.BaseFolder.EditorTemplate;
                 default:
                     throw new NotImplementedException("Unknown BaseFolder");
             }
@@ -38,12 +38,12 @@ namespace Dalvovia.RalreRa.API25.Extensions
         {
             switch (activityFilter)
             {
-                case API.Enumerations.API25.ActivityFilter.CheckedInToSession:
-                    return Core.ActivityFilter.CheckedInToSession;
-                case API.Enumerations.API25.ActivityFilter.CheckedInToCheckedOutByMe:
-                    return Core.ActivityFilter.CheckedInToCheckedOutByMe;
-                case API.Enumerations.API25.ActivityFilter.CheckedInToCheckedOut:
-                    return Core.ActivityFilter.CheckedInToCheckedOut;
+                case API.Enumerations.API25.ActivityFilter.None:
+                    return Core.ActivityFilter.None;
+                case API.Enumerations.API25.ActivityFilter.Active:
+                    return Core.ActivityFilter.Active;
+                case API.Enumerations.API25.ActivityFilter.Inactive:
+                    return Core.ActivityFilter.Inactive;
                 default:
                     throw new NotImplementedException("Unknown ActivityFilter");
             }
@@ -52,14 +52,14 @@ namespace Dalvovia.RalreRa.API25.Extensions
         {
             switch (statusFilter)
             {
-                case API.Enumerations.API25.StatusFilter.None:
-                    return Core.StatusFilter.None;
-                case API.Enumerations.API25.StatusFilter.ReviewRequired:
-                    return Core.StatusFilter.ReviewRequired;
-                case API.Enumerations.API25.StatusFilter.ReviewIncomplete:
-                    return Core.StatusFilter.ReviewIncomplete;
-                case API.Enumerations.API25.StatusFilter.ReviewCompleted:
-                    return Core.StatusFilter.ReviewCompleted;
+                case API.Enumerations.API25.StatusFilter.ISHReleasedStates:
+                    return Core.StatusFilter.LatestReleasedVersions;
+                case API.Enumerations.API25.StatusFilter.ISHReleasedOrDraftStates:
+                    return Core.StatusFilter.DraftOrLatestReleasedVersions;
+                case API.Enumerations.API25.StatusFilter.ISHOutOfDateOrReleasedStates:
+                    return Core.StatusFilter.AllReleasedVersions;
+                case API.Enumerations.API25.StatusFilter.ISHNoStatusFilter:
+                    return Core.StatusFilter.NoStatusFilter;
                 default:
                     throw new NotImplementedException("Unknown StatusFilter");
             }
@@ -68,12 +68,12 @@ namespace Dalvovia.RalreRa.API25.Extensions
         {
             switch (targetStatus)
             {
-                case API.Enumerations.API25.TargetStatus.SearchListAll:
-                    return Core.TargetStatus.SearchListAll;
-                case API.Enumerations.API25.TargetStatus.SearchListUpToDatePublication:
-                    return Core.TargetStatus.SearchListUpToDatePublication;
-                case API.Enumerations.API25.TargetStatus.SearchListUpToDateOutputFormat:
-                    return Core.TargetStatus.SearchListUpToDateOutputFormat;
+                case API.Enumerations.API25.TargetStatus.ContentObject:
+                    return Core.TargetStatus.ContentObject;
+                case API.Enumerations.API25.TargetStatus.Publication:
+                    return Core.TargetStatus.Publication;
+                case API.Enumerations.API25.TargetStatus.TranslationJob:
+                    return Core.TargetStatus.TranslationJob;
                 default:
                     throw new NotImplementedException("Unknown TargetStatus");
             }
@@ -86,10 +86,10 @@ namespace Dalvovia.RalreRa.API25.Extensions
         {
             switch (ishType)
             {
-                case API.Enumerations.API25.ISHType.ISHPublication:
-                    return Configuration.ISHType.ISHPublication;
                 case API.Enumerations.API25.ISHType.ISHMasterDoc:
                     return Configuration.ISHType.ISHMasterDoc;
+                case API.Enumerations.API25.ISHType.ISHModule:
+                    return Configuration.ISHType.ISHModule;
                 case API.Enumerations.API25.ISHType.ISHIllustration:
                     return Configuration.ISHType.ISHIllustration;
                 case API.Enumerations.API25.ISHType.ISHTemplate:
@@ -104,14 +104,14 @@ namespace Dalvovia.RalreRa.API25.Extensions
         {
             switch (ishLevel)
             {
-                case API.Enumerations.API25.ISHLevel.Default:
-                    return Configuration.ISHLevel.Default;
+                case API.Enumerations.API25.ISHLevel.None:
+                    return Configuration.ISHLevel.None;
                 case API.Enumerations.API25.ISHLevel.Logical:
                     return Configuration.ISHLevel.Logical;
                 case API.Enumerations.API25.ISHLevel.Version:
                     return Configuration.ISHLevel.Version;
-                case API.Enumerations.API25.ISHLevel.Lng:
-                    return Configuration.ISHLevel.Lng;
+                case API.Enumerations.API25.ISHLevel.Language:
+                    return Configuration.ISHLevel.Language;
                 default:
                     throw new NotImplementedException("Unknown ISHLevel");
             }
@@ -124,61 +124,61 @@ namespace Dalvovia.RalreRa.API25.Extensions
         {
             switch (eventLevel)
             {
-                case API.Enumerations.API25.EventLevel.Application:
-                    return Configuration.EventLevel.Application;
-                case API.Enumerations.API25.EventLevel.Service:
-                    return Configuration.EventLevel.Service;
-                case API.Enumerations.API25.EventLevel.Command:
-                    return Configuration.EventLevel.Command;
-                case API.Enumerations.API25.EventLevel.Process:
-                    return Configuration.EventLevel.Process;
-                case API.Enumerations.API25.EventLevel.Payload:
-                    return Configuration.EventLevel.Payload;
-                case API.Enumerations.API25.EventLevel.Platform:
-                    return Configuration.EventLevel.Platform;
+                case API.Enumerations.API25.EventLevel.Exception:
+                    return Configuration.EventLevel.Exception;
+                case API.Enumerations.API25.EventLevel.Warning:
+                    return Configuration.EventLevel.Warning;
+                case API.Enumerations.API25.EventLevel.Configuration:
+                    return Configuration.EventLevel.Configuration;
+                case API.Enumerations.API25.EventLevel.Information:
+                    return Configuration.EventLevel.Information;
+                case API.Enumerations.API25.EventLevel.Verbose:
+                    return Configuration.EventLevel.Verbose;
+                case API.Enumerations.API25.EventLevel.Debug:
+                    return Configuration.EventLevel.Debug;
                 default:
                     throw new ApplicationException("Invalid EventMonitor.EventLevel: " + eventLevel.ToString());
             }
         }
         /// <summary>
         /// This is a flag mapping, not a switch: it starts with all four core flags set and clears
-        /// each one the input lacks. For example, Failed|Succeeded gives core Failed|Succeeded, and
+        /// each one the input lacks. For example, Failed|Success gives core Failed|Success, and
         /// an input with none of the four gives an empty filter rather than an exception. Input
         /// bits outside these four are ignored.
         /// </summary>
         public static Core.ProgressStatusFilter ToCore(this API.Enumerations.API25.ProgressStatusFilter statusFilter)
         {
-            Core.ProgressStatusFilter result = Core.ProgressStatusFilter.Cancelled | Core.ProgressStatusFilter.Failed | Core.ProgressStatusFilter.Succeeded | Core.ProgressStatusFilter.Unknown;
+            Core.ProgressStatusFilter result = Core.ProgressStatusFilter.Busy | Core.ProgressStatusFilter.Success | Core.ProgressStatusFilter.Warning | Core.ProgressStatusFilter.Failed;
             // Each test needs the whole flag present, not just an overlapping bit, so it stays
             // correct even if a flag value spans several bits.
-            if ((statusFilter & API.Enumerations.API25.ProgressStatusFilter.Cancelled) != API.Enumerations.API25.ProgressStatusFilter.Cancelled)
-                result &= ~Core.ProgressStatusFilter.Cancelled;
+            if ((statusFilter & API.Enumerations.API25.ProgressStatusFilter.Busy) != API.Enumerations.API25.ProgressStatusFilter.Busy)
+                result &= ~Core.ProgressStatusFilter.Busy;
             if ((statusFilter & API.Enumerations.API25.ProgressStatusFilter.Failed) != API.Enumerations.API25.ProgressStatusFilter.Failed)
                 result &= ~Core.ProgressStatusFilter.Failed;
-            if ((statusFilter & API.Enumerations.API25.ProgressStatusFilter.Succeeded) != API.Enumerations.API25.ProgressStatusFilter.Succeeded)
-                result &= ~Core.ProgressStatusFilter.Succeeded;
-            if ((statusFilter & API.Enumerations.API25.ProgressStatusFilter.Unknown) != API.Enumerations.API25.ProgressStatusFilter.Unknown)
-                result &= ~Core.ProgressStatusFilter.Unknown;
+            if ((statusFilter & API.Enumerations.API25.ProgressStatusFilter.Success) != API.Enumerations.API25.ProgressStatusFilter.Success)
+                result &= ~Core.ProgressStatusFilter.Success;
+            if ((statusFilter & API.Enumerations.API25.ProgressStatusFilter.Warning) != API.Enumerations.API25.ProgressStatusFilter.Warning)
+                result &= ~Core.ProgressStatusFilter.Warning;
             return result;
         }
         /// <summary>
-        /// Unknown here is a real status and is mapped to its core counterpart; only values without
+        /// Calculate is a real status and is mapped to its core counterpart; only values without
         /// a case throw.
         /// </summary>
         public static Configuration.ProgressStatus ToCore(this API.Enumerations.API25.ProgressStatus status)
         {
             switch (status)
             {
-                case API.Enumerations.API25.ProgressStatus.Cleared:
-                    return Configuration.ProgressStatus.Cleared;
-                case API.Enumerations.API25.ProgressStatus.Unknown:
-                    return Configuration.ProgressStatus.Unknown;
-                case API.Enumerations.API25.ProgressStatus.Succeeded:
-                    return Configuration.ProgressStatus.Succeeded;
+                case API.Enumerations.API25.ProgressStatus.Busy:
+                    return Configuration.ProgressStatus.Busy;
+                case API.Enumerations.API25.ProgressStatus.Success:
+                    return Configuration.ProgressStatus.Success;
+                case API.Enumerations.API25.ProgressStatus.Warning:
+                    return Configuration.ProgressStatus.Warning;
                 case API.Enumerations.API25.ProgressStatus.Failed:
                     return Configuration.ProgressStatus.Failed;
-                case API.Enumerations.API25.ProgressStatus.Cancelled:
-                    return Configuration.ProgressStatus.Cancelled;
+                case API.Enumerations.API25.ProgressStatus.Calculate:
+                    return Configuration.ProgressStatus.Calculate;
                 default:
                     throw new ApplicationException("Invalid EventMonitor.ProgressStatus: " + status.ToString());
             }
@@ -187,18 +187,18 @@ namespace Dalvovia.RalreRa.API25.Extensions
         {
             switch (status)
             {
-                case API.Enumerations.API25.DetailStatus.Log:
-                    return Configuration.DetailStatus.Log;
-                case API.Enumerations.API25.DetailStatus.Exception:
-                    return Configuration.DetailStatus.Exception;
-                case API.Enumerations.API25.DetailStatus.MetaInfo:
-                    return Configuration.DetailStatus.MetaInfo;
+                case API.Enumerations.API25.DetailStatus.Success:
+                    return Configuration.DetailStatus.Success;
+                case API.Enumerations.API25.DetailStatus.Warning:
+                    return Configuration.DetailStatus.Warning;
+                case API.Enumerations.API25.DetailStatus.Failed:
+                    return Configuration.DetailStatus.Failed;
                 default:
                     throw new ApplicationException("Invalid EventMonitor.DetailStatus: " + status.ToString());
             }
         }
         /// <summary>
-        /// Only All and Me are mapped; any other value throws.
+        /// Only All and Current are mapped; any other value throws.
         /// </summary>
         public static Core.UserFilter ToCore(this API.Enumerations.API25.UserFilter userFilter)
         {
@@ -206,40 +206,39 @@ namespace Dalvovia.RalreRa.API25.Extensions
             {
                 case API.Enumerations.API25.UserFilter.All:
                     return Core.UserFilter.All;
-                case API.Enumerations.API25.UserFilter.Me:
-                    return Core.UserFilter.Me;
+                case API.Enumerations.API25.UserFilter.Current:
+                    return Core.UserFilter.Current;
                 default:
                     throw new ApplicationException("Invalid EventMonitor.UserFilter: " + userFilter.ToString());
             }
         }
         /// <summary>
-        /// The archive values and All are mapped one to one as single values, not broken into their
-        /// parts.
+        /// Every data type is mapped one to one to the core data type of the same name.
         /// </summary>
         public static Configuration.EventDataType ToCore(this API.Enumerations.API25.EventDataType eventDataType)
         {
             switch (eventDataType)
             {
-                case API.Enumerations.API25.EventDataType.Transaction:
-                    return Configuration.EventDataType.Transaction;
-                case API.Enumerations.API25.EventDataType.Conclusion:
-                    return Configuration.EventDataType.Conclusion;
-                case API.Enumerations.API25.EventDataType.Progress:
-                    return Configuration.EventDataType.Progress;
-                case API.Enumerations.API25.EventDataType.ProcessSnapshot:
-                    return Configuration.EventDataType.ProcessSnapshot;
-                case API.Enumerations.API25.EventDataType.ArchiveTransaction:
-                    return Configuration.EventDataType.ArchiveTransaction;
-                case API.Enumerations.API25.EventDataType.ArchiveConclusion:
-                    return Configuration.EventDataType.ArchiveConclusion;
-                case API.Enumerations.API25.EventDataType.ArchiveProgress:
-                    return Configuration.EventDataType.ArchiveProgress;
-                case API.Enumerations.API25.EventDataType.ArchiveProcessSnapshot:
-                    return Configuration.EventDataType.ArchiveProcessSnapshot;
-                case API.Enumerations.API25.EventDataType.ArchiveAll:
-                    return Configuration.EventDataType.ArchiveAll;
-                case API.Enumerations.API25.EventDataType.All:
-                    return Configuration.EventDataType.All;
+                case API.Enumerations.API25.EventDataType.None:
+                    return Configuration.EventDataType.None;
+                case API.Enumerations.API25.EventDataType.String:
+                    return Configuration.EventDataType.String;
+                case API.Enumerations.API25.EventDataType.List:
+                    return Configuration.EventDataType.List;
+                case API.Enumerations.API25.EventDataType.Xml:
+                    return Configuration.EventDataType.Xml;
+                case API.Enumerations.API25.EventDataType.SendEventData:
+                    return Configuration.EventDataType.SendEventData;
+                case API.Enumerations.API25.EventDataType.LogObject:
+                    return Configuration.EventDataType.LogObject;
+                case API.Enumerations.API25.EventDataType.StatusReport:
+                    return Configuration.EventDataType.StatusReport;
+                case API.Enumerations.API25.EventDataType.CommandOutput:
+                    return Configuration.EventDataType.CommandOutput;
+                case API.Enumerations.API25.EventDataType.DITAOTLogFile:
+                    return Configuration.EventDataType.DITAOTLogFile;
+                case API.Enumerations.API25.EventDataType.Other:
+                    return Configuration.EventDataType.Other;
                 default:
                     throw new ApplicationException("Invalid EventMonitor.EventDataType: " + eventDataType.ToString());
             }

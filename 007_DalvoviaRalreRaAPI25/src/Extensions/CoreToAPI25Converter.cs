@@ -13,20 +13,20 @@ namespace Dalvovia.RalreRa.API25.Extensions
     {
         /// <summary>
         /// Every core value without a case throws the library's NotImplementedException type rather
-        /// than the System one used in API25ToCoreConverter.
+        /// than the System one used in API25ToCoreConverter; core None has no API25 counterpart.
         /// </summary>
         public static API.Enumerations.API25.BaseFolder ToAPI25(this Core.BaseFolder baseFolder)
         {
             switch (baseFolder)
             {
-                case Core.BaseFolder.None:
-                    return API.Enumerations.API25.BaseFolder.None;
                 case Core.BaseFolder.Data:
                     return API.Enumerations.API25.BaseFolder.Data;
-                case Core.BaseFolder.Content:
-                    return API.Enumerations.API25.BaseFolder.Content;
-                case Core.BaseFolder.Relations:
-                    return API.Enumerations.API25.BaseFolder.Relations;
+                case Core.BaseFolder.System:
+                    return API.Enumerations.API25.BaseFolder.System;
+                case Core.BaseFolder.Favorites:
+                    return API.Enumerations.API25.BaseFolder.Favorites;
+                case Core.BaseFolder.EditorTemplate:
+                    return API.Enumerations.API25.BaseFolder.EditorTemplate;
                 default:
                     throw new Utilities.Common.Exceptions.NotImplementedException("Unknown BaseFolder");
             }
