@@ -1147,7 +1147,7 @@ namespace Dalvovia.RalreRa.API25
                     IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                     // Version metadata may request only logical and version level fields. Any
                     // lng-level field makes the request invalid.
-                    if (rf.MaximumLevel() == ISHLevel.Lng)
+                    if (rf.MaximumLevel() == ISHLevel.Language)
                     {
                         throw new InvalidValueException("lng", "Only logical and version level are allowed in the requested metadata. ");
                     }
@@ -1215,7 +1215,7 @@ namespace Dalvovia.RalreRa.API25
                     IshRequestedFields rf = CreateIshRequestedFields(xmlRequestedMetadata);
                     // An empty requested-field set is accepted. A non-empty set must reach lng
                     // level.
-                    if ((rf.Count > 0) && (rf.MaximumLevel() != ISHLevel.Lng))
+                    if ((rf.Count > 0) && (rf.MaximumLevel() != ISHLevel.Language))
                     {
                         throw new InvalidValueException("lng", "The requested metadata must contain at least one field of the level 'lng' for example 'DOC-LANGUAGE'. ");
                     }

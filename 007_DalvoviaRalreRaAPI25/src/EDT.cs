@@ -140,8 +140,8 @@ namespace Dalvovia.RalreRa.API25
                 // system field checks, so the stored names follow the rules in
                 // GetNameStringConformMode.
                 StringConformMode nameStringConformMode = GetNameStringConformMode();
-                StringStandard.Conform("xmlMetadata", ishFields, "NAME", Dalvovia.RalreRa.Configuration.ISHLevel.Lng, nameStringConformMode);
-                StringStandard.Conform("xmlMetadata", ishFields, "FISHEDTNAME", Dalvovia.RalreRa.Configuration.ISHLevel.Lng, nameStringConformMode);
+                StringStandard.Conform("xmlMetadata", ishFields, "NAME", Dalvovia.RalreRa.Configuration.ISHLevel.Language, nameStringConformMode);
+                StringStandard.Conform("xmlMetadata", ishFields, "FISHEDTNAME", Dalvovia.RalreRa.Configuration.ISHLevel.Language, nameStringConformMode);
                 // A privilege failure on update is reported as the EDT being read-only, using the
                 // raw edtId and the ISHEDT type.
                 ThrowOnException<NotEnoughPrivilegesException>(() =>
@@ -209,11 +209,11 @@ namespace Dalvovia.RalreRa.API25
                 // The five fields listed in the summary are requested at Lng level; this list is
                 // fixed and cannot be chosen by the caller.
                 IshRequestedFields requestedFields = new IshRequestedFields();
-                requestedFields.Add(new IshRequestedField("EDT-FILE-EXTENSION", ISHLevel.Lng));
-                requestedFields.Add(new IshRequestedField("EDT-MIME-TYPE", ISHLevel.Lng));
-                requestedFields.Add(new IshRequestedField("NAME", ISHLevel.Lng));
-                requestedFields.Add(new IshRequestedField("FISHEDTNAME", ISHLevel.Lng));
-                requestedFields.Add(new IshRequestedField("EDT-CANDIDATE", ISHLevel.Lng));
+                requestedFields.Add(new IshRequestedField("EDT-FILE-EXTENSION", ISHLevel.Language));
+                requestedFields.Add(new IshRequestedField("EDT-MIME-TYPE", ISHLevel.Language));
+                requestedFields.Add(new IshRequestedField("NAME", ISHLevel.Language));
+                requestedFields.Add(new IshRequestedField("FISHEDTNAME", ISHLevel.Language));
+                requestedFields.Add(new IshRequestedField("EDT-CANDIDATE", ISHLevel.Language));
                 // The same field set drives both the query and ToString, so the output contains
                 // exactly these five fields.
                 IshRequestedFields _requestedFields = requestedFields;

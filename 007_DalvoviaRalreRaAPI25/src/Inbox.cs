@@ -128,12 +128,12 @@ namespace Dalvovia.RalreRa.API25
                   // but never shows up in the caller's result.
                   IshRequestedFields checkedRequestedFields = new IshRequestedFields(requestedFields.ToArray());
                 // Automatically added
-                if (! checkedRequestedFields.HasLevel(ISHLevel.Lng))
+                if (! checkedRequestedFields.HasLevel(ISHLevel.Language))
                 {
                     // If no language-level field was requested, DOC-LANGUAGE is added so that each
                     // object can be resolved at language level, which LanguageCardId below depends
                     // on.
-                    checkedRequestedFields.Add(new IshRequestedField("DOC-LANGUAGE", ISHLevel.Lng));
+                    checkedRequestedFields.Add(new IshRequestedField("DOC-LANGUAGE", ISHLevel.Language));
                 }
 
                 // checkedRequestedFields may hold more fields than requestedFields, because

@@ -132,8 +132,8 @@ namespace Dalvovia.RalreRa.API25
                 StringConformMode nameStringConformMode = GetNameStringConformMode();
                 // Both NAME and FISHOUTPUTFORMATNAME are conformed at language level with the same
                 // mode, so either field carries the same name rules.
-                StringStandard.Conform("xmlMetadata", ishFields, "NAME", ISHLevel.Lng, nameStringConformMode);
-                StringStandard.Conform("xmlMetadata", ishFields, "FISHOUTPUTFORMATNAME", ISHLevel.Lng, nameStringConformMode);
+                StringStandard.Conform("xmlMetadata", ishFields, "NAME", ISHLevel.Language, nameStringConformMode);
+                StringStandard.Conform("xmlMetadata", ishFields, "FISHOUTPUTFORMATNAME", ISHLevel.Language, nameStringConformMode);
 
                 // On Update and Delete a missing privilege is reported as the object being
                 // read-only rather than as an administrator-right error.

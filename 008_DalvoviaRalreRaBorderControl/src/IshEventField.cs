@@ -91,7 +91,7 @@ namespace Dalvovia.RalreRa.BorderControl
             writer.WriteStartElement("ishfield");
             writer.WriteAttributeString("name", Element);
             writer.WriteAttributeString("level", Level.ToLevelAttribute());
-            // ishvaluetype is omitted for IshValueType.Value, so a missing attribute means the
+            // ishvaluetype is omitted for IshValueType.value, so a missing attribute means the
             // plain value.
             if (valueType != IshValueType.value)
             {

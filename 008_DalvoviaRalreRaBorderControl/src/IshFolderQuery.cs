@@ -65,12 +65,12 @@ namespace Dalvovia.RalreRa.BorderControl
             else
             {
                 // Default for Folder queries
-                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.Baseline));
-                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.Folder));
-                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.RootingFolder));
-                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.SearchFolder));
-                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.Group));
-                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.User));
+                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTBASELINE));
+                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTDOCMAP));
+                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTDOCMAP));
+                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTDOCMAP));
+                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTUSERGROUP));
+                this.CardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.USER));
             }
         }
 

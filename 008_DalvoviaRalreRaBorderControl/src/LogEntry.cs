@@ -435,19 +435,19 @@ namespace Dalvovia.RalreRa.BorderControl
             {
                 version = field.Value;
             }
-            if (ishFields.TryGetValue("DOC-LANGUAGE", ISHLevel.Lng, out field))
+            if (ishFields.TryGetValue("DOC-LANGUAGE", ISHLevel.Language, out field))
             {
                 language = field.Value;
             }
-            if (ishFields.TryGetValue("FRESOLUTION", ISHLevel.Lng, out field))
+            if (ishFields.TryGetValue("FRESOLUTION", ISHLevel.Language, out field))
             {
                 resolution = field.Value;
             }
-            if (ishFields.TryGetValue("FSTATUS", ISHLevel.Lng, out field))
+            if (ishFields.TryGetValue("FSTATUS", ISHLevel.Language, out field))
             {
                 status = field.Value;
             }
-            if (ishFields.TryGetValue("FISHOUTPUTFORMATREF", ISHLevel.Lng, out field))
+            if (ishFields.TryGetValue("FISHOUTPUTFORMATREF", ISHLevel.Language, out field))
             {
                 outputFormatRef = field.Value;
             }

@@ -77,7 +77,7 @@ namespace Dalvovia.RalreRa.Business
                 // A revision id that is present but empty counts as absent. Content object fields
                 // sent without one cause a RequiredParameterNotFoundException before the
                 // transaction starts.
-                bool isRevisionIdExist = IsFieldExistAndSpecified(ishFields, "FISHREVISIONID", ISHLevel.Lng);
+                bool isRevisionIdExist = IsFieldExistAndSpecified(ishFields, "FISHREVISIONID", ISHLevel.Language);
                 ValidateRevisionIdField(ishFields, isRevisionIdExist);
 
                 using (var transaction = GetTransactionScope())
@@ -89,7 +89,7 @@ namespace Dalvovia.RalreRa.Business
                     // after plugins use this same list.
                     Lov allowedStatuses = GetPossibleTargetStatuses(annotation, ActivityFilter.None);
 
-                    if (IsFieldExistAndSpecified(ishFields, "FISHANNOTATIONSTATUS", ISHLevel.Lng))
+                    if (IsFieldExistAndSpecified(ishFields, "FISHANNOTATIONSTATUS", ISHLevel.Language))
                     {
                         ValidateStatusTransition(annotation, ishFields, allowedStatuses);
                     }
@@ -253,9 +253,9 @@ namespace Dalvovia.RalreRa.Business
             {
                 var ishFieldsRequested = new IshRequestedFields
                 {
-                    new IshRequestedField("FISHANNOTATIONCREATOR", ISHLevel.Lng, IshValueType.Value),
-                    new IshRequestedField("FISHANNOTATIONREPLIES", ISHLevel.Lng, IshValueType.Value),
-                    new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Lng, IshValueType.Value)
+                    new IshRequestedField("FISHANNOTATIONCREATOR", ISHLevel.Language, IshValueType.value),
+                    new IshRequestedField("FISHANNOTATIONREPLIES", ISHLevel.Language, IshValueType.value),
+                    new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Language, IshValueType.value)
                 };
 
                 using (TransactionScope transaction = GetTransactionScope())
@@ -332,7 +332,7 @@ namespace Dalvovia.RalreRa.Business
                     ValidateLevel("ishFields", ishFields);
                     ValidateLevel("ishRequiredCurrentFields", ishRequiredCurrentFields);
 
-                    AnnotationInformationSet informationSet = GetInformationSet(annotationId, ISHLevel.Lng);
+                    AnnotationInformationSet informationSet = GetInformationSet(annotationId, ISHLevel.Language);
                     informationSet.Lock();
 
                     Components.AnnotationObjects.Annotation annotation = informationSet.Annotations.Values.First();
@@ -350,7 +350,7 @@ namespace Dalvovia.RalreRa.Business
                     // An update that sends only the address field skips the admin-only status rule
                     // further below. Any second field, even an empty one, makes the rule apply.
                     bool onlyAddressField = (ishFields.Count == 1) &&
-                                            ishFields.Exists("FISHANNOTATIONADDRESS", ISHLevel.Lng);
+                                            ishFields.Exists("FISHANNOTATIONADDRESS", ISHLevel.Language);
 
                     // needed as they are revision sensitive - the link will be recalculated after the components and topics have been filled
                     // some situations do not allow always to have those links as not always the proper revision can be provided.
@@ -361,7 +361,7 @@ namespace Dalvovia.RalreRa.Business
 
                     fieldSet.Add(cardTypes, "FISHANNOTATIONSTATUS", true);
 
-                    bool isTextField = ishFields.Exists("FISHANNOTATIONTEXT", ISHLevel.Lng);
+                    bool isTextField = ishFields.Exists("FISHANNOTATIONTEXT", ISHLevel.Language);
 
                     // The creator and last-modified fields are loaded only for text changes,
                     // because only then are the creator rule and the modified stamps applied.
@@ -371,7 +371,7 @@ namespace Dalvovia.RalreRa.Business
                         AddModifiedFields(fieldSet, cardTypes);
                     }
 
-                    bool isRevisionIdField = ishFields.Exists("FISHREVISIONID", ISHLevel.Lng);
+                    bool isRevisionIdField = ishFields.Exists("FISHREVISIONID", ISHLevel.Language);
 
                     // The content object fields are loaded only when a revision id is sent,
                     // because only then are they compared with that revision.
@@ -397,8 +397,8 @@ namespace Dalvovia.RalreRa.Business
 
                     ValidateCurrentMetadataIsAsRequired(
                         annotation,
-                        ISHLevel.Lng,
-                        ishRequiredCurrentFields[ISHLevel.Lng]);
+                        ISHLevel.Language,
+                        ishRequiredCurrentFields[ISHLevel.Language]);
 
                     // The status is kept before any field is set so that a change made by the
                     // caller or by plugins can be detected later.
@@ -408,7 +408,7 @@ namespace Dalvovia.RalreRa.Business
 
                     // When a status is sent, the transition check replaces the admin-only rule.
                     // When no status is sent, the rule applies unless only the address changed.
-                    if (ishFields.Exists("FISHANNOTATIONSTATUS", ISHLevel.Lng))
+                    if (ishFields.Exists("FISHANNOTATIONSTATUS", ISHLevel.Language))
                     {
                         ValidateStatusTransition(annotation, ishFields, allowedStatuses);
                     }
@@ -493,11 +493,11 @@ namespace Dalvovia.RalreRa.Business
             {
                 // A reply is created from Rev-level fields only, while the parent is loaded at Lng
                 // level.
-                ValidateLevel("ishFields", ishFields, ISHLevel.Rev);
+                ValidateLevel("ishFields", ishFields, ISHLevel.Revision);
 
                 using (TransactionScope transaction = GetTransactionScope())
                 {
-                    AnnotationInformationSet informationSet = GetInformationSet(annotationId, ISHLevel.Lng);
+                    AnnotationInformationSet informationSet = GetInformationSet(annotationId, ISHLevel.Language);
                     informationSet.Lock();
 
                     Components.AnnotationObjects.Annotation annotation = informationSet.Annotations.Values.First();
@@ -507,16 +507,16 @@ namespace Dalvovia.RalreRa.Business
 
                     var ishFieldsRequested = new IshRequestedFields
                     {
-                        new IshRequestedField("FUSERGROUP", ISHLevel.Lng, IshValueType.Value),
-                        new IshRequestedField("READ-ACCESS", ISHLevel.Lng, IshValueType.Value),
-                        new IshRequestedField("FISHANNOTATIONREPLIES", ISHLevel.Lng, IshValueType.Value),
+                        new IshRequestedField("FUSERGROUP", ISHLevel.Language, IshValueType.value),
+                        new IshRequestedField("READ-ACCESS", ISHLevel.Language, IshValueType.value),
+                        new IshRequestedField("FISHANNOTATIONREPLIES", ISHLevel.Language, IshValueType.value),
 
-                        new IshRequestedField("MODIFIED-ON", ISHLevel.Lng, IshValueType.Value),
+                        new IshRequestedField("MODIFIED-ON", ISHLevel.Language, IshValueType.value),
 
-                        new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Lng, IshValueType.Value),
+                        new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Language, IshValueType.value),
 
                         //Used to set the FISHANNOTSNAPSHOTID propery to the parent
-                        new IshRequestedField("FISHANNOTSNAPSHOTID", ISHLevel.Lng, IshValueType.Value)
+                        new IshRequestedField("FISHANNOTSNAPSHOTID", ISHLevel.Language, IshValueType.value)
                     };
 
                     FillInformationSet(informationSet, ishFieldsRequested, ISHType.ISHAnnotation);
@@ -591,10 +591,10 @@ namespace Dalvovia.RalreRa.Business
                 // validate if the annotation status is either 'submitted', 'accepted' or 'postponed'.
                 var ishFieldsRequested = new IshRequestedFields
                 {
-                    new IshRequestedField("FISHANNOTATIONCREATOR", ISHLevel.Rev, IshValueType.Value),
-                    new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Lng, IshValueType.Value),
-                    new IshRequestedField("FISHANNOTSNAPSHOTID", ISHLevel.Lng, IshValueType.Value),
-                    new IshRequestedField("MODIFIED-ON", ISHLevel.Lng, IshValueType.Value)
+                    new IshRequestedField("FISHANNOTATIONCREATOR", ISHLevel.Revision, IshValueType.value),
+                    new IshRequestedField("FISHANNOTATIONSTATUS", ISHLevel.Language, IshValueType.value),
+                    new IshRequestedField("FISHANNOTSNAPSHOTID", ISHLevel.Language, IshValueType.value),
+                    new IshRequestedField("MODIFIED-ON", ISHLevel.Language, IshValueType.value)
                 };
 
                 using (TransactionScope transaction = GetTransactionScope())
@@ -671,10 +671,10 @@ namespace Dalvovia.RalreRa.Business
                     // Reply fields must be at Rev level, and any Lng field in the new metadata is
                     // rejected. The required current fields may still hold Lng values, which are
                     // checked against the parent annotation.
-                    ValidateLevel("ishFields", ishFields, ISHLevel.Rev);
-                    ValidateForbiddenLevels("ishFields", ishFields, new[] { ISHLevel.Lng });
+                    ValidateLevel("ishFields", ishFields, ISHLevel.Revision);
+                    ValidateForbiddenLevels("ishFields", ishFields, new[] { ISHLevel.Language });
 
-                    AnnotationInformationSet informationSet = GetInformationSet(replyRef, ISHLevel.Rev);
+                    AnnotationInformationSet informationSet = GetInformationSet(replyRef, ISHLevel.Revision);
                     informationSet.Lock();
 
                     Components.AnnotationObjects.Annotation annotation = informationSet.Annotations.Values.First();
@@ -702,7 +702,7 @@ namespace Dalvovia.RalreRa.Business
                     fieldSet.Add(annotationCardTypes, "READ-ACCESS", true);
 
                     // Only add the 'non reestablishable system fields', when the minimal requested "FISHANNOTATIONTEXT" is present.
-                    bool isTextField = ishFields.Exists("FISHANNOTATIONTEXT", ISHLevel.Rev);
+                    bool isTextField = ishFields.Exists("FISHANNOTATIONTEXT", ISHLevel.Revision);
                     if (isTextField)
                     {
                         fieldSet.Add(annotationCardTypes, "FISHANNOTATIONCREATOR", true);
@@ -717,12 +717,12 @@ namespace Dalvovia.RalreRa.Business
 
                     ValidateCurrentMetadataIsAsRequired(
                         annotation,
-                        ISHLevel.Lng,
-                        ishRequiredCurrentFields[ISHLevel.Lng]);
+                        ISHLevel.Language,
+                        ishRequiredCurrentFields[ISHLevel.Language]);
                     ValidateCurrentMetadataIsAsRequired(
                         reply,
-                        ISHLevel.Rev,
-                        ishRequiredCurrentFields[ISHLevel.Rev]);
+                        ISHLevel.Revision,
+                        ishRequiredCurrentFields[ISHLevel.Revision]);
 
                     // only the system admin can update the reply to the annotation if the status is submitted,accepted or postponed
                     ValidateRequireStatusTransitionValidationRule(annotation,
@@ -795,7 +795,7 @@ namespace Dalvovia.RalreRa.Business
                 List<string> createSyscals = InitializeSystemFields(crudMode.Create);
                 List<string> updateSyscals = InitializeSystemFields(crudMode.Update);
 
-                foreach (var level in new[] { ISHLevel.Lng, ISHLevel.Rev })
+                foreach (var level in new[] { ISHLevel.Language, ISHLevel.Revision })
                 {
                     CardTypeElement cardTypeElement = ishType.ToCardTypeElement(level);
                     FieldDefinitions requestedFields = GetMinimalFieldDefinitions(cardTypeElement);
@@ -1004,7 +1004,7 @@ namespace Dalvovia.RalreRa.Business
         /// </summary>
         private static ISHLevel CalculateLevel<T>(IIshFields<T> ishFieldsMetadata)
         {
-            return ishFieldsMetadata.HasLevel(ISHLevel.Rev) ? ISHLevel.Rev : ISHLevel.Lng;
+            return ishFieldsMetadata.HasLevel(ISHLevel.Revision) ? ISHLevel.Revision : ISHLevel.Language;
         }
 
         private static List<string> GetPrivateSystemFields() =>
@@ -1020,7 +1020,7 @@ namespace Dalvovia.RalreRa.Business
             string revisionObjectLogicalId = revisionObject.LogicalId;
             if (ishFields.TryGetValue(
                 "FISHCONTENTOBJLOGICALID",
-                ISHLevel.Lng,
+                ISHLevel.Language,
                 out IshField logicalIdField))
             {
                 if (logicalIdField.Value != revisionObjectLogicalId)
@@ -1037,7 +1037,7 @@ namespace Dalvovia.RalreRa.Business
             string revisionObjectLanguage = revisionObject.DocumentLanguage;
             if (ishFields.TryGetValue(
                 "FISHCONTENTOBJLANGUAGE",
-                ISHLevel.Lng,
+                ISHLevel.Language,
                 out IshField languageField))
             {
                 if (languageField.FieldValue.ToString() != revisionObjectLanguage)
@@ -1057,7 +1057,7 @@ namespace Dalvovia.RalreRa.Business
             string revisionObjectVersion = revisionObject.VersionNumber.ToString();
             if (ishFields.TryGetValue(
                 "FISHCONTENTOBJVERSION",
-                ISHLevel.Lng,
+                ISHLevel.Language,
                 out IshField versionField))
             {
                 if (versionField.Value != revisionObjectVersion)
@@ -1090,9 +1090,9 @@ namespace Dalvovia.RalreRa.Business
         {
             if (!isRevisionIdExist)
             {
-                if (IsFieldExistAndSpecified(ishFields, "FISHCONTENTOBJLOGICALID", ISHLevel.Lng) ||
-                    IsFieldExistAndSpecified(ishFields, "FISHCONTENTOBJLANGUAGE", ISHLevel.Lng) ||
-                    IsFieldExistAndSpecified(ishFields, "FISHCONTENTOBJVERSION", ISHLevel.Lng))
+                if (IsFieldExistAndSpecified(ishFields, "FISHCONTENTOBJLOGICALID", ISHLevel.Language) ||
+                    IsFieldExistAndSpecified(ishFields, "FISHCONTENTOBJLANGUAGE", ISHLevel.Language) ||
+                    IsFieldExistAndSpecified(ishFields, "FISHCONTENTOBJVERSION", ISHLevel.Language))
                 {
                     throw new RequiredParameterNotFoundException("FISHREVISIONID", RevisionIdFieldMustBeProvidedExceptionMessage);
                 }
@@ -1137,12 +1137,12 @@ namespace Dalvovia.RalreRa.Business
             bool isPublicationLongIdExist = IsFieldExistAndSpecified(
                 ishFields,
                 "FISHPUBLOGICALID",
-                ISHLevel.Lng);
+                ISHLevel.Language);
 
             bool isPublicationVersionExist = IsFieldExistAndSpecified(
                 ishFields,
                 "FISHPUBVERSION",
-                ISHLevel.Lng);
+                ISHLevel.Language);
 
             if (!isPublicationLongIdExist && !isPublicationVersionExist)
             {
@@ -1163,10 +1163,10 @@ namespace Dalvovia.RalreRa.Business
                     "'FISHPUBVERSION' field value must be provided when 'FISHPUBLOGICALID' is provided.");
             }
 
-            string publicationLogicalId = StringStandard.ConformPublicationOutputId("publicationLogicalId", ishFields["FISHPUBLOGICALID", ISHLevel.Lng].Value, false, false);
+            string publicationLogicalId = StringStandard.ConformPublicationOutputId("publicationLogicalId", ishFields["FISHPUBLOGICALID", ISHLevel.Language].Value, false, false);
 
             IshVersion publicationVersion = VersionParser.ParseVersion("publicationVersion",
-                ishFields["FISHPUBVERSION", ISHLevel.Lng].Value, false, false, false, false);
+                ishFields["FISHPUBVERSION", ISHLevel.Language].Value, false, false, false, false);
 
             ValidatePublicationExisting(publicationLogicalId, publicationVersion);
         }
@@ -1276,7 +1276,7 @@ namespace Dalvovia.RalreRa.Business
         /// Throws when the collection's level, as computed by CalculateLevel, is not the expected
         /// one. The default expected level is Lng.
         /// </summary>
-        private void ValidateLevel<T>(string parameterName, IIshFields<T> ishFieldsMetadata, ISHLevel expectedLevel = ISHLevel.Lng)
+        private void ValidateLevel<T>(string parameterName, IIshFields<T> ishFieldsMetadata, ISHLevel expectedLevel = ISHLevel.Language)
         {
             ISHLevel level = CalculateLevel(ishFieldsMetadata);
 
@@ -1289,7 +1289,7 @@ namespace Dalvovia.RalreRa.Business
         }
 
         private static string GetRevisionId(IshFields ishFields) =>
-            StringStandard.ConformElementName("revisionId", ishFields["FISHREVISIONID", ISHLevel.Lng].Value, false);
+            StringStandard.ConformElementName("revisionId", ishFields["FISHREVISIONID", ISHLevel.Language].Value, false);
 
         private static AnnotationInformationSet GetInformationSet(
             long replyRef,
@@ -1378,7 +1378,7 @@ namespace Dalvovia.RalreRa.Business
             IshFields ishFields,
             Lov allowedStatuses)
         {
-            if (!ishFields.TryGetValue("FISHANNOTATIONSTATUS", ISHLevel.Lng, out IshField statusField))
+            if (!ishFields.TryGetValue("FISHANNOTATIONSTATUS", ISHLevel.Language, out IshField statusField))
             {
                 return;
             }

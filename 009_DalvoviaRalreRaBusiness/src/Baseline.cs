@@ -299,7 +299,7 @@ namespace Dalvovia.RalreRa.Business {
                     // commit.
                     informationSet.Lock();
                     FieldSet modifiedFieldSet = new FieldSet();
-                    modifiedFieldSet.Add(CardTypeElement.Baseline, "MODIFIED-ON", true);
+                    modifiedFieldSet.Add(CardTypeElement.CTBASELINE, "MODIFIED-ON", true);
                     // BaselineModifications is built from the requested lists against the current
                     // baseline. Its lists, not the raw request, decide whether anything is
                     // written.
@@ -490,7 +490,7 @@ namespace Dalvovia.RalreRa.Business {
                     // Inform the baseline it's being frozen
                     LOVValue booleanTrue = (new LOVValueManagement()).GetLOVValue(GetLovDefinition("BOOLEAN").Id, "TRUE", true);
                     FieldSet frozenFileldSet = new FieldSet();
-                    frozenFileldSet.Add(CardTypeElement.Baseline, GetFieldDefinition(FieldNames.ModifiedOn), true);
+                    frozenFileldSet.Add(CardTypeElement.CTBASELINE, GetFieldDefinition(FieldNames.ModifiedOn), true);
                     CardTypes frozenCardTypes = CardTypes.Get(baseline.CardType);
                     BaselineContext pluginContext;
                     WritePluginEngine writePluginEngine;
@@ -599,7 +599,7 @@ namespace Dalvovia.RalreRa.Business {
                     #region Cook up changes
                     // Tell the baseline it's cleaned up by using baseline items
                     FieldSet updateFieldSet = new FieldSet();
-                    updateFieldSet.Add(CardTypeElement.Baseline, GetFieldDefinition(FieldNames.ModifiedOn), true);
+                    updateFieldSet.Add(CardTypeElement.CTBASELINE, GetFieldDefinition(FieldNames.ModifiedOn), true);
                     CardTypes cardTypes = CardTypes.Get(baseline.CardType);
                     BaselineContext pluginContext;
                     WritePluginEngine writePluginEngine;
@@ -702,7 +702,7 @@ namespace Dalvovia.RalreRa.Business {
             depositorService.RemoveValue(componentInformationSet, versionIds, ProjectConfiguration.Current.GetFieldDefinition(FieldNames.ReferencedFrozenBaselines), baseline.CardValue);
 
             fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.Baseline, FieldNames.ModifiedOn, true);
+            fieldSet.Add(CardTypeElement.CTBASELINE, FieldNames.ModifiedOn, true);
             CardTypes cardTypes = CardTypes.Get(baseline.CardType);
 
             BaselineContext baselineContext = new BaselineContext(baseline, CurrentAction.Unfreeze);
@@ -1330,8 +1330,8 @@ namespace Dalvovia.RalreRa.Business {
                 List<string> systemCruFields = InitializeSystemFields(crudMode.Read);
                 List<string> systemCrFields = InitializeSystemFields(crudMode.Create);
                 List<string> systemUFields = InitializeSystemFields(crudMode.Update);
-                FieldDefinitions minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.Baseline);
-                foreach (IFieldDefinition fieldDefinition in GetFieldDefinitions(CardTypeElement.Baseline)) {
+                FieldDefinitions minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.CTBASELINE);
+                foreach (IFieldDefinition fieldDefinition in GetFieldDefinitions(CardTypeElement.CTBASELINE)) {
                     if (!privateSystemFields.Contains(fieldDefinition.Element)) {
                         // A field is read-only when it is missing from the Read list. It is
                         // create-only or update-only when it is missing from the Create or Update
@@ -1902,7 +1902,7 @@ namespace Dalvovia.RalreRa.Business {
                     // matching the filters qualify.
                     IshVersionNumber version = new IshVersionNumber(VersionKeyword.Latest);
 
-                    DocumentObjectSelectorService documentObjectSelectorService = new DocumentObjectSelectorService(ISHLevel.Lng);
+                    DocumentObjectSelectorService documentObjectSelectorService = new DocumentObjectSelectorService(ISHLevel.Language);
                     if (completeMode == AutoCompleteMode.ISHLatestReleased) {
                         // Latest released adds the Release status filter. Latest available takes
                         // the latest version regardless of status.
@@ -1952,7 +1952,7 @@ namespace Dalvovia.RalreRa.Business {
                 componentVersionIds.Add(validBaselineEntry.VersionCardId);
             }
             ObjectFilterResultSet versionObjectFilterResultSet;
-            DocumentObjectSelectorService documentObjectSelectorService = new DocumentObjectSelectorService(ISHLevel.Lng);
+            DocumentObjectSelectorService documentObjectSelectorService = new DocumentObjectSelectorService(ISHLevel.Language);
             documentObjectSelectorService.Filter(out versionObjectFilterResultSet, componentVersionIds, ISHLevel.Version, cardTypes, null, null, languageFilter, resolutionFilter, null, null);
             ComponentInformationSet informationSet = InformationSetFactory.GenerateComponentInformationSet(versionObjectFilterResultSet);
             PopulatorService populatorService = new PopulatorService();

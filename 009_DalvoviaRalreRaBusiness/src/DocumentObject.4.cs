@@ -430,7 +430,7 @@ namespace Dalvovia.RalreRa.Business
                 foreach (string fieldDefinition in fieldDefinitionMetadata)
                 {
                     IFieldDefinition fd = GetFieldDefinition(fieldDefinition);
-                    if (fd.Type != FieldType.String)
+                    if (fd.Type != FieldType.Text)
                         continue;
                     else
                         objectFieldDefinitions.Add(fd);
@@ -458,7 +458,7 @@ namespace Dalvovia.RalreRa.Business
                                                                                                   FilterFieldValueOperator.Equal);
                         objectIdFilter.Add(i, cardFilterFieldValue);
                         break;
-                    case FieldType.String:
+                    case FieldType.Text:
                         StringFilterFieldValue stringFilterFieldValue =
                             (StringFilterFieldValue)Core.Factories.FilterFieldValueFactory.Generate(fieldDefinition,
                                                                                                     ISHLevel.Language,

@@ -70,7 +70,7 @@ namespace Dalvovia.RalreRa.Business
                         throw new InvalidParameterException("edtId", edtId, "For objects of type ISHModule, ISHMasterDoc and ISHLibrary the EDT should be EDTXML");
                     }
                     blobContext.EdtDefinition = PluginTypesConverter.ConvertEdtDefinition(newEdt);
-                    if (newEdt.Type == EDTType.XML)
+                    if (newEdt.Type == EDTType.EdtDts)
                     {
                         XmlProcessing xmlProcessing = new XmlProcessing();
                         // The processing instruction is checked first. The returned stream is

@@ -86,7 +86,7 @@ namespace Dalvovia.RalreRa.Business
                 // edtId is assigned before any content is read, so it is set on the success path
                 // for both the XML and non-XML branches.
                 edtId = revision.EDT.Element;
-                if (revision.EDT.Type == EDTType.XmlEDT)
+                if (revision.EDT.Type == EDTType.EdtDts)
                 {
                     using (MemoryStream memStream = new MemoryStream())
                     {

@@ -150,10 +150,10 @@ namespace Dalvovia.RalreRa.Business
                         securityInformationSet.Lock();
 
                         FieldSet folderName = new FieldSet();
-                        folderName.Add(CardTypeElement.ISHFolder, "FNAME", true);
-                        folderName.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
-                        folderName.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
-                        folderName.Add(CardTypeElement.ISHFolder, "MODIFIED-ON", true);
+                        folderName.Add(CardTypeElement.CTDOCMAP, "FNAME", true);
+                        folderName.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
+                        folderName.Add(CardTypeElement.CTDOCMAP, "FISHFOLDERPATH", true);
+                        folderName.Add(CardTypeElement.CTDOCMAP, "MODIFIED-ON", true);
 
                         PopulatorService popService = new PopulatorService();
                         popService.Fill(securityInformationSet, folderName);
@@ -231,7 +231,7 @@ namespace Dalvovia.RalreRa.Business
                 }
 
                 // Base folders cannot be moved, except for the editor template folder.
-                if (folder.IsBaseFolder && folder.BaseFolder != BaseFolder.Editors)
+                if (folder.IsBaseFolder && folder.BaseFolder != BaseFolder.EditorTemplate)
                 {
                     throw new CannotMoveBaseFolderException(folder.FolderName.ToString(), IshConverter.ToString(folder.BaseFolderCardValue.Id), folder.BaseFolderCardValue.Element);
                 }
@@ -269,7 +269,7 @@ namespace Dalvovia.RalreRa.Business
 
                             PopulatorService popService = new PopulatorService();
                             FieldSet isffp = new FieldSet();
-                            isffp.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
+                            isffp.Add(CardTypeElement.CTDOCMAP, "FISHFOLDERPATH", true);
                             popService.Fill(informationSet, isffp);
 
                             CardValue favoritesCardValue;
@@ -282,9 +282,9 @@ namespace Dalvovia.RalreRa.Business
                             }
 
                             FieldSet securityFields = new FieldSet();
-                            securityFields.Add(CardTypeElement.ISHFolder, "FUSERGROUP", true);
-                            securityFields.Add(CardTypeElement.ISHFolder, "READ-ACCESS", true);
-                            securityFields.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
+                            securityFields.Add(CardTypeElement.CTDOCMAP, "FUSERGROUP", true);
+                            securityFields.Add(CardTypeElement.CTDOCMAP, "READ-ACCESS", true);
+                            securityFields.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
 
                             popService.Fill(informationSet, securityFields);
 
@@ -299,9 +299,9 @@ namespace Dalvovia.RalreRa.Business
                             ValidateDuplicateFolder(destinationFolder, sourceFolder.Name, sourceFolder.CardId);
 
                             FieldSet isf = new FieldSet();
-                            isf.Add(CardTypeElement.ISHFolder, "FUSERGROUP", true);
-                            isf.Add(CardTypeElement.ISHFolder, "READ-ACCESS", true);
-                            isf.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
+                            isf.Add(CardTypeElement.CTDOCMAP, "FUSERGROUP", true);
+                            isf.Add(CardTypeElement.CTDOCMAP, "READ-ACCESS", true);
+                            isf.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
 
                             InformationSet subFolderFoldersIS = new InformationSet();
                             // Descendants are walked one level at a time. Each level is checked to
@@ -359,9 +359,9 @@ namespace Dalvovia.RalreRa.Business
                             }
 
                             FieldSet MODIFIEDON = new FieldSet();
-                            MODIFIEDON.Add(CardTypeElement.ISHFolder, "FNAME", true);
-                            MODIFIEDON.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
-                            MODIFIEDON.Add(CardTypeElement.ISHFolder, "MODIFIED-ON", true);
+                            MODIFIEDON.Add(CardTypeElement.CTDOCMAP, "FNAME", true);
+                            MODIFIEDON.Add(CardTypeElement.CTDOCMAP, "FISHFOLDERPATH", true);
+                            MODIFIEDON.Add(CardTypeElement.CTDOCMAP, "MODIFIED-ON", true);
 
                             // FNAME, FISHFOLDERPATH and MODIFIED-ON must be loaded for the whole
                             // tree before the paths are rewritten and flushed.
@@ -429,7 +429,7 @@ namespace Dalvovia.RalreRa.Business
                     // This is to trigger the modification on the folder. 
                     // This will trigger Solr notification for re-indexing. 
                     FieldSet isff = new FieldSet();
-                    isff.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
+                    isff.Add(CardTypeElement.CTDOCMAP, "FISHFOLDERPATH", true);
 
                     PopulatorService popService = new PopulatorService();
                     popService.Fill(securityInformationSet, isff);
@@ -444,8 +444,8 @@ namespace Dalvovia.RalreRa.Business
                             Components.FolderObjects.Folder.Get(folderRef, out var folderWithContentInformationSet);
 
                         FieldSet contents = new FieldSet();
-                        contents.Add(CardTypeElement.ISHFolder, "FDOCUMENTS", true);
-                        contents.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
+                        contents.Add(CardTypeElement.CTDOCMAP, "FDOCUMENTS", true);
+                        contents.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
 
                         popService.Fill(folderWithContentInformationSet, contents);
 
@@ -539,7 +539,7 @@ namespace Dalvovia.RalreRa.Business
                         if (foldersWithFDocument.Count > 0)
                         {
                             FieldSet fDocumentsOnly = new FieldSet();
-                            fDocumentsOnly.Add(CardTypeElement.ISHFolder, "FDOCUMENTS", true);
+                            fDocumentsOnly.Add(CardTypeElement.CTDOCMAP, "FDOCUMENTS", true);
 
                             PopulatorService popService = new PopulatorService();
                             popService.Fill(rootFolderInformationSet, fDocumentsOnly);
@@ -591,10 +591,10 @@ namespace Dalvovia.RalreRa.Business
                 Components.FolderObjects.Folder folder = Components.FolderObjects.Folder.Get(folderRef, out var contentInformationSet);
 
                 FieldSet contentsFieldSet = new FieldSet();
-                contentsFieldSet.Add(CardTypeElement.ISHFolder, "FDOCUMENTTYPE", true);
-                contentsFieldSet.Add(CardTypeElement.ISHFolder, "FDOCUMENTS", true);
-                contentsFieldSet.Add(CardTypeElement.ISHFolder, "FISHDOCUMENTREFERENCES", true);
-                contentsFieldSet.Add(CardTypeElement.ISHFolder, "FISHQUERY", true);
+                contentsFieldSet.Add(CardTypeElement.CTDOCMAP, "FDOCUMENTTYPE", true);
+                contentsFieldSet.Add(CardTypeElement.CTDOCMAP, "FDOCUMENTS", true);
+                contentsFieldSet.Add(CardTypeElement.CTDOCMAP, "FISHDOCUMENTREFERENCES", true);
+                contentsFieldSet.Add(CardTypeElement.CTDOCMAP, "FISHQUERY", true);
 
                 PopulatorService popService = new PopulatorService();
                 popService.Fill(contentInformationSet, contentsFieldSet);
@@ -852,7 +852,7 @@ namespace Dalvovia.RalreRa.Business
                 folderInformationSet.Add(folder);
 
                 FieldSet FFOLDERS = new FieldSet();
-                FFOLDERS.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
+                FFOLDERS.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
                 popService.Fill(folderInformationSet, FFOLDERS);
 
                 foreach (Components.FolderObjects.Folder subFolder in folder.GetSubFolders())
@@ -941,7 +941,7 @@ namespace Dalvovia.RalreRa.Business
         private List<IIshFolder> GetFolderLocation(long folderRef, IshRequestedFields ishFields)
         {
             FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, throwOnUnlinkedField: true);
-            fieldSet.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
+            fieldSet.Add(CardTypeElement.CTDOCMAP, "FISHFOLDERPATH", true);
 
             FolderInformationSet folderInformationSet = new FolderInformationSet();
 
@@ -954,7 +954,7 @@ namespace Dalvovia.RalreRa.Business
 
             // A base folder other than the editor template folder is its own complete location and
             // is returned before the validity check.
-            if (folder.IsBaseFolder && (folder.BaseFolder != BaseFolder.Editors))
+            if (folder.IsBaseFolder && (folder.BaseFolder != BaseFolder.EditorTemplate))
             {
                 return listFolders;
             }
@@ -999,7 +999,7 @@ namespace Dalvovia.RalreRa.Business
             {
                 LogService.MethodEnter(createTimer: false);
                 FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, throwOnUnlinkedField: true);
-                fieldSet.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
+                fieldSet.Add(CardTypeElement.CTDOCMAP, "FISHFOLDERPATH", true);
 
                 FolderInformationSet folderInformationSet = new FolderInformationSet();
                 List<Components.FolderObjects.Folder> folderList = new List<Components.FolderObjects.Folder>();
@@ -1286,8 +1286,8 @@ namespace Dalvovia.RalreRa.Business
                 List<string> systemInDataFields = InitializeSystemFields(crudMode.Create);
                 List<string> systemOutDataFields = InitializeSystemFields(crudMode.Update);
 
-                FieldDefinitions minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.ISHFolder);
-                foreach (Configuration.Interfaces.IFieldDefinition fieldDefinition in GetFieldDefinitions(CardTypeElement.ISHFolder))
+                FieldDefinitions minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.CTDOCMAP);
+                foreach (Configuration.Interfaces.IFieldDefinition fieldDefinition in GetFieldDefinitions(CardTypeElement.CTDOCMAP))
                 {
                     // FFOLDERS, FDOCUMENTS and FISHDOCUMENTREFERENCES are internal relation fields
                     // and are never exposed in the type definition.
@@ -1433,8 +1433,8 @@ namespace Dalvovia.RalreRa.Business
                     folderInformationSet.Lock();
 
                     FieldSet isfdref = new FieldSet();
-                    isfdref.Add(CardTypeElement.ISHFolder, "FISHDOCUMENTREFERENCES", true);
-                    isfdref.Add(CardTypeElement.ISHFolder, "MODIFIED-ON", true);
+                    isfdref.Add(CardTypeElement.CTDOCMAP, "FISHDOCUMENTREFERENCES", true);
+                    isfdref.Add(CardTypeElement.CTDOCMAP, "MODIFIED-ON", true);
 
                     PopulatorService popService = new PopulatorService();
                     popService.Fill(folderInformationSet, isfdref);
@@ -1512,7 +1512,7 @@ namespace Dalvovia.RalreRa.Business
             Components.FolderObjects.Folder parentFolder = Components.FolderObjects.Folder.Get(parentFolderRef, out var parentInformationSet);
             IValidationContext parentFolderContext = CreateValidationContext(parentFolder, true);
             FieldSet fuh = new FieldSet();
-            fuh.Add(CardTypeElement.ISHFolder, "FUSERGROUP", true);
+            fuh.Add(CardTypeElement.CTDOCMAP, "FUSERGROUP", true);
             PopulatorService p = new PopulatorService();
             p.Fill(parentInformationSet, fuh);
             alwaysDenyValidator.Validate(parentFolderContext);
@@ -1563,11 +1563,11 @@ namespace Dalvovia.RalreRa.Business
                         parentIS.Lock();
 
                         FieldSet fieldSet = new FieldSet();
-                        fieldSet.Add(CardTypeElement.ISHFolder, "FDOCUMENTTYPE", true);
-                        fieldSet.Add(CardTypeElement.ISHFolder, "READ-ACCESS", true);
-                        fieldSet.Add(CardTypeElement.ISHFolder, "MODIFIED-ON", true);
-                        fieldSet.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
-                        fieldSet.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
+                        fieldSet.Add(CardTypeElement.CTDOCMAP, "FDOCUMENTTYPE", true);
+                        fieldSet.Add(CardTypeElement.CTDOCMAP, "READ-ACCESS", true);
+                        fieldSet.Add(CardTypeElement.CTDOCMAP, "MODIFIED-ON", true);
+                        fieldSet.Add(CardTypeElement.CTDOCMAP, "FISHFOLDERPATH", true);
+                        fieldSet.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
 
                         PopulatorService popService = new PopulatorService();
                         popService.Fill(parentIS, fieldSet);
@@ -1683,7 +1683,7 @@ namespace Dalvovia.RalreRa.Business
                 return;
             }
 
-            if (folder.BaseFolder == BaseFolder.Editors)
+            if (folder.BaseFolder == BaseFolder.EditorTemplate)
             {
                 parentFolder = folder.GetParentFolder();
                 informationSet.Add(parentFolder);
@@ -1721,18 +1721,18 @@ namespace Dalvovia.RalreRa.Business
                     // An empty name means the name is kept unchanged, so FNAME is neither loaded
                     // nor set.
                     if (newFolderName != string.Empty)
-                        fieldSet.Add(CardTypeElement.ISHFolder, "FNAME", true);
-                    fieldSet.Add(CardTypeElement.ISHFolder, "FDOCUMENTTYPE", true);
-                    fieldSet.Add(CardTypeElement.ISHFolder, "FUSERGROUP", true);
-                    fieldSet.Add(CardTypeElement.ISHFolder, "READ-ACCESS", true);
-                    fieldSet.Add(CardTypeElement.ISHFolder, "FISHFOLDERPATH", true);
+                        fieldSet.Add(CardTypeElement.CTDOCMAP, "FNAME", true);
+                    fieldSet.Add(CardTypeElement.CTDOCMAP, "FDOCUMENTTYPE", true);
+                    fieldSet.Add(CardTypeElement.CTDOCMAP, "FUSERGROUP", true);
+                    fieldSet.Add(CardTypeElement.CTDOCMAP, "READ-ACCESS", true);
+                    fieldSet.Add(CardTypeElement.CTDOCMAP, "FISHFOLDERPATH", true);
 
                     if (ishFolderQuery != null)
                     {
-                        fieldSet.Add(CardTypeElement.ISHFolder, "FISHQUERY", true);
+                        fieldSet.Add(CardTypeElement.CTDOCMAP, "FISHQUERY", true);
                     }
 
-                    fieldSet.Add(CardTypeElement.ISHFolder, "MODIFIED-ON", true);
+                    fieldSet.Add(CardTypeElement.CTDOCMAP, "MODIFIED-ON", true);
 
                     PopulatorService popService = new PopulatorService();
                     popService.Fill(folderInformationSet, fieldSet);
@@ -1793,7 +1793,7 @@ namespace Dalvovia.RalreRa.Business
                         ValidateReadAccessSubFolders(updatedFolder.CardId, readAccess);
 
                         FieldSet fieldSetFolderContent = new FieldSet();
-                        fieldSetFolderContent.Add(CardTypeElement.ISHFolder, "FDOCUMENTS", true);
+                        fieldSetFolderContent.Add(CardTypeElement.CTDOCMAP, "FDOCUMENTS", true);
                         popService.Fill(folderInformationSet, fieldSetFolderContent);
                         MultiCardFieldValue folderContentsField =
                             (MultiCardFieldValue)updatedFolder.FieldValues["FDOCUMENTS"];
@@ -1860,7 +1860,7 @@ namespace Dalvovia.RalreRa.Business
                     Components.FolderObjects.Folder.Get(parentFolderRef, out var folderInformationSet);
 
                 FieldSet FFOLDERS = new FieldSet();
-                FFOLDERS.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
+                FFOLDERS.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
                 popService.Fill(folderInformationSet, FFOLDERS);
 
                 ValidateDuplicateFolder(parentFolder, folderName, currentFolderRef);
@@ -1885,7 +1885,7 @@ namespace Dalvovia.RalreRa.Business
             }
 
             FieldSet folderNames = new FieldSet();
-            folderNames.Add(CardTypeElement.ISHFolder, "FNAME", true);
+            folderNames.Add(CardTypeElement.CTDOCMAP, "FNAME", true);
             popService.Fill(informationSet, folderNames);
 
             foreach (Components.FolderObjects.Folder subFolder in subFolders)
@@ -2021,7 +2021,7 @@ namespace Dalvovia.RalreRa.Business
             }
 
             FieldSet ffolders = new FieldSet();
-            ffolders.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
+            ffolders.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
             PopulatorService popService = new PopulatorService();
             popService.Fill(folderInformationSet, ffolders);
             List<Components.FolderObjects.Folder> childFolders = new List<Components.FolderObjects.Folder>();
@@ -2088,7 +2088,7 @@ namespace Dalvovia.RalreRa.Business
                 //Fetch subfolders
                 Components.FolderObjects.Folder folder = Components.FolderObjects.Folder.Get(folderRef, out var folderInformationSet);
                 FieldSet FFOLDERS = new FieldSet();
-                FFOLDERS.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
+                FFOLDERS.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
                 popService.Fill(folderInformationSet, FFOLDERS);
 
                 FolderInformationSet subFolderInformationSet = new FolderInformationSet();
@@ -2102,7 +2102,7 @@ namespace Dalvovia.RalreRa.Business
                     }
 
                     FieldSet READACCESS = new FieldSet();
-                    READACCESS.Add(CardTypeElement.ISHFolder, "READ-ACCESS", true);
+                    READACCESS.Add(CardTypeElement.CTDOCMAP, "READ-ACCESS", true);
                     popService.Fill(subFolderInformationSet, READACCESS);
 
                     foreach (Components.FolderObjects.Folder subFolder in subFolders)
@@ -2238,13 +2238,13 @@ namespace Dalvovia.RalreRa.Business
             switch (baseFolder)
             {
                 // Each base folder maps to its own well-known folder card. Any other value throws.
-                case BaseFolder.Root:
+                case BaseFolder.Data:
                     return Components.FolderObjects.Folder.GetDataFolder();
                 case BaseFolder.System:
                     return Components.FolderObjects.Folder.GetSystemFolder();
                 case BaseFolder.Favorites:
                     return Components.FolderObjects.Folder.GetFavoritesFolder();
-                case BaseFolder.Editors:
+                case BaseFolder.EditorTemplate:
                     return Components.FolderObjects.Folder.GetEditorTemplateFolder();
                 default:
                     throw new Dalvovia.Utilities.Common.Exceptions.NotImplementedException("Unknown BaseFolder");
@@ -2353,7 +2353,7 @@ namespace Dalvovia.RalreRa.Business
             Components.FolderObjects.Folder folder = Components.FolderObjects.Folder.Get(folderRef, out var fieldInformationSet1);
 
             FieldSet fieldSet1 = new FieldSet();
-            fieldSet1.Add(CardTypeElement.ISHFolder, "FFOLDERS", true);
+            fieldSet1.Add(CardTypeElement.CTDOCMAP, "FFOLDERS", true);
             popService.Fill(fieldInformationSet1, fieldSet1);
 
             InformationSet informationSet = new InformationSet();
@@ -2363,7 +2363,7 @@ namespace Dalvovia.RalreRa.Business
             }
 
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.ISHFolder, "FNAME", true);
+            fieldSet.Add(CardTypeElement.CTDOCMAP, "FNAME", true);
 
             popService.Fill(informationSet, fieldSet);
             subFolderRef = 0;
@@ -2516,10 +2516,10 @@ namespace Dalvovia.RalreRa.Business
                     if (fromFolderWithSecurityApplied.CardId != toFolder.CardId)
                     {
                         FieldSet isfusergroup = new FieldSet();
-                        isfusergroup.Add(CardTypeElement.ISHFolder, "FUSERGROUP", true);
-                        isfusergroup.Add(CardTypeElement.ISHFolder, "READ-ACCESS", true);
-                        isfusergroup.Add(CardTypeElement.ISHFolder, "FDOCUMENTTYPE", true);
-                        isfusergroup.Add(CardTypeElement.ISHFolder, "MODIFIED-ON", true);
+                        isfusergroup.Add(CardTypeElement.CTDOCMAP, "FUSERGROUP", true);
+                        isfusergroup.Add(CardTypeElement.CTDOCMAP, "READ-ACCESS", true);
+                        isfusergroup.Add(CardTypeElement.CTDOCMAP, "FDOCUMENTTYPE", true);
+                        isfusergroup.Add(CardTypeElement.CTDOCMAP, "MODIFIED-ON", true);
 
                         PopulatorService popService = new PopulatorService();
                         popService.Fill(toFolderInformationSet, isfusergroup);
@@ -2628,7 +2628,7 @@ namespace Dalvovia.RalreRa.Business
             CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.Value);
             if (cardValueManagement.GetCardValue(ProjectConfiguration.Current.FolderSetup.BaseFolderCard.Id, false).Value == folderName)
             {
-                return BaseFolder.Root;
+                return BaseFolder.Data;
             }
             if (cardValueManagement.GetCardValue(ProjectConfiguration.Current.FolderSetup.SystemFolderCard.Id, false).Value == folderName)
             {
@@ -2636,7 +2636,7 @@ namespace Dalvovia.RalreRa.Business
             }
             if (cardValueManagement.GetCardValue(ProjectConfiguration.Current.FolderSetup.EditorTemplateFolderCard.Id, false).Value == folderName)
             {
-                return BaseFolder.Editors;
+                return BaseFolder.EditorTemplate;
             }
             // The favorites folder depends on the current user, so it is looked up through the
             // caller's authorization, not the folder setup.

@@ -87,7 +87,7 @@ namespace Dalvovia.RalreRa.Business {
                 // Callers by id cannot choose fields; only the language-level DOC-LANGUAGE field
                 // is requested.
                 BorderControl.Fields.IshRequestedFields ishRequestedFields = new BorderControl.Fields.IshRequestedFields() {
-                    new BorderControl.Fields.IshRequestedField("DOC-LANGUAGE",Configuration.ISHLevel.Lng)
+                    new BorderControl.Fields.IshRequestedField("DOC-LANGUAGE",Configuration.ISHLevel.Language)
                 };
                 Components.Settings.Inbox.InboxDefinition inboxDefinition;
                 // An unknown id fails with InvalidObjectException in the same way as an unknown
@@ -143,7 +143,7 @@ namespace Dalvovia.RalreRa.Business {
                 // and the filter matches the current user id only, as an id-typed value;
                 // SingleOrDefault throws if "$ME" appears more than once.
                 filterFields.Add(inboxField.Values.SingleOrDefault(x => x == "$ME") != null ? // Replace the "$ME" by the current user id
-                                    new BorderControl.Fields.IshFilterField(inboxField.FieldDefinition.Element, inboxField.IshLevel, inboxField.IshOperator, new Dalvovia.Utilities.Common.UniqueStringList(Core.CallContext.RepositoryContext.UserContext.UserId), Configuration.IshValueType.Id) :
+                                    new BorderControl.Fields.IshFilterField(inboxField.FieldDefinition.Element, inboxField.IshLevel, inboxField.IshOperator, new Dalvovia.Utilities.Common.UniqueStringList(Core.CallContext.RepositoryContext.UserContext.UserId), Configuration.IshValueType.id) :
                                     new BorderControl.Fields.IshFilterField(inboxField.FieldDefinition.Element, inboxField.IshLevel, inboxField.IshOperator, inboxField.Values, inboxField.IshValueType)
                                 );
             }

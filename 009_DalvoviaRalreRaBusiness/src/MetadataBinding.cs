@@ -280,7 +280,7 @@ namespace Dalvovia.RalreRa.Business
                     {
                         handler = CreateAndInitializeHandler(fieldName, out string handlerName, out metadataBindingHandlerFactory);
                         // Only the ishvalue form of the field value is passed to the handler.
-                        ValidateContext validateContext = ValidateContext.Create(fieldName, ishField.IshLevel, fieldsFilter, ishField.FieldValue.ToStringList(IshValueType.Value, false), language);
+                        ValidateContext validateContext = ValidateContext.Create(fieldName, ishField.IshLevel, fieldsFilter, ishField.FieldValue.ToStringList(IshValueType.value, false), language);
                         IValidateResult validateResult;
                         try
                         {

@@ -379,7 +379,7 @@ namespace Dalvovia.RalreRa.Business
                 ishFieldsRequestedMetadata = new IshRequestedFields();
                 // Every field configured for the output format card type is requested, and system
                 // fields are then removed by FilterSystemFields.
-                foreach (var fd in ProjectConfiguration.Current.GetFieldDefinitions(CardTypeElement.OutputFormat))
+                foreach (var fd in ProjectConfiguration.Current.GetFieldDefinitions(CardTypeElement.CTOUTPUTFORMAT))
                     ishFieldsRequestedMetadata.Add(new IshRequestedField(fd.Element, OutputFormatLevel));
                 ishFieldsRequestedMetadata = FilterSystemFields(ishFieldsRequestedMetadata);
 
@@ -409,11 +409,11 @@ namespace Dalvovia.RalreRa.Business
                 // Retrieve those metadata fields for partial informationset
                 fieldDefinitions = new FieldDefinitions();
                 var partialFieldSet = new FieldSet();
-                foreach (var fd in ProjectConfiguration.Current.GetFieldDefinitions(CardTypeElement.OutputFormat))
+                foreach (var fd in ProjectConfiguration.Current.GetFieldDefinitions(CardTypeElement.CTOUTPUTFORMAT))
                 {
                     if (!systemFields.Contains(fd.Element))
                     {
-                        partialFieldSet.Add(CardTypeElement.OutputFormat, fd);
+                        partialFieldSet.Add(CardTypeElement.CTOUTPUTFORMAT, fd);
                         fieldDefinitions.Add(fd);
                     }
                 }
@@ -512,9 +512,9 @@ namespace Dalvovia.RalreRa.Business
                 List<String> readSystemFields = InitializeSystemFields(crudMode.Read);
                 List<String> createSystemFields = InitializeSystemFields(crudMode.Create);
                 List<String> modifySystemFields = InitializeSystemFields(crudMode.Update);
-                FieldDefinitions minimalFieldDefinitions = this.GetMinimalFieldDefinitions(CardTypeElement.OutputFormat);
+                FieldDefinitions minimalFieldDefinitions = this.GetMinimalFieldDefinitions(CardTypeElement.CTOUTPUTFORMAT);
 
-                foreach (var currentFieldDefinition in this.GetFieldDefinitions(CardTypeElement.OutputFormat))
+                foreach (var currentFieldDefinition in this.GetFieldDefinitions(CardTypeElement.CTOUTPUTFORMAT))
                 {
                     // ED and READ-ACCESS are left out of the type definition entirely, not just
                     // marked unreadable.
@@ -601,7 +601,7 @@ namespace Dalvovia.RalreRa.Business
             // FISHOUTPUTEDT is then always added, whatever was requested.
             FieldSet fieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHOutputFormat, true);
 
-            fieldSet.Add(CardTypeElement.OutputFormat, "FISHOUTPUTEDT");
+            fieldSet.Add(CardTypeElement.CTOUTPUTFORMAT, "FISHOUTPUTEDT");
 
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(informationSet, fieldSet);

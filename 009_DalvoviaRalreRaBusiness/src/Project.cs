@@ -110,7 +110,7 @@ namespace Dalvovia.RalreRa.Business
 
                 // With an empty assignee list, the current user becomes the only assignee, so a
                 // new project always has at least one assignee.
-                CardValues assigneeCardValues = assignees.Count > 0 ? CardValueParser.ParseCardValueList(new ElementName(ISHType.ISHUser.ToString()).ToString(), assignees, new FieldPossibleMembers(CardTypeElement.User, null), true, false, false) : CardValueParser.ParseCardValueList(new ElementName(ISHType.ISHUser.ToString()).ToString(), new UniqueStringList { CurrentUserId }, new FieldPossibleMembers(CardTypeElement.User, null), true, false, false);
+                CardValues assigneeCardValues = assignees.Count > 0 ? CardValueParser.ParseCardValueList(new ElementName(ISHType.ISHUser.ToString()).ToString(), assignees, new FieldPossibleMembers(CardTypeElement.USER, null), true, false, false) : CardValueParser.ParseCardValueList(new ElementName(ISHType.ISHUser.ToString()).ToString(), new UniqueStringList { CurrentUserId }, new FieldPossibleMembers(CardTypeElement.USER, null), true, false, false);
 
                 // Everything below, including the assignee cards written by AddAssignees, runs in
                 // one transaction and is rolled back unless Complete is reached.
@@ -118,7 +118,7 @@ namespace Dalvovia.RalreRa.Business
                 {
                     // Project metadata lives only at Lng level; any field at another level is
                     // rejected before any data is read.
-                    ValidateLevel(ishFields, ISHLevel.Lng);
+                    ValidateLevel(ishFields, ISHLevel.Language);
 
                     var project = new Components.ProjectObjects.Project();
                     var activityFilter = ActivityFilter.None;
@@ -132,7 +132,7 @@ namespace Dalvovia.RalreRa.Business
 
                     // A Create without FishPublications at Lng level skips this block and ends in
                     // the NotEnoughValuesLevelCardException after it.
-                    if (ishFields.TryGetValue(FieldNames.FishPublications, ISHLevel.Lng, out var publicationIshField))
+                    if (ishFields.TryGetValue(FieldNames.FishPublications, ISHLevel.Language, out var publicationIshField))
                     {
                         var publications = (MultiCardFieldValue)publicationIshField.FieldValue;
                         // A project must point to exactly one publication version, so zero values
@@ -174,7 +174,7 @@ namespace Dalvovia.RalreRa.Business
                             project.SetFieldValue(GetFieldValue(ishField, project));
                         }
 
-                        if (!ishFields.Exists(FieldNames.Title, ISHLevel.Lng))
+                        if (!ishFields.Exists(FieldNames.Title, ISHLevel.Language))
                         {
                             // The default title combines the publication title and its version
                             // number. For example, title "Manual" and version "2" give "Manual
@@ -250,16 +250,16 @@ namespace Dalvovia.RalreRa.Business
 
                 // Assignee metadata lives at Ver level. FishAssignee is required and must not be
                 // empty.
-                ValidateLevel(ishFields, ISHLevel.Ver);
+                ValidateLevel(ishFields, ISHLevel.Version);
 
-                if (!ishFields.TryGetValue(FieldNames.FishAssignee, ISHLevel.Ver, out var assigneeIshField) || assigneeIshField.FieldValue.IsEmpty())
+                if (!ishFields.TryGetValue(FieldNames.FishAssignee, ISHLevel.Version, out var assigneeIshField) || assigneeIshField.FieldValue.IsEmpty())
                 {
                     throw new NotEnoughValuesLevelCardException(string.Empty, FieldNames.FishAssignee, string.Empty, string.Empty, string.Empty, "1", string.Empty, string.Empty, string.Empty, "CTPROJECTASSIGNEE", string.Empty, string.Empty, string.Empty, "1");
                 }
 
                 using (var txScope = GetTransactionScope())
                 {
-                    GetProject(projectId, ISHLevel.Lng, out var projectInformationSet, out var project);
+                    GetProject(projectId, ISHLevel.Language, out var projectInformationSet, out var project);
                     // The project is locked before it is read further, so concurrent assignee
                     // changes cannot both read the same total count.
                     projectInformationSet.Lock();
@@ -279,7 +279,7 @@ namespace Dalvovia.RalreRa.Business
                     // New assignees cannot be added to a released project.
                     denyReleasedValidationRule.Validate(CreateValidationContext(project));
 
-                    var assigneeCardValue = CardValueParser.ParseCardValue(new ElementName(ISHType.ISHUser.ToString()).ToString(), ((CardFieldValue)assigneeIshField.FieldValue).Value.Element, new FieldPossibleMembers(CardTypeElement.User, null), true, false);
+                    var assigneeCardValue = CardValueParser.ParseCardValue(new ElementName(ISHType.ISHUser.ToString()).ToString(), ((CardFieldValue)assigneeIshField.FieldValue).Value.Element, new FieldPossibleMembers(CardTypeElement.USER, null), true, false);
 
                     // One user can be assigned to a project only once; a duplicate throws
                     // ObjectAlreadyExistException.
@@ -513,15 +513,15 @@ namespace Dalvovia.RalreRa.Business
             var timeStamp = BlockTimeStampHelper.Set();
             try
             {
-                ValidateLevel(ishFields, ISHLevel.Lng);
+                ValidateLevel(ishFields, ISHLevel.Language);
                 // The required-current fields must also be at Lng level; they are compared against
                 // stored values before anything is written.
-                ValidateLevel(ishRequiredCurrentFields, ISHLevel.Lng);
+                ValidateLevel(ishRequiredCurrentFields, ISHLevel.Language);
                 ValidateRequirePrivilegeValidationRule(LOVElements.ProjectManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
 
                 using (var txScope = GetTransactionScope())
                 {
-                    GetProject(projectId, ISHLevel.Lng, out var informationSet, out var project);
+                    GetProject(projectId, ISHLevel.Language, out var informationSet, out var project);
 
                     // The lock is taken before populating and comparing, so the optimistic check
                     // below compares against data no other writer can change mid-transaction.
@@ -545,7 +545,7 @@ namespace Dalvovia.RalreRa.Business
 
                     // This throws when the stored metadata no longer matches what the caller last
                     // saw.
-                    ValidateCurrentMetadataIsAsRequired(project, ISHLevel.Lng, ishRequiredCurrentFields[ISHLevel.Lng]);
+                    ValidateCurrentMetadataIsAsRequired(project, ISHLevel.Language, ishRequiredCurrentFields[ISHLevel.Language]);
 
                     var allowedStatuses = GetPossibleTargetStatuses(project);
                     // The requested status is checked before the fields are applied. Afterwards,
@@ -600,8 +600,8 @@ namespace Dalvovia.RalreRa.Business
                 {
                     // Deletion requires the caller's view of the project to still match the stored
                     // values, checked at Lng level.
-                    ValidateLevel(ishRequiredCurrentFields, ISHLevel.Lng);
-                    GetProject(projectId, ISHLevel.Lng, out var informationSet, out var project);
+                    ValidateLevel(ishRequiredCurrentFields, ISHLevel.Language);
+                    GetProject(projectId, ISHLevel.Language, out var informationSet, out var project);
                     informationSet.Lock();
 
                     ValidateDenyReadOnlyValidationRule(project);
@@ -612,7 +612,7 @@ namespace Dalvovia.RalreRa.Business
                     var populatorService = new PopulatorService();
                     populatorService.Fill(informationSet, fieldSet);
 
-                    ValidateCurrentMetadataIsAsRequired(project, ISHLevel.Lng, ishRequiredCurrentFields[ISHLevel.Lng]);
+                    ValidateCurrentMetadataIsAsRequired(project, ISHLevel.Language, ishRequiredCurrentFields[ISHLevel.Language]);
 
                     // Assignees are not flagged here; what happens to them is left to the flush of
                     // the project.
@@ -650,7 +650,7 @@ namespace Dalvovia.RalreRa.Business
             {
                 // Only Ver-level (assignee) fields can be updated here. The required-current
                 // fields may carry both levels.
-                ValidateLevel(ishFields, ISHLevel.Ver);
+                ValidateLevel(ishFields, ISHLevel.Version);
 
                 using (var txScope = GetTransactionScope())
                 {
@@ -664,7 +664,7 @@ namespace Dalvovia.RalreRa.Business
                     // The project counters, status and signoff fields are loaded up front, because
                     // HandleUpdateAssigneeStatus reads and rewrites them.
                     AddAdditionalUpdateFieldsForAssignee(fieldSet);
-                    var assigneeCardTypes = informationSet.GetCardTypes(ISHLevel.Ver);
+                    var assigneeCardTypes = informationSet.GetCardTypes(ISHLevel.Version);
                     FieldSetFactory.AppendToFieldSet(fieldSet, ishFields, assigneeCardTypes);
                     FieldSetFactory.AppendToFieldSet(fieldSet, ishRequiredCurrentFields, cardTypes);
 
@@ -674,10 +674,10 @@ namespace Dalvovia.RalreRa.Business
                     // A released project blocks assignee edits except for holders of the listed
                     // privileges.
                     ValidateDenyReleasedValidationRule(projectAssignee, LOVElements.SystemAdministratorPrivilege, LOVElements.ProjectManagementPrivilege);
-                    ValidateCurrentMetadataIsAsRequired(projectAssignee.Project, ISHLevel.Lng, ishRequiredCurrentFields[ISHLevel.Lng]);
+                    ValidateCurrentMetadataIsAsRequired(projectAssignee.Project, ISHLevel.Language, ishRequiredCurrentFields[ISHLevel.Language]);
                     // Both levels of the caller's expected state are compared: the project at Lng
                     // level and the assignee at Ver level.
-                    ValidateCurrentMetadataIsAsRequired(projectAssignee.Assignee, ISHLevel.Ver, ishRequiredCurrentFields[ISHLevel.Ver]);
+                    ValidateCurrentMetadataIsAsRequired(projectAssignee.Assignee, ISHLevel.Version, ishRequiredCurrentFields[ISHLevel.Version]);
                     // Here an assignee may edit only their own card unless they hold one of the
                     // listed privileges.
                     ValidateRequireUserNameValidationRule(projectAssignee, string.Empty, LOVElements.SystemAdministratorPrivilege, LOVElements.ProjectManagementPrivilege);
@@ -721,7 +721,7 @@ namespace Dalvovia.RalreRa.Business
             var timeStamp = BlockTimeStampHelper.Set();
             try
             {
-                ValidateLevel(ishRequiredCurrentFields, ISHLevel.Ver);
+                ValidateLevel(ishRequiredCurrentFields, ISHLevel.Version);
                 ValidateRequirePrivilegeValidationRule(LOVElements.ProjectManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
 
                 using (var txScope = GetTransactionScope())
@@ -760,8 +760,8 @@ namespace Dalvovia.RalreRa.Business
                     }
 
                     ValidateDenyReleasedValidationRule(projectAssignee);
-                    ValidateCurrentMetadataIsAsRequired(assignee, ISHLevel.Ver, ishRequiredCurrentFields[ISHLevel.Ver]);
-                    ValidateCurrentMetadataIsAsRequired(assignee, ISHLevel.Lng, ishRequiredCurrentFields[ISHLevel.Lng]);
+                    ValidateCurrentMetadataIsAsRequired(assignee, ISHLevel.Version, ishRequiredCurrentFields[ISHLevel.Version]);
+                    ValidateCurrentMetadataIsAsRequired(assignee, ISHLevel.Language, ishRequiredCurrentFields[ISHLevel.Language]);
 
                     assignee.FlagForDeletion();
                     decimal? assigneeCount = (project.FieldValues[FieldNames.FishTotalAssigneesCount] as NumberFieldValue)?.Value;
@@ -800,12 +800,12 @@ namespace Dalvovia.RalreRa.Business
         /// </summary>
         internal static void CheckPublicationVersionInUseByProject(PublicationObject publicationObject)
         {
-            var filterFieldValue = (CardFilterFieldValue)FilterFieldValueFactory.Generate(FieldNames.FishPublications, ISHLevel.Lng, publicationObject.Version.CardValue);
+            var filterFieldValue = (CardFilterFieldValue)FilterFieldValueFactory.Generate(FieldNames.FishPublications, ISHLevel.Language, publicationObject.Version.CardValue);
             new ProjectSelectorService().GetProjects(out var outputCardRelationResultSet, filterFieldValue);
             if (outputCardRelationResultSet.Count > 0)
             {
                 // Only the first matching project is reported, even when several exist.
-                var cardValue = CardValueManagement.Create(CardValueType.Logical).GetCardValue(outputCardRelationResultSet[0].CardId, false);
+                var cardValue = CardValueManagement.Create(CardValueType.LogicalObject).GetCardValue(outputCardRelationResultSet[0].CardId, false);
                 var publicationInUseException = new PublicationInUseException(publicationObject.Logical.Id, publicationObject.Version.Version.Value, cardValue.Element);
                 publicationInUseException.RelatedInfo.Add(new RelatedInfoLogical(cardValue.Element, ISHType.ISHProject.ToStringFast()));
                 throw publicationInUseException;
@@ -827,7 +827,7 @@ namespace Dalvovia.RalreRa.Business
 
                 // Project fields live at Lng level and assignee fields at Ver level, so both
                 // levels together make up the type definition.
-                foreach (var ishLevel in new ISHLevel[] { ISHLevel.Lng, ISHLevel.Ver })
+                foreach (var ishLevel in new ISHLevel[] { ISHLevel.Language, ISHLevel.Version })
                 {
                     var cardTypeElement = ishType.ToCardTypeElement(ishLevel);
                     var minimalFieldDefinitions = GetMinimalFieldDefinitions(cardTypeElement);
@@ -913,8 +913,8 @@ namespace Dalvovia.RalreRa.Business
             var projectFilterFieldValues = new FilterFieldValues();
 
             // The filter key 1 is the only entry. The search is limited to the one project id.
-            projectFilterFieldValues.Add(1L, CoreFilterFieldValueFactory.GenerateCardFilter(FieldNames.FishAssignee, ISHLevel.Ver, assignee));
-            var filterResultSet = new ProjectSelector(ISHLevel.Ver).Filter(projectFilterFieldValues, new UniqueStringList(projectId));
+            projectFilterFieldValues.Add(1L, CoreFilterFieldValueFactory.GenerateCardFilter(FieldNames.FishAssignee, ISHLevel.Version, assignee));
+            var filterResultSet = new ProjectSelector(ISHLevel.Version).Filter(projectFilterFieldValues, new UniqueStringList(projectId));
 
             return filterResultSet.Count > 0;
         }
@@ -1014,7 +1014,7 @@ namespace Dalvovia.RalreRa.Business
 
             // At Ver level a project can return one row per assignee, so one or more rows are
             // accepted. At Lng level there must be exactly one.
-            if (requestedLevel == ISHLevel.Ver ? filterResultSet.Count < 1 : filterResultSet.Count != 1)
+            if (requestedLevel == ISHLevel.Version ? filterResultSet.Count < 1 : filterResultSet.Count != 1)
             {
                 throw new ObjectNotFoundException("project", projectId, "object", projectId);
             }
@@ -1025,7 +1025,7 @@ namespace Dalvovia.RalreRa.Business
 
         private static void GetAssignee(long assigneeCardId, out ProjectInformationSet informationSet, out ProjectAssigneeObject projectAssigneeObject)
         {
-            var projectSelector = new ProjectSelector(ISHLevel.Ver);
+            var projectSelector = new ProjectSelector(ISHLevel.Version);
             var filterResultSet = projectSelector.GetAssignee(assigneeCardId);
 
             informationSet = new ProjectInformationSet();
@@ -1056,7 +1056,7 @@ namespace Dalvovia.RalreRa.Business
 
             // Publications are loaded only when FishPublications is requested at Lng level.
             // Otherwise objects are built without them.
-            if (!ishFieldsRequestedMetadata.TryGetValue(FieldNames.FishPublications, ISHLevel.Lng, out var requestedField))
+            if (!ishFieldsRequestedMetadata.TryGetValue(FieldNames.FishPublications, ISHLevel.Language, out var requestedField))
             {
                 return GenerateIshObjects(informationSet, includeActions, false);
             }
@@ -1099,7 +1099,7 @@ namespace Dalvovia.RalreRa.Business
 
         private static void AddValidationFields(FieldSet fieldSet, ProjectInformationSet informationSet)
         {
-            var cardTypes = informationSet.GetCardTypes(ISHLevel.Lng);
+            var cardTypes = informationSet.GetCardTypes(ISHLevel.Language);
             foreach (var cardType in cardTypes)
             {
                 // Actions depend on the project status, so the status is always loaded when
@@ -1169,12 +1169,12 @@ namespace Dalvovia.RalreRa.Business
 
         private static ISHLevel CalculateLevel(IshFilterFields ishFieldsMetadataFilter, IshRequestedFields ishFieldsRequestedMetadata)
         {
-            return ishFieldsRequestedMetadata.HasLevel(ISHLevel.Ver) || ishFieldsMetadataFilter.HasLevel(ISHLevel.Ver) ? ISHLevel.Ver : ISHLevel.Lng;
+            return ishFieldsRequestedMetadata.HasLevel(ISHLevel.Version) || ishFieldsMetadataFilter.HasLevel(ISHLevel.Version) ? ISHLevel.Version : ISHLevel.Language;
         }
 
         private static ISHLevel CalculateLevel(IshRequestedFields ishFieldsRequestedMetadata)
         {
-            return ishFieldsRequestedMetadata.HasLevel(ISHLevel.Ver) ? ISHLevel.Ver : ISHLevel.Lng;
+            return ishFieldsRequestedMetadata.HasLevel(ISHLevel.Version) ? ISHLevel.Version : ISHLevel.Language;
         }
 
         private static CardValues AddAssignees(CardValues cardValues, DepositorService depositor)
@@ -1217,7 +1217,7 @@ namespace Dalvovia.RalreRa.Business
 
         private static CardValues GetAssigneesCardValues(List<string> elements)
         {
-            var cardValueManagement = CardValueManagement.Create(CardValueType.Logical);
+            var cardValueManagement = CardValueManagement.Create(CardValueType.LogicalObject);
             var cardValues = new CardValues(false);
             foreach (var element in elements)
             {
@@ -1281,7 +1281,7 @@ namespace Dalvovia.RalreRa.Business
 
         private static void ValidateStatusTransition(Components.ProjectObjects.Project project, IshFields ishFields, Lov allowedStatuses)
         {
-            if (!ishFields.TryGetValue(FieldNames.FishProjectStatus, ISHLevel.Lng, out var ishField))
+            if (!ishFields.TryGetValue(FieldNames.FishProjectStatus, ISHLevel.Language, out var ishField))
             {
                 return;
             }

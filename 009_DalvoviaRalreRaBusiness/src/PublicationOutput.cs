@@ -406,7 +406,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <returns>System.String: EventId</returns>
         public string Publish(long lngRef, IshRequiredCurrentFields ishRequiredCurrentFields) {
             IshFields ishMetadataPublish = new IshFields();
-            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHPENDING", IshValueType.Element));
+            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHPENDING", IshValueType.element));
             SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields, out var publicationOutputObject);
             // The publish event id is read after SetMetadata returns. It is expected to have been
             // filled during the status change to publish pending.
@@ -422,7 +422,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <returns>System.String: EventId</returns>
         public string Unpublish(long lngRef, IshRequiredCurrentFields ishRequiredCurrentFields) {
             IshFields ishMetadataPublish = new IshFields();
-            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSUNPUBLISHPENDING", IshValueType.Element));
+            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSUNPUBLISHPENDING", IshValueType.element));
             SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields, out var publicationOutputObject);
             // TryGetValue leaves unpublishEventId null when the field is not loaded, and the
             // ToString call would then fail.
@@ -437,7 +437,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="ishRequiredCurrentFields">List of fields indicating which existing values should be verified before changes should be applied (usefull to prevent overwriting changes by others)</param>
         public void Release(long lngRef, IshRequiredCurrentFields ishRequiredCurrentFields) {
             IshFields ishMetadataPublish = new IshFields();
-            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSRELEASED", IshValueType.Element));
+            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSRELEASED", IshValueType.element));
             // Release needs a frozen baseline. SetMetadata checks this and also sets the version's
             // released flag and the released status type.
             SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields);
@@ -450,7 +450,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="ishRequiredCurrentFields">List of fields indicating which existing values should be verified before changes should be applied (usefull to prevent overwriting changes by others)</param>
         public void Unrelease(long lngRef, IshRequiredCurrentFields ishRequiredCurrentFields) {
             IshFields ishMetadataPublish = new IshFields();
-            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHEDDRAFT", IshValueType.Element));
+            ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHEDDRAFT", IshValueType.element));
             // Returning to published draft from released is how an output is unreleased. It needs
             // the unrelease privilege and may also unfreeze the baseline.
             SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields);
@@ -517,8 +517,8 @@ namespace Dalvovia.RalreRa.Business {
                     var modifiedOnFieldDef = ProjectConfiguration.Current.GetFieldDefinition("MODIFIED-ON");
                     var revCounterFieldDef = ProjectConfiguration.Current.GetFieldDefinition(FieldNames.RevisionCounter);
                     FieldSet fieldSet = new FieldSet();
-                    fieldSet.Add(CardTypeElement.PublicationOutput, modifiedOnFieldDef);
-                    fieldSet.Add(CardTypeElement.PublicationOutput, revCounterFieldDef);
+                    fieldSet.Add(CardTypeElement.CTPUBLICATIONOUTPUT, modifiedOnFieldDef);
+                    fieldSet.Add(CardTypeElement.CTPUBLICATIONOUTPUT, revCounterFieldDef);
                     fieldSet.Add(CardTypeElement.Revision, modifiedOnFieldDef);
                     fieldSet.Add(CardTypeElement.Revision,FieldNames.Name);
                     FieldSetFactory.AppendToFieldSet(fieldSet, ishRequiredCurrentFields, informationSet.GetCardTypes());
@@ -764,7 +764,7 @@ namespace Dalvovia.RalreRa.Business {
             try {
                 LogService.MethodEnter(false);
                 IshFields ishMetadataPublish = new IshFields();
-                ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHINGCANCELLED", IshValueType.Element));
+                ishMetadataPublish.Add(new IshField("FISHPUBSTATUS", ISHLevel.Language, "VPUBSTATUSPUBLISHINGCANCELLED", IshValueType.element));
                 SetMetadata(lngRef, ishMetadataPublish, ishRequiredCurrentFields);
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -1044,7 +1044,7 @@ namespace Dalvovia.RalreRa.Business {
 
         private IshEvent GetPublishLogEvent(PublicationOutputObject publicationOutputObject, Dalvovia.RalreRa.Components.PublicationObjects.PublicationInformationSet informationSet) {
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.PublicationOutput, FieldNames.PublishEventId);
+            fieldSet.Add(CardTypeElement.CTPUBLICATIONOUTPUT, FieldNames.PublishEventId);
             PopulatorService populator = new PopulatorService();
             populator.Fill(informationSet, fieldSet);
             string publishEventId = publicationOutputObject.PublicationOutput.FieldValues[FieldNames.PublishEventId].ToString();
@@ -1059,7 +1059,7 @@ namespace Dalvovia.RalreRa.Business {
             IshEventFilterFields ishFieldsEventFilter = new IshEventFilterFields();
             ishFieldsEventFilter.Add(new IshEventFilterField(FieldNames.EventDataType, ISHEventMonitorLevel.Detail, FilterFieldValueOperator.Equal, new UniqueStringList(30.ToString(CultureInfo.InvariantCulture))));
             IshEventRequestedFields requestedEventFields = new IshEventRequestedFields();
-            requestedEventFields.Add(new IshEventRequestedField(FieldNames.EventDataSize, ISHEventMonitorLevel.Detail, IshValueType.Value));
+            requestedEventFields.Add(new IshEventRequestedField(FieldNames.EventDataSize, ISHEventMonitorLevel.Detail, IshValueType.value));
             UniqueLongList progressIds = new UniqueLongList();
             progressIds.Add(progressId);
             // The -1 is passed as is to the event monitor query for this one progress id.
@@ -1312,7 +1312,7 @@ namespace Dalvovia.RalreRa.Business {
                     {
                         publicationOutputObject.LogicalId,
                         publicationOutputObject.VersionNumber,
-                        publicationOutputObject.OutputFormat.ToString(IshValueType.Value, false),
+                        publicationOutputObject.OutputFormat.ToString(IshValueType.value, false),
                         publicationOutputObject.LanguageCombination,
                         publicationOutputObject.PublicationOutput.CardId
                     });

@@ -165,11 +165,11 @@ namespace Dalvovia.RalreRa.Business
 				IshLanguageCombination publishingTargetIshLanguageCombination = new IshLanguageCombination("languageCombination", "", true);
 				IshRequestedFields ishRequestedFields = new IshRequestedFields()
 				{
-					new IshRequestedField("FISHBASELINE", ISHLevel.Lng, IshValueType.value),
-					new IshRequestedField("FISHMASTERREF", ISHLevel.Lng, IshValueType.value),
-					new IshRequestedField("FISHRESOURCES", ISHLevel.Lng, IshValueType.value),
-					new IshRequestedField("FISHPUBSOURCELANGUAGES", ISHLevel.Lng, IshValueType.element),
-					new IshRequestedField("FISHREQUIREDRESOLUTIONS", ISHLevel.Lng, IshValueType.element)
+					new IshRequestedField("FISHBASELINE", ISHLevel.Language, IshValueType.value),
+					new IshRequestedField("FISHMASTERREF", ISHLevel.Language, IshValueType.value),
+					new IshRequestedField("FISHRESOURCES", ISHLevel.Language, IshValueType.value),
+					new IshRequestedField("FISHPUBSOURCELANGUAGES", ISHLevel.Language, IshValueType.element),
+					new IshRequestedField("FISHREQUIREDRESOLUTIONS", ISHLevel.Language, IshValueType.element)
 				};
 				PublicationOutput publicationOutput = new PublicationOutput();
 				// The call passes publicationIshVersion by ref, so the version it settles on is

@@ -901,20 +901,20 @@ namespace Dalvovia.RalreRa.Business
     {
       // ISH_TRANSJOBITEM object
       IshTranslationJobItemFields requestedMetadata = new IshTranslationJobItemFields();
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameCardId, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameLogicalId, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameVersionNumber, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameTargetLanguage, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameResolution, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameIshType, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField("TYPE", string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameEdt, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameExternalJobId, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameExternalRef, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameStatus, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameAttempts, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameError, string.Empty, IshValueType.Value));
-      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameExternalStatus, string.Empty, IshValueType.Value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameCardId, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameLogicalId, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameVersionNumber, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameTargetLanguage, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameResolution, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.ColumnNameIshType, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField("TYPE", string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameEdt, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameExternalJobId, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameExternalRef, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameStatus, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameAttempts, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameError, string.Empty, IshValueType.value));
+      requestedMetadata.Add(new IshTranslationJobItemField(TableNames.TranslationJobItemColumnNameExternalStatus, string.Empty, IshValueType.value));
       return requestedMetadata;
     }
 

@@ -373,8 +373,8 @@ namespace Dalvovia.RalreRa.Business
                 List<string> readableSystemFields = InitializeSystemFields(crudMode.Read);
                 List<string> createableSystemFields = InitializeSystemFields(crudMode.Create);
                 List<string> updatableSystemFields = InitializeSystemFields(crudMode.Update);
-                @FieldDefinitions minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.UserGroup);
-                foreach (IFieldDefinition fieldDefinition in GetFieldDefinitions(CardTypeElement.UserGroup))
+                @FieldDefinitions minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.CTUSERGROUP);
+                foreach (IFieldDefinition fieldDefinition in GetFieldDefinitions(CardTypeElement.CTUSERGROUP))
                 {
                     // Ignore private system fields
                     if (privateSystemFields.Contains(fieldDefinition.Element))

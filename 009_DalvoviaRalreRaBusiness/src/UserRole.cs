@@ -409,9 +409,9 @@ namespace Dalvovia.RalreRa.Business
                 var readSystemFields = InitializeSystemFields(crudMode.Read);
                 var createSystemFields = InitializeSystemFields(crudMode.Create);
                 var updateSystemFields = InitializeSystemFields(crudMode.Update);
-                var minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.UserRole);
+                var minimalFieldDefinitions = GetMinimalFieldDefinitions(CardTypeElement.CTUSERROLE);
 
-                foreach (var fieldDefinition in GetFieldDefinitions(CardTypeElement.UserRole))
+                foreach (var fieldDefinition in GetFieldDefinitions(CardTypeElement.CTUSERROLE))
                 {
                     // Private fields such as READ-ACCESS are left out of the type definition
                     // entirely.

@@ -120,7 +120,7 @@ namespace Dalvovia.RalreRa.Business
         /// Creates the list value and, for a released status, moves it into the released states of
         /// the status configuration, all inside one required transaction scope.
         /// </summary>
-        public void AddStatusDefinition(string label, ref string id, string description = null, StatusType statusType = StatusType.StandardStatus)
+        public void AddStatusDefinition(string label, ref string id, string description = null, StatusType statusType = StatusType.Draft)
         {
             try
             {
@@ -133,7 +133,7 @@ namespace Dalvovia.RalreRa.Business
                     // id is passed by ref and holds the identifier of the new value afterwards;
                     // the configuration lookup below depends on it.
                     listOfValues.CreateValue("DSTATUS", ref id, label, description);
-                    if (statusType == StatusType.ReleasedStatus)
+                    if (statusType == StatusType.Released)
                     {
                         var statusLovValueId = id;
 
@@ -157,7 +157,7 @@ namespace Dalvovia.RalreRa.Business
                         IshFields fields = new IshFields();
                         // The whole updated configuration XML is written back as one
                         // language-level field, replacing the stored configuration.
-                        fields.Add(new IshField("FSTATECONFIGURATION", ISHLevel.Lng, statusConfig.Xml.ToString(), IshValueType.ISHElement));
+                        fields.Add(new IshField("FSTATECONFIGURATION", ISHLevel.Language, statusConfig.Xml.ToString(), IshValueType.ISHElement));
                         settings.SetMetadata(fields, new IshRequiredCurrentFields());
                         #endregion
                     }

@@ -71,7 +71,7 @@ namespace Dalvovia.RalreRa.Components
         /// </summary>
         /// <param name="cardId">Card id</param>
         public OutputFormat(long cardId)
-            : base(cardId, CardTypeElement.OutputFormat, OutputFormatNameField, CardTypeDictionary.FieldId.ObjectActive)
+            : base(cardId, CardTypeElement.CTOUTPUTFORMAT, OutputFormatNameField, CardTypeDictionary.FieldId.ObjectActive)
         {
         }
 
@@ -80,7 +80,7 @@ namespace Dalvovia.RalreRa.Components
         /// </summary>
         /// <param name="outputFormatName">Output format name.</param>
         public OutputFormat(string outputFormatName)
-            : base(ElementStandard.GenerateGUID(nameof(outputFormatName)), outputFormatName, CardTypeElement.OutputFormat, OutputFormatNameField, CardTypeDictionary.FieldId.ObjectActive)
+            : base(ElementStandard.GenerateGUID(nameof(outputFormatName)), outputFormatName, CardTypeElement.CTOUTPUTFORMAT, OutputFormatNameField, CardTypeDictionary.FieldId.ObjectActive)
         {
         }
 
@@ -123,7 +123,7 @@ namespace Dalvovia.RalreRa.Components
         /// <param name="outputFormatName">The DOUTPUTFORMATNAME list value</param>
         public static CardValue GetCardValue(LOVValue outputFormatName)
         {
-            return CardValueManagement.Create(CardTypeElement.OutputFormat).GetCardValue(outputFormatName.Element);
+            return CardValueManagement.Create(CardTypeElement.CTOUTPUTFORMAT).GetCardValue(outputFormatName.Element);
         }
         #endregion // #Static Methods
     }

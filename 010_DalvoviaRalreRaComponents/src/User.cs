@@ -97,7 +97,7 @@ namespace Dalvovia.RalreRa.Components
         /// Get user from project configuration
         /// <code source="..\..\examples\User.cs" region="UserGetFromProjectConfig" />
         /// </example>
-        public User(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.User, projectConfiguration)
+        public User(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.USER, projectConfiguration)
         {
         }
 
@@ -466,7 +466,7 @@ namespace Dalvovia.RalreRa.Components
             if (externalIds.IsEmpty(false))
             {
                 throw new MissingValueLevelCardException(USERDictionary.FieldId.ExternalId, Name, "The ExternalId cannot be empty", string.Empty, string.Empty,
-                    CardTypeElement.User.ToString(), IshConverter.ToString(externalIds.FieldDefinition.Id), externalIds.FieldDefinition.Element, externalIds.FieldDefinition.Type.ToString(),
+                    CardTypeElement.USER.ToString(), IshConverter.ToString(externalIds.FieldDefinition.Id), externalIds.FieldDefinition.Element, externalIds.FieldDefinition.Type.ToString(),
                     IshConverter.ToString(externalIds.FieldDefinition.Min), IshConverter.ToString(externalIds.FieldDefinition.Max));
             }
 
@@ -696,7 +696,7 @@ namespace Dalvovia.RalreRa.Components
         /// </example>
         public static CardTypes GetCardTypes()
         {
-            return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.User);
+            return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.USER);
         }
         #endregion // #Static Methods
     }

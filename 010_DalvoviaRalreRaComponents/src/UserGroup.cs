@@ -43,7 +43,7 @@ namespace Dalvovia.RalreRa.Components
         /// <example>
         /// <code source="..\..\examples\UserGroup.cs" region="UserGroupGet"/>
         ///</example>
-        public UserGroup(long cardId) : base(cardId, CardTypeElement.UserGroup, USERGROUPDictionary.FieldId.UserGroupName, CardTypeDictionary.FieldId.ObjectActive, projectConfiguration: null)
+        public UserGroup(long cardId) : base(cardId, CardTypeElement.CTUSERGROUP, USERGROUPDictionary.FieldId.UserGroupName, CardTypeDictionary.FieldId.ObjectActive, projectConfiguration: null)
         {
         }
 
@@ -55,7 +55,7 @@ namespace Dalvovia.RalreRa.Components
         /// Create a new user group.
         /// <code source="..\..\examples\UserGroup.cs" region="UserGroupAdd"/>
         ///</example>
-        public UserGroup(string userGroupName) : base(Dalvovia.RalreRa.Components.Factories.ElementStandard.GenerateElementName(nameof(userGroupName), CardTypeDictionary.LovName.UserGroup, userGroupName), userGroupName, CardTypeElement.UserGroup, USERGROUPDictionary.FieldId.UserGroupName, CardTypeDictionary.FieldId.ObjectActive)
+        public UserGroup(string userGroupName) : base(Dalvovia.RalreRa.Components.Factories.ElementStandard.GenerateElementName(nameof(userGroupName), CardTypeDictionary.LovName.UserGroup, userGroupName), userGroupName, CardTypeElement.CTUSERGROUP, USERGROUPDictionary.FieldId.UserGroupName, CardTypeDictionary.FieldId.ObjectActive)
         {
         }
 
@@ -100,7 +100,7 @@ namespace Dalvovia.RalreRa.Components
             // The final argument is passed as true; a name with no matching user-group card fails
             // in this lookup before validation runs.
             CardValue cardValue = CardValueManagement.Create(CardValueType.ByValueAndElement).GetCardValue(userGroupName.Element,
-                new FieldPossibleMembers(CardTypeElement.UserGroup), true);
+                new FieldPossibleMembers(CardTypeElement.CTUSERGROUP), true);
             UserGroup userGroup = new UserGroup(cardValue.Id);
 
             InformationSet informationSet = new InformationSet();

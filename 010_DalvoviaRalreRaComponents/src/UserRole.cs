@@ -31,7 +31,7 @@ namespace Dalvovia.RalreRa.Components
         /// <param name="cardId">Card id</param>
         ///
         public UserRole(long cardId)
-            : base(cardId, CardTypeElement.UserRole, USERROLEDictionary.FieldId.UserRoleName, CardTypeDictionary.FieldId.ObjectActive)
+            : base(cardId, CardTypeElement.CTUSERROLE, USERROLEDictionary.FieldId.UserRoleName, CardTypeDictionary.FieldId.ObjectActive)
         {
         }
 
@@ -42,7 +42,7 @@ namespace Dalvovia.RalreRa.Components
         /// <param name="userRoleName">User UserRole name.</param>
         ///
         public UserRole(string userRoleName)
-            : base(ElementStandard.GenerateElementName(nameof(userRoleName), CardTypeDictionary.LovName.UserRole, userRoleName), userRoleName, CardTypeElement.UserRole, USERROLEDictionary.FieldId.UserRoleName, CardTypeDictionary.FieldId.ObjectActive)
+            : base(ElementStandard.GenerateElementName(nameof(userRoleName), CardTypeDictionary.LovName.UserRole, userRoleName), userRoleName, CardTypeElement.CTUSERROLE, USERROLEDictionary.FieldId.UserRoleName, CardTypeDictionary.FieldId.ObjectActive)
         { }
 
         /// <summary>

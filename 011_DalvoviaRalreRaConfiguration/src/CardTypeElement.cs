@@ -160,51 +160,6 @@ namespace Dalvovia.RalreRa.Configuration
       Contents,
 
       /// <summary>The File card type.</summary>
-      File,
-
-      /// <summary>The same as CTBASELINE.</summary>
-      Baseline = CTBASELINE,
-
-      /// <summary>The same as CTOUTPUTFORMAT.</summary>
-      OutputFormat = CTOUTPUTFORMAT,
-
-      /// <summary>The same as CTPUBLICATIONOUTPUT.</summary>
-      PublicationOutput = CTPUBLICATIONOUTPUT,
-
-      /// <summary>The same as CTTRANSJOB.</summary>
-      TranslationJob = CTTRANSJOB,
-
-      /// <summary>The same as USER.</summary>
-      User = USER,
-
-      /// <summary>The same as CTUSERGROUP.</summary>
-      UserGroup = CTUSERGROUP,
-
-      /// <summary>The same as CTUSERROLE.</summary>
-      UserRole = CTUSERROLE,
-
-      /// <summary>The same as EDT.</summary>
-      Edt = EDT,
-
-      /// <summary>The folder card type, the same as CTDOCMAP.</summary>
-      Folder = CTDOCMAP,
-
-      /// <summary>The same as CTDOCMAP.</summary>
-      CtFld = CTDOCMAP,
-
-      /// <summary>The same as CTDOCMAP.</summary>
-      ISHFolder = CTDOCMAP,
-
-      /// <summary>A root folder; folders of every kind are CTDOCMAP cards.</summary>
-      RootingFolder = CTDOCMAP,
-
-      /// <summary>A query (search) folder; folders of every kind are CTDOCMAP cards.</summary>
-      SearchFolder = CTDOCMAP,
-
-      /// <summary>The same as CTUSERGROUP.</summary>
-      Group = CTUSERGROUP,
-
-      /// <summary>The same as USER.</summary>
-      ProjectUser = USER
+      File
    }
 }

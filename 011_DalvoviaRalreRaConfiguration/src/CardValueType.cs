@@ -37,9 +37,6 @@ namespace Dalvovia.RalreRa.Configuration
       Lng,
 
       /// <summary>Any card, read for its value.</summary>
-      Value,
-
-      /// <summary>The same as LogicalObject.</summary>
-      Logical = LogicalObject
+      Value
    }
 }

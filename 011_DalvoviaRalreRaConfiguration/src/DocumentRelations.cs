@@ -16,12 +16,6 @@ namespace Dalvovia.RalreRa.Configuration
       VersionLanguageRevision,
 
       /// <summary>The reusable objects of a document object.</summary>
-      DocumentObjectReusableObjects,
-
-      /// <summary>The same as Ed_FishRevisions.</summary>
-      Both = Ed_FishRevisions,
-
-      /// <summary>The same as FishRevisions.</summary>
-      Cycle = FishRevisions
+      DocumentObjectReusableObjects
    }
 }

@@ -101,10 +101,7 @@ namespace Dalvovia.RalreRa.Configuration
       ISHStructureEntry,
 
       /// <summary>The document type of list-of-values objects.</summary>
-      CT_LOVS,
-
-      /// <summary>The same as ISHModule (topics).</summary>
-      CT_TOPIC = ISHModule
+      CT_LOVS
    }
 
    /// <summary>The Ralrera configuration Enumerations supporting extension methods.</summary>
@@ -353,7 +350,7 @@ namespace Dalvovia.RalreRa.Configuration
             case "label":
                return IshValueType.label;
             case "key":
-               return IshValueType.key;
+               return IshValueType.element;
             case "name":
                return IshValueType.name;
             case "default":

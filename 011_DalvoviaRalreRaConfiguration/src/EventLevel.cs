@@ -28,9 +28,6 @@ namespace Dalvovia.RalreRa.Configuration
       Verbose = 50,
 
       /// <summary>Debugging trace.</summary>
-      Debug = 60,
-
-      /// <summary>The same as Information.</summary>
-      Info = Information
+      Debug = 60
    }
 }

@@ -103,27 +103,6 @@ namespace Dalvovia.RalreRa.Configuration
       Illustration,
 
       /// <summary>A link field.</summary>
-      Link,
-
-      /// <summary>The same as Text.</summary>
-      String = Text,
-
-      /// <summary>The same as LongText.</summary>
-      LongString = LongText,
-
-      /// <summary>The same as LOV.</summary>
-      Lov = LOV,
-
-      /// <summary>The same as MLText.</summary>
-      MLString = MLText,
-
-      /// <summary>A combo box field, the same as LOV.</summary>
-      FTCombo = LOV,
-
-      /// <summary>The same as DateTime.</summary>
-      FTDateTime = DateTime,
-
-      /// <summary>A multi-value list of values field, the same as LOV.</summary>
-      lucene_type_ISH_MUL_LOV = LOV
+      Link
    }
 }

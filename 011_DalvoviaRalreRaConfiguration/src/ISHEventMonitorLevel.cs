@@ -10,9 +10,6 @@ namespace Dalvovia.RalreRa.Configuration
       Detail,
 
       /// <summary>The event progress data level.</summary>
-      Data,
-
-      /// <summary>The same as Detail.</summary>
-      Details = Detail
+      Data
    }
 }

@@ -61,15 +61,6 @@ namespace Dalvovia.RalreRa.Configuration
       LogicalALL = 18,
 
       /// <summary>The reference level.</summary>
-      Reference = 19,
-
-      // The short names that callers use for the same levels.
-      Lng = Language,
-
-      Ver = Version,
-
-      Rev = Revision,
-
-      AnnotationReply = Reply
+      Reference = 19
    }
 }

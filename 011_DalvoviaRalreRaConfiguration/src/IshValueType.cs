@@ -105,28 +105,7 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The value given as its element path.</summary>
       ELMPATH,
 
-      /// <summary>The same as value.</summary>
-      Value = value,
-
-      /// <summary>The same as element.</summary>
-      Element = element,
-
-      /// <summary>The same as id.</summary>
-      Id = id,
-
-      /// <summary>The same as label.</summary>
-      Label = label,
-
       /// <summary>The same as default.</summary>
-      Default = @default,
-
-      /// <summary>The key of the value, the same as element.</summary>
-      key = element,
-
-      /// <summary>The same as key.</summary>
-      Key = element,
-
-      /// <summary>The literal value, the same as value.</summary>
-      Literal = value
+      Default = @default
    }
 }

@@ -19,24 +19,6 @@ namespace Dalvovia.RalreRa.Configuration
       Deleted,
 
       /// <summary>In use.</summary>
-      USED,
-
-      /// <summary>The same as Create.</summary>
-      New = Create,
-
-      /// <summary>The same as Updated.</summary>
-      Modified = Updated,
-
-      /// <summary>The same as Create.</summary>
-      NEW = Create,
-
-      /// <summary>The same as Read: nothing to do.</summary>
-      NONE = Read,
-
-      /// <summary>The same as Updated.</summary>
-      UPDATED = Updated,
-
-      /// <summary>The same as FlaggedForDeletion.</summary>
-      TOBEDELETED = FlaggedForDeletion
+      USED
    }
 }

@@ -31,21 +31,6 @@ namespace Dalvovia.RalreRa.Configuration
       AssemblyDraft = 70,
 
       /// <summary>Ready for translation.</summary>
-      ForTranslation = 80,
-
-      /// <summary>The same as OutOfDate: an out-of-date released object.</summary>
-      OutOfDateReleased = OutOfDate,
-
-      /// <summary>The same as Released.</summary>
-      ReleasedStatus = Released,
-
-      /// <summary>The final status, the same as Released.</summary>
-      Final = Released,
-
-      /// <summary>A standard (not released) status, the same as Draft.</summary>
-      StandardStatus = Draft,
-
-      /// <summary>The default status type of a new status, the same as StandardStatus.</summary>
-      Default = Draft
+      ForTranslation = 80
    }
 }

@@ -69,7 +69,7 @@ namespace Dalvovia.RalreRa.Core
             {
                 throw new SystemFailureException("The object used for initialization must be validated");
             }
-            if (edtCard.CardTypeElement != CardTypeElement.Edt)
+            if (edtCard.CardTypeElement != CardTypeElement.EDT)
             {
                 throw new SystemFailureException("The object used for initialization must be of type 'EDT'");
             }
@@ -78,7 +78,7 @@ namespace Dalvovia.RalreRa.Core
             Id = edtCard.CardId;
             Element = edtCard.Element;
             IshType = ISHType.ISHEDT;
-            CardType = CardTypeElement.Edt;
+            CardType = CardTypeElement.EDT;
             // The match is exact and case-sensitive. Only the element EDTXML counts as the XML
             // type; every other EDT is the non-XML type.
             if (Element == "EDTXML")

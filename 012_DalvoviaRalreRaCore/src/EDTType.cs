@@ -7,8 +7,6 @@ namespace Dalvovia.RalreRa.Core
     {
         EdtDts,
         EdtEds,
-        Structure,
-        XML = EdtDts,
-        XmlEDT = EdtDts
+        Structure
     }
 }

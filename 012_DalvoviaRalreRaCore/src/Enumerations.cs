@@ -35,10 +35,7 @@ namespace Dalvovia.RalreRa.Core
 		Favorites,
 		EditorTemplate,
 		None,
-		ISHProject,
-		Base = Data,
-		Root = Data,
-		Editors = EditorTemplate
+		ISHProject
 	}
 
 	/// <summary>

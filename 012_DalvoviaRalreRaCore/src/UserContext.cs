@@ -35,7 +35,7 @@ namespace Dalvovia.RalreRa.Core
         /// <summary>
         /// Retrieve current active user's language (eg VLANGUAGEEN)
         /// </summary>
-        public string UserLanguageElement => GetLanguage(IshValueType.Element);
+        public string UserLanguageElement => GetLanguage(IshValueType.element);
         /// <summary>
         /// Retrieve current user's Id
         /// </summary>
@@ -54,7 +54,7 @@ namespace Dalvovia.RalreRa.Core
         /// <summary>
         /// Privileges derived from all the roles he has been given [LOV elements]
         /// </summary>
-        public LOVValues UserPrivileges => ProjectConfiguration.Current.PrivilegeSetup.PrivilegesDefinitions.GetPrivileges(UserRoles.ToStringList(IshValueType.Element, true));
+        public LOVValues UserPrivileges => ProjectConfiguration.Current.PrivilegeSetup.PrivilegesDefinitions.GetPrivileges(UserRoles.ToStringList(IshValueType.element, true));
 
         /// <summary>
         /// WriteAccess to modify the fields of a card is direct or because user is in user group

@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Core {
 
             DatabaseParameters parameters = new DatabaseParameters();
             parameters.Add(DatabaseCommand.CreateParameter("UserId", userId));
-            parameters.Add(DatabaseCommand.CreateParameter("UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.User).Id));
+            parameters.Add(DatabaseCommand.CreateParameter("UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.USER).Id));
             parameters.Add(DatabaseCommand.CreateParameter("DUserName", ProjectConfiguration.Current.GetLOVDefinition("USERNAME").Id));
             parameters.Add(DatabaseCommand.CreateParameter("FUserName", ProjectConfiguration.Current.GetFieldDefinition("USERNAME").Id));
 
@@ -51,7 +51,7 @@ namespace Dalvovia.RalreRa.Core {
             query.AppendLine("and dv.value = pv.value_id and pv.rootword = :Username and pv.domain_id = :DUserName ");
 
             DatabaseParameters parameters = new DatabaseParameters();
-            parameters.Add(DatabaseCommand.CreateParameter("UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.User).Id));
+            parameters.Add(DatabaseCommand.CreateParameter("UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.USER).Id));
             parameters.Add(DatabaseCommand.CreateParameter("FUsername", ProjectConfiguration.Current.GetFieldDefinition("USERNAME").Id));
             // The parameter value must be produced by the same ToRootword conversion that filled
             // pv.rootword, or matches are missed.
@@ -80,7 +80,7 @@ namespace Dalvovia.RalreRa.Core {
             query.AppendLine("and dv.value = pv.value_id and pv.domain_id = :DUserName ");
 
             DatabaseParameters parameters = new DatabaseParameters();
-            parameters.Add(DatabaseCommand.CreateParameter("UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.User).Id));
+            parameters.Add(DatabaseCommand.CreateParameter("UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.USER).Id));
             parameters.Add(DatabaseCommand.CreateParameter("FExternalId", ProjectConfiguration.Current.GetFieldDefinition("FISHEXTERNALID").Id));
             // The external id is compared through its rootword form, like the username in
             // GetUserInformation.

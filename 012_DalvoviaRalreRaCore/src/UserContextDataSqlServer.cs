@@ -30,7 +30,7 @@ namespace Dalvovia.RalreRa.Core {
             // The name passed to CreateParameter must equal the placeholder in the text, including
             // the @.
             parameters.Add(DatabaseCommand.CreateParameter("@UserId", userId));
-            parameters.Add(DatabaseCommand.CreateParameter("@UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.User).Id));
+            parameters.Add(DatabaseCommand.CreateParameter("@UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.USER).Id));
             parameters.Add(DatabaseCommand.CreateParameter("@DUserName", ProjectConfiguration.Current.GetLOVDefinition("USERNAME").Id));
             parameters.Add(DatabaseCommand.CreateParameter("@FUserName", ProjectConfiguration.Current.GetFieldDefinition("USERNAME").Id));
 
@@ -53,7 +53,7 @@ namespace Dalvovia.RalreRa.Core {
             query.AppendLine("and dv.value = pv.value_id and pv.rootword = @Username and pv.domain_id = @DUserName ");
 
             DatabaseParameters parameters = new DatabaseParameters();
-            parameters.Add(DatabaseCommand.CreateParameter("@UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.User).Id));
+            parameters.Add(DatabaseCommand.CreateParameter("@UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.USER).Id));
             parameters.Add(DatabaseCommand.CreateParameter("@FUsername", ProjectConfiguration.Current.GetFieldDefinition("USERNAME").Id));
             // The value is converted to its rootword, because pv.rootword is compared with plain
             // equality.
@@ -85,7 +85,7 @@ namespace Dalvovia.RalreRa.Core {
             query.AppendLine("and dv.value = pv.value_id and pv.domain_id = @DUserName ");
 
             DatabaseParameters parameters = new DatabaseParameters();
-            parameters.Add(DatabaseCommand.CreateParameter("@UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.User).Id));
+            parameters.Add(DatabaseCommand.CreateParameter("@UserCardTypeId", ProjectConfiguration.Current.GetCardType(CardTypeElement.USER).Id));
             parameters.Add(DatabaseCommand.CreateParameter("@FExternalId", ProjectConfiguration.Current.GetFieldDefinition("FISHEXTERNALID").Id));
             parameters.Add(DatabaseCommand.CreateParameter("@Rootword", IshConverter.ToRootword(externalId)));
             parameters.Add(DatabaseCommand.CreateParameter("@FUsername", ProjectConfiguration.Current.GetFieldDefinition("USERNAME").Id));

@@ -139,16 +139,16 @@ namespace Dalvovia.RalreRa.BorderControl.Base
             // An empty collection reports Lng, the same result as when none of the checked
             // levels is present.
             if (Count <= 0)
-                return ISHLevel.Lng;
-            if (HasLevel(ISHLevel.Lng))
-                return ISHLevel.Lng;
+                return ISHLevel.Language;
+            if (HasLevel(ISHLevel.Language))
+                return ISHLevel.Language;
             if (HasLevel(ISHLevel.Version))
                 return ISHLevel.Version;
             if (HasLevel(ISHLevel.Logical))
                 return ISHLevel.Logical;
             if (HasLevel(ISHLevel.Logical))
                 return ISHLevel.Logical;
-            return ISHLevel.Lng;
+            return ISHLevel.Language;
         }
         
         protected abstract T CreateFieldInstance(XPathNavigator documentNavigator);

@@ -181,7 +181,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
             // therefore accepted and passed on unchanged.
             if (value != null) { resultIshValueType = ValidateValueType(fieldDefinition, ishValueType); }
 
-            if (fieldDefinition.Type == FieldType.LongString) { return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, (string)value, null); }
+            if (fieldDefinition.Type == FieldType.LongText) { return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, (string)value, null); }
 
             // Only 'element' becomes a flag. 'id' and 'value' both give false here.
             bool isIshValueType_Element = resultIshValueType == IshValueType.element;
@@ -261,7 +261,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
 
             // Whitespace is kept for long strings. This runs outside the try, so parse errors are
             // not wrapped.
-            if (fieldDefinition.Type == FieldType.LongString) { return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, StringParser.ParseString(fieldElement, value, allowEmpty: true, trimValue: false), null); }
+            if (fieldDefinition.Type == FieldType.LongText) { return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, StringParser.ParseString(fieldElement, value, allowEmpty: true, trimValue: false), null); }
 
             try {
                 bool isIshValueType_Element = resultIshValueType == IshValueType.element;

@@ -42,9 +42,9 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         /// Very quick GetValue for registered IshFields, where exact fieldElement, ishLevel and ishValueType match on the IshField, does not add a new IshField.
         /// When fieldElement matches the field, you get a hit. When ishLevel and ishValueType are unclear, just call 
         /// GetValue(fieldElement, ISHLevel.None, IshValueType.None) and only get 1 hit, the field that was added for
-        /// GetValue(fieldElement, ISHLevel.Vers, IshValueType.Value) or GetValue(fieldElement, ISHLevel.Lng, IshValueType.Value) or...
+        /// GetValue(fieldElement, ISHLevel.Vers, IshValueType.value) or GetValue(fieldElement, ISHLevel.Language, IshValueType.value) or...
         ///
-        /// Or if you know the precise level and value type, call exact GetValue(fieldElement, ISHLevel.Lng, IshValueType.Value), etc.
+        /// Or if you know the precise level and value type, call exact GetValue(fieldElement, ISHLevel.Language, IshValueType.value), etc.
         /// 
         /// This indexer is unknown in IShFields, but is not required in the visibility of IshFields.IshFieldsList (probably more important in the unit test visibility)
         /// 

@@ -167,7 +167,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
           return IshLevel.Logical;
         case ISHLevel.Version:
           return IshLevel.Version;
-        case ISHLevel.Lng:
+        case ISHLevel.Language:
           return IshLevel.Language;
         default:
           throw new RalreRaInvalidOperationException(string.Format("IshLevel '{0}' is not supported.", ishLevel));

@@ -35,7 +35,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
                 case "element":
                     {
                         var cardValues =
-                            CardValueParser.ParseCardValueList(element, values, new FieldPossibleMembers(CardTypeElement.ProjectUser), true, false, true);
+                            CardValueParser.ParseCardValueList(element, values, new FieldPossibleMembers(CardTypeElement.USER), true, false, true);
                         foreach (CardValue cardValue in cardValues)
                         {
                             returnList.Add(IshConverter.ToString(cardValue.Id));
@@ -53,7 +53,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
                 default:
                     {
                         var cardValues =
-                            CardValueParser.ParseCardValueList(element, values, new FieldPossibleMembers(CardTypeElement.ProjectUser), false, false, true);
+                            CardValueParser.ParseCardValueList(element, values, new FieldPossibleMembers(CardTypeElement.USER), false, false, true);
                         foreach (CardValue cardValue in cardValues)
                         {
                             returnList.Add(IshConverter.ToString(cardValue.Id));

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
     public class IshSearchFieldAnywhere : IshSearchFieldValue
     {
         public IshSearchFieldAnywhere(string fieldElement, ISHLevel ishLevel, IshSearchOperator ishSearchOperator, List<string> value) :
-            base(fieldElement, FieldType.String, ishLevel, false, ishSearchOperator, value)
+            base(fieldElement, FieldType.Text, ishLevel, false, ishSearchOperator, value)
         {
             // Exact, case-sensitive match. The base level check has already run by this point.
             if (FieldElement != "ISHANYWHERE")
@@ -24,7 +24,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
         /// can fail here.
         /// </summary>
         public IshSearchFieldAnywhere(IshSearchOperator ishSearchOperator, List<string> value) :
-            base("ISHANYWHERE", FieldType.String, ISHLevel.None, false, ishSearchOperator, value)
+            base("ISHANYWHERE", FieldType.Text, ISHLevel.None, false, ishSearchOperator, value)
         {
         }
 

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
     public class IshSearchFieldAnywhereInContentFieldValue : IshSearchFieldValue
     {
         public IshSearchFieldAnywhereInContentFieldValue(string fieldElement, ISHLevel ishLevel, IshSearchOperator ishSearchOperator, List<string> value) :
-            base(fieldElement, FieldType.String, ishLevel, false, ishSearchOperator, value)
+            base(fieldElement, FieldType.Text, ishLevel, false, ishSearchOperator, value)
         {
             // Exact, case-sensitive match. It runs after the base constructor, so a wrong level is
             // reported before a wrong element name.

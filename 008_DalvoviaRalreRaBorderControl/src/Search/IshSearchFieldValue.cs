@@ -74,7 +74,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                 // throw. The anywhere fields override this to require None.
                 case ISHLevel.Logical:
                 case ISHLevel.Version:
-                case ISHLevel.Lng:
+                case ISHLevel.Language:
                     break;
                 default:
                     throw new InvalidParameterException("level", IshLevel.ToString(), $"The level '{IshLevel.ToString()}' is not supported for a search field.");

@@ -167,7 +167,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                                 if (fieldElement == "FRESOLUTION")
                                 {
                                     IshSearchFieldValue ishSearchFieldValue = ishSearchField as IshSearchFieldValue;
-                                    if (ishSearchFieldValue != null && ishSearchFieldValue.IshLevel == ISHLevel.Lng)
+                                    if (ishSearchFieldValue != null && ishSearchFieldValue.IshLevel == ISHLevel.Language)
                                     {
                                         if (ishSearchFieldValue.IshSearchOperator == IshSearchOperator.equal || ishSearchFieldValue.IshSearchOperator == IshSearchOperator.contains)
                                         {
@@ -317,7 +317,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
             {
                 IshSearchOperatorOR ishOR = new IshSearchOperatorOR();
                 ishOR.Add(IshSearchTokenGenerator.Generate("FRESOLUTION",
-                    ISHLevel.Lng, IshSearchOperator.contains, string.Join(", ", resolutionFilter), IshValueType.value, configuration));
+                    ISHLevel.Language, IshSearchOperator.contains, string.Join(", ", resolutionFilter), IshValueType.value, configuration));
                 ishSearchToken.Add(ishOR);
             }
         }

@@ -52,8 +52,8 @@ namespace Dalvovia.RalreRa.BorderControl.Search
             switch (IshLevel)
             {
                 case ISHLevel.Logical:
-                case ISHLevel.Ver:
-                case ISHLevel.Lng:
+                case ISHLevel.Version:
+                case ISHLevel.Language:
                     break;
                 default:
                     throw new InvalidParameterException("level", IshLevel.ToString(),

@@ -70,7 +70,7 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
         {
             // Only plain String fields report a length. MultiLineString and every other type
             // return 0.
-            if (_fieldDefinition.Type != FieldType.String)
+            if (_fieldDefinition.Type != FieldType.Text)
                 return 0;
             else
                 return _fieldDefinition.MaximumInStringValue;
@@ -303,7 +303,7 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
                 _fieldType = "longtext";
                 Type = IshFieldType.LongText;
             }
-            else if (_fieldDefinition.Type == FieldType.String || _fieldDefinition.Type == FieldType.SimpleString)
+            else if (_fieldDefinition.Type == FieldType.Text || _fieldDefinition.Type == FieldType.SimpleString)
             {
                 _fieldType = "string";
                 Type = IshFieldType.String;

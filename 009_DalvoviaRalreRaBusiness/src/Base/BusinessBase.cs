@@ -441,7 +441,7 @@ namespace Dalvovia.RalreRa.Business.Base
             {
                 switch (ishFieldValueType.IshValueType)
                 {
-                    case IshValueType.Element:
+                    case IshValueType.element:
                         {
                             if (ishFieldValueType.Value != matchingLovValue.Element)
                             {
@@ -453,7 +453,7 @@ namespace Dalvovia.RalreRa.Business.Base
                             ishFields.Remove(ishFieldValueType);
                             break;
                         }
-                    case IshValueType.Id:
+                    case IshValueType.id:
                         {
                             if (ishFieldValueType.Value != matchingLovValue.Id.ToString())
                             {
@@ -493,15 +493,15 @@ namespace Dalvovia.RalreRa.Business.Base
                     if (existingValue != ishFieldName.Value)
                     {
                         // Show overwriting of NAME only at debug level, because this is done often by GUI clients
-                        LogService.Debug("The value '" + ishFieldName.Value + "' of field NAME is overwritten by the value '" + existingValue + "' specified on field " + matchingLOVField.Element + " " + ((matchingLOVField.IshValueType == IshValueType.Value) ? "" : "(IshValueType:" + (matchingLOVField.IshValueType).ToStringFast() + ")") + ".");
+                        LogService.Debug("The value '" + ishFieldName.Value + "' of field NAME is overwritten by the value '" + existingValue + "' specified on field " + matchingLOVField.Element + " " + ((matchingLOVField.IshValueType == IshValueType.value) ? "" : "(IshValueType:" + (matchingLOVField.IshValueType).ToStringFast() + ")") + ".");
 
                         ishFields.Remove(ishFieldName);
-                        ishFields.Add(new IshField("NAME", matchingLOVField.IshLevel, existingValue, IshValueType.Value));
+                        ishFields.Add(new IshField("NAME", matchingLOVField.IshLevel, existingValue, IshValueType.value));
                     }
                 }
                 else
                 {
-                    ishFields.Add(new IshField("NAME", matchingLOVField.IshLevel, existingValue, IshValueType.Value));
+                    ishFields.Add(new IshField("NAME", matchingLOVField.IshLevel, existingValue, IshValueType.value));
                 }
             }
             ishFields.Remove(matchingLOVField);

@@ -85,14 +85,14 @@ namespace Dalvovia.RalreRa.Business.Factories
                     throw new NotImplementedException($"Unknown statusFilter '{statusFilter.ToString()}'.");
             }
 
-            return (NumberFilterFieldValue)FilterFieldValueFactory.Generate("FISHSTATUSTYPE", ISHLevel.Lng, values, ishOperator);
+            return (NumberFilterFieldValue)FilterFieldValueFactory.Generate("FISHSTATUSTYPE", ISHLevel.Language, values, ishOperator);
         }
         
         public static LOVFilterFieldValue GenerateLanguageFilterFieldValue(IshLovValues language)
         {
             if (language != null && language.Count > 0)
             {
-                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language.LovValues, FilterFieldValueOperator.In);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, language.LovValues, FilterFieldValueOperator.In);
             }
 
             return null;
@@ -101,7 +101,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             if (language != null && language.Count > 0)
             {
-                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language, FilterFieldValueOperator.In);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, language, FilterFieldValueOperator.In);
             }
 
             return null;
@@ -110,7 +110,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             if (resolution != null && resolution.Count > 0)
             {
-                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Lng, resolution.LovValues, FilterFieldValueOperator.In);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, resolution.LovValues, FilterFieldValueOperator.In);
             }
 
             return null;
@@ -120,7 +120,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             if (language != null && language.IsEmpty() == false)
             {
-                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language.LovValue, FilterFieldValueOperator.Equal);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, language.LovValue, FilterFieldValueOperator.Equal);
             }
 
             return null;
@@ -129,7 +129,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         {
             if (resolution != null && resolution.IsEmpty() == false)
             {
-                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Lng, resolution.LovValue, FilterFieldValueOperator.Equal);
+                return (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, resolution.LovValue, FilterFieldValueOperator.Equal);
             }
 
             return null;
@@ -308,7 +308,7 @@ namespace Dalvovia.RalreRa.Business.Factories
             long squashedNumber;
             switch (ishFilterField.IshLevel)
             {
-                case ISHLevel.Lng:
+                case ISHLevel.Language:
                     // Level weights are 40x+1 for Lng, 20x for Logical and Reference, and 10x-1
                     // for other levels. The lower the number, the earlier the filter sorts.
                     squashedNumber = fieldTypeFactor * 40 + 1;
@@ -341,7 +341,7 @@ namespace Dalvovia.RalreRa.Business.Factories
             long factor;
             switch (fieldType)
             {
-                case FieldType.Lov:
+                case FieldType.LOV:
                     factor = 1;
                     break;
                 case FieldType.Number:
@@ -354,7 +354,7 @@ namespace Dalvovia.RalreRa.Business.Factories
                         factor = 2;
                     }
                     break;
-                case FieldType.String:
+                case FieldType.Text:
                 case FieldType.LongText:
                     if (filterFieldValueOperator == FilterFieldValueOperator.Like || filterFieldValueOperator == FilterFieldValueOperator.CiLike)
                     {

@@ -40,10 +40,10 @@ namespace Dalvovia.RalreRa.Business.Factories
 
             return new IshFilterField(
                 "FISHSTATUSTYPE",
-                ISHLevel.Lng, 
+                ISHLevel.Language, 
                 ishOperator,
                 values, //the Id's as string's
-                IshValueType.Id,
+                IshValueType.id,
                 null);
         }
     }

@@ -238,7 +238,7 @@ namespace Dalvovia.RalreRa.Business.Helpers
                 string multiValueSeparator = Authorization.Current.MultiValueSeparator;
                 eventData.Root.Add(
                     new XComment(elementName + "= " + value.LovValues.ToString(multiValueSeparator, IshValueType.Default)), 
-                    new XElement(elementName, value.LovValues.ToString(multiValueSeparator, IshValueType.Element))
+                    new XElement(elementName, value.LovValues.ToString(multiValueSeparator, IshValueType.element))
                 );
             }
 

@@ -17,9 +17,9 @@ namespace Dalvovia.RalreRa.Business.Interfaces {
         IList<IshStatusDefinition> GetStatusDefinitions();
         /// <summary>
         /// The id is passed by ref so the stored status id comes back; description defaults to null
-        /// and statusType to StatusType.Default.
+        /// and statusType to StatusType.Draft.
         /// </summary>
-        void AddStatusDefinition( string label, ref string id, string description = null, StatusType statusType = StatusType.Default );
+        void AddStatusDefinition( string label, ref string id, string description = null, StatusType statusType = StatusType.Draft );
         /// <summary>
         /// Setting active to false turns a status off without deleting it, in line with the
         /// activity filters used elsewhere.

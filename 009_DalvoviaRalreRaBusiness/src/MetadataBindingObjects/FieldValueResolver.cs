@@ -105,7 +105,7 @@ namespace Dalvovia.RalreRa.Business.MetadataBindingObjects
             tagLabels = new List<string>();
 
             // Only field values of the qualified types are considered. 
-            if (valueType == IshValueType.ReferenceRepository || valueType == IshValueType.Repository || valueType == IshValueType.Value) {
+            if (valueType == IshValueType.ReferenceRepository || valueType == IshValueType.Repository || valueType == IshValueType.value) {
                 string handlerName;
                 IDictionary<string, string> labels;
 
@@ -140,7 +140,7 @@ namespace Dalvovia.RalreRa.Business.MetadataBindingObjects
             foreach (IshRequestedField rf in requestedFields)
             {
                 if (rf.IshValueType == IshValueType.ReferenceRepository 
-                    || rf.IshValueType == IshValueType.Value
+                    || rf.IshValueType == IshValueType.value
                     || rf.IshValueType == IshValueType.Repository)
                 {
                     string fieldName = rf.Element;
@@ -174,7 +174,7 @@ namespace Dalvovia.RalreRa.Business.MetadataBindingObjects
             foreach (IshRequestedField rf in requestedFields)
             {
                 if (rf.IshValueType == IshValueType.ReferenceRepository
-                    || rf.IshValueType == IshValueType.Value
+                    || rf.IshValueType == IshValueType.value
                     || rf.IshValueType == IshValueType.Repository)
                 {
                     string fieldName = rf.Element;

@@ -34,7 +34,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
             if (annotation == null)
                 throw new RequiredParameterNotFoundException(nameof(annotation), string.Empty);
 
-            UserGroup = annotation.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
+            UserGroup = annotation.UserGroup.ToStringList(Configuration.IshValueType.element, true);
             IshLevel = PluginTypesConverter.ConvertIshLevel(annotation.IshLevel);
             IshType = PluginTypesConverter.ConvertIshType(annotation.IshType);
             LogicalId = annotation.Element;
@@ -60,7 +60,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
             if (reply == null)
                 throw new RequiredParameterNotFoundException(nameof(reply), string.Empty);
 
-            UserGroup = reply.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
+            UserGroup = reply.UserGroup.ToStringList(Configuration.IshValueType.element, true);
             IshLevel = PluginTypesConverter.ConvertIshLevel(reply.IshLevel);
             IshType = PluginTypesConverter.ConvertIshType(reply.IshType);
             _reply = reply;

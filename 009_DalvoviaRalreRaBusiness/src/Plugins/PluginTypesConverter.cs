@@ -89,7 +89,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
                     return IshLevel.Logical;
                 case ISHLevel.Version:
                     return IshLevel.Version;
-                case ISHLevel.Lng:
+                case ISHLevel.Language:
                     return IshLevel.Language;
                 case ISHLevel.Project:
                     return IshLevel.Project;
@@ -113,7 +113,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
                 case IshLevel.Version:
                     return ISHLevel.Version;
                 case IshLevel.Language:
-                    return ISHLevel.Lng;
+                    return ISHLevel.Language;
                 case IshLevel.Project:
                     return ISHLevel.Project;
                 case IshLevel.Annotation:
@@ -134,9 +134,9 @@ namespace Dalvovia.RalreRa.Business.Plugins
             // ReSharper disable once SwitchStatementMissingSomeCases
             switch (ishValueType)
             {
-                case Configuration.IshValueType.Element:
+                case Configuration.IshValueType.element:
                     return IshValueType.element;
-                case Configuration.IshValueType.Value:
+                case Configuration.IshValueType.value:
                     return IshValueType.value;
                 default:
                     throw new RalreRaInvalidOperationException($"IshValueType '{ishValueType}' is not supported.");
@@ -148,9 +148,9 @@ namespace Dalvovia.RalreRa.Business.Plugins
             switch (ishValueType)
             {
                 case IshValueType.element:
-                    return Configuration.IshValueType.Element;
+                    return Configuration.IshValueType.element;
                 case IshValueType.value:
-                    return Configuration.IshValueType.Value;
+                    return Configuration.IshValueType.value;
                 default:
                     throw new RalreRaInvalidOperationException($"IshValueType '{ishValueType}' is not supported.");
             }

@@ -41,7 +41,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
             // Values are converted before the level and type checks below, so an unknown level or
             // type fails inside the converter with its own message rather than with the messages
             // here.
-            UserGroup = project.UserGroup.ToStringList(Configuration.IshValueType.Value, true, false);
+            UserGroup = project.UserGroup.ToStringList(Configuration.IshValueType.value, true, false);
             IshLevel = PluginTypesConverter.ConvertIshLevel(project.IshLevel);
             IshType = PluginTypesConverter.ConvertIshType(project.IshType);
             LogicalId = project.Element;

@@ -133,7 +133,7 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
                     case ISHLevel.Annotation:
                         Add(annotation);
                         break;
-                    case ISHLevel.AnnotationReply:
+                    case ISHLevel.Reply:
                         Reply reply = new Reply(annotationFilterResultSetEntry.AnnotationReplyCardId);
                         AnnotationReply annotationReply = new AnnotationReply(annotation, reply);
                         Add(annotationReply);

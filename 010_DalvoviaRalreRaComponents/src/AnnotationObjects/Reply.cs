@@ -37,7 +37,7 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
         /// For a new reply not yet stored. It sets NAME from the element so the field exists before
         /// saving.
         /// </summary>
-        public Reply() : base(new ElementName("Reply").ToString(), ISHType.ISHAnnotation, ISHLevel.AnnotationReply)
+        public Reply() : base(new ElementName("Reply").ToString(), ISHType.ISHAnnotation, ISHLevel.Reply)
         {
             this.Initialize();
         }
@@ -45,7 +45,7 @@ namespace Dalvovia.RalreRa.Components.AnnotationObjects
         /// <summary>
         /// For an existing reply known only by id. Fields are not initialized here.
         /// </summary>
-        public Reply(long cardId) : base(cardId, ISHType.ISHAnnotation, ISHLevel.AnnotationReply)
+        public Reply(long cardId) : base(cardId, ISHType.ISHAnnotation, ISHLevel.Reply)
         {
         }
 

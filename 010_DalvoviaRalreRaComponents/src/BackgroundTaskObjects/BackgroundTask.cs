@@ -253,36 +253,36 @@ namespace Dalvovia.RalreRa.Components.BackgroundTaskObjects
             switch (columnName)
             {
                 case @"STATUS":
-                    if (ishValueType == IshValueType.Id)
+                    if (ishValueType == IshValueType.id)
                         return StatusId.ToString();
                     else
                     {
                         LOVValue status = Status;
-                        if (ishValueType == IshValueType.Element)
+                        if (ishValueType == IshValueType.element)
                             return status.Element;
                         else
                             return status.Value;
                     }
 
                 case @"EVENTTYPE":
-                    if (ishValueType == IshValueType.Id)
+                    if (ishValueType == IshValueType.id)
                         return EventTypeId.ToString();
                     else
                     {
                         LOVValue eventType = EventType;
-                        if (ishValueType == IshValueType.Element)
+                        if (ishValueType == IshValueType.element)
                             return eventType.Element;
                         else
                             return eventType.Value;
                     }
 
                 case @"USERID":
-                    if (ishValueType == IshValueType.Id)
+                    if (ishValueType == IshValueType.id)
                         return UserId.ToString();
                     else
                     {
                         CardValue user = User;
-                        if (ishValueType == IshValueType.Element)
+                        if (ishValueType == IshValueType.element)
                             return user.Element;
                         else
                             return user.Value;
@@ -292,7 +292,7 @@ namespace Dalvovia.RalreRa.Components.BackgroundTaskObjects
                 // local time; a null date gives an empty string, not the XML of the field.
                 default:
                     TableFieldValue field = this[columnName];
-                    if (field.ColumnDefinition.Type == ColumnType.DateTime)
+                    if (field.ColumnDefinition.Type == ColumnType.Date)
                     {
                         DateTime? value = GetDateTimeValue(columnName);
                         if (value.HasValue)
@@ -347,7 +347,7 @@ namespace Dalvovia.RalreRa.Components.BackgroundTaskObjects
             {
                 // Data stream columns get no field value here, so a new record holds only the
                 // scalar columns.
-                if (columnDefinition.Type != ColumnType.DataStream)
+                if (columnDefinition.Type != ColumnType.Blob)
                 {
                     TableFieldValue tableFieldValue = TableFieldValueFactory.GenerateTableFieldValue(columnDefinition);
                     Add(tableFieldValue);

@@ -131,7 +131,7 @@ namespace Dalvovia.RalreRa.Components.BackgroundTaskObjects
             // Add all tablecolumns to give a new record
             foreach (ColumnDefinition columnDefinition in TableDefinition)
             {
-                if (columnDefinition.Type != ColumnType.DataStream)
+                if (columnDefinition.Type != ColumnType.Blob)
                 {
                     TableFieldValue tableFieldValue = TableFieldValueFactory.GenerateTableFieldValue(columnDefinition);
                     Add(tableFieldValue);

@@ -35,7 +35,7 @@ namespace Dalvovia.RalreRa.Components.BackgroundTaskObjects
             // Adds every non-stream column so the setters below have fields to write to.
             foreach (ColumnDefinition columnDefinition in TableDefinition)
             {
-                if (columnDefinition.Type != ColumnType.DataStream)
+                if (columnDefinition.Type != ColumnType.Blob)
                 {
                     TableFieldValue tableFieldValue = TableFieldValueFactory.GenerateTableFieldValue(columnDefinition);
                     Add(tableFieldValue);
@@ -160,7 +160,7 @@ namespace Dalvovia.RalreRa.Components.BackgroundTaskObjects
             TableFieldValue field = this[columnName];
             // Dates are shown in local time in the user's format, with an empty string for null;
             // ishValueType is not used here.
-            if (field.ColumnDefinition.Type == ColumnType.DateTime)
+            if (field.ColumnDefinition.Type == ColumnType.Date)
             {
                 DateTime? value = GetDateTimeValue(columnName);
                 if (value.HasValue)

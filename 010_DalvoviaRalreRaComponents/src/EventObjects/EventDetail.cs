@@ -264,7 +264,7 @@ namespace Dalvovia.RalreRa.Components.EventObjects
             CreationDate = DateTime.UtcNow;
             DateTimeKind = CreationDate.Kind;
             Status = DetailStatus.Success;
-            Level = EventLevel.Info;
+            Level = EventLevel.Information;
             DataType = EventDataType.None;
             // A new detail starts with no attached data: its type is None and its size is 0.
             Size = 0;

@@ -199,7 +199,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
         /// Constructor based on transactionState
         /// </summary>
         /// <param name="cardId">The number identifying a card in the database. Use 0 for a new one (or use other constructor).</param>
-        public Folder(long cardId) : base(cardId, CardTypeElement.CtFld)
+        public Folder(long cardId) : base(cardId, CardTypeElement.CTDOCMAP)
         {
         }
 
@@ -208,7 +208,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
         /// </summary>
         /// <param name="cardId">The number identifying a card in the database. Use 0 for a new one (or use other constructor).</param>
         /// <param name="projectConfiguration">A subset of the project configuration, for card currentVersion independent usage only, i.e. XSD or CML based.</param>
-        public Folder(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.CtFld, projectConfiguration)
+        public Folder(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.CTDOCMAP, projectConfiguration)
         {
         }
 
@@ -216,7 +216,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
         /// Create a new card object in the client tier, generates a Guid ref and the folderName
         /// </summary>
         /// <param name="folderName"></param>
-        internal Folder(string folderName) : base(ElementStandard.GenerateGUID("folderName"), CardTypeElement.CtFld)
+        internal Folder(string folderName) : base(ElementStandard.GenerateGUID("folderName"), CardTypeElement.CTDOCMAP)
         {
             // The new folder is only held in memory until the surrounding transaction writes it,
             // so it cannot be created without an ambient transaction.
@@ -553,7 +553,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             IFolderSetup folderSetup = ProjectConfiguration.Current.FolderSetup;
             if (this.CardId == folderSetup.BaseFolderCard.Id)
             {
-                SetBaseFolder(BaseFolder.Base, folderSetup.BaseFolderCard);
+                SetBaseFolder(BaseFolder.Data, folderSetup.BaseFolderCard);
                 return true;
             }
             else if (this.CardId == folderSetup.SystemFolderCard.Id)
@@ -800,7 +800,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
 
         public static ConfigurationSetup.CardTypeSetup.CardTypes GetCardTypes()
         {
-            return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CtFld);
+            return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTDOCMAP);
         }
         #endregion
     }

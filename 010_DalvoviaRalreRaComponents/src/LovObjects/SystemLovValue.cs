@@ -36,7 +36,7 @@ namespace Dalvovia.RalreRa.Components.LovObjects
         public override void Commit(long lovValueId)
         {
             //Update the configuration depending on the status, status NONE means nothing.
-            if (this.Status != LovValueStatus.NONE && this.Status != LovValueStatus.USED)
+            if (this.Status != LovValueStatus.Read && this.Status != LovValueStatus.USED)
                 this.UpdateConfigurationCard();
 
             // The configuration is updated before the base commit, so a failing configuration
@@ -167,7 +167,7 @@ namespace Dalvovia.RalreRa.Components.LovObjects
 
                 switch (this.Status)
                 {
-                    case LovValueStatus.NEW:
+                    case LovValueStatus.Create:
                         changeTrackerConfiguration.AddValue(this);
                         contentObjectStatusConfiguration.AddValue(this);
                         publicationOutputStatusConfiguration.AddValue(this);
@@ -184,7 +184,7 @@ namespace Dalvovia.RalreRa.Components.LovObjects
                         projectStatusConfiguration.AddValue(this);
                         aiAssistantConfiguration.AddValue(this);
                         break;
-                    case LovValueStatus.UPDATED:
+                    case LovValueStatus.Updated:
                         // A status of UPDATED leaves the configurations untouched unless the value
                         // text itself changed.
                         if (this.ValueUpdated)
@@ -208,7 +208,7 @@ namespace Dalvovia.RalreRa.Components.LovObjects
                         break;
                     // Removal reaches every configuration, including the delete plugin
                     // configuration that FlagForDeletion does not check for usage.
-                    case LovValueStatus.TOBEDELETED:
+                    case LovValueStatus.FlaggedForDeletion:
                         changeTrackerConfiguration.RemoveValue(this);
                         contentObjectStatusConfiguration.RemoveValue(this);
                         publicationOutputStatusConfiguration.RemoveValue(this);
@@ -225,7 +225,7 @@ namespace Dalvovia.RalreRa.Components.LovObjects
                         projectStatusConfiguration.RemoveValue(this);
                         aiAssistantConfiguration.RemoveValue(this);
                         break;
-                    case LovValueStatus.NONE:
+                    case LovValueStatus.Read:
                         break;
                     case LovValueStatus.USED:
                         break;

@@ -59,7 +59,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
     /// This method is meant for creation of a new Publication PublicationOutput
     /// </summary>
     public PublicationOutput(string logicalId, CardValue outputFormat, string languageCombination, LOVValues language)
-      : base(new ElementName("LanguageCard").ToString(), ISHType.ISHPublication, ISHLevel.Lng) {
+      : base(new ElementName("LanguageCard").ToString(), ISHType.ISHPublication, ISHLevel.Language) {
       this.RelationFields.Add("FANCESTOR");
       // Checked after the relation field is added and before any field is set, so an empty
       // language list stops construction before any fields are written.
@@ -200,7 +200,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
         return GetObjectName(
           this.Ancestor.LogicalId,
           this.Ancestor.VersionNumber.ToString(),
-          this.OutputFormatFieldValue.ToString(IshValueType.Element, false),
+          this.OutputFormatFieldValue.ToString(IshValueType.element, false),
           this.LanguageCombination);
       } catch {
         return base.GetObjectName();

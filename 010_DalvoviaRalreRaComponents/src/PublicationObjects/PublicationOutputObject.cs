@@ -50,9 +50,9 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
         string status;
         if(fieldValue.IsUpdated()) {
           // An updated status is written with the true flag, an unchanged one with false.
-          status = fieldValue.ToString(IshValueType.Element, true);
+          status = fieldValue.ToString(IshValueType.element, true);
         } else {
-          status = fieldValue.ToString(IshValueType.Element, false);
+          status = fieldValue.ToString(IshValueType.element, false);
         }
         return
           new RelatedInfoPublicationOutputWithStatus(
@@ -109,7 +109,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
     public static PublicationOutputObject Get(long lngRef, bool throwIfNotFound, out PublicationInformationSet informationSet) {
       ObjectFilterResultSet result;
       // Filters by the language-level card id, so at most one output is expected.
-      new PublicationOutputSelectorService(ISHLevel.Lng).Filter(out result, lngRef, ISHLevel.Lng);
+      new PublicationOutputSelectorService(ISHLevel.Language).Filter(out result, lngRef, ISHLevel.Language);
       informationSet = InformationSetFactory.GeneratePublicationInformationSet(result);
       PublicationOutputObject publicationOutputObject;
       if(informationSet.PublicationOutputObjects.TryGetValue(lngRef, out publicationOutputObject)) {

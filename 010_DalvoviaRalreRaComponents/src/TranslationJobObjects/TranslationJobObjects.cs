@@ -26,7 +26,7 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
         /// Get existing object
         /// </summary>
         /// <param name="cardId"></param>
-        public TranslationJob(long cardId) : base(cardId, CardTypeElement.TranslationJob)
+        public TranslationJob(long cardId) : base(cardId, CardTypeElement.CTTRANSJOB)
         {
         }
 
@@ -35,14 +35,14 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
         /// </summary>
         /// <param name="cardId"></param>
         /// <param name="projectConfiguration"></param>
-        public TranslationJob(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.TranslationJob, projectConfiguration)
+        public TranslationJob(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.CTTRANSJOB, projectConfiguration)
         {
         }
 
         /// <summary>
         /// Create new translation job
         /// </summary>
-        public TranslationJob() : base(ElementStandard.GenerateGUID("translationJobName"), CardTypeElement.TranslationJob, null)
+        public TranslationJob() : base(ElementStandard.GenerateGUID("translationJobName"), CardTypeElement.CTTRANSJOB, null)
         {
         }
         #endregion constructors
@@ -120,7 +120,7 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
         /// </summary>
         public static CardTypes GetCardTypes()
         {
-            return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.TranslationJob);
+            return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTTRANSJOB);
         }
         #endregion public methods
 

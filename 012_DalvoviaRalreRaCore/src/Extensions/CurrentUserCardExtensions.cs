@@ -38,7 +38,7 @@ namespace Dalvovia.RalreRa.Core.Extensions
             {
                 if (!currentUserCard.FieldValues.ContainsKey(property))
                 {
-                    fieldSet.Add(Configuration.CardTypeElement.User, property, true);
+                    fieldSet.Add(Configuration.CardTypeElement.USER, property, true);
                     missingFields = true;
                 }
             }

@@ -68,13 +68,13 @@ namespace Dalvovia.RalreRa.Core.Factories
         {
             switch (fieldDefinition.Type)
             {
-                case FieldType.String:
+                case FieldType.Text:
                 case FieldType.FilePath:
                     if (fieldDefinition.IsMultiValue())
                         return new MultiStringFieldValue(fieldDefinition);
                     else
                         return new StringFieldValue(fieldDefinition);
-                case FieldType.LongString:
+                case FieldType.LongText:
                     return new LongStringFieldValue(fieldDefinition);
                 case FieldType.Number:
                     if (fieldDefinition.IsMultiValue())
@@ -116,7 +116,7 @@ namespace Dalvovia.RalreRa.Core.Factories
             {
                 switch (fieldDefinition.Type)
                 {
-                    case FieldType.String:
+                    case FieldType.Text:
                     case FieldType.FilePath:
                         // Each type's column converter is chosen so the VALUE column matches the
                         // type expected by the generator overload. LOV, card and folder values are
@@ -125,7 +125,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                             return GenerateFieldValue(fieldDefinition, QueryResultsToValue<string>.ToValueList(dataRows, Convert.ToString), true, null);
                         else
                             return GenerateFieldValue(fieldDefinition, QueryResultsToValue<string>.ToSingleValue(dataRows, Convert.ToString), true, null);
-                    case FieldType.LongString:
+                    case FieldType.LongText:
                         // LongString is always read as a list, even though it is a single-value
                         // field. The LongString branch of the list generator accepts this because
                         // validation skips the cardinality check for that type.
@@ -165,13 +165,13 @@ namespace Dalvovia.RalreRa.Core.Factories
             {
                 switch (fieldDefinition.Type)
                 {
-                    case FieldType.String:
+                    case FieldType.Text:
                     case FieldType.FilePath:
                         if (fieldDefinition.IsMultiValue())
                             return GenerateFieldValue(fieldDefinition, new List<string>(), true, null);
                         else
                             return GenerateFieldValue(fieldDefinition, null as string, true, null);
-                    case FieldType.LongString:
+                    case FieldType.LongText:
                         List<string> valuestring = new List<string>();
                         return GenerateFieldValue(fieldDefinition, valuestring, true, null);
                     case FieldType.Number:
@@ -249,8 +249,8 @@ namespace Dalvovia.RalreRa.Core.Factories
         {
             switch (fieldDefinition.Type)
             {
-                case FieldType.String:
-                case FieldType.LongString:
+                case FieldType.Text:
+                case FieldType.LongText:
                 case FieldType.FilePath:
                     // Text fields have no element form, so asking for one is a type mismatch.
                     // Without isElement the call goes back to the plain string overload.
@@ -544,8 +544,8 @@ namespace Dalvovia.RalreRa.Core.Factories
         {
             // A single string is valid only for the text types. A LongString field becomes a
             // LongStringFieldValue and the others become a StringFieldValue.
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.String, FieldType.FilePath, FieldType.LongString }, false, value, levelCard);
-            if (fieldDefinition.Type == FieldType.LongString)
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Text, FieldType.FilePath, FieldType.LongText }, false, value, levelCard);
+            if (fieldDefinition.Type == FieldType.LongText)
                 return new LongStringFieldValue(fieldDefinition, value, isOriginalValue);
             else
                 return new StringFieldValue(fieldDefinition, value, isOriginalValue);
@@ -692,8 +692,8 @@ namespace Dalvovia.RalreRa.Core.Factories
         {
             // A list is valid for multi-value String or FilePath fields and for LongString. The
             // LongString type decides the class, not the field's multi-value flag.
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.String, FieldType.FilePath, FieldType.LongString }, true, value, levelCard);
-            if (fieldDefinition.Type == FieldType.LongString)
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Text, FieldType.FilePath, FieldType.LongText }, true, value, levelCard);
+            if (fieldDefinition.Type == FieldType.LongText)
                 return new LongStringFieldValue(fieldDefinition, value, isOriginalValue);
             else
                 return new MultiStringFieldValue(fieldDefinition, value, isOriginalValue);
@@ -848,7 +848,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                 throw new FieldValueException(ExceptionConstants.ResourceIds.InvalidValueLevelCard, fieldDefinition, value, "The value is of the wrong type", levelCard);
             //LongString editor type reports Multivalue false and multiValue true making th choice of which FieldValue class to select ambiguous.
             //    Therefore Type LongString cannot break validation like other field types do
-            if (fieldDefinition.Type != FieldType.LongString)
+            if (fieldDefinition.Type != FieldType.LongText)
             {
                 // A list was supplied for a single-value field. This is reported as a field value
                 // error so the caller can see which field and value failed.

@@ -197,10 +197,10 @@ namespace Dalvovia.RalreRa.Core.Factories
                     }
                 // The String, LongString, Date and Number filters do not take the value type, so
                 // ishValueType has no effect on them.
-                case FieldType.String:
+                case FieldType.Text:
                 case FieldType.Boolean:
                     return new StringFilterFieldValue(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues);
-                case FieldType.LongString:
+                case FieldType.LongText:
                     return new LongStringFilterFieldValue(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues);
                 case FieldType.Date:
                     return new DateFilterFieldValue(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues);
@@ -321,7 +321,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                     if (filterFieldValueOperator == FilterFieldValueOperator.Like || filterFieldValueOperator == FilterFieldValueOperator.CiLike)
                         throw new InvalidOperatorForFieldTypeException(filterFieldValueOperator.ToString().ToLower(CultureInfo.InvariantCulture), fieldDefinition.Name, "When filtering with resolved CardValue objects, the '" + filterFieldValueOperator.ToString().ToLower(CultureInfo.InvariantCulture) + "' operator is not allowed.", fieldDefinition.Id.ToString(CultureInfo.InvariantCulture), fieldDefinition.Element, fieldDefinition.Type.ToString());
                     return new CardFilterFieldValue(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues);
-                case FieldType.String:
+                case FieldType.Text:
                     {
                         // Collecting into a UniqueStringList means cards that share an Element
                         // should give a single filter value.

@@ -123,7 +123,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
                 case IshValueType.PlainValue:
                     type = typeof(string);
                     return (IsEmpty() ? null : Value.Value);
-                case IshValueType.Label:
+                case IshValueType.label:
                     type = typeof(string);
                     return (IsEmpty() ? null : Value.Label);
                 case IshValueType.NotDefined:

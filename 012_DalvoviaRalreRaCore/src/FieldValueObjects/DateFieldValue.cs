@@ -106,7 +106,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
                     return Value;
                 case IshValueType.UniqueKey:
                 case IshValueType.DatabaseId:
-                case IshValueType.Label:
+                case IshValueType.label:
                 case IshValueType.NotDefined:
                 default:
                     throw new InvalidValueTypeForFieldTypeException(valueType.ToString(), this.FieldDefinition.Name, String.Format("IshValueType {0} is invalid for {1}", valueType, GetType()), this.FieldDefinition.Id.ToString(CultureInfo.InvariantCulture), this.FieldDefinition.Element, this.FieldDefinition.Type.ToString());

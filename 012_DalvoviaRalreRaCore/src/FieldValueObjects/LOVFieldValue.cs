@@ -166,17 +166,17 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
         {
             switch (valueType)
             {
-                case IshValueType.Id:
+                case IshValueType.id:
                     type = typeof(System.Int64);
-                    // Label returns the same Value text as IshValueType.Value.
+                    // Label returns the same Value text as IshValueType.value.
                     return IsEmpty() ? null : Value.Id as object;
-                case IshValueType.Value:
+                case IshValueType.value:
                     type = typeof(System.String);
                     return IsEmpty() ? null : Value.Value as object;
-                case IshValueType.Label:
+                case IshValueType.label:
                     type = typeof(System.String);
                     return IsEmpty() ? null : Value.Value as object;
-                case IshValueType.Element:
+                case IshValueType.element:
                     type = typeof(System.String);
                     return IsEmpty() ? null : Value.Element as object;
                 default:

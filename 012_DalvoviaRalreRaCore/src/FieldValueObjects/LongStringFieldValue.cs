@@ -208,7 +208,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
         {
             switch (valueType)
             {
-                case IshValueType.Value:
+                case IshValueType.value:
                     type = typeof(System.String);
                     return ToString();
                 default:

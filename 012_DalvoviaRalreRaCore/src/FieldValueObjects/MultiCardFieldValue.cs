@@ -168,16 +168,16 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
                 object item;
                 switch (valueType)
                 {
-                    case IshValueType.Id:
+                    case IshValueType.id:
                         item = cardValue.Id;
                         break;
-                    case IshValueType.Element:
+                    case IshValueType.element:
                         item = cardValue.Element;
                         break;
-                    case IshValueType.Value:
+                    case IshValueType.value:
                         item = cardValue.Value;
                         break;
-                    case IshValueType.Label:
+                    case IshValueType.label:
                         item = cardValue.Label;
                         break;
                     default:
@@ -189,12 +189,12 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
             }
             switch (valueType)
             {
-                case IshValueType.Id:
+                case IshValueType.id:
                     type = typeof(List<long>);
                     break;
-                case IshValueType.Value:
-                case IshValueType.Label:
-                case IshValueType.Element:
+                case IshValueType.value:
+                case IshValueType.label:
+                case IshValueType.element:
                     type = typeof(List<string>);
                     break;
                 default:

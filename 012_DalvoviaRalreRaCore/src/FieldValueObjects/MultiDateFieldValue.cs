@@ -227,7 +227,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
         {
             switch (valueType)
             {
-                case IshValueType.Value:
+                case IshValueType.value:
                     type = typeof(List<DateTime>);
                     return Value;
                 default:

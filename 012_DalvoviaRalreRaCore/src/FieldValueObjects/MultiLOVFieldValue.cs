@@ -180,10 +180,10 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
                     case IshValueType.IshRef:
                         returnValue = value.Id;
                         break;
-                    case IshValueType.Element:
+                    case IshValueType.element:
                         returnValue = value.Element;
                         break;
-                    case IshValueType.Value:
+                    case IshValueType.value:
                     case IshValueType.ExternalValue:
                         returnValue = value.Value;
                         break;
@@ -199,10 +199,10 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
                 case IshValueType.IshRef:
                     type = typeof(List<Int64>);
                     break;
-                case IshValueType.Element:
+                case IshValueType.element:
                     type = typeof(List<string>);
                     break;
-                case IshValueType.Value:
+                case IshValueType.value:
                 case IshValueType.ExternalValue:
                     type = typeof(List<string>);
                     break;

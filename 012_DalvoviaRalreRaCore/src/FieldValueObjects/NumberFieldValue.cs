@@ -108,7 +108,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
 
         public override object ToObject(IshValueType valueType, out Type type)
         {
-            if (valueType != IshValueType.Value)
+            if (valueType != IshValueType.value)
             {
                 throw new InvalidValueTypeForFieldTypeException(valueType.ToString(), FieldDefinition.Name, string.Format("IshValueType {0} is invalid for {1}", valueType, this.GetType()), FieldDefinition.Id.ToString(System.Globalization.CultureInfo.InvariantCulture), FieldDefinition.Element, FieldDefinition.Type.ToString());
             }

@@ -49,7 +49,7 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects
         }
 
         internal CardFilterFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, FilterFieldValueOperator filterFieldValueOperator, CardValues cardValues)
-            : base(fieldDefinition, ishLevel, filterFieldValueOperator, cardValues.ToStringList(), IshValueType.Value)
+            : base(fieldDefinition, ishLevel, filterFieldValueOperator, cardValues.ToStringList(), IshValueType.value)
         {
             _cardValues = cardValues;
         }
@@ -122,7 +122,7 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects
                         _cardValues.Add(cardValueManagement.GetCardValue(IshConverter.ToLong("FilterValue", filterValue), false));
                     }
                 }
-                else if (IshValueType == IshValueType.Element)
+                else if (IshValueType == IshValueType.element)
                 {
                     _cardValues = cardValueManagement.GetCardValues(FilterValues);
                 }

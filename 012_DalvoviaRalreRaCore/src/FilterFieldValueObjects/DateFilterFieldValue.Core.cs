@@ -33,7 +33,7 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects
 
         #region Constructors
         internal DateFilterFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, FilterFieldValueOperator filterFieldValueOperator, UniqueStringList filterValues)
-            : base(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, IshValueType.Value)
+            : base(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, IshValueType.value)
         {
             InitializeDateTimeValues();
         }

@@ -134,7 +134,7 @@ namespace Dalvovia.RalreRa.Core.Helpers
         /// <returns>The value to be used in the associated <see cref="RelatedInfoIshField"/></returns>
         private static object FieldValueToObject(FieldValue fieldValue, out Type type)
         {
-            object value = fieldValue.ToObject(IshValueType.Value, out type);
+            object value = fieldValue.ToObject(IshValueType.value, out type);
             if (fieldValue is StringFieldValue && value == null)
             {
                 return string.Empty; // Return "empty" string instead of "null"

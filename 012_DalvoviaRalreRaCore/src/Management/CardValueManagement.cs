@@ -24,9 +24,9 @@ namespace Dalvovia.RalreRa.Core.Management
         private readonly CardValueCache _cache;
         /// <summary>
         /// These card types count as logical values. A field that allows any of them, and does not
-        /// allow User, resolves to CardValueType.Logical.
+        /// allow User, resolves to CardValueType.LogicalObject.
         /// </summary>
-        private static readonly CardTypeElement[] LogicalCardTypes = new CardTypeElement[] { CardTypeElement.Baseline, CardTypeElement.Effectivity, CardTypeElement.Language, CardTypeElement.Life, CardTypeElement.Revision, CardTypeElement.Source, CardTypeElement.Target };
+        private static readonly CardTypeElement[] LogicalCardTypes = new CardTypeElement[] { CardTypeElement.CTBASELINE, CardTypeElement.Effectivity, CardTypeElement.Language, CardTypeElement.Life, CardTypeElement.Revision, CardTypeElement.Source, CardTypeElement.Target };
         private static readonly ILogService _logService;
 
         /// <summary>
@@ -95,13 +95,13 @@ namespace Dalvovia.RalreRa.Core.Management
         internal static CardValueManagement Create(bool checkSecurity, FieldPossibleMembers possibleMembers)
         {
             CardValueType type;
-            if (possibleMembers.Contains(CardTypeElement.User))
+            if (possibleMembers.Contains(CardTypeElement.USER))
             {
                 type = CardValueType.User;
             }
             else if (LogicalCardTypes.Any(possibleMembers.Contains))
             {
-                type = CardValueType.Logical;
+                type = CardValueType.LogicalObject;
             }
             else
             {

@@ -34,7 +34,7 @@ namespace Dalvovia.RalreRa.Core.Management
                         return new UserCardValueManagementDataSqlServer(checkSecurity);
                     }
                     return new UserCardValueManagementDataOracle(checkSecurity);
-                case CardValueType.Logical:
+                case CardValueType.LogicalObject:
                     if (!IsOracleDatabase())
                     {
                         return new LogicalCardValueManagementDataSqlServer(checkSecurity);

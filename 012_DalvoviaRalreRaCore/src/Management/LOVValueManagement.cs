@@ -383,10 +383,10 @@ namespace Dalvovia.RalreRa.Core.Management {
             // Only New, Modified and Deleted values touch the database. Any other status is
             // ignored.
             switch(lovValue.Status) {
-                case LovValueStatus.New:
+                case LovValueStatus.Create:
                     Create(lovValue);
                     break;
-                case LovValueStatus.Modified:
+                case LovValueStatus.Updated:
                     Update(lovValue);
                     break;
                 case LovValueStatus.Deleted:

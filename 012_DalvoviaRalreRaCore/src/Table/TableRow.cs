@@ -135,7 +135,7 @@ namespace Dalvovia.RalreRa.Core.Table
 
             foreach (TableFieldValue fieldValue in _values.Values)
             {
-                if (fieldValue.ColumnDefinition.KeyColumn == KeyColumn.Identifier)
+                if (fieldValue.ColumnDefinition.KeyColumn == KeyColumn.PrimaryKey)
                 {
                     list.Add(fieldValue);
                 }
@@ -172,7 +172,7 @@ namespace Dalvovia.RalreRa.Core.Table
             {
                 // Identifier columns are never reported as updated, even when their status is
                 // Updated.
-                if (fieldValue.ColumnDefinition.KeyColumn != KeyColumn.Identifier && fieldValue.Status == TableFieldValueStatus.Updated)
+                if (fieldValue.ColumnDefinition.KeyColumn != KeyColumn.PrimaryKey && fieldValue.Status == TableFieldValueStatus.Updated)
                 {
                     list.Add(fieldValue);
                 }
@@ -190,7 +190,7 @@ namespace Dalvovia.RalreRa.Core.Table
 
             foreach (TableFieldValue fieldValue in _values.Values)
             {
-                if (fieldValue.ColumnDefinition.KeyColumn == KeyColumn.Identifier)
+                if (fieldValue.ColumnDefinition.KeyColumn == KeyColumn.PrimaryKey)
                 {
                     // The cast assumes every identifier column holds a NumberTableFieldValue; any
                     // other type throws InvalidCastException here.
@@ -212,7 +212,7 @@ namespace Dalvovia.RalreRa.Core.Table
             {
                 // Identifier columns are left out, so the list holds only the non-identifier
                 // values.
-                if (fieldValue.ColumnDefinition.KeyColumn != KeyColumn.Identifier)
+                if (fieldValue.ColumnDefinition.KeyColumn != KeyColumn.PrimaryKey)
                 {
                     list.Add(fieldValue);
                 }

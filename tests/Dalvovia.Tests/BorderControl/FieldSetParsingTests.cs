@@ -38,7 +38,7 @@ namespace Dalvovia.Tests.BorderControl
             Assert.True(requested.HasLevel(ISHLevel.Language));
             Assert.False(requested.HasLevel(ISHLevel.Version));
             Assert.True(requested.Exists("FTITLE", ISHLevel.Logical, IshValueType.none));
-            Assert.True(requested.Exists("FSTATUS", ISHLevel.Lng, IshValueType.value));
+            Assert.True(requested.Exists("FSTATUS", ISHLevel.Language, IshValueType.value));
             Assert.False(requested.Exists("FSTATUS", ISHLevel.Logical, IshValueType.value));
         }
 

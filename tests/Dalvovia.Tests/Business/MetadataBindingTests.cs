@@ -26,9 +26,9 @@ namespace Dalvovia.Tests.Business
         private static StringFieldValue TagField() => new StringFieldValue(new InMemoryFieldDefinition("FTAGS", ConfigurationFieldType.Text));
 
         [Theory]
-        [InlineData(ConfigurationIshValueType.Element)]
-        [InlineData(ConfigurationIshValueType.Id)]
-        [InlineData(ConfigurationIshValueType.Label)]
+        [InlineData(ConfigurationIshValueType.element)]
+        [InlineData(ConfigurationIshValueType.id)]
+        [InlineData(ConfigurationIshValueType.label)]
         public void ValueTypesThatAreNotResolved_GiveNoLabels(ConfigurationIshValueType valueType)
         {
             var resolver = new FieldValueResolver();
@@ -45,7 +45,7 @@ namespace Dalvovia.Tests.Business
         {
             var resolver = new FieldValueResolver();
 
-            Assert.False(resolver.TryResolve(TagField(), ConfigurationIshValueType.Value, out List<string> labels));
+            Assert.False(resolver.TryResolve(TagField(), ConfigurationIshValueType.value, out List<string> labels));
             Assert.Empty(labels);
         }
 
@@ -56,7 +56,7 @@ namespace Dalvovia.Tests.Business
 
             resolver.LoadFields(new IshFields(), new IshRequestedFields());
 
-            Assert.False(resolver.TryResolve(TagField(), ConfigurationIshValueType.Value, out List<string> labels));
+            Assert.False(resolver.TryResolve(TagField(), ConfigurationIshValueType.value, out List<string> labels));
             Assert.Empty(labels);
         }
 

@@ -137,10 +137,10 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void IshValueType_ValueAndElement_RoundTrip_OthersThrow()
         {
-            Assert.Equal(SdkIshValueType.value, PluginTypesConverter.ConvertIshValueType(ConfigurationIshValueType.Value));
-            Assert.Equal(SdkIshValueType.element, PluginTypesConverter.ConvertIshValueType(ConfigurationIshValueType.Element));
-            Assert.Equal(ConfigurationIshValueType.Value, PluginTypesConverter.ConvertIshValueType(SdkIshValueType.value));
-            Assert.Equal(ConfigurationIshValueType.Element, PluginTypesConverter.ConvertIshValueType(SdkIshValueType.element));
+            Assert.Equal(SdkIshValueType.value, PluginTypesConverter.ConvertIshValueType(ConfigurationIshValueType.value));
+            Assert.Equal(SdkIshValueType.element, PluginTypesConverter.ConvertIshValueType(ConfigurationIshValueType.element));
+            Assert.Equal(ConfigurationIshValueType.value, PluginTypesConverter.ConvertIshValueType(SdkIshValueType.value));
+            Assert.Equal(ConfigurationIshValueType.element, PluginTypesConverter.ConvertIshValueType(SdkIshValueType.element));
             Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshValueType(SdkIshValueType.id));
         }
     }

@@ -68,7 +68,7 @@ namespace Dalvovia.Tests.Core
         [Fact]
         public void StringFieldValue_KeepsTheText()
         {
-            var field = new FakeFieldDefinition(3, "FTITLE", FieldType.String, maximumInStringValue: 10);
+            var field = new FakeFieldDefinition(3, "FTITLE", FieldType.Text, maximumInStringValue: 10);
             using (new CallContextScope())
             {
                 FieldValue value = new FieldValueFactory(null).CreateFieldValue(field, "Manual");
@@ -83,7 +83,7 @@ namespace Dalvovia.Tests.Core
         [Fact]
         public void StringFieldValue_LongerThanTheFieldAllowsIsInvalid()
         {
-            var field = new FakeFieldDefinition(3, "FTITLE", FieldType.String, maximumInStringValue: 5);
+            var field = new FakeFieldDefinition(3, "FTITLE", FieldType.Text, maximumInStringValue: 5);
             using (new CallContextScope())
             {
                 FieldValue value = new FieldValueFactory(null).CreateFieldValue(field, "Too long a title");
@@ -94,7 +94,7 @@ namespace Dalvovia.Tests.Core
         [Fact]
         public void LongStringFieldValue_SplitsTheTextInSegments()
         {
-            var field = new FakeFieldDefinition(4, "FDESCRIPTION", FieldType.LongString, maximumLongTextSegmentSize: 4);
+            var field = new FakeFieldDefinition(4, "FDESCRIPTION", FieldType.LongText, maximumLongTextSegmentSize: 4);
             using (new CallContextScope())
             {
                 FieldValue value = new FieldValueFactory(null).CreateFieldValue(field, "abcdefghij");

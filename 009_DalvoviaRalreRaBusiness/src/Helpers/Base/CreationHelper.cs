@@ -170,9 +170,9 @@ namespace Dalvovia.RalreRa.Business.Helpers.Base {
                 FieldSet folderFieldSet = new FieldSet();
                 // These three fields are filled now because the content type check and
                 // ValidateWriteAccess read them from the folder's field values.
-                folderFieldSet.Add(CardTypeElement.Folder, "FDOCUMENTTYPE", true);
-                folderFieldSet.Add(CardTypeElement.Folder, "FUSERGROUP", true);
-                folderFieldSet.Add(CardTypeElement.Folder, "READ-ACCESS", true);
+                folderFieldSet.Add(CardTypeElement.CTDOCMAP, "FDOCUMENTTYPE", true);
+                folderFieldSet.Add(CardTypeElement.CTDOCMAP, "FUSERGROUP", true);
+                folderFieldSet.Add(CardTypeElement.CTDOCMAP, "READ-ACCESS", true);
                 new PopulatorService().Fill(folderInformationSet, folderFieldSet);
                 // The folder's content type must match the type being created. For example, a
                 // folder for one content type cannot receive another type.
@@ -233,8 +233,8 @@ namespace Dalvovia.RalreRa.Business.Helpers.Base {
             // Revalidate WriteAccess
             // If the folder has changed since the original WriteAccess retrieval in the Validate than the increased CardLock doesn't protect against add of component (JIRA#15296)
             FieldSet folderFieldSet = new FieldSet();
-            folderFieldSet.Add(CardTypeElement.Folder, "FUSERGROUP", true);
-            folderFieldSet.Add(CardTypeElement.Folder, "READ-ACCESS", true);
+            folderFieldSet.Add(CardTypeElement.CTDOCMAP, "FUSERGROUP", true);
+            folderFieldSet.Add(CardTypeElement.CTDOCMAP, "READ-ACCESS", true);
             new PopulatorService().Fill(folderInformationSet, folderFieldSet);
             CardValues cardValues = ((MultiCardFieldValue)folder.FieldValues["FUSERGROUP"]).Value;
             if (!WriteAccess.Equals(cardValues)) {

@@ -298,7 +298,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
 
                         // Only Final status types are synchronized to the status type object.
                         // Other status types need no extra step on creation.
-                        if (statusType == StatusType.Final)
+                        if (statusType == StatusType.Released)
                         {
                             new StatusTypeObject(_componentObject, statusType).Synchronize();
                         }
@@ -827,7 +827,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
                 PopulatorService populatorService = new PopulatorService();
                 populatorService.Fill(informationSet, fieldSet);
 
-                if (sourceComponentObject.Language.StatusType != StatusType.Final && sourceComponentObject.Language.StatusType != StatusType.ForTranslation)
+                if (sourceComponentObject.Language.StatusType != StatusType.Released && sourceComponentObject.Language.StatusType != StatusType.ForTranslation)
                 {
                     RelatedInfoLanguageWithStatus relatedInfoLanguageWithStatus = new RelatedInfoLanguageWithStatus(sourceComponentObject.LogicalId, sourceComponentObject.IshType.ToStringFast(), string.Empty, sourceComponentObject.Logical.CardId.ToString(), sourceComponentObject.Version.CardId.ToString(), sourceComponentObject.Version.VersionNumber.ToString(), sourceComponentObject.Language.CardId.ToString(), sourceComponentObject.DocumentLanguage, sourceComponentObject.Language.Resolution, sourceComponentObject.Language.Status.ToString());
                     throw new ObjectNotReleasedException(sourceComponentObject.LogicalId, sourceComponentObject.VersionNumber.ToString(), sourceComponentObject.DocumentLanguage, sourceComponentObject.Language.Resolution, sourceComponentObject.Language.Status.ToString(), relatedInfoLanguageWithStatus);
@@ -930,7 +930,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
                 // For XML, the processing instruction is checked and the body is loaded into a
                 // document for the plugins. Other body types are passed to the plugins as a stream
                 // set to position 0.
-                if (_edt.Type == EDTType.XML)
+                if (_edt.Type == EDTType.EdtDts)
                 {
                     XmlProcessing xmlProcessing = new XmlProcessing();
                     // The stream returned by the check is disposed here once the document has been

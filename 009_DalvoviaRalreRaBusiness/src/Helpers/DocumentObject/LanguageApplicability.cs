@@ -44,7 +44,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
             if (_isValidated) return;
             LovValues languagesNew = new LovValues(_componentObject.DocumentLanguageFieldValue.Value);
             // Object validation - EDT specific
-            if (languagesNew.Count > 1 && _edt.Type == EDTType.XML)
+            if (languagesNew.Count > 1 && _edt.Type == EDTType.EdtDts)
             {
                 // An XML document may hold only one language, so a multi-language value is
                 // rejected before any difference is worked out.

@@ -60,7 +60,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
             _componentObject = componentObject;
             NewStatusType = newStatusType;
             CurrentStatusType = currentStatusType;
-            if (actualStatusType == StatusType.OutOfDateReleased || actualStatusType == StatusType.OutOfDateDraft)
+            if (actualStatusType == StatusType.OutOfDate || actualStatusType == StatusType.OutOfDateDraft)
             {
                 OutOfDateObject = true;
             }
@@ -107,7 +107,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
                     CurrentStatusType = StatusType.Draft;
                     OutOfDateObject = true;
                     break;
-                case StatusType.OutOfDateReleased:
+                case StatusType.OutOfDate:
                     CurrentStatusType = StatusType.Released;
                     OutOfDateObject = true;
                     break;
@@ -169,7 +169,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
                 case StatusType.Released:
                     if (OutOfDateObject)
                     {
-                        return StatusType.OutOfDateReleased;
+                        return StatusType.OutOfDate;
                     }
                     else
                     {
@@ -199,7 +199,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
                 resolutionFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, _componentObject.Language.ResolutionFieldValue.Value, Core.FilterFieldValueOperator.Equal);
             }
             // Excludes versions that are already out of date, so they are not rewritten.
-            UniqueStringList statusvalues = new UniqueStringList { ((int)(StatusType.OutOfDateReleased)).ToString(), ((int)(StatusType.OutOfDateDraft)).ToString() };
+            UniqueStringList statusvalues = new UniqueStringList { ((int)(StatusType.OutOfDate)).ToString(), ((int)(StatusType.OutOfDateDraft)).ToString() };
             NumberFilterFieldValue statusTypeFilter = (NumberFilterFieldValue)FilterFieldValueFactory.Generate("FISHSTATUSTYPE", ISHLevel.Language, statusvalues, Core.FilterFieldValueOperator.NotIn);
             var selectorService = new DocumentObjectSelectorService(ISHLevel.Language);
             // criterias are AND !
@@ -223,7 +223,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
                     }
                     else
                     {
-                        component.Language.SetFieldValue(_fieldValueFactory.CreateFieldValue("FISHSTATUSTYPE", (int)StatusType.OutOfDateReleased));
+                        component.Language.SetFieldValue(_fieldValueFactory.CreateFieldValue("FISHSTATUSTYPE", (int)StatusType.OutOfDate));
                     }
                 }
             }
@@ -246,7 +246,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
             {
                 resolutionFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, _componentObject.Language.ResolutionFieldValue.Value, Core.FilterFieldValueOperator.Equal);
             }
-            UniqueStringList statusvalues = new UniqueStringList { ((int)(StatusType.OutOfDateReleased)).ToString() };
+            UniqueStringList statusvalues = new UniqueStringList { ((int)(StatusType.OutOfDate)).ToString() };
             NumberFilterFieldValue statusTypeFilter = (NumberFilterFieldValue)FilterFieldValueFactory.Generate("FISHSTATUSTYPE", ISHLevel.Language, statusvalues, Core.FilterFieldValueOperator.Equal);
             var languages = _componentObject.Language.DocumentLanguageFieldValue.Value;
             var components = new ComponentInformationSet();

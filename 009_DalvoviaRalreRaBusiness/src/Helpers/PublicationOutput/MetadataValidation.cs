@@ -276,19 +276,19 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
             // Only outputs whose current status is one of the final statuses are selected, so
             // outputs still in progress or already released are never moved to the modified status
             // here.
-            FilterFieldValue statusFilter = FilterFieldValueFactory.Generate("FISHPUBSTATUS", ISHLevel.Lng, finalStatuses, FilterFieldValueOperator.In);
+            FilterFieldValue statusFilter = FilterFieldValueFactory.Generate("FISHPUBSTATUS", ISHLevel.Language, finalStatuses, FilterFieldValueOperator.In);
             // The version filter limits the search to outputs of this publication version, not of
             // other versions of the same logical publication.
             StringFilterFieldValue versionFilter = CoreFilterFieldValueFactory.GenerateVersionFilterFieldValue(publicationObject.VersionNumber.ToString());
             ObjectFilterResultSet filterResultSet;
-            new PublicationOutputSelectorService(ISHLevel.Lng).Filter(out filterResultSet, new UniqueStringList(publicationObject.LogicalId), versionFilter, null, null, null, null, statusFilter);
+            new PublicationOutputSelectorService(ISHLevel.Language).Filter(out filterResultSet, new UniqueStringList(publicationObject.LogicalId), versionFilter, null, null, null, null, statusFilter);
             PublicationInformationSet publicationInformationSet = InformationSetFactory.GeneratePublicationInformationSet(filterResultSet);
 
             // The selected outputs are filled with only the status and modified-on fields, which
             // are enough to set the new status and to take part in the merge.
             FieldSet fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.PublicationOutput, "FISHPUBSTATUS", true);
-            fieldSet.Add(CardTypeElement.PublicationOutput, "MODIFIED-ON", true);
+            fieldSet.Add(CardTypeElement.CTPUBLICATIONOUTPUT, "FISHPUBSTATUS", true);
+            fieldSet.Add(CardTypeElement.CTPUBLICATIONOUTPUT, "MODIFIED-ON", true);
             PopulatorService populatorService = new PopulatorService();
             populatorService.Fill(publicationInformationSet, fieldSet);
 

@@ -15,7 +15,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
     internal sealed class PublicationOutputVersionHelper : VersionHelper
     {
         public PublicationOutputVersionHelper(string logicalId, IshVersion ishVersion) 
-            : base(ProjectConfiguration.Current.GetCardType(CardTypeElement.PublicationOutput), logicalId, ishVersion)
+            : base(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTPUBLICATIONOUTPUT), logicalId, ishVersion)
         {
         }
 
@@ -52,7 +52,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
             {
                 return false;
             }
-            PublicationOutputSelectorService selector = new PublicationOutputSelectorService(ISHLevel.Lng);
+            PublicationOutputSelectorService selector = new PublicationOutputSelectorService(ISHLevel.Language);
             ObjectFilterResultSet latestObjectResultSet;
             selector.FilterLatestVersion(out latestObjectResultSet, LogicalId, versionKeyword, branchNumber);
             // An empty result set means no version matched the keyword within the branch.
@@ -78,7 +78,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
             {
                 return false;
             }
-            PublicationOutputSelectorService selector = new PublicationOutputSelectorService(ISHLevel.Lng);
+            PublicationOutputSelectorService selector = new PublicationOutputSelectorService(ISHLevel.Language);
             // The keyword and branch are combined into one version number for the selector
             // overload that takes an IshVersionNumber.
             IshVersionNumber latestVersionNumber = new IshVersionNumber(versionKeyword, branchNumber);
@@ -111,9 +111,9 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
             // Both the version string and the branch number go into the filter, so a version
             // number that exists in several branches only matches the branch this version number
             // belongs to.
-            StringFilterFieldValue versionFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("VERSION", ISHLevel.Lng, versionNumber.ToString());
-            StringFilterFieldValue branchFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHBRANCHNR", ISHLevel.Lng, versionNumber.BranchNumber);
-            PublicationOutputSelectorService selectorService = new PublicationOutputSelectorService(ISHLevel.Lng);
+            StringFilterFieldValue versionFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("VERSION", ISHLevel.Language, versionNumber.ToString());
+            StringFilterFieldValue branchFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHBRANCHNR", ISHLevel.Language, versionNumber.BranchNumber);
+            PublicationOutputSelectorService selectorService = new PublicationOutputSelectorService(ISHLevel.Language);
             ObjectFilterResultSet resultSet;
             selectorService.Filter(out resultSet, new UniqueStringList(LogicalId), versionFilter, branchFilter, null, null, null, null);
             // The lookup is keyed by logical id and version string, because the result set can

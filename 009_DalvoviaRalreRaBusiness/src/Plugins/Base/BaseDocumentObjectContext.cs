@@ -34,7 +34,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             LogicalId = componentLogical.Id;
             IshType = PluginTypesConverter.ConvertIshType(componentLogical.IshType);
             MapId = componentLogical.Id;
-            UserGroup = componentLogical.UserGroup.ToStringList(Configuration.IshValueType.Value, true, false);
+            UserGroup = componentLogical.UserGroup.ToStringList(Configuration.IshValueType.value, true, false);
 
             // A logical-only context never fills Version or the language properties, so those stay
             // at their defaults.
@@ -69,7 +69,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             IshType = PluginTypesConverter.ConvertIshType(componentVersionObject.IshType);
             MapId = componentVersionObject.LogicalId;
             Version = componentVersionObject.VersionNumber.ToString();
-            UserGroup = componentVersionObject.UserGroup.ToStringList(Configuration.IshValueType.Value, true, false);
+            UserGroup = componentVersionObject.UserGroup.ToStringList(Configuration.IshValueType.value, true, false);
 
             IshLevel = IshLevel.Version;
 
@@ -143,7 +143,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
                 Resolution = componentObject.Language.ResolutionFieldValue.Value;
             }
 
-            UserGroup = ComponentLanguage.UserGroup.ToStringList(Configuration.IshValueType.Value, true, false);
+            UserGroup = ComponentLanguage.UserGroup.ToStringList(Configuration.IshValueType.value, true, false);
 
             InitializeSystemFields();
         }

@@ -43,7 +43,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             LogicalId = publicationLogical.Id;
             IshType = PluginTypesConverter.ConvertIshType(PublicationLogical.IshType);
             MapId = publicationLogical.Id;
-            UserGroup = PublicationLogical.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
+            UserGroup = PublicationLogical.UserGroup.ToStringList(Configuration.IshValueType.element, true);
             InitializeSystemFields();
         }
         /// <summary>
@@ -80,7 +80,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // Version is stored as text so that it can be added directly as a VERSION condition
             // value.
             Version = publicationObject.VersionNumber.ToString();
-            UserGroup = publicationObject.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
+            UserGroup = publicationObject.UserGroup.ToStringList(Configuration.IshValueType.element, true);
             InitializeSystemFields();
         }
 
@@ -126,7 +126,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
             // being built.
             DocumentLanguage = ((MultiLOVFieldValue)(publicationOutputObject.PublicationOutput.FieldValues["DOC-LANGUAGE"])).Value;
             LanguageCombination = publicationOutputObject.LanguageCombination;
-            UserGroup = publicationOutputObject.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
+            UserGroup = publicationOutputObject.UserGroup.ToStringList(Configuration.IshValueType.element, true);
             string outputFormatRef = publicationOutputObject.OutputFormat.Value.Element;
             // The lookup result is discarded, so OutputFormat can be null. BuildBasicCondition
             // checks for null before using it.

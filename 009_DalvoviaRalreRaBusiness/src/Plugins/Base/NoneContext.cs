@@ -41,7 +41,7 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
                 IshLogicalRef = noneCard.CardId;
                 HashId = noneCard.CardId;
             }
-            UserGroup = noneCard.UserGroup.ToStringList(Configuration.IshValueType.Element, true);
+            UserGroup = noneCard.UserGroup.ToStringList(Configuration.IshValueType.element, true);
         }
 
         /// <inheritdoc />

@@ -144,7 +144,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Base
                 IEnumerator<PublicationObject> iEnumerator = publicationInformationSet.PublicationObjects.GetEnumerator();
                 iEnumerator.MoveNext();
                 FieldSet fieldSet = new FieldSet();
-                fieldSet.Add(CardTypeElement.PublicationOutput, "FTITLE", true); // filter TRUE
+                fieldSet.Add(CardTypeElement.CTPUBLICATIONOUTPUT, "FTITLE", true); // filter TRUE
                 // FTITLE is filled on the whole set after the enumerator is taken; Current is read
                 // afterwards so the returned object carries the populated title.
                 new PopulatorService().Fill(publicationInformationSet, fieldSet);

@@ -62,9 +62,9 @@ namespace Dalvovia.RalreRa.Components.Settings.Extension
                 }
 
                 // Only string fields can be bound to a source.
-                if (ishField.Type != FieldType.String) {
+                if (ishField.Type != FieldType.Text) {
                     throw new ConfigurationRequiredParameterValueNotCorrectException("ishfieldname", mb.IshFieldName,
-                        $"Field type is '{ishField.Type}' which is different from the only allowed type '{FieldType.String}'.");
+                        $"Field type is '{ishField.Type}' which is different from the only allowed type '{FieldType.Text}'.");
                 }
 
                 // Smart tagging needs a multi-value field.

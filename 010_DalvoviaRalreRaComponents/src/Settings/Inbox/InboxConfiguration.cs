@@ -203,7 +203,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Inbox
             foreach (var ishField in ishFields)
             {
                 // Only multi-value list fields are checked; other field types hold free values.
-                if (ishField.FieldDefinition.Type != FieldType.lucene_type_ISH_MUL_LOV)
+                if (ishField.FieldDefinition.Type != FieldType.LOV)
                     continue;
 
                 // caching the lovvalues against the lovid in the lovValuesDictionary to prevent multiple queries for same lovvalues

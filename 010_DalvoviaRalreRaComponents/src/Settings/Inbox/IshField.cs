@@ -59,7 +59,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Inbox
         private void ValidateValueType() {
             // Id and key are accepted for every field type, so only other value types need
             // checking.
-            if (IshValueType == IshValueType.id || IshValueType == IshValueType.key)
+            if (IshValueType == IshValueType.id || IshValueType == IshValueType.element)
                 return;
             switch (FieldDefinition.Type) {
                 case (FieldType.CardTypes):

@@ -8,8 +8,6 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Table
         String,
         Number,
         Date,
-        Blob,
-        DataStream = Blob,
-        DateTime = Date
+        Blob
     }
 }

@@ -12,7 +12,6 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Table
         ForeignKey,
         IndexKey,
         Secondary_Key,
-        Table_Key,
-        Identifier = PrimaryKey
+        Table_Key
     }
 }

@@ -36,8 +36,8 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
         public override List<ISHLevel> GetPossibleLevels()
         {
             List<ISHLevel> result = new List<ISHLevel> {ISHLevel.Annotation};
-            if (this.RequestedLevel == ISHLevel.AnnotationReply)
-                result.Add(ISHLevel.AnnotationReply);
+            if (this.RequestedLevel == ISHLevel.Reply)
+                result.Add(ISHLevel.Reply);
             return result;
         }
         /// <summary>
@@ -62,7 +62,7 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
             {
                 case ISHLevel.Annotation:
                     return "ANNOTATION_CARD_ID";
-                case ISHLevel.AnnotationReply:
+                case ISHLevel.Reply:
                     return "REPLY_CARD_ID";
                 default:
                     throw new Utilities.Common.Exceptions.NotImplementedException($"Unsupported ISHLevel '{level}'");

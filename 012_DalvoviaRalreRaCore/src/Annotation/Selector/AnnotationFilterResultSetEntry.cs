@@ -27,7 +27,7 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
             else
             {
                 AnnotationReplyCardId = IshConverter.ToLong("REPLY_CARD_ID", ResultSetEntry["REPLY_CARD_ID"]);
-                IshLevel = ISHLevel.AnnotationReply;
+                IshLevel = ISHLevel.Reply;
             }
         }
     }

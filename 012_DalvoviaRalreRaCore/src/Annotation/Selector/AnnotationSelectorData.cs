@@ -111,10 +111,10 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
             // SQL Server.
             if (!string.IsNullOrEmpty(DatabaseSchemaPrefix))
                 dbQuery.From.Append(DatabaseSchemaPrefix);
-            if (RequestedLevel == ISHLevel.AnnotationReply)
+            if (RequestedLevel == ISHLevel.Reply)
             {
                 dbQuery.Select.Append(AnnotationColumnNameReplyCardId + " REPLY_CARD_ID");
-                dbQuery.From.Append((this.FilterLevel == ISHLevel.AnnotationReply ? "v_ISH_AnnotationReplies " : "v_ISH_AnnotationsAndOptReplies "));
+                dbQuery.From.Append((this.FilterLevel == ISHLevel.Reply ? "v_ISH_AnnotationReplies " : "v_ISH_AnnotationsAndOptReplies "));
             }
             else
             {
@@ -169,7 +169,7 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
 
                     // Reply-level filters join on the reply card id. All other filters join on the
                     // annotation card id.
-                    if (filterFieldValue.IshLevel == ISHLevel.AnnotationReply)
+                    if (filterFieldValue.IshLevel == ISHLevel.Reply)
                         query.Where.Append($"and {AnnotationColumnNameReplyCardId}={filterFieldValueQuery.CardIdColumnJoinWith} ");
                     else
                         query.Where.Append($"and {AnnotationColumnNameAnnotationCardId}={filterFieldValueQuery.CardIdColumnJoinWith} ");

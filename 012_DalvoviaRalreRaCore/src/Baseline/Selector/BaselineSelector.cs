@@ -54,7 +54,7 @@ namespace Dalvovia.RalreRa.Core.Baseline.Selector
         public ObjectFilterResultSet RetrievePublications(string logicalId, string versionNumber)
         {
             TimerToken timerToken = _logService.TimerBegin();
-            ObjectFilterResultSet objectFilterResultSet = new ObjectFilterResultSet(ISHLevel.Lng);
+            ObjectFilterResultSet objectFilterResultSet = new ObjectFilterResultSet(ISHLevel.Language);
 
             try
             {

@@ -23,7 +23,7 @@ namespace Dalvovia.RalreRa.Core.EventMonitor.Selector
                     column = ColumnAlias;
                     break;
                 case "DETAILID":
-                    Level = ISHEventMonitorLevel.Details;
+                    Level = ISHEventMonitorLevel.Detail;
                     column = ColumnAlias;
                     break;
                 default:
@@ -70,7 +70,7 @@ namespace Dalvovia.RalreRa.Core.EventMonitor.Selector
                     Level = ISHEventMonitorLevel.Progress;
                     break;
                 case "DET":
-                    Level = ISHEventMonitorLevel.Details;
+                    Level = ISHEventMonitorLevel.Detail;
                     break;
                 case "DATA":
                     Level = ISHEventMonitorLevel.Data;

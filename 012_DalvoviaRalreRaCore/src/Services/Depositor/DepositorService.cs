@@ -254,7 +254,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
                 reindexCardIds.Add(card.CardId);
                 // Special case: If the current user card has changed we need to refresh the cardcache, or the UI will be unresponsive about Configurable*.aspx pages (permission issue: Param1 != OldUsr!!)
                 if (card is CurrentUserCard) { }
-                else if (card.CardTypeElement == CardTypeElement.User && card.CardId == CallContext.RepositoryContext.UserContext.UserCardId) { CurrentUserCard.Get(card.CardId, true); }
+                else if (card.CardTypeElement == CardTypeElement.USER && card.CardId == CallContext.RepositoryContext.UserContext.UserCardId) { CurrentUserCard.Get(card.CardId, true); }
             }
             // Reindex is called only when at least one card was created or updated.
             if (reindexCardIds.Count > 0)
@@ -418,7 +418,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
                         ConvertFieldValueToUpdateItem(cardId, (Core.FieldValueObjects.StringFieldValue)fieldValue, ref textUpdateItems);
                     }
                     break;
-                case FieldType.MLString:
+                case FieldType.MLText:
                     if (fieldDefinition.IsMultiValue())
                     {
                         ConvertFieldValueToUpdateItem(cardId, (Core.FieldValueObjects.MultiStringFieldValue)fieldValue, ref mlTextUpdateItems);
@@ -428,7 +428,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
                         ConvertFieldValueToUpdateItem(cardId, (Core.FieldValueObjects.StringFieldValue)fieldValue, ref mlTextUpdateItems);
                     }
                     break;
-                case FieldType.LongString:
+                case FieldType.LongText:
                     ConvertFieldValueToUpdateItem(cardId, (Core.FieldValueObjects.LongStringFieldValue)fieldValue, ref longUpdateItems);
                     break;
                 case FieldType.Number:

@@ -19,7 +19,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector {
       /// configuration changes take effect on the next call.
       /// </summary>
       private static CardTypes CardTypes {
-         get { return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.Baseline); }
+         get { return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTBASELINE); }
       }
       #endregion
 

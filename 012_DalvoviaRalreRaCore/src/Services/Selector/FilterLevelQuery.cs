@@ -140,7 +140,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
                 case ISHLevel.Version:
                     filterColumnName.Append("VERSION_CARD_ID");
                     break;
-                case ISHLevel.Lng:
+                case ISHLevel.Language:
                     filterColumnName.Append("LNG_CARD_ID");
                     break;
                 case ISHLevel.None:

@@ -9,7 +9,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
     public class OutputFormatSelectorService : SelectorService
     {
         /// <summary>Card types to be selected.</summary>
-        private static Configuration.Setup.CardTypeSetup.CardTypes CardTypes { get { return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.OutputFormat); } }
+        private static Configuration.Setup.CardTypeSetup.CardTypes CardTypes { get { return ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTOUTPUTFORMAT); } }
 
         /// <summary>Constructor</summary>
         public OutputFormatSelectorService() : base(ISHLevel.None, null)

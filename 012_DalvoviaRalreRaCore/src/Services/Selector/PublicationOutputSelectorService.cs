@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         /// This reads ProjectConfiguration.Current on every access instead of caching the card
         /// types, so each call uses whatever configuration is current at that moment.
         /// </summary>
-        private static CardTypes CardTypes => ProjectConfiguration.Current.GetCardTypes(CardTypeElement.PublicationOutput);
+        private static CardTypes CardTypes => ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTPUBLICATIONOUTPUT);
 
         public PublicationOutputSelectorService(ISHLevel requestedLevel)
             : base(requestedLevel) { }
@@ -163,7 +163,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
                         throw new SystemFailureException("Filtering on the language level conflicts with requested level 'version'.");
                     }
 
-                    objectFilterResultSet = FilterResultSetGenerator.Get(logicalIds, ProjectConfiguration.Current.GetCardTypes(CardTypeElement.PublicationOutput), version, branchNumber, filterFieldValueQueryClauseFilterFieldValue);
+                    objectFilterResultSet = FilterResultSetGenerator.Get(logicalIds, ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTPUBLICATIONOUTPUT), version, branchNumber, filterFieldValueQueryClauseFilterFieldValue);
                 }
                 else
                 {
@@ -180,7 +180,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
                         throw new SystemFailureException($"Filtering on the version level conflicts with requested level '{RequestedLevel.ToString()}'.");
                     }
 
-                    objectFilterResultSet = FilterResultSetGenerator.Get(logicalIds, ProjectConfiguration.Current.GetCardTypes(CardTypeElement.PublicationOutput), filterFieldValueQueryClauseFilterFieldValue);
+                    objectFilterResultSet = FilterResultSetGenerator.Get(logicalIds, ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTPUBLICATIONOUTPUT), filterFieldValueQueryClauseFilterFieldValue);
                 }
 
                 // The flags are only reached after a successful retrieval. A throw above leaves
@@ -240,7 +240,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
 
                     objectFilterResultSet = FilterResultSetGenerator.Get(cardIds,
                                                                          level,
-                                                                         ProjectConfiguration.Current.GetCardTypes(CardTypeElement.PublicationOutput),
+                                                                         ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTPUBLICATIONOUTPUT),
                                                                          version,
                                                                          branchNumber,
                                                                          filterFieldValueQueryClauseFilterFieldValue);
@@ -261,7 +261,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
 
                     objectFilterResultSet = FilterResultSetGenerator.Get(cardIds,
                                                                          level,
-                                                                         ProjectConfiguration.Current.GetCardTypes(CardTypeElement.PublicationOutput),
+                                                                         ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTPUBLICATIONOUTPUT),
                                                                          filterFieldValueQueryClauseFilterFieldValue);
                 }
 
@@ -344,7 +344,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
                     // A single card type is read through GetCardType, not the CardTypes set that
                     // the other methods use.
                     CardTypes enabledCardTypes = new CardTypes();
-                    enabledCardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.PublicationOutput));
+                    enabledCardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTPUBLICATIONOUTPUT));
 
                     objectFilterResultSet = FilterResultSetGenerator.GetList(queryType, enabledCardTypes, filterFieldValues);
                 }

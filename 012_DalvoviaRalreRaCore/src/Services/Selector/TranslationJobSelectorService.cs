@@ -15,7 +15,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         /// The card types are read from the current configuration on every access. The
         /// configuration passed to the base constructor is not used for this.
         /// </summary>
-        private static CardTypes CardTypes => ProjectConfiguration.Current.GetCardTypes(CardTypeElement.TranslationJob);
+        private static CardTypes CardTypes => ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTTRANSJOB);
 
         /// <summary>
         /// Translation jobs are selected at level none, the level meant for background work without

@@ -14,7 +14,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         /// <summary>
         /// The card types are read from the current configuration on every access.
         /// </summary>
-        private static CardTypes CardTypes => ProjectConfiguration.Current.GetCardTypes(CardTypeElement.UserRole);
+        private static CardTypes CardTypes => ProjectConfiguration.Current.GetCardTypes(CardTypeElement.CTUSERROLE);
 
         /// <summary>
         /// User roles are selected at level none.

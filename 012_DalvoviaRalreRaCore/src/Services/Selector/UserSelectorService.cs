@@ -14,7 +14,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         /// <summary>
         /// The card types are read from the current configuration on every access.
         /// </summary>
-        private static CardTypes CardTypes => ProjectConfiguration.Current.GetCardTypes(CardTypeElement.User);
+        private static CardTypes CardTypes => ProjectConfiguration.Current.GetCardTypes(CardTypeElement.USER);
 
         /// <summary>
         /// Users are selected at level none, so numeric card ids below are taken at that level.

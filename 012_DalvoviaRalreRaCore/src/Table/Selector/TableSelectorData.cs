@@ -130,7 +130,7 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
             // The runtime.SelectByIdentifier expects the ID columns to be returned
             foreach (ColumnDefinition column in tableDefinition)
             {
-                if (column.KeyColumn == KeyColumn.Identifier)
+                if (column.KeyColumn == KeyColumn.PrimaryKey)
                 {
                     // Check if the column is part of the requested values
                     bool found = false;

@@ -103,7 +103,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
 
             // Only topics are translated per resolution. Other types use a null resolution
             // throughout, and _translatableResolutions stays null for them.
-            if (_logicalObject.IshType == ISHType.CT_TOPIC)
+            if (_logicalObject.IshType == ISHType.ISHModule)
             {
                 InitializeTranslatableResolutions();
                 if (_translatableResolutions!.Count == 0)
@@ -182,8 +182,8 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                     return;
                 }
 
-                DocumentObjectSelectorService service = new DocumentObjectSelectorService(ISHLevel.Lng);
-                service.Filter(out ObjectFilterResultSet resultSet, languageCardIds, ISHLevel.Lng, DocumentObject.GetCardTypes(true));
+                DocumentObjectSelectorService service = new DocumentObjectSelectorService(ISHLevel.Language);
+                service.Filter(out ObjectFilterResultSet resultSet, languageCardIds, ISHLevel.Language, DocumentObject.GetCardTypes(true));
                 ComponentInformationSet informationSet = InformationSetFactory.GenerateComponentInformationSet(resultSet);
 
                 // Cards that were requested but not returned are reported one by one. Processing
@@ -234,7 +234,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                         _languageObjects.Add(languageObject.Version.CardId, keyValuePairs);
                     }
 
-                    if (languageObject.IshType == ISHType.CT_TOPIC)
+                    if (languageObject.IshType == ISHType.ISHModule)
                     {
                         // Only topics carry resolutions. InitializeTranslatableResolutions later
                         // filters these values against the translation configuration.
@@ -356,7 +356,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                 noSourceObjectToCreateTranslation = new UniqueStringList();
                 foreach (LOVValue targetLanguage in _targetLanguages)
                 {
-                    if (_logicalObject!.IshType == ISHType.CT_TOPIC)
+                    if (_logicalObject!.IshType == ISHType.ISHModule)
                     {
                         foreach (LOVValue resolution in _translatableResolutions!)
                         {
@@ -452,14 +452,14 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
         /// </summary>
         private bool CheckTargetLanguageAlreadyExists(string logicalId, CardTypes cardTypes, string versionNumber, string branchNumber, LOVValue language, LOVValue? resolution)
         {
-            DocumentObjectSelectorService service = new DocumentObjectSelectorService(ISHLevel.Lng);
-            StringFilterFieldValue fieldValueVersion = (StringFilterFieldValue)FilterFieldValueFactory.Generate("VERSION", ISHLevel.Ver, versionNumber);
-            StringFilterFieldValue fieldValueBranchNumber = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHBRANCHNR", ISHLevel.Ver, branchNumber);
-            LOVFilterFieldValue fieldValueLanguage = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Lng, language, FilterFieldValueOperator.Equal);
+            DocumentObjectSelectorService service = new DocumentObjectSelectorService(ISHLevel.Language);
+            StringFilterFieldValue fieldValueVersion = (StringFilterFieldValue)FilterFieldValueFactory.Generate("VERSION", ISHLevel.Version, versionNumber);
+            StringFilterFieldValue fieldValueBranchNumber = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHBRANCHNR", ISHLevel.Version, branchNumber);
+            LOVFilterFieldValue fieldValueLanguage = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, language, FilterFieldValueOperator.Equal);
             LOVFilterFieldValue? fieldValueResolution = null;
             if (resolution != null)
             {
-                fieldValueResolution = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Lng, resolution, FilterFieldValueOperator.Equal);
+                fieldValueResolution = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FRESOLUTION", ISHLevel.Language, resolution, FilterFieldValueOperator.Equal);
             }
 
             service.Filter(out ObjectFilterResultSet resultSet, new UniqueStringList(logicalId), cardTypes, fieldValueVersion, fieldValueBranchNumber, fieldValueLanguage, fieldValueResolution, null, null);
@@ -527,8 +527,8 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
         {
             ComponentObject languageObject = targetLanguageObject.SourceLanguageObject;
             IshFields metadataFields = new IshFields();
-            metadataFields.Add(new IshField("FSTATUS", ISHLevel.Lng, _initialStatus!.Element, IshValueType.Key));
-            metadataFields.Add(new IshField("FSOURCELANGUAGE", ISHLevel.Lng, targetLanguageObject.SourceLanguage.Element, IshValueType.Key));
+            metadataFields.Add(new IshField("FSTATUS", ISHLevel.Language, _initialStatus!.Element, IshValueType.element));
+            metadataFields.Add(new IshField("FSOURCELANGUAGE", ISHLevel.Language, targetLanguageObject.SourceLanguage.Element, IshValueType.element));
 
             IshFields targetLanguageFields = metadataFields;
             List<TranslationIshField> fieldsToCopy = GetFieldsToCopy(targetLanguageObject);
@@ -556,10 +556,10 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                     // A configured copy field must not repeat FSTATUS, FSOURCELANGUAGE or an
                     // earlier copy field. If it does, the request fails instead of silently
                     // picking one value.
-                    if (targetLanguageFields.Exists(field.Name, ISHLevel.Lng))
+                    if (targetLanguageFields.Exists(field.Name, ISHLevel.Language))
                     {
-                        var exception = new FieldAlreadySpecifiedException(field.Name, ISHLevel.Lng.ToStringFast());
-                        exception.RelatedInfo.Add(RelatedInfoHelper.CreateRelatedInfoIshField(field.Name, ISHLevel.Lng, string.Empty));
+                        var exception = new FieldAlreadySpecifiedException(field.Name, ISHLevel.Language.ToStringFast());
+                        exception.RelatedInfo.Add(RelatedInfoHelper.CreateRelatedInfoIshField(field.Name, ISHLevel.Language, string.Empty));
                         throw exception;
                     }
                     FieldValue fieldValue = languageObject.Language.FieldValues[field.Name];
@@ -567,13 +567,13 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                     // are copied as literal text.
                     switch (fieldValue.FieldDefinition.Type)
                     {
-                        case FieldType.FTCombo:
-                        case FieldType.FTDateTime:
+                        case FieldType.LOV:
+                        case FieldType.DateTime:
                         case FieldType.FTList:
-                            metadataFields.Add(new IshField(field.Name, ISHLevel.Lng, fieldValue.ToString(IshValueType.Key), IshValueType.Key));
+                            metadataFields.Add(new IshField(field.Name, ISHLevel.Language, fieldValue.ToString(IshValueType.element), IshValueType.element));
                             break;
                         default:
-                            metadataFields.Add(new IshField(field.Name, ISHLevel.Lng, fieldValue.ToString(IshValueType.Literal), IshValueType.Literal));
+                            metadataFields.Add(new IshField(field.Name, ISHLevel.Language, fieldValue.ToString(IshValueType.value), IshValueType.value));
                             break;
                     }
                 }

@@ -91,7 +91,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
             whereClause.AppendLine("and c" + filterFieldValueSequenceNumber + ".is_level = 3 and c" + filterFieldValueSequenceNumber + ".status = ' ' ");
 
             string escape = string.Empty;
-            if (filterFieldValue.IshValueType == IshValueType.Element)
+            if (filterFieldValue.IshValueType == IshValueType.element)
             {
                 parameters.Add(DatabaseCommand.CreateLikeFilterParameter("@Element" + filterFieldValueSequenceNumber, filterValue));
                 // The escape clause is added only when creating the like parameter set
@@ -189,7 +189,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
             string filterValue = filterFieldValue.FilterValues[0];
             InitializeQuery(filterFieldValue.FieldDefinition, filterFieldValueSequenceNumber, out string tableAlias, out StringBuilder fromClause, out StringBuilder whereClause, out DatabaseParameters parameters);
             string escape = string.Empty;
-            if (filterFieldValue.IshValueType == IshValueType.Element)
+            if (filterFieldValue.IshValueType == IshValueType.element)
             {
                 parameters.Add(DatabaseCommand.CreateLikeFilterParameter("@Element" + filterFieldValueSequenceNumber, filterValue));
                 if (parameters.EscapeCharacters)

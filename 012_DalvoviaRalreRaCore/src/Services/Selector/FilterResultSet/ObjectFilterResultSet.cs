@@ -63,10 +63,10 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet
           possibleLevels.Add(ISHLevel.Logical);
           possibleLevels.Add(ISHLevel.Version);
           break;
-        case ISHLevel.Lng:
+        case ISHLevel.Language:
           possibleLevels.Add(ISHLevel.Logical);
           possibleLevels.Add(ISHLevel.Version);
-          possibleLevels.Add(ISHLevel.Lng);
+          possibleLevels.Add(ISHLevel.Language);
           break;
       }
       return possibleLevels;
@@ -154,7 +154,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet
           return "LOGICAL_CARD_ID";
         case ISHLevel.Version:
           return "VERSION_CARD_ID";
-        case ISHLevel.Lng:
+        case ISHLevel.Language:
           return "LNG_CARD_ID";
         case ISHLevel.None:
           return "NONE_CARD_ID";
@@ -260,7 +260,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet
         if (!ResultSetEntry.IsNull("LNG_CARD_ID"))
         {
           LanguageCardId = IshConverter.ToLong("LNG_CARD_ID", ResultSetEntry["LNG_CARD_ID"]);
-          IshLevel = ISHLevel.Lng;
+          IshLevel = ISHLevel.Language;
         }
         else
         {

@@ -43,7 +43,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet
     {
       // Unlike the object result set, this list does not depend on the requested level; all four
       // levels are always accepted.
-      return new List<ISHLevel>() { ISHLevel.Logical, ISHLevel.Version, ISHLevel.Lng, ISHLevel.Revision };
+      return new List<ISHLevel>() { ISHLevel.Logical, ISHLevel.Version, ISHLevel.Language, ISHLevel.Revision };
     }
 
     /// <summary>
@@ -99,7 +99,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet
           return "LOGICAL_CARD_ID";
         case ISHLevel.Version:
           return "VERSION_CARD_ID";
-        case ISHLevel.Lng:
+        case ISHLevel.Language:
           return "LNG_CARD_ID";
         case ISHLevel.Revision:
           return "REVISION_CARD_ID";

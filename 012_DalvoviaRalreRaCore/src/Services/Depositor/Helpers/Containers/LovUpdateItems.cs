@@ -11,7 +11,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor.Helpers.Containers
     internal class LovUpdateItems : UpdateItems<LovUpdateItem, long>
     {
         public LovUpdateItems()
-            : base(FieldDefinition.GetValueTableName(FieldType.Lov))
+            : base(FieldDefinition.GetValueTableName(FieldType.LOV))
         {
         }
 

@@ -312,7 +312,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
             query.From.Append(@"CARD_VALUES cv, ");
             query.Where.Append(@" and c.CARD_ID = cv.value ");
             // Any value other than Both or Cycle falls through to the ED field only.
-            if (documentRelation == DocumentRelations.Both)
+            if (documentRelation == DocumentRelations.Ed_FishRevisions)
             {
                 // With Both, two bind variables are used, and a card value row matches if its
                 // field is either of the two definitions.
@@ -320,7 +320,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
                 query.Where.DatabaseParameters.Add(this.DatabaseCommand.CreateParameter("fEd", ProjectConfiguration.Current.GetFieldDefinition("ED").Id));
                 query.Where.DatabaseParameters.Add(this.DatabaseCommand.CreateParameter("fRevision", ProjectConfiguration.Current.GetFieldDefinition("FISHREVISIONS").Id));
             }
-            else if (documentRelation == DocumentRelations.Cycle)
+            else if (documentRelation == DocumentRelations.FishRevisions)
             {
                 query.Where.Append(@"and cv.FIELD_ID = :fRevision ");
                 query.Where.DatabaseParameters.Add(this.DatabaseCommand.CreateParameter("fRevision", ProjectConfiguration.Current.GetFieldDefinition("FISHREVISIONS").Id));
