@@ -246,9 +246,9 @@ namespace Dalvovia.RalreRa.Business {
             BaselineContentEntries baselineContentEntries = new BaselineContentEntries();
             foreach (var resultEntry in resultSet) {
                 // Every copied entry gets the current user as author and the same block timestamp
-                // as both creation and modification date. Its source is ISHUnfrozen, whatever
+                // as both creation and modification date. Its source is SaveCopy, whatever
                 // source it had in the original baseline.
-                baselineContentEntries.Add(new BaselineContentEntry(resultEntry.LogicalId, resultEntry.VersionNumber, user, now, now, BaselineEntrySource.ISHUnfrozen));
+                baselineContentEntries.Add(new BaselineContentEntry(resultEntry.LogicalId, resultEntry.VersionNumber, user, now, now, BaselineEntrySource.SaveCopy));
             }
             // The copy goes through the same creation path as Create, with the copied entries and
             // CurrentAction.Copy for the plugins.
@@ -1454,7 +1454,7 @@ namespace Dalvovia.RalreRa.Business {
         /// <summary>
         /// Maps each entry source to the value stored in the database. A plain source and its
         /// "Save" variant become the same "Save" value. For example, Manual and
-        /// SaveManual are both stored as SaveManual. ISHUnfrozen is stored
+        /// SaveManual are both stored as SaveManual. SaveCopy is stored
         /// unchanged, and any other source is stored as None.
         /// </summary>
         private LOVValue GetBaselineEntrySourceLovValue(BaselineEntrySource baselineEntrySource) {
@@ -1468,16 +1468,12 @@ namespace Dalvovia.RalreRa.Business {
                 case BaselineEntrySource.SaveManual:
                     mappedBaselineEntrySource = BaselineEntrySource.SaveManual;
                     break;
-                case BaselineEntrySource.ISHCopy:
-                case BaselineEntrySource.ISHCopyGenerated:
-                    mappedBaselineEntrySource = BaselineEntrySource.ISHCopyGenerated;
-                    break;
                 case BaselineEntrySource.ExpandByBaseline:
                 case BaselineEntrySource.SaveByBaseline:
                     mappedBaselineEntrySource = BaselineEntrySource.SaveByBaseline;
                     break;
-                case BaselineEntrySource.ISHUnfrozen:
-                    mappedBaselineEntrySource = BaselineEntrySource.ISHUnfrozen;
+                case BaselineEntrySource.SaveCopy:
+                    mappedBaselineEntrySource = BaselineEntrySource.SaveCopy;
                     break;
                 default:
                     mappedBaselineEntrySource = BaselineEntrySource.None;

@@ -20,9 +20,6 @@ namespace Dalvovia.RalreRa.Components
         SaveCandidate,
         SaveFirstVersion,
         SaveCopy,
-        SaveCreateReuse,
-        ISHCopy,
-        ISHCopyGenerated,
-        ISHUnfrozen
+        SaveCreateReuse
     }
 }
