@@ -37,12 +37,6 @@ namespace Dalvovia.Tests.Components
     internal static class ComponentsTestFakes
     {
         /// <summary>
-        /// ProjectConfiguration.Current is set once for the process; the plug-in host tests use the
-        /// plug-in folder of whichever configuration came first.
-        /// </summary>
-        private static readonly string PluginDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ralrera-plugins-" + Guid.NewGuid().ToString("N"));
-
-        /// <summary>
         /// A project configuration that only knows card types: each card type element gets a card
         /// type of the same name.
         /// </summary>
@@ -53,7 +47,6 @@ namespace Dalvovia.Tests.Components
                 ["GetCardType"] = args => args[0] is CardTypeElement element
                     ? new CardType(100 + (long)element, element.ToString())
                     : new CardType(1, args[0].ToString()),
-                ["get_PluginDir"] = args => PluginDir,
             });
         }
 
