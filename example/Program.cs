@@ -7,6 +7,8 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Dalvovia.RalreRa.API.Factories.API20;
 using Dalvovia.RalreRa.API.Factories.API25;
+using Dalvovia.RalreRa.API.Interfaces.API20;
+using Dalvovia.RalreRa.API.Interfaces.API25;
 using Dalvovia.RalreRa.API.Interfaces.Base;
 using Dalvovia.RalreRa.Configuration.Extensions;
 using Dalvovia.RalreRa.Configuration.Interfaces;
@@ -20,7 +22,7 @@ namespace Dalvovia.Example
     /// </summary>
     public static class Program
     {
-        private const string Usage = "usage: Dalvovia.Example [--Section:Key=value ...] <interface> <operation> [arguments...]\n" +
+        private const string Usage = "usage: Dalvovia.Example [--Section:Key=value ...] [--AuthenticationContext=<value>] <interface> <operation> [arguments...]\n" +
                                      "  e.g. IApplication25 GetVersion, IApplication25 Login admin secret\n" +
                                      "  list arguments are comma-separated; out values are printed after the result";
 
@@ -45,7 +47,7 @@ namespace Dalvovia.Example
                 Factory25.SetServiceImplementors(Dalvovia.RalreRa.API25.Export.ImplementorsList.Get());
                 Factory20.SetServiceImplementors(Dalvovia.RalreRa.API20.Export.ImplementorsList.Get());
 
-                Console.WriteLine(Call(call[0], call[1], call.Skip(2).ToArray()));
+                Console.WriteLine(Call(call[0], call[1], call.Skip(2).ToArray(), builder.Configuration["AuthenticationContext"]));
                 return 0;
             }
             catch (Exception exception)
@@ -65,11 +67,24 @@ namespace Dalvovia.Example
         /// Creates the implementor of the interface for the operation through its factory and calls
         /// the overload that takes as many arguments as given.
         /// </summary>
-        private static string Call(string interfaceName, string operation, string[] arguments)
+        private static string Call(string interfaceName, string operation, string[] arguments, string authenticationContext)
         {
             Type interfaceType = typeof(IBase).Assembly.GetTypes().FirstOrDefault(t => t.IsInterface && t.Name == interfaceName)
                                  ?? throw new ArgumentException($"Unknown interface '{interfaceName}'");
             Type factory = interfaceType.Name.EndsWith("20", StringComparison.Ordinal) || interfaceType.Name.EndsWith("20WithAC", StringComparison.Ordinal) ? typeof(Factory20) : typeof(Factory25);
+            // As the host does: the call's authentication context goes through the converter of the
+            // operation's API version before the operation runs.
+            if (!string.IsNullOrEmpty(authenticationContext))
+            {
+                if (factory == typeof(Factory20))
+                {
+                    Factory20.CreateWithAC<IAuthenticationContextConverter20WithAC>("InitializeFromAuthenticationContext").InitializeFromAuthenticationContext(ref authenticationContext);
+                }
+                else
+                {
+                    Factory25.CreateWithAC<IAuthenticationContextConverter25WithAC>("InitializeFromAuthenticationContext").InitializeFromAuthenticationContext(ref authenticationContext);
+                }
+            }
             string create = typeof(IBaseWithAC).IsAssignableFrom(interfaceType) ? "CreateWithAC" : "Create";
             object implementor = factory.GetMethod(create).MakeGenericMethod(interfaceType).Invoke(null, new object[] { operation });
 
