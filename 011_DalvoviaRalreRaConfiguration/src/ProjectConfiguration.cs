@@ -242,6 +242,8 @@ namespace Dalvovia.RalreRa.Configuration
       EventLevel = applicationOptions.EventAppLevel;
       DocumentObjDeleteDenyExpandedLogicalObjectDelete = applicationOptions.DocumentObjDeleteDenyExpandedLogicalObjectDelete;
       PublicationOutputDeleteDenyExpandedLogicalObjectDelete = applicationOptions.PublicationOutputDeleteDenyExpandedLogicalObjectDelete;
+      // No setting names the context timeout here, so it is the registry path's default of 7 days.
+      AuthenticationContextExpirationPeriod = TimeSpan.FromDays(7);
 
       HostName = EnvironmentStatistics.GetHostName();
       LogEnvironmentStatistics();

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Dalvovia.RalreRa.Configuration;
+using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
+using Dalvovia.RalreRa.Core.Services.Populator;
 using Dalvovia.Utilities.Common.Exceptions;
 
 namespace Dalvovia.RalreRa.Core
@@ -188,21 +190,22 @@ namespace Dalvovia.RalreRa.Core
 
         /// <summary>
         /// Looks the added cards up in the database: found cards move to <see cref="LevelCards"/>, the
-        /// others to <see cref="InvalidLevelCards"/>. Read security applies unless the set only holds the
-        /// current user's own card.
+        /// others to <see cref="InvalidLevelCards"/>, and found cards are read with their card type's minimal
+        /// fields. Read security follows <see cref="PopulatorService"/>.
         /// </summary>
         public virtual void Validate()
         {
             if (_levelCardsToValidate.Count > 0)
             {
                 InformationSetData informationSetData = InformationSetData.Create();
+                PopulatorService populatorService = new PopulatorService();
+                LevelCards validatedLevelCards = new LevelCards();
                 List<long> cardIds = new List<long>();
                 foreach (LevelCard levelCard in _levelCardsToValidate)
                 {
                     cardIds.Add(levelCard.CardId);
                 }
-                bool addReadSecurity = !(cardIds.Count == 1 && CallContext.RepositoryContext != null
-                    && CallContext.RepositoryContext.UserContext.UserCardId == cardIds[0]);
+                bool addReadSecurity = populatorService.AddReadSecurityPath(_levelCardsToValidate);
                 // The data layer takes the ids it asks for out of cardIds (questionSet).
                 while (cardIds.Count > 0)
                 {
@@ -229,6 +232,7 @@ namespace Dalvovia.RalreRa.Core
                         if (found.Contains(cardId))
                         {
                             LevelCards.Add(levelCard);
+                            validatedLevelCards.Add(levelCard);
                         }
                         else
                         {
@@ -236,6 +240,16 @@ namespace Dalvovia.RalreRa.Core
                         }
                     }
                 }
+                // The validated cards are read with the minimal fields of their card types.
+                FieldSet minimalFieldSet = new FieldSet();
+                foreach (LevelCard levelCard in validatedLevelCards)
+                {
+                    foreach (IFieldDefinition fieldDefinition in ProjectConfiguration.Current.GetMinimalFieldDefinitions(levelCard.CardType.Element))
+                    {
+                        minimalFieldSet.Add(levelCard.CardType, fieldDefinition.Element);
+                    }
+                }
+                populatorService.Fill(validatedLevelCards, minimalFieldSet);
             }
             if (_documentCardsToValidate.Count > 0)
             {

@@ -3,8 +3,17 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
+using Dalvovia.RalreRa.Configuration;
+using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Extensions;
 using Dalvovia.RalreRa.Configuration.Interfaces;
+using Dalvovia.RalreRa.Configuration.Options;
+using Dalvovia.RalreRa.Core;
+using Dalvovia.RalreRa.Core.Helpers;
+using Dalvovia.RalreRa.Core.Identity;
+using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
+using Dalvovia.Tests.Core;
 using Dalvovia.Utilities.Common.Exceptions;
 using Xunit;
 
@@ -41,6 +50,27 @@ namespace Dalvovia.Tests.Configuration
             // Two attempts with a 50 ms pause between them.
             Assert.True(stopwatch.Elapsed >= TimeSpan.FromMilliseconds(50), "took " + stopwatch.Elapsed);
             Assert.True(stopwatch.Elapsed < TimeSpan.FromSeconds(30), "took " + stopwatch.Elapsed);
+        }
+
+        [Fact]
+        public void FromOptions_AJustIssuedAuthenticationContext_HasNotExpired()
+        {
+            IOptionsMonitor<DatabaseOptions> databaseOptions = ConfigurationTestSupport.DatabaseOptions("SQLServer", ConfigurationTestSupport.SqlServerClosedPort);
+            IOptionsMonitor<ApplicationOptions> applicationOptions = new ServiceCollection().Configure<ApplicationOptions>(options => options.Name = "RalreRaTests")
+                .BuildServiceProvider().GetRequiredService<IOptionsMonitor<ApplicationOptions>>();
+            IProjectConfiguration cardTypes = FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>> { ["GetCardType"] = args => new CardType(1, "USER") });
+
+            using (new CurrentConfigurationScope(null))
+            {
+                new ProjectConfiguration(Options.Create(new FileSystemOptions { AppDir = "" }), applicationOptions, databaseOptions, null, null, null, null,
+                    new DatabaseConfigurationSqlServer(databaseOptions), null, null, null, null, null);
+                string authenticationContext = AuthenticationContextHelper.Assemble(new UserCard(7, CardTypeElement.USER, cardTypes));
+
+                // Past the expiry check the user is looked up, which needs the card-type setup this test leaves out.
+                Exception exception = Record.Exception(() => Authorization.Converter.InitializeFromAuthenticationContext(ref authenticationContext));
+
+                Assert.IsNotType<ContextExpiredException>(exception);
+            }
         }
     }
 }

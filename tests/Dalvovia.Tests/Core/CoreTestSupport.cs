@@ -79,6 +79,28 @@ namespace Dalvovia.Tests.Core
     }
 
     /// <summary>
+    /// Makes the given configuration ProjectConfiguration.Current for the life of the scope and puts
+    /// back whatever was there before. The test classes run one after another (TestAssembly.cs).
+    /// </summary>
+    internal sealed class CurrentConfigurationScope : IDisposable
+    {
+        private static readonly FieldInfo CurrentField =
+            typeof(ProjectConfiguration).GetField("_projectConfiguration", BindingFlags.NonPublic | BindingFlags.Static);
+
+        private readonly object _previous = CurrentField.GetValue(null);
+
+        public CurrentConfigurationScope(IProjectConfiguration configuration)
+        {
+            CurrentField.SetValue(null, configuration);
+        }
+
+        public void Dispose()
+        {
+            CurrentField.SetValue(null, _previous);
+        }
+    }
+
+    /// <summary>
     /// Interface stand-in: answers the members listed in the dictionary and throws on any other.
     /// </summary>
     public class FakeProxy<T> : DispatchProxy where T : class

@@ -408,7 +408,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
             // An unknown field type throws before anything is added.
             switch (fieldDefinition.Type)
             {
-                case FieldType.SimpleString:
+                case FieldType.Text:
                     if (fieldDefinition.IsMultiValue())
                     {
                         ConvertFieldValueToUpdateItem(cardId, (Core.FieldValueObjects.MultiStringFieldValue)fieldValue, ref textUpdateItems);

@@ -119,7 +119,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
         #endregion
         // security
         #region private AddReadSecurityPath
-        private bool AddReadSecurityPath(LevelCards levelCards)
+        internal bool AddReadSecurityPath(LevelCards levelCards)
         {
             bool hasCurrentUserCard = false;
             // Read security is skipped only when the set holds just the current user's own card.

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor.Helpers.Containers
     internal class MLTextUpdateItems : UpdateItems<MLTextUpdateItem, string>
     {
         public MLTextUpdateItems()
-            : base(FieldDefinition.GetValueTableName(FieldType.MultiLineString))
+            : base(FieldDefinition.GetValueTableName(FieldType.MLText))
         {
         }
 

@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor.Helpers.Containers
     internal class TextUpdateItems : UpdateItems<TextUpdateItem, string>
     {
         public TextUpdateItems()
-            : base(FieldDefinition.GetValueTableName(FieldType.SimpleString))
+            : base(FieldDefinition.GetValueTableName(FieldType.Text))
         {
         }
 
