@@ -26,7 +26,7 @@ namespace Dalvovia.RalreRa.API.ClientModels
         /// <summary>
         /// The list of the LOV values.
         /// </summary>
-        [MappingXPath("/ishlov", isCollectionPlaceholder: true)]
+        [MappingXPath("/ishlov/ishlovvalues", isCollectionPlaceholder: true)]
         public IList<IshLovValue> IshLovValues { get { return _ishLovValues; } }
         /// <summary>
         /// Initialised here, so IshLovValues is never null even when the element has no values.

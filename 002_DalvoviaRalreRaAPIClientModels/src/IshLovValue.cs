@@ -3,7 +3,7 @@ using Dalvovia.RalreRa.API.ClientModels.Serialization;
 namespace Dalvovia.RalreRa.API.ClientModels
 {
     /// <summary>
-    /// Model representing the "ishlovs/ishlov/ishlovvalue" element
+    /// Model representing the "ishlovs/ishlov/ishlovvalues/ishlovvalue" element
     /// </summary>
     [MappingXPath("/ishlov/ishlovvalues/ishlovvalue", SchemaType = typeof(IshLov))]
     public class IshLovValue : ISerializableModel

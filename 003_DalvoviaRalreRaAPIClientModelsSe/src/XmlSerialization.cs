@@ -175,9 +175,11 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
         private static string ToXml(ISerializableModel model, Type schemaType = null, PropertyInfo[] useProperties = null, PropertyInfo[] ignoreProperties = null, bool asTemplate = false)
         {
             var doc = new XDocument();
+            // AsXml values go first, so mapped properties update the elements they hold in place.
             foreach (var property in model
                 .GetType()
                 .GetProperties()
+                .OrderBy(x => GetMapping(x, model.GetType(), schemaType)?.AsXml != true)
                 .Where(x => (useProperties == null || useProperties.Length == 0 || useProperties.Contains(x)) && (ignoreProperties == null || !ignoreProperties.Contains(x))).ToArray())
             {
                 Mapping mapping = GetMapping(property, model.GetType(), schemaType);
@@ -196,6 +198,8 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
                             throw new SerializationException(string.Format("Cannot serialize property '{0}', type '{1}'. Type '{2}' is not supported for the collection mapping.", property.Name, model.GetType(), property.PropertyType));
                         }
                         var itemModel = collectionItem as ISerializableModel;
+                        // Text here is a placeholder's copy of the items' text from loading.
+                        GetOrCreateElement(doc, mapping.ElementXPath).Nodes().OfType<XText>().Remove();
                         // Each item is serialized with its own type as schema and added under the
                         // shared element, one after another in enumeration order.
                         GetOrCreateElement(doc, mapping.ElementXPath).Add(XElement.Parse(ToXml(itemModel, false)));
