@@ -56,10 +56,6 @@ namespace Dalvovia.RalreRa.Components
         {
         }
 
-        public EDT(long cardId, IProjectConfiguration projectConfiguration) : base(cardId, CardTypeElement.EDT, projectConfiguration)
-        {
-        }
-
         /// <summary>
         /// A new EDT with the given name as element; it is created on the next flush.
         /// </summary>

@@ -15,7 +15,6 @@ namespace Dalvovia.RalreRa.Components
             /// The login name as text.
             /// </summary>
             public const string Name = "NAME";
-            public const string ObjectActive = CardTypeDictionary.FieldId.ObjectActive;
             public const string UserDisabled = "FISHUSERDISABLED";
             public const string Locked = "FISHLOCKED";
             public const string LockedSince = "FISHLOCKEDSINCE";

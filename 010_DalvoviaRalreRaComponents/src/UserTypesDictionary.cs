@@ -8,7 +8,6 @@ namespace Dalvovia.RalreRa.Components
         public static class LovName
         {
             public const string Internal = "VUSERTYPEINTERNAL";
-            public const string External = "VUSERTYPEEXTERNAL";
         }
     }
 }

@@ -27,11 +27,6 @@ namespace Dalvovia.RalreRa.Configuration
       return CacheDictionary.ContainsKey(id);
     }
 
-    public int Count
-    {
-      get { return CacheDictionary.Count; }
-    }
-
     public void Clear()
     {
       CacheDictionary.Clear();

@@ -58,24 +58,6 @@ namespace Dalvovia.RalreRa.Core
             cardTypeDefinition.Add(fieldDefinition);
         }
 
-        public void Add(CardType cardType, IFieldDefinition fieldDefinition, bool throwOnUnlinkedField = true)
-        {
-            Add(cardType, fieldDefinition.Element, throwOnUnlinkedField);
-        }
-
-        public void Add(IEnumerable<CardType> cardTypes, string fieldElement, bool throwOnUnlinkedField = true)
-        {
-            foreach (CardType cardType in cardTypes)
-            {
-                Add(cardType, fieldElement, throwOnUnlinkedField);
-            }
-        }
-
-        public void Add(IEnumerable<CardType> cardTypes, IFieldDefinition fieldDefinition, bool throwOnUnlinkedField = true)
-        {
-            Add(cardTypes, fieldDefinition.Element, throwOnUnlinkedField);
-        }
-
         public void Add(CardTypes cardTypes, string fieldElement, bool throwOnUnlinkedField = true)
         {
             foreach (CardType cardType in cardTypes)
@@ -87,23 +69,6 @@ namespace Dalvovia.RalreRa.Core
         public void Add(CardTypes cardTypes, IFieldDefinition fieldDefinition, bool throwOnUnlinkedField = true)
         {
             Add(cardTypes, fieldDefinition.Element, throwOnUnlinkedField);
-        }
-
-        /// <summary>
-        /// Adds the fields of the given type of each card type.
-        /// </summary>
-        public void AddRange(IEnumerable<CardType> enumerableCardType, FieldType fieldType)
-        {
-            foreach (CardType cardType in enumerableCardType)
-            {
-                foreach (IFieldDefinition fieldDefinition in _projectConfiguration.GetFieldDefinitions(cardType.Element))
-                {
-                    if (fieldDefinition.Type == fieldType)
-                    {
-                        Add(cardType, fieldDefinition.Element, false);
-                    }
-                }
-            }
         }
 
         public bool TryGetValue(CardTypeElement cardTypeElement, out CardTypeDefinition cardTypeDefinition)

@@ -5,29 +5,14 @@ using Dalvovia.Utilities.Common.Exceptions;
 namespace Dalvovia.RalreRa.Core
 {
     /// <summary>
-    /// Level cards by card id, also found by element.
+    /// Level cards by card id.
     /// </summary>
     public class LevelCards
     {
         private Dictionary<long, LevelCard> _levelCards;
-        private Dictionary<string, long> _elements;
 
         public int Count => _levelCards.Count;
 
-        public LevelCard this[string element]
-        {
-            get
-            {
-                try
-                {
-                    return _levelCards[_elements[element]];
-                }
-                catch
-                {
-                    throw new InvalidObjectException("card", element, "ce", element);
-                }
-            }
-        }
         public LevelCard this[long cardId]
         {
             get
@@ -46,7 +31,6 @@ namespace Dalvovia.RalreRa.Core
         public LevelCards()
         {
             this._levelCards = new Dictionary<long, LevelCard>();
-            this._elements = new Dictionary<string, long>(System.StringComparer.Ordinal);
         }
 
         public bool ContainsKey(long cardId)
@@ -57,26 +41,14 @@ namespace Dalvovia.RalreRa.Core
         {
             return _levelCards.TryGetValue(cardId, out levelCard);
         }
-        public bool ContainsKey(string element)
-        {
-            return _elements.TryGetValue(element, out long cardId) && _levelCards.ContainsKey(cardId);
-        }
 
         public void Add(LevelCard levelCard)
         {
             this._levelCards.Add(levelCard.CardId, levelCard);
-            if (!string.IsNullOrEmpty(levelCard.Element))
-            {
-                this._elements[levelCard.Element] = levelCard.CardId;
-            }
         }
         public void Remove(LevelCard levelCard)
         {
             this._levelCards.Remove(levelCard.CardId);
-            if (!string.IsNullOrEmpty(levelCard.Element))
-            {
-                this._elements.Remove(levelCard.Element);
-            }
         }
         /// <summary>
         /// The card ids of the cards.

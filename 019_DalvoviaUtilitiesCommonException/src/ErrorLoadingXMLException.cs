@@ -12,12 +12,5 @@ namespace Dalvovia.Utilities.Common.Exceptions
             SetParameter("object", objectParameter);
             SetParameter("reason", reasonParameter);
         }
-        public ErrorLoadingXMLException(System.Exception innerException, string objectParameter, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ErrorLoadingXML, innerException)
-        {
-            BaseDescription = "Error loading the XML for the object \"{object}\": {reason}";
-            SetParameter("object", objectParameter);
-            SetParameter("reason", reasonParameter);
-        }
     }
 }

@@ -11,11 +11,5 @@ namespace Dalvovia.Utilities.Common.Exceptions
             BaseDescription = "Extra processing-instruction found. {reason}";
             SetParameter("reason", reasonParameter);
         }
-        public ExtraProcessingInstructionException(System.Exception innerException, string reasonParameter)
-            : base(ExceptionConstants.ResourceIds.ExtraProcessingInstruction, innerException)
-        {
-            BaseDescription = "Extra processing-instruction found. {reason}";
-            SetParameter("reason", reasonParameter);
-        }
     }
 }

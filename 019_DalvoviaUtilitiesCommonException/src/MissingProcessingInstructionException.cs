@@ -11,11 +11,5 @@ namespace Dalvovia.Utilities.Common.Exceptions
             BaseDescription = "The processing-instruction contains no {object} or is missing.";
             SetParameter("object", objectParameter);
         }
-        public MissingProcessingInstructionException(System.Exception innerException, string objectParameter)
-            : base(ExceptionConstants.ResourceIds.MissingProcessingInstruction, innerException)
-        {
-            BaseDescription = "The processing-instruction contains no {object} or is missing.";
-            SetParameter("object", objectParameter);
-        }
     }
 }

@@ -7,12 +7,6 @@ namespace Dalvovia.Utilities.Common.Exceptions
     /// </summary>
     public class NotEnoughValuesException : DalvoviaException
     {
-        public NotEnoughValuesException(string fieldParameter)
-            : base(ExceptionConstants.ResourceIds.NotEnoughValues)
-        {
-            BaseDescription = "The field \"{field}\" does not have enough values.";
-            SetParameter("field", fieldParameter);
-        }
         public NotEnoughValuesException(Exception innerException, string fieldParameter)
             : base(ExceptionConstants.ResourceIds.NotEnoughValues, innerException)
         {

@@ -17,12 +17,5 @@ namespace Dalvovia.Utilities.Common.Exceptions
             SetParameter("object", objectParameter);
             SetParameter("location", locationParameter);
         }
-        public RequiredParameterNotFoundException(System.Exception innerException, string objectParameter, string locationParameter)
-            : base(ExceptionConstants.ResourceIds.RequiredParameterNotFound, innerException)
-        {
-            BaseDescription = "The required parameter \"{object}\" was not found. {location}";
-            SetParameter("object", objectParameter);
-            SetParameter("location", locationParameter);
-        }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace Dalvovia.Utilities.Common.Exceptions
 {
     /// <summary>
@@ -9,11 +7,6 @@ namespace Dalvovia.Utilities.Common.Exceptions
     {
         public VersionContainsBranchException()
             : base(ExceptionConstants.ResourceIds.VersionContainsBranch)
-        {
-            BaseDescription = "The version cannot be deleted because it still contains branches.";
-        }
-        public VersionContainsBranchException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.VersionContainsBranch, innerException)
         {
             BaseDescription = "The version cannot be deleted because it still contains branches.";
         }

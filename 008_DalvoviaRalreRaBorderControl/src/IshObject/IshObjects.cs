@@ -74,11 +74,6 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         /// Appends each object of the given collection
         /// </summary>
         /// <param name="ishObjects"></param>
-        public void Add(IshObjects ishObjects)
-        {
-            List.AddRange(ishObjects.List);
-        }
-
         /// <summary>
         /// Returns the xml with all fields of each object
         /// </summary>

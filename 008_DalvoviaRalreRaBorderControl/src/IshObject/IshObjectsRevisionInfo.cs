@@ -15,11 +15,6 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         public List<IshObjectRevisionInfo> List { get; } = new List<IshObjectRevisionInfo>();
 
         /// <summary>
-        /// Number of objects in the collection
-        /// </summary>
-        public int Count => List.Count;
-
-        /// <summary>
         /// Adds a language object
         /// </summary>
         public void Add(IshObjectComponent ishObjectComponent)

@@ -31,8 +31,6 @@ namespace Dalvovia.RalreRa.BorderControl.IshTranslationJob
     {
         private readonly List<IshTranslationJobItemField> _fields = new List<IshTranslationJobItemField>();
 
-        public int Count => _fields.Count;
-
         public IshTranslationJobItemFields()
         {
         }

@@ -21,11 +21,6 @@ namespace Dalvovia.RalreRa.BorderControl.MetadataBinding
         }
 
         /// <summary>
-        /// Number of validated fields
-        /// </summary>
-        public int Count => _entries.Count;
-
-        /// <summary>
         /// Adds the messages the handler gave for the field
         /// </summary>
         public void Add(string fieldName, string fieldLevel, IValidateResult validateResult)

@@ -13,8 +13,6 @@ namespace Dalvovia.RalreRa.BorderControl.Preferences
 
         public string Name { get; }
 
-        public int Count => _items.Count;
-
         public IshPreferenceSet(string name)
         {
             Name = name;

@@ -18,8 +18,6 @@ namespace Dalvovia.RalreRa.BorderControl.Preferences
     {
         private readonly List<IshPreferenceSet> _sets = new List<IshPreferenceSet>();
 
-        public int Count => _sets.Count;
-
         public IshPreferences()
         {
         }

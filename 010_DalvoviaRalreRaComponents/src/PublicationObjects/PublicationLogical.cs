@@ -31,10 +31,6 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects
         {
         }
 
-        public PublicationLogical(long cardId, IProjectConfiguration configuration) : base(cardId, ISHType.ISHPublication, configuration)
-        {
-        }
-
         /// <summary>
         /// A new publication with the given logical id as element; it is created on the next save.
         /// </summary>
@@ -56,14 +52,6 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects
         public MultiCardFieldValue UserGroup
         {
             get { return (MultiCardFieldValue)FieldValues["FUSERGROUP"]; }
-        }
-
-        /// <summary>
-        /// DOC-VERSION-MULTI-LNG = the publication versions of this logical card
-        /// </summary>
-        public MultiCardFieldValue VersionReferences
-        {
-            get { return (MultiCardFieldValue)FieldValues["DOC-VERSION-MULTI-LNG"]; }
         }
 
         /// <summary>

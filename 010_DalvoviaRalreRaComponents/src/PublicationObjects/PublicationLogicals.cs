@@ -27,10 +27,5 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects
         {
             return TryGetValue(publicationLogical.CardId, out currentPublicationLogical);
         }
-
-        public new IEnumerator<PublicationLogical> GetEnumerator()
-        {
-            return ((IEnumerable<PublicationLogical>)this).GetEnumerator();
-        }
     }
 }

@@ -15,7 +15,6 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor.Helpers.Base
         public long CardId { get; }
         public FieldValue FieldValue { get; }
         public IFieldDefinition FieldDefinition => FieldValue.FieldDefinition;
-        public int Count => _values.Count;
 
         protected UpdateItem(long cardId, FieldValue fieldValue, List<FieldValueRecord<T>> values)
         {
