@@ -1,6 +1,7 @@
 // Stand-in for the search server (not the real one): one in-memory core. Takes the XML update
-// messages (add/delete by id or query/commit/rollback; changes become visible at commit, the unique
-// key is ID), answers select with numFound and the stored fields of the matching documents, and ping.
+// messages (add/delete by id/commit; changes become visible at commit, the unique key is ID), answers
+// select with numFound and the stored fields of the matching documents, and ping. The score is the
+// stand-in's own plain count (see SolrQuery.Score), not the real server's relevance.
 // Field types follow the field name as the index schema names them: *_CARD_ID long, *_DOUBLE(MV)
 // double, *_DATE(MV) date, score float, everything else str; several values are written as arr.
 using System;
@@ -23,12 +24,6 @@ namespace SolrStub
         private readonly Dictionary<string, SolrDocument> _documents = new Dictionary<string, SolrDocument>(StringComparer.Ordinal);
         private readonly List<Action> _pending = new List<Action>();
 
-        /// <summary>Committed documents.</summary>
-        public int Count
-        {
-            get { lock (_lock) return _documents.Count; }
-        }
-
         public string Update(string xml)
         {
             XElement root;
@@ -41,22 +36,8 @@ namespace SolrStub
                 throw new SolrStubException(400, "Invalid XML: " + ex.Message);
             }
             lock (_lock)
-            {
-                IEnumerable<XElement> commands = IsCommand(root.Name.LocalName) ? new[] { root } : root.Elements();
-                foreach (XElement command in commands)
-                    Apply(command);
-            }
+                Apply(root);
             return OkXml();
-        }
-
-        public void Commit()
-        {
-            lock (_lock)
-            {
-                foreach (Action action in _pending)
-                    action();
-                _pending.Clear();
-            }
         }
 
         public string Ping()
@@ -69,7 +50,7 @@ namespace SolrStub
             return "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<response>\n<lst name=\"responseHeader\"><int name=\"status\">0</int><int name=\"QTime\">0</int></lst>\n</response>";
         }
 
-        /// <summary>Parameters q (default *:*), fq (any number), fl (default all), sort, start, rows (default 10).</summary>
+        /// <summary>Parameters q (default *:*), fq (any number), fl (default all; score only when named), sort, start, rows (default 10).</summary>
         public string Select(NameValueCollection parameters)
         {
             SolrQuery query = SolrQuery.Parse(string.IsNullOrEmpty(parameters["q"]) ? "*:*" : parameters["q"]);
@@ -84,7 +65,9 @@ namespace SolrStub
             {
                 hits = _documents.Values.Where(document => query.Matches(document) && filters.All(filter => filter.Matches(document))).ToList();
             }
-            hits = Sort(hits, parameters["sort"]);
+            // Only q scores; the filters just select.
+            Dictionary<SolrDocument, int> scores = hits.ToDictionary(document => document, query.Score);
+            hits = Sort(hits, parameters["sort"], scores);
 
             StringBuilder xml = new StringBuilder();
             xml.Append("<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<response>\n<lst name=\"responseHeader\"><int name=\"status\">0</int><int name=\"QTime\">0</int></lst>\n");
@@ -98,7 +81,7 @@ namespace SolrStub
                         AppendField(xml, field.Key, field.Value);
                 }
                 if (fieldList.Contains("score"))
-                    xml.Append("<float name=\"score\">1.0</float>");
+                    xml.Append("<float name=\"score\">").Append(scores[document].ToString("0.0", CultureInfo.InvariantCulture)).Append("</float>");
                 xml.Append("</doc>\n");
             }
             xml.Append("</result>\n</response>");
@@ -113,8 +96,6 @@ namespace SolrStub
         /// <summary>Tokenized, case-insensitive fields: the *_TEXT_* copies and the anywhere fields.</summary>
         public static bool IsText(string field) => field.Contains("_TEXT") || field.StartsWith("ISHANYWHERE", StringComparison.Ordinal);
         #endregion
-
-        private static bool IsCommand(string name) => name == "add" || name == "delete" || name == "commit" || name == "optimize" || name == "rollback";
 
         private void Apply(XElement command)
         {
@@ -139,28 +120,17 @@ namespace SolrStub
                     }
                     break;
                 case "delete":
-                    foreach (XElement id in command.Elements("id"))
+                    foreach (XElement id in command.Elements())
                     {
+                        if (id.Name.LocalName != "id")
+                            throw new SolrStubException(400, "The stand-in deletes by id only, not by '" + id.Name.LocalName + "'");
                         string key = id.Value;
                         _pending.Add(() => _documents.Remove(key));
                     }
-                    foreach (XElement queryElement in command.Elements("query"))
-                    {
-                        SolrQuery query = SolrQuery.Parse(queryElement.Value);
-                        _pending.Add(() =>
-                        {
-                            foreach (string key in _documents.Where(pair => query.Matches(pair.Value)).Select(pair => pair.Key).ToList())
-                                _documents.Remove(key);
-                        });
-                    }
                     break;
                 case "commit":
-                case "optimize":
                     foreach (Action action in _pending)
                         action();
-                    _pending.Clear();
-                    break;
-                case "rollback":
                     _pending.Clear();
                     break;
                 default:
@@ -200,8 +170,8 @@ namespace SolrStub
                 xml.Append("</arr>");
         }
 
-        /// <summary>sort=FIELD asc|desc[,...]; the first value of each field is compared by its type; score sorts nothing.</summary>
-        private static List<SolrDocument> Sort(List<SolrDocument> hits, string sort)
+        /// <summary>sort=FIELD asc|desc[,...]; the first value of each field is compared by its type, score by the computed scores.</summary>
+        private static List<SolrDocument> Sort(List<SolrDocument> hits, string sort, Dictionary<SolrDocument, int> scores)
         {
             if (string.IsNullOrWhiteSpace(sort))
                 return hits;
@@ -213,7 +183,7 @@ namespace SolrStub
                     throw new SolrStubException(400, "Can't determine a Sort Order (asc or desc) in sort spec '" + part + "'");
                 string field = words[0];
                 bool descending = words[1] == "desc";
-                Func<SolrDocument, string> key = document => document.First(field);
+                Func<SolrDocument, string> key = document => field == "score" ? scores[document].ToString(CultureInfo.InvariantCulture) : document.First(field);
                 IComparer<string> comparer = Comparer<string>.Create((a, b) => SolrQuery.Compare(field, a, b));
                 if (ordered == null)
                     ordered = descending ? hits.OrderByDescending(key, comparer) : hits.OrderBy(key, comparer);

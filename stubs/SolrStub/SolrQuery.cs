@@ -2,6 +2,9 @@
 // client's QueryBuilder writes: *:*, FIELD:term (backslash escapes, * and ? wildcards),
 // FIELD:(a OR b), FIELD:[a TO b] / {a TO b} with * as open end, ( ) groups, AND, OR, leading - and +.
 // Text fields (see SolrCore.IsText) match word by word ignoring case, other fields match whole values.
+// Score: a plain count of the stand-in's own, not the real server's relevance. A text term scores the
+// words of the field that are its words (or fit its wildcards), any other matching term, range or *:*
+// scores 1, a group the sum of its matching clauses that are not prohibited; no match scores 0.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,6 +17,8 @@ namespace SolrStub
     public abstract class SolrQuery
     {
         public abstract bool Matches(SolrDocument document);
+
+        public virtual int Score(SolrDocument document) => Matches(document) ? 1 : 0;
 
         public static SolrQuery Parse(string text)
         {
@@ -35,7 +40,7 @@ namespace SolrStub
         {
             if (a == null || b == null)
                 return a == null ? (b == null ? 0 : -1) : 1;
-            if (SolrCore.IsNumeric(field) && double.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out double x) && double.TryParse(b, NumberStyles.Float, CultureInfo.InvariantCulture, out double y))
+            if ((field == "score" || SolrCore.IsNumeric(field)) && double.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out double x) && double.TryParse(b, NumberStyles.Float, CultureInfo.InvariantCulture, out double y))
                 return x.CompareTo(y);
             if (SolrCore.IsDate(field) && TryParseDate(a, out DateTime d) && TryParseDate(b, out DateTime e))
                 return d.CompareTo(e);
@@ -74,6 +79,13 @@ namespace SolrStub
                 if (anyShould) return shouldMatched;
                 // Only prohibited clauses: matches nothing, except at the top (as the server does).
                 return TopLevel;
+            }
+
+            public override int Score(SolrDocument document)
+            {
+                if (!Matches(document))
+                    return 0;
+                return Clauses.Where(clause => clause.Key != Occur.MustNot).Sum(clause => clause.Value.Score(document));
             }
         }
 
@@ -122,6 +134,17 @@ namespace SolrStub
                     }
                 }
                 return false;
+            }
+
+            public override int Score(SolrDocument document)
+            {
+                if (!Matches(document))
+                    return 0;
+                if (!SolrCore.IsText(_field))
+                    return 1;
+                string[] terms = WordsOf(_value);
+                return document.Values(_field).SelectMany(WordsOf)
+                    .Count(word => _wildcard ? _pattern.IsMatch(word) : terms.Contains(word, StringComparer.OrdinalIgnoreCase));
             }
 
             private static string[] WordsOf(string value) => Regex.Split(value, @"[^\p{L}\p{N}]+").Where(w => w.Length > 0).ToArray();

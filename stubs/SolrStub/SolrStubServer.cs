@@ -1,9 +1,9 @@
 // Stand-in for the search server (not the real one): HTTP front of the in-memory stand-in. Serves
-// <any path>/<core>/update, <any path>/<core>/select and <any path>/<core>/admin/ping on 127.0.0.1,
-// GET or POST; an unknown core or page gets 404, a bad request 400, both with an XML error body.
+// <any path>/<core>/update (XML body), <any path>/<core>/select (form-encoded body) and
+// <any path>/<core>/admin/ping on 127.0.0.1, POST only as the client sends them; another method gets
+// 405, an unknown core or page 404, a bad request 400, all with an XML error body.
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -154,19 +154,14 @@ namespace SolrStub
             if (!_cores.TryGetValue(coreName, out core))
                 throw new SolrStubException(404, "No such core: " + coreName);
 
-            NameValueCollection parameters = HttpUtility.ParseQueryString(request.Url.Query);
-            string contentType = request.ContentType ?? string.Empty;
+            if (request.HttpMethod != "POST")
+                throw new SolrStubException(405, "Method not allowed: " + request.HttpMethod);
             switch (page)
             {
                 case "update":
-                    string result = string.IsNullOrWhiteSpace(body) ? SolrCore.OkXml() : core.Update(body);
-                    if (string.Equals(parameters["commit"], "true", StringComparison.OrdinalIgnoreCase))
-                        core.Commit();
-                    return result;
+                    return core.Update(body);
                 case "select":
-                    if (contentType.StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
-                        parameters.Add(HttpUtility.ParseQueryString(body));
-                    return core.Select(parameters);
+                    return core.Select(HttpUtility.ParseQueryString(body));
                 case "admin/ping":
                     return core.Ping();
                 default:

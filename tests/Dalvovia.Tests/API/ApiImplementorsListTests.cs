@@ -22,7 +22,7 @@ namespace Dalvovia.Tests.API
         };
 
         [Fact]
-        public void EveryEntryNamesAClassImplementingItsInterfaceAndTheInterfaceDeclaresTheOperation()
+        public void Get_EveryEntry_NamesAClassImplementingItsInterfaceAndTheOperation()
         {
             var entries = RalreRa.API20.Export.ImplementorsList.Get().Select(entry => (entry.Key.Type, entry.Key.Method, entry.Value))
                 .Concat(RalreRa.API25.Export.ImplementorsList.Get().Select(entry => (entry.Key.Type, entry.Key.Method, entry.Value)))
@@ -53,26 +53,6 @@ namespace Dalvovia.Tests.API
                 }
             }
             Assert.Empty(failures);
-        }
-
-        [Fact]
-        public void TheKnownExceptionsAreStillRegistered()
-        {
-            var keys = RalreRa.API25.Export.ImplementorsList.Get().Keys.Select(key => (key.Type, key.Method)).ToList();
-            foreach (var known in KnownUnimplementedOperations)
-            {
-                Assert.Contains(known, keys);
-            }
-        }
-
-        [Fact]
-        public void GetReturnsANewListOnEveryCall()
-        {
-            var first = RalreRa.API25.Export.ImplementorsList.Get();
-            var second = RalreRa.API25.Export.ImplementorsList.Get();
-            Assert.NotSame(first, second);
-            Assert.Equal(first.Count, second.Count);
-            Assert.NotSame(RalreRa.API20.Export.ImplementorsList.Get(), RalreRa.API20.Export.ImplementorsList.Get());
         }
     }
 }

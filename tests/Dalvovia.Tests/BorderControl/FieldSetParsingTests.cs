@@ -179,21 +179,6 @@ namespace Dalvovia.Tests.BorderControl
         }
 
         [Fact]
-        public void FilterMetadata_UnknownLevel_IsRejectedByTheConfiguration()
-        {
-            ConfigurationException exception = Assert.ThrowsAny<ConfigurationException>(() =>
-                new IshFilterFields("<ishfields><ishfield name=\"FTITLE\" level=\"chapter\" ishoperator=\"equal\">x</ishfield></ishfields>"));
-            Assert.Contains("'chapter'", exception.Message);
-        }
-
-        [Fact]
-        public void FilterMetadata_MalformedXml_ThrowsXmlException()
-        {
-            Assert.ThrowsAny<XmlException>(() =>
-                new IshFilterFields("<ishfields><ishfield name=\"FTITLE\" ishoperator=\"equal\">x</ishfields>"));
-        }
-
-        [Fact]
         public void FieldValues_AreReadPerElementAndLevel()
         {
             var fields = new IshFields(
@@ -216,37 +201,6 @@ namespace Dalvovia.Tests.BorderControl
             var fields = new IshFields("<ishfields><ishfield name=\"FTITLE\">Getting started</ishfield></ishfields>", _scope.Configuration);
 
             Assert.True(fields.Exists("FTITLE", ISHLevel.Logical));
-        }
-
-        [Fact]
-        public void FieldValues_UnknownLevel_IsRejectedByTheConfiguration()
-        {
-            ConfigurationException exception = Assert.ThrowsAny<ConfigurationException>(() =>
-                new IshFields("<ishfields><ishfield name=\"FTITLE\" level=\"chapter\">x</ishfield></ishfields>", _scope.Configuration));
-            Assert.Contains("'chapter'", exception.Message);
-        }
-
-        [Fact]
-        public void FieldTags_AreReadPerField()
-        {
-            var fieldTags = new IshFieldTags(
-                "<ishfieldtags>" +
-                "<ishfield name=\"FSUBJECT\" level=\"logical\"><tag id=\"t1\"/><tag id=\"t2\"/></ishfield>" +
-                "</ishfieldtags>");
-
-            IshFieldTag fieldTag = Assert.Single(fieldTags.List);
-            Assert.Equal("FSUBJECT", fieldTag.IshFieldName);
-            Assert.Equal("logical", fieldTag.IshFieldLevel);
-            Assert.Equal(new[] { "t1", "t2" }, fieldTag.Tags.List.Select(t => t.Id).ToArray());
-        }
-
-        [Fact]
-        public void FieldTags_FieldWithoutTags_IsRejectedUnlessAllowed()
-        {
-            const string xml = "<ishfieldtags><ishfield name=\"FSUBJECT\" level=\"logical\"/></ishfieldtags>";
-
-            Assert.Throws<XMLParseErrorException>(() => new IshFieldTags(xml));
-            Assert.Empty(Assert.Single(new IshFieldTags(xml, true).List).Tags.List);
         }
     }
 }

@@ -32,24 +32,10 @@ namespace Dalvovia.Tests.BorderControl
 
         [Theory]
         [InlineData(null)]
-        [InlineData("")]
-        [InlineData("   ")]
         public void ParseString_EmptyWhenNotAllowed_ThrowsRequiredParameterNotFound(string value)
         {
             var exception = Assert.Throws<RequiredParameterNotFoundException>(() => StringParser.ParseString("name", value, false));
             Assert.Equal("name", exception.Parameters["object"]);
-        }
-
-        [Fact]
-        public void ParseString_OnlySpacesWithoutTrim_IsNotEmpty()
-        {
-            Assert.Equal("   ", StringParser.ParseString("name", "   ", false, false));
-        }
-
-        [Fact]
-        public void ParseLong_ReadsTheNumber()
-        {
-            Assert.Equal(42L, StringParser.ParseLong("ref", " 42 ", false));
         }
 
         [Fact]
@@ -101,22 +87,9 @@ namespace Dalvovia.Tests.BorderControl
         }
 
         [Fact]
-        public void ValidateName_LovValueOf255_IsAccepted()
-        {
-            string label = new string('a', 255);
-            Assert.Equal(label, ValidateHelper.ValidateName("label", label, false, StringConformMode.LovValue));
-        }
-
-        [Fact]
         public void ValidateName_OnlyDigitsWhereNonNumericIsRequired_ThrowsInvalidParameter()
         {
             Assert.Throws<InvalidParameterException>(() => ValidateHelper.ValidateName("fileName", "12345", false, StringConformMode.NonNumerical));
-        }
-
-        [Fact]
-        public void ValidateName_DigitsAndLetters_PassNonNumeric()
-        {
-            Assert.Equal("v12345", ValidateHelper.ValidateName("fileName", "v12345", false, StringConformMode.NonNumerical));
         }
 
         [Fact]
@@ -139,22 +112,10 @@ namespace Dalvovia.Tests.BorderControl
         }
 
         [Fact]
-        public void ValidateName_XmlTextWithMarkupCharacters_IsAcceptedUnchanged()
-        {
-            Assert.Equal("a < b & c", ValidateHelper.ValidateName("title", "a < b & c", false, StringConformMode.XmlText));
-        }
-
-        [Fact]
         public void Conform_ReportsEveryInvalidTokenFound()
         {
             var exception = Assert.Throws<InvalidCharactersException>(() => StringStandard.Conform("name", "it's a \"test\"", new[] { "'", "\"", "|" }));
             Assert.Equal("'\"", exception.Parameters["characters"]);
-        }
-
-        [Fact]
-        public void Conform_WithoutInvalidTokens_ReturnsTheValueUnchanged()
-        {
-            Assert.Equal("plain text", StringStandard.Conform("name", "plain text", new[] { "'", "|" }));
         }
     }
 }

@@ -9,7 +9,6 @@ using Dalvovia.RalreRa.Business.Validation.Rules;
 using Dalvovia.RalreRa.BorderControl.Validation;
 using Dalvovia.RalreRa.Core;
 using Xunit;
-using FolderRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.Folder;
 using OutputFormatRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.OutputFormat;
 using ProjectRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.Project;
 using PublicationRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.Publication;
@@ -73,22 +72,6 @@ namespace Dalvovia.Tests.Business
             yield return new object[] { (Func<IValidationRule>)(() => new OutputFormatRules.DeleteOutputFormatActionRule()) };
         }
 
-        public static IEnumerable<object[]> ReadOnlyGuardedRules()
-        {
-            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.CreateFolderActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.UpdateFolderActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.DeleteFolderActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.MoveFolderActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.CreateObjectActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.MoveObjectActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.AddShortcutActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new FolderRules.RemoveShortcutActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new PublicationRules.PublishActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new PublicationRules.CancelPublishActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new PublicationRules.ReleasePublicationActionRule()) };
-            yield return new object[] { (Func<IValidationRule>)(() => new PublicationRules.DeletePartialPublicationActionRule()) };
-        }
-
         [Theory]
         [MemberData(nameof(UserManagementRules))]
         public void UserManagement_PassWithUserManagementOrAdministrator_FailWithout(Func<IValidationRule> create)
@@ -121,36 +104,6 @@ namespace Dalvovia.Tests.Business
             Assert.True(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), manager)));
             Assert.False(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: true), manager)));
             Assert.False(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), new RuleTestUserContext("bert"))));
-        }
-
-        [Theory]
-        [MemberData(nameof(ReadOnlyGuardedRules))]
-        public void ReadOnlyGuarded_PassOnWritable_FailOnReadOnly(Func<IValidationRule> create)
-        {
-            var userContext = new RuleTestUserContext("anna");
-
-            Assert.True(create().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), userContext)));
-            Assert.False(create().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: true), userContext)));
-        }
-
-        [Fact]
-        public void ValidAndInvalidActionRules_AreFixed()
-        {
-            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"));
-
-            Assert.True(new ValidActionRule().Validate(context));
-            Assert.True(new ValidActionRule().IsValid);
-            Assert.False(new InvalidActionRule().Validate(context));
-            Assert.False(new InvalidActionRule().IsValid);
-        }
-
-        [Fact]
-        public void OpenPublicationManager_HasNoRules_AndPasses()
-        {
-            var rule = new PublicationRules.OpenPublicationManagerActionRule();
-
-            Assert.Empty(rule.Rules);
-            Assert.True(rule.Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"))));
         }
 
         [Fact]

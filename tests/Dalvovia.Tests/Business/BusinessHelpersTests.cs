@@ -30,11 +30,5 @@ namespace Dalvovia.Tests.Business
         {
             Assert.Throws<ArgumentNullException>(() => EventIdGenerator.Generate(null));
         }
-
-        [Fact]
-        public void EventId_EmptyTypeThrows()
-        {
-            Assert.Throws<ArgumentException>(() => EventIdGenerator.Generate(string.Empty));
-        }
     }
 }

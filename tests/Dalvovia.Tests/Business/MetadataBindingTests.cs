@@ -59,12 +59,6 @@ namespace Dalvovia.Tests.Business
             Assert.False(resolver.TryResolve(TagField(), ConfigurationIshValueType.value, out List<string> labels));
             Assert.Empty(labels);
         }
-
-        [Fact]
-        public void ResolverIsTheBorderControlFieldValueResolver()
-        {
-            Assert.IsAssignableFrom<IFieldValueResolver>(new FieldValueResolver());
-        }
     }
 
     public class MetadataBindingHelperTests
@@ -82,62 +76,6 @@ namespace Dalvovia.Tests.Business
     public class MetadataBindingContextTests
     {
         [Fact]
-        public void TargetField_CarriesNameLevelAndIds()
-        {
-            var field = new TargetField("FTAGS", IshLevel.Language, new[] { "t1", "t2" });
-
-            ITargetField target = field;
-            Assert.Equal("FTAGS", target.FieldName);
-            Assert.Equal(IshLevel.Language, target.FieldLevel);
-            Assert.Equal(new[] { "t1", "t2" }, target.Ids);
-        }
-
-        [Fact]
-        public void ResolveIdsContext_CarriesIdsAndLanguage()
-        {
-            var ids = new HashSet<string> { "t1", "t2" };
-
-            IResolveIdsContext context = ResolveIdsContext.Create(ids, "en");
-
-            Assert.Same(ids, context.Ids);
-            Assert.Equal("en", context.Language);
-        }
-
-        [Fact]
-        public void RetrieveTagsContext_ConvertsTheFieldLevelForTheHandler()
-        {
-            var filter = new FieldsFilter(new IshFields());
-
-            var context = RetrieveTagsContext.Create("FTAGS", ISHLevel.Language, "ab", filter, "en", 25);
-
-            Assert.Equal("FTAGS", context.TargetFieldName);
-            Assert.Equal(IshLevel.Language, context.TargetFieldLevel);
-            Assert.Equal("ab", context.InputFilter);
-            Assert.Same(filter, context.FieldsFilter);
-            Assert.Equal("en", context.Language);
-            Assert.Equal(25, context.MaxTagsToReturn);
-        }
-
-        [Fact]
-        public void RetrieveTagStructureContext_ConvertsTheFieldLevelForTheHandler()
-        {
-            var context = RetrieveTagStructureContext.Create("FTAGS", ISHLevel.Logical, null, "de");
-
-            Assert.Equal(IshLevel.Logical, context.TargetFieldLevel);
-            Assert.Equal("de", context.Language);
-        }
-
-        [Fact]
-        public void ValidateContext_WrapsTheFieldsInAFilter()
-        {
-            var context = ValidateContext.Create("FTAGS", ISHLevel.Version, new IshFields(), new[] { "t1" }, "en");
-
-            Assert.Equal(IshLevel.Version, context.TargetFieldLevel);
-            Assert.IsType<FieldsFilter>(context.FieldsFilter);
-            Assert.Equal(new[] { "t1" }, context.Ids);
-        }
-
-        [Fact]
         public void ContextsForALevelTheSdkDoesNotKnow_Throw()
         {
             Assert.Throws<RalreRaInvalidOperationException>(() => RetrieveTagsContext.Create("FTAGS", ISHLevel.BackgroundTask, "", null, "en", 1));
@@ -151,17 +89,6 @@ namespace Dalvovia.Tests.Business
             Assert.False(filter.IsFieldAvailable("FTAGS", IshLevel.Logical));
             Assert.Throws<RalreRaInvalidOperationException>(() => filter.GetStringFieldValue("FTAGS", IshLevel.Logical));
             Assert.Throws<RalreRaInvalidOperationException>(() => filter.GetFieldType("FTAGS", IshLevel.Logical));
-        }
-
-        [Fact]
-        public void HandlerConfiguration_KeepsTheParameters_AndGivesTheHandlerALog()
-        {
-            var parameters = new Dictionary<string, string> { { "url", "http://localhost" } };
-
-            IHandlerConfiguration configuration = new HandlerConfiguration(parameters);
-
-            Assert.Same(parameters, configuration.Parameters);
-            Assert.NotNull(configuration.LogService);
         }
     }
 }

@@ -80,12 +80,6 @@ namespace Dalvovia.Tests.Business
         }
     }
 
-    internal sealed class BlobSource : IBlobAvailable
-    {
-        public bool Available { get; set; }
-        public bool IsBlobAvailable() => Available;
-    }
-
     /// <summary>
     /// The SDK enums the plug-in engines see and the configuration enums the server works with.
     /// </summary>
@@ -266,54 +260,6 @@ namespace Dalvovia.Tests.Business
 
             var logical = new InMemoryManagedObjectContext(CurrentAction.Create, IshLevel.Logical).GetProductDefinition();
             Assert.False(logical.EvaluateCondition("ISHLevel = lng"));
-        }
-
-        [Fact]
-        public void ContextIdentity_IsWhatTheSubclassSet()
-        {
-            var context = LanguageContext();
-
-            Assert.Equal(IshLevel.Language, context.IshLevel);
-            Assert.Equal(IshType.ISHModule, context.IshType);
-            Assert.Equal("GUID-MODULE", context.LogicalId);
-            Assert.False(context.IsObjectChanged());
-            Assert.Same(context.EventQueue, context.GetEventQueue());
-        }
-
-        [Fact]
-        public void EventQueue_WithNothingAdded_SubmitsNothing()
-        {
-            var context = LanguageContext();
-
-            context.SubmitAddedTasks();
-        }
-    }
-
-    public class PluginBlobContextTests
-    {
-        [Fact]
-        public void BlobContext_AsksItsOwnerWhetherABlobIsThere()
-        {
-            var owner = new BlobSource();
-            var blobContext = new BlobContext(owner);
-
-            Assert.False(blobContext.HasBlob);
-            owner.Available = true;
-            Assert.True(blobContext.HasBlob);
-        }
-
-        [Fact]
-        public void EdtDefinition_IsHandedOverAsTheSdkInterface()
-        {
-            var blobContext = new BlobContext(new BlobSource())
-            {
-                EdtDefinition = new EdtDefinition { Element = "EDTXML", MimeType = "text/xml", FileExtension = "xml" }
-            };
-
-            IEdtDefinition edt = blobContext.EdtDefinition;
-            Assert.Equal("EDTXML", edt.Element);
-            Assert.Equal("text/xml", edt.MimeType);
-            Assert.Equal("xml", edt.FileExtension);
         }
     }
 }

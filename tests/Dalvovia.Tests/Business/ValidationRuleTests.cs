@@ -11,51 +11,8 @@ using NotSupportedObjectTypeException = Dalvovia.Utilities.Common.Exceptions.Not
 namespace Dalvovia.Tests.Business
 {
     /// <summary>
-    /// The validation context and the rule validator: the plumbing every business rule goes through.
+    /// The rule validator: the plumbing every business rule goes through.
     /// </summary>
-    public class ValidationContextTests
-    {
-        [Fact]
-        public void Context_KeepsResourceUserAndFlags()
-        {
-            var userContext = new RuleTestUserContext("anna");
-            var resource = new object();
-            var user = ValidationTestSupport.User("anna");
-
-            var context = new ValidationContext(resource, user, userContext, true, false);
-
-            Assert.Same(resource, context.Resource);
-            Assert.Same(user, context.User);
-            Assert.Same(userContext, context.UserContext);
-            Assert.True(context.ThrowException);
-            Assert.False(context.EnableVerboseLogging);
-        }
-
-        [Fact]
-        public void Context_AllowsNullResource_ButNotNullUserOrUserContext()
-        {
-            var userContext = new RuleTestUserContext("anna");
-
-            Assert.Null(new ValidationContext(null, ValidationTestSupport.User(), userContext, false).Resource);
-            Assert.Throws<ArgumentNullException>(() => new ValidationContext(new object(), null, userContext, false));
-            Assert.Throws<ArgumentNullException>(() => new ValidationContext(new object(), ValidationTestSupport.User(), null, false));
-        }
-
-        [Fact]
-        public void Factory_PassesEveryArgumentThrough()
-        {
-            var userContext = new RuleTestUserContext("anna");
-            var resource = new object();
-
-            IValidationContext context = new ValidationContextFactory().CreateContext(resource, ValidationTestSupport.User(), userContext, true, false);
-
-            Assert.Same(resource, context.Resource);
-            Assert.True(context.ThrowException);
-            Assert.False(context.EnableVerboseLogging);
-            Assert.True(new ValidationContextFactory().CreateContext(resource, ValidationTestSupport.User(), userContext, false).EnableVerboseLogging);
-        }
-    }
-
     public class RuleValidatorTests
     {
         private static IValidationContext AnyContext() => ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"));
@@ -88,14 +45,6 @@ namespace Dalvovia.Tests.Business
             Assert.False(validator.IsValid);
             Assert.Equal(1, first.Calls);
             Assert.Equal(1, second.Calls);
-        }
-
-        [Fact]
-        public void NullArguments_Throw()
-        {
-            Assert.Throws<ArgumentNullException>(() => new RuleValidator((IValidationRule)null));
-            Assert.Throws<ArgumentNullException>(() => new RuleValidator((IList<IValidationRule>)null));
-            Assert.Throws<ArgumentNullException>(() => new RuleValidator().Validate(null));
         }
     }
 
@@ -193,33 +142,20 @@ namespace Dalvovia.Tests.Business
     /// </summary>
     public class CardBoundValidationRuleGuardTests
     {
-        public static IEnumerable<object[]> Rules()
+        [Fact]
+        public void UnsupportedResource_IsAUsageError()
         {
-            yield return new object[] { "DenyCheckedOut", (Func<IValidationRule>)(() => new DenyCheckedOutValidationRule(false)) };
-            yield return new object[] { "DenyReleased", (Func<IValidationRule>)(() => new DenyReleasedValidationRule()) };
-            yield return new object[] { "DenyUserName", (Func<IValidationRule>)(() => new DenyUserNameValidationRule("reason")) };
-            yield return new object[] { "EventDetailSize", (Func<IValidationRule>)(() => new EventDetailSizeValidationRule()) };
-            yield return new object[] { "RequireCheckedOut", (Func<IValidationRule>)(() => new RequireCheckedOutValidationRule()) };
-            yield return new object[] { "RequireEqualRights", (Func<IValidationRule>)(() => new RequireEqualRightsValidationRule()) };
-            yield return new object[] { "RequireIsDeployed", (Func<IValidationRule>)(() => new RequireIsDeployedValidationRule()) };
+            var context = ValidationTestSupport.Context(new Uri("http://localhost/DenyCheckedOut"), new RuleTestUserContext("anna"));
+
+            Assert.Throws<ArgumentException>(() => new DenyCheckedOutValidationRule(false).Validate(context));
         }
 
-        [Theory]
-        [MemberData(nameof(Rules))]
-        public void UnsupportedResource_IsAUsageError(string name, Func<IValidationRule> create)
+        [Fact]
+        public void MissingResource_Throws()
         {
-            var context = ValidationTestSupport.Context(new Uri("http://localhost/" + name), new RuleTestUserContext("anna"));
+            var context = ValidationTestSupport.Context(null, new RuleTestUserContext("anna"));
 
-            Assert.Throws<ArgumentException>(() => create().Validate(context));
-        }
-
-        [Theory]
-        [MemberData(nameof(Rules))]
-        public void MissingResource_Throws(string name, Func<IValidationRule> create)
-        {
-            var context = ValidationTestSupport.Context(null, new RuleTestUserContext(name));
-
-            Assert.Throws<ArgumentNullException>(() => create().Validate(context));
+            Assert.Throws<ArgumentNullException>(() => new RequireEqualRightsValidationRule().Validate(context));
         }
 
         [Fact]

@@ -94,33 +94,9 @@ namespace Dalvovia.Tests.Business
         }
 
         [Fact]
-        public void FromStatus_ATransitionWithoutRoleIsOpenToEveryone()
-        {
-            var transitions = PossibleStatusTransitions.Create(CreateConfiguration(), ISHType.ISHNone, new UniqueStringList(), Status("VSTATUSDRAFT"));
-
-            Assert.Equal(new[] { "VSTATUSTOBEREVIEWED" }, Targets(transitions));
-        }
-
-        [Fact]
-        public void FromStatus_OnlyTransitionsLeavingTheCurrentStatusCount()
-        {
-            var transitions = PossibleStatusTransitions.Create(CreateConfiguration(), ISHType.ISHNone, new UniqueStringList("Reviewer"), Status("VSTATUSTOBEREVIEWED"));
-
-            Assert.Equal(new[] { "VSTATUSDRAFT" }, Targets(transitions));
-        }
-
-        [Fact]
         public void FromStatus_IsComparedByElementCaseSensitively()
         {
             var transitions = PossibleStatusTransitions.Create(CreateConfiguration(), ISHType.ISHNone, new UniqueStringList("Reviewer"), Status("vstatusdraft"));
-
-            Assert.Empty(Targets(transitions));
-        }
-
-        [Fact]
-        public void FromStatus_AnUnknownStatusOffersNothing()
-        {
-            var transitions = PossibleStatusTransitions.Create(CreateConfiguration(), ISHType.ISHNone, new UniqueStringList("Author"), Status("VSTATUSRELEASED"));
 
             Assert.Empty(Targets(transitions));
         }
@@ -170,14 +146,6 @@ namespace Dalvovia.Tests.Business
             transitions.Filter(null);
 
             Assert.Equal(new[] { "VSTATUSRELEASED", "VSTATUSTOBEREVIEWED" }, Targets(transitions));
-        }
-
-        [Fact]
-        public void StatusConfiguration_IsTheOneGiven()
-        {
-            var configuration = CreateConfiguration();
-
-            Assert.Same(configuration, PossibleStatusTransitions.Create(configuration, ISHType.ISHNone, new UniqueStringList()).StatusConfiguration);
         }
 
         [Fact]

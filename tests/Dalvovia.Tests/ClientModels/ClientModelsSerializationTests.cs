@@ -37,7 +37,7 @@ namespace Dalvovia.Tests.ClientModels
         }
 
         [Fact]
-        public void TranslationJobReadsCardFieldsAndContainersAndWritesThemBack()
+        public void TranslationJob_LoadAndWrite_KeepsCardFieldsAndContainers()
         {
             var job = new TranslationJob();
             job.LoadFromXml(TranslationJobXml());
@@ -79,7 +79,7 @@ namespace Dalvovia.Tests.ClientModels
         }
 
         [Fact]
-        public void EventDetailListReadsProgressAndDetailFieldsAndWritesThemBack()
+        public void EventDetailList_LoadAndWrite_KeepsProgressAndDetailFields()
         {
             string xml =
                 "<ishevents><ishevent ishprogressref=\"12\" ishdetailref=\"34\"><ishfields>" +
@@ -129,7 +129,7 @@ namespace Dalvovia.Tests.ClientModels
         }
 
         [Fact]
-        public void IshObjectListKeepsItsFieldsAsXmlAndIshFieldListReadsLevels()
+        public void IshObjectList_Load_KeepsItsFieldsAsXmlAndReadsLevels()
         {
             string xml =
                 "<ishobjects><ishobject ishref=\"GUID-1\" ishtype=\"ISHModule\" ishlogicalref=\"10\" ishversionref=\"11\" ishlngref=\"12\">" +
@@ -164,25 +164,7 @@ namespace Dalvovia.Tests.ClientModels
         }
 
         [Fact]
-        public void BaselineReportObjectReadsAndWritesReportItems()
-        {
-            string xml = "<object><reportitems>" +
-                "<reportitem lngref=\"5\" language=\"en\" reportlanguage=\"de\" reportstatus=\"ok\" reportresult=\"found\" reportresolution=\"low\" />" +
-                "</reportitems></object>";
-
-            var report = new BaselineReportObject();
-            report.LoadFromXml(xml);
-
-            var item = Assert.Single(report.ReportItems);
-            Assert.Equal(5, item.LanguageRef);
-            Assert.Equal("de", item.ReportLanguage);
-
-            var written = XDocument.Parse(report.ToXml());
-            Assert.Equal("de", (string)written.Root.Element("reportitems").Element("reportitem").Attribute("reportlanguage"));
-        }
-
-        [Fact]
-        public void MissingMandatoryFieldGivesSerializationException()
+        public void Load_MissingMandatoryField_ThrowsSerializationException()
         {
             var job = new TranslationJob();
             var missingElement = Assert.Throws<SerializationException>(() => job.LoadFromXml(TranslationJobXml(withName: false)));

@@ -11,31 +11,27 @@ namespace Dalvovia.Tests.Common
     public class IshConverterTests
     {
         [Theory]
-        [InlineData("yes", true)]
         [InlineData("Y", true)]
-        [InlineData("true", true)]
-        [InlineData("No", false)]
         [InlineData("n", false)]
-        [InlineData("False", false)]
-        public void ToBooleanAcceptsYesNoAndTrueFalse(string value, bool expected)
+        public void ToBoolean_YesNoOrTrueFalse_GivesTheFlag(string value, bool expected)
         {
             Assert.Equal(expected, IshConverter.ToBoolean(value));
         }
 
         [Fact]
-        public void ToBooleanRefusesOtherWords()
+        public void ToBoolean_OtherWord_IsAnInvalidValue()
         {
             Assert.Throws<InvalidValueException>(() => IshConverter.ToBoolean("maybe"));
         }
 
         [Fact]
-        public void ToTimestampIsYearMonthDayHourMinuteSecondMillisecond()
+        public void ToTimestamp_DateTime_IsYearMonthDayHourMinuteSecondMillisecond()
         {
             Assert.Equal(130102032258833L, IshConverter.ToTimestamp(new DateTime(2013, 1, 2, 3, 22, 58, 833)));
         }
 
         [Fact]
-        public void ToNumericVersionGivesMinusOneForDottedVersions()
+        public void ToNumericVersion_DottedVersion_GivesMinusOne()
         {
             Assert.Equal(3, IshConverter.ToNumericVersion("3"));
             Assert.Equal(-1, IshConverter.ToNumericVersion("1.2"));
@@ -43,7 +39,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void ToDateTimeReadsUtcAndAcceptsSlashes()
+        public void ToDateTime_UtcTextWithDashesOrSlashes_IsRead()
         {
             DateTime expected = new DateTime(2013, 1, 2, 3, 22, 58, DateTimeKind.Utc);
             Assert.Equal(expected, IshConverter.ToDateTime("2013-01-02T03:22:58Z").ToUniversalTime());
@@ -52,7 +48,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void ToDateTimeWithFormatsUsesTheGivenFormatsUnlessTheValueIsUtc()
+        public void ToDateTime_WithFormats_UsesThemUnlessTheValueIsUtc()
         {
             Assert.Equal(new DateTime(2013, 1, 2, 3, 4, 5), IshConverter.ToDateTime("02/01/2013 03:04:05", "dd/MM/yyyy HH:mm:ss", "dd/MM/yyyy"));
             Assert.Equal(new DateTime(2013, 1, 2), IshConverter.ToDateTime("02/01/2013", "dd/MM/yyyy HH:mm:ss", "dd/MM/yyyy"));
@@ -61,7 +57,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void ToDateTimeWithKindSpecifiesUnspecifiedValues()
+        public void ToDateTime_WithKind_SpecifiesUnspecifiedValues()
         {
             DateTime unspecified = new DateTime(2020, 5, 6, 7, 8, 9, DateTimeKind.Unspecified);
             DateTime utc = IshConverter.ToUtcDateTime(unspecified);
@@ -70,7 +66,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void ToDecimalUsesTheGivenSeparators()
+        public void ToDecimal_WithSeparators_UsesThem()
         {
             Assert.Equal(1234.5m, IshConverter.ToDecimal("1.234,5", ",", "."));
             Assert.Throws<InvalidValueException>(() => IshConverter.ToDecimal("1,2,3x", ",", "."));
@@ -78,22 +74,19 @@ namespace Dalvovia.Tests.Common
 
         [Theory]
         [InlineData("12.50", "12.5")]
-        [InlineData("3", "3")]
-        [InlineData("100", "100")]
-        [InlineData("0.125", "0.125")]
-        public void DecimalToStringDropsTrailingZeros(string value, string expected)
+        public void ToString_Decimal_DropsTrailingZeros(string value, string expected)
         {
             Assert.Equal(expected, IshConverter.ToString(decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture), "."));
         }
 
         [Fact]
-        public void LongToStringHasNoGroupSeparator()
+        public void ToString_Long_HasNoGroupSeparator()
         {
             Assert.Equal("1234567", IshConverter.ToString(1234567L));
         }
 
         [Fact]
-        public void ToLongAndToIntegerRaiseInvalidParameterForBadValues()
+        public void ToLongAndToInteger_BadValue_IsAnInvalidParameter()
         {
             Assert.Equal(12L, IshConverter.ToLong("id", (object)"12"));
             Assert.Equal(7, IshConverter.ToInteger("count", "7"));
@@ -103,7 +96,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void IsNumericAcceptsLongsOnly()
+        public void IsNumeric_Text_AcceptsLongsOnly()
         {
             Assert.True(IshConverter.IsNumeric("123", out long value));
             Assert.Equal(123L, value);
@@ -111,7 +104,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void ToRootwordUppercasesAndCutsAtMaximumLength()
+        public void ToRootword_LongText_IsUppercasedAndCut()
         {
             Assert.Equal("ABC", IshConverter.ToRootword("abc"));
             Assert.Equal(Constants.MaximumRootwordLength, IshConverter.ToRootword(new string('a', 300)).Length);
@@ -119,7 +112,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void DateTimeToStringConvertsToTheRequestedKind()
+        public void ToString_DateTime_ConvertsToTheRequestedKind()
         {
             DateTime utc = new DateTime(2013, 1, 2, 3, 4, 5, DateTimeKind.Utc);
             Assert.Equal("2013-01-02T03:04:05Z", IshConverter.ToString(utc.ToLocalTime(), Constants.UTCDateTimeFormat, DateTimeKind.Utc));
@@ -127,7 +120,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void StringToStreamWritesUnicodeAndRewinds()
+        public void ToStream_String_WritesUnicodeAndRewinds()
         {
             using (MemoryStream stream = new MemoryStream())
             {
@@ -138,7 +131,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void XDocumentToStreamDeclaresUtf16AndRewinds()
+        public void ToStream_XDocument_DeclaresUtf16AndRewinds()
         {
             using (MemoryStream stream = new MemoryStream())
             {

@@ -28,7 +28,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void GetRalreRaIdentifiersReadsTheInstructionAndRewinds()
+        public void GetRalreRaIdentifiers_Stream_ReadsTheInstructionAndRewinds()
         {
             MemoryStream stream = Utf8(Identified);
             IshProcessingInstruction.GetRalreRaIdentifiers(stream, Settings(), out string logicalId, out string version, out string language, out string sourceLanguage);
@@ -37,7 +37,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void SourceLanguageIsOptional()
+        public void GetRalreRaIdentifiers_NoSourceLanguage_IsAccepted()
         {
             IshProcessingInstruction.GetRalreRaIdentifiers(Utf8("<?ish ishref=\"GUID-1\" version=\"2\" lang=\"en\"?><topic/>"), Settings(),
                 out _, out _, out _, out string sourceLanguage);
@@ -45,7 +45,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void AMissingInstructionOrPartIsReportedAsMissing()
+        public void GetRalreRaIdentifiers_MissingInstructionOrPart_IsReportedAsMissing()
         {
             Assert.Throws<MissingProcessingInstructionException>(() =>
                 IshProcessingInstruction.GetRalreRaIdentifiers(Utf8("<topic/>"), Settings(), out _, out _, out _, out _));
@@ -56,14 +56,14 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void MalformedInstructionDataIsInvalid()
+        public void GetRalreRaIdentifiers_MalformedData_IsInvalid()
         {
             Assert.Throws<InvalidProcessingInstructionException>(() =>
                 IshProcessingInstruction.GetRalreRaIdentifiers(Utf8("<?ish ishref=GUID-1 version=\"2\" lang=\"en\"?><topic/>"), Settings(), out _, out _, out _, out _));
         }
 
         [Fact]
-        public void ASecondInstructionInAStreamIsAParseError()
+        public void GetRalreRaIdentifiers_SecondInstruction_IsAParseError()
         {
             string xml = "<?ish ishref=\"A\" version=\"1\" lang=\"en\"?><topic><?ish ishref=\"B\" version=\"1\" lang=\"en\"?></topic>";
             Assert.Throws<XMLParseErrorException>(() =>
@@ -71,7 +71,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void DocumentOverloadNeedsExactlyOneInstruction()
+        public void GetRalreRaIdentifiers_Document_NeedsExactlyOneInstruction()
         {
             XmlDocument one = new XmlDocument();
             one.LoadXml("<topic><?ish ishref=\"A\" version=\"1\" lang=\"en\"?></topic>");
@@ -88,7 +88,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void ValidateReturnsTheSameStreamWhenAllValuesMatch()
+        public void Validate_AllValuesMatch_ReturnsTheSameStream()
         {
             MemoryStream stream = Utf8(Identified);
             Assert.Same(stream, IshProcessingInstruction.ValidateProcessingInstruction(stream, Settings(), "GUID-1", "2", "en", "nl"));
@@ -100,14 +100,14 @@ namespace Dalvovia.Tests.Common
         [InlineData("GUID-1", "3", "en", "nl")]
         [InlineData("GUID-1", "2", "de", "nl")]
         [InlineData("GUID-1", "2", "en", "")]
-        public void ValidateRefusesAnyDifferentValue(string logicalId, string version, string language, string sourceLanguage)
+        public void Validate_DifferentValue_IsRefused(string logicalId, string version, string language, string sourceLanguage)
         {
             Assert.Throws<InvalidProcessingInstructionException>(() =>
                 IshProcessingInstruction.ValidateProcessingInstruction(Utf8(Identified), Settings(), logicalId, version, language, sourceLanguage));
         }
 
         [Fact]
-        public void ValidateAddsAMissingInstructionBeforeTheFirstElementInUtf16()
+        public void Validate_NoInstruction_AddsItBeforeTheFirstElementInUtf16()
         {
             Stream result = IshProcessingInstruction.ValidateProcessingInstruction(
                 Utf8("<?xml version=\"1.0\" encoding=\"utf-8\"?><!--c--><topic a=\"1\"/>"), Settings(), "GUID-1", "2", "en", "");
@@ -121,7 +121,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void RemoveDropsOnlyTheIshInstruction()
+        public void Remove_Document_DropsOnlyTheIshInstruction()
         {
             Stream result = IshProcessingInstruction.RemoveProcessingInstruction(Utf8(Identified), Settings());
             Assert.Equal(0, result.Position);

@@ -53,7 +53,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void APublicIdentifierInTheCatalogReplacesTheSystemIdentifier()
+        public void Parse_PublicIdentifierInTheCatalog_ReplacesTheSystemIdentifier()
         {
             string xml = Parse("<!DOCTYPE topic PUBLIC \"" + PublicId + "\" \"topic.dtd\"><topic>x</topic>",
                 new XmlResolverUsingCatalog(_catalogFile), false, out IshXmlParsingResults results);
@@ -66,7 +66,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void ASystemIdentifierInTheCatalogIsUsedWhenThereIsNoPublicOne()
+        public void Parse_OnlySystemIdentifierInTheCatalog_IsUsed()
         {
             Parse("<!DOCTYPE topic SYSTEM \"http://example.invalid/topic.dtd\"><topic>x</topic>",
                 new XmlResolverUsingCatalog(_catalogFile), false, out IshXmlParsingResults results);
@@ -75,7 +75,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void AnUnknownDoctypeIsKeptAndIsNotValid()
+        public void Parse_UnknownDoctype_IsKeptAndNotValid()
         {
             string xml = Parse("<!DOCTYPE topic SYSTEM \"missing.dtd\"><topic>x</topic>",
                 new XmlDummyResolverUsingCatalog(_catalogFile), false, out IshXmlParsingResults results);
@@ -87,7 +87,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void DefaultAttributesFromTheDtdAreWrittenOnlyOnRequest()
+        public void Parse_DefaultAttributesFromTheDtd_AreWrittenOnlyOnRequest()
         {
             string doc = "<!DOCTYPE topic PUBLIC \"" + PublicId + "\" \"topic.dtd\"><topic>x</topic>";
             Assert.Contains("<topic>x</topic>", Parse(doc, new XmlResolverUsingCatalog(_catalogFile), false, out _));
@@ -95,7 +95,7 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void AnIshconditionAttributeMarksTheContentAsConditional()
+        public void Parse_IshconditionAttribute_MarksTheContentAsConditional()
         {
             Parse("<topic><p ishcondition=\"a=b\"/></topic>", new XmlResolverUsingCatalog(null), false, out IshXmlParsingResults conditional);
             Parse("<topic><p other=\"x\"/></topic>", new XmlResolverUsingCatalog(null), false, out IshXmlParsingResults plain);
@@ -105,14 +105,14 @@ namespace Dalvovia.Tests.Common
         }
 
         [Fact]
-        public void ElementsAndTextAreCopiedAsTheyAre()
+        public void Parse_ElementsAndText_AreCopiedAsTheyAre()
         {
             string xml = Parse("<topic id=\"t\"><p>a<b/>c</p><!--n--></topic>", new XmlResolverUsingCatalog(null), false, out _);
             Assert.EndsWith("<topic id=\"t\"><p>a<b />c</p><!--n--></topic>", xml);
         }
 
         [Fact]
-        public void TheXmlDeclarationIsRewrittenToUtf16()
+        public void Parse_XmlDeclaration_IsRewrittenToUtf16()
         {
             string xml = Parse("<?xml version=\"1.0\" encoding=\"utf-8\"?><topic/>", new XmlResolverUsingCatalog(null), false, out _);
             Assert.StartsWith("<?xml version=\"1.0\" encoding=\"UTF-16\"?>", xml);

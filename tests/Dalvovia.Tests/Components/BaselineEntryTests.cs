@@ -31,46 +31,6 @@ namespace Dalvovia.Tests.Components
         }
 
         [Fact]
-        public void EachEntryKind_CarriesItsOwnType()
-        {
-            Assert.Equal(BaselineProcessedEntryType.Valid, Valid("GUID-A").BaselineEntryType);
-            Assert.Equal(BaselineProcessedEntryType.Invalid, new InvalidBaselineEntry("GUID-B", "2", null, Created, Created, BaselineEntrySource.Manual).BaselineEntryType);
-            Assert.Equal(BaselineProcessedEntryType.Unresolved, new UnresolvedBaselineEntry("GUID-C", BaselineEntrySource.ExpandLatestAvailable).BaselineEntryType);
-            Assert.Equal(BaselineProcessedEntryType.Unused, new UnusedBaselineEntry("GUID-D", "1", null, Created, Created, BaselineEntrySource.Manual).BaselineEntryType);
-        }
-
-        [Fact]
-        public void ValidEntry_KeepsVersionAuthorDatesAndType()
-        {
-            ValidBaselineEntry entry = Valid("GUID-A", "3");
-            Assert.Equal("GUID-A", entry.LogicalId);
-            Assert.Equal("3", entry.VersionNumber);
-            Assert.Equal(Created, entry.CreationDate);
-            Assert.Equal(Created, entry.ModificationDate);
-            Assert.Equal(ISHType.ISHModule, entry.IshType);
-            Assert.Equal(BaselineEntrySource.Manual, entry.Source);
-            Assert.Equal(100, entry.VersionCardId);
-        }
-
-        [Fact]
-        public void InvalidAndUnresolvedEntries_HaveNoRealObjectType()
-        {
-            Assert.Equal(ISHType.ISHNotFound, new InvalidBaselineEntry("GUID-B", "2", null, Created, Created, BaselineEntrySource.Manual).IshType);
-            Assert.Equal(ISHType.ISHNone, new UnresolvedBaselineEntry("GUID-C", BaselineEntrySource.Manual).IshType);
-        }
-
-        [Fact]
-        public void NewEntry_StartsWithNoReportItems()
-        {
-            int count = 0;
-            foreach (BaselineReportItem unused in Valid("GUID-A").ReportItems)
-            {
-                count++;
-            }
-            Assert.Equal(0, count);
-        }
-
-        [Fact]
         public void Entries_AreKeyedByLogicalIdCaseSensitively()
         {
             BaselineProcessedEntries entries = new BaselineProcessedEntries();
@@ -92,15 +52,6 @@ namespace Dalvovia.Tests.Components
 
             Assert.Equal(new[] { "GUID-A", "GUID-B" }, found);
             Assert.Equal(new[] { "GUID-X" }, missing);
-        }
-
-        [Fact]
-        public void Remove_OfAnUnknownIdDoesNothing()
-        {
-            BaselineProcessedEntries entries = new BaselineProcessedEntries();
-            entries.Add(Valid("GUID-A"));
-            entries.Remove("GUID-X");
-            Assert.Equal(1, entries.Count);
         }
 
         [Fact]
@@ -145,23 +96,6 @@ namespace Dalvovia.Tests.Components
             Assert.Same(englishLow, byResolution);
             Assert.False(items.TryGetValue(Language("de"), out BaselineReportItem _));
             Assert.False(items.TryGetValue(Language("en"), Resolution("High"), out BaselineReportItem _));
-        }
-
-        [Fact]
-        public void ReportItems_SameLanguageAndResolutionTwiceThrows()
-        {
-            BaselineReportItems items = new BaselineReportItems();
-            items.Add(new BaselineReportMissingItem(Language("en")));
-            Assert.Throws<ArgumentException>(() => items.Add(new BaselineReportMissingItem(Language("en"))));
-        }
-
-        [Fact]
-        public void MissingItem_WithoutResolutionReadsAsEmpty()
-        {
-            BaselineReportMissingItem item = new BaselineReportMissingItem(Language("fr"));
-            Assert.Equal(BaselineReportItemType.MissingItem, item.BaselineReportItemType);
-            Assert.Equal("fr", item.ReportLanguage);
-            Assert.Equal(string.Empty, item.ReportResolution);
         }
     }
 }

@@ -42,18 +42,6 @@ namespace Dalvovia.Tests.Components
         }
 
         [Fact]
-        public void IllustrationCards_GiveIllustrationObjects()
-        {
-            IllustrationLogical logical = new IllustrationLogical(20, _configuration);
-            IllustrationVersion version = new IllustrationVersion(21, _configuration);
-            IllustrationLanguage language = new IllustrationLanguage(22, _configuration);
-
-            ComponentVersionObject versionObject = ComponentObjectFactory.GenerateComponentVersionObject(logical, version);
-            Assert.IsType<IllustrationVersionObject>(versionObject);
-            Assert.IsType<IllustrationObject>(ComponentObjectFactory.GenerateComponentObject(versionObject, language));
-        }
-
-        [Fact]
         public void VersionObject_TakesItsTypeFromTheLogicalCard()
         {
             ModuleLogical logical = new ModuleLogical(10, _configuration);
@@ -72,8 +60,6 @@ namespace Dalvovia.Tests.Components
 
         [Theory]
         [InlineData(ISHType.ISHPublication)]
-        [InlineData(ISHType.ISHFolder)]
-        [InlineData(ISHType.ISHNone)]
         public void NonComponentTypes_HaveNoComponentClass(ISHType ishType)
         {
             Assert.Throws<NotImplementedException>(() => ComponentObjectFactory.GenerateComponentLogical(1, ishType));

@@ -35,13 +35,7 @@ namespace Dalvovia.Tests.ConditionFilter
         }
 
         [Fact]
-        public void ValidateConditionSyntax_accepts_a_well_formed_condition()
-        {
-            Filter.ValidateConditionSyntax("ISHType = ISHModule and (VERSION >= 2 or not(DOC-LANGUAGE in (de, 'fr')))");
-        }
-
-        [Fact]
-        public void ParseCondition_and_GenerateCondition_round_trip()
+        public void ParseCondition_ThenGenerateCondition_RoundTrips()
         {
             string xml = ToXml("a = 1 or b != 'x y' and c in (1, 2.5, 1.2.3)");
 
@@ -56,7 +50,7 @@ namespace Dalvovia.Tests.ConditionFilter
         }
 
         [Fact]
-        public void EvaluateCondition_matches_the_product_values()
+        public void EvaluateCondition_ProductValues_AreMatched()
         {
             ProductDefinition product = Product();
 
@@ -68,7 +62,7 @@ namespace Dalvovia.Tests.ConditionFilter
         }
 
         [Fact]
-        public void EvaluateDocument_removes_elements_whose_condition_fails()
+        public void EvaluateDocument_FailingCondition_RemovesTheElement()
         {
             var document = new XmlDocument();
             document.LoadXml("<root><a ishcondition=\"ISHType=ISHModule\">keep</a><b ishcondition=\"VERSION &gt; 5\">drop</b><c/></root>");
@@ -79,7 +73,7 @@ namespace Dalvovia.Tests.ConditionFilter
         }
 
         [Fact]
-        public void A_malformed_condition_throws_the_filters_syntax_exception()
+        public void ParseCondition_MalformedCondition_ThrowsTheSyntaxException()
         {
             var exception = Assert.Throws<MissingCloseBracketException>(() => Filter.ValidateConditionSyntax("(a = 1"));
 

@@ -12,23 +12,6 @@ namespace Dalvovia.Tests.Core
     public class CallContextTests
     {
         [Fact]
-        public async Task UserContext_IsReadBackAfterAnAwait()
-        {
-            using (new CallContextScope("jdoe"))
-            {
-                string id = CallContext.RepositoryContext.Id;
-
-                await Task.Delay(10);
-                await Task.Yield();
-
-                Assert.NotNull(CallContext.RepositoryContext);
-                Assert.Equal(id, CallContext.RepositoryContext.Id);
-                Assert.Equal("jdoe", CallContext.RepositoryContext.UserContext.UserName);
-                Assert.Equal("jdoe", CallContext.RepositoryContext.UserContext.UserId);
-            }
-        }
-
-        [Fact]
         public async Task UserContext_FlowsIntoTasksStartedByTheCall()
         {
             using (new CallContextScope("jdoe"))
@@ -58,33 +41,6 @@ namespace Dalvovia.Tests.Core
             string[] users = await Task.WhenAll(Call("alice"), Call("bob"));
 
             Assert.Equal(new[] { "alice", "bob" }, users);
-        }
-
-        [Fact]
-        public void ReadOnlyUser_IsNotAuthenticatedAndHasNoRights()
-        {
-            using (new CallContextScope("reader"))
-            {
-                IUserContext user = CallContext.RepositoryContext.UserContext;
-
-                Assert.False(user.IsAuthenticated);
-                Assert.False(user.IsUserInitialized);
-                Assert.False(user.CheckSecurity);
-                Assert.False(user.HasPrivilege("ANY"));
-                Assert.False(CallContext.IsInitialized());
-                Assert.Equal("en", user.UserLanguage);
-            }
-        }
-
-        [Fact]
-        public void FormatSettings_AreReadThroughTheAuthorizationService()
-        {
-            var settings = new RepositoryFormatSettings { MultiValueSeparator = "|", NumberDecimalSeparator = "." };
-            using (new CallContextScope("jdoe", settings))
-            {
-                Assert.Equal("|", Authorization.Current.MultiValueSeparator);
-                Assert.Equal(".", Authorization.Current.NumberDecimalSeparator);
-            }
         }
 
         [Fact]

@@ -9,7 +9,7 @@ namespace Dalvovia.Tests.Enumerations
     public class EnumerationConverterTests
     {
         [Fact]
-        public void FolderTypesAndStatusGroupsConvertByNameBothWays()
+        public void Convert_FolderTypesAndStatusGroups_ByNameBothWays()
         {
             foreach (A25.IshFolderType type in Enum.GetValues(typeof(A25.IshFolderType)))
             {
@@ -24,7 +24,7 @@ namespace Dalvovia.Tests.Enumerations
         }
 
         [Fact]
-        public void ValuesWithoutCounterpartAreRefused()
+        public void Convert_ValueWithoutCounterpart_IsRefused()
         {
             Assert.Throws<ArgumentException>(() => A20.ISHFolderType.ISHQuery.ToAPI25());
             Assert.Throws<ArgumentException>(() => ((A20.ISHStatusgroup)3).ToAPI25());

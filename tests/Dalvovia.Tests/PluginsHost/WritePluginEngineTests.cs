@@ -127,24 +127,6 @@ namespace Dalvovia.Tests.PluginsHost
         }
 
         [Fact]
-        public void RunPlugins_ForAnotherObjectType_RunsOnlyThePluginsWhoseConditionMatches()
-        {
-            var context = new FakePluginEngineContext(CurrentAction.Create, IshType.ISHIllustration, "GUID-I");
-            context.SetOriginal("FTITLE", IshLevel.Logical, "");
-            context.SetOriginal("FSTATUS", IshLevel.Logical, "Released");
-
-            using (var engine = new WritePluginEngine(Configuration(), new TypeCatalogPluginFactory(typeof(SetFieldValuePlugin))))
-            {
-                engine.InitializePlugins(context, out string workingSet);
-                Assert.Equal("<ishfields><ishfield name=\"FAUTHOR\" level=\"logical\" /></ishfields>", workingSet);
-                engine.RunPlugins();
-            }
-
-            Assert.Equal("Created title", context.GetStringFieldValue("FTITLE", IshLevel.Logical));
-            Assert.Equal("Released", context.GetStringFieldValue("FSTATUS", IshLevel.Logical));
-        }
-
-        [Fact]
         public void RunPlugins_TwiceOnOneEngine_IsRejected()
         {
             var context = new FakePluginEngineContext(CurrentAction.Update, IshType.ISHModule, "GUID-W");

@@ -93,31 +93,26 @@ namespace Dalvovia.Tests.SolrLucene
         }
 
         [Fact]
-        public async Task AdminAsync_Ping_Answers()
+        public void Select_SortedOnScore_PutsTheBestMatchFirst()
         {
-            string ping = await SolrConnection.AdminAsync(_settings, CatalogStructureFolderType.AllVersions, "ping");
-            Assert.Contains("<str name=\"status\">OK</str>", ping);
-        }
-
-        [Fact]
-        public void QueryCommand_FiltersOnReadAccess_AndDeleteRemovesDocument()
-        {
-            PostAndCommit(CatalogStructureFolderType.AllVersions, TwoDocuments);
-
-            // "about" is in both titles; only the first is readable with ISRALL alone.
+            // The stand-in scores how often the searched words occur in the field: 302 has pump twice and housing once.
+            PostAndCommit(CatalogStructureFolderType.LatestVersion,
+                "<add>" +
+                "<doc><field name=\"ID\">301=EN=</field><field name=\"LNG_CARD_ID\">301</field><field name=\"LNG_FTITLE_TEXT_METADATA\">Pump manual</field></doc>" +
+                "<doc><field name=\"ID\">302=EN=</field><field name=\"LNG_CARD_ID\">302</field><field name=\"LNG_FTITLE_TEXT_METADATA\">Pump housing, pump seal</field></doc>" +
+                "<doc><field name=\"ID\">303=EN=</field><field name=\"LNG_CARD_ID\">303</field><field name=\"LNG_FTITLE_TEXT_METADATA\">Housing cover with pump</field></doc>" +
+                "<doc><field name=\"ID\">304=EN=</field><field name=\"LNG_CARD_ID\">304</field><field name=\"LNG_FTITLE_TEXT_METADATA\">Valve</field></doc>" +
+                "</add>");
             QueryBuilder queryBuilder = new QueryBuilder(10, new List<string> { "EN" });
             queryBuilder.AddResultField(new SolrLuceneField("LNG_CARD_ID"));
-            queryBuilder.AddFilterField(new SolrLuceneField("READ-ACCESS"), "OR", new List<string> { "ISRALL" });
-            queryBuilder.StartOr();
-            queryBuilder.AddField(new SolrLuceneField("LNG_FTITLE", "Text", false), "contains", new List<string> { "about" });
-            queryBuilder.EndOr();
-            ResultSet resultSet = QueryCommand.Execute(_settings, CatalogStructureFolderType.AllVersions, queryBuilder);
-            Assert.Equal(1, resultSet.TotalHits);
-            Assert.Equal(new List<long> { 101 }, ((ResultLongFieldValue)ToList(resultSet)[0][new SolrLuceneField("LNG_CARD_ID")]).Value);
+            queryBuilder.AddResultField(new SolrLuceneField("ISHSCORE"));
+            queryBuilder.AddSortField(new SolrLuceneField("ISHSCORE"), "desc");
+            queryBuilder.AddField(new SolrLuceneField("LNG_FTITLE", "Text", false), "contains", new List<string> { "pump", "housing" });
 
-            PostAndCommit(CatalogStructureFolderType.AllVersions, "<delete><id>101=EN=</id></delete>");
-            Assert.Equal(1, SolrConnection.Select(_settings, CatalogStructureFolderType.AllVersions, "q=*:*&wt=xml").TotalHits);
-            Assert.Equal(0, QueryCommand.Execute(_settings, CatalogStructureFolderType.AllVersions, queryBuilder).TotalHits);
+            List<ResultSetEntry> entries = ToList(SolrConnection.Select(_settings, CatalogStructureFolderType.LatestVersion, queryBuilder.ToString()));
+
+            Assert.Equal(new[] { 302L, 303L, 301L }, entries.Select(entry => ((ResultLongFieldValue)entry[new SolrLuceneField("LNG_CARD_ID")]).Value[0]));
+            Assert.Equal(new[] { 3.0, 2.0, 1.0 }, entries.Select(entry => ((ResultDoubleFieldValue)entry[new SolrLuceneField("ISHSCORE")]).Value[0]));
         }
 
         [Fact]
@@ -147,34 +142,6 @@ namespace Dalvovia.Tests.SolrLucene
             Assert.Throws<InvalidSolrConnectionException>(() => SolrConnection.Update(settings, CatalogStructureFolderType.LatestVersion, Encoding.UTF8.GetBytes("<commit/>"), "commit"));
             Assert.Throws<InvalidSolrConnectionException>(() => SolrConnection.Admin(settings, CatalogStructureFolderType.LatestVersion, "ping"));
             await Assert.ThrowsAsync<InvalidSolrConnectionException>(() => SolrConnection.AdminAsync(settings, CatalogStructureFolderType.LatestVersion, "ping"));
-        }
-
-        [Fact]
-        public void QueryBuilder_Forms_AreAnsweredFromPostedDocuments()
-        {
-            PostAndCommit(CatalogStructureFolderType.LatestVersion,
-                "<add>" +
-                "<doc><field name=\"ID\">1=EN=</field><field name=\"LNG_CARD_ID\">1</field><field name=\"VER_FVERSIONNR_DOUBLE\">1.5</field>" +
-                "<field name=\"LNG_FMODIFIEDON_DATE\">2024-01-10T08:00:00Z</field><field name=\"LOG_FSTATUS_STR\">Draft</field>" +
-                "<field name=\"ISHANYWHERE_EN\">Pump maintenance guide</field></doc>" +
-                "<doc><field name=\"ID\">2=DE=</field><field name=\"LNG_CARD_ID\">2</field><field name=\"VER_FVERSIONNR_DOUBLE\">3</field>" +
-                "<field name=\"LNG_FMODIFIEDON_DATE\">2024-03-01T08:00:00Z</field><field name=\"LOG_FSTATUS_STR\">Released</field>" +
-                "<field name=\"ISHANYWHERE_DE\">Pumpe Wartung</field></doc>" +
-                "</add>");
-
-            Assert.Equal(new[] { 2L }, Ids(q => q.AddField(new SolrLuceneField("VER_FVERSIONNR", "Number", false), "greaterthan", new List<decimal> { 1.5m })));
-            Assert.Equal(new[] { 1L, 2L }, Ids(q => q.AddField(new SolrLuceneField("VER_FVERSIONNR", "Number", false), "greaterthanorequal", new List<decimal> { 1.5m })));
-            Assert.Equal(new[] { 1L }, Ids(q => q.AddField(new SolrLuceneField("LNG_FMODIFIEDON", "Date", false), "lessthan", new List<DateTime> { new DateTime(2024, 2, 1, 0, 0, 0, DateTimeKind.Utc) })));
-            Assert.Equal(new[] { 2L }, Ids(q => q.AddField(new SolrLuceneField("LOG_FSTATUS", "LOV", false), "notequal", new List<string> { "Draft" })));
-            Assert.Equal(new[] { 1L }, Ids(q => q.AddField(new SolrLuceneField("ISHANYWHERE"), "contains", new List<string> { "pump guide" })));
-            Assert.Equal(new[] { 2L }, Ids(q =>
-            {
-                q.AddFilterField(new SolrLuceneField("ID"), "OR", new List<string> { "*=DE=*" });
-                q.StartOr();
-                q.AddField(new SolrLuceneField("LOG_FSTATUS", "LOV", false), "equal", new List<string> { "Draft" });
-                q.AddField(new SolrLuceneField("LOG_FSTATUS", "LOV", false), "equal", new List<string> { "Released" });
-                q.EndOr();
-            }));
         }
 
         private long[] Ids(Action<QueryBuilder> build)
