@@ -114,7 +114,7 @@ namespace Dalvovia.RalreRa.Business
         public IshType GetIshType(string id)
         {
             CardValue cardValue;
-            var cardValueManagement = CardValueManagementFactory.Create(CardTypeElement.Contents);
+            var cardValueManagement = CardValueManagementFactory.Create(CardTypeElement.CTMAP);
             // Any id that parses as a long is looked up as a card id, so a content object id made
             // only of digits never reaches the string branch.
             if (long.TryParse(id, out long longId))

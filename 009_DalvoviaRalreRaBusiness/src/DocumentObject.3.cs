@@ -49,8 +49,7 @@ namespace Dalvovia.RalreRa.Business {
                 BusinessClass.LogService.MethodEnter();
                 DocumentObjectSelectorService selectorDocumentObject = new DocumentObjectSelectorService(ISHLevel.Revision);
                 // This overload selects by language card references with DocumentRelations.None. The string
-                // overload selects by revision ids with DocumentObjectReusableObjects instead, so
-                // the two can return different related data for the same object.
+                // overload selects by revision ids with the same relations.
                 selectorDocumentObject.Filter(out RevisionObjectFilterResultSet revisionObjectFilterResultSet, lngRefs, ISHLevel.Language, DocumentRelations.None);
                 ComponentInformationSet componentInformationSet = InformationSetFactory.GenerateComponentInformationSet(revisionObjectFilterResultSet);
                 componentInformationSet.FillEDTInformation();
@@ -80,9 +79,9 @@ namespace Dalvovia.RalreRa.Business {
             try {
                 BusinessClass.LogService.MethodEnter();
                 DocumentObjectSelectorService selectorDocumentObject = new DocumentObjectSelectorService(ISHLevel.Revision);
-                // This overload selects by revision ids and asks for DocumentObjectReusableObjects
-                // relations, unlike the lngRef overload, which uses DocumentRelations.None.
-                selectorDocumentObject.Filter(out RevisionObjectFilterResultSet revisionObjectFilterResultSet, revisionIds, DocumentRelations.DocumentObjectReusableObjects);
+                // This overload selects by revision ids and, like the lngRef overload, uses
+                // DocumentRelations.None.
+                selectorDocumentObject.Filter(out RevisionObjectFilterResultSet revisionObjectFilterResultSet, revisionIds, DocumentRelations.None);
                 ComponentInformationSet componentInformationSet = InformationSetFactory.GenerateComponentInformationSet(revisionObjectFilterResultSet);
                 componentInformationSet.FillEDTInformation();
                 FieldSet fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, componentInformationSet.GetCardTypes(), false);
@@ -161,15 +160,15 @@ namespace Dalvovia.RalreRa.Business {
                             }
                         } else {
                             List<string> fieldvaluecollection = new List<string>();
-                            // LOV fields are resolved as FISHLOV values and both reference kinds
-                            // as publication logical ids. Any other field type adds nothing to the
-                            // result.
+                            // LOV fields are resolved as FISHLOV values and card and card-reference
+                            // fields as publication logical ids. Any other field type adds nothing to
+                            // the result.
                             switch (fielddef.Type) {
                                 case FieldType.LOV:
                                     fieldvaluecollection = fieldvalue.ToStringList(IshValueType.FISHLOV, true, false);
                                     break;
-                                case FieldType.MultiReference:
-                                case FieldType.Reference:
+                                case FieldType.Card:
+                                case FieldType.CardReference:
                                     fieldvaluecollection = fieldvalue.ToStringList(IshValueType.FISHPUBLICATION_LOGICALID, true, false);
                                     break;
                                 default:

@@ -200,7 +200,7 @@ namespace Dalvovia.RalreRa.Business
                     }
 
                     // Target status validation
-                    if (oldLastLovFieldValue.Status == FieldValueStatus.ExplicitSet)
+                    if (oldLastLovFieldValue.Status == FieldValueStatus.Updated)
                     {
                         Lov possibleStatuses = workflowEngine.GetPossibleTargetStatuses(componentObject, BusinessClass.GetUserRoleLabels(), ActivityFilter.None);
                         ValidateStatusTransition(componentObject, possibleStatuses);
@@ -226,7 +226,7 @@ namespace Dalvovia.RalreRa.Business
                     LogService.TimerLap(clock, "Body plugins executed");
 
                     // Language Applicability is considered part of the Metadata
-                    if (componentObject.Language.DocumentLanguageFieldValue.Status == FieldValueStatus.ExplicitSet)
+                    if (componentObject.Language.DocumentLanguageFieldValue.Status == FieldValueStatus.Updated)
                     {
                         LanguageApplicability languageApplicability = LanguageApplicability.Create(componentObject, newEdt);
                         languageApplicability.Validate();
@@ -234,7 +234,7 @@ namespace Dalvovia.RalreRa.Business
                     }
 
                     // Target status comes after metadata plugins, otherwise it would always be an issue to combine updates with a target status transition (because of required fields should compare with target status), it can come before the stream
-                    if (oldLastLovFieldValue.Status == FieldValueStatus.ExplicitSet)
+                    if (oldLastLovFieldValue.Status == FieldValueStatus.Updated)
                     {
                         Lov possibleStatuses = workflowEngine.GetPossibleTargetStatuses(componentObject, BusinessClass.GetUserRoleLabels(), ActivityFilter.None);
                         ValidateStatusTransition(componentObject, possibleStatuses);
@@ -424,9 +424,9 @@ namespace Dalvovia.RalreRa.Business
                     // The new revision object is filled with the values it is expected to have
                     // after the update, before the rename.
                     FieldSet fieldSet = new FieldSet(); // Fill new revision in-memory model with data as expected to be after update.
-                    fieldSet.Add(CardTypeElement.Revision, "MODIFIED-ON", true);
-                    fieldSet.Add(CardTypeElement.Revision, "NAME", true);
-                    fieldSet.Add(CardTypeElement.Revision, "EDT", true);
+                    fieldSet.Add(CardTypeElement.ELECTRONIC_DOCUMENT, "MODIFIED-ON", true);
+                    fieldSet.Add(CardTypeElement.ELECTRONIC_DOCUMENT, "NAME", true);
+                    fieldSet.Add(CardTypeElement.ELECTRONIC_DOCUMENT, "EDT", true);
                     PopulatorService populator = new PopulatorService();
                     populator.Fill(informationSet, fieldSet);
                     // Rename the current revision and set its EDT

@@ -1390,12 +1390,12 @@ namespace Dalvovia.RalreRa.Business
             out LogicalCard logicalCard)
         {
             // The card types are looked up once and then reused through the ref parameter for
-            // every id in a batch. The File card type is added because shortcuts may also point to
-            // files.
+            // every id in a batch. The publication card type is added because shortcuts may
+            // also point to publications.
             if (cardTypes == null || cardTypes.Count == 0L)
             {
                 cardTypes = DocumentObject.GetCardTypes(false);
-                cardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.File));
+                cardTypes.Add(ProjectConfiguration.Current.GetCardType(CardTypeElement.CTPUBLICATION));
             }
 
             // An id that does not resolve to a logical object of these card types is reported as
@@ -2625,7 +2625,7 @@ namespace Dalvovia.RalreRa.Business
 
         private BaseFolder ConvertToBaseFolder(string folderName)
         {
-            CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.Value);
+            CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.Other);
             if (cardValueManagement.GetCardValue(ProjectConfiguration.Current.FolderSetup.BaseFolderCard.Id, false).Value == folderName)
             {
                 return BaseFolder.Data;

@@ -519,8 +519,8 @@ namespace Dalvovia.RalreRa.Business {
                     FieldSet fieldSet = new FieldSet();
                     fieldSet.Add(CardTypeElement.CTPUBLICATIONOUTPUT, modifiedOnFieldDef);
                     fieldSet.Add(CardTypeElement.CTPUBLICATIONOUTPUT, revCounterFieldDef);
-                    fieldSet.Add(CardTypeElement.Revision, modifiedOnFieldDef);
-                    fieldSet.Add(CardTypeElement.Revision,FieldNames.Name);
+                    fieldSet.Add(CardTypeElement.ELECTRONIC_DOCUMENT, modifiedOnFieldDef);
+                    fieldSet.Add(CardTypeElement.ELECTRONIC_DOCUMENT,FieldNames.Name);
                     FieldSetFactory.AppendToFieldSet(fieldSet, ishRequiredCurrentFields, informationSet.GetCardTypes());
                     PopulatorService populator = new PopulatorService();
                     populator.Fill(informationSet, fieldSet);

@@ -416,7 +416,7 @@ namespace Dalvovia.RalreRa.Business
                 // password becomes mandatory in ValidateUserType.
                 if (!ishFields.TryGetValue("FISHUSERTYPE", ISHLevel.None, out userTypeField))
                 {
-                    userTypeField = new IshField("FISHUSERTYPE", ISHLevel.None, "VUSERTYPEINTERNAL", IshValueType.persistent);
+                    userTypeField = new IshField("FISHUSERTYPE", ISHLevel.None, "VUSERTYPEINTERNAL", IshValueType.element);
                 }
                 else
                 {

@@ -157,7 +157,7 @@ namespace Dalvovia.RalreRa.Business
                         IshFields fields = new IshFields();
                         // The whole updated configuration XML is written back as one
                         // language-level field, replacing the stored configuration.
-                        fields.Add(new IshField("FSTATECONFIGURATION", ISHLevel.Language, statusConfig.Xml.ToString(), IshValueType.ISHElement));
+                        fields.Add(new IshField("FSTATECONFIGURATION", ISHLevel.Language, statusConfig.Xml.ToString(), IshValueType.element));
                         settings.SetMetadata(fields, new IshRequiredCurrentFields());
                         #endregion
                     }

@@ -675,7 +675,7 @@ namespace Dalvovia.RalreRa.Components
         {
             try
             {
-                CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.Id);
+                CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.Other);
                 CardValue userCardValue = cardValueManagement.GetCardValue(userRef, false);
                 return userCardValue;
             }

@@ -99,7 +99,7 @@ namespace Dalvovia.RalreRa.Components
         {
             // The final argument is passed as true; a name with no matching user-group card fails
             // in this lookup before validation runs.
-            CardValue cardValue = CardValueManagement.Create(CardValueType.ByValueAndElement).GetCardValue(userGroupName.Element,
+            CardValue cardValue = CardValueManagement.Create(CardValueType.Other).GetCardValue(userGroupName.Element,
                 new FieldPossibleMembers(CardTypeElement.CTUSERGROUP), true);
             UserGroup userGroup = new UserGroup(cardValue.Id);
 

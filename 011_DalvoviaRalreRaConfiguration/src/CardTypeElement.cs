@@ -120,29 +120,14 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The CTPROJECTASSIGNEE card type.</summary>
       CTPROJECTASSIGNEE,
 
-      /// <summary>The Document card type.</summary>
-      Document,
-
       /// <summary>The Effectivity card type.</summary>
       Effectivity,
-
-      /// <summary>The FishUserType card type.</summary>
-      FishUserType,
-
-      /// <summary>The Graphic card type.</summary>
-      Graphic,
-
-      /// <summary>The HistUser card type.</summary>
-      HistUser,
 
       /// <summary>The Language card type.</summary>
       Language,
 
       /// <summary>The Life card type.</summary>
       Life,
-
-      /// <summary>The Output card type.</summary>
-      Output,
 
       /// <summary>The Revision card type.</summary>
       Revision,
@@ -151,15 +136,6 @@ namespace Dalvovia.RalreRa.Configuration
       Source,
 
       /// <summary>The Target card type.</summary>
-      Target,
-
-      /// <summary>The ValueslistResolution card type.</summary>
-      ValueslistResolution,
-
-      /// <summary>The content objects: the logical document cards (looked up by card id).</summary>
-      Contents,
-
-      /// <summary>The File card type.</summary>
-      File
+      Target
    }
 }

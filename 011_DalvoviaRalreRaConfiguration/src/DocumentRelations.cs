@@ -10,12 +10,6 @@ namespace Dalvovia.RalreRa.Configuration
       FishRevisions,
 
       /// <summary>Both the ED and the FISHREVISIONS field.</summary>
-      Ed_FishRevisions,
-
-      /// <summary>The revisions with their version and language cards.</summary>
-      VersionLanguageRevision,
-
-      /// <summary>The reusable objects of a document object.</summary>
-      DocumentObjectReusableObjects
+      Ed_FishRevisions
    }
 }

@@ -88,20 +88,17 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The ISH background task history type.</summary>
       ISHBackgroundTaskHistory,
 
-      /// <summary>The ISH_ANNO type.</summary>
-      ISH_ANNO,
-
-      /// <summary>The XML type.</summary>
-      XML,
-
-      /// <summary>The cdt_unknown type.</summary>
-      cdt_unknown,
-
       /// <summary>A structure entry; it has no card type of its own.</summary>
       ISHStructureEntry,
 
       /// <summary>The document type of list-of-values objects.</summary>
-      CT_LOVS
+      CT_LOVS,
+
+      /// <summary>The XEP type.</summary>
+      ISHXEP,
+
+      /// <summary>The external publication type.</summary>
+      ISHExternalPub
    }
 
    /// <summary>The Ralrera configuration Enumerations supporting extension methods.</summary>
@@ -377,7 +374,6 @@ namespace Dalvovia.RalreRa.Configuration
             case CardTypeElement.CTREUSEOBJ:
             case CardTypeElement.CTTEMPLATE:
             case CardTypeElement.CTIMG:
-            case CardTypeElement.Contents:
                return CardValueType.LogicalObject;
             case CardTypeElement.USER:
                return CardValueType.User;

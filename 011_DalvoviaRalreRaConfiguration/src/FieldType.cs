@@ -36,38 +36,8 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The Boolean field type.</summary>
       Boolean,
 
-      /// <summary>The CardList field type.</summary>
-      CardList,
-
-      /// <summary>The DataTime field type.</summary>
-      DataTime,
-
-      /// <summary>The DateTime field type.</summary>
-      DateTime,
-
       /// <summary>The Derived field type.</summary>
       Derived,
-
-      /// <summary>The FilePath field type.</summary>
-      FilePath,
-
-      /// <summary>The Folder field type.</summary>
-      Folder,
-
-      /// <summary>The LovElement field type.</summary>
-      LovElement,
-
-      /// <summary>The MultiCard field type.</summary>
-      MultiCard,
-
-      /// <summary>The MultiLineString field type.</summary>
-      MultiLineString,
-
-      /// <summary>The MultilingualString field type.</summary>
-      MultilingualString,
-
-      /// <summary>The SimpleString field type.</summary>
-      SimpleString,
 
       /// <summary>The TextPlain field type.</summary>
       TextPlain,
@@ -78,9 +48,6 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The WideString field type.</summary>
       WideString,
 
-      /// <summary>The FTList field type.</summary>
-      FTList,
-
       /// <summary>A field holding card types.</summary>
       CardTypes,
 
@@ -89,12 +56,6 @@ namespace Dalvovia.RalreRa.Configuration
 
       /// <summary>A field holding user types.</summary>
       UserTypes,
-
-      /// <summary>A field with several references.</summary>
-      MultiReference,
-
-      /// <summary>A field with a reference.</summary>
-      Reference,
 
       /// <summary>A table field.</summary>
       Table,

@@ -42,15 +42,6 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The background task history level.</summary>
       BackgroundTaskHistory = 12,
 
-      /// <summary>The edit level.</summary>
-      Edit = 13,
-
-      /// <summary>The latest level.</summary>
-      Latest = 14,
-
-      /// <summary>The Tu level.</summary>
-      Tu = 15,
-
       /// <summary>The web level.</summary>
       Web = 16,
 
@@ -61,6 +52,15 @@ namespace Dalvovia.RalreRa.Configuration
       LogicalALL = 18,
 
       /// <summary>The reference level.</summary>
-      Reference = 19
+      Reference = 19,
+
+      /// <summary>The application level.</summary>
+      Application = 20,
+
+      /// <summary>The manual error level.</summary>
+      ManualError = 21,
+
+      /// <summary>The validation level.</summary>
+      Validation = 22
    }
 }

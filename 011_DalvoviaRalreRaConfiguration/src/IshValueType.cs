@@ -18,50 +18,11 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The label of the field value.</summary>
       label,
 
-      /// <summary>The value given as CardValueId.</summary>
-      CardValueId,
-
-      /// <summary>The value given as Code.</summary>
-      Code,
-
-      /// <summary>The value given as DatabaseId.</summary>
-      DatabaseId,
-
-      /// <summary>The value given as ExternalValue.</summary>
-      ExternalValue,
-
-      /// <summary>The value given as ISHElement.</summary>
-      ISHElement,
-
       /// <summary>The value given as Instance.</summary>
       Instance,
 
-      /// <summary>The value given as IshRef.</summary>
-      IshRef,
-
-      /// <summary>The value given as NotDefined.</summary>
-      NotDefined,
-
-      /// <summary>The value given as ObjectString.</summary>
-      ObjectString,
-
-      /// <summary>The value given as PlainValue.</summary>
-      PlainValue,
-
-      /// <summary>The value given as ResolvedValue.</summary>
-      ResolvedValue,
-
       /// <summary>The value given as Rootword.</summary>
       Rootword,
-
-      /// <summary>The value given as String.</summary>
-      String,
-
-      /// <summary>The value given as Undefined.</summary>
-      Undefined,
-
-      /// <summary>The value given as UniqueKey.</summary>
-      UniqueKey,
 
       /// <summary>The value given as ReferenceRepository (ids resolved to tag labels).</summary>
       ReferenceRepository,
@@ -71,9 +32,6 @@ namespace Dalvovia.RalreRa.Configuration
 
       /// <summary>The value given as TypeUser.</summary>
       TypeUser,
-
-      /// <summary>The value given as WEBVIEW.</summary>
-      WEBVIEW,
 
       /// <summary>The value given as ishentity.</summary>
       ishentity,
@@ -99,13 +57,16 @@ namespace Dalvovia.RalreRa.Configuration
       /// <summary>The value given as LabelValue.</summary>
       LabelValue,
 
-      /// <summary>The value given as persistent.</summary>
-      persistent,
-
       /// <summary>The value given as its element path.</summary>
       ELMPATH,
 
-      /// <summary>The same as default.</summary>
-      Default = @default
+      /// <summary>The value as text.</summary>
+      Text,
+
+      /// <summary>The value as an expression.</summary>
+      Expression,
+
+      /// <summary>The value as a floating-point number.</summary>
+      FloatingValue
    }
 }

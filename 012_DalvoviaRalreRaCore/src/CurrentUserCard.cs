@@ -283,7 +283,7 @@ namespace Dalvovia.RalreRa.Core
             var informationSet = new InformationSet();
             informationSet.Add(this);
             var fieldSet = new FieldSet();
-            fieldSet.Add(CardTypeElement.HistUser, "FISHUSERTYPE");
+            fieldSet.Add(CardTypeElement.USER, "FISHUSERTYPE");
             var populatorService = new PopulatorService();
             populatorService.Fill(informationSet, fieldSet);
 

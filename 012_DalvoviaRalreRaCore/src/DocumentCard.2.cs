@@ -12,7 +12,7 @@ namespace Dalvovia.RalreRa.Core
     /// <summary>
     /// Outcome of checking a field's values against its definition, such as value count limits.
     /// </summary>
-    public enum FieldValueStatus { Valid, TooManyValues, NotEnoughValues, Updated, InvalidValue, Initial = Valid, ExplicitSet = Updated };
+    public enum FieldValueStatus { Valid, TooManyValues, NotEnoughValues, Updated, InvalidValue };
     /// <summary>
     /// Lifecycle state of a document card in memory; FlaggedForDeletion comes before Deleted.
     /// </summary>

@@ -326,7 +326,7 @@ namespace Dalvovia.RalreRa.Core
             }
             // The indexer throws when the field is not part of the card, for example a derived
             // field on a new card.
-            if (FieldValues[fieldValue.FieldDefinition.Element].Update(fieldValue) != FieldValueStatus.Initial)
+            if (FieldValues[fieldValue.FieldDefinition.Element].Update(fieldValue) != FieldValueStatus.Valid)
             {
                 // Only the first effective change on a read card stamps MODIFIED-ON. The recursive
                 // call then sees Status Update and does not recurse again.

@@ -166,9 +166,11 @@ namespace Dalvovia.RalreRa.Core
 			}
 		}
 
-		/// <summary>Reads an operator by its member name, ignoring case ("eq", "In", "notcontains").</summary>
+		/// <summary>Reads an operator by its member name, ignoring case ("In", "notcontains"); "eq" is Equal.</summary>
 		public static FilterFieldValueOperator ToFilterFieldValueOperator(this string value)
 		{
+			if (string.Equals(value, "eq", StringComparison.OrdinalIgnoreCase))
+				return FilterFieldValueOperator.Equal;
 			foreach (string name in Enum.GetNames(typeof(FilterFieldValueOperator)))
 			{
 				if (string.Equals(name, value, StringComparison.OrdinalIgnoreCase))

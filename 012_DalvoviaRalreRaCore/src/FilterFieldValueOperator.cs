@@ -34,9 +34,6 @@ namespace Dalvovia.RalreRa.Core
         IncludeChildren,
         contains,
         notcontains,
-        addtolist,
-        eq = Equal,
-        @in = In,
-        notin = NotIn,
+        addtolist
     }
 }

@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Core
     /// Unlike document cards, level cards have an UpdatePending state between Update and the stored
     /// result.
     /// </summary>
-    public enum LevelCardStatus { Read, Create, Update, UpdatePending, FlaggedForDeletion, Deleted, CheckedOut, New = Create, Existing = Read };
+    public enum LevelCardStatus { Read, Create, Update, UpdatePending, FlaggedForDeletion, Deleted, CheckedOut };
 
     /// <summary>
     /// Controls a card of one of the object levels (logical, version, language, ...) or of no level,
@@ -322,7 +322,7 @@ namespace Dalvovia.RalreRa.Core
                 current = new FieldValueFactory(null).CreateFieldValue(fieldValue.FieldDefinition);
                 FieldValues.Add(fieldValue.FieldDefinition, current);
             }
-            if (current.Update(fieldValue) != FieldValueStatus.Initial && LevelCardStatus == LevelCardStatus.Read)
+            if (current.Update(fieldValue) != FieldValueStatus.Valid && LevelCardStatus == LevelCardStatus.Read)
             {
                 LevelCardStatus = LevelCardStatus.Update;
             }

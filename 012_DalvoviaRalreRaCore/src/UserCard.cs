@@ -66,7 +66,7 @@ namespace Dalvovia.RalreRa.Core
             SystemCardType = true;
         }
         protected UserCard(string element)
-            : base(element, CardTypeElement.FishUserType, null)
+            : base(element, CardTypeElement.USER, null)
         {
             SystemCardType = true;
         }

@@ -31,7 +31,7 @@ namespace Dalvovia.RalreRa.Core
         /// <summary>
         /// Retrieve current active user's language (2 letters eg en)
         /// </summary>
-        public string UserLanguage => GetLanguage(IshValueType.Code);
+        public string UserLanguage => GetLanguage(IshValueType.value);
         /// <summary>
         /// Retrieve current active user's language (eg VLANGUAGEEN)
         /// </summary>
@@ -99,7 +99,7 @@ namespace Dalvovia.RalreRa.Core
                 InformationSet infoset = new InformationSet();
                 infoset.Add(currentUserCard);
                 FieldSet fieldset = new FieldSet();
-                fieldset.Add(CardTypeElement.FishUserType, "FISHFAVORITES", true);
+                fieldset.Add(CardTypeElement.USER, "FISHFAVORITES", true);
                 PopulatorService populatorService = new PopulatorService();
                 populatorService.Fill(infoset, fieldset);
             }

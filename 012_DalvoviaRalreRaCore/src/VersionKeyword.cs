@@ -8,8 +8,6 @@ namespace Dalvovia.RalreRa.Core
         None,
         New,
         Latest,
-        LatestAfterFilter,
-        AUTO,
-        PREVMINOR
+        LatestAfterFilter
     }
 }

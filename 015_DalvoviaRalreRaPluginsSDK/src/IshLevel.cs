@@ -14,6 +14,9 @@ namespace Dalvovia.RalreRa.Plugins.SDK
         Language = 3,
         Annotation = 4,
         Reply = 5,
-        Project = 6
+        Project = 6,
+        Application = 7,
+        ManualError = 8,
+        Validation = 9
     }
 }

@@ -17,6 +17,10 @@ namespace Dalvovia.RalreRa.Plugins.SDK
         ISHPublication = 6,
         ISHAnnotation = 7,
         ISHProject = 8,
-        ISHBaseline = 9
+        ISHBaseline = 9,
+        ISHUser = 10,
+        ISHXEP = 11,
+        ISHFolder = 12,
+        ISHExternalPub = 13
     }
 }

@@ -24,6 +24,9 @@ namespace Dalvovia.RalreRa.Plugins.SDK
         /// <summary>
         /// Content field will return value including element data in XML format.
         /// </summary>
-        label
+        label,
+        Text,
+        Expression,
+        FloatingValue
     };
 }

@@ -29,7 +29,7 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                     return new IshSearchDateFieldValue(fieldDefinition, ishLevel, ishSearchOperator, value);
                 case FieldType.Number:
                     return new IshSearchNumberFieldValue(fieldDefinition, ishLevel, ishSearchOperator, value);
-                case FieldType.LovElement:
+                case FieldType.Card:
                     // For list fields searched by element, each item is rewritten to its value so
                     // the search matches stored values. An item that does not parse, parses to
                     // null or maps to an empty value is kept as given, so a bad item is passed
@@ -80,7 +80,6 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
 
                 case FieldType.Boolean:
                 case FieldType.CardReference:
-                case FieldType.MultiCard:
                 case FieldType.Text:
                 default:
                     return new IshSearchStringFieldValue(fieldDefinition, ishLevel, ishSearchOperator, value);
@@ -111,14 +110,13 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
 
             switch (fieldDefinition.Type)
             {
-                case FieldType.LovElement:
+                case FieldType.Card:
                 case FieldType.LOV:
                     if (ishValueType != IshValueType.value && ishValueType != IshValueType.element)
                         throw new InvalidValueTypeForFieldTypeException(ishValueType.ToString(), fieldDefinition.Name, $"The search by field type '{fieldDefinition.Type}' with the value type '{ishValueType}' is not supported. The allowed value types are 'element' or 'value'.", IshConverter.ToString(fieldDefinition.Id), fieldDefinition.Element, fieldDefinition.Type.ToString());
                     break;
                 case FieldType.Boolean:
                 case FieldType.CardReference:
-                case FieldType.MultiCard:
                 case FieldType.Text:
                 default:
                     if (ishValueType != IshValueType.value)

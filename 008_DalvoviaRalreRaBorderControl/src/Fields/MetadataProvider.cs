@@ -311,16 +311,10 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
             fieldType = fieldDefinition.IsMultiValue() ? global::Dalvovia.RalreRa.Plugins.SDK.FieldType.MultiDateTime : global::Dalvovia.RalreRa.Plugins.SDK.FieldType.DateTime;
             break;
 
-          // A single enum is always String, whatever IsMultiValue reports.
-          case Configuration.FieldType.LovElement:
-            fieldType = global::Dalvovia.RalreRa.Plugins.SDK.FieldType.String;
-            break;
-
           case Configuration.FieldType.LOV:
           case Configuration.FieldType.Text:
           case Configuration.FieldType.MLText:
           case Configuration.FieldType.Card:
-          case Configuration.FieldType.MultiCard:
             // These types pick single or multi from IsMultiValue, not from the type name alone.
             fieldType = fieldDefinition.IsMultiValue() ? global::Dalvovia.RalreRa.Plugins.SDK.FieldType.MultiString : global::Dalvovia.RalreRa.Plugins.SDK.FieldType.String;
             break;

@@ -71,7 +71,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
 
         public static CardValues ParseCardValueLongList(UniqueLongList list)
         {
-            return CardValueManagement.Create(CardValueType.Id).GetCardValues(list);
+            return CardValueManagement.Create(CardValueType.Other).GetCardValues(list);
         }
         #endregion
 
@@ -99,7 +99,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
 
         CardValue ICardValueParser.ParseCardValue(string objectName, long cardId)
         {
-            CardValueManagement mgmt = CardValueManagement.Create(CardValueType.Id);
+            CardValueManagement mgmt = CardValueManagement.Create(CardValueType.Other);
             // The id is conformed against objectName first, so an out-of-range id is reported
             // under that parameter name.
             return mgmt.GetCardValue(NumericStandard.ConformCardId(objectName, cardId), false);
@@ -107,7 +107,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
 
         CardValues ICardValueParser.ParseCardValues(string objectName, UniqueLongList cardIds)
         {
-            CardValueManagement mgmt = CardValueManagement.Create(CardValueType.Id);
+            CardValueManagement mgmt = CardValueManagement.Create(CardValueType.Other);
             return mgmt.GetCardValues(NumericStandard.ConformCardId(objectName, cardIds));
         }
         #endregion

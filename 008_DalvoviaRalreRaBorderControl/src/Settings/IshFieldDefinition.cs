@@ -298,12 +298,12 @@ namespace Dalvovia.RalreRa.BorderControl.Settings
                 _fieldType = "number";
                 Type = IshFieldType.Number;
             }
-            else if (_fieldDefinition.Type == FieldType.MultiLineString)
+            else if (_fieldDefinition.Type == FieldType.LongText)
             {
                 _fieldType = "longtext";
                 Type = IshFieldType.LongText;
             }
-            else if (_fieldDefinition.Type == FieldType.Text || _fieldDefinition.Type == FieldType.SimpleString)
+            else if (_fieldDefinition.Type == FieldType.Text || _fieldDefinition.Type == FieldType.MLText)
             {
                 _fieldType = "string";
                 Type = IshFieldType.String;

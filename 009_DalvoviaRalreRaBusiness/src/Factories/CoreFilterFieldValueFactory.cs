@@ -151,7 +151,7 @@ namespace Dalvovia.RalreRa.Business.Factories
         /// </summary>
         public static FilterFieldValue GenerateCardFilter(string fieldElement, ISHLevel ishLevel, LevelCards cards)
         {
-            CardValues cardValues = CardValueManagement.Create(CardValueType.Lng).GetCardValues(cards);
+            CardValues cardValues = CardValueManagement.Create(CardValueType.Other).GetCardValues(cards);
             return FilterFieldValueFactory.Generate(fieldElement, ishLevel, cardValues, FilterFieldValueOperator.In);
         }
         public static FilterFieldValue GenerateCardFilter(string fieldElement, ISHLevel ishLevel, string logicalId, FieldPossibleMembers possibleMembers)
@@ -365,7 +365,7 @@ namespace Dalvovia.RalreRa.Business.Factories
                         factor = 3;
                     }
                     break;
-                case FieldType.DateTime:
+                case FieldType.Date:
                     factor = 4;
                     break;
                 case FieldType.Card:

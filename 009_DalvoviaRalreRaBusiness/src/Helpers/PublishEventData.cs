@@ -237,7 +237,7 @@ namespace Dalvovia.RalreRa.Business.Helpers
             {
                 string multiValueSeparator = Authorization.Current.MultiValueSeparator;
                 eventData.Root.Add(
-                    new XComment(elementName + "= " + value.LovValues.ToString(multiValueSeparator, IshValueType.Default)), 
+                    new XComment(elementName + "= " + value.LovValues.ToString(multiValueSeparator, IshValueType.@default)), 
                     new XElement(elementName, value.LovValues.ToString(multiValueSeparator, IshValueType.element))
                 );
             }

@@ -15,7 +15,8 @@ namespace Dalvovia.RalreRa.Business.Plugins
     public static class PluginTypesConverter
     {
         /// <summary>
-        /// Only the types that the SDK knows are mapped; any other type throws.
+        /// ISHFolder maps into the SDK type, but the reverse method below has no ISHFolder case and
+        /// throws for it.
         /// </summary>
         public static IshType ConvertIshType(ISHType ishType)
         {
@@ -30,10 +31,18 @@ namespace Dalvovia.RalreRa.Business.Plugins
                     return IshType.ISHIllustration;
                 case ISHType.ISHMasterDoc:
                     return IshType.ISHMasterDoc;
+                case ISHType.ISHUser:
+                    return IshType.ISHUser;
+                case ISHType.ISHXEP:
+                    return IshType.ISHXEP;
+                case ISHType.ISHFolder:
+                    return IshType.ISHFolder;
                 case ISHType.ISHTemplate:
                     return IshType.ISHTemplate;
                 case ISHType.ISHProject:
                     return IshType.ISHProject;
+                case ISHType.ISHExternalPub:
+                    return IshType.ISHExternalPub;
                 case ISHType.ISHPublication:
                     return IshType.ISHPublication;
                 case ISHType.ISHAnnotation:
@@ -46,7 +55,8 @@ namespace Dalvovia.RalreRa.Business.Plugins
         }
 
         /// <summary>
-        /// Maps the SDK types back; any other type throws.
+        /// IshType.ISHFolder is not handled here, so a round trip through both methods fails for
+        /// folders.
         /// </summary>
         public static ISHType ConvertIshType(IshType ishType)
         {
@@ -60,39 +70,45 @@ namespace Dalvovia.RalreRa.Business.Plugins
                     return ISHType.ISHIllustration;
                 case IshType.ISHMasterDoc:
                     return ISHType.ISHMasterDoc;
+                case IshType.ISHUser:
+                    return Configuration.ISHType.ISHUser;
+                case IshType.ISHXEP:
+                    return ISHType.ISHXEP;
                 case IshType.ISHTemplate:
                     return ISHType.ISHTemplate;
                 case IshType.ISHProject:
                     return Configuration.ISHType.ISHProject;
-                case IshType.ISHPublication:
-                    return ISHType.ISHPublication;
-                case IshType.ISHAnnotation:
-                    return ISHType.ISHAnnotation;
-                case IshType.ISHBaseline:
-                    return ISHType.ISHBaseline;
+                case IshType.ISHExternalPub:
+                    return ISHType.ISHExternalPub;
                 default:
                     throw new RalreRaInvalidOperationException($"IshType '{ishType}' is not supported.");
             }
         }
 
         /// <summary>
-        /// Every SDK level maps; any other configuration level throws.
+        /// Application, ManualError and Validation map as well as the document and project levels.
         /// </summary>
         public static IshLevel ConvertIshLevel(ISHLevel ishLevel)
         {
             // ReSharper disable once SwitchStatementMissingSomeCases
             switch (ishLevel)
             {
-                case ISHLevel.None:
-                    return IshLevel.None;
+                case ISHLevel.Application:
+                    return IshLevel.Application;
                 case ISHLevel.Logical:
                     return IshLevel.Logical;
                 case ISHLevel.Version:
                     return IshLevel.Version;
                 case ISHLevel.Language:
                     return IshLevel.Language;
+                case ISHLevel.ManualError:
+                    return IshLevel.ManualError;
+                case ISHLevel.Validation:
+                    return IshLevel.Validation;
                 case ISHLevel.Project:
                     return IshLevel.Project;
+                case ISHLevel.None:
+                    return IshLevel.None;
                 case ISHLevel.Annotation:
                     return IshLevel.Annotation;
                 case ISHLevel.Reply:
@@ -106,16 +122,22 @@ namespace Dalvovia.RalreRa.Business.Plugins
         {
             switch (ishLevel)
             {
-                case IshLevel.None:
-                    return ISHLevel.None;
+                case IshLevel.Application:
+                    return ISHLevel.Application;
                 case IshLevel.Logical:
                     return ISHLevel.Logical;
                 case IshLevel.Version:
                     return ISHLevel.Version;
                 case IshLevel.Language:
                     return ISHLevel.Language;
+                case IshLevel.ManualError:
+                    return ISHLevel.ManualError;
+                case IshLevel.Validation:
+                    return ISHLevel.Validation;
                 case IshLevel.Project:
                     return ISHLevel.Project;
+                case IshLevel.None:
+                    return ISHLevel.None;
                 case IshLevel.Annotation:
                     return ISHLevel.Annotation;
                 case IshLevel.Reply:
@@ -136,8 +158,14 @@ namespace Dalvovia.RalreRa.Business.Plugins
             {
                 case Configuration.IshValueType.element:
                     return IshValueType.element;
+                case Configuration.IshValueType.Text:
+                    return IshValueType.Text;
                 case Configuration.IshValueType.value:
                     return IshValueType.value;
+                case Configuration.IshValueType.Expression:
+                    return IshValueType.Expression;
+                case Configuration.IshValueType.FloatingValue:
+                    return IshValueType.FloatingValue;
                 default:
                     throw new RalreRaInvalidOperationException($"IshValueType '{ishValueType}' is not supported.");
             }
@@ -149,8 +177,14 @@ namespace Dalvovia.RalreRa.Business.Plugins
             {
                 case IshValueType.element:
                     return Configuration.IshValueType.element;
+                case IshValueType.Text:
+                    return Configuration.IshValueType.Text;
                 case IshValueType.value:
                     return Configuration.IshValueType.value;
+                case IshValueType.Expression:
+                    return Configuration.IshValueType.Expression;
+                case IshValueType.FloatingValue:
+                    return Configuration.IshValueType.FloatingValue;
                 default:
                     throw new RalreRaInvalidOperationException($"IshValueType '{ishValueType}' is not supported.");
             }

@@ -161,7 +161,7 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects{
 		/// <param name="logicalId">The logical unique identifier. This identifier remains the same between versions of an object.</param>
 		/// <param name="versionNumber">The version of an object that uniquely identifies that object by combining it with its logical ID.</param>
 		public BaselineContentEntry(string logicalId, string versionNumber){
-			CardValueManagement cardValueManager = CardValueManagement.Create(CardValueType.System);
+			CardValueManagement cardValueManager = CardValueManagement.Create(CardValueType.Other);
 
 			this.LogicalId = logicalId;
 			this.VersionNumber = versionNumber;

@@ -579,7 +579,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             folderSelectorService.GetParents(out FolderResultSet, filterField);
             if (FolderResultSet.Count > 0)
             {
-                CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.Current);
+                CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.Other);
                 // Only the first parent returned by the favorites query is used; any further rows
                 // are ignored.
                 InitFavoritesBaseFolder(cardValueManagement.GetCardValue(FolderResultSet[0].CardId, false));

@@ -111,7 +111,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             }
             // The base folder cards are fetched in one call. UniqueLongList is used because
             // several folders may share the same base folder id.
-            CardValues baseFolders = (CardValueManagement.Create(CardValueType.CardByLogicalId)).GetCardValues(new UniqueLongList(foldersThatHaveBaseFolders.Values));
+            CardValues baseFolders = (CardValueManagement.Create(CardValueType.Other)).GetCardValues(new UniqueLongList(foldersThatHaveBaseFolders.Values));
             // Every unresolved folder ends up initialised, either from a favourites parent or
             // explicitly with no base folder, so the next call does not query it again.
             foreach (Folder folder in notInitializedFolderCard)

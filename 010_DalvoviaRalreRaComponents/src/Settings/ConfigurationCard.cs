@@ -458,17 +458,17 @@ namespace Dalvovia.RalreRa.Components.Settings
             // Once a switch has been loaded through GetFieldValue, later reads come from this
             // cached field and skip both the dictionary lookup and the populator.
             if (lovFieldValue != null)
-                return (lovFieldValue.ToString(IshValueType.Default) == "TRUE");
+                return (lovFieldValue.ToString(IshValueType.@default) == "TRUE");
             // A value already present in FieldValues, for example one set through SetFieldValue or
             // filled when the card was loaded, wins over querying the repository. It is not copied
             // into the ref field, so this lookup repeats on every read.
             if (FieldValues.TryGetValue(fieldName, out FieldValue fieldValue))
-                return (fieldValue.ToString(IshValueType.Default) == "TRUE");
+                return (fieldValue.ToString(IshValueType.@default) == "TRUE");
             // Only when the field is neither cached nor present does this trigger a repository
             // fill. The cast inside GetFieldValue throws if the stored field is not a
             // list-of-values field.
             lovFieldValue = GetFieldValue<LOVFieldValue>(fieldName);
-            return (lovFieldValue.ToString(IshValueType.Default) == "TRUE");
+            return (lovFieldValue.ToString(IshValueType.@default) == "TRUE");
         }
 
         /// <summary>

@@ -49,8 +49,8 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <returns>FilterFieldValue filter object containing the field value</returns>
         public static CardFilterFieldValue Generate(CardFieldValue fieldValue, ISHLevel ishLevel)
         {
-            // Relies on the CardValues overload returning a CardFilterFieldValue for Card or
-            // MultiCard definitions; a String definition would return a StringFilterFieldValue and
+            // Relies on the CardValues overload returning a CardFilterFieldValue for Card
+            // definitions; a String definition would return a StringFilterFieldValue and
             // the cast would fail.
             return (CardFilterFieldValue)Generate(fieldValue.FieldDefinition, ishLevel, fieldValue.Value, FilterFieldValueOperator.Equal);
         }
@@ -158,7 +158,7 @@ namespace Dalvovia.RalreRa.Core.Factories
         public static FilterFieldValue Generate(IFieldDefinition fieldDefinition, ISHLevel ishLevel, UniqueStringList filterValues, FilterFieldValueOperator filterFieldValueOperator)
         {
             // Plain strings are treated as resolved values, not unique ids.
-            return Generate(fieldDefinition, ishLevel, filterValues, filterFieldValueOperator, IshValueType.ResolvedValue);
+            return Generate(fieldDefinition, ishLevel, filterValues, filterFieldValueOperator, IshValueType.value);
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <param name="ishLevel">ISHLevel enum value representing the business level</param>
         /// <param name="filterValues">values whose basetype is string</param>
         /// <param name="filterFieldValueOperator">enum operator to define how propery is filtered (equals, in, like...)</param>
-        /// <param name="ishValueType">tell me about your contents, ResolvedValue or UniqueId</param>
+        /// <param name="ishValueType">tell me about your contents, value or element</param>
         /// <returns>A generic FilterFieldValue object based on FieldDefinition, ISHLevel and a filterValue</returns>
         public static FilterFieldValue Generate(IFieldDefinition fieldDefinition, ISHLevel ishLevel, UniqueStringList filterValues, FilterFieldValueOperator filterFieldValueOperator, IshValueType ishValueType)
         {
@@ -177,11 +177,10 @@ namespace Dalvovia.RalreRa.Core.Factories
             switch (fieldDefinition.Type)
             {
                 case FieldType.Card:
-                case FieldType.MultiCard:
                     {
-                        // Undefined is replaced with ResolvedValue, so Card and LOV filters always
+                        // none is replaced with value, so Card and LOV filters always
                         // carry a definite value type.
-                        if (ishValueType == IshValueType.Undefined) ishValueType = IshValueType.ResolvedValue;
+                        if (ishValueType == IshValueType.none) ishValueType = IshValueType.value;
                         // Like gets its own class for cards; every other operator goes to the
                         // normal card filter.
                         if (filterFieldValueOperator == FilterFieldValueOperator.Like) return new CardLikeFilterFieldValue(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, ishValueType);
@@ -189,7 +188,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                     }
                 case FieldType.LOV:
                     {
-                        if (ishValueType == IshValueType.Undefined) ishValueType = IshValueType.ResolvedValue;
+                        if (ishValueType == IshValueType.none) ishValueType = IshValueType.value;
                         // Like gets its own class for LOVs as well; CiLike is not tested here and
                         // goes to the normal LOV filter.
                         if (filterFieldValueOperator == FilterFieldValueOperator.Like) return new LOVLikeFilterFieldValue(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, ishValueType);
@@ -311,12 +310,11 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <returns>A generic FilterFieldValue object based on FieldElement, ISHLevel and a filterValue</returns>
         public static FilterFieldValue Generate(IFieldDefinition fieldDefinition, ISHLevel ishLevel, CardValues filterValues, FilterFieldValueOperator filterFieldValueOperator)
         {
-            // Card and MultiCard keep the CardValue objects, while a String field filters on their
+            // Card keeps the CardValue objects, while a String field filters on their
             // Element strings.
             switch (fieldDefinition.Type)
             {
                 case FieldType.Card:
-                case FieldType.MultiCard:
                     // Pattern operators are rejected for resolved cards, just as for LOVs.
                     if (filterFieldValueOperator == FilterFieldValueOperator.Like || filterFieldValueOperator == FilterFieldValueOperator.CiLike)
                         throw new InvalidOperatorForFieldTypeException(filterFieldValueOperator.ToString().ToLower(CultureInfo.InvariantCulture), fieldDefinition.Name, "When filtering with resolved CardValue objects, the '" + filterFieldValueOperator.ToString().ToLower(CultureInfo.InvariantCulture) + "' operator is not allowed.", fieldDefinition.Id.ToString(CultureInfo.InvariantCulture), fieldDefinition.Element, fieldDefinition.Type.ToString());

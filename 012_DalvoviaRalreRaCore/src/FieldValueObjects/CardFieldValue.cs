@@ -112,21 +112,21 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
         {
             switch (valueType)
             {
-                case IshValueType.UniqueKey:
+                case IshValueType.element:
                     type = typeof(string);
-                    // Each view of the value is null when empty, and DatabaseId returns a boxed
+                    // Each view of the value is null when empty, and id returns a boxed
                     // nullable long.
                     return (IsEmpty() ? null : Value.Element);
-                case IshValueType.DatabaseId:
+                case IshValueType.id:
                     type = typeof(long);
                     return (IsEmpty() ? null : new long?(Value.Id));
-                case IshValueType.PlainValue:
+                case IshValueType.value:
                     type = typeof(string);
                     return (IsEmpty() ? null : Value.Value);
                 case IshValueType.label:
                     type = typeof(string);
                     return (IsEmpty() ? null : Value.Label);
-                case IshValueType.NotDefined:
+                case IshValueType.none:
                 default:
                     throw new InvalidValueTypeForFieldTypeException(valueType.ToString(), FieldDefinition.Name, String.Format("IshValueType {0} is invalid for {1}", valueType, GetType()), IshConverter.ToString(this.FieldDefinition.Id), this.FieldDefinition.Element, this.FieldDefinition.Type.ToString());
             }

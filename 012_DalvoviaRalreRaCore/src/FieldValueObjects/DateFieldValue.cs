@@ -100,14 +100,14 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
         {
             switch (valueType)
             {
-                case IshValueType.PlainValue:
+                case IshValueType.value:
                     type = typeof(DateTime);
                     // Returns null when empty, while type still reports DateTime.
                     return Value;
-                case IshValueType.UniqueKey:
-                case IshValueType.DatabaseId:
+                case IshValueType.element:
+                case IshValueType.id:
                 case IshValueType.label:
-                case IshValueType.NotDefined:
+                case IshValueType.none:
                 default:
                     throw new InvalidValueTypeForFieldTypeException(valueType.ToString(), this.FieldDefinition.Name, String.Format("IshValueType {0} is invalid for {1}", valueType, GetType()), this.FieldDefinition.Id.ToString(CultureInfo.InvariantCulture), this.FieldDefinition.Element, this.FieldDefinition.Type.ToString());
             }

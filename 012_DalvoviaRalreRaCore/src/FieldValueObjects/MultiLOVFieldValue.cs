@@ -177,14 +177,13 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
                 object returnValue = null;
                 switch (valueType)
                 {
-                    case IshValueType.IshRef:
+                    case IshValueType.id:
                         returnValue = value.Id;
                         break;
                     case IshValueType.element:
                         returnValue = value.Element;
                         break;
                     case IshValueType.value:
-                    case IshValueType.ExternalValue:
                         returnValue = value.Value;
                         break;
                     default:
@@ -196,14 +195,13 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
             }
             switch (valueType)
             {
-                case IshValueType.IshRef:
+                case IshValueType.id:
                     type = typeof(List<Int64>);
                     break;
                 case IshValueType.element:
                     type = typeof(List<string>);
                     break;
                 case IshValueType.value:
-                case IshValueType.ExternalValue:
                     type = typeof(List<string>);
                     break;
                 default:

@@ -114,7 +114,7 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects
             CardValueManagement cardValueManagement = CardValueManagement.Create(FieldDefinition.PossibleMembers);
             if (FilterValues.Count > 0)
             {
-                if (IshValueType == IshValueType.CardValueId)
+                if (IshValueType == IshValueType.id)
                 {
                     _cardValues = new CardValues(false);
                     foreach (string filterValue in FilterValues)

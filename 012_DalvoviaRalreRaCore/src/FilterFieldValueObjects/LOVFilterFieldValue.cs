@@ -23,7 +23,7 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects
         }
 
         internal LOVFilterFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, FilterFieldValueOperator filterFieldValueOperator, LOVValues lovValues)
-            : base(fieldDefinition, ishLevel, filterFieldValueOperator, lovValues.ToStringList(), IshValueType.PlainValue)
+            : base(fieldDefinition, ishLevel, filterFieldValueOperator, lovValues.ToStringList(), IshValueType.value)
         {
             this._lovValues = lovValues;
         }
@@ -115,14 +115,14 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects
                 this._lovValues = new LOVValues();
                 foreach (string filterValue in this.FilterValues)
                 {
-                    if (this.IshValueType == IshValueType.DatabaseId)
+                    if (this.IshValueType == IshValueType.id)
                     {
                         this._lovValues.Add(
                         tmpLOVValues.GetLOVValue(
                         this.FieldDefinition.LovId,
                         Utilities.Common.IshConverter.ToLong("FilterValue", filterValue)));
                     }
-                    else if (this.IshValueType == IshValueType.UniqueKey)
+                    else if (this.IshValueType == IshValueType.element)
                     {
                         this._lovValues.Add(
                         tmpLOVValues.GetLOVValue(

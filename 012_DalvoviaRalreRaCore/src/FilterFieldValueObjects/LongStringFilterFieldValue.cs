@@ -7,7 +7,7 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects
     public class LongStringFilterFieldValue : FilterFieldValue
     {
         #region Internal Construction
-        internal LongStringFilterFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, FilterFieldValueOperator filterFieldValueOperator, Utilities.Common.UniqueStringList filterValues) : base(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, Configuration.IshValueType.PlainValue)
+        internal LongStringFilterFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, FilterFieldValueOperator filterFieldValueOperator, Utilities.Common.UniqueStringList filterValues) : base(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, Configuration.IshValueType.value)
         {
         }
 

@@ -22,7 +22,7 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects
         #region Internal Construction
 
         internal NumberFilterFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, FilterFieldValueOperator filterFieldValueOperator, UniqueStringList filterValues)
-            : base(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, Configuration.IshValueType.PlainValue)
+            : base(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, Configuration.IshValueType.value)
         {
             InitializeNumericValues();
         }

@@ -10,7 +10,7 @@ namespace Dalvovia.RalreRa.Core.FilterFieldValueObjects {
         /// The value type is fixed to String; callers cannot pass one.
         /// </summary>
         internal StringFilterFieldValue(IFieldDefinition fieldDefinition, ISHLevel ishLevel, FilterFieldValueOperator filterFieldValueOperator, UniqueStringList filterValues)
-            : base(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, IshValueType.String) {
+            : base(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues, IshValueType.value) {
         }
 
         /// <summary>

@@ -115,7 +115,7 @@ namespace Dalvovia.RalreRa.Core.Helpers
                 {
                     return fieldDefinition.IsMultiValue() ? typeof(List<decimal>) : typeof(decimal);
                 }
-                case FieldType.DataTime:
+                case FieldType.Date:
                 {
                     return fieldDefinition.IsMultiValue() ? typeof(List<DateTime>) : typeof(DateTime);
                 }

@@ -72,20 +72,20 @@ namespace Dalvovia.RalreRa.Core.Table {
 
         #region private methods
         /// <summary>
-        /// A Table_Key column is chosen first. Otherwise the first numeric Secondary_Key column is
+        /// A PrimaryKey column is chosen first. Otherwise the first numeric UniqueKey column is
         /// used, and if there is neither, this throws.
         /// </summary>
         private void InitializeIdentifier() {
             TableFieldValue tableFieldValue = null;
             foreach (TableFieldValue curValue in Values.Values) {
-                if (curValue.ColumnDefinition.KeyColumn == KeyColumn.Table_Key) {
+                if (curValue.ColumnDefinition.KeyColumn == KeyColumn.PrimaryKey) {
                     tableFieldValue = curValue;
                     break;
                 }
             }
             if (tableFieldValue == null) {
                 foreach (TableFieldValue curValue in Values.Values) {
-                    if (curValue.ColumnDefinition.KeyColumn == KeyColumn.Secondary_Key && curValue.ColumnDefinition.Type == ColumnType.Number) {
+                    if (curValue.ColumnDefinition.KeyColumn == KeyColumn.UniqueKey && curValue.ColumnDefinition.Type == ColumnType.Number) {
                         tableFieldValue = curValue;
                         break;
                     }
@@ -94,7 +94,7 @@ namespace Dalvovia.RalreRa.Core.Table {
             if (tableFieldValue == null) {
                 throw new SystemFailureException("The BlobTableRow requires one identifier.");
             }
-            // The cast assumes a Table_Key column holds a NumberTableFieldValue, and throws
+            // The cast assumes a PrimaryKey column holds a NumberTableFieldValue, and throws
             // otherwise.
             _identifier = (NumberTableFieldValue)tableFieldValue;
         }

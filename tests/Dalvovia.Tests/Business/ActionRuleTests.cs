@@ -18,7 +18,7 @@ using UserRules = Dalvovia.RalreRa.Business.Validation.Actions.Rules.User;
 
 namespace Dalvovia.Tests.Business
 {
-    internal sealed class SwitchableFeatureToggles : IFeatureToggleHelper
+    internal sealed class FakeFeatureToggles : IFeatureToggleHelper
     {
         public bool DraftSpace { get; set; }
         public bool ReviewSpace { get; set; }
@@ -31,9 +31,9 @@ namespace Dalvovia.Tests.Business
         public bool IsDraftCompanionEnabled() => false;
     }
 
-    internal sealed class InMemoryRepositoryContext : IRepositoryContext
+    internal sealed class FakeRepositoryContext : IRepositoryContext
     {
-        public InMemoryRepositoryContext(IUserContext userContext)
+        public FakeRepositoryContext(IUserContext userContext)
         {
             UserContext = userContext;
             User = ValidationTestSupport.User(userContext.UserName);
@@ -76,41 +76,41 @@ namespace Dalvovia.Tests.Business
         [MemberData(nameof(UserManagementRules))]
         public void UserManagement_PassWithUserManagementOrAdministrator_FailWithout(Func<IValidationRule> create)
         {
-            Assert.True(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEUSERMANAGEMENT"))));
-            Assert.True(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGESYSTEMADMINISTRATOR"))));
-            Assert.False(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEOUTPUTFORMATSMANAGEMENT"))));
+            Assert.True(create().Validate(ValidationTestSupport.Context(new object(), new FakeUserContext("anna", "VPRIVILEGEUSERMANAGEMENT"))));
+            Assert.True(create().Validate(ValidationTestSupport.Context(new object(), new FakeUserContext("anna", "VPRIVILEGESYSTEMADMINISTRATOR"))));
+            Assert.False(create().Validate(ValidationTestSupport.Context(new object(), new FakeUserContext("anna", "VPRIVILEGEOUTPUTFORMATSMANAGEMENT"))));
         }
 
         [Theory]
         [MemberData(nameof(OutputFormatRulesList))]
         public void OutputFormats_PassWithOutputFormatManagement_FailWithout(Func<IValidationRule> create)
         {
-            Assert.True(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEOUTPUTFORMATSMANAGEMENT"))));
-            Assert.False(create().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEUSERMANAGEMENT"))));
+            Assert.True(create().Validate(ValidationTestSupport.Context(new object(), new FakeUserContext("anna", "VPRIVILEGEOUTPUTFORMATSMANAGEMENT"))));
+            Assert.False(create().Validate(ValidationTestSupport.Context(new object(), new FakeUserContext("anna", "VPRIVILEGEUSERMANAGEMENT"))));
         }
 
         [Fact]
         public void CreateProject_PassWithProjectManagement_FailWithout()
         {
-            Assert.True(new ProjectRules.CreateProjectActionRule().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEPROJECTMANAGEMENT"))));
-            Assert.False(new ProjectRules.CreateProjectActionRule().Validate(ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"))));
+            Assert.True(new ProjectRules.CreateProjectActionRule().Validate(ValidationTestSupport.Context(new object(), new FakeUserContext("anna", "VPRIVILEGEPROJECTMANAGEMENT"))));
+            Assert.False(new ProjectRules.CreateProjectActionRule().Validate(ValidationTestSupport.Context(new object(), new FakeUserContext("anna"))));
         }
 
         [Fact]
         public void DeleteProject_NeedsPrivilegeAndAWritableProject()
         {
-            var manager = new RuleTestUserContext("anna", "VPRIVILEGEPROJECTMANAGEMENT");
+            var manager = new FakeUserContext("anna", "VPRIVILEGEPROJECTMANAGEMENT");
 
-            Assert.True(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), manager)));
-            Assert.False(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: true), manager)));
-            Assert.False(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), new RuleTestUserContext("bert"))));
+            Assert.True(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new FakeLevelCard(readOnly: false), manager)));
+            Assert.False(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new FakeLevelCard(readOnly: true), manager)));
+            Assert.False(new ProjectRules.DeleteProjectActionRule().Validate(ValidationTestSupport.Context(new FakeLevelCard(readOnly: false), new FakeUserContext("bert"))));
         }
 
         [Fact]
         public void DraftAndReviewSpace_FollowTheirFeatureToggles()
         {
-            var toggles = new SwitchableFeatureToggles();
-            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"));
+            var toggles = new FakeFeatureToggles();
+            var context = ValidationTestSupport.Context(new object(), new FakeUserContext("anna"));
 
             Assert.False(new ProjectRules.OpenDraftSpaceActionRule(toggles).Validate(context));
             Assert.False(new PublicationRules.OpenReviewSpaceActionRule(toggles).Validate(context));
@@ -128,13 +128,13 @@ namespace Dalvovia.Tests.Business
     {
         private static ActionFilter Filter(IUserContext userContext)
         {
-            return new ActionFilter(new ValidationContextFactory(), new InMemoryRepositoryContext(userContext), new SwitchableFeatureToggles());
+            return new ActionFilter(new ValidationContextFactory(), new FakeRepositoryContext(userContext), new FakeFeatureToggles());
         }
 
         [Fact]
         public void UnknownResource_GetsTheFailClosedRule_AndEveryActionIsFilteredOut()
         {
-            var filter = Filter(new RuleTestUserContext("anna", "VPRIVILEGESYSTEMADMINISTRATOR"));
+            var filter = Filter(new FakeUserContext("anna", "VPRIVILEGESYSTEMADMINISTRATOR"));
             var actions = new List<IshAction> { new IshAction("Update"), new IshAction("Delete") };
 
             Assert.IsType<InvalidActionRule>(filter.GetRule("Update", "not an object"));
@@ -144,7 +144,7 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void NullArguments_Throw()
         {
-            var filter = Filter(new RuleTestUserContext("anna"));
+            var filter = Filter(new FakeUserContext("anna"));
 
             Assert.Throws<ArgumentNullException>(() => filter.FilterActions(null, new object()));
             Assert.Throws<ArgumentNullException>(() => filter.FilterActions(new List<IshAction>(), null));
@@ -153,7 +153,7 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void NoActions_GiveAnEmptyList()
         {
-            Assert.Empty(Filter(new RuleTestUserContext("anna")).FilterActions(new List<IshAction>(), new object()));
+            Assert.Empty(Filter(new FakeUserContext("anna")).FilterActions(new List<IshAction>(), new object()));
         }
     }
 }

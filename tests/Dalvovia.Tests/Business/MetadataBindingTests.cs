@@ -23,7 +23,7 @@ namespace Dalvovia.Tests.Business
     /// </summary>
     public class FieldValueResolverTests
     {
-        private static StringFieldValue TagField() => new StringFieldValue(new InMemoryFieldDefinition("FTAGS", ConfigurationFieldType.Text));
+        private static StringFieldValue TagField() => new StringFieldValue(new FakeFieldDefinition(1, "FTAGS", ConfigurationFieldType.Text));
 
         [Theory]
         [InlineData(ConfigurationIshValueType.element)]
@@ -66,7 +66,7 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void NoBindings_GiveDefaultProperties()
         {
-            var properties = MetadataBindingHelper.GetMetadataBindingProperties(null, new InMemoryFieldDefinition("FTAGS", ConfigurationFieldType.Text), true, ISHType.ISHModule);
+            var properties = MetadataBindingHelper.GetMetadataBindingProperties(null, new FakeFieldDefinition(1, "FTAGS", ConfigurationFieldType.Text), true, ISHType.ISHModule);
 
             Assert.False(properties.AllowOnSmartTagging);
             Assert.Null(properties.SourceRef);

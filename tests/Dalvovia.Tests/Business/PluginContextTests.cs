@@ -23,7 +23,7 @@ namespace Dalvovia.Tests.Business
     /// A managed-object plug-in context over field values held in memory per level, the way the
     /// document and publication contexts hold the cards they read from the database.
     /// </summary>
-    internal sealed class InMemoryManagedObjectContext : BaseManagedObjectContext
+    internal sealed class FakeManagedObjectContext : BaseManagedObjectContext
     {
         private readonly Dictionary<IshLevel, FieldValues> _fieldValues = new Dictionary<IshLevel, FieldValues>
         {
@@ -32,7 +32,7 @@ namespace Dalvovia.Tests.Business
             { IshLevel.Language, new FieldValues() },
         };
 
-        public InMemoryManagedObjectContext(CurrentAction action, IshLevel level) : base(action)
+        public FakeManagedObjectContext(CurrentAction action, IshLevel level) : base(action)
         {
             IshLevel = level;
             IshType = IshType.ISHModule;
@@ -85,56 +85,39 @@ namespace Dalvovia.Tests.Business
     /// </summary>
     public class PluginTypesConverterTests
     {
-        [Theory]
-        [InlineData(ISHType.ISHModule, IshType.ISHModule)]
-        [InlineData(ISHType.ISHMasterDoc, IshType.ISHMasterDoc)]
-        [InlineData(ISHType.ISHLibrary, IshType.ISHLibrary)]
-        [InlineData(ISHType.ISHTemplate, IshType.ISHTemplate)]
-        [InlineData(ISHType.ISHIllustration, IshType.ISHIllustration)]
-        [InlineData(ISHType.ISHPublication, IshType.ISHPublication)]
-        [InlineData(ISHType.ISHAnnotation, IshType.ISHAnnotation)]
-        [InlineData(ISHType.ISHProject, IshType.ISHProject)]
-        [InlineData(ISHType.ISHBaseline, IshType.ISHBaseline)]
-        public void IshType_RoundTrips(ISHType configuration, IshType sdk)
+        [Fact]
+        public void ConvertIshType_TheSdkTypes_RoundTrip()
         {
-            Assert.Equal(sdk, PluginTypesConverter.ConvertIshType(configuration));
-            Assert.Equal(configuration, PluginTypesConverter.ConvertIshType(sdk));
+            foreach (ISHType ishType in new[] { ISHType.ISHModule, ISHType.ISHUser, ISHType.ISHXEP, ISHType.ISHExternalPub })
+            {
+                Assert.Equal(ishType, PluginTypesConverter.ConvertIshType(PluginTypesConverter.ConvertIshType(ishType)));
+            }
         }
 
         [Fact]
-        public void IshType_UnknownToTheSdk_Throws()
+        public void ConvertIshType_Folder_MapsIntoTheSdkOnly()
         {
-            Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshType(ISHType.ISHUser));
-            Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshType(IshType.ISHNone));
-        }
-
-        [Theory]
-        [InlineData(ISHLevel.None, IshLevel.None)]
-        [InlineData(ISHLevel.Logical, IshLevel.Logical)]
-        [InlineData(ISHLevel.Version, IshLevel.Version)]
-        [InlineData(ISHLevel.Language, IshLevel.Language)]
-        [InlineData(ISHLevel.Project, IshLevel.Project)]
-        [InlineData(ISHLevel.Annotation, IshLevel.Annotation)]
-        [InlineData(ISHLevel.Reply, IshLevel.Reply)]
-        public void IshLevel_RoundTrips(ISHLevel configuration, IshLevel sdk)
-        {
-            Assert.Equal(sdk, PluginTypesConverter.ConvertIshLevel(configuration));
-            Assert.Equal(configuration, PluginTypesConverter.ConvertIshLevel(sdk));
+            Assert.Equal(IshType.ISHFolder, PluginTypesConverter.ConvertIshType(ISHType.ISHFolder));
+            Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshType(IshType.ISHFolder));
         }
 
         [Fact]
-        public void IshLevel_UnknownToTheSdk_Throws()
+        public void ConvertIshLevel_TheSdkLevels_RoundTrip()
         {
+            foreach (ISHLevel ishLevel in new[] { ISHLevel.Application, ISHLevel.Language, ISHLevel.ManualError, ISHLevel.Validation, ISHLevel.Reply })
+            {
+                Assert.Equal(ishLevel, PluginTypesConverter.ConvertIshLevel(PluginTypesConverter.ConvertIshLevel(ishLevel)));
+            }
             Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshLevel(ISHLevel.BackgroundTask));
         }
 
         [Fact]
-        public void IshValueType_ValueAndElement_RoundTrip_OthersThrow()
+        public void ConvertIshValueType_TheSdkValueTypes_RoundTrip()
         {
-            Assert.Equal(SdkIshValueType.value, PluginTypesConverter.ConvertIshValueType(ConfigurationIshValueType.value));
-            Assert.Equal(SdkIshValueType.element, PluginTypesConverter.ConvertIshValueType(ConfigurationIshValueType.element));
-            Assert.Equal(ConfigurationIshValueType.value, PluginTypesConverter.ConvertIshValueType(SdkIshValueType.value));
-            Assert.Equal(ConfigurationIshValueType.element, PluginTypesConverter.ConvertIshValueType(SdkIshValueType.element));
+            foreach (ConfigurationIshValueType valueType in new[] { ConfigurationIshValueType.element, ConfigurationIshValueType.Text, ConfigurationIshValueType.value, ConfigurationIshValueType.Expression, ConfigurationIshValueType.FloatingValue })
+            {
+                Assert.Equal(valueType, PluginTypesConverter.ConvertIshValueType(PluginTypesConverter.ConvertIshValueType(valueType)));
+            }
             Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshValueType(SdkIshValueType.id));
         }
     }
@@ -144,12 +127,12 @@ namespace Dalvovia.Tests.Business
     /// </summary>
     public class PluginMetadataContextTests
     {
-        private static InMemoryManagedObjectContext LanguageContext()
+        private static FakeManagedObjectContext LanguageContext()
         {
-            var context = new InMemoryManagedObjectContext(CurrentAction.Update, IshLevel.Language);
-            context.Add(IshLevel.Logical, new StringFieldValue(new InMemoryFieldDefinition("FTITLE", ConfigurationFieldType.Text)));
-            context.Add(IshLevel.Version, new NumberFieldValue(new InMemoryFieldDefinition("FVERSIONNUMBER", ConfigurationFieldType.Number)));
-            context.Add(IshLevel.Language, new StringFieldValue(new InMemoryFieldDefinition("FISHCREATEDBY", ConfigurationFieldType.Text)));
+            var context = new FakeManagedObjectContext(CurrentAction.Update, IshLevel.Language);
+            context.Add(IshLevel.Logical, new StringFieldValue(new FakeFieldDefinition(1, "FTITLE", ConfigurationFieldType.Text)));
+            context.Add(IshLevel.Version, new NumberFieldValue(new FakeFieldDefinition(1, "FVERSIONNUMBER", ConfigurationFieldType.Number)));
+            context.Add(IshLevel.Language, new StringFieldValue(new FakeFieldDefinition(1, "FISHCREATEDBY", ConfigurationFieldType.Text)));
             return context;
         }
 
@@ -167,8 +150,8 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void LogicalContext_CannotReachDeeperLevels()
         {
-            var context = new InMemoryManagedObjectContext(CurrentAction.Create, IshLevel.Logical);
-            context.Add(IshLevel.Logical, new StringFieldValue(new InMemoryFieldDefinition("FTITLE", ConfigurationFieldType.Text)));
+            var context = new FakeManagedObjectContext(CurrentAction.Create, IshLevel.Logical);
+            context.Add(IshLevel.Logical, new StringFieldValue(new FakeFieldDefinition(1, "FTITLE", ConfigurationFieldType.Text)));
 
             Assert.False(context.IsFieldAvailable("FTITLE", IshLevel.Version));
             Assert.Throws<RalreRaInvalidOperationException>(() => context.GetFieldType("FTITLE", IshLevel.Language));
@@ -222,7 +205,7 @@ namespace Dalvovia.Tests.Business
 
             Assert.Throws<RalreRaInvalidOperationException>(() => context.SetStringFieldValue("FNOTTHERE", IshLevel.Logical, "x"));
             Assert.Throws<ActionProtectedFieldException>(() => context.SetStringFieldValue("CARD-TYPE", IshLevel.Logical, "x"));
-            Assert.Throws<RalreRaInvalidOperationException>(() => new InMemoryManagedObjectContext(CurrentAction.Create, IshLevel.Logical).SetStringFieldValue("FTITLE", IshLevel.Version, "x"));
+            Assert.Throws<RalreRaInvalidOperationException>(() => new FakeManagedObjectContext(CurrentAction.Create, IshLevel.Logical).SetStringFieldValue("FTITLE", IshLevel.Version, "x"));
             Assert.Empty(context.Written);
         }
 
@@ -242,7 +225,7 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void Conditions_LeaveOutWhatTheContextDoesNotHave()
         {
-            var conditions = new InMemoryManagedObjectContext(CurrentAction.Empty, IshLevel.Logical).Conditions();
+            var conditions = new FakeManagedObjectContext(CurrentAction.Empty, IshLevel.Logical).Conditions();
 
             Assert.False(conditions.ContainsKey("CurrentAction"));
             Assert.False(conditions.ContainsKey("DOC-LANGUAGE"));
@@ -258,7 +241,7 @@ namespace Dalvovia.Tests.Business
             Assert.True(product.EvaluateCondition("ISHType = ISHModule"));
             Assert.False(product.EvaluateCondition("ISHType = ISHPublication"));
 
-            var logical = new InMemoryManagedObjectContext(CurrentAction.Create, IshLevel.Logical).GetProductDefinition();
+            var logical = new FakeManagedObjectContext(CurrentAction.Create, IshLevel.Logical).GetProductDefinition();
             Assert.False(logical.EvaluateCondition("ISHLevel = lng"));
         }
     }

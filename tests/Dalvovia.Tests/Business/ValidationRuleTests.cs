@@ -15,7 +15,7 @@ namespace Dalvovia.Tests.Business
     /// </summary>
     public class RuleValidatorTests
     {
-        private static IValidationContext AnyContext() => ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"));
+        private static IValidationContext AnyContext() => ValidationTestSupport.Context(new object(), new FakeUserContext("anna"));
 
         [Fact]
         public void NoRules_IsValid()
@@ -29,7 +29,7 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void AllRulesPass_IsValid()
         {
-            var validator = new RuleValidator(new List<IValidationRule> { new FixedOutcomeRule(true), new FixedOutcomeRule(true) });
+            var validator = new RuleValidator(new List<IValidationRule> { new FakeRule(true), new FakeRule(true) });
 
             Assert.True(validator.Validate(AnyContext()));
         }
@@ -37,8 +37,8 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void OneRuleFails_IsInvalid_AndEveryRuleStillRuns()
         {
-            var first = new FixedOutcomeRule(false);
-            var second = new FixedOutcomeRule(true);
+            var first = new FakeRule(false);
+            var second = new FakeRule(true);
             var validator = new RuleValidator(new List<IValidationRule> { first, second });
 
             Assert.False(validator.Validate(AnyContext()));
@@ -58,7 +58,7 @@ namespace Dalvovia.Tests.Business
         public void Pass_WhenTheUserHoldsOneOfThePrivileges()
         {
             var rule = new RequirePrivilegeValidationRule("VPRIVILEGEA", "VPRIVILEGEB");
-            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEB"));
+            var context = ValidationTestSupport.Context(new object(), new FakeUserContext("anna", "VPRIVILEGEB"));
 
             Assert.True(rule.Validate(context));
             Assert.True(rule.IsValid);
@@ -68,7 +68,7 @@ namespace Dalvovia.Tests.Business
         public void Fail_WhenTheUserHoldsNone()
         {
             var rule = new RequirePrivilegeValidationRule("VPRIVILEGEA");
-            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna", "VPRIVILEGEOTHER"));
+            var context = ValidationTestSupport.Context(new object(), new FakeUserContext("anna", "VPRIVILEGEOTHER"));
 
             Assert.False(rule.Validate(context));
             Assert.False(rule.IsValid);
@@ -78,7 +78,7 @@ namespace Dalvovia.Tests.Business
         public void Fail_Throws_WhenTheContextAsksForIt()
         {
             var rule = new RequirePrivilegeValidationRule("VPRIVILEGEA");
-            var context = ValidationTestSupport.Context(new object(), new RuleTestUserContext("anna"), throwException: true);
+            var context = ValidationTestSupport.Context(new object(), new FakeUserContext("anna"), throwException: true);
 
             Assert.Throws<NotEnoughPrivilegesException>(() => rule.Validate(context));
             Assert.False(rule.IsValid);
@@ -91,7 +91,7 @@ namespace Dalvovia.Tests.Business
             Assert.Throws<ArgumentException>(() => new RequirePrivilegeValidationRule());
             Assert.Throws<ArgumentException>(() => new RequirePrivilegeValidationRule("", null));
 
-            var userContext = new RuleTestUserContext("anna");
+            var userContext = new FakeUserContext("anna");
             new RequirePrivilegeValidationRule("", "VPRIVILEGEA", "VPRIVILEGEA").Validate(ValidationTestSupport.Context(new object(), userContext));
             Assert.Equal(new[] { "VPRIVILEGEA" }, userContext.PrivilegeQueries);
         }
@@ -110,7 +110,7 @@ namespace Dalvovia.Tests.Business
         {
             var rule = new DenyReadOnlyValidationRule();
 
-            Assert.True(rule.Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: false), new RuleTestUserContext("anna"))));
+            Assert.True(rule.Validate(ValidationTestSupport.Context(new FakeLevelCard(readOnly: false), new FakeUserContext("anna"))));
             Assert.True(rule.IsValid);
         }
 
@@ -119,7 +119,7 @@ namespace Dalvovia.Tests.Business
         {
             var rule = new DenyReadOnlyValidationRule();
 
-            Assert.False(rule.Validate(ValidationTestSupport.Context(new RuleTestLevelCard(readOnly: true), new RuleTestUserContext("anna"))));
+            Assert.False(rule.Validate(ValidationTestSupport.Context(new FakeLevelCard(readOnly: true), new FakeUserContext("anna"))));
             Assert.False(rule.IsValid);
         }
 
@@ -127,7 +127,7 @@ namespace Dalvovia.Tests.Business
         public void UnsupportedOrMissingResource_Throws()
         {
             var rule = new DenyReadOnlyValidationRule();
-            var userContext = new RuleTestUserContext("anna");
+            var userContext = new FakeUserContext("anna");
 
             Assert.Throws<ArgumentException>(() => rule.Validate(ValidationTestSupport.Context("not a card", userContext)));
             Assert.Throws<ArgumentNullException>(() => rule.Validate(ValidationTestSupport.Context(null, userContext)));
@@ -145,7 +145,7 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void UnsupportedResource_IsAUsageError()
         {
-            var context = ValidationTestSupport.Context(new Uri("http://localhost/DenyCheckedOut"), new RuleTestUserContext("anna"));
+            var context = ValidationTestSupport.Context(new Uri("http://localhost/DenyCheckedOut"), new FakeUserContext("anna"));
 
             Assert.Throws<ArgumentException>(() => new DenyCheckedOutValidationRule(false).Validate(context));
         }
@@ -153,7 +153,7 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void MissingResource_Throws()
         {
-            var context = ValidationTestSupport.Context(null, new RuleTestUserContext("anna"));
+            var context = ValidationTestSupport.Context(null, new FakeUserContext("anna"));
 
             Assert.Throws<ArgumentNullException>(() => new RequireEqualRightsValidationRule().Validate(context));
         }
@@ -162,7 +162,7 @@ namespace Dalvovia.Tests.Business
         public void RequireCertainDocumentType_RejectsNonDocumentResources()
         {
             var rule = new RequireCertainDocumentTypeValidationRule(ISHType.ISHModule);
-            var userContext = new RuleTestUserContext("anna");
+            var userContext = new FakeUserContext("anna");
 
             Assert.Throws<NotSupportedObjectTypeException>(() => rule.Validate(ValidationTestSupport.Context("not a document", userContext)));
             Assert.Throws<ArgumentNullException>(() => rule.Validate(ValidationTestSupport.Context(null, userContext)));

@@ -20,11 +20,11 @@ namespace Dalvovia.Tests.Business
     /// A user context held in memory: a name and the privileges the user holds. Only the members the
     /// validation rules read are answered; the rest are not needed without a database.
     /// </summary>
-    internal sealed class RuleTestUserContext : IUserContext
+    internal sealed class FakeUserContext : IUserContext
     {
         private readonly HashSet<string> _privileges;
 
-        public RuleTestUserContext(string userName, params string[] privileges)
+        public FakeUserContext(string userName, params string[] privileges)
         {
             UserName = userName;
             _privileges = new HashSet<string>(privileges ?? Array.Empty<string>(), StringComparer.Ordinal);
@@ -68,11 +68,11 @@ namespace Dalvovia.Tests.Business
     /// <summary>
     /// A card of which only the read-only flag and the names matter to the read-only rule.
     /// </summary>
-    internal sealed class RuleTestLevelCard : ILevelCard
+    internal sealed class FakeLevelCard : ILevelCard
     {
         private readonly bool _readOnly;
 
-        public RuleTestLevelCard(bool readOnly, string objectName = "Object 1")
+        public FakeLevelCard(bool readOnly, string objectName = "Object 1")
         {
             _readOnly = readOnly;
             ObjectName = objectName;
@@ -88,11 +88,11 @@ namespace Dalvovia.Tests.Business
     /// <summary>
     /// A rule with a fixed outcome that counts how often it was asked.
     /// </summary>
-    internal sealed class FixedOutcomeRule : IValidationRule
+    internal sealed class FakeRule : IValidationRule
     {
         private readonly bool _outcome;
 
-        public FixedOutcomeRule(bool outcome)
+        public FakeRule(bool outcome)
         {
             _outcome = outcome;
         }
@@ -106,42 +106,6 @@ namespace Dalvovia.Tests.Business
             IsValid = _outcome;
             return _outcome;
         }
-    }
-
-    /// <summary>
-    /// A field definition without configuration behind it, enough to build field values in memory.
-    /// </summary>
-    internal sealed class InMemoryFieldDefinition : IFieldDefinition
-    {
-        public InMemoryFieldDefinition(string element, ConfigurationFieldType type, bool multiValue = false)
-        {
-            Element = element;
-            Type = type;
-            _multiValue = multiValue;
-        }
-
-        private readonly bool _multiValue;
-
-        public string Element { get; }
-        public string Name => Element;
-        public string Description => Element;
-        public long Id => 1;
-        public ConfigurationFieldType Type { get; }
-        public int Min => 0;
-        public int Max => 1;
-        public string ValueTable => string.Empty;
-        public bool Indexable => false;
-        public bool IsSystem() => false;
-        public bool IsMultiValue() => _multiValue;
-        public bool IsBasic() => true;
-        public bool IsPublic() => true;
-        public bool IsMandatory() => false;
-        public void AddPossibleMember(CardType cardType) { }
-        public long LovId => 0;
-        public LOVDefinition LovDefinition => null;
-        public FieldPossibleMembers PossibleMembers => null;
-        public int MaximumInStringValue => 4000;
-        public int MaximumLongTextSegmentSize => 4000;
     }
 
     internal static class ValidationTestSupport

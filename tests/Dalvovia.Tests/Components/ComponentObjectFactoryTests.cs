@@ -80,19 +80,11 @@ namespace Dalvovia.Tests.Components
     /// </summary>
     public sealed class ProjectConfigurationFixture : IDisposable
     {
-        private static readonly System.Reflection.FieldInfo CurrentField =
-            typeof(ProjectConfiguration).GetField("_projectConfiguration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-
-        private readonly object _previous = CurrentField.GetValue(null);
-
-        public ProjectConfigurationFixture()
-        {
-            CurrentField.SetValue(null, ComponentsTestFakes.ProjectConfiguration());
-        }
+        private readonly CurrentConfigurationScope _scope = new CurrentConfigurationScope(ComponentsTestFakes.ProjectConfiguration());
 
         public void Dispose()
         {
-            CurrentField.SetValue(null, _previous);
+            _scope.Dispose();
         }
     }
 

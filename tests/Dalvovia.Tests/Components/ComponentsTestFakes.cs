@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
@@ -8,32 +7,6 @@ using Dalvovia.RalreRa.Core.FieldValueObjects;
 
 namespace Dalvovia.Tests.Components
 {
-    /// <summary>
-    /// A stand-in for an interface: members given a handler answer through it, every other member
-    /// returns the default of its type.
-    /// </summary>
-    public class Fake<T> : DispatchProxy where T : class
-    {
-        private Dictionary<string, Func<object[], object>> _handlers = new Dictionary<string, Func<object[], object>>();
-
-        public static T Create(Dictionary<string, Func<object[], object>> handlers)
-        {
-            T proxy = DispatchProxy.Create<T, Fake<T>>();
-            ((Fake<T>)(object)proxy)._handlers = handlers;
-            return proxy;
-        }
-
-        protected override object Invoke(MethodInfo targetMethod, object[] args)
-        {
-            if (_handlers.TryGetValue(targetMethod.Name, out Func<object[], object> handler))
-            {
-                return handler(args);
-            }
-            Type returnType = targetMethod.ReturnType;
-            return returnType == typeof(void) || !returnType.IsValueType ? null : Activator.CreateInstance(returnType);
-        }
-    }
-
     internal static class ComponentsTestFakes
     {
         /// <summary>
@@ -42,7 +15,7 @@ namespace Dalvovia.Tests.Components
         /// </summary>
         public static IProjectConfiguration ProjectConfiguration()
         {
-            return Fake<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
+            return FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
             {
                 ["GetCardType"] = args => args[0] is CardTypeElement element
                     ? new CardType(100 + (long)element, element.ToString())
@@ -55,11 +28,7 @@ namespace Dalvovia.Tests.Components
         /// </summary>
         public static IFieldDefinition SettingsFieldDefinition(string element)
         {
-            return Fake<IFieldDefinition>.Create(new Dictionary<string, Func<object[], object>>
-            {
-                ["get_Element"] = args => element,
-                ["get_MaximumLongTextSegmentSize"] = args => 2000,
-            });
+            return new FakeFieldDefinition(0, element, FieldType.Text, maximumLongTextSegmentSize: 2000);
         }
 
         /// <summary>

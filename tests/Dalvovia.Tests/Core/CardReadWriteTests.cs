@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
+using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Services.Depositor;
+using Dalvovia.RalreRa.Core.Services.Populator;
+using Dalvovia.RalreRa.Core.Services.Selector;
 using Dalvovia.Tests.Configuration;
 using Dalvovia.Utilities.Common.Exceptions;
 using Xunit;
@@ -14,21 +18,40 @@ using Xunit;
 namespace Dalvovia.Tests.Core
 {
     /// <summary>
-    /// Reading the current user's card and saving a changed card, up to the database. The database
-    /// configuration points at a closed port, so a job that is joined up to the connection ends in
-    /// the code's own connection failure.
+    /// Reading, selecting and saving cards, up to the database. The configuration knows the card
+    /// types by their stored elements, as the card type setup does, and its database is a closed
+    /// port: a job that is joined up to the connection ends in the code's own connection failure.
     /// </summary>
     public class CardReadWriteTests
     {
         private static readonly FakeFieldDefinition EmailField = new FakeFieldDefinition(31, "FISHEMAIL", FieldType.Text, valueTable: "string_values");
+        private static readonly FieldDefinition EdField = new FieldDefinition(32, "ED", "ED", "ED", FieldType.Card, 0, 1, false, true, true);
 
         private static IProjectConfiguration Configuration()
         {
             var databaseConfiguration = new DatabaseConfigurationSqlServer(ConfigurationTestSupport.DatabaseOptions("SQLServer", ConfigurationTestSupport.SqlServerClosedPort));
+            var cardTypes = new CardTypeDefinitions();
+            string[] elements = { "USER", "CTMASTERL", "EDT", "ELECTRONIC DOCUMENT" };
+            for (int id = 1; id <= elements.Length; id++)
+            {
+                cardTypes.Add(new CardTypeDefinition(id, elements[id - 1]));
+            }
+            var fields = new FieldDefinitions();
+            fields.Add(EdField);
+            var noMinimalFields = (MinimalFields)Activator.CreateInstance(typeof(MinimalFields), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
             return FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
             {
                 ["get_DatabaseConfiguration"] = args => databaseConfiguration,
-                ["GetCardType"] = args => new CardType(1, "USER"),
+                ["GetCardType"] = args => args[0] is string element ? cardTypes[element].CardType : cardTypes[(CardTypeElement)args[0]].CardType,
+                ["GetCardTypes"] = args =>
+                {
+                    var ofElement = new CardTypes();
+                    ofElement.Add(cardTypes[(CardTypeElement)args[0]].CardType);
+                    return ofElement;
+                },
+                ["GetFieldDefinition"] = args => EdField,
+                ["GetFieldDefinitions"] = args => fields,
+                ["GetMinimalFieldDefinitions"] = args => noMinimalFields,
                 ["GetMemoryCacheAbsoluteExpiration"] = args => TimeSpan.FromMinutes(1),
             });
         }
@@ -57,6 +80,50 @@ namespace Dalvovia.Tests.Core
                 card.SetFieldValue(new StringFieldValue(EmailField, "admin@example.com", false));
 
                 DalvoviaException exception = Assert.ThrowsAny<DalvoviaException>(() => new DepositorService().Flush(informationSet));
+
+                Assert.Equal(ExceptionConstants.ResourceIds.DBNoConnection, exception.ResourceId);
+            }
+        }
+
+        [Fact]
+        public void FillCurrentRevision_LanguageCard_ReadsTheEdFieldFromTheDatabase()
+        {
+            using (new CurrentConfigurationScope(Configuration()))
+            using (new CallContextScope())
+            {
+                var card = new LanguageCard(9, ISHType.ISHMasterDoc);
+                card.Validate("GUID-9=1=en");
+                var informationSet = new InformationSet();
+                informationSet.Add(card);
+
+                DalvoviaException exception = Assert.ThrowsAny<DalvoviaException>(() => new PopulatorService().FillCurrentRevision(informationSet));
+
+                Assert.Equal(ExceptionConstants.ResourceIds.DBNoConnection, exception.ResourceId);
+            }
+        }
+
+        [Fact]
+        public void WorkingSetQueue_FieldOfADocumentCard_IsQueued()
+        {
+            IProjectConfiguration configuration = Configuration();
+            using (new CurrentConfigurationScope(configuration))
+            {
+                var documentCards = new DocumentCards();
+                documentCards.Add(new DocumentCard(new LanguageCard(9, ISHType.ISHMasterDoc), 21, "GUID-9=1=en=rev"));
+                var fieldSet = new FieldSet();
+                fieldSet.Add(configuration.GetCardType("ELECTRONIC DOCUMENT"), "ED");
+
+                Assert.NotNull(new WorkingSetQueue(new LevelCards(), documentCards, fieldSet).TryGetNextField());
+            }
+        }
+
+        [Fact]
+        public void EdtSelector_Filter_ReachesTheDatabase()
+        {
+            using (new CurrentConfigurationScope(Configuration()))
+            using (new CallContextScope())
+            {
+                DalvoviaException exception = Assert.ThrowsAny<DalvoviaException>(() => new EDTSelectorService().Filter(out _, new FilterFieldValues()));
 
                 Assert.Equal(ExceptionConstants.ResourceIds.DBNoConnection, exception.ResourceId);
             }

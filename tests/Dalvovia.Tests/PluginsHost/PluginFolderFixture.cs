@@ -1,38 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 
 namespace Dalvovia.Tests.PluginsHost
 {
     /// <summary>
-    /// Stands in for the server's project configuration: answers PluginDir with a fresh folder
-    /// that holds the built CustomDeletePlugin assembly, every other member with its default.
+    /// Sets up the plug-in folder once for the plug-in host tests: a fresh folder that holds the
+    /// built CustomDeletePlugin assembly, named as PluginDir by the current project configuration.
+    /// The plug-in factory builds its MEF catalog from that folder on first use and keeps it for the
+    /// process, so all plug-in host tests share this fixture.
     /// </summary>
-    public class ProjectConfigurationStandIn : DispatchProxy
-    {
-        public string PluginDir { get; set; }
-
-        protected override object Invoke(MethodInfo targetMethod, object[] args)
-        {
-            if (targetMethod.Name == "get_" + nameof(IProjectConfiguration.PluginDir))
-            {
-                return PluginDir;
-            }
-            return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void)
-                ? Activator.CreateInstance(targetMethod.ReturnType)
-                : null;
-        }
-    }
-
-    /// <summary>
-    /// Sets up the plug-in folder once for the test run. The plug-in factory builds its MEF
-    /// catalog from ProjectConfiguration.Current.PluginDir on first use and keeps it for the
-    /// process, and ProjectConfiguration.Current can be set only once, so all plug-in host
-    /// tests share this fixture.
-    /// </summary>
-    public sealed class PluginFolderFixture
+    public sealed class PluginFolderFixture : IDisposable
     {
         /// <summary>
         /// The test project copies the built plug-in here (see its csproj); it is not referenced,
@@ -40,43 +19,24 @@ namespace Dalvovia.Tests.PluginsHost
         /// </summary>
         public static readonly string BuiltPluginPath = Path.Combine(AppContext.BaseDirectory, "Plugins", "CustomDeletePlugin.dll");
 
-        private static readonly object Lock = new object();
-        private static string _pluginDir;
+        private readonly CurrentConfigurationScope _scope;
 
         public PluginFolderFixture()
         {
-            lock (Lock)
+            PluginDir = Path.Combine(Path.GetTempPath(), "ralrera-plugins-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(PluginDir);
+            File.Copy(BuiltPluginPath, Path.Combine(PluginDir, Path.GetFileName(BuiltPluginPath)), true);
+            _scope = new CurrentConfigurationScope(FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
             {
-                if (_pluginDir == null)
-                {
-                    _pluginDir = SetUpPluginDir();
-                }
-            }
-            PluginDir = _pluginDir;
+                ["get_PluginDir"] = args => PluginDir,
+            }));
         }
 
         public string PluginDir { get; }
 
-        private static string SetUpPluginDir()
+        public void Dispose()
         {
-            string pluginDir = Path.Combine(Path.GetTempPath(), "ralrera-plugins-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(pluginDir);
-
-            IProjectConfiguration configuration = DispatchProxy.Create<IProjectConfiguration, ProjectConfigurationStandIn>();
-            ((ProjectConfigurationStandIn)(object)configuration).PluginDir = pluginDir;
-            try
-            {
-                ProjectConfiguration.SetProjectConfiguration(configuration);
-            }
-            catch (InvalidOperationException)
-            {
-                // Another test set the project configuration first: use the folder it names.
-                pluginDir = ProjectConfiguration.Current.PluginDir;
-                Directory.CreateDirectory(pluginDir);
-            }
-
-            File.Copy(BuiltPluginPath, Path.Combine(pluginDir, Path.GetFileName(BuiltPluginPath)), true);
-            return pluginDir;
+            _scope.Dispose();
         }
     }
 

@@ -16,7 +16,7 @@ namespace Dalvovia.Tests.PluginsHost
     /// </summary>
     [Export("SetFieldValue", typeof(IWriteMetadataPlugin))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public sealed class SetFieldValuePlugin : IWriteMetadataPlugin
+    public sealed class FakeSetFieldValuePlugin : IWriteMetadataPlugin
     {
         private string _fieldName;
         private string _value;
@@ -43,11 +43,11 @@ namespace Dalvovia.Tests.PluginsHost
     /// Plug-in factory over a MEF catalog of the given types, created the same way as the
     /// server's factory does from the plug-in folder.
     /// </summary>
-    public sealed class TypeCatalogPluginFactory : IPluginFactory
+    public sealed class FakePluginFactory : IPluginFactory
     {
         private readonly CompositionContainer _container;
 
-        public TypeCatalogPluginFactory(params Type[] types)
+        public FakePluginFactory(params Type[] types)
         {
             _container = new CompositionContainer(new TypeCatalog(types), CompositionOptions.IsThreadSafe);
         }
@@ -108,7 +108,7 @@ namespace Dalvovia.Tests.PluginsHost
             context.SetOriginal("FTITLE", IshLevel.Logical, "Old title");
             context.SetOriginal("FSTATUS", IshLevel.Logical, "Released");
 
-            using (var engine = new WritePluginEngine(Configuration(), new TypeCatalogPluginFactory(typeof(SetFieldValuePlugin))))
+            using (var engine = new WritePluginEngine(Configuration(), new FakePluginFactory(typeof(FakeSetFieldValuePlugin))))
             {
                 engine.InitializePlugins(context, out string workingSet);
 
@@ -131,7 +131,7 @@ namespace Dalvovia.Tests.PluginsHost
         {
             var context = new FakePluginEngineContext(CurrentAction.Update, IshType.ISHModule, "GUID-W");
             context.SetOriginal("FTITLE", IshLevel.Logical, "Old title");
-            using (var engine = new WritePluginEngine(Configuration(), new TypeCatalogPluginFactory(typeof(SetFieldValuePlugin))))
+            using (var engine = new WritePluginEngine(Configuration(), new FakePluginFactory(typeof(FakeSetFieldValuePlugin))))
             {
                 engine.InitializePlugins(context, out _);
                 engine.RunPlugins();
@@ -145,7 +145,7 @@ namespace Dalvovia.Tests.PluginsHost
             var document = new XmlDocument();
             document.LoadXml("<ralreRaPluginConfig><write><body><plugin name=\"Missing\" handler=\"NoSuchHandler\"/></body></write></ralreRaPluginConfig>");
             var context = new FakePluginEngineContext(CurrentAction.Update, IshType.ISHModule, "GUID-W");
-            using (var engine = new WritePluginEngine(document, new TypeCatalogPluginFactory(typeof(SetFieldValuePlugin))))
+            using (var engine = new WritePluginEngine(document, new FakePluginFactory(typeof(FakeSetFieldValuePlugin))))
             {
                 Assert.Throws<PluginInitializationFailureException>(() => engine.InitializePlugins(context, out _));
             }

@@ -96,7 +96,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
         {
             _componentObject = componentObject;
             // Only existing or new cards are accepted; any other level status throws.
-            if (componentObject.Language.LevelCardStatus != LevelCardStatus.Existing && componentObject.Language.LevelCardStatus != LevelCardStatus.New)
+            if (componentObject.Language.LevelCardStatus != LevelCardStatus.Read && componentObject.Language.LevelCardStatus != LevelCardStatus.Create)
             {
                 throw new NotImplementedException(
                     "This constructor is only valid for an existing object which is not updated yet!");
@@ -132,7 +132,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
                 return;
             }
             //reset out of date flag from previous version
-            if (FromReleasedToDraft || _componentObject.Language.LevelCardStatus == LevelCardStatus.New)
+            if (FromReleasedToDraft || _componentObject.Language.LevelCardStatus == LevelCardStatus.Create)
             {
                 if (OutOfDateObject)
                 {

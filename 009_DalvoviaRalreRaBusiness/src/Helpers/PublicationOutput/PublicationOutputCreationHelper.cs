@@ -409,9 +409,9 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
             }
             else
             {
-                // AUTO always creates a new version, numbered after the latest version in the
+                // New always creates a new version, numbered after the latest version in the
                 // given branch.
-                if (inputVersionNumber.VersionKeyword == VersionKeyword.AUTO)
+                if (inputVersionNumber.VersionKeyword == VersionKeyword.New)
                 {
                     NewVersion = true;
                     IshVersion = _versionHelper.CalculateNextVersionNumber(inputVersionNumber.BranchNumber);
@@ -502,7 +502,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
             if (!versionNumber.ToString().Equals("1"))
             {
                 // calculate source copy name
-                if (_versionHelper.TryGetPreviousVersion(VersionKeyword.PREVMINOR,
+                if (_versionHelper.TryGetPreviousVersion(VersionKeyword.Latest,
                     versionNumber.BranchNumber, out var publicationObject, out var result))
                 {
                     FieldSet fieldSet = new FieldSet();
@@ -651,7 +651,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.PublicationOutput
             SetMetadata(_publicationOutputObject.PublicationOutput, ISHLevel.Language);
             // When an output is added to an existing version, the version fields that are being
             // changed are validated as an update.
-            if (_publicationObject.Version.LevelCardStatus != LevelCardStatus.New)
+            if (_publicationObject.Version.LevelCardStatus != LevelCardStatus.Create)
                 MetadataValidation.ValidateUpdatingPublicationObjectFields(_informationSet, _publicationObject);
 
             LogService.TimerLap(TimerToken, "PublicationOutput object created");

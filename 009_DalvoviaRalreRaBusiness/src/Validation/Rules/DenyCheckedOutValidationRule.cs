@@ -53,7 +53,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
             {
                 // Check-out state is read from the language card, where only the exact value
                 // "TRUE" counts as checked out.
-                var isCheckedOut = componentObject.Language.FieldValues["CHECKED-OUT"].ToString(IshValueType.ISHElement) == "TRUE";
+                var isCheckedOut = componentObject.Language.FieldValues["CHECKED-OUT"].ToString(IshValueType.element) == "TRUE";
                 var checkedOutBy = (CardFieldValue)componentObject.Language.FieldValues["FISHCHECKEDOUTBY"];
                 // An empty FISHCHECKEDOUTBY never matches the current user, so such an object is
                 // treated as checked out by someone else.

@@ -46,9 +46,9 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
                     objectName = docVersion.Logical.ObjectName;
                     break;
                 case ComponentObject docLan:
-                    // Only the exact WEBVIEW text "TRUE" counts as checked out; any other value,
+                    // Only the exact element "TRUE" counts as checked out; any other value,
                     // including an empty one, is treated as not checked out.
-                    IsValid = docLan.Language.FieldValues["CHECKED-OUT"].ToString(IshValueType.WEBVIEW, false) == "TRUE";
+                    IsValid = docLan.Language.FieldValues["CHECKED-OUT"].ToString(IshValueType.element, false) == "TRUE";
                     objectName = docLan.ObjectName;
                     break;
                 default:

@@ -7,8 +7,8 @@ using Dalvovia.Utilities.Common.Exceptions;
 namespace Dalvovia.RalreRa.Business.Validation.Rules
 {
     /// <summary>
-    /// Passes only when the publication output's FISHPUBISDEPLOYED value reads "TRUE" in WEBVIEW
-    /// form; every other value fails.
+    /// Passes only when the publication output's FISHPUBISDEPLOYED value has the element
+    /// "TRUE"; every other value fails.
     /// </summary>
     public sealed class RequireIsDeployedValidationRule : PrivilegeValidationRule
     {
@@ -35,7 +35,7 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
                     nameof(PublicationOutputObject)), nameof(context.Resource));
             }
 
-            var isDeployed = ((LOVFieldValue)c.PublicationOutput.FieldValues["FISHPUBISDEPLOYED"]).ToString(Configuration.IshValueType.WEBVIEW, false) == "TRUE";
+            var isDeployed = ((LOVFieldValue)c.PublicationOutput.FieldValues["FISHPUBISDEPLOYED"]).ToString(Configuration.IshValueType.element, false) == "TRUE";
             createValidationException = () =>
             {
                 return new PublicationNotDeployedException(c.ObjectName);

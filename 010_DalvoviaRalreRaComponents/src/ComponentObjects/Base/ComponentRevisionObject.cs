@@ -161,9 +161,9 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Base {
             revisionIds.Add(revisionId);
             RevisionObjectFilterResultSet filterResultSet;
             DocumentObjectSelectorService thisSelectorService = new DocumentObjectSelectorService(ISHLevel.Revision);
-            // VersionLanguageRevision relations are loaded so the revision arrives with its
-            // version and language cards.
-            thisSelectorService.Filter(out filterResultSet, revisionIds, DocumentRelations.VersionLanguageRevision); // Load on FVERSION, FLANGUAGE
+            // Only the ED relation is followed; the revision arrives with its version and
+            // language cards.
+            thisSelectorService.Filter(out filterResultSet, revisionIds, DocumentRelations.None); // Load on FVERSION, FLANGUAGE
             informationSet = InformationSetFactory.GenerateComponentInformationSet(filterResultSet);
 
             ComponentRevisionObject componentRevisionObject;

@@ -10,8 +10,6 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Table
         UniqueKey,
         CombinedKey,
         ForeignKey,
-        IndexKey,
-        Secondary_Key,
-        Table_Key
+        IndexKey
     }
 }

@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
         public AnnotationFilterResultSetEntry(DataRow resultSetEntry)
             : base(resultSetEntry)
         {
-            this.IshType = ISHType.ISH_ANNO;
+            this.IshType = ISHType.ISHAnnotation;
             this.AnnotationCardId = IshConverter.ToLong("ANNOTATION_CARD_ID", this.ResultSetEntry["ANNOTATION_CARD_ID"]);
             // A null REPLY_CARD_ID marks a plain annotation, and AnnotationReplyCardId then stays
             // 0.

@@ -38,7 +38,7 @@ namespace Dalvovia.RalreRa.Core.Baseline.Selector
         public LOVValue Source { get; }
         public long LogicalCardId { get; }
         public long VersionCardId { get; }
-        public ISHType IshType { get; } = ISHType.XML;
+        public ISHType IshType { get; } = ISHType.ISHNone;
 
         #region Constructor(s)
         /// <summary>
@@ -100,7 +100,7 @@ namespace Dalvovia.RalreRa.Core.Baseline.Selector
             {
                 this.VersionCardId = IshConverter.ToLong("VERSION_CARD_ID", baselineResultSetEntry["VERSION_CARD_ID"]);
             }
-            // Without an ISHTYPE column value the entry keeps ISHType.XML; queries that select
+            // Without an ISHTYPE column value the entry keeps ISHType.ISHNone; queries that select
             // "null" for it rely on that default.
             if (!baselineResultSetEntry.IsNull("ISHTYPE"))
             {

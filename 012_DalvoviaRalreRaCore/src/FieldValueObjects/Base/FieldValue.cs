@@ -68,7 +68,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects.Base
         /// <returns></returns>
         public override string ToString()
         {
-            return this.ToString(IshValueType.ObjectString, false);
+            return this.ToString(IshValueType.value, false);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects.Base
         /// <returns></returns>
         public List<string> ToStringList()
         {
-            return this.ToStringList(IshValueType.ObjectString, false);
+            return this.ToStringList(IshValueType.value, false);
         }
 
         /// <summary>

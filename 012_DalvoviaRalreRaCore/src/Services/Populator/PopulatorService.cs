@@ -110,10 +110,10 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
         {
             informationSet.Validate();
             FieldSet fieldSet = new FieldSet();
-            // The ED field is requested only for the Tu level card types, so only those cards get
+            // The ED field is requested only for the Language level card types, so only those cards get
             // their current-revision value filled.
             IFieldDefinition edFieldDefinition = ProjectConfiguration.Current.GetFieldDefinition("ED");
-            fieldSet.Add(informationSet.GetCardTypes(ISHLevel.Tu), edFieldDefinition, false);
+            fieldSet.Add(informationSet.GetCardTypes(ISHLevel.Language), edFieldDefinition, false);
             Fill(informationSet, fieldSet);
         }
         #endregion
@@ -199,7 +199,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             // so it throws instead.
             if(fieldValues.TryGetValue(fieldDefinition.Element, out FieldValue oldFieldValue))
             {
-                if(oldFieldValue.Status != FieldValueStatus.Initial)
+                if(oldFieldValue.Status != FieldValueStatus.Valid)
                 {
                     throw new PopulatingAnUpdatedFieldValueException(fieldDefinition.Element, oldFieldValue.ToString(), fieldValue.ToString(), cardId.ToString(),
                         cardElement, cardTypeElement, fieldDefinition.Id.ToString(), fieldDefinition.Element);
@@ -224,7 +224,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             Dictionary<long, IFieldDefinition> fieldIdDefinitions = new Dictionary<long, IFieldDefinition>();
             Dictionary<long, IFieldDefinition> cardValueFieldIds = new Dictionary<long, IFieldDefinition>();
             Dictionary<long, IFieldDefinition> lovFieldIds = new Dictionary<long, IFieldDefinition>();
-            // Each field id is classified once. Only Card/CardList and LovElement fields are
+            // Each field id is classified once. Only Card and LOV fields are
             // preloaded, and any other type falls through without a preload.
             foreach(WorkingSetItem workingSetItem in questionSet)
             {
@@ -236,16 +236,15 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
                     {
                         case FieldType.WideString:
                         case FieldType.TextPlain:
-                        case FieldType.DateTime:
+                        case FieldType.Date:
                         case FieldType.TextXml:
                         case FieldType.Blob:
                         case FieldType.Boolean:
                             break;
                         case FieldType.Card:
-                        case FieldType.CardList:
                             cardValueFieldIds.Add(fieldId, workingSetItem.FieldDefinition);
                             break;
-                        case FieldType.LovElement:
+                        case FieldType.LOV:
                             lovFieldIds.Add(fieldId, workingSetItem.FieldDefinition);
                             break;
                     }
@@ -330,11 +329,11 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             {
                 foreach(KeyValuePair<long, List<long>> fieldCardValue in fieldCardValues)
                 {
-                    // A field missing from cardValueFieldIds falls back to the plain CardValue
+                    // A field missing from cardValueFieldIds falls back to the Other
                     // type. Each field makes its own bulk call.
                     CardValueManagement cardValueManagement = cardValueFieldIds.TryGetValue(fieldCardValue.Key, out IFieldDefinition definition)
                         ? CardValueManagement.Create(false, definition.PossibleMembers)
-                        : CardValueManagement.Create(false, CardValueType.CardValue);
+                        : CardValueManagement.Create(false, CardValueType.Other);
                     cardValueManagement.GetCardValues(fieldCardValue.Value);
                 }
             }

@@ -142,13 +142,13 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             // The column aliases must match the names PreprocessResultSet validates: CARD_ID,
             // FIELD_ID, VALUE_SEQ and VALUE.
             StringBuilder selectColumns = new StringBuilder("/*+ FIRST_ROWS */ v.card_id CARD_ID, v.field_id FIELD_ID, v.value VALUE, v.value_seq VALUE_SEQ ");
-            if(fieldTypeEnum == FieldType.DateTime) selectColumns.Append(", v.datetimekind DATETIMEKIND ");
+            if(fieldTypeEnum == FieldType.Date) selectColumns.Append(", v.datetimekind DATETIMEKIND ");
             StringBuilder fromTables = new StringBuilder(fromValueTable);
             // The field id is a long and is concatenated as text. SQL Server binds it as @FieldId
             // instead.
             StringBuilder whereClause = new StringBuilder("v.field_id = " + fieldId.ToString() + " ");
             DatabaseQuery databaseQuery = new DatabaseQuery(selectColumns, fromTables, whereClause, parameters, fieldElement);
-            if(fieldTypeEnum == FieldType.Card || fieldTypeEnum == FieldType.CardList)
+            if(fieldTypeEnum == FieldType.Card)
             {
                 databaseQuery.From.Append(", card c ");
                 // Card-type values join the card table, so only values whose referenced card row
@@ -251,11 +251,11 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             DatabaseParameters parameters = new DatabaseParameters();
             parameters.Add(_databaseCommand.CreateParameter("@FieldId", fieldId));
             StringBuilder selectColumns = new StringBuilder("v.card_id CARD_ID, v.field_id FIELD_ID, v.value VALUE, v.value_seq VALUE_SEQ ");
-            if(fieldTypeEnum == FieldType.DateTime) selectColumns.Append(", v.datetimekind DATETIMEKIND ");
+            if(fieldTypeEnum == FieldType.Date) selectColumns.Append(", v.datetimekind DATETIMEKIND ");
             StringBuilder fromTables = new StringBuilder(fromValueTable);
             StringBuilder whereClause = new StringBuilder("v.field_id = @FieldId ");
             DatabaseQuery databaseQuery = new DatabaseQuery(selectColumns, fromTables, whereClause, parameters, fieldElement);
-            if(fieldTypeEnum == FieldType.Card || fieldTypeEnum == FieldType.CardList)
+            if(fieldTypeEnum == FieldType.Card)
             {
                 databaseQuery.From.Append(", " + _databaseCommand.SchemaName + ".card c with (readcommitted) ");
                 databaseQuery.Where.Append("and c.card_id = v.value and c.status=' ' and c.is_level=3 ");

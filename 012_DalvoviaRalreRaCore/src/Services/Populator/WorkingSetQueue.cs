@@ -103,7 +103,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
                     CardTypeDefinition documentCardTypeDefinition = null;
                     // Document items are queued after all level card items of the same field, and
                     // only when the Document card type defines this field.
-                    if (fieldSet.TryGetValue(CardTypeElement.Document, out documentCardTypeDefinition)
+                    if (fieldSet.TryGetValue(CardTypeElement.ELECTRONIC_DOCUMENT, out documentCardTypeDefinition)
                         && documentCardTypeDefinition.Definitions.Exists(fieldDefinition.Element))
                     {
                         foreach (var documentCard in documentCards)

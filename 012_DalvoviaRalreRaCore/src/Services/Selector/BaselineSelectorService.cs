@@ -28,7 +28,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector {
       /// Initializes a new instance of the <see cref="BaselineSelectorService"/> class.
       /// </summary>
       public BaselineSelectorService()
-         : base(ISHLevel.Edit) {
+         : base(ISHLevel.None) {
       }
       #endregion
 

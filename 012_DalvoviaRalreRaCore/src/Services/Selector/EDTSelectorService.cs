@@ -24,10 +24,10 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
       }
     }
     /// <summary>
-    /// The level is fixed to Latest; the null second argument is passed through to the base service
+    /// The level is fixed to None; the null second argument is passed through to the base service
     /// unchanged.
     /// </summary>
-    public EDTSelectorService() : base(ISHLevel.Latest, null)
+    public EDTSelectorService() : base(ISHLevel.None, null)
     {
     }
 
@@ -50,7 +50,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
 		/// <param name="cardId">cardId of the EDT that is verified.</param>
 		public void Filter(out ObjectFilterResultSet objectFilterResultSet, long cardId)
     {
-      // Uses RequestedLevel, which this service sets to Latest, so only the latest version of that
+      // Uses RequestedLevel, which this service sets to None, so only that
       // card is matched.
       FilterByCardIds(out objectFilterResultSet, new UniqueLongList(cardId), RequestedLevel, CardTypes);
     }

@@ -568,8 +568,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                     switch (fieldValue.FieldDefinition.Type)
                     {
                         case FieldType.LOV:
-                        case FieldType.DateTime:
-                        case FieldType.FTList:
+                        case FieldType.Date:
                             metadataFields.Add(new IshField(field.Name, ISHLevel.Language, fieldValue.ToString(IshValueType.element), IshValueType.element));
                             break;
                         default:

@@ -88,10 +88,10 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
 
             var escapeClause = string.Empty;
 
-            // Performance: ISHElement can contain interleave value thus with unnecessary joins, have to do like on large card element, now uses default NAME field!
-            if (filterFieldValue.IshValueType == IshValueType.ISHElement)
+            // Performance: element can contain interleave value thus with unnecessary joins, have to do like on large card element, now uses default NAME field!
+            if (filterFieldValue.IshValueType == IshValueType.element)
             {
-                // For ISHElement the pattern is matched against the card's is_name, with no join
+                // For element the pattern is matched against the card's is_name, with no join
                 // to the multilingual string table.
                 parameters.Add(DatabaseCommand.CreateLikeFilterParameter("Element" + filterFieldValueSequenceNumber, Value));
                 if (parameters.EscapeCharacters)
@@ -185,10 +185,10 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
             InitializeQuery(filterFieldValue, filterFieldValueSequenceNumber, out string tableAlias, out StringBuilder fromClause, out StringBuilder whereClause, out DatabaseParameters parameters);
 
             string escapeClause = string.Empty;
-            // ISHElement matches the value's is_name in all_values. Otherwise the text and
+            // element matches the value's is_name in all_values. Otherwise the text and
             // rootword in permitted_values for language ID 1 are matched. Both paths are limited
             // to the field's list by LovId.
-            if (filterFieldValue.IshValueType == IshValueType.ISHElement)
+            if (filterFieldValue.IshValueType == IshValueType.element)
             {
                 parameters.Add(DatabaseCommand.CreateLikeFilterParameter("Element" + filterFieldValueSequenceNumber, Value));
                 if (parameters.EscapeCharacters)
@@ -381,7 +381,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
 
             // Multilingual strings are restricted to language ID 1 before the Empty and NotEmpty
             // branches, so those checks only look at that language.
-            if (FieldType.MultilingualString == filterFieldValue.FieldDefinition.Type)
+            if (FieldType.MLText == filterFieldValue.FieldDefinition.Type)
             {
                 whereClause.Append("and " + tableAlias + ".lng_id = :LngId" + filterFieldValueSequenceNumber + " ");
                 parameters.Add(DatabaseCommand.CreateParameter("LngId" + filterFieldValueSequenceNumber, 1L));

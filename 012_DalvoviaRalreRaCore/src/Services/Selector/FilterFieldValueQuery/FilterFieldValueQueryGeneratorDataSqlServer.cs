@@ -421,7 +421,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
             InitializeQuery(filterFieldValue.FieldDefinition, filterFieldValueSequenceNumber, out string tableAlias, out StringBuilder fromClause, out StringBuilder whereClause, out DatabaseParameters parameters);
             // The language id 1 condition is added before the Empty and NotEmpty branches. Those
             // checks therefore only consider values stored in that language.
-            if (filterFieldValue.FieldDefinition.Type == FieldType.MultilingualString)
+            if (filterFieldValue.FieldDefinition.Type == FieldType.MLText)
             {
                 whereClause.Append("and " + tableAlias + ".lng_id = @LngId" + filterFieldValueSequenceNumber + " ");
                 parameters.Add(DatabaseCommand.CreateParameter("@LngId" + filterFieldValueSequenceNumber, 1L));

@@ -642,7 +642,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator {
         /// produce two queries: one for content objects and one for publication outputs.
         /// contentObjects is true whenever a content object query is included, and this tells the
         /// caller that duplicate rows must be removed. For example, a null or empty cardTypes gives
-        /// both queries with contentObjects set to true, and a single Output card type gives only
+        /// both queries with contentObjects set to true, and a single CTPUBLICATIONOUTPUT card type gives only
         /// the publication output query with contentObjects false.
         /// </summary>
         UniqueList<FilterResultSetQueryType> ConvertToFilterResultSetQueryType(ISHLevel requestedLevel, CardTypeSetup.CardTypes cardTypes, out bool contentObjects) {
@@ -671,7 +671,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator {
                             resultQueryTypes.Add(FilterResultSetQueryType.publicationoutput);
                         }
                         else if (cardTypes.Count == 1) {
-                            if (cardTypes.ContainsKey(CardTypeElement.Output))
+                            if (cardTypes.ContainsKey(CardTypeElement.CTPUBLICATIONOUTPUT))
                                 resultQueryTypes.Add(FilterResultSetQueryType.publicationoutput);
                             else {
                                 contentObjects = true;
@@ -681,7 +681,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator {
                         else {
                             contentObjects = true;
                             resultQueryTypes.Add(FilterResultSetQueryType.contentobject);
-                            if (cardTypes.ContainsKey(CardTypeElement.Output))
+                            if (cardTypes.ContainsKey(CardTypeElement.CTPUBLICATIONOUTPUT))
                                 resultQueryTypes.Add(FilterResultSetQueryType.publicationoutput);
                         }
                     }

@@ -311,10 +311,10 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
 
             query.From.Append(@"CARD_VALUES cv, ");
             query.Where.Append(@" and c.CARD_ID = cv.value ");
-            // Any value other than Both or Cycle falls through to the ED field only.
+            // Any value other than Ed_FishRevisions or FishRevisions falls through to the ED field only.
             if (documentRelation == DocumentRelations.Ed_FishRevisions)
             {
-                // With Both, two bind variables are used, and a card value row matches if its
+                // With Ed_FishRevisions, two bind variables are used, and a card value row matches if its
                 // field is either of the two definitions.
                 query.Where.Append(@"and cv.FIELD_ID in (:fEd, :fRevision) ");
                 query.Where.DatabaseParameters.Add(this.DatabaseCommand.CreateParameter("fEd", ProjectConfiguration.Current.GetFieldDefinition("ED").Id));
@@ -751,8 +751,8 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
             // brackets here are closed after the operator part, so both halves form a single
             // condition under the preceding "and".
             whereClause.Append(
-              @"((" + tableAlias + ".ISHTYPE<>'" + CardTypeElement.ValueslistResolution + "' and " + tableAlias + ".RESOLUTION is null) OR " +
-              @"(" + tableAlias + ".ISHTYPE='" + CardTypeElement.ValueslistResolution + "' and " + tableAlias + ".RESOLUTION ");
+              @"((" + tableAlias + ".ISHTYPE<>'" + CardTypeElement.CTIMG + "' and " + tableAlias + ".RESOLUTION is null) OR " +
+              @"(" + tableAlias + ".ISHTYPE='" + CardTypeElement.CTIMG + "' and " + tableAlias + ".RESOLUTION ");
             switch (resolution.IshOperator)
             {
                 case FilterFieldValueOperator.Equal:

@@ -575,11 +575,11 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
 				whereClause.Append("and ");
 			// Resolution applies only to graphics: rows of other types pass when their resolution
 			// is null, and graphic rows must match the requested resolution. Example: "((
-			// co.ISHTYPE<>'Graphic' and co.RESOLUTION is null) OR (co.ISHTYPE='Graphic' and
+			// co.ISHTYPE<>'CTIMG' and co.RESOLUTION is null) OR (co.ISHTYPE='CTIMG' and
 			// co.RESOLUTION = @Resolution ))", with the type text taken from
-			// CardTypeElement.Graphic.ToString().
-			whereClause.Append("((" + tableAlias + ".ISHTYPE<>'" + CardTypeElement.Graphic.ToString() + "' and " + tableAlias + ".RESOLUTION is null) OR ");
-			whereClause.Append("(" + tableAlias + ".ISHTYPE='" + CardTypeElement.Graphic.ToString() + "' and " + tableAlias + ".RESOLUTION ");
+			// CardTypeElement.CTIMG.ToString().
+			whereClause.Append("((" + tableAlias + ".ISHTYPE<>'" + CardTypeElement.CTIMG.ToString() + "' and " + tableAlias + ".RESOLUTION is null) OR ");
+			whereClause.Append("(" + tableAlias + ".ISHTYPE='" + CardTypeElement.CTIMG.ToString() + "' and " + tableAlias + ".RESOLUTION ");
 			switch (resolution.IshOperator)
 			{
 				case FilterFieldValueOperator.Equal:
