@@ -40,7 +40,7 @@ namespace Dalvovia.Tests.Components.Settings
         }
 
         [Fact]
-        public void OnlyFromStatusElementsAreTransitions()
+        public void Transitions_OtherElements_AreNotTransitions()
         {
             Assert.Equal(2, Read(TransitionsXml).Count);
         }

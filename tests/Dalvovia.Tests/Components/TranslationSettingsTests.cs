@@ -50,7 +50,7 @@ namespace Dalvovia.Tests.Components.Settings
         private static TranslationXmlConfiguration Read() => new TranslationXmlConfiguration(TranslationXml);
 
         [Fact]
-        public void EmptyConfigurationIsRefused()
+        public void TranslationConfiguration_Empty_IsRefused()
         {
             Assert.Throws<RequiredParameterNotFoundException>(() => new TranslationXmlConfiguration(string.Empty));
             Assert.Throws<RequiredParameterNotFoundException>(() => new TranslationXmlConfiguration(null));
