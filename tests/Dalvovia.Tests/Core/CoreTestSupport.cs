@@ -1,10 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
-using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Interfaces;
-using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
-using Dalvovia.RalreRa.Configuration.Setup.LOV;
 using Dalvovia.RalreRa.Core;
 
 namespace Dalvovia.Tests.Core
