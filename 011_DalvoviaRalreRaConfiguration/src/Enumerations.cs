@@ -140,9 +140,9 @@ namespace Dalvovia.RalreRa.Configuration
       public static FieldType ToFieldTypeEnum(this string value)
       {
          // Reads the enum-style names such as "longtext" and "mltext", ignoring case, and the
-         // alias names, since FieldType.ToString() may give any name of a member ("String" for
-         // Text). The storage codes "LONG", "ML_STRING" and "DOMAIN" are read by ToFieldType and
-         // throw here. A null value throws NullReferenceException.
+         // other names "string", "longstring" and "mlstring". The storage codes "LONG",
+         // "ML_STRING" and "DOMAIN" are read by ToFieldType and throw here. A null value throws
+         // NullReferenceException.
          switch (value.ToLowerInvariant())
          {
             case "text":
