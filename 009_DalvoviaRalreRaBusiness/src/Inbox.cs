@@ -148,9 +148,10 @@ namespace Dalvovia.RalreRa.Business {
                                 );
             }
 
-            // Only the latest version of each object is searched, and every configured field
-            // filter must hold for an object to be in the inbox.
-            return documentObject.Find(ishTypes, Core.StatusFilter.Latest, filterFields, ishRequestedFields, false, null);
+            // Only the drafts and the latest released version of each object are searched (not the
+            // out-of-date versions), and every configured field filter must hold for an object to
+            // be in the inbox.
+            return documentObject.Find(ishTypes, Core.StatusFilter.DraftOrLatestReleasedVersions, filterFields, ishRequestedFields, false, null);
         }
 
         /// <summary>

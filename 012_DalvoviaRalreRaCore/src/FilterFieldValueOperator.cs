@@ -31,7 +31,6 @@ namespace Dalvovia.RalreRa.Core
         NotStartWith,
         Under,
         None,
-        IncludeChildren,
         contains,
         notcontains,
         addtolist

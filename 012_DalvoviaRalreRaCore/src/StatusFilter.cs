@@ -8,7 +8,6 @@ namespace Dalvovia.RalreRa.Core
         LatestReleasedVersions,
         DraftOrLatestReleasedVersions,
         AllReleasedVersions,
-        NoStatusFilter,
-        Latest
+        NoStatusFilter
     }
 }

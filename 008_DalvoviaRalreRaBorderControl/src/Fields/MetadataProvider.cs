@@ -315,6 +315,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
           case Configuration.FieldType.Text:
           case Configuration.FieldType.MLText:
           case Configuration.FieldType.Card:
+          case Configuration.FieldType.CardReference:
             // These types pick single or multi from IsMultiValue, not from the type name alone.
             fieldType = fieldDefinition.IsMultiValue() ? global::Dalvovia.RalreRa.Plugins.SDK.FieldType.MultiString : global::Dalvovia.RalreRa.Plugins.SDK.FieldType.String;
             break;

@@ -61,13 +61,15 @@ namespace Dalvovia.RalreRa.Core.Factories
 
         /// <summary>
         /// Creates an empty value object of the class that matches the field type and cardinality.
-        /// LongString is always single.
+        /// MLText shares the string classes, CardReference shares the card classes, and LongString is
+        /// always single.
         /// </summary>
         public FieldValue CreateFieldValue(IFieldDefinition fieldDefinition)
         {
             switch (fieldDefinition.Type)
             {
                 case FieldType.Text:
+                case FieldType.MLText:
                     if (fieldDefinition.IsMultiValue())
                         return new MultiStringFieldValue(fieldDefinition);
                     else
@@ -90,6 +92,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                     else
                         return new LOVFieldValue(fieldDefinition);
                 case FieldType.Card:
+                case FieldType.CardReference:
                     if (fieldDefinition.IsMultiValue())
                         return new MultiCardFieldValue(fieldDefinition);
                     else
@@ -114,8 +117,9 @@ namespace Dalvovia.RalreRa.Core.Factories
                 switch (fieldDefinition.Type)
                 {
                     case FieldType.Text:
+                    case FieldType.MLText:
                         // Each type's column converter is chosen so the VALUE column matches the
-                        // type expected by the generator overload. LOV and card values are
+                        // type expected by the generator overload. LOV, card and card-reference values are
                         // read as Int64 ids.
                         if (fieldDefinition.IsMultiValue())
                             return GenerateFieldValue(fieldDefinition, QueryResultsToValue<string>.ToValueList(dataRows, Convert.ToString), true, null);
@@ -150,6 +154,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                         else
                             return GenerateFieldValue(fieldDefinition, QueryResultsToValue<Int64>.ToSingleValue(dataRows, Convert.ToInt64), true, null);
                     case FieldType.Card:
+                    case FieldType.CardReference:
                         if (fieldDefinition.IsMultiValue())
                             return GenerateFieldValue(fieldDefinition, QueryResultsToValue<Int64>.ToValueList(dataRows, Convert.ToInt64), true, null);
                         else
@@ -161,6 +166,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                 switch (fieldDefinition.Type)
                 {
                     case FieldType.Text:
+                    case FieldType.MLText:
                         if (fieldDefinition.IsMultiValue())
                             return GenerateFieldValue(fieldDefinition, new List<string>(), true, null);
                         else
@@ -184,6 +190,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                         else
                             return GenerateFieldValue(fieldDefinition, null as LOVValue, true, null);
                     case FieldType.Card:
+                    case FieldType.CardReference:
                         if (fieldDefinition.IsMultiValue())
                             return GenerateFieldValue(fieldDefinition, new List<Int64>(), true, null);
                         else
@@ -212,6 +219,7 @@ namespace Dalvovia.RalreRa.Core.Factories
             switch (fieldDefinition.Type)
             {
                 case FieldType.Card:
+                case FieldType.CardReference:
                 case FieldType.LOV:
                     return CreateFieldValue(fieldDefinition, value, false, levelCard);
             }
@@ -235,7 +243,7 @@ namespace Dalvovia.RalreRa.Core.Factories
 
         /// <summary>
         /// isElement selects whether the text is matched as an element name rather than as a
-        /// display value. That only makes sense for card and LOV fields.
+        /// display value. That only makes sense for card, card-reference and LOV fields.
         /// </summary>
         public FieldValue CreateFieldValue(IFieldDefinition fieldDefinition, string value, bool isElement, LevelCard? levelCard = null)
         {
@@ -243,13 +251,14 @@ namespace Dalvovia.RalreRa.Core.Factories
             {
                 case FieldType.Text:
                 case FieldType.LongText:
+                case FieldType.MLText:
                     // Text fields have no element form, so asking for one is a type mismatch.
                     // Without isElement the call goes back to the plain string overload.
                     if (isElement)
                         throw new FieldValueException(ExceptionConstants.ResourceIds.InvalidValueLevelCard, fieldDefinition, value, "The value is of the wrong type", levelCard);
                     return CreateFieldValue(fieldDefinition, value, levelCard);
             }
-            // The text, card and LOV types all return above, so only number and date
+            // The text, card, card-reference and LOV types all return above, so only number and date
             // fields reach this point. The validation in the generator then rejects them as the
             // wrong type.
             if (fieldDefinition.IsMultiValue())
@@ -307,7 +316,7 @@ namespace Dalvovia.RalreRa.Core.Factories
         public FieldValue CreateFieldValue(IFieldDefinition fieldDefinition, Int32 value, LevelCard? levelCard = null)
         {
             // Number fields keep the value as a decimal. Every other type converts it to a long id
-            // and is then resolved as a card or LOV reference. For example, 42 becomes 42m
+            // and is then resolved as a card, card-reference or LOV reference. For example, 42 becomes 42m
             // for a Number field and id 42 otherwise.
             if (fieldDefinition.Type == FieldType.Number)
                 return this.CreateFieldValue(fieldDefinition, Convert.ToDecimal(value), levelCard);
@@ -434,7 +443,7 @@ namespace Dalvovia.RalreRa.Core.Factories
         public FieldValue CreateFieldValue(string fieldElement, List<string> value, bool isElement, LevelCard? levelCard = null)
         {
             var fieldDefinition = this.Configuration.GetFieldDefinition(fieldElement);
-            // With the isElement flag a string list is valid only for card and LOV fields.
+            // With the isElement flag a string list is valid only for card, card-reference and LOV fields.
             // Each entry is looked up by name or element.
             return this.GenerateFieldValue(fieldDefinition, value, isElement, false, levelCard);
         }
@@ -535,7 +544,7 @@ namespace Dalvovia.RalreRa.Core.Factories
         {
             // A single string is valid only for the text types. A LongString field becomes a
             // LongStringFieldValue and the others become a StringFieldValue.
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Text, FieldType.LongText }, false, value, levelCard);
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Text, FieldType.MLText, FieldType.LongText }, false, value, levelCard);
             if (fieldDefinition.Type == FieldType.LongText)
                 return new LongStringFieldValue(fieldDefinition, value, isOriginalValue);
             else
@@ -555,11 +564,12 @@ namespace Dalvovia.RalreRa.Core.Factories
         {
             // Text is accepted here only for reference types. It is first resolved to a card or
             // LOV value, and that value then goes through its own typed generator.
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.LOV }, false, value, levelCard);
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.CardReference, FieldType.LOV }, false, value, levelCard);
 
             switch (fieldDefinition.Type)
             {
                 case FieldType.Card:
+                case FieldType.CardReference:
                     CardValueManagement cardValueManagement;
                     // Values marked as original are resolved without a security check. Values
                     // supplied by a caller are resolved with one.
@@ -590,12 +600,13 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <returns></returns>
         private FieldValue GenerateFieldValue(IFieldDefinition fieldDefinition, Int64 value, bool isOriginalValue, LevelCard? levelCard)
         {
-            // A long is accepted only as an id for a card or LOV field.
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.LOV }, false, value, levelCard);
+            // A long is accepted only as an id for a card, card-reference or LOV field.
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.CardReference, FieldType.LOV }, false, value, levelCard);
 
             switch (fieldDefinition.Type)
             {
                 case FieldType.Card:
+                case FieldType.CardReference:
                     // Unlike the string path, a card id is always resolved with the security
                     // check, even when the value is marked as original.
                     var cardValueManagement = this.CreateCardValueManagement(fieldDefinition, checkSecurity: true);
@@ -619,7 +630,7 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <returns></returns>
         private FieldValue GenerateFieldValue(IFieldDefinition fieldDefinition, CardValue value, bool isOriginalValue, LevelCard? levelCard)
         {
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card }, false, value, levelCard);
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.CardReference }, false, value, levelCard);
 
             return new CardFieldValue(fieldDefinition, value, isOriginalValue);
         }
@@ -679,9 +690,9 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <returns></returns>
         private FieldValue GenerateFieldValue(IFieldDefinition fieldDefinition, List<string> value, bool isOriginalValue, LevelCard? levelCard)
         {
-            // A list is valid for multi-value String fields and for LongString. The
+            // A list is valid for multi-value String or MLText fields and for LongString. The
             // LongString type decides the class, not the field's multi-value flag.
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Text, FieldType.LongText }, true, value, levelCard);
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Text, FieldType.MLText, FieldType.LongText }, true, value, levelCard);
             if (fieldDefinition.Type == FieldType.LongText)
                 return new LongStringFieldValue(fieldDefinition, value, isOriginalValue);
             else
@@ -701,11 +712,12 @@ namespace Dalvovia.RalreRa.Core.Factories
         {
             // String lists are resolved to card or LOV values first, then passed to the typed list
             // generators, which validate again.
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.LOV }, true, value, levelCard);
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.CardReference, FieldType.LOV }, true, value, levelCard);
 
             switch (fieldDefinition.Type)
             {
                 case FieldType.Card:
+                case FieldType.CardReference:
                     // Lists of card names are resolved without a security check, whether or not
                     // the value is original.
                     var cardValueManagement = CreateCardValueManagement(fieldDefinition, checkSecurity: false);
@@ -731,11 +743,12 @@ namespace Dalvovia.RalreRa.Core.Factories
         {
             // Id lists are resolved to card or LOV values and then passed to the typed list
             // generators.
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.LOV }, true, value, levelCard);
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.CardReference, FieldType.LOV }, true, value, levelCard);
 
             switch (fieldDefinition.Type)
             {
                 case FieldType.Card:
+                case FieldType.CardReference:
                     // Lists of card ids are resolved without a security check, whether or not the
                     // value is original.
                     var cardValueManagement = CreateCardValueManagement(fieldDefinition, checkSecurity: false);
@@ -759,7 +772,7 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <returns></returns>
         private FieldValue GenerateFieldValue(IFieldDefinition fieldDefinition, CardValues value, bool isOriginalValue, LevelCard? levelCard)
         {
-            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card }, true, value, levelCard);
+            ValidateFieldType(fieldDefinition, new FieldType[] { FieldType.Card, FieldType.CardReference }, true, value, levelCard);
 
             return new MultiCardFieldValue(fieldDefinition, value, isOriginalValue);
         }

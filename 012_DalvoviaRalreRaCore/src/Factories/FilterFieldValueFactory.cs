@@ -49,8 +49,8 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <returns>FilterFieldValue filter object containing the field value</returns>
         public static CardFilterFieldValue Generate(CardFieldValue fieldValue, ISHLevel ishLevel)
         {
-            // Relies on the CardValues overload returning a CardFilterFieldValue for Card
-            // definitions; a String definition would return a StringFilterFieldValue and
+            // Relies on the CardValues overload returning a CardFilterFieldValue for Card or
+            // CardReference definitions; a String definition would return a StringFilterFieldValue and
             // the cast would fail.
             return (CardFilterFieldValue)Generate(fieldValue.FieldDefinition, ishLevel, fieldValue.Value, FilterFieldValueOperator.Equal);
         }
@@ -177,6 +177,7 @@ namespace Dalvovia.RalreRa.Core.Factories
             switch (fieldDefinition.Type)
             {
                 case FieldType.Card:
+                case FieldType.CardReference:
                     {
                         // none is replaced with value, so Card and LOV filters always
                         // carry a definite value type.
@@ -197,6 +198,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                 // The String, LongString, Date and Number filters do not take the value type, so
                 // ishValueType has no effect on them.
                 case FieldType.Text:
+                case FieldType.MLText:
                 case FieldType.Boolean:
                     return new StringFilterFieldValue(fieldDefinition, ishLevel, filterFieldValueOperator, filterValues);
                 case FieldType.LongText:
@@ -310,11 +312,12 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// <returns>A generic FilterFieldValue object based on FieldElement, ISHLevel and a filterValue</returns>
         public static FilterFieldValue Generate(IFieldDefinition fieldDefinition, ISHLevel ishLevel, CardValues filterValues, FilterFieldValueOperator filterFieldValueOperator)
         {
-            // Card keeps the CardValue objects, while a String field filters on their
-            // Element strings.
+            // Card and CardReference keep the CardValue objects, while a String field filters on
+            // their Element strings.
             switch (fieldDefinition.Type)
             {
                 case FieldType.Card:
+                case FieldType.CardReference:
                     // Pattern operators are rejected for resolved cards, just as for LOVs.
                     if (filterFieldValueOperator == FilterFieldValueOperator.Like || filterFieldValueOperator == FilterFieldValueOperator.CiLike)
                         throw new InvalidOperatorForFieldTypeException(filterFieldValueOperator.ToString().ToLower(CultureInfo.InvariantCulture), fieldDefinition.Name, "When filtering with resolved CardValue objects, the '" + filterFieldValueOperator.ToString().ToLower(CultureInfo.InvariantCulture) + "' operator is not allowed.", fieldDefinition.Id.ToString(CultureInfo.InvariantCulture), fieldDefinition.Element, fieldDefinition.Type.ToString());

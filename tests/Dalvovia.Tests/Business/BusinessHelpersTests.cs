@@ -1,8 +1,19 @@
 using System;
+using System.Collections.Generic;
+using Dalvovia.RalreRa.BorderControl;
+using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.Business;
 using Dalvovia.RalreRa.Business.Factories;
 using Dalvovia.RalreRa.Business.Helpers;
+using Dalvovia.RalreRa.Configuration;
+using Dalvovia.RalreRa.Configuration.Database;
+using Dalvovia.RalreRa.Configuration.Interfaces;
+using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
+using Dalvovia.Tests.Configuration;
+using Dalvovia.Tests.Core;
+using Dalvovia.Utilities.Common;
+using Dalvovia.Utilities.Common.Exceptions;
 using Xunit;
 
 namespace Dalvovia.Tests.Business
@@ -23,6 +34,29 @@ namespace Dalvovia.Tests.Business
         public void StatusFilter_AnUnknownValueThrows()
         {
             Assert.Throws<Dalvovia.Utilities.Common.Exceptions.NotImplementedException>(() => ((StatusFilter)99).ToIshFilterField());
+        }
+
+        [Fact]
+        public void Find_WithTheInboxStatusFilter_ReachesTheDatabase()
+        {
+            var databaseConfiguration = new DatabaseConfigurationSqlServer(ConfigurationTestSupport.DatabaseOptions("SQLServer", ConfigurationTestSupport.SqlServerClosedPort));
+            var statusType = new FieldDefinition(1, "FISHSTATUSTYPE", "FISHSTATUSTYPE", "FISHSTATUSTYPE", FieldType.Number, 0, 1, false, true, true);
+            IProjectConfiguration configuration = FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_DatabaseConfiguration"] = args => databaseConfiguration,
+                ["GetCardType"] = args => new CardType(100 + (long)(CardTypeElement)args[0], args[0].ToString()),
+                ["GetFieldDefinition"] = args => statusType,
+            });
+            using (new CurrentConfigurationScope(configuration))
+            using (new CallContextScope())
+            {
+                var ishTypes = new UniqueList<IshType> { new IshType("ishType", ISHType.ISHModule, false) };
+
+                DalvoviaException exception = Assert.ThrowsAny<DalvoviaException>(() =>
+                    new DocumentObject().Find(ishTypes, StatusFilter.DraftOrLatestReleasedVersions, new IshFilterFields(), new IshRequestedFields()));
+
+                Assert.Equal(ExceptionConstants.ResourceIds.DBNoConnection, exception.ResourceId);
+            }
         }
 
         [Fact]

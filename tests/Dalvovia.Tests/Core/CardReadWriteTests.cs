@@ -6,6 +6,7 @@ using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
+using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.FieldValueObjects;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Services.Depositor;
@@ -26,18 +27,27 @@ namespace Dalvovia.Tests.Core
     {
         private static readonly FakeFieldDefinition EmailField = new FakeFieldDefinition(31, "FISHEMAIL", FieldType.Text, valueTable: "string_values");
         private static readonly FieldDefinition EdField = new FieldDefinition(32, "ED", "ED", "ED", FieldType.Card, 0, 1, false, true, true);
+        private static readonly FieldDefinition ReferenceField = new FieldDefinition(33, "FREFERENCE", "FREFERENCE", "FREFERENCE", Dalvovia.RalreRa.Configuration.Enumerations.ToFieldType("CARDREFERENCE"), 0, 1, false, false, true);
+        private static readonly FieldDefinition TitleField = new FieldDefinition(34, "FTITLE", "FTITLE", "FTITLE", Dalvovia.RalreRa.Configuration.Enumerations.ToFieldType("ML_STRING"), 0, 1, false, false, true);
+
+        static CardReadWriteTests()
+        {
+            ReferenceField.AddPossibleMember(new CardType(1, "USER"));
+        }
 
         private static IProjectConfiguration Configuration()
         {
             var databaseConfiguration = new DatabaseConfigurationSqlServer(ConfigurationTestSupport.DatabaseOptions("SQLServer", ConfigurationTestSupport.SqlServerClosedPort));
             var cardTypes = new CardTypeDefinitions();
-            string[] elements = { "USER", "CTMASTERL", "EDT", "ELECTRONIC DOCUMENT" };
+            string[] elements = { "USER", "CTMASTERL", "EDT", "ELECTRONIC DOCUMENT", "CTMASTER" };
             for (int id = 1; id <= elements.Length; id++)
             {
                 cardTypes.Add(new CardTypeDefinition(id, elements[id - 1]));
             }
             var fields = new FieldDefinitions();
             fields.Add(EdField);
+            fields.Add(ReferenceField);
+            fields.Add(TitleField);
             var noMinimalFields = (MinimalFields)Activator.CreateInstance(typeof(MinimalFields), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
             return FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
             {
@@ -53,6 +63,7 @@ namespace Dalvovia.Tests.Core
                 ["GetFieldDefinitions"] = args => fields,
                 ["GetMinimalFieldDefinitions"] = args => noMinimalFields,
                 ["GetMemoryCacheAbsoluteExpiration"] = args => TimeSpan.FromMinutes(1),
+                ["get_MaximumInStringValue"] = args => 1400,
             });
         }
 
@@ -68,7 +79,19 @@ namespace Dalvovia.Tests.Core
         }
 
         [Fact]
-        public void Flush_CardWithAChangedTextField_ReachesTheDatabase()
+        public void LogicalCard_NewOfACardTypeWithCardReferenceAndMultilingualFields_GetsTheirValues()
+        {
+            using (new CurrentConfigurationScope(Configuration()))
+            {
+                var card = new LogicalCard("GUID-1", ISHType.ISHMasterDoc);
+
+                Assert.IsType<CardFieldValue>(card.FieldValues["FREFERENCE"]);
+                Assert.IsType<StringFieldValue>(card.FieldValues["FTITLE"]);
+            }
+        }
+
+        [Fact]
+        public void Flush_CardWithChangedTextCardReferenceAndMultilingualFields_ReachesTheDatabase()
         {
             using (new CurrentConfigurationScope(Configuration()))
             using (new CallContextScope())
@@ -78,6 +101,9 @@ namespace Dalvovia.Tests.Core
                 var informationSet = new InformationSet();
                 informationSet.Add(card);
                 card.SetFieldValue(new StringFieldValue(EmailField, "admin@example.com", false));
+                var factory = new FieldValueFactory(null);
+                card.SetFieldValue(factory.CreateFieldValue(ReferenceField, new CardValue(5, "USER5", "admin", "admin", 1)));
+                card.SetFieldValue(factory.CreateFieldValue(TitleField, "Title"));
 
                 DalvoviaException exception = Assert.ThrowsAny<DalvoviaException>(() => new DepositorService().Flush(informationSet));
 

@@ -4,6 +4,7 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
+using Dalvovia.RalreRa.Core.Factories;
 using Dalvovia.RalreRa.Core.FilterFieldValueObjects;
 using Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery;
 using Dalvovia.Utilities.Common;
@@ -89,6 +90,31 @@ namespace Dalvovia.Tests.Core
 
                 Assert.Contains("and (v001.value between :StartNumber001 and :EndNumber001)", clause.Where.ToString());
             }
+        }
+
+        [Fact]
+        public void Oracle_MultilingualTextFilter_IsAStringFilterOnTheFirstLanguage()
+        {
+            using (new CallContextScope())
+            {
+                var oracle = new DatabaseConfigurationOracle("Data Source=127.0.0.1:1/none;User Id=u;Password=p;Connection Timeout=1", Registry());
+                var titleField = new FakeFieldDefinition(43, "FTITLE", Dalvovia.RalreRa.Configuration.Enumerations.ToFieldType("ML_STRING"), valueTable: "ml_string_values");
+                FilterFieldValue filter = FilterFieldValueFactory.Generate(titleField, ISHLevel.Language, new UniqueStringList(new[] { "Title" }), FilterFieldValueOperator.Equal, IshValueType.value);
+
+                FilterFieldValueQueryClause clause = new FilterFieldValueQueryGenerator(Configuration(oracle)).Generate(filter, 1);
+
+                Assert.Contains("and v001.lng_id = :LngId001", clause.Where.ToString());
+            }
+        }
+
+        [Fact]
+        public void CardReferenceFilter_OfACardValue_IsACardFilter()
+        {
+            var referenceField = new FakeFieldDefinition(44, "FREFERENCE", Dalvovia.RalreRa.Configuration.Enumerations.ToFieldType("CARDREFERENCE"), valueTable: "card_values");
+
+            FilterFieldValue filter = FilterFieldValueFactory.Generate(referenceField, ISHLevel.Language, new CardValue(5, "USER5", "admin", "admin", 1), FilterFieldValueOperator.Equal);
+
+            Assert.IsType<CardFilterFieldValue>(filter);
         }
 
         [Fact]

@@ -148,8 +148,8 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Base {
 
                 // Outputs are matched by baselines taken from the release labels, and by the same
                 // document language with status type at least 20, the same limit used above.
-                CardFilterFieldValue baselineFilter = (CardFilterFieldValue)FilterFieldValueFactory.Generate("FISHBASELINE", ISHLevel.Version, fValues.Value, FilterFieldValueOperator.IncludeChildren);
-                LOVFilterFieldValue documentLanguageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, Language.DocumentLanguageFieldValue.Value, FilterFieldValueOperator.IncludeChildren);
+                CardFilterFieldValue baselineFilter = (CardFilterFieldValue)FilterFieldValueFactory.Generate("FISHBASELINE", ISHLevel.Version, fValues.Value, FilterFieldValueOperator.In);
+                LOVFilterFieldValue documentLanguageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, Language.DocumentLanguageFieldValue.Value, FilterFieldValueOperator.In);
                 NumberFilterFieldValue minimalStatusFilter = (NumberFilterFieldValue)FilterFieldValueFactory.Generate("FISHSTATUSTYPE", ISHLevel.Language, releasedDownLimit.ToString(), FilterFieldValueOperator.GreaterThanOrEqual);
 
                 PublicationOutputSelectorService publicationOutputSelectorService = new PublicationOutputSelectorService(ISHLevel.Language);

@@ -224,7 +224,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             Dictionary<long, IFieldDefinition> fieldIdDefinitions = new Dictionary<long, IFieldDefinition>();
             Dictionary<long, IFieldDefinition> cardValueFieldIds = new Dictionary<long, IFieldDefinition>();
             Dictionary<long, IFieldDefinition> lovFieldIds = new Dictionary<long, IFieldDefinition>();
-            // Each field id is classified once. Only Card and LOV fields are
+            // Each field id is classified once. Only Card/CardReference and LOV fields are
             // preloaded, and any other type falls through without a preload.
             foreach(WorkingSetItem workingSetItem in questionSet)
             {
@@ -242,6 +242,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
                         case FieldType.Boolean:
                             break;
                         case FieldType.Card:
+                        case FieldType.CardReference:
                             cardValueFieldIds.Add(fieldId, workingSetItem.FieldDefinition);
                             break;
                         case FieldType.LOV:

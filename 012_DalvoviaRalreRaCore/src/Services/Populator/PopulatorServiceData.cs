@@ -148,7 +148,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             // instead.
             StringBuilder whereClause = new StringBuilder("v.field_id = " + fieldId.ToString() + " ");
             DatabaseQuery databaseQuery = new DatabaseQuery(selectColumns, fromTables, whereClause, parameters, fieldElement);
-            if(fieldTypeEnum == FieldType.Card)
+            if(fieldTypeEnum == FieldType.Card || fieldTypeEnum == FieldType.CardReference)
             {
                 databaseQuery.From.Append(", card c ");
                 // Card-type values join the card table, so only values whose referenced card row
@@ -255,7 +255,7 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             StringBuilder fromTables = new StringBuilder(fromValueTable);
             StringBuilder whereClause = new StringBuilder("v.field_id = @FieldId ");
             DatabaseQuery databaseQuery = new DatabaseQuery(selectColumns, fromTables, whereClause, parameters, fieldElement);
-            if(fieldTypeEnum == FieldType.Card)
+            if(fieldTypeEnum == FieldType.Card || fieldTypeEnum == FieldType.CardReference)
             {
                 databaseQuery.From.Append(", " + _databaseCommand.SchemaName + ".card c with (readcommitted) ");
                 databaseQuery.Where.Append("and c.card_id = v.value and c.status=' ' and c.is_level=3 ");

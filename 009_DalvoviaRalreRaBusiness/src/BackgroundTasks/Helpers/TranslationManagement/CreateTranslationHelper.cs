@@ -563,12 +563,13 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                         throw exception;
                     }
                     FieldValue fieldValue = languageObject.Language.FieldValues[field.Name];
-                    // List, combo and date-time values are copied by key. All other field types
-                    // are copied as literal text.
+                    // List, combo, card-list and date-time values are copied by key. All other
+                    // field types are copied as literal text.
                     switch (fieldValue.FieldDefinition.Type)
                     {
                         case FieldType.LOV:
                         case FieldType.Date:
+                        case FieldType.Card:
                             metadataFields.Add(new IshField(field.Name, ISHLevel.Language, fieldValue.ToString(IshValueType.element), IshValueType.element));
                             break;
                         default:
