@@ -1,16 +1,13 @@
 using System;
-using System.Collections.Generic;
 using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.Business;
 using Dalvovia.RalreRa.Business.Factories;
 using Dalvovia.RalreRa.Business.Helpers;
 using Dalvovia.RalreRa.Configuration;
-using Dalvovia.RalreRa.Configuration.Database;
 using Dalvovia.RalreRa.Configuration.Interfaces;
-using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.RalreRa.Core;
-using Dalvovia.Tests.Configuration;
+using Dalvovia.Tests.Components;
 using Dalvovia.Tests.Core;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
@@ -39,14 +36,8 @@ namespace Dalvovia.Tests.Business
         [Fact]
         public void Find_WithTheInboxStatusFilter_ReachesTheDatabase()
         {
-            var databaseConfiguration = new DatabaseConfigurationSqlServer(ConfigurationTestSupport.DatabaseOptions("SQLServer", ConfigurationTestSupport.SqlServerClosedPort));
             var statusType = new FieldDefinition(1, "FISHSTATUSTYPE", "FISHSTATUSTYPE", "FISHSTATUSTYPE", FieldType.Number, 0, 1, false, true, true);
-            IProjectConfiguration configuration = FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
-            {
-                ["get_DatabaseConfiguration"] = args => databaseConfiguration,
-                ["GetCardType"] = args => new CardType(100 + (long)(CardTypeElement)args[0], args[0].ToString()),
-                ["GetFieldDefinition"] = args => statusType,
-            });
+            IProjectConfiguration configuration = ComponentsTestFakes.ProjectConfiguration(statusType);
             using (new CurrentConfigurationScope(configuration))
             using (new CallContextScope())
             {
