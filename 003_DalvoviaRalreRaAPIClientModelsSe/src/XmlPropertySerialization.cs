@@ -61,14 +61,13 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
                 }
                 return propertyValue;
             }            
-            if (property.PropertyType == typeof(DateTime))
+            if (property.PropertyType == typeof(DateTime) || property.PropertyType == typeof(DateTime?))
             {
                 // Invariant culture keeps the output culture-independent, e.g. 5 March 2021
                 // 14:07:09 becomes 5/3/2021 14:07:09.
                 return ((DateTime)value).ToString(Constants.InputDateTimeFormat, CultureInfo.InvariantCulture);
             }
-            // Nullable DateTime falls here, so it is written with the current culture's ToString,
-            // not the fixed format.
+            // Other types are written with the current culture's ToString, not the fixed format.
             return value.ToString();
         }
 
