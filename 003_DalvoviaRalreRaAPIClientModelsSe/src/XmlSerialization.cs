@@ -159,7 +159,11 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
             {
                 return;
             }
-            // Throws NullReferenceException when the collection element is not in the document.
+            // Nothing is loaded when the collection element is not in the document.
+            if (collectionElement == null)
+            {
+                return;
+            }
             foreach (var itemElement in collectionElement.XPathSelectElements(itemMappingAttribute.ElementXPath))
             {
                 var item = new TCollectionItem();
@@ -347,6 +351,11 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
                 
         private static XElement GetOrCreateElement(XDocument doc, string path)
         {
+            var rootStep = path.Trim(new char[] { '/' }).Split(new[] { '/' }).First();
+            if (doc.Root != null && !string.IsNullOrEmpty(rootStep) && doc.XPathSelectElement(rootStep) != null)
+            {
+                return GetOrCreateElement(doc, doc.Root, string.Join("/", path.Trim(new char[] { '/' }).Split(new[] { '/' }).Skip(1).ToArray()));
+            }
             return GetOrCreateElement(doc, doc.Root, path);
         }
 
@@ -374,9 +383,8 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
             }
             else
             {
-                // The descendant search matches anywhere under parent, so a same-named element
-                // deeper down is reused instead of a direct child.
-                child = parent.XPathSelectElement("//" + nextElemenPath);
+                // Only a direct child of parent is matched and reused.
+                child = parent.XPathSelectElement(nextElemenPath);
                 if (child == null)
                 {
                     child = new XElement(elementName, XPathHelper.GetAttributes(nextElemenPath));
