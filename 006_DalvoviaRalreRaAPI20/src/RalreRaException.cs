@@ -248,7 +248,7 @@ namespace Dalvovia.RalreRa.API20
         /// <returns></returns>
         public override Exception GetBaseException()
         {
-            if (_dalvoviaException == null)
+            if (!_isDalvoviaException)
                 return (_exception);
             return (_dalvoviaException);
         }
