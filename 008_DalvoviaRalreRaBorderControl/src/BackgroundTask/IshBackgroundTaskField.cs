@@ -31,8 +31,8 @@ namespace Dalvovia.RalreRa.BorderControl.BackgroundTask
         {
             string levelValue = ishField.GetAttribute("level", "");
             ValueType = GetValueType(ishField);
-            // The value is the InnerXml, so any child markup is kept as text of the value.
-            Value = ishField.InnerXml;
+            // The value is the unescaped text content of the element.
+            Value = ishField.Value;
 
             // A missing or empty level attribute defaults to the task level.
             if (levelValue.Length > 0)
