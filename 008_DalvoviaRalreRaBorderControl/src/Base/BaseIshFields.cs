@@ -104,9 +104,12 @@ namespace Dalvovia.RalreRa.BorderControl.Base
             if (IshFieldsByIshLevel.TryGetValue(ishField.IshLevel, out var list))
             {
                 list.Remove(ishField);
-                // An emptied level list stays in the map, so HasLevel still reports that level
-                // after its last field is removed.
-                IshFieldsByIshLevel[ishField.IshLevel] = list;
+                // An emptied level list is dropped from the map, so HasLevel no longer reports that
+                // level after its last field is removed.
+                if (list.Count == 0)
+                    IshFieldsByIshLevel.Remove(ishField.IshLevel);
+                else
+                    IshFieldsByIshLevel[ishField.IshLevel] = list;
             }
         }
 
