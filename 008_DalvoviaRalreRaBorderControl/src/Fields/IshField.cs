@@ -77,12 +77,12 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
         {
             get
             {
-                // An uninitialized field counts as empty even when a raw string is pending, so
-                // reading IsEmpty never triggers the costly parse.
+                // An uninitialized field with a pending raw string is parsed first, so the answer
+                // reflects the typed value.
                 if (_fieldValue == null)
                 {
                     // Being as it says "Value.IsEmpty" we have to return true when the Value is empty on the FieldValue instance.
-                    return true;
+                    return FieldValue.IsEmpty();
                 }
                 else
                 {
