@@ -215,6 +215,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshTranslationJob
         protected override void InitializeCollectionFromXml(XPathNodeIterator iterator)
         {
             _translationJobReference = iterator.Current.GetAttribute("ref", string.Empty);
+            TranslationJobId = _translationJobReference;
         }
 
         protected override void WriteCollectionElementXml(IshXmlWriter xmlWriter)
