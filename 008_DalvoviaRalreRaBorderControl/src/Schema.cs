@@ -247,9 +247,13 @@ namespace Dalvovia.RalreRa.BorderControl
         #region Cache manipulation methods
         public static XmlSchemaSet Get(SchemaId schemaId)
         {
-            // This lookup is not locked. On a miss, InitializeSchemaSet checks again under the
+            // This lookup is locked as well. On a miss, InitializeSchemaSet checks again under the
             // lock before building anything.
-            Schemas.TryGetValue(schemaId, out IshXmlSchemaSet schemaSet);
+            IshXmlSchemaSet schemaSet;
+            lock (SyncObject)
+            {
+                Schemas.TryGetValue(schemaId, out schemaSet);
+            }
             if (schemaSet == null)
             {
                 schemaSet = InitializeSchemaSet(schemaId);
