@@ -123,6 +123,9 @@ namespace Dalvovia.RalreRa.BorderControl.Search
             if (xmlReader.IsEmptyElement)
                 return; // exist current element
 
+            if (!xmlReader.Read())
+                return;
+
             do
             {
                 switch (xmlReader.NodeType)
