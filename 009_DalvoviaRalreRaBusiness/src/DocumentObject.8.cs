@@ -97,13 +97,13 @@ namespace Dalvovia.RalreRa.Business
                 StringFilterFieldValue filterFieldValueBranch = FilterFieldValueFactory.Generate(componentObject.Version.BranchNumber, ISHLevel.Version);
                 LOVFilterFieldValue filterFieldValueDocumentLanguage = null;
                 // A version-level NotEqual filter can only exclude one document language. With
-                // several document languages no filter is set, so the search also returns the
-                // writing language, which is removed further down.
+                // several document languages no filter is set; the source-language filter below
+                // keeps the writing language out, and it is also removed further down.
                 if (componentObject.Language.DocumentLanguageFieldValue.Value.Count == 1)
                 {
                     filterFieldValueDocumentLanguage = (LOVFilterFieldValue)FilterFieldValueFactory.Generate(componentObject.Language.DocumentLanguageFieldValue.FieldDefinition, ISHLevel.Language, componentObject.Language.DocumentLanguageFieldValue.Value, FilterFieldValueOperator.NotEqual);
                 }
-                FilterFieldValue filterFieldValueSourceLanguage = FilterFieldValueFactory.Generate("FSOURCELANGUAGE", ISHLevel.Language, new LOVValues(), FilterFieldValueOperator.Empty);
+                FilterFieldValue filterFieldValueSourceLanguage = FilterFieldValueFactory.Generate("FSOURCELANGUAGE", ISHLevel.Language, new LOVValues(), FilterFieldValueOperator.NotEmpty);
                 LOVFilterFieldValue filterFieldValueResolution = null;
                 // For illustrations, only copies with the same resolution are selected, so copies
                 // at other resolutions are kept.
