@@ -441,6 +441,9 @@ namespace Dalvovia.RalreRa.Business
             foreach (var entry in eventList.DataList.Values)
             {
                 var ishEvent = new IshEvent(entry);
+                ishEvent.AvailableActions = includeActions
+                    ? ActionProvider.Value.GetActions(eventList.DetailList[ishEvent.DetailId], false)
+                    : new List<IshAction>();
                 ishEvents.Add(ishEvent);
                 idsProcessed.Add(ishEvent.ProgressId);
                 detailIdsProcessed.Add(ishEvent.DetailId);
@@ -595,6 +598,12 @@ namespace Dalvovia.RalreRa.Business
                         FilterFieldValueOperator.In, nestedOtherStatuses);
                     otherfltInfo.Add(otherStatusFilterField);
                     AppendFilters(otherfltInfo, eventTypes, modifiedSince, userFilter);
+                    if (progressIds == null && (eventTypes == null || eventTypes.Count == 0))
+                    {
+                        otherfltInfo.Add(new IshEventFilterField("PARENTPROGRESSID",
+                            ISHEventMonitorLevel.Progress,
+                            FilterFieldValueOperator.Empty, new UniqueStringList()));
+                    }
                     var otherFilterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(otherfltInfo);
                     var otherResultSet = progressIds != null
                         ? selector.RetrieveByProgressIds(progressIds, otherFilterFieldValues,
