@@ -276,7 +276,7 @@ namespace Dalvovia.RalreRa.Business
                             // A folder from outside the favorites tree cannot move into it. Moves
                             // within favorites, and moves out of it, are allowed.
                             if (destinationFolder.IsInFavoritesFolder(out favoritesCardValue) &&
-                                    !sourceFolder.IsInFavoritesFolder(out favoritesCardValue))
+                                    !sourceFolder.IsInFavoritesFolder(out _))
                             {
                                 throw new CannotMoveFolderToFavoritesException(favoritesCardValue.Value);
                             }
