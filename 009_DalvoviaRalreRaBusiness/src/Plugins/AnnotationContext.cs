@@ -155,8 +155,8 @@ namespace Dalvovia.RalreRa.Business.Plugins
         }
 
         /// <summary>
-        /// Level comparison relies on the enum order, so annotation is shallower than reply and a
-        /// reply context may write annotation-level fields.
+        /// Level comparison relies on the enum order, so annotation is shallower than reply; a
+        /// reply context holds no annotation and so may not write annotation-level fields.
         /// </summary>
         private void ValidateField(string fieldName, SDK.IshLevel level)
         {
@@ -167,6 +167,8 @@ namespace Dalvovia.RalreRa.Business.Plugins
                     {
                         if (level > IshLevel)
                             throw new RalreRaInvalidOperationException(string.Format("Requested level ('{0}') is deeper than the current level ('{1}')", level, IshLevel));
+                        if (level == SDK.IshLevel.Annotation && _annotation == null)
+                            throw new RalreRaInvalidOperationException(string.Format("Requested level ('{0}') is not available in the current level ('{1}')", level, IshLevel));
                         break;
                     }
                 default:
@@ -202,14 +204,14 @@ namespace Dalvovia.RalreRa.Business.Plugins
             {
                 case SDK.IshLevel.Annotation:
                 case SDK.IshLevel.Reply:
-                    return level <= IshLevel;
+                    return level <= IshLevel && (level != SDK.IshLevel.Annotation || _annotation != null);
                 default:
                     return false;
             }
         }
 
         /// <summary>
-        /// Writing at the annotation level from a reply context passes validation, yet the
+        /// Writing at the annotation level from a reply context fails validation, as the
         /// annotation backing field is null in that context.
         /// </summary>
         protected override void SetFieldValueByLevel(string name, SDK.IshLevel level, FieldValue fieldValue)
@@ -233,6 +235,8 @@ namespace Dalvovia.RalreRa.Business.Plugins
             switch (level)
             {
                 case SDK.IshLevel.Annotation:
+                    if (_annotation == null)
+                        throw new RalreRaInvalidOperationException(string.Format("Requested level ('{0}') is not available in the current level ('{1}')", level, IshLevel));
                     return _annotation.FieldValues;
                 case SDK.IshLevel.Reply:
                     return _reply.FieldValues;
