@@ -15,8 +15,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
     public static class PluginTypesConverter
     {
         /// <summary>
-        /// ISHFolder maps into the SDK type, but the reverse method below has no ISHFolder case and
-        /// throws for it.
+        /// ISHFolder maps into the SDK type, and the reverse method below maps it back.
         /// </summary>
         public static IshType ConvertIshType(ISHType ishType)
         {
@@ -55,7 +54,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
         }
 
         /// <summary>
-        /// IshType.ISHFolder is not handled here, so a round trip through both methods fails for
+        /// IshType.ISHFolder is handled here as well, so a round trip through both methods works for
         /// folders.
         /// </summary>
         public static ISHType ConvertIshType(IshType ishType)
@@ -74,6 +73,8 @@ namespace Dalvovia.RalreRa.Business.Plugins
                     return Configuration.ISHType.ISHUser;
                 case IshType.ISHXEP:
                     return ISHType.ISHXEP;
+                case IshType.ISHFolder:
+                    return ISHType.ISHFolder;
                 case IshType.ISHTemplate:
                     return ISHType.ISHTemplate;
                 case IshType.ISHProject:

@@ -95,10 +95,10 @@ namespace Dalvovia.Tests.Business
         }
 
         [Fact]
-        public void ConvertIshType_Folder_MapsIntoTheSdkOnly()
+        public void ConvertIshType_Folder_RoundTrips()
         {
             Assert.Equal(IshType.ISHFolder, PluginTypesConverter.ConvertIshType(ISHType.ISHFolder));
-            Assert.Throws<RalreRaInvalidOperationException>(() => PluginTypesConverter.ConvertIshType(IshType.ISHFolder));
+            Assert.Equal(ISHType.ISHFolder, PluginTypesConverter.ConvertIshType(IshType.ISHFolder));
         }
 
         [Fact]
