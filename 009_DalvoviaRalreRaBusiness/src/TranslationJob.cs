@@ -1132,7 +1132,7 @@ namespace Dalvovia.RalreRa.Business
       IUserContext userContext = CallContext.RepositoryContext.UserContext;
       // The user's groups are compared by element against the element of each write-access value.
       // One match is enough.
-      List<string> userUserGroups = userContext.UserGroups.ToStringList(IshValueType.LabelValue, true);
+      List<string> userUserGroups = userContext.UserGroups.ToStringList(IshValueType.element, true);
       foreach (LOVValue lovValue in writeAccess.LovValues)
       {
         if (userUserGroups.Contains(lovValue.Element))
