@@ -60,11 +60,12 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
                 }
             }
             
-            // When no card can be derived, the rule returns its previous IsValid (false on a new
-            // instance) without throwing, even if ThrowException is set.
+            // When no card can be derived, the rule sets IsValid to false and returns it
+            // without throwing, even if ThrowException is set.
             if (levelCard == null)
             {
                 LogService.Trace("{ruleName}: the rule cannot be validated because the {ILevelCard} could not be derived from the {resourceName} of type '{resourceType}'.", "DenyReadOnlyValidationRule", "ILevelCard", "Resource", context.Resource.GetType());
+                IsValid = false;
                 return IsValid;
             }
 

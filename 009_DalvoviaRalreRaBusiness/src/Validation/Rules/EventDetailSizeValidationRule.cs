@@ -37,11 +37,12 @@ namespace Dalvovia.RalreRa.Business.Validation.Rules
                 }
             }
             
-            // A progress record without a detail returns the previous IsValid (false on a new
-            // instance) and never throws.
+            // A progress record without a detail sets IsValid to false and returns it, and never
+            // throws.
             if (eventDetail == null)
             {
                 LogService.Trace("{ruleName}: the rule cannot be validated because the {EventDetail} could not be derived from the {resourceName} of type '{resourceType}'.", "EventDetailSizeValidationRule", "EventDetail", "Resource", context.Resource.GetType());
+                IsValid = false;
                 return IsValid;
             }
 
