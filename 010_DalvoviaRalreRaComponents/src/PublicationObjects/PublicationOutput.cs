@@ -130,7 +130,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
       if(_newDocumentCard != null) {
         // Runs after the new revision has been saved, because it needs that revision's card id to
         // point "ED" at it.
-        CardValue revisionCardValueAsParameter = Core.Management.CardValueManagement.Create(this.CardTypeElement).GetCardValue(_newDocumentCard.CardId, false);
+        CardValue revisionCardValueAsParameter = Core.Management.CardValueManagement.Create(_newDocumentCard.CardTypeElement).GetCardValue(_newDocumentCard.CardId, false);
         this.SetFieldValue(new FieldValueFactory().CreateFieldValue(ProjectConfiguration.Current.GetFieldDefinition("ED"), revisionCardValueAsParameter));
       }
       if(_newPublishReport != null) {

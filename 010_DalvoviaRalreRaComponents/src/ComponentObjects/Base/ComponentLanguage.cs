@@ -111,7 +111,7 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Base {
             //! Only after a new ldDocumentCard has been created, we can link it to the languagecard
             base.UpdateRelationFields();
             if (_newDocumentCard != null) {
-                CardValue cardValue = CardValueManagement.Create(CardTypeElement).GetCardValue(_newDocumentCard.CardId, false);
+                CardValue cardValue = CardValueManagement.Create(_newDocumentCard.CardTypeElement).GetCardValue(_newDocumentCard.CardId, false);
                 SetFieldValue(new FieldValueFactory().CreateFieldValue(ProjectConfiguration.Current.GetFieldDefinition("ED"), cardValue));
             }
         } 
