@@ -129,10 +129,10 @@ namespace Dalvovia.RalreRa.Components.SearchObjects
                     //Second step, remove broken id's
                     foreach (SearchResultEntry invalidSearchResultEntry in _informationSet.InvalidEntries)
                     {
-                        // An invalid entry seen again on a later pass lowers the count again, so
-                        // the count can drop more than once for one hit.
-                        _totalHits--;
-                        _entries.Remove(invalidSearchResultEntry);
+                        // An invalid entry seen again on a later pass is already removed, so the
+                        // count drops only once for one hit.
+                        if (_entries.Remove(invalidSearchResultEntry))
+                            _totalHits--;
                     }
                     _logService.Warn("After removing invalid search hits: {0}/{1}", _totalHits, originalTotalHits);
                 }
