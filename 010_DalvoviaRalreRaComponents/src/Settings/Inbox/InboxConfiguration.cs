@@ -41,9 +41,9 @@ namespace Dalvovia.RalreRa.Components.Settings.Inbox
         {
             // Normalises inbox ids to upper case before Initialize reads them into the inbox
             // definitions.
-            foreach (var node in Xml.XPathSelectElements("//RalreRaInbox/InboxDefinitions/Inbox"))
+            foreach (var node in Xml.Root?.Element("inboxDefinitions")?.Elements("inbox") ?? Enumerable.Empty<XElement>())
             {
-                node.SetAttributeValue("id", node.Attributes("id").ToString().ToUpperInvariant());
+                node.SetAttributeValue("id", node.Attribute("id")?.Value.ToUpperInvariant());
             }
             // Must run after the id rewrite above, since InboxDefinitions reads the same XML.
             Initialize();
