@@ -44,10 +44,12 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
 
         /// <summary>
         /// Only user role renames are handled here, in the transitions and the initial statuses;
-        /// other list values leave this setting unchanged.
+        /// other list values are left to the base setting.
         /// </summary>
         public override void SetValue(LovValue lovValue)
         {
+            base.SetValue(lovValue);
+
             if (lovValue.LovId != UserRoleLovDefinition.Id)
             {
                 return;

@@ -371,10 +371,10 @@ namespace Dalvovia.RalreRa.Components.Settings.Status {
         }
 
         /// <summary>
-        /// This override does not call base, so status label changes are not passed on to the
-        /// status definitions for this configuration. Only role values are handled.
+        /// Status label changes go to the base setting first; role values are handled here.
         /// </summary>
         public override void SetValue(LovValue lovValue) {
+            base.SetValue(lovValue);
             if (lovValue.LovId == UserRoleLovDefinition.Id) {
                 StatusTransitions.SetValue(UserRoleLovDefinition, lovValue);
                 InitialStatuses.SetValue(UserRoleLovDefinition, lovValue);
