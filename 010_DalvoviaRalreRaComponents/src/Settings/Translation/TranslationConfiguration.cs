@@ -64,7 +64,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Translation
                             "VSTATUSTOBETRANSLATED",
                             "VSTATUSINTRANSLATION",
                             "VSTATUSTRANSLATIONINREVIEW",
-                            "VSTATUSTOBETRANSLATED",
+                            "VSTATUSTRANSLATED",
                             "VSTATUSTRANSLATIONREJECTED"
                         }.Any(elem => elem == lovValue.Element))
                         return true;
