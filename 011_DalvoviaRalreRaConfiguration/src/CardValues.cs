@@ -143,7 +143,7 @@ namespace Dalvovia.RalreRa.Configuration
             }
             else if (ReferenceEquals(_cardValues[i], value))
             {
-              _cardValues.Remove(_cardValues[i]);
+              _cardValues.RemoveAt(i);
               _numberOfOccurences[id] = numberOfOccurrences - 1;
               removed = true;
               break;
