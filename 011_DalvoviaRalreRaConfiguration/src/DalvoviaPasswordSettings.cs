@@ -91,9 +91,8 @@ namespace Dalvovia.RalreRa.Configuration
         public bool IsExemptAccount(string userName)
         {
             // The comparison ignores case, so the upper-casing done at load time is not needed for
-            // a match. An entry "ALL" only matches a user literally named ALL; no wildcard is
-            // applied here.
-            return ExemptAccountList.Any(s => s.Equals(userName, StringComparison.OrdinalIgnoreCase));
+            // a match. An entry "ALL" exempts every account.
+            return ExemptAccountList.Any(s => s.Equals("ALL", StringComparison.OrdinalIgnoreCase) || s.Equals(userName, StringComparison.OrdinalIgnoreCase));
         }
     }
 }
