@@ -398,13 +398,14 @@ namespace Dalvovia.RalreRa.Configuration.Database
         /// <returns>The BLOB in the form of a read-only <see cref="System.IO.Stream"/>.</returns>
         public override DatabaseStream CreateStream(TableDefinition tableDefinition, ColumnDefinition blobColumnDefinition, ColumnDefinition idColumnDefinition, object id)
         {
-            // The connection opened here is handed to the returned DatabaseStream and is not
-            // disposed in this method. null is returned when there is no row or the column is
-            // null.
+            // The connection opened here is handed to the returned DatabaseStream and is disposed
+            // in this method only when no stream is returned. null is returned when there is no
+            // row or the column is null.
             TimerToken timerToken = LogService.TimerBegin("Getting blob for: " + (id ?? null));
+            OracleConnection connection = null;
             try
             {
-                var connection = _databaseConfigurationOracle.GenerateConnection(true);
+                connection = _databaseConfigurationOracle.GenerateConnection(true);
                 // Page-file storage streams through a BLOB locator. Otherwise the whole value is
                 // read into memory.
                 if (_databaseConfigurationOracle.IsPageFileBlobDataType())
@@ -424,19 +425,27 @@ namespace Dalvovia.RalreRa.Configuration.Database
                         // returns complete data.
                         command.InitialLONGFetchSize = -1;
                         command.Parameters.Add(CreateParameter("id", id, idColumnDefinition).Parameter);
-                        var reader = command.ExecuteReader();
-                        if (reader.HasRows)
+                        using (var reader = command.ExecuteReader())
                         {
-                            reader.Read();
-                            if (!reader.IsDBNull(0))
+                            if (reader.HasRows)
                             {
-                                var result = new DatabaseStream(connection, new System.IO.MemoryStream(reader.GetOracleBinary(0).Value));
-                                return result;
+                                reader.Read();
+                                if (!reader.IsDBNull(0))
+                                {
+                                    var result = new DatabaseStream(connection, new System.IO.MemoryStream(reader.GetOracleBinary(0).Value));
+                                    return result;
+                                }
                             }
                         }
                     }
+                    connection.Dispose();
                     return null;
                 }
+            }
+            catch
+            {
+                connection?.Dispose();
+                throw;
             }
             finally
             {
