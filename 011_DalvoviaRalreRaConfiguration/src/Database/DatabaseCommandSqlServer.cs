@@ -180,25 +180,37 @@ namespace Dalvovia.RalreRa.Configuration.Database
                 // success. The caller must dispose that stream to close the connection. On a null
                 // or missing blob, both are closed here and null is returned.
                 SqlConnection sqlConnectionForBlob = this.DatabaseConfigurationSqlServer.GenerateConnection(true);
-                SqlCommand sqlCommandForBlob = InitializeSQLCommand(queryString, sqlConnectionForBlob, this.DatabaseConfiguration.CommandTimeOut);
-                sqlCommandForBlob.Parameters.Add(CreateParameter("@Id", id, idColumnDefinition).Parameter);
-                // SequentialAccess streams the column instead of loading the whole blob into
-                // memory, so column 0 must be read in order.
-                SqlDataReader dataReader = sqlCommandForBlob.ExecuteReader(CommandBehavior.SequentialAccess);
-                // HasRows is actually equivalent to checking whether our result set is empty or not, but lower in the SqlServer Call Stack.
-                if (dataReader.HasRows)
+                SqlCommand sqlCommandForBlob = null;
+                SqlDataReader dataReader = null;
+                try
                 {
-                    // Read moves to the first row.
-                    dataReader.Read();
-                    // IsDBNull says whether an object in the current row is missing.
-                    if (!dataReader.IsDBNull(0))
+                    sqlCommandForBlob = InitializeSQLCommand(queryString, sqlConnectionForBlob, this.DatabaseConfiguration.CommandTimeOut);
+                    sqlCommandForBlob.Parameters.Add(CreateParameter("@Id", id, idColumnDefinition).Parameter);
+                    // SequentialAccess streams the column instead of loading the whole blob into
+                    // memory, so column 0 must be read in order.
+                    dataReader = sqlCommandForBlob.ExecuteReader(CommandBehavior.SequentialAccess);
+                    // HasRows is actually equivalent to checking whether our result set is empty or not, but lower in the SqlServer Call Stack.
+                    if (dataReader.HasRows)
                     {
-                        return new DatabaseStream(sqlConnectionForBlob, new SqlServerStream(dataReader, 0, fileLength));
+                        // Read moves to the first row.
+                        dataReader.Read();
+                        // IsDBNull says whether an object in the current row is missing.
+                        if (!dataReader.IsDBNull(0))
+                        {
+                            return new DatabaseStream(sqlConnectionForBlob, new SqlServerStream(dataReader, 0, fileLength));
+                        }
                     }
+                    dataReader.Close();
+                    sqlConnectionForBlob.Close();
+                    return null;
                 }
-                dataReader.Close();
-                sqlConnectionForBlob.Close();
-                return null;
+                catch
+                {
+                    dataReader?.Close();
+                    sqlCommandForBlob?.Dispose();
+                    sqlConnectionForBlob.Close();
+                    throw;
+                }
             }
             finally
             {
