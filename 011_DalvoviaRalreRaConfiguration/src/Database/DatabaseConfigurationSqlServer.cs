@@ -224,7 +224,7 @@ namespace Dalvovia.RalreRa.Configuration.Database
             }
             catch (Exception exception)
             {
-                throw new InvalidParameterException("Connect", this.ConnectionString, exception.ToString());
+                throw new InvalidParameterException("Connect", "*****", exception.ToString());
             }
         }
 
