@@ -51,7 +51,7 @@ namespace Dalvovia.RalreRa.Configuration.Helpers
                 return;
             }
 
-            ConfigurationHelper.AppSettings = ConfigurationManager.AppSettings;
+            ConfigurationHelper.AppSettings = new NameValueCollection(ConfigurationManager.AppSettings);
             var appName = Environment.GetEnvironmentVariable(EnvironmentVariableApplicationName);
             if (!string.IsNullOrEmpty(appName))
                 ConfigurationHelper.AppSettings.Set(Constants.AppSettingKeyApplicationName, appName);
