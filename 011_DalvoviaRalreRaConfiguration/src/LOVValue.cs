@@ -245,6 +245,13 @@ namespace Dalvovia.RalreRa.Configuration
                     
                     this.ValueUpdated = true;
                 }
+                else if (this.ValueUpdated)
+                {
+                    this._value = value;
+                    this._rootword = IshConverter.ToRootword(this._value);
+
+                    this.ValueUpdated = false;
+                }
 
                 // Runs even when the new value equals the original, so a deleted or flagged value
                 // rejects any assignment.
@@ -285,6 +292,12 @@ namespace Dalvovia.RalreRa.Configuration
 
                     this.IsActiveUpdated = true;
                 }
+                else if (this.IsActiveUpdated)
+                {
+                    this._isActive = value;
+
+                    this.IsActiveUpdated = false;
+                }
 
                 this.SetUpdateStatus();
             }
@@ -303,13 +316,19 @@ namespace Dalvovia.RalreRa.Configuration
             {
                 if (value != this.OriginalDescription)
                 {
-                    if (value.Length > 1000)
+                    if (value?.Length > 1000)
                     {
                         throw new ObjectTooLongException("description", value, 1000.ToString());
                     }
                     this._description = value;
 
                     this.DescriptionUpdated = true;
+                }
+                else if (this.DescriptionUpdated)
+                {
+                    this._description = value;
+
+                    this.DescriptionUpdated = false;
                 }
 
                 this.SetUpdateStatus();
