@@ -346,8 +346,11 @@ namespace Dalvovia.RalreRa.Configuration
       // result is 500 to 1999 ms. Equal bounds return the minimum, and a minimum above the maximum
       // throws ArgumentOutOfRangeException. Convert.ToInt32 rounds fractional milliseconds and
       // throws OverflowException above int.MaxValue milliseconds.
-      return TimeSpan.FromMilliseconds(this._lockWaitTime.Next(Convert.ToInt32(minValue.TotalMilliseconds),
-                                                               Convert.ToInt32(maxValue.TotalMilliseconds)));
+      lock (this._lockWaitTime)
+      {
+        return TimeSpan.FromMilliseconds(this._lockWaitTime.Next(Convert.ToInt32(minValue.TotalMilliseconds),
+                                                                 Convert.ToInt32(maxValue.TotalMilliseconds)));
+      }
     }
     public List<string> GetExceptionResourceLanguages()
     {
