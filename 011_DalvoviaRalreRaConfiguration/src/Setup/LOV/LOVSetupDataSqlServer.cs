@@ -23,8 +23,9 @@ namespace Dalvovia.RalreRa.Configuration.Setup.LOV
             StringBuilder statement = new StringBuilder();
             statement.Append("select d.domain_id LOVID, d.is_name LOVELEMENT ");
             // The table is qualified with the configured schema name and read under read-committed
-            // locking. This query has no is_name filter, so unnamed domains are returned as well.
+            // locking. Unnamed domains are left out of the result.
             statement.Append("from " + this.DatabaseCommand.SchemaName + ".domain d with (readcommitted) ");
+            statement.Append("where d.is_name is not null and d.is_name <> '' ");
             statement.Append("order by d.is_name");
             DataSet dataSetResult = new DataSet();
             // The result has the same column aliases as the Oracle query, so callers can read
