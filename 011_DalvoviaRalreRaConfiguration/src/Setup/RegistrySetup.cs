@@ -43,10 +43,15 @@ namespace Dalvovia.RalreRa.Configuration.Setup
             {
                 try
                 {
-                    // OpenSubKey returns null when the key is missing and does not throw, so this
-                    // path is chosen whenever the call does not throw. Whether the key exists is
-                    // only checked by the open below.
-                    Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Dalvovia\Tridk\TridkApp");
+                    // OpenSubKey returns null when the key is missing and does not throw, so a
+                    // missing key is raised as an exception here to fall back to the native root.
+                    using (RegistryKey wow6432NodeKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Dalvovia\Tridk\TridkApp"))
+                    {
+                        if (wow6432NodeKey == null)
+                        {
+                            throw new InvalidOperationException("Registry key not found.");
+                        }
+                    }
                     _projectConfigurationRegistryKeyPath = @"SOFTWARE\WOW6432Node\Dalvovia\Tridk\TridkApp";
                 }
                 catch (Exception wow6432Node)
