@@ -64,9 +64,9 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Search
         {
             _cardTypeFieldSetup = cardTypeFieldSetup;
             Options.SolrLuceneOptions slo = solrLuceneOptionsMonitor.CurrentValue;
-            // TimeSpan.Seconds is only the seconds component, not the total, so a timeout of 1
-            // minute 30 seconds gives 30 here.
-            SolrLuceneSettings = new Settings(slo.BaseUrl, (int)slo.HttpTimeout.Seconds, slo.HttpRetries, slo.MaxBooleanClauses);
+            // TimeSpan.TotalSeconds is the whole duration, so a timeout of 1 minute 30 seconds
+            // gives 90 here.
+            SolrLuceneSettings = new Settings(slo.BaseUrl, (int)slo.HttpTimeout.TotalSeconds, slo.HttpRetries, slo.MaxBooleanClauses);
             CrawlerIndexEngineType = slo.CrawlerIndexEngineType;
             // Must be assigned before SupportedLanguageSolrLucene is built, because that
             // constructor reads this list once to build its lookup.
@@ -335,17 +335,21 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Search
         protected Dictionary<string, string> Languages { get; }
 
         /// <summary>
-        /// Cached lookup: the dictionary is read without the lock, and a miss converts outside the
+        /// Cached lookup: the dictionary is read under the lock, and a miss converts outside the
         /// lock, so concurrent misses may convert the same language twice.
         /// </summary>
         public string this[string documentLanguage]
         {
             get 
             {
+                string language;
                 // Try to retrieve from memory
-                if (Languages.TryGetValue(documentLanguage, out string language))
+                lock (Languages)
                 {
-                    return language;
+                    if (Languages.TryGetValue(documentLanguage, out language))
+                    {
+                        return language;
+                    }
                 }
                 
                 // Apply conversion logic
