@@ -47,12 +47,12 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
         protected override DatabaseQuery InitializeStartQueryForLogicalIds(IFieldDefinition contentLogicalIdField)
         {
             DatabaseQuery databaseQuery = InitializeDatabaseStartQuery();
-            AppendSecurityPart(databaseQuery);
             databaseQuery.From.Append(", string_values sv");
-            // The text opens with "and", so it relies on a condition already in Where, such as the
-            // security part appended above. The card id side is a column name rather than a value,
+            // The text is the first condition in Where; the security part is appended after it,
+            // as in the Get overloads. The card id side is a column name rather than a value,
             // which is why it is formatted into the SQL as a join instead of bound.
-            databaseQuery.Where.Append(string.Format("and sv.field_id = {0} and sv.card_id = {1} ", (object)contentLogicalIdField.Id, (object)AnnotationColumnNameAnnotationCardId));
+            databaseQuery.Where.Append(string.Format("sv.field_id = {0} and sv.card_id = {1} ", (object)contentLogicalIdField.Id, (object)AnnotationColumnNameAnnotationCardId));
+            AppendSecurityPart(databaseQuery);
             return databaseQuery;
         }
     }
