@@ -31,9 +31,9 @@ namespace Dalvovia.RalreRa.Core.BackgroundTask.Selector
 			string taskTableAlias = TableSelectorAssist.GetTableAlias("ISH_BTTASK");
 			string historyTableAlias = TableSelectorAssist.GetTableAlias("ISH_BTHISTORY");
 			dbQuery.From.Append("ISH_BTTASK " + taskTableAlias);
-			// The history table is joined only for the Latest level. A left outer join keeps tasks
+			// The history table is joined only for the Latest and History levels. A left outer join keeps tasks
 			// that have no history rows yet.
-			if (RequestedLevel == ISHBackgroundTaskLevel.Latest)
+			if (RequestedLevel == ISHBackgroundTaskLevel.Latest || RequestedLevel == ISHBackgroundTaskLevel.History)
 				dbQuery.From.Append($" left outer join ISH_BTHISTORY {historyTableAlias} on {taskTableAlias}.TASKID = {historyTableAlias}.TASKID");
 			AppendWhereClause(dbQuery, filterValues);
 			return dbQuery;
