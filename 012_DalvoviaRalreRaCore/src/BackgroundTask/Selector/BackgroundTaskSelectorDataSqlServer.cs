@@ -32,7 +32,7 @@ namespace Dalvovia.RalreRa.Core.BackgroundTask.Selector
 			string taskTableAlias = TableSelectorAssist.GetTableAlias("ISH_BTTASK");
 			string historyTableAlias = TableSelectorAssist.GetTableAlias("ISH_BTHISTORY");
 			dbQuery.From.Append(DatabaseCommand.SchemaName + ".ISH_BTTASK " + taskTableAlias + " with (readcommitted)");
-			if (RequestedLevel == ISHBackgroundTaskLevel.Latest)
+			if (RequestedLevel == ISHBackgroundTaskLevel.Latest || RequestedLevel == ISHBackgroundTaskLevel.History)
 				dbQuery.From.Append($" left outer join {DatabaseCommand.SchemaName}.ISH_BTHISTORY {historyTableAlias} with (readcommitted) on {taskTableAlias}.TASKID = {historyTableAlias}.TASKID");
 			AppendWhereClause(dbQuery, filterValues);
 			// The length is measured after parameters are substituted into the text, so long
