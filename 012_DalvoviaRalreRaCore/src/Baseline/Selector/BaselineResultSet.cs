@@ -133,7 +133,7 @@ namespace Dalvovia.RalreRa.Core.Baseline.Selector
         public void Reset()
         {
             // Only the first table is enumerated; rows from later DataSets reach it through Merge.
-            _dataRows = _resultSet.Tables[0].Rows.GetEnumerator();
+            _dataRows = _resultSet == null ? new DataRow[0].GetEnumerator() : _resultSet.Tables[0].Rows.GetEnumerator();
             _dataRows.Reset();
         }
         #endregion
