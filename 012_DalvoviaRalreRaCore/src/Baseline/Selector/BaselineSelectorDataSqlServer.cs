@@ -278,7 +278,7 @@ namespace Dalvovia.RalreRa.Core.Baseline.Selector
     {
       // The only separator here is the trailing space. The from clause before it must already end
       // with a comma, or be empty.
-      fromClause.Append($"ISH_VERSIONOBJECT {versionObjectTableAlias} ");
+      fromClause.Append($"{DatabaseCommand.SchemaName}.ISH_VERSIONOBJECT {versionObjectTableAlias} ");
       if (whereClause.Length > 0)
       {
         whereClause.Append("and ");
