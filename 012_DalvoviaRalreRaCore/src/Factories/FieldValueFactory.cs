@@ -583,7 +583,7 @@ namespace Dalvovia.RalreRa.Core.Factories
                     var cardValue = cardValueManagement.GetCardValue(value, fieldDefinition.PossibleMembers, isElement);
                     return GenerateFieldValue(fieldDefinition, cardValue, isOriginalValue, levelCard);
                 case FieldType.LOV:
-                    var lovValueManagement = new LOVValueManagement(configuration: null);
+                    var lovValueManagement = new LOVValueManagement(this.Configuration);
                     var lovValue = lovValueManagement.GetLOVValue(fieldDefinition.LovId, value, isElement);
                     return GenerateFieldValue(fieldDefinition, lovValue, isOriginalValue, levelCard);
             }
