@@ -176,15 +176,15 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
         }
 
         /// <summary>
-        /// Decimal.ToString uses the current culture and no separator is added between values, so
-        /// [1, 23] and [12, 3] give the same hash.
+        /// Each value's hash code is appended with no separator between values, so different
+        /// lists may give the same hash.
         /// </summary>
         public override int GetHashCode()
         {
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < this._values.Count; i++)
             {
-                sb.Append(this._values[i].ToString());
+                sb.Append(this._values[i].GetHashCode());
             }
             return sb.ToString().GetHashCode();
         }
