@@ -172,7 +172,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
         }
 
         /// <summary>
-        /// A null entry throws when its ToString is called, and joining the strings without a
+        /// A null entry adds nothing to the hash, and joining the strings without a
         /// separator makes ["ab"] and ["a","b"] hash the same.
         /// </summary>
         public override int GetHashCode()
@@ -180,7 +180,7 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < this._values.Count; i++)
             {
-                sb.Append(this._values[i].ToString());
+                sb.Append(this._values[i]);
             }
             return sb.ToString().GetHashCode();
         }
