@@ -89,13 +89,13 @@ namespace Dalvovia.RalreRa.Core.FieldValueObjects
                 return false;
             }
             var other = (ObjectFieldValue)obj;
-            // A null Value throws here and in GetHashCode.
-            return Value.Equals(other.Value);
+            // A null Value is equal only to another null Value.
+            return object.Equals(Value, other.Value);
         }
 
         public override int GetHashCode()
         {
-            return Value.GetHashCode();
+            return Value == null ? 0 : Value.GetHashCode();
         }
 
         public override object ToObject(IshValueType valueType, out Type type)
