@@ -3,6 +3,7 @@ using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.Logging;
 
 using System;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using Dalvovia.RalreRa.Configuration;
@@ -172,7 +173,7 @@ namespace Dalvovia.RalreRa.Core.Helpers
 			date = now.ToString("yyyyMMdd");
 
 			// hh:mm:ss
-			time = now.ToString("HH:mm:ss");
+			time = now.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
 		}
 
         #endregion
