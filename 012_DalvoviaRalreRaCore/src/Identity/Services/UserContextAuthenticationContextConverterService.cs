@@ -109,6 +109,11 @@ namespace Dalvovia.RalreRa.Core.Identity.Services
                 // being treated as expired.
                 throw new AccessDeniedNoAppInfoException();
             }
+            // A context issued for another application is refused.
+            if (!string.Equals(applicationName, ProjectConfiguration.Current.ApplicationName, StringComparison.OrdinalIgnoreCase))
+            {
+                throw new AccessDeniedNoAppInfoException();
+            }
             // Check expiration, report if difference is too large
             if (authenticationDateTimeUtc.Add(ProjectConfiguration.Current.AuthenticationContextExpirationPeriod) < DateTime.UtcNow)
             {
