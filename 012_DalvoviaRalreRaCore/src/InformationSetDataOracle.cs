@@ -234,13 +234,13 @@ namespace Dalvovia.RalreRa.Core
             {
                 // Only deadlocks are retried, after a wait from GetNextLockWaitTime; any other
                 // configuration error is rethrown unchanged.
-                if (exception.ResourceId == DatabaseError.DeadlockDetected)
+                if (exception.ResourceId == DatabaseError.DeadlockDetected && numberOfAttempts > 0)
                 {
                     TimeSpan waitTime = this.GetNextLockWaitTime();
                     LogService.Debug("Retrying lock on {0} cards after sleeping {1}ms [numberOfAttempts:{2}]", cardIds.Count, waitTime.TotalMilliseconds, numberOfAttempts - 1);
                     System.Threading.Thread.Sleep(waitTime);
-                    // This retry does not check whether attempts remain; the count keeps dropping
-                    // below zero with each deadlock.
+                    // A retry happens only while attempts remain; a deadlock on the last attempt
+                    // is rethrown.
                     this.Lock(cardIds, numberOfAttempts - 1);
                 }
                 else
