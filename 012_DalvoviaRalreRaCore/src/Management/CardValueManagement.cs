@@ -27,7 +27,7 @@ namespace Dalvovia.RalreRa.Core.Management
         /// allow User, resolves to CardValueType.LogicalObject.
         /// </summary>
         private static readonly CardTypeElement[] LogicalCardTypes = new CardTypeElement[] { CardTypeElement.CTBASELINE, CardTypeElement.Effectivity, CardTypeElement.Language, CardTypeElement.Life, CardTypeElement.Revision, CardTypeElement.Source, CardTypeElement.Target };
-        private static readonly ILogService _logService;
+        private static readonly ILogService _logService = LogService.Create();
 
         /// <summary>
         /// The data layer is created on first use, so constructing this object never touches the
