@@ -244,8 +244,8 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
             {
                 var whereValue = filterFieldValue.DateTimeValues[0];
                 // Only a non-midnight value is shifted to universal time. A midnight value stays
-                // as given and is treated as a whole day, so equality and less-or-equal widen it
-                // to a range.
+                // as given and is treated as a whole day, so equality, less-or-equal and
+                // greater-than widen it to a range.
                 var hasSeconds = whereValue.TimeOfDay != new TimeSpan(0, 0, 0);
                 if (hasSeconds)
                     whereValue = whereValue.ToUniversalTime();
@@ -260,10 +260,10 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
                         else
                         {
                             // A date without a time covers the whole day, e.g. 2021-03-05 00:00
-                            // binds StartDate 2021-03-05 and EndDate 2021-03-06. The between is
-                            // inclusive, so a row stamped exactly at midnight of the next day also
-                            // matches.
-                            whereClause.Append("and " + tableAlias + ".value between :StartDate" + filterFieldValueSequenceNumber + " and :EndDate" + filterFieldValueSequenceNumber + " ");
+                            // binds StartDate 2021-03-05 and EndDate 2021-03-06. The upper bound is
+                            // exclusive, so a row stamped exactly at midnight of the next day does
+                            // not match.
+                            whereClause.Append("and " + tableAlias + ".value >= :StartDate" + filterFieldValueSequenceNumber + " and " + tableAlias + ".value < :EndDate" + filterFieldValueSequenceNumber + " ");
                             parameters.Add(DatabaseCommand.CreateParameter("StartDate" + filterFieldValueSequenceNumber, whereValue));
                             // A DateTime's Day is always at least 1, so AddDays(1) is always taken
                             // and the month and year branches are never reached. The statement
@@ -299,6 +299,20 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
                         }
                         break;
                     case FilterFieldValueOperator.GreaterThan:
+                        if (hasSeconds)
+                        {
+                            whereClause.Append("and " + tableAlias + ".value " + Operator + " :Value" + filterFieldValueSequenceNumber + " ");
+                            parameters.Add(DatabaseCommand.CreateParameter("Value" + filterFieldValueSequenceNumber, whereValue));
+                        }
+                        else
+                        {
+                            // For a whole day, greater-than becomes greater-or-equal to the next
+                            // midnight, e.g. 2021-03-05 binds 2021-03-06 with ">=", which skips
+                            // every time on the 5th, as less-or-equal keeps them.
+                            whereClause.Append("and " + tableAlias + ".value " + FilterFieldValue.GetFilterOperator(FilterFieldValueOperator.GreaterThanOrEqual) + " :Value" + filterFieldValueSequenceNumber + " ");
+                            parameters.Add(DatabaseCommand.CreateParameter("Value" + filterFieldValueSequenceNumber, whereValue.AddDays(1)));
+                        }
+                        break;
                     case FilterFieldValueOperator.LessThan:
                     case FilterFieldValueOperator.GreaterThanOrEqual:
                         whereClause.Append("and " + tableAlias + ".value " + Operator + " :Value" + filterFieldValueSequenceNumber + " ");
