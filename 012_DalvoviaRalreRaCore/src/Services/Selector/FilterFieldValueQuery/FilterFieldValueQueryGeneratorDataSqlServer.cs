@@ -275,10 +275,10 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
                         }
                         else
                         {
-                            // Without a time part, Equal matches the whole day: BETWEEN day D
-                            // 00:00 and day D+1 00:00. BETWEEN is inclusive, so a value at exactly
-                            // the next midnight also matches.
-                            whereClause.Append("and " + tableAlias + ".value between @StartDate" + filterFieldValueSequenceNumber + " and @EndDate" + filterFieldValueSequenceNumber + " ");
+                            // Without a time part, Equal matches the whole day: from day D 00:00
+                            // up to day D+1 00:00. The upper bound is exclusive, so a value at
+                            // exactly the next midnight does not match.
+                            whereClause.Append("and " + tableAlias + ".value >= @StartDate" + filterFieldValueSequenceNumber + " and " + tableAlias + ".value < @EndDate" + filterFieldValueSequenceNumber + " ");
                             parameters.Add(DatabaseCommand.CreateParameter("@StartDate" + filterFieldValueSequenceNumber, filterDateValue));
                             if (filterDateValue.Day > 0)
                             {
@@ -328,7 +328,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
                     case FilterFieldValueOperator.GreaterThan:
                         // With a time part, GreaterThan becomes ">= value + 1 second", which skips
                         // the whole named second. For 10:15:30, the clause is ">= 10:15:31". A
-                        // date-only value keeps a plain ">" against midnight.
+                        // date-only value becomes ">=" against midnight of the next day.
                         if (containTime)
                         {
                             whereClause.Append("and " + tableAlias + ".value " + FilterFieldValue.GetFilterOperator(FilterFieldValueOperator.GreaterThanOrEqual) + " @Value" + filterFieldValueSequenceNumber + " ");
@@ -336,8 +336,8 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
                         }
                         else
                         {
-                            whereClause.Append("and " + tableAlias + ".value " + filterOperator + " @Value" + filterFieldValueSequenceNumber + " ");
-                            parameters.Add(DatabaseCommand.CreateParameter("@Value" + filterFieldValueSequenceNumber, filterDateValue));
+                            whereClause.Append("and " + tableAlias + ".value " + FilterFieldValue.GetFilterOperator(FilterFieldValueOperator.GreaterThanOrEqual) + " @Value" + filterFieldValueSequenceNumber + " ");
+                            parameters.Add(DatabaseCommand.CreateParameter("@Value" + filterFieldValueSequenceNumber, filterDateValue.AddDays(1)));
                         }
 
                         break;
