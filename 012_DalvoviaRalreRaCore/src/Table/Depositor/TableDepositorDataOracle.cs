@@ -197,7 +197,7 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
          }
          catch (DalvoviaException configurationException) when (configurationException is Configuration.ConfigurationException || configurationException.ResourceId == DatabaseError.DeadlockDetected) {
             // Only deadlocks are retried. Any other ConfigurationException with a different
-            // resource id is swallowed here and does not reach the caller.
+            // resource id is rethrown to the caller.
             if (configurationException.ResourceId == DatabaseError.DeadlockDetected) {
                if (numberOfAttempts > 0) {
                   TimeSpan sleepTime = GetNextLockWaitTime();
@@ -210,6 +210,8 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
                else
                   throw;
             }
+            else
+               throw;
          }
       }
       #endregion
