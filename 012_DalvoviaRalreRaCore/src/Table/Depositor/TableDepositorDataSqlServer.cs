@@ -58,7 +58,7 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
             }
 
             StringBuilder commandText = new StringBuilder();
-            commandText.AppendLine("insert into " + tableDefinition.Name + " (" + columnClause.ToString() + ")");
+            commandText.AppendLine("insert into " + base.DatabaseCommand.SchemaName + "." + tableDefinition.Name + " (" + columnClause.ToString() + ")");
             commandText.AppendLine("values (" + valueClause.ToString() + ")");
             SqlParameter outputParameter = null;
             if (identifier != null) {
@@ -194,6 +194,8 @@ namespace Dalvovia.RalreRa.Core.Table.Depositor {
                else
                   throw;
             }
+            else
+               throw;
          }
       }
       #endregion
