@@ -111,18 +111,20 @@ namespace Dalvovia.RalreRa.Core.Table.FilterFieldValues
             switch (this.IshOperator)
             {
                 case FilterFieldValueOperator.Equal:
-                    // The operator is switched to In before the count check, so the check runs
-                    // against In and passes; only zero values still throws.
+                    // Several values switch the operator to In and skip the count check; only
+                    // zero values still throws.
                     if (count > 1)
                         this.IshOperator = FilterFieldValueOperator.In;
-                    this.ValidateFilterValueCount(count, 1);
+                    else
+                        this.ValidateFilterValueCount(count, 1);
                     break;
                 case FilterFieldValueOperator.NotEqual:
                     // Same as Equal: several values turn NotEqual into NotIn, and zero values
                     // still fails the check for one.
                     if (count > 1)
                         this.IshOperator = FilterFieldValueOperator.NotIn;
-                    this.ValidateFilterValueCount(count, 1);
+                    else
+                        this.ValidateFilterValueCount(count, 1);
                     break;
                 case FilterFieldValueOperator.In:
                     // Two or more values are accepted unchanged; zero throws, one is narrowed to
