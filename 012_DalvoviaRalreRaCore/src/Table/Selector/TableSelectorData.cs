@@ -150,6 +150,7 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
                     {
                         // Identifier columns are always selected, and not requested twice, because
                         // the SelectByIdentifier caller expects them in the result.
+                        if (databaseQuery.Select.QueryPart.Length > 0) databaseQuery.Select.Append(", ");
                         databaseQuery.Select.Append(TableSelectorAssist.GetColumnName(column), TableSelectorAssist.GetColumnAlias(column));
                     }
                 }
