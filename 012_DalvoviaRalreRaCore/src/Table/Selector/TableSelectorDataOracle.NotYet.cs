@@ -196,9 +196,9 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
                     }
                     else
                     {
-                        // Between includes both ends. For example, 2010-01-02 00:00 gives Start
+                        // The range includes Start and excludes End. For example, 2010-01-02 00:00 gives Start
                         // 2010-01-02 00:00 and End 2010-01-03 00:00.
-                        databaseQuery.Where.Append(" (" + columnName + " between :Start" + parameterName + " and :End" + parameterName + ") ");
+                        databaseQuery.Where.Append(" (" + columnName + " >= :Start" + parameterName + " and " + columnName + " < :End" + parameterName + ") ");
                         databaseQuery.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("Start" + parameterName, datetimeValue));
                         if (datetimeValue.Day > 0)
                         {
