@@ -202,8 +202,8 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
                     else
                     {
                         // For 2009-12-29 00:00, Start is 2009-12-29 00:00 and End is 2009-12-30
-                        // 00:00. Between is inclusive, so the End instant also matches.
-                        databaseQuery.Where.Append(" (" + columnName + " between @Start" + parameterName + " and @End" + parameterName + ") ");
+                        // 00:00. The End instant is excluded.
+                        databaseQuery.Where.Append(" (" + columnName + " >= @Start" + parameterName + " and " + columnName + " < @End" + parameterName + ") ");
                         databaseQuery.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("@Start" + parameterName, datetimeValue));
                         if (datetimeValue.Day > 0)
                         {
