@@ -136,9 +136,8 @@ namespace Dalvovia.RalreRa.Core
 
                 if (passwordMatches == false)
                 {
-                    // If the stored count is null the sum is also null, the comparison below is
-                    // false and no lock is set.
-                    decimal? failedAttemptsValue = dalvoviaPassword.FailedAttemptsCount + PASSWORD_FAIL_COUNT;
+                    // A stored count of null is treated as zero.
+                    decimal? failedAttemptsValue = (dalvoviaPassword.FailedAttemptsCount ?? 0) + PASSWORD_FAIL_COUNT;
                     SetFieldValue(fieldValueFactory.CreateFieldValue("FISHFAILEDATTEMPTS", failedAttemptsValue, this));
 
                     long triesBeforeLockout = DalvoviaPasswordSettings.TriesBeforeLockout;
