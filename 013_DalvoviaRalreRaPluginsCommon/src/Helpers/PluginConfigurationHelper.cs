@@ -49,7 +49,14 @@ namespace Dalvovia.RalreRa.Plugins.Common.Helpers
             // Since it's just xml text (and that's an atomic type), we should just be able to wrap it in a root element and 
             // have an XmlDocument parse the XML which will decode the encoded parameter as text
             var document = new XmlDocument();
-            document.LoadXml("<root>" + encodedValue + "</root>");
+            try
+            {
+                document.LoadXml("<root>" + encodedValue + "</root>");
+            }
+            catch (XmlException)
+            {
+                return System.Net.WebUtility.HtmlDecode(encodedValue);
+            }
             return document.DocumentElement?.InnerText;
         }
 
