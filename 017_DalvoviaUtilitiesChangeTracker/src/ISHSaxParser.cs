@@ -99,7 +99,6 @@ namespace Dalvovia.Utilities.ChangeTracker
                 {
                     if (!xmlReader.IsDefault)
                     {
-                        this.ProcessNode(xmlReader, diffXMLData);
                         do
                         {
                             this.ProcessNode(xmlReader, diffXMLData);
