@@ -19,7 +19,8 @@ namespace Dalvovia.Utilities.Common {
       /// will be set to 'AMD64' for 64-bit processor architecture.
       /// </remarks>
       public static bool IsOSRunning64Bit() {
-         return !String.Equals(System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE"), "x86", StringComparison.OrdinalIgnoreCase);
+         return !String.Equals(System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE"), "x86", StringComparison.OrdinalIgnoreCase)
+            || !String.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432"));
       }
 
       /// <summary>
