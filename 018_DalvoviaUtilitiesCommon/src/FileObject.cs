@@ -103,7 +103,7 @@ namespace Dalvovia.Utilities.Common {
       public FileObject(string filePath) {
          _originalFilePath = filePath;
          this.Exists = File.Exists(_originalFilePath);
-         if (this.Exists) {
+         if (!String.IsNullOrEmpty(_originalFilePath)) {
             this.FileInfo = new FileInfo(_originalFilePath);
          }
       }
