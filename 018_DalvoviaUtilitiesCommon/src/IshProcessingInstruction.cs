@@ -164,6 +164,11 @@ namespace Dalvovia.Utilities.Common
                             xmlReader.Read();
                             continue;
                         }
+                        if (xmlReader.NodeType == XmlNodeType.XmlDeclaration)
+                        {
+                            ChangeToUnicodeXmlDeclaration(xmlReader, xmlWriter);
+                            continue;
+                        }
                         // defattr false keeps DTD or schema default attributes from being written
                         // out as explicit ones.
                         xmlWriter.WriteNode(xmlReader, defattr: false);
