@@ -25,15 +25,16 @@ namespace Dalvovia.Utilities.Common
         /// </summary>
         public List<string> Includes
         {
-            // Builds a new list on each get, taking the Id of each xs:include, which is null when
-            // the include has no id attribute. Duplicates are not removed here.
+            // Builds a new list on each get, taking the Id of each xs:include (the schema id the
+            // caller loads it by); other external entries (xs:import, xs:redefine) are skipped.
+            // Duplicates are not removed here.
             get
             {
                 List<string> includes = new List<string>();
                 foreach (var xsInclude in XmlSchema.Includes)
                 {
-                    XmlSchemaInclude xsiInclude = (XmlSchemaInclude)xsInclude;
-                    includes.Add(xsiInclude.Id);
+                    XmlSchemaInclude xsiInclude = xsInclude as XmlSchemaInclude;
+                    if (xsiInclude != null) includes.Add(xsiInclude.Id);
                 }
                 return includes;
             }
