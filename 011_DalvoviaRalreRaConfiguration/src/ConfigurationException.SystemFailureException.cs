@@ -302,7 +302,7 @@ namespace Dalvovia.RalreRa.Configuration
     ///		<paramref name="innerException" /> is null.
     ///	</exception>
     public RalreRaAggregateException(Exception innerException)
-      : base(ExceptionConstants.ResourceIds.RalreRaAggregate)
+      : base(ExceptionConstants.ResourceIds.RalreRaAggregate, innerException)
     {
       // The description is set before the null check, but the check still throws
       // ArgumentNullException, so no instance with a null inner exception is returned.

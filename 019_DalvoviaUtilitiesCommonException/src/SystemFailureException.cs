@@ -330,10 +330,10 @@ namespace Dalvovia.Utilities.Common.Exceptions
         /// <param name="innerException">The exception that is the cause of the current exception.</param> 
         /// <exception cref="System.ArgumentNullException">innerException is null.</exception> 
         public RalreRaAggregateException(Exception innerException)
-            : base(ExceptionConstants.ResourceIds.RalreRaAggregate)
+            : base(ExceptionConstants.ResourceIds.RalreRaAggregate, innerException)
         {
             // The null check runs after the base constructor, so the base has already been built
-            // before ArgumentNullException is thrown. This overload does not set the base
+            // before ArgumentNullException is thrown. This overload passes the cause to the base
             // InnerException.
             BaseDescription = "Multiple errors occurred.";
             if (innerException == null) throw new ArgumentNullException("innerException", "Inner exception cannot be null.");
