@@ -147,14 +147,14 @@ namespace Dalvovia.Utilities.ConditionFilter
                 // removed first.
                 String description = IshXmlHelper.RemoveInvalidXmlChars(Description);
                 // This falls back to the resolved description. When an inner exception exists, its
-                // message is used as the base description instead, and that message does not get
-                // invalid-character removal.
+                // message, with invalid characters removed, is used as the base description
+                // instead.
                 String baseDescription = description;
                 try
                 {
                     if (InnerException != null)
                     {
-                        baseDescription = InnerException.Message;
+                        baseDescription = IshXmlHelper.RemoveInvalidXmlChars(InnerException.Message);
                     }
                 }
                 catch {}
