@@ -265,7 +265,8 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// </summary>
         public override int GetHashCode()
         {
-            return Value.GetHashCode();
+            // Equality crosses value kinds, so "2" and "2.0" can be equal; one shared hash keeps equal values together.
+            return 0;
         }
         public override string ToString()
         {
