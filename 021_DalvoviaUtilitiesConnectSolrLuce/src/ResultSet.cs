@@ -111,7 +111,9 @@ namespace Dalvovia.Utilities.Connect.SolrLucene
                                 resultSetEntry.Add(ConvertDateNodeToResultFieldValue(xmlReader));
                                 break;
                             case "arr":
-                                resultSetEntry.Add(ConvertArrayNodeToResultFieldValue(xmlReader));
+                                var arrayFieldValue = ConvertArrayNodeToResultFieldValue(xmlReader);
+                                if (arrayFieldValue != null)
+                                    resultSetEntry.Add(arrayFieldValue);
                                 break;
                             // Any tag not listed, not only str, is read as text.
                             default: //"str":
@@ -162,7 +164,7 @@ namespace Dalvovia.Utilities.Connect.SolrLucene
         {
             var resultStringFieldValue = new ResultStringFieldValue(xmlReader.GetAttribute("name"));
             resultStringFieldValue.Add(xmlReader.ReadString());
-            if (xmlReader.NodeType != XmlNodeType.EndElement)
+            if (xmlReader.NodeType != XmlNodeType.EndElement && !xmlReader.IsEmptyElement)
                 xmlReader.ReadEndElement();
             return resultStringFieldValue;
         }
@@ -175,6 +177,8 @@ namespace Dalvovia.Utilities.Connect.SolrLucene
         {
             ResultFieldValue resultFieldValue = null;
             string fieldName = xmlReader.GetAttribute("name");
+            if (xmlReader.IsEmptyElement)
+                return resultFieldValue;
 
             while (xmlReader.Read())
             {
@@ -210,7 +214,7 @@ namespace Dalvovia.Utilities.Connect.SolrLucene
                                 if (resultFieldValue == null)
                                     resultFieldValue = new ResultStringFieldValue(fieldName);
                                 resultFieldValue.Add(xmlReader.ReadString());
-                                if (xmlReader.NodeType != XmlNodeType.EndElement)
+                                if (xmlReader.NodeType != XmlNodeType.EndElement && !xmlReader.IsEmptyElement)
                                     xmlReader.ReadEndElement();
                                 break;
                         }
