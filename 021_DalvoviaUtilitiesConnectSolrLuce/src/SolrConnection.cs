@@ -81,6 +81,10 @@ namespace Dalvovia.Utilities.Connect.SolrLucene
                         catch
                         {
                         }
+                        finally
+                        {
+                            ex2.Response.Close();
+                        }
                     }
                     // Every attempt before the last swallows the error and tries again at once,
                     // with no delay between attempts.
@@ -146,6 +150,10 @@ namespace Dalvovia.Utilities.Connect.SolrLucene
                         catch
                         {
                             // Don't do anything here, an exception will be thrown anyhow
+                        }
+                        finally
+                        {
+                            ex2.Response.Close();
                         }
                     }
                     if (i >= settings.Retries)
@@ -213,6 +221,10 @@ namespace Dalvovia.Utilities.Connect.SolrLucene
                         {
                             // Don't do anything here, an exception will be thrown anyhow
                         }
+                        finally
+                        {
+                            ex2.Response.Close();
+                        }
                     }
                     if (i >= settings.Retries)
                     {
@@ -277,6 +289,10 @@ namespace Dalvovia.Utilities.Connect.SolrLucene
                         catch
                         {
                             // Don't do anything here, an exception will be thrown anyhow
+                        }
+                        finally
+                        {
+                            exception.Response.Close();
                         }
                     }
                     if (i >= settings.Retries)
