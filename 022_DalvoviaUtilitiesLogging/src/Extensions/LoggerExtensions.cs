@@ -1088,19 +1088,20 @@ namespace Dalvovia.Utilities.Logging.Extensions
         /// <para>
         /// This method for tracing library exposes to method developer convenient way to mark method entering and return to TimeToken, which can be used for tracking MethodExit elapsed time.
         /// </para>
-        /// The returned token has already been disposed when this method returns.
+        /// The returned token stays open until the caller disposes it, for example with a using block.
         /// </returns>
         public static TimerToken MethodEnter(this ILogger logger, IEnumerable<KeyValuePair<string, object>> logVariables, IEnumerable<KeyValuePair<string, object>> traceVariables = null)
         {
-            // Only a Dictionary instance survives this cast. Any other enumerable becomes null
-            // here, and the timer scope and enter event then get no variables.
-            var logDictionary = logVariables as Dictionary<string, object>;
-            // The trace set is checked the same way, so trace variables are written only when they
-            // arrive as a Dictionary with at least one entry.
-            var traceDictionary = traceVariables as Dictionary<string, object>;
-            // The token is disposed when the using block ends, which happens before the caller
-            // receives it. Any elapsed time it reports covers only the enter logging.
-            using (var token = TimerToken.BeginScope(logger, logDictionary))
+            // A Dictionary instance is used as is; any other enumerable is copied into a
+            // Dictionary, so the timer scope and enter event get its variables.
+            var logDictionary = AsDictionary(logVariables);
+            // The trace set is converted the same way, so trace variables are written only when
+            // there is at least one entry.
+            var traceDictionary = AsDictionary(traceVariables);
+            // The token is not disposed here; the caller owns it and ends the scope, so the
+            // elapsed time covers the whole method.
+            var token = TimerToken.BeginScope(logger, logDictionary);
+            try
             {
                 // The enter event is built only when Information is enabled, but the timer token
                 // is created whatever the level, so every call still gets a token id.
@@ -1109,9 +1110,14 @@ namespace Dalvovia.Utilities.Logging.Extensions
                 // Information-level enter event. They are filtered by Trace on their own, not by
                 // the level of the enter event.
                 if (traceDictionary?.Count > 0) logger.TraceVariables(traceVariables);
-                // Returning from inside the using still runs Dispose before control reaches the
-                // caller.
+                // The token is returned open to the caller.
                 return token;
+            }
+            catch
+            {
+                // No caller receives the token when the enter logging fails, so its scope ends here.
+                token.Dispose();
+                throw;
             }
         }
 
@@ -1129,6 +1135,19 @@ namespace Dalvovia.Utilities.Logging.Extensions
             // is null.
             if (duration == null) logger.Info("[MethodExit({TimerToken:D})]", token.GetTokenId());
             else logger.Info("[MethodExit({TimerToken:D})] {TimeElapsed} ms", token.GetTokenId(), new TimeSpan(duration.Value).TotalMilliseconds);
+        }
+
+        /// <summary>
+        /// Returns the given variables as a Dictionary, copying them when they are another kind of
+        /// enumerable.
+        /// </summary>
+        private static Dictionary<string, object> AsDictionary(IEnumerable<KeyValuePair<string, object>> variables)
+        {
+            if (variables == null) return null;
+            if (variables is Dictionary<string, object> existing) return existing;
+            var copy = new Dictionary<string, object>();
+            foreach (var pair in variables) copy[pair.Key] = pair.Value;
+            return copy;
         }
 
         /// <summary>
