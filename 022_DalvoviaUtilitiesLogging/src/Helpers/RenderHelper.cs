@@ -424,7 +424,7 @@ namespace Dalvovia.Utilities.Logging.Helpers
             if (stringValue != null)
             {
                 // Newlines become spaces so each log entry stays on one line.
-                return stringValue.Replace(Environment.NewLine, " ");
+                return stringValue.Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' ');
             }
 
             return value;
