@@ -1,12 +1,18 @@
 using System;
 using System.Linq;
 using System.Xml;
+using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.MetadataBinding;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common.Exceptions;
 using Xunit;
+using System.IO;
+using System.Xml.XPath;
+using Dalvovia.RalreRa.BorderControl.BackgroundTask;
+using Dalvovia.RalreRa.BorderControl.IshTranslationJob;
+using Dalvovia.RalreRa.BorderControl.Search;
 
 namespace Dalvovia.Tests.BorderControl
 {
@@ -201,6 +207,32 @@ namespace Dalvovia.Tests.BorderControl
             var fields = new IshFields("<ishfields><ishfield name=\"FTITLE\">Getting started</ishfield></ishfields>", _scope.Configuration);
 
             Assert.True(fields.Exists("FTITLE", ISHLevel.Logical));
+        }
+
+        [Fact]
+        public void SearchQuery_WithAnAndOperator_IsRead()
+        {
+            var query = new IshSearchQuery("<ishquery><and></and><ishsort/></ishquery>");
+
+            Assert.Equal(IshSearchTokenType.and, query.IshSearchToken.Type);
+            Assert.Equal(0, query.IshSearchToken.Count);
+        }
+
+        [Fact]
+        public void BackgroundTaskField_ValueWithAnAmpersand_IsReadUnescaped()
+        {
+            XPathNavigator navigator = new XPathDocument(new StringReader("<ishfield name=\"EVENTTYPE\">a &amp; b</ishfield>")).CreateNavigator();
+            navigator.MoveToFirstChild();
+
+            Assert.Equal("a & b", new IshBackgroundTaskField(navigator).Value);
+        }
+
+        [Fact]
+        public void TranslationJobWorkflows_Ref_IsWrittenBack()
+        {
+            var workflows = new IshTranslationJobWorkflows("<translationjobworkflows ref=\"GUID-1234\"></translationjobworkflows>");
+
+            Assert.Contains("ref=\"GUID-1234\"", workflows.ToString());
         }
     }
 }

@@ -10,6 +10,8 @@ using Dalvovia.RalreRa.Plugins.SDK;
 using Dalvovia.Utilities.Common.Exceptions;
 using Dalvovia.Utilities.ConditionFilter;
 using Xunit;
+using Dalvovia.RalreRa.Components.AnnotationObjects;
+using Dalvovia.Tests.Components;
 using RalreRaInvalidOperationException = Dalvovia.Utilities.Common.Exceptions.RalreRaInvalidOperationException;
 using ActionProtectedFieldException = Dalvovia.Utilities.Common.Exceptions.ActionProtectedFieldException;
 using ConfigurationFieldType = Dalvovia.RalreRa.Configuration.FieldType;
@@ -243,6 +245,21 @@ namespace Dalvovia.Tests.Business
 
             var logical = new FakeManagedObjectContext(CurrentAction.Create, IshLevel.Logical).GetProductDefinition();
             Assert.False(logical.EvaluateCondition("ISHLevel = lng"));
+        }
+
+        [Fact]
+        public void ReplyContext_HasNoAnnotationLevel()
+        {
+            using (new CurrentConfigurationScope(ComponentsTestFakes.ProjectConfiguration()))
+            {
+                var reply = new Reply(7);
+                var userGroup = new FakeFieldDefinition(1, "FUSERGROUP", ConfigurationFieldType.Card, multiValue: true);
+                reply.FieldValues.Add(userGroup, new MultiCardFieldValue(userGroup));
+                var context = new AnnotationContext(reply, CurrentAction.Update);
+
+                Assert.False(context.IsFieldAvailable("FISHANNOTATIONTEXT", IshLevel.Annotation));
+                Assert.Throws<RalreRaInvalidOperationException>(() => context.GetFieldValueAsString("FISHANNOTATIONTEXT", IshLevel.Annotation));
+            }
         }
     }
 }

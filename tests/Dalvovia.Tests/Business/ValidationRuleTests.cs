@@ -5,6 +5,8 @@ using Dalvovia.RalreRa.Business.Validation.Rules;
 using Dalvovia.RalreRa.Configuration;
 using Dalvovia.Utilities.Common.Exceptions;
 using Xunit;
+using Dalvovia.RalreRa.Components.ProjectObjects;
+using Dalvovia.Tests.Components;
 using NotEnoughPrivilegesException = Dalvovia.Utilities.Common.Exceptions.NotEnoughPrivilegesException;
 using NotSupportedObjectTypeException = Dalvovia.Utilities.Common.Exceptions.NotSupportedObjectTypeException;
 
@@ -132,6 +134,18 @@ namespace Dalvovia.Tests.Business
             Assert.Throws<ArgumentException>(() => rule.Validate(ValidationTestSupport.Context("not a card", userContext)));
             Assert.Throws<ArgumentNullException>(() => rule.Validate(ValidationTestSupport.Context(null, userContext)));
             Assert.Throws<ArgumentNullException>(() => rule.Validate(null));
+        }
+
+        [Fact]
+        public void Fail_WhenNoCardCanBeDerived_AfterAWritableCard()
+        {
+            var rule = new DenyReadOnlyValidationRule();
+            var userContext = new FakeUserContext("anna");
+            Assert.True(rule.Validate(ValidationTestSupport.Context(new FakeLevelCard(readOnly: false), userContext)));
+
+            var assigneeWithoutProject = new ProjectAssigneeObject(null, new Assignee(1, ComponentsTestFakes.ProjectConfiguration()));
+
+            Assert.False(rule.Validate(ValidationTestSupport.Context(assigneeWithoutProject, userContext)));
         }
     }
 

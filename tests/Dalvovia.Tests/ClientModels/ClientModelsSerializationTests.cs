@@ -181,5 +181,56 @@ namespace Dalvovia.Tests.ClientModels
             unnamed.Name = null;
             Assert.Throws<SerializationException>(() => unnamed.ToXml());
         }
+
+        public class DueDateModel : ISerializableModel
+        {
+            [MappingXPath("/data/due")]
+            public DateTime? Due { get; set; }
+        }
+
+        public class NestedNameModel : ISerializableModel
+        {
+            [MappingXPath("/item/part/name")]
+            public string PartName { get; set; }
+
+            [MappingXPath("/item/name")]
+            public string Name { get; set; }
+        }
+
+        [Fact]
+        public void NullableDateTime_WriteAndLoad_KeepsTheDate()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            try
+            {
+                var model = new DueDateModel { Due = new DateTime(2021, 3, 25, 14, 7, 9) };
+                var reread = new DueDateModel();
+                reread.LoadFromXml(model.ToXml());
+                Assert.Equal(model.Due, reread.Due);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ToXml_SameElementNameUnderAnotherParent_WritesEachUnderItsOwnParent()
+        {
+            var written = XDocument.Parse(new NestedNameModel { PartName = "bolt", Name = "pump" }.ToXml());
+
+            Assert.Equal("bolt", (string)written.Root.Element("part").Element("name"));
+            Assert.Equal("pump", (string)written.Root.Element("name"));
+        }
+
+        [Fact]
+        public void LoadCollection_WithoutItsElement_LoadsNothing()
+        {
+            var job = new TranslationJob();
+            job.LoadFromXml("<translationjobworkflows />", x => x.Containers);
+
+            Assert.Empty(job.Containers);
+        }
     }
 }

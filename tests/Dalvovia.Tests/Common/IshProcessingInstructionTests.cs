@@ -129,5 +129,15 @@ namespace Dalvovia.Tests.Common
             Assert.DoesNotContain("<?ish", xml);
             Assert.Contains("<topic><title>T</title><?other keep?></topic>", xml);
         }
+
+        [Fact]
+        public void Remove_Utf8Declaration_IsRewrittenToUtf16AndRereads()
+        {
+            Stream result = IshProcessingInstruction.RemoveProcessingInstruction(Utf8(Identified), Settings());
+
+            Assert.StartsWith("<?xml version=\"1.0\" encoding=\"UTF-16\"?>", ReadAll(result));
+            result.Position = 0;
+            new XmlDocument().Load(result);
+        }
     }
 }

@@ -3,6 +3,9 @@ using System.Linq;
 using System.Xml.Linq;
 using Dalvovia.RalreRa.Components.Settings.Status;
 using Xunit;
+using System;
+using Dalvovia.RalreRa.Configuration.Interfaces;
+using Dalvovia.RalreRa.Configuration.Setup.LOV;
 
 namespace Dalvovia.Tests.Components.Settings
 {
@@ -97,6 +100,22 @@ namespace Dalvovia.Tests.Components.Settings
             // An empty value leaves the attribute as it was.
             first.ToStatus.Fields[0].Value = string.Empty;
             Assert.Equal("editor", first.ToStatus.Fields[0].Value);
+        }
+
+        [Fact]
+        public void PublicationOutputStatus_RenamedStatus_ReachesItsDefinition()
+        {
+            IProjectConfiguration configuration = FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
+            {
+                ["GetLOVDefinition"] = args => "DUSERROLE".Equals(args[0]) ? new LOVDefinition(2, "DUSERROLE") : new LOVDefinition(1, "DPUBSTATUS"),
+            });
+            PublicationOutputStatusConfiguration statusConfiguration = PublicationOutputStatusConfiguration.Create(ComponentsTestFakes.SettingsValue(
+                "<pubstatusconfiguration version=\"1.0\"><StateDefinition><DraftStates><Status Elm=\"VPUBSTATUSDRAFT\" value=\"Draft\" /></DraftStates></StateDefinition><Transitions /></pubstatusconfiguration>",
+                stored: true), configuration);
+
+            statusConfiguration.SetValue(new Dalvovia.RalreRa.Components.LovObjects.LovValue(1, "VPUBSTATUSDRAFT", "Concept", string.Empty));
+
+            Assert.Equal("Concept", statusConfiguration.StatusDefinitions["VPUBSTATUSDRAFT"].Value);
         }
     }
 }

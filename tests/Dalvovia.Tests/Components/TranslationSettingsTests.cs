@@ -7,6 +7,8 @@ using Dalvovia.RalreRa.Configuration;
 using InvalidValueException = Dalvovia.Utilities.Common.Exceptions.InvalidValueException;
 using RequiredParameterNotFoundException = Dalvovia.Utilities.Common.Exceptions.RequiredParameterNotFoundException;
 using Xunit;
+using Dalvovia.RalreRa.Configuration.Interfaces;
+using Dalvovia.RalreRa.Configuration.Setup.LOV;
 
 namespace Dalvovia.Tests.Components.Settings
 {
@@ -165,6 +167,19 @@ namespace Dalvovia.Tests.Components.Settings
             TranslationXmlConfiguration configuration = Read();
             configuration.LanguagePaths.LanguagePathList[0].To = "nl";
             Assert.Contains("to=\"nl\"", configuration.ToString());
+        }
+
+        [Fact]
+        public void TranslatedStatus_IsInUseWhenNoTranslationStatusesAreConfigured()
+        {
+            IProjectConfiguration configuration = FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
+            {
+                ["GetLOVDefinition"] = args => new LOVDefinition(7, "DSTATUS"),
+            });
+            TranslationConfiguration translationConfiguration = TranslationConfiguration.Create(ComponentsTestFakes.SettingsValue(
+                "<translationconfiguration version=\"2.1\"><parameters /><languagepaths /></translationconfiguration>", stored: true), configuration);
+
+            Assert.True(translationConfiguration.IsUsed(new Dalvovia.RalreRa.Components.LovObjects.LovValue(7, "VSTATUSTRANSLATED", "Translated", string.Empty)));
         }
     }
 }

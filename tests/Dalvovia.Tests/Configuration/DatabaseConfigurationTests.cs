@@ -60,5 +60,14 @@ namespace Dalvovia.Tests.Configuration
             Assert.Equal(ExceptionConstants.ResourceIds.InvalidParameter, exception.ResourceId);
             Assert.Equal("Connect", exception.GetParameter("object"));
         }
+
+        [Fact]
+        public void SqlServer_UnparsableString_DoesNotCarryThePassword()
+        {
+            DalvoviaException exception = Assert.ThrowsAny<DalvoviaException>(() =>
+                new DatabaseConfigurationSqlServer(ConfigurationTestSupport.DatabaseOptions("SQLServer", "Data Source=127.0.0.1,1;Password=secret;Bogus Keyword=1")));
+
+            Assert.DoesNotContain("secret", exception.GetParameter("value"));
+        }
     }
 }

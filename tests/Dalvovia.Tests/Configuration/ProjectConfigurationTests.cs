@@ -16,6 +16,7 @@ using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 using Dalvovia.Tests.Core;
 using Dalvovia.Utilities.Common.Exceptions;
 using Xunit;
+using Dalvovia.RalreRa.Configuration.Setup.Search;
 
 namespace Dalvovia.Tests.Configuration
 {
@@ -71,6 +72,46 @@ namespace Dalvovia.Tests.Configuration
 
                 Assert.IsNotType<ContextExpiredException>(exception);
             }
+        }
+
+        [Fact]
+        public void AuthenticationContext_IssuedUnderACultureWithADotTimeSeparator_KeepsItsTime()
+        {
+            IProjectConfiguration configuration = FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_ApplicationName"] = args => "RalreRaTests",
+                ["GetCardType"] = args => new CardType(1, "USER"),
+            });
+            var dotTime = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+            dotTime.DateTimeFormat.TimeSeparator = ".";
+            System.Globalization.CultureInfo previous = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = dotTime;
+                using (new CurrentConfigurationScope(configuration))
+                {
+                    string authenticationContext = AuthenticationContextHelper.Assemble(new UserCard(7, CardTypeElement.USER, configuration));
+
+                    AuthenticationContextHelper.Disassemble(authenticationContext, out long userId, out string applicationName, out DateTime issued);
+
+                    Assert.Equal(7L, userId);
+                    Assert.Equal("RalreRaTests", applicationName);
+                }
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = previous;
+            }
+        }
+
+        [Fact]
+        public void SearchSetup_HttpTimeoutOfOneAndAHalfMinutes_Is90Seconds()
+        {
+            IOptionsMonitor<SolrLuceneOptions> solrLuceneOptions = new ServiceCollection()
+                .Configure<SolrLuceneOptions>(options => { options.BaseUrl = "http://127.0.0.1:1/"; options.HttpTimeout = TimeSpan.FromSeconds(90); })
+                .BuildServiceProvider().GetRequiredService<IOptionsMonitor<SolrLuceneOptions>>();
+
+            Assert.Equal(90, new SearchSetup(solrLuceneOptions, null).SolrLuceneSettings.Timeout);
         }
     }
 }

@@ -154,5 +154,19 @@ namespace Dalvovia.Tests.Core
                 Assert.Equal(ExceptionConstants.ResourceIds.DBNoConnection, exception.ResourceId);
             }
         }
+
+        [Fact]
+        public void CardValues_RemovingTheSecondDuplicate_KeepsTheFirst()
+        {
+            var first = new CardValue(5, "USER5", "admin", "admin", 1);
+            var second = new CardValue(5, "USER5", "admin (copy)", "admin", 1);
+            var values = new CardValues(true);
+            values.Add(first);
+            values.Add(second);
+
+            values.Remove(second);
+
+            Assert.Same(first, Assert.Single(values));
+        }
     }
 }

@@ -111,5 +111,11 @@ namespace Dalvovia.Tests.Core
 
             Assert.True(password.IsPasswordExpired());
         }
+
+        [Fact]
+        public void ExemptAccountListAll_ExemptsEveryAccount()
+        {
+            Assert.True(new DalvoviaPasswordSettings(new List<string> { "ALL" }, 5, "", 0, 3, 8).IsExemptAccount("jdoe"));
+        }
     }
 }

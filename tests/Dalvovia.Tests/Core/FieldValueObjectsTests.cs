@@ -200,5 +200,15 @@ namespace Dalvovia.Tests.Core
                 Assert.Throws<InvalidValueException>(() => TableFieldValueFactory.GenerateFilterTableFieldValue(column, new UniqueStringList { "31/01/2024" }, FilterFieldValueOperator.GreaterThan));
             }
         }
+
+        [Fact]
+        public void NumberFilterTableFieldValue_EqualWithTwoValues_BecomesIn()
+        {
+            var column = new ColumnDefinition(new TableDefinition("ISH_BTTASK"), "PROGRESS", "", ColumnType.Number, 10);
+
+            FilterTableFieldValue filter = TableFieldValueFactory.GenerateFilterTableFieldValue(column, new UniqueStringList { "12", "13" }, FilterFieldValueOperator.Equal);
+
+            Assert.Equal(FilterFieldValueOperator.In, filter.IshOperator);
+        }
     }
 }

@@ -10,6 +10,9 @@ using Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery;
 using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.Common.Exceptions;
 using Xunit;
+using Dalvovia.RalreRa.Configuration.Setup.Table;
+using Dalvovia.RalreRa.Core.Table.FieldValues;
+using Dalvovia.RalreRa.Core.Table.Selector;
 
 namespace Dalvovia.Tests.Core
 {
@@ -132,6 +135,55 @@ namespace Dalvovia.Tests.Core
             using (new CallContextScope())
             {
                 Assert.Throws<InvalidOperatorForFieldTypeException>(() => new NumberFilterFieldValue(NumberField, ISHLevel.Logical, FilterFieldValueOperator.Empty, new UniqueStringList()));
+            }
+        }
+
+        private static readonly FakeFieldDefinition DateField = new FakeFieldDefinition(45, "FMODIFIEDON", FieldType.Date, valueTable: "date_values");
+
+        [Fact]
+        public void Oracle_DateEqualsWithoutTime_LeavesOutTheNextMidnight()
+        {
+            using (new CallContextScope())
+            {
+                var oracle = new DatabaseConfigurationOracle("Data Source=127.0.0.1:1/none;User Id=u;Password=p;Connection Timeout=1", Registry());
+                var filter = new DateFilterFieldValue(DateField, ISHLevel.Logical, FilterFieldValueOperator.Equal, new UniqueStringList(new[] { "20240131" }));
+
+                FilterFieldValueQueryClause clause = new FilterFieldValueQueryGenerator(Configuration(oracle)).Generate(filter, 1);
+
+                Assert.Contains("and v001.value >= :StartDate001 and v001.value < :EndDate001", clause.Where.ToString());
+            }
+        }
+
+        [Fact]
+        public void SqlServer_DateGreaterThanWithoutTime_StartsAtTheNextDay()
+        {
+            using (new CallContextScope())
+            {
+                var sqlServer = new DatabaseConfigurationSqlServer("Data Source=127.0.0.1,1;Initial Catalog=none;User ID=u;Password=p;Connect Timeout=1", Registry());
+                var filter = new DateFilterFieldValue(DateField, ISHLevel.Logical, FilterFieldValueOperator.GreaterThan, new UniqueStringList(new[] { "20240131" }));
+
+                FilterFieldValueQueryClause clause = new FilterFieldValueQueryGenerator(Configuration(sqlServer)).Generate(filter, 1);
+
+                Assert.Contains("and v001.value >= @Value001", clause.Where.ToString());
+                Assert.Equal(new DateTime(2024, 2, 1), (DateTime)clause.Where.DatabaseParameters["@Value001"].Parameter.Value);
+            }
+        }
+
+        [Fact]
+        public void Oracle_TableSelect_SeparatesIdentifierColumnsWithAComma()
+        {
+            using (new CallContextScope())
+            {
+                var oracle = new DatabaseConfigurationOracle("Data Source=127.0.0.1:1/none;User Id=u;Password=p;Connection Timeout=1", Registry());
+                var table = new TableDefinition("ISH_TRANSLJOBITEM");
+                table.Add(new ColumnDefinition(table, "JOBID", "", ColumnType.Number, 10, KeyColumn.PrimaryKey, false));
+                table.Add(new ColumnDefinition(table, "ITEMID", "", ColumnType.Number, 10, KeyColumn.PrimaryKey, false));
+                using (new CurrentConfigurationScope(Configuration(oracle)))
+                {
+                    DatabaseQuery query = new TableSelectorDataOracle(new TableSelectorAssist()).GenerateQuery(table, null, new TableFieldValues());
+
+                    Assert.Equal("select JOBID JOBID, ITEMID ITEMID", query.Select.Query);
+                }
             }
         }
     }

@@ -5,6 +5,9 @@ using NLog.Config;
 using NLog.Targets;
 using Dalvovia.Utilities.Logging;
 using Xunit;
+using System;
+using System.Collections.Generic;
+using Dalvovia.Utilities.Logging.Extensions;
 
 namespace Dalvovia.Tests.Logging
 {
@@ -71,6 +74,26 @@ namespace Dalvovia.Tests.Logging
             log.Info("plain");
 
             Assert.Equal(new[] { "plain" }, memory.Logs.ToArray());
+        }
+
+        private sealed class ListLogger : Microsoft.Extensions.Logging.ILogger
+        {
+            public readonly List<string> Lines = new List<string>();
+            public IDisposable BeginScope<TState>(TState state) where TState : notnull => null;
+            public bool IsEnabled(Microsoft.Extensions.Logging.LogLevel logLevel) => true;
+            public void Log<TState>(Microsoft.Extensions.Logging.LogLevel logLevel, Microsoft.Extensions.Logging.EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
+                => Lines.Add(formatter(state, exception));
+        }
+
+        [Fact]
+        public void MethodEnter_VariableList_IsLoggedAndTheTokenStaysOpenUntilDisposed()
+        {
+            var logger = new ListLogger();
+            var token = logger.MethodEnter(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("id", 7) });
+
+            Assert.Contains("(id=[7])", Assert.Single(logger.Lines));
+            token.Dispose();
+            Assert.StartsWith("[MethodExit(", logger.Lines[1]);
         }
     }
 }

@@ -81,5 +81,13 @@ namespace Dalvovia.Tests.Plugins
             Assert.Equal(IshLevel.Language, ConvertHelper.ToIshLevel("lng"));
             Assert.Throws<InvalidOperationException>(() => ConvertHelper.ToIshType("ISHUnknown"));
         }
+
+        [Fact]
+        public void ConfigurationParameter_WithABareAmpersand_IsDecoded()
+        {
+            var parameters = new Dictionary<string, string> { { "Title", "Tom & Jerry &amp; co" } };
+
+            Assert.Equal("Tom & Jerry & co", PluginConfigurationHelper.GetConfigurationParameter(parameters, "Title"));
+        }
     }
 }

@@ -164,5 +164,21 @@ namespace Dalvovia.Tests.SolrLucene
                     entries.Add(enumerator.Current);
             return entries;
         }
+
+        [Fact]
+        public void ResultSet_EmptyFieldsAndArrays_AreReadWithoutShiftingLaterFields()
+        {
+            ResultSet resultSet = new ResultSet(
+                "<response><result numFound=\"1\"><doc>" +
+                "<str name=\"ISHTYPE\"/><arr name=\"A_STR\"/><str name=\"ID\">101=EN=</str>" +
+                "<arr name=\"B_STR\"><str/><str>y</str></arr>" +
+                "</doc></result></response>");
+
+            ResultSetEntry entry = Assert.Single(ToList(resultSet));
+            Assert.Equal(new List<string> { "" }, ((ResultStringFieldValue)entry[new SolrLuceneField("ISHTYPE")]).Value);
+            Assert.Null(entry[new SolrLuceneField("A", "String", false)]);
+            Assert.Equal(new List<string> { "101=EN=" }, ((ResultStringFieldValue)entry[new SolrLuceneField("ID")]).Value);
+            Assert.Equal(new List<string> { "", "y" }, ((ResultStringFieldValue)entry[new SolrLuceneField("B", "String", false)]).Value);
+        }
     }
 }
