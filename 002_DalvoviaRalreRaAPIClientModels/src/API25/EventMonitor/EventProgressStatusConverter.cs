@@ -10,9 +10,9 @@ namespace Dalvovia.RalreRa.API.ClientModels.API25.EventMonitor
             convertedValue = (int)default(EventProgressStatus);
             // Same parse rules as the detail status: names are matched case-sensitively, and
             // numeric text is accepted.
-            if (Enum.TryParse<EventProgressStatus>(value, out var eventDetailStatus))
+            if (Enum.TryParse<EventProgressStatus>(value, out var eventProgressStatus))
             {
-                convertedValue = eventDetailStatus;
+                convertedValue = eventProgressStatus;
                 return true;
             }
             return false;

@@ -15,8 +15,7 @@ namespace Dalvovia.RalreRa.API.ClientModels.API25.TranslationJobObjects
         {
             // A new job starts with the all-zero GUID in string form as its id, so
             // TranslationJobId is never null before a real id is set.
-            Guid tempId = Guid.Empty;
-            TranslationJobId = tempId.ToString();
+            TranslationJobId = Guid.Empty.ToString();
         }
 
         public string TranslationJobId { get; set; }

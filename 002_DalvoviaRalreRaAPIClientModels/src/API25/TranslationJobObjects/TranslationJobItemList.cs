@@ -13,8 +13,7 @@ namespace Dalvovia.RalreRa.API.ClientModels.API25.TranslationJobObjects
         {
             // Starts with the all-zero GUID as its string id, so the job id is never null before
             // it is set.
-            Guid tempId = Guid.Empty;
-            TranslationJobId = tempId.ToString();
+            TranslationJobId = Guid.Empty.ToString();
         }
 
         /// <summary>
