@@ -6,41 +6,41 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
 {
     public static class XPathHelper
     {
-        public static string GetElementNameWithoutAttributes(string nextElemenPath)
+        public static string GetElementNameWithoutAttributes(string nextElementPath)
         {
-            if(string.IsNullOrWhiteSpace(nextElemenPath))
+            if(string.IsNullOrWhiteSpace(nextElementPath))
             {
                 return string.Empty;
             }
-            int index = nextElemenPath.IndexOf("[");
+            int index = nextElementPath.IndexOf("[");
             if(index > 0)
             {
-                nextElemenPath = nextElemenPath.Substring(0, index);
+                nextElementPath = nextElementPath.Substring(0, index);
             }
-            nextElemenPath = nextElemenPath.Replace(Environment.NewLine, string.Empty);
-            return nextElemenPath.Trim();
+            nextElementPath = nextElementPath.Replace(Environment.NewLine, string.Empty);
+            return nextElementPath.Trim();
         }
 
-        public static List<XAttribute> GetAttributes(string nextElemenPath)
+        public static List<XAttribute> GetAttributes(string nextElementPath)
         {
             var attributes = new List<XAttribute>();
-            if(string.IsNullOrWhiteSpace(nextElemenPath))
+            if(string.IsNullOrWhiteSpace(nextElementPath))
             {
                 return attributes;
             }
-            int index = nextElemenPath.IndexOf("[");
+            int index = nextElementPath.IndexOf("[");
             if (index > 0)
             {
-                var attributeString = nextElemenPath.Substring(index, nextElemenPath.Length - index)
+                var attributeString = nextElementPath.Substring(index, nextElementPath.Length - index)
                     .Replace("@", "")
                     .Replace(Environment.NewLine, string.Empty)
                     .Trim();
-                var atrributePairs = attributeString.Trim(new [] { '[', ']'})
+                var attributePairs = attributeString.Trim(new [] { '[', ']'})
                     .Split(new [] { "and" }, StringSplitOptions.None);
-                foreach (var atrributePair in atrributePairs)
+                foreach (var attributePair in attributePairs)
                 {
                     // A value containing an equals sign keeps only the part before the second one.
-                    var kvps = atrributePair.Split(new [] { '='});
+                    var kvps = attributePair.Split(new [] { '='});
                     if (kvps.Length == 0)
                     {
                         continue;

@@ -167,7 +167,7 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
             foreach (var itemElement in collectionElement.XPathSelectElements(itemMappingAttribute.ElementXPath))
             {
                 var item = new TCollectionItem();
-                (item as ISerializableModel).LoadFromXml(itemElement.ToString());
+                item.LoadFromXml(itemElement.ToString());
                 collectionInstance.Add(item);
             }
         }
@@ -194,8 +194,8 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
                 if (mapping.IsCollection)
                 {
                     // value is IEnumerable
-                    dynamic collecton = property.GetValue(model, null) as IEnumerable;
-                    foreach (var collectionItem in collecton)
+                    dynamic collection = property.GetValue(model, null) as IEnumerable;
+                    foreach (var collectionItem in collection)
                     {
                         if (collectionItem is ISerializableModel == false)
                         {
@@ -369,25 +369,25 @@ namespace Dalvovia.RalreRa.API.ClientModels.Serialization
             // contain one.
             var pathParts = path.Trim(new char[] { '/' })
                 .Split(new[] { '/' });
-            var nextElemenPath = pathParts.First();
-            if (string.IsNullOrEmpty(nextElemenPath))
+            var nextElementPath = pathParts.First();
+            if (string.IsNullOrEmpty(nextElementPath))
             {
                 return parent;
             }
-            var elementName = XPathHelper.GetElementNameWithoutAttributes(nextElemenPath);
+            var elementName = XPathHelper.GetElementNameWithoutAttributes(nextElementPath);
             XElement child;
             if (parent == null)
             {
-                child = new XElement(elementName, XPathHelper.GetAttributes(nextElemenPath));
+                child = new XElement(elementName, XPathHelper.GetAttributes(nextElementPath));
                 doc.Add(child);
             }
             else
             {
                 // Only a direct child of parent is matched and reused.
-                child = parent.XPathSelectElement(nextElemenPath);
+                child = parent.XPathSelectElement(nextElementPath);
                 if (child == null)
                 {
-                    child = new XElement(elementName, XPathHelper.GetAttributes(nextElemenPath));
+                    child = new XElement(elementName, XPathHelper.GetAttributes(nextElementPath));
                     parent.Add(child);
                 }
             }
