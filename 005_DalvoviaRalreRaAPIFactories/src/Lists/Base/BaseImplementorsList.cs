@@ -12,14 +12,14 @@ namespace Dalvovia.RalreRa.API.Factories.Lists.Base
         /// The implementation type is not checked against T here; a mismatch surfaces only when the
         /// factory casts.
         /// </summary>
-        public void Add<T>(string methodName, Type implementatorType) where T : I
+        public void Add<T>(string methodName, Type implementorType) where T : I
         {
-            Add(new FactoryKey(typeof(T), methodName), implementatorType);
+            Add(new FactoryKey(typeof(T), methodName), implementorType);
         }
 
-        public void AddWithAC<TWithAC>(string methodName, Type implementatorType) where TWithAC : IWithAC
+        public void AddWithAC<TWithAC>(string methodName, Type implementorType) where TWithAC : IWithAC
         {
-            Add(new FactoryKey(typeof(TWithAC), methodName), implementatorType);
+            Add(new FactoryKey(typeof(TWithAC), methodName), implementorType);
         }
 
         /// <summary>
