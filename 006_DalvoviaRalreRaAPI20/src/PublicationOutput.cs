@@ -98,8 +98,7 @@ namespace Dalvovia.RalreRa.API20 {
                 IshLovValue ishOutputFormat = LOVValueParser.ParseOutputFormat("outputFormat", outputFormat, false);
                 IshLanguageCombination ishLanguageCombination = new IshLanguageCombination("languageCombination", languageCombination, false, null);
                 IshObjectPublicationOutput publicationObject = (IshObjectPublicationOutput) _publicationOutput.GetMetadata(logicalId, ref ishVersion, ishOutputFormat, ishLanguageCombination, new IshRequestedFields(), false)[0];
-                string errorXml = GetReportByIshLngRef(publicationObject.LanguageCardId, ref xmlReport);
-                return errorXml;
+                return GetReportByIshLngRef(publicationObject.LanguageCardId, ref xmlReport);
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
                 LogService.ErrorVariables("logicalId", logicalId);
@@ -176,8 +175,7 @@ namespace Dalvovia.RalreRa.API20 {
                 IshLovValue ishOutputFormat = LOVValueParser.ParseOutputFormat("outputFormat", outputFormat, false);
                 IshLanguageCombination ishLanguageCombination = new IshLanguageCombination("languageCombination", languageCombination, false, null);
                 IshObjectPublicationOutput publicationObject = (IshObjectPublicationOutput) _publicationOutput.GetMetadata(logicalId, ref ishVersion, ishOutputFormat, ishLanguageCombination, new IshRequestedFields(), false)[0];
-                string errorXml = SetReportByIshLngRef(publicationObject.LanguageCardId, xmlRequiredCurrentMetadata, xmlReport);
-                return errorXml;
+                return SetReportByIshLngRef(publicationObject.LanguageCardId, xmlRequiredCurrentMetadata, xmlReport);
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
                 LogService.ErrorVariables("logicalId", logicalId);

@@ -288,8 +288,8 @@ namespace Dalvovia.RalreRa.API20
             // created from a plain exception.
             if (_isDalvoviaException)
             {
-                RelatedInfoXmlHelper relativeXmlWriterHelper = new RelatedInfoXmlHelper();
-                relativeXmlWriterHelper.AppendRelatedInfoNode(xmlWriter, _dalvoviaException.RelatedInfo);
+                RelatedInfoXmlHelper relatedInfoXmlHelper = new RelatedInfoXmlHelper();
+                relatedInfoXmlHelper.AppendRelatedInfoNode(xmlWriter, _dalvoviaException.RelatedInfo);
             }
             // Closes error and then logs, in that order, to match the two start elements above.
             xmlWriter.WriteEndElement();

@@ -23,10 +23,9 @@ namespace Dalvovia.RalreRa.API20
                 // The query is lazy, so filtering runs when the caller enumerates it, after this
                 // method's try/finally has ended. Errors raised while enumerating are not wrapped
                 // here.
-                var results = new Workflow().GetStatusDefinitions()
+                return new Workflow().GetStatusDefinitions()
                     .Where(ishStatusDefinition => ishStatusDefinition.StatusType == StatusType.Released)
                     .Select(statusDefinition => statusDefinition.Status.LovValue.Value);
-                return results;
             }
             catch (Exception exception)
             {
