@@ -202,8 +202,7 @@ namespace Dalvovia.RalreRa.API25
                 
                 // The whole IIdentity is passed to the business layer, not just the name checked
                 // above.
-                string authenticationContext = StringParser.ParseString("AuthenticationContext", _application.Authenticate(identity), false, false);
-                return authenticationContext;
+                return StringParser.ParseString("AuthenticationContext", _application.Authenticate(identity), false, false);
             }
             catch (ConfigurationException exc)
             {

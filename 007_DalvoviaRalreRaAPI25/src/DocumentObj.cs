@@ -84,9 +84,9 @@ namespace Dalvovia.RalreRa.API25
                 new object[] { logicalId, version, outputFormat, languages, resources,
                 baselineId, baselineAutoCompleteMode, workingLanguage, workingResolution, fallbackLanguages, resourceFallbackLanguages, illustrationFallbackLanguages, compareVersion,
                 compareVersionStartDocument, compareVersionResources, compareVersionBaselineId, eventType });
-            LogService.DebugVariables("xmlProductDefinition", (object)xmlProductDefinition);
-            LogService.DebugVariables("compareVersionProductDefinitionXml", (object)compareVersionXmlProductDefinition);
-            LogService.DebugVariables("xmlParameters", (object)xmlParameters);
+            LogService.DebugVariables("xmlProductDefinition", xmlProductDefinition);
+            LogService.DebugVariables("compareVersionProductDefinitionXml", compareVersionXmlProductDefinition);
+            LogService.DebugVariables("xmlParameters", xmlParameters);
             // Starts at 0 so that a failure before the event is raised logs an event id of 0.
             long eventId = 0L;
             InitializeMethod();
@@ -95,61 +95,61 @@ namespace Dalvovia.RalreRa.API25
                 // logicalId is reassigned here, so the catch block logs the conformed value when
                 // conforming succeeded and the caller's raw value when it did not.
                 logicalId = BorderControl.Helpers.StringStandard.ConformContentObjectId("logicalId", logicalId, true, false, false);
-                IshVersion v = BorderControl.Helpers.VersionParser.ParseVersion("version", version, false, false, false, false);
-                IshLovValue o = BorderControl.Helpers.LOVValueParser.ParseOutputFormat("outputFormat", outputFormat, false);
-                IshLovValues l = BorderControl.Helpers.LOVValueParser.ParseLanguage("languages", languages, false);
+                IshVersion ishVersion = BorderControl.Helpers.VersionParser.ParseVersion("version", version, false, false, false, false);
+                IshLovValue ishOutputFormat = BorderControl.Helpers.LOVValueParser.ParseOutputFormat("outputFormat", outputFormat, false);
+                IshLovValues ishLanguages = BorderControl.Helpers.LOVValueParser.ParseLanguage("languages", languages, false);
                 // The resource list is parsed as strings first and then conformed as content
                 // object ids.
-                var r = BorderControl.Helpers.StringStandard.ConformContentObjectId("resources", BorderControl.Helpers.StringParser.ParseStringList("resources", resources, true, true), false, true);
-                IshLovValue b = BorderControl.Helpers.LOVValueParser.ParseBaseline("baselineId", baselineId, true);
-                Business.Baseline.AutoCompleteMode au = Baseline.ToBusinessAutoCompleteMode(baselineAutoCompleteMode);
-                IshLovValue w = BorderControl.Helpers.LOVValueParser.ParseLanguage("workingLanguage", workingLanguage, false);
-                IshLovValue i = BorderControl.Helpers.LOVValueParser.ParseResolution("workingResolution", workingResolution, false);
-                IshLovValues f = BorderControl.Helpers.LOVValueParser.ParseLanguage("fallbackLanguages", fallbackLanguages, true);
-                IshLovValues res = BorderControl.Helpers.LOVValueParser.ParseLanguage("resourceFallbackLanguages", resourceFallbackLanguages, true);
-                IshLovValues ill = BorderControl.Helpers.LOVValueParser.ParseLanguage("illustrationFallbackLanguages", illustrationFallbackLanguages, true);
-                IshVersion cv = BorderControl.Helpers.VersionParser.ParseVersion("compareVersion", compareVersion, true, false, false, false);
+                var resourceIds = BorderControl.Helpers.StringStandard.ConformContentObjectId("resources", BorderControl.Helpers.StringParser.ParseStringList("resources", resources, true, true), false, true);
+                IshLovValue ishBaseline = BorderControl.Helpers.LOVValueParser.ParseBaseline("baselineId", baselineId, true);
+                Business.Baseline.AutoCompleteMode autoCompleteMode = Baseline.ToBusinessAutoCompleteMode(baselineAutoCompleteMode);
+                IshLovValue ishWorkingLanguage = BorderControl.Helpers.LOVValueParser.ParseLanguage("workingLanguage", workingLanguage, false);
+                IshLovValue ishWorkingResolution = BorderControl.Helpers.LOVValueParser.ParseResolution("workingResolution", workingResolution, false);
+                IshLovValues ishFallbackLanguages = BorderControl.Helpers.LOVValueParser.ParseLanguage("fallbackLanguages", fallbackLanguages, true);
+                IshLovValues ishResourceFallbackLanguages = BorderControl.Helpers.LOVValueParser.ParseLanguage("resourceFallbackLanguages", resourceFallbackLanguages, true);
+                IshLovValues ishIllustrationFallbackLanguages = BorderControl.Helpers.LOVValueParser.ParseLanguage("illustrationFallbackLanguages", illustrationFallbackLanguages, true);
+                IshVersion ishCompareVersion = BorderControl.Helpers.VersionParser.ParseVersion("compareVersion", compareVersion, true, false, false, false);
                 compareVersionStartDocument = BorderControl.Helpers.StringStandard.ConformContentObjectId("compareVersionStartDocument", compareVersionStartDocument, false, false, true);
-                var cvr = BorderControl.Helpers.StringStandard.ConformContentObjectId("compareVersionResources", BorderControl.Helpers.StringParser.ParseStringList("compareVersionResources", compareVersionResources, true, true), false, true);
-                IshLovValue cvb = BorderControl.Helpers.LOVValueParser.ParseBaseline("compareVersionBaselineId", compareVersionBaselineId, true);
+                var compareVersionResourceIds = BorderControl.Helpers.StringStandard.ConformContentObjectId("compareVersionResources", BorderControl.Helpers.StringParser.ParseStringList("compareVersionResources", compareVersionResources, true, true), false, true);
+                IshLovValue ishCompareVersionBaseline = BorderControl.Helpers.LOVValueParser.ParseBaseline("compareVersionBaselineId", compareVersionBaselineId, true);
                 // Validation comes before the IshParameters constructor, and takes xmlParameters
                 // by ref, so the constructor receives the value left by validation.
                 Schema.Validate(SchemaId.ISHParameters, "xmlParameters", ref xmlParameters, true);
-                IshParameters ishPar = new IshParameters(xmlParameters);
+                IshParameters ishParameters = new IshParameters(xmlParameters);
                 // The event type is parsed last. Every other argument has already been rejected or
                 // accepted before it.
-                IshLovValue it = BorderControl.Helpers.LOVValueParser.ParseEventType("eventType", eventType);
+                IshLovValue ishEventType = BorderControl.Helpers.LOVValueParser.ParseEventType("eventType", eventType);
                 // Arguments are passed by position, so the order here must match the
                 // DocumentObject signature exactly, including the two product definition strings,
                 // which are passed without any validation.
-                eventId = _documentObject.RaisePublishEvent(logicalId, v, o, l, r, b, au,
-                  w, i, f, res, ill, xmlProductDefinition, cv, compareVersionStartDocument,
-                  cvr, cvb, compareVersionXmlProductDefinition, it, ishPar);
+                eventId = _documentObject.RaisePublishEvent(logicalId, ishVersion, ishOutputFormat, ishLanguages, resourceIds, ishBaseline, autoCompleteMode,
+                  ishWorkingLanguage, ishWorkingResolution, ishFallbackLanguages, ishResourceFallbackLanguages, ishIllustrationFallbackLanguages, xmlProductDefinition, ishCompareVersion, compareVersionStartDocument,
+                  compareVersionResourceIds, ishCompareVersionBaseline, compareVersionXmlProductDefinition, ishEventType, ishParameters);
                 return eventId;
             }
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("outputFormat", (object)outputFormat);
-                LogService.ErrorVariables("languages", (object)languages);
-                LogService.ErrorVariables("resources", (object)resources);
-                LogService.ErrorVariables("baselineId", (object)baselineId);
-                LogService.ErrorVariables("baselineAutoCompleteMode", (object)baselineAutoCompleteMode);
-                LogService.ErrorVariables("workingLanguage", (object)workingLanguage);
-                LogService.ErrorVariables("workingResolution", (object)workingResolution);
-                LogService.ErrorVariables("fallbackLanguages", (object)fallbackLanguages);
-                LogService.ErrorVariables("resourceFallbackLanguages", (object)resourceFallbackLanguages);
-                LogService.ErrorVariables("illustrationFallbackLanguages", (object)illustrationFallbackLanguages);
-                LogService.ErrorVariables("xmlProductDefinition", (object)xmlProductDefinition);
-                LogService.ErrorVariables("compareVersion", (object)compareVersion);
-                LogService.ErrorVariables("compareVersionStartDocument", (object)compareVersionStartDocument);
-                LogService.ErrorVariables("compareVersionBaselineId", (object)compareVersionBaselineId);
-                LogService.ErrorVariables("compareVersionXmlProductDefinition", (object)compareVersionXmlProductDefinition);
-                LogService.ErrorVariables("eventType", (object)eventType);
-                LogService.ErrorVariables("xmlParameters", (object)xmlParameters);
-                LogService.ErrorVariables("eventId", (object)eventId);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("outputFormat", outputFormat);
+                LogService.ErrorVariables("languages", languages);
+                LogService.ErrorVariables("resources", resources);
+                LogService.ErrorVariables("baselineId", baselineId);
+                LogService.ErrorVariables("baselineAutoCompleteMode", baselineAutoCompleteMode);
+                LogService.ErrorVariables("workingLanguage", workingLanguage);
+                LogService.ErrorVariables("workingResolution", workingResolution);
+                LogService.ErrorVariables("fallbackLanguages", fallbackLanguages);
+                LogService.ErrorVariables("resourceFallbackLanguages", resourceFallbackLanguages);
+                LogService.ErrorVariables("illustrationFallbackLanguages", illustrationFallbackLanguages);
+                LogService.ErrorVariables("xmlProductDefinition", xmlProductDefinition);
+                LogService.ErrorVariables("compareVersion", compareVersion);
+                LogService.ErrorVariables("compareVersionStartDocument", compareVersionStartDocument);
+                LogService.ErrorVariables("compareVersionBaselineId", compareVersionBaselineId);
+                LogService.ErrorVariables("compareVersionXmlProductDefinition", compareVersionXmlProductDefinition);
+                LogService.ErrorVariables("eventType", eventType);
+                LogService.ErrorVariables("xmlParameters", xmlParameters);
+                LogService.ErrorVariables("eventId", eventId);
                 // Whatever failed, the caller receives RalreRaException wrapping the original
                 // exception.
                 throw new RalreRaException(ex);
@@ -177,7 +177,7 @@ namespace Dalvovia.RalreRa.API25
                 IshLovValue e = BorderControl.Helpers.LOVValueParser.ParseEventType("eventType", eventType);
                 // The returned progress id is kept in a local so the catch block can log it; it
                 // stays 0 if the call fails.
-                progressId = _documentObject.RaiseEventByIshLngRefs(l, e, out var evenId);
+                progressId = _documentObject.RaiseEventByIshLngRefs(l, e, out var eventId);
 
                 return progressId;
             }
@@ -185,7 +185,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 LogService.ErrorException(null, ex);
                 LogService.ErrorVariables(enterVariables);
-                LogService.ErrorVariables("progressId", (object)progressId);
+                LogService.ErrorVariables("progressId", progressId);
                 throw new RalreRaException(ex);
             }
             finally
@@ -209,7 +209,7 @@ namespace Dalvovia.RalreRa.API25
             // xmlMetadata is left out of the entry log and written at trace level only.
             TimerToken timerToken = LogService.MethodEnter(
                 new[] { "folderRef", "ishType", "logicalId", "version", "language", "resolution", "edt" }, new object[] { folderRef, ishType, logicalId, version, language, resolution, edt });
-            LogService.TraceVariables("xmlMetadata", (object)xmlMetadata);
+            LogService.TraceVariables("xmlMetadata", xmlMetadata);
 
             InitializeMethod();
             try
@@ -233,7 +233,7 @@ namespace Dalvovia.RalreRa.API25
                 {
                     lngFolderRef = NumericStandard.Conform("folderRef", folderRef, true, true);
                 }
-                IshType st = new IshType("ishType", ishType.ToCore(), false);
+                IshType conformedIshType = new IshType("ishType", ishType.ToCore(), false);
                 // Create is the only caller of ParseVersion here that passes all four flags as
                 // true.
                 IshVersion v = VersionParser.ParseVersion("version", version, true, true, true, true);
@@ -243,7 +243,7 @@ namespace Dalvovia.RalreRa.API25
                 _documentObject.CheckSystemFields(f, crudMode.Create);
                 // logicalId and version are passed by ref, so the business layer can fill in or
                 // change both.
-                _documentObject.Create(lngFolderRef, st, ref logicalId, ref v, la, re, f, edtId, data);
+                _documentObject.Create(lngFolderRef, conformedIshType, ref logicalId, ref v, la, re, f, edtId, data);
                 // The caller's version is overwritten only after Create succeeds. On failure it
                 // keeps the value passed in, and logicalId keeps whatever conforming produced.
                 version = v.ToString();
@@ -251,14 +251,14 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("folderRef", (object)folderRef);
-                LogService.ErrorVariables("ishType", (object)ishType);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlMetadata", (object)xmlMetadata);
-                LogService.ErrorVariables("edt", (object)edt);
+                LogService.ErrorVariables("folderRef", folderRef);
+                LogService.ErrorVariables("ishType", ishType);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlMetadata", xmlMetadata);
+                LogService.ErrorVariables("edt", edt);
                 throw new RalreRaException(ex);
             }
             finally
@@ -276,7 +276,7 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequiredCurrentMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "version", "language", "resolution" }, new object[] { logicalId, version, language, resolution });
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -317,11 +317,11 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -334,7 +334,7 @@ namespace Dalvovia.RalreRa.API25
         public void Delete(long lngRef, string xmlRequiredCurrentMetadata)
         {
             TimerToken tt = LogService.MethodEnter(new[] { "lngRef" }, new object[] { lngRef });
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -364,8 +364,8 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("lngRef", lngRef);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -385,8 +385,8 @@ namespace Dalvovia.RalreRa.API25
             // Both metadata XML arguments are kept out of the entry log and written at trace
             // level.
             TimerToken timerToken = LogService.MethodEnter(new[] { "lngRef", "edt" }, new object[] { lngRef, edt });
-            LogService.TraceVariables("xmlMetadata", (object)xmlMetadata);
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlMetadata", xmlMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -419,10 +419,10 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
-                LogService.ErrorVariables("xmlMetadata", (object)xmlMetadata);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
-                LogService.ErrorVariables("edt", (object)edt);
+                LogService.ErrorVariables("lngRef", lngRef);
+                LogService.ErrorVariables("xmlMetadata", xmlMetadata);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("edt", edt);
                 throw new RalreRaException(ex);
             }
             finally
@@ -443,8 +443,8 @@ namespace Dalvovia.RalreRa.API25
           byte[] data)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "version", "language", "resolution", "edt" }, new object[] { logicalId, version, language, resolution, edt });
-            LogService.TraceVariables("xmlMetadata", (object)xmlMetadata);
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlMetadata", xmlMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -484,13 +484,13 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlMetadata", (object)xmlMetadata);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
-                LogService.ErrorVariables("edt", (object)edt);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlMetadata", xmlMetadata);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("edt", edt);
                 throw new RalreRaException(ex);
             }
             finally
@@ -503,8 +503,8 @@ namespace Dalvovia.RalreRa.API25
         public void SetMetadata(long lngRef, string xmlMetadata, string xmlRequiredCurrentMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "lngRef" }, new object[] { lngRef });
-            LogService.TraceVariables("xmlMetadata", (object)xmlMetadata);
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlMetadata", xmlMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -527,9 +527,9 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
-                LogService.ErrorVariables("xmlMetadata", (object)xmlMetadata);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("lngRef", lngRef);
+                LogService.ErrorVariables("xmlMetadata", xmlMetadata);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -548,8 +548,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequiredCurrentMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "version", "language", "resolution" }, new object[] { logicalId, version, language, resolution });
-            LogService.TraceVariables("xmlMetadata", (object)xmlMetadata);
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlMetadata", xmlMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -577,12 +577,12 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlMetadata", (object)xmlMetadata);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlMetadata", xmlMetadata);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -604,8 +604,8 @@ namespace Dalvovia.RalreRa.API25
         public string SetMetadata(List<long> lngRefs, string xmlMetadata, string xmlRequiredCurrentMetadata)
         {
             TimerToken tt = LogService.MethodEnter(new[] { "lngRefs" }, new object[] { lngRefs });
-            LogService.TraceVariables("xmlMetadata", (object)xmlMetadata);
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlMetadata", xmlMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -628,9 +628,9 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRefs", (object)lngRefs);
-                LogService.ErrorVariables("xmlMetadata", (object)xmlMetadata);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("lngRefs", lngRefs);
+                LogService.ErrorVariables("xmlMetadata", xmlMetadata);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -643,7 +643,7 @@ namespace Dalvovia.RalreRa.API25
         public void UndoCheckOut(long lngRef, string xmlRequiredCurrentMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "lngRef" }, new object[] { lngRef });
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -660,8 +660,8 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("lngRef", lngRef);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -679,7 +679,7 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequiredCurrentMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "version", "language", "resolution" }, new object[] { logicalId, version, language, resolution });
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -699,11 +699,11 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -721,8 +721,8 @@ namespace Dalvovia.RalreRa.API25
           byte[] data)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "lngRef", "edt" }, new object[] { lngRef, edt });
-            LogService.TraceVariables("xmlMetadata", (object)xmlMetadata);
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlMetadata", xmlMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -743,10 +743,10 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
-                LogService.ErrorVariables("xmlMetadata", (object)xmlMetadata);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
-                LogService.ErrorVariables("edt", (object)edt);
+                LogService.ErrorVariables("lngRef", lngRef);
+                LogService.ErrorVariables("xmlMetadata", xmlMetadata);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("edt", edt);
                 throw new RalreRaException(ex);
             }
             finally
@@ -767,8 +767,8 @@ namespace Dalvovia.RalreRa.API25
           byte[] data)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "version", "language", "resolution", "edt" }, new object[] { logicalId, version, language, resolution, edt });
-            LogService.TraceVariables("xmlMetadata", (object)xmlMetadata);
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlMetadata", xmlMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
 
             InitializeMethod();
             try
@@ -791,13 +791,13 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlMetadata", (object)xmlMetadata);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
-                LogService.ErrorVariables("edt", (object)edt);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlMetadata", xmlMetadata);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("edt", edt);
                 throw new RalreRaException(ex);
             }
             finally
@@ -824,8 +824,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "lngRef" }, new object[] { lngRef });
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -853,9 +853,9 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("lngRef", lngRef);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -887,8 +887,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "version", "language", "resolution" }, new object[] { logicalId, version, language, resolution });
-            LogService.TraceVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -918,12 +918,12 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlRequiredCurrentMetadata", (object)xmlRequiredCurrentMetadata);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlRequiredCurrentMetadata", xmlRequiredCurrentMetadata);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -949,8 +949,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalIds", "statusFilter" }, new object[] { logicalIds, statusFilter });
-            LogService.TraceVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -983,10 +983,10 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalIds", (object)logicalIds);
-                LogService.ErrorVariables("statusFilter", (object)statusFilter.ToString());
-                LogService.ErrorVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("logicalIds", logicalIds);
+                LogService.ErrorVariables("statusFilter", statusFilter.ToString());
+                LogService.ErrorVariables("xmlMetadataFilter", xmlMetadataFilter);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1023,8 +1023,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "lngRefs", "statusFilter" }, new object[] { lngRefs, statusFilter });
-            LogService.TraceVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1045,10 +1045,10 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRefs", (object)lngRefs);
-                LogService.ErrorVariables("statusFilter", (object)statusFilter.ToString());
-                LogService.ErrorVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("lngRefs", lngRefs);
+                LogService.ErrorVariables("statusFilter", statusFilter.ToString());
+                LogService.ErrorVariables("xmlMetadataFilter", xmlMetadataFilter);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1074,8 +1074,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "versionRefs", "statusFilter" }, new object[] { versionRefs, statusFilter });
-            LogService.TraceVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1104,10 +1104,10 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("versionRefs", (object)versionRefs);
-                LogService.ErrorVariables("statusFilter", (object)statusFilter.ToString());
-                LogService.ErrorVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("versionRefs", versionRefs);
+                LogService.ErrorVariables("statusFilter", statusFilter.ToString());
+                LogService.ErrorVariables("xmlMetadataFilter", xmlMetadataFilter);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1131,7 +1131,7 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalIds", "version" }, new object[] { logicalIds, version });
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1164,9 +1164,9 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalIds", (object)logicalIds);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("logicalIds", logicalIds);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1197,7 +1197,7 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalIds", "version", "languages", "resolutions", "statusFilter" }, new object[] { logicalIds, version, languages, resolutions, statusFilter });
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1232,12 +1232,12 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalIds", (object)logicalIds);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("languages", (object)languages);
-                LogService.ErrorVariables("resolutions", (object)resolutions);
-                LogService.ErrorVariables("statusFilter", (object)statusFilter.ToString());
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("logicalIds", logicalIds);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("languages", languages);
+                LogService.ErrorVariables("resolutions", resolutions);
+                LogService.ErrorVariables("statusFilter", statusFilter.ToString());
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1264,8 +1264,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "ishTypeFilter", "statusFilter" }, new object[] { ishTypeFilter, statusFilter });
-            LogService.TraceVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1285,10 +1285,10 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("ishTypeFilter", (object)ishTypeFilter);
-                LogService.ErrorVariables("statusFilter", (object)statusFilter.ToString());
-                LogService.ErrorVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("ishTypeFilter", ishTypeFilter);
+                LogService.ErrorVariables("statusFilter", statusFilter.ToString());
+                LogService.ErrorVariables("xmlMetadataFilter", xmlMetadataFilter);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1318,7 +1318,7 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "version", "language", "resolution" }, new object[] { logicalId, version, language, resolution });
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1340,11 +1340,11 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1363,7 +1363,7 @@ namespace Dalvovia.RalreRa.API25
           out string xmlObjectList)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "version", "language", "resolution" }, new object[] { logicalId, version, language, resolution });
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1394,11 +1394,11 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1415,7 +1415,7 @@ namespace Dalvovia.RalreRa.API25
         public string GetMetadata(long lngRef, string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "lngRef" }, new object[] { lngRef });
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1431,8 +1431,8 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("lngRef", lngRef);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1450,7 +1450,7 @@ namespace Dalvovia.RalreRa.API25
         public string RetrieveRevisionInfo(List<long> lngRefs, string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "lngRefs" }, new object[] { lngRefs });
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1468,8 +1468,8 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRefs", (object)lngRefs);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("lngRefs", lngRefs);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1501,8 +1501,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "linkType", "ishTypeFilter", "statusFilter" }, new object[] { logicalId, linkType, ishTypeFilter, statusFilter });
-            LogService.TraceVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1525,11 +1525,11 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("ishTypeFilter", (object)ishTypeFilter);
-                LogService.ErrorVariables("statusFilter", (object)statusFilter.ToString());
-                LogService.ErrorVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("ishTypeFilter", ishTypeFilter);
+                LogService.ErrorVariables("statusFilter", statusFilter.ToString());
+                LogService.ErrorVariables("xmlMetadataFilter", xmlMetadataFilter);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1561,8 +1561,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "conditionName", "conditionValue", "ishTypeFilter", "statusFilter" }, new object[] { conditionName, conditionValue, ishTypeFilter, statusFilter });
-            LogService.TraceVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1585,12 +1585,12 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("conditionName", (object)conditionName);
-                LogService.ErrorVariables("conditionValue", (object)conditionValue);
-                LogService.ErrorVariables("ishTypeFilter", (object)ishTypeFilter);
-                LogService.ErrorVariables("statusFilter", (object)statusFilter.ToString());
-                LogService.ErrorVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("conditionName", conditionName);
+                LogService.ErrorVariables("conditionValue", conditionValue);
+                LogService.ErrorVariables("ishTypeFilter", ishTypeFilter);
+                LogService.ErrorVariables("statusFilter", statusFilter.ToString());
+                LogService.ErrorVariables("xmlMetadataFilter", xmlMetadataFilter);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1620,8 +1620,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "variable", "ishTypeFilter", "statusFilter" }, new object[] { variable, ishTypeFilter, statusFilter });
-            LogService.TraceVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1641,11 +1641,11 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("variable", (object)variable);
-                LogService.ErrorVariables("ishTypeFilter", (object)ishTypeFilter);
-                LogService.ErrorVariables("statusFilter", (object)statusFilter.ToString());
-                LogService.ErrorVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("variable", variable);
+                LogService.ErrorVariables("ishTypeFilter", ishTypeFilter);
+                LogService.ErrorVariables("statusFilter", statusFilter.ToString());
+                LogService.ErrorVariables("xmlMetadataFilter", xmlMetadataFilter);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1673,7 +1673,7 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
+                LogService.ErrorVariables("lngRef", lngRef);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1699,7 +1699,7 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
+                LogService.ErrorVariables("logicalId", logicalId);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1738,7 +1738,7 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalIds", (object)logicalIds);
+                LogService.ErrorVariables("logicalIds", logicalIds);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1768,7 +1768,7 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
+                LogService.ErrorVariables("lngRef", lngRef);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1799,7 +1799,7 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRefs", (object)lngRefs);
+                LogService.ErrorVariables("lngRefs", lngRefs);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1831,8 +1831,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalId", "version", "language", "resolution" }, new object[] { logicalId, version, language, resolution });
-            LogService.TraceVariables("xmlProductDefinition", (object)xmlProductDefinition);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlProductDefinition", xmlProductDefinition);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1854,11 +1854,11 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1887,9 +1887,9 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "logicalIds", "statusFilter" }, new object[] { logicalIds, statusFilter });
-            LogService.TraceVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-            LogService.TraceVariables("xmlProductDefinition", (object)xmlProductDefinition);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlMetadataFilter", xmlMetadataFilter);
+            LogService.TraceVariables("xmlProductDefinition", xmlProductDefinition);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1918,11 +1918,11 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalIds", (object)logicalIds);
-                LogService.ErrorVariables("statusFilter", (object)statusFilter.ToString());
-                LogService.ErrorVariables("xmlMetadataFilter", (object)xmlMetadataFilter);
-                LogService.ErrorVariables("xmlProductDefinition", (object)xmlProductDefinition);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("logicalIds", logicalIds);
+                LogService.ErrorVariables("statusFilter", statusFilter.ToString());
+                LogService.ErrorVariables("xmlMetadataFilter", xmlMetadataFilter);
+                LogService.ErrorVariables("xmlProductDefinition", xmlProductDefinition);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1947,8 +1947,8 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "lngRefs" }, new object[] { lngRefs });
-            LogService.TraceVariables("xmlProductDefinition", (object)xmlProductDefinition);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("xmlProductDefinition", xmlProductDefinition);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -1964,9 +1964,9 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRefs", (object)lngRefs);
-                LogService.ErrorVariables("xmlProductDefinition", (object)xmlProductDefinition);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("lngRefs", lngRefs);
+                LogService.ErrorVariables("xmlProductDefinition", xmlProductDefinition);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -1991,9 +1991,9 @@ namespace Dalvovia.RalreRa.API25
           string xmlRequestedMetadata)
         {
             TimerToken timerToken = LogService.MethodEnter(new[] { "revisionIds" }, new object[] { revisionIds });
-            LogService.TraceVariables("revisionIds", (object)revisionIds);
-            LogService.TraceVariables("xmlProductDefinition", (object)xmlProductDefinition);
-            LogService.TraceVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+            LogService.TraceVariables("revisionIds", revisionIds);
+            LogService.TraceVariables("xmlProductDefinition", xmlProductDefinition);
+            LogService.TraceVariables("xmlRequestedMetadata", xmlRequestedMetadata);
 
             InitializeMethod();
             try
@@ -2011,9 +2011,9 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("revisionIds", (object)revisionIds);
-                LogService.ErrorVariables("xmlProductDefinition", (object)xmlProductDefinition);
-                LogService.ErrorVariables("xmlRequestedMetadata", (object)xmlRequestedMetadata);
+                LogService.ErrorVariables("revisionIds", revisionIds);
+                LogService.ErrorVariables("xmlProductDefinition", xmlProductDefinition);
+                LogService.ErrorVariables("xmlRequestedMetadata", xmlRequestedMetadata);
                 throw new RalreRaException(ex);
             }
             finally
@@ -2037,7 +2037,7 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
+                LogService.ErrorVariables("lngRef", lngRef);
                 throw new RalreRaException(ex);
             }
             finally
@@ -2059,7 +2059,7 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("revisionId", (object)revisionId);
+                LogService.ErrorVariables("revisionId", revisionId);
                 throw new RalreRaException(ex);
             }
             finally
@@ -2104,10 +2104,10 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)logicalId);
-                LogService.ErrorVariables("version", (object)version);
-                LogService.ErrorVariables("language", (object)language);
-                LogService.ErrorVariables("resolution", (object)resolution);
+                LogService.ErrorVariables("logicalId", logicalId);
+                LogService.ErrorVariables("version", version);
+                LogService.ErrorVariables("language", language);
+                LogService.ErrorVariables("resolution", resolution);
                 throw new RalreRaException(ex);
             }
             finally
@@ -2136,7 +2136,7 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("logicalId", (object)lngRef);
+                LogService.ErrorVariables("logicalId", lngRef);
                 throw new RalreRaException(ex);
             }
             finally
@@ -2148,7 +2148,7 @@ namespace Dalvovia.RalreRa.API25
         public string SmartTagByIshLngRef(long lngRef, string xmlFieldTags, string uiLanguage)
         {
             TimerToken timerToken = LogService.MethodEnter("lngRef", lngRef);
-            LogService.TraceVariables("xmlFieldTags", (object)xmlFieldTags);
+            LogService.TraceVariables("xmlFieldTags", xmlFieldTags);
 
             InitializeMethod();
             try
@@ -2166,8 +2166,8 @@ namespace Dalvovia.RalreRa.API25
             catch (Exception ex)
             {
                 LogService.ErrorException(null, ex);
-                LogService.ErrorVariables("lngRef", (object)lngRef);
-                LogService.ErrorVariables("xmlFieldTags", (object)xmlFieldTags);
+                LogService.ErrorVariables("lngRef", lngRef);
+                LogService.ErrorVariables("xmlFieldTags", xmlFieldTags);
                 throw new RalreRaException(ex);
             }
             finally

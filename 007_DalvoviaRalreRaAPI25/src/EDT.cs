@@ -216,9 +216,8 @@ namespace Dalvovia.RalreRa.API25
                 requestedFields.Add(new IshRequestedField("EDT-CANDIDATE", ISHLevel.Language));
                 // The same field set drives both the query and ToString, so the output contains
                 // exactly these five fields.
-                IshRequestedFields _requestedFields = requestedFields;
                 // ActivityFilter.None with an empty filter set returns every EDT.
-                outXmlObjectList = this._edt.Find(Dalvovia.RalreRa.Core.ActivityFilter.None, new IshFilterFields(), _requestedFields).ToString(_requestedFields);
+                outXmlObjectList = this._edt.Find(Dalvovia.RalreRa.Core.ActivityFilter.None, new IshFilterFields(), requestedFields).ToString(requestedFields);
                 // The output is checked against the metadataset schema before the caller can use
                 // it; a mismatch ends in RalreRaException.
                 Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "outXmlObjectList", outXmlObjectList);
@@ -268,11 +267,11 @@ namespace Dalvovia.RalreRa.API25
                 // Requested fields are checked against the system field rules before any data is
                 // read.
                 _edt.CheckSystemFields(requestedFields);
-                string _xmlObjectList = _edt.GetMetadata(name, requestedFields).ToString(requestedFields);
+                string xmlObjectList = _edt.GetMetadata(name, requestedFields).ToString(requestedFields);
                 // The result is validated by ref, so the string that is returned is the one
                 // produced by validation.
-                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "xmlObjectList", ref _xmlObjectList, false);
-                return _xmlObjectList;
+                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "xmlObjectList", ref xmlObjectList, false);
+                return xmlObjectList;
             }
             catch (Exception exc)
             {
@@ -326,9 +325,9 @@ namespace Dalvovia.RalreRa.API25
                 _edt.CheckSystemFields(requestedFields);
                 // ToCore maps the API25 ActivityFilter, aliased in the usings, onto the core enum
                 // that the business layer expects.
-                string _xmlObjectList = _edt.Find(activityFilter.ToCore(), filterFields, requestedFields).ToString(requestedFields);
-                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "xmlObjectList", _xmlObjectList);
-                return _xmlObjectList;
+                string xmlObjectList = _edt.Find(activityFilter.ToCore(), filterFields, requestedFields).ToString(requestedFields);
+                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "xmlObjectList", xmlObjectList);
+                return xmlObjectList;
             }
             catch (Exception exc)
             {
@@ -389,9 +388,9 @@ namespace Dalvovia.RalreRa.API25
                 _edt.CheckSystemFields(requestedFields);
                 // Id selection, activity filter and metadata filter are all passed together in a
                 // single business call.
-                string _xmlObjectList = _edt.RetrieveMetadata(edtUniqueStringList, activityFilter.ToCore(), filterFields, requestedFields).ToString(requestedFields);
-                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "xmlObjectList", _xmlObjectList);
-                return _xmlObjectList;
+                string xmlObjectList = _edt.RetrieveMetadata(edtUniqueStringList, activityFilter.ToCore(), filterFields, requestedFields).ToString(requestedFields);
+                Schema.Validate(BorderControl.SchemaId.ISHObjectsEDT, "xmlObjectList", xmlObjectList);
+                return xmlObjectList;
             }
             catch (Exception exc)
             {

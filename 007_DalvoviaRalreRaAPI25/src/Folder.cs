@@ -297,8 +297,7 @@ namespace Dalvovia.RalreRa.API25
             {
                 // The found reference comes back through the out parameter; the returned flag says
                 // whether the path exists.
-                bool returnCode = _folder.Exists(baseFolder.ToCore(), folderPath, out folderRef);
-                return returnCode;
+                return _folder.Exists(baseFolder.ToCore(), folderPath, out folderRef);
             }
             catch (Exception exception)
             {

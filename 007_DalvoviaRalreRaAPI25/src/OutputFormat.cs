@@ -71,10 +71,10 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                var clONameFilter = ValidateName("outputFormatName", outputFormatName, false);
+                var outputFormatNameConformed = ValidateName("outputFormatName", outputFormatName, false);
                 // The false flag here differs from Update, which passes true for the same EDT
                 // argument.
-                var clOEDTId = StringStandard.ConformElementName("outputEDT", outputEDT, false);
+                var outputEDTConformed = StringStandard.ConformElementName("outputEDT", outputEDT, false);
                 // XSD needs to be enforced as you want to protect database
                 Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, false);
                 var ishFields = CreateIshFields(xmlMetadata);
@@ -86,7 +86,7 @@ namespace Dalvovia.RalreRa.API25
                 // AdministratorRightRequiredException, so callers see that creation requires
                 // administrator rights; other exceptions pass through to the catch below.
                 ThrowOnException<NotEnoughPrivilegesException>(
-                    () => { createdOutputFormat = _outputFormat.Create(clONameFilter, clOEDTId, ishFields); },
+                    () => { createdOutputFormat = _outputFormat.Create(outputFormatNameConformed, outputEDTConformed, ishFields); },
                     innerException => new AdministratorRightRequiredException(innerException));
                 return createdOutputFormat;
             }
@@ -120,8 +120,8 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                var clditemId = StringStandard.ConformElementName("OutputFormat", outputFormatId, false);
-                var clOEDTId = StringStandard.ConformElementName("outputEDT", outputEDT, true);
+                var outputFormatIdConformed = StringStandard.ConformElementName("OutputFormat", outputFormatId, false);
+                var outputEDTConformed = StringStandard.ConformElementName("outputEDT", outputEDT, true);
                 Schema.Validate(SchemaId.ISHGeneralFields, "xmlMetadata", ref xmlMetadata, false);
                 var ishFields = CreateIshFields(xmlMetadata);
                 // Update passes crudMode.Update, so the system-field check can apply update rules
@@ -137,8 +137,8 @@ namespace Dalvovia.RalreRa.API25
 
                 // On Update and Delete a missing privilege is reported as the object being
                 // read-only rather than as an administrator-right error.
-                ThrowOnException<NotEnoughPrivilegesException>(() => { _outputFormat.Update(clditemId, clOEDTId, ishFields); },
-                    innerException => CreateObjectIsReadOnlyException(innerException, "outputFormat", clditemId, "ISHOutputFormat"));
+                ThrowOnException<NotEnoughPrivilegesException>(() => { _outputFormat.Update(outputFormatIdConformed, outputEDTConformed, ishFields); },
+                    innerException => CreateObjectIsReadOnlyException(innerException, "outputFormat", outputFormatIdConformed, "ISHOutputFormat"));
             }
             catch (Exception ex)
             {
@@ -319,13 +319,13 @@ namespace Dalvovia.RalreRa.API25
             InitializeMethod();
             try
             {
-                var ditaMapId = StringStandard.ConformElementName("OutputFormat", outputFormatId, false);
+                var outputFormatIdConformed = StringStandard.ConformElementName("OutputFormat", outputFormatId, false);
                 Schema.Validate(SchemaId.ISHGeneralRequestedFields, "xmlRequestedMetadata", ref xmlRequestedMetadata, true);
                 IshRequestedFields ishRequestedFields = CreateIshRequestedFields(xmlRequestedMetadata);
                 _outputFormat.CheckSystemFields(ishRequestedFields);
                 // The same ishRequestedFields drive both the query and the serialization, keeping
                 // returned XML limited to the requested fields.
-                var xmlObjectList = _outputFormat.GetMetadata(ditaMapId, ishRequestedFields, out outputEDT).ToString(ishRequestedFields);
+                var xmlObjectList = _outputFormat.GetMetadata(outputFormatIdConformed, ishRequestedFields, out outputEDT).ToString(ishRequestedFields);
                 Schema.Validate(SchemaId.ISHObjectsOutputFormat, "xmlObjectList", ref xmlObjectList, false);
                 StringParser.ParseString("outputEDT", outputEDT, false, false);
                 return xmlObjectList;

@@ -304,19 +304,18 @@ namespace Dalvovia.RalreRa.API25 {
                 // Creation requires FUSERGROUP on the master level with a non-empty value; a
                 // missing field and an empty one are reported separately, both before any user is
                 // created.
-                if (ishFields.TryGetValue("FUSERGROUP", ISHLevel.None, out IshField ishFieldTd)) {
-                    if (ishFieldTd.FieldValue.IsEmpty(false)) {
+                if (ishFields.TryGetValue("FUSERGROUP", ISHLevel.None, out IshField userGroupField)) {
+                    if (userGroupField.FieldValue.IsEmpty(false)) {
                         throw new RequiredParameterNotFoundException("FUSERGROUP", "It was found as empty so we could not set up the default");
                     }
                 } else {
                     throw new RequiredParameterNotFoundException("FUSERGROUP", "It was missing so we could not set up the default");
                 }
                 // Lack of privilege to create users is reported as an administrator-rights error.
-                var result = ThrowOnException(
+                return ThrowOnException(
                     () => _user.Create(userName, ishFields)
                     , (NotEnoughPrivilegesException innerException) => new AdministratorRightRequiredException(innerException)
                  );
-                return result;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
                 LogService.ErrorVariables(nameof(userName), userName);
@@ -360,7 +359,7 @@ namespace Dalvovia.RalreRa.API25 {
                 StringStandard.Conform(nameof(xmlMetadata), ishFields, "USERNAME", ISHLevel.None, conformMode);
                 // Unlike Create, a missing FUSERGROUP is allowed here and leaves the group
                 // unchanged; only an explicitly empty value is rejected.
-                if (ishFields.TryGetValue("FUSERGROUP", ISHLevel.None, out IshField ishFieldTd) && ishFieldTd.FieldValue.IsEmpty(false)) {
+                if (ishFields.TryGetValue("FUSERGROUP", ISHLevel.None, out IshField userGroupField) && userGroupField.FieldValue.IsEmpty(false)) {
                     throw new RequiredParameterNotFoundException("FUSERGROUP", "It was found as empty so we could not setup the default");
                 }
                 // Two mappings are layered: an InvalidUserForActionException becomes a read-only

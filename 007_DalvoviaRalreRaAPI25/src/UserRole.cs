@@ -438,13 +438,13 @@ namespace Dalvovia.RalreRa.API25
 
                 // The mode comes from the override at the bottom of this class, so role names
                 // follow it.
-                StringConformMode stringStandardExtension = GetNameStringConformMode();
+                StringConformMode nameStringConformMode = GetNameStringConformMode();
 
                 // Conform the name fields in the metadata
-                StringStandard.Conform(nameof(xmlMetadata), ishFields, "NAME", Configuration.ISHLevel.None, stringStandardExtension);
+                StringStandard.Conform(nameof(xmlMetadata), ishFields, "NAME", Configuration.ISHLevel.None, nameStringConformMode);
                 // Both the NAME field and the FISHUSERROLENAME field are conformed, so a rename
                 // gets the same name rules whichever field name the caller used.
-                StringStandard.Conform(nameof(xmlMetadata), ishFields, "FISHUSERROLENAME", Configuration.ISHLevel.None, stringStandardExtension);
+                StringStandard.Conform(nameof(xmlMetadata), ishFields, "FISHUSERROLENAME", Configuration.ISHLevel.None, nameStringConformMode);
 
                 // Here a missing-privilege failure becomes a read-only-object exception for this
                 // role, unlike Create, which reports missing administrator rights.
