@@ -417,7 +417,7 @@ namespace Dalvovia.RalreRa.BorderControl
         /// <summary>
         /// Xml attribute change time moment
         /// </summary>
-        public const string IshChangeTimestampeAttribute = "on";
+        public const string IshChangeTimestampAttribute = "on";
         /// <summary>
         /// Xml attribute change dbxlogentry.autoid as sequence
         /// </summary>
@@ -688,7 +688,7 @@ namespace Dalvovia.RalreRa.BorderControl
         /// <summary>
         /// Xml node to identify the baseline freeze report
         /// </summary>
-        public const string BaselineFreeezeReportNode = "baselinefreezereport";
+        public const string BaselineFreezeReportNode = "baselinefreezereport";
 
         /// <summary>
         /// Xml node to identify the publication freeze report
@@ -834,7 +834,7 @@ namespace Dalvovia.RalreRa.BorderControl
         /// <summary>
         /// Xml element attribute to identify the numberdecimaldigits value
         /// </summary>
-        public const string NumberInfoNumberDecimalDigetsAttribute = "numberdecimaldigits";
+        public const string NumberInfoNumberDecimalDigitsAttribute = "numberdecimaldigits";
         /// <summary>
         /// Xml element attribute to identify the numberdecimalseparator value
         /// </summary>

@@ -47,7 +47,7 @@ namespace Dalvovia.RalreRa.BorderControl
 			// folders already added.
 			foreach (IshFolder ishFolder in ishFolders)
 			{
-				this.Add((IIshFolder)ishFolder);
+				this.Add(ishFolder);
 			}
 		}
 

@@ -63,7 +63,6 @@ namespace Dalvovia.RalreRa.BorderControl
         {
             // Linear scan with ordinal, case-sensitive string equality. With no match, it returns
             // false and ishLov stays null.
-            bool found = false;
             ishLov = null;
             foreach (IshLov lov in _lovs)
             {
@@ -73,7 +72,7 @@ namespace Dalvovia.RalreRa.BorderControl
                     return true;
                 }
             }
-            return found;
+            return false;
         }
 
         /// <summary>

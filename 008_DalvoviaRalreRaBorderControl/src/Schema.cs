@@ -314,7 +314,6 @@ namespace Dalvovia.RalreRa.BorderControl
             // where A includes B and B includes A, find the entry and the recursion ends.
             schemas.Add(schemaId, schema);
 
-            _ = schema.Includes;
             foreach (string include in schema.Includes)
             {
                 // Skips schemas already loaded through another branch, which also keeps Add from

@@ -36,24 +36,24 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                     // through instead of failing the search.
                     if (ishValueType == IshValueType.element)
                     {
-                        List<string> overridedValueList = new List<string>();
+                        List<string> overriddenValueList = new List<string>();
                         foreach (var innerItem in value)
                         {
                             try
                             {
-                                string overridedValue =
+                                string overriddenValue =
                                     CardValueParser.ParseCardValue("value", innerItem, fieldDefinition.PossibleMembers, true, false)?.ToString(IshValueType.value);
-                                    overridedValueList.Add(string.IsNullOrEmpty(overridedValue) ? innerItem : overridedValue);
+                                    overriddenValueList.Add(string.IsNullOrEmpty(overriddenValue) ? innerItem : overriddenValue);
                             }
                             catch
                             {
-                                overridedValueList.Add(innerItem);
+                                overriddenValueList.Add(innerItem);
                             }
 
                         }
                         // The rewritten list takes the place of the parameter; the caller's list
                         // is not changed.
-                        value = overridedValueList;
+                        value = overriddenValueList;
                     }
                     return new IshSearchStringFieldValue(fieldDefinition, ishLevel, ishSearchOperator, value);
                 case FieldType.LOV:
@@ -61,20 +61,20 @@ namespace Dalvovia.RalreRa.BorderControl.Factories
                     // definition; items that fail or map to nothing are kept as given.
                     if (ishValueType == IshValueType.element)
                     {
-                        List<string> overridedValueList = new List<string>();
+                        List<string> overriddenValueList = new List<string>();
                         foreach (var innerItem in value)
                         {
                             try
                             {
-                                string overridedValue = LOVValueParser.ParseLOVValue("value", fieldDefinition.LovDefinition, innerItem, true, true)?.Value;
-                                overridedValueList.Add(string.IsNullOrEmpty(overridedValue) ? innerItem : overridedValue);
+                                string overriddenValue = LOVValueParser.ParseLOVValue("value", fieldDefinition.LovDefinition, innerItem, true, true)?.Value;
+                                overriddenValueList.Add(string.IsNullOrEmpty(overriddenValue) ? innerItem : overriddenValue);
                             }
                             catch
                             {
-                                overridedValueList.Add(innerItem);
+                                overriddenValueList.Add(innerItem);
                             }
                         }
-                        value = overridedValueList;
+                        value = overriddenValueList;
                     }
                     return new IshSearchStringFieldValue(fieldDefinition, ishLevel, ishSearchOperator, value);
 

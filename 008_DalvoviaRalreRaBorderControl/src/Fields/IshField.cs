@@ -311,7 +311,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields
             {
                 // For this resource id the field name, level and value are attached to the
                 // exception before it is rethrown, so the caller can tell which field failed.
-                if ((int)ex.ResourceId == -157)
+                if (ex.ResourceId == ExceptionConstants.ResourceIds.InvalidField)
                 {
                     // exception is somewhat ambiguous, not directly useable by client
                     ex.RelatedInfo.Add(RelatedInfoHelper.CreateRelatedInfoIshField(Element, IshLevel, _value!));

@@ -146,8 +146,7 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
 
         public IshFieldTags GetIshFieldTags(IshField field) {
             // Always holds exactly one entry. For a field without a value, that entry is null.
-            IshFieldTags fieldTags = new IshFieldTags() { List = { GetIshFieldTag(field) } };
-            return fieldTags;
+            return new IshFieldTags() { List = { GetIshFieldTag(field) } };
         }
 
         public IshFieldTag GetIshFieldTag(IshField field) {
@@ -378,11 +377,11 @@ namespace Dalvovia.RalreRa.BorderControl.Fields {
                 case FieldType.Date:
                     return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, StringParser.ParseDateTime(fieldElement, value, true), null);
                 case FieldType.LOV:
-                    LOVValue lovValues = null;
+                    LOVValue lovValue = null;
                     if (!string.IsNullOrEmpty(value)) {
-                        lovValues = LOVValueParser.ParseLOVValue(fieldElement, fieldDefinition.LovDefinition, value, isElement, true).LovValue;
+                        lovValue = LOVValueParser.ParseLOVValue(fieldElement, fieldDefinition.LovDefinition, value, isElement, true).LovValue;
                     }
-                    return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, lovValues, null);
+                    return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, lovValue, null);
                 case FieldType.Number:
                     return new FieldValueFactory(Configuration).CreateFieldValue(fieldDefinition, StringParser.ParseDecimal(fieldElement, value, true), null);
                 default:

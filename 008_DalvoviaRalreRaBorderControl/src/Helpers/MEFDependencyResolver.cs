@@ -20,10 +20,10 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
         static MEFDependencyResolver()
         {
             Log = LogService.Create();
-            var ass = Assembly.GetExecutingAssembly().GetName();
+            var assemblyName = Assembly.GetExecutingAssembly().GetName();
             // The business assembly is loaded with the same version as this assembly, so both must
             // be deployed at matching versions.
-            var businessAssembly = Assembly.Load(string.Format("Dalvovia.RalreRa.Business, Version={0}, Culture=neutral, PublicKeyToken=555d9fcb450e0935", ass.Version));
+            var businessAssembly = Assembly.Load(string.Format("Dalvovia.RalreRa.Business, Version={0}, Culture=neutral, PublicKeyToken=555d9fcb450e0935", assemblyName.Version));
             AggregateCatalog catalog = new AggregateCatalog();
             catalog.Catalogs.Add(new AssemblyCatalog(businessAssembly));
             // IsThreadSafe lets concurrent requests resolve exports from the single static

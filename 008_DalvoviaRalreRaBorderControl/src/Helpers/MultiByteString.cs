@@ -102,7 +102,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
             return matches.ToArray();
         }
 
-        internal static Int32 NoOfMatchingOccurences(String str, String find)
+        internal static Int32 NoOfMatchingOccurrences(String str, String find)
         {
             if (String.IsNullOrEmpty(str))
             {
@@ -112,17 +112,17 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
             {
                 throw new ArgumentNullException("find");
             }
-            var matchingOccurences = 0;
+            var matchingOccurrences = 0;
             var thisLen = find.Length;
             // Overlapping matches are counted; for example, "aaa" with "aa" counts 2.
             for (var i = 0; i < str.Length - thisLen + 1; i++)
             {
                 if (Compare(str.Substring(i, thisLen), find) == 0)
                 {
-                    matchingOccurences++;
+                    matchingOccurrences++;
                 }
             }
-            return matchingOccurences;
+            return matchingOccurrences;
         }
     }
 }

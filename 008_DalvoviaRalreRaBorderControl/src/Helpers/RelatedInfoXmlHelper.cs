@@ -48,8 +48,8 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
             {
                 if (eachRelatedInfo is RelatedInfoConRef)
                 {
-                    RelatedInfoConRef castedETs = (RelatedInfoConRef)eachRelatedInfo;
-                    AppendStringContentNode(xmlWriter: xmlWriter, nodeName: "conref", content: castedETs.Id);
+                    RelatedInfoConRef castedConRef = (RelatedInfoConRef)eachRelatedInfo;
+                    AppendStringContentNode(xmlWriter: xmlWriter, nodeName: "conref", content: castedConRef.Id);
                 }
                 else if (eachRelatedInfo is RelatedInfoHyperlink)
                 {
@@ -58,8 +58,8 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
                 }
                 else if (eachRelatedInfo is RelatedInfoLink)
                 {
-                    RelatedInfoLink castedETs = (RelatedInfoLink)eachRelatedInfo;
-                    AppendStringContentNode(xmlWriter: xmlWriter, nodeName: "link", content: castedETs.Id);
+                    RelatedInfoLink castedLink = (RelatedInfoLink)eachRelatedInfo;
+                    AppendStringContentNode(xmlWriter: xmlWriter, nodeName: "link", content: castedLink.Id);
                 }
                 else if (eachRelatedInfo is RelatedInfoVariable)
                 {
@@ -73,43 +73,43 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
                 }
                 else if (eachRelatedInfo is RelatedInfoLogical)
                 {
-                    RelatedInfoLogical castedConRefLogical = (RelatedInfoLogical)eachRelatedInfo;
-                    AppendRelatedInfoLogical(xmlWriter: xmlWriter, relatedInfo: castedConRefLogical);
+                    RelatedInfoLogical castedLogical = (RelatedInfoLogical)eachRelatedInfo;
+                    AppendRelatedInfoLogical(xmlWriter: xmlWriter, relatedInfo: castedLogical);
                 }
                 else if (eachRelatedInfo is RelatedInfoVersion)
                 {
-                    RelatedInfoVersion castedVersionLogical = (RelatedInfoVersion)eachRelatedInfo;
-                    AppendRelatedInfoVersion(xmlWriter: xmlWriter, relatedInfo: castedVersionLogical);
+                    RelatedInfoVersion castedVersion = (RelatedInfoVersion)eachRelatedInfo;
+                    AppendRelatedInfoVersion(xmlWriter: xmlWriter, relatedInfo: castedVersion);
                 }
                 else if (eachRelatedInfo is RelatedInfoLanguageWithStatus)
                 {
-                    RelatedInfoLanguageWithStatus castedConRefCompletelyResolved = (RelatedInfoLanguageWithStatus)eachRelatedInfo;
-                    AppendRelatedInfoLanguageWithStatus(xmlWriter: xmlWriter, relatedInfo: castedConRefCompletelyResolved);
+                    RelatedInfoLanguageWithStatus castedLanguageWithStatus = (RelatedInfoLanguageWithStatus)eachRelatedInfo;
+                    AppendRelatedInfoLanguageWithStatus(xmlWriter: xmlWriter, relatedInfo: castedLanguageWithStatus);
                 }
                 else if (eachRelatedInfo is RelatedInfoLanguage)
                 {
-                    RelatedInfoLanguage castedConRefCompletelyResolved = (RelatedInfoLanguage)eachRelatedInfo;
-                    AppendRelatedInfoLanguage(xmlWriter: xmlWriter, relatedInfo: castedConRefCompletelyResolved);
+                    RelatedInfoLanguage castedLanguage = (RelatedInfoLanguage)eachRelatedInfo;
+                    AppendRelatedInfoLanguage(xmlWriter: xmlWriter, relatedInfo: castedLanguage);
                 }
                 else if (eachRelatedInfo is RelatedInfoLanguageIncomplete)
                 {
-                    RelatedInfoLanguageIncomplete castedConRefIncompletelyResolved = (RelatedInfoLanguageIncomplete)eachRelatedInfo;
-                    AppendRelatedInfoLanguageIncomplete(xmlWriter: xmlWriter, relatedInfo: castedConRefIncompletelyResolved);
+                    RelatedInfoLanguageIncomplete castedLanguageIncomplete = (RelatedInfoLanguageIncomplete)eachRelatedInfo;
+                    AppendRelatedInfoLanguageIncomplete(xmlWriter: xmlWriter, relatedInfo: castedLanguageIncomplete);
                 }
                 else if (eachRelatedInfo is RelatedInfoPublicationOutputWithStatus)
                 {
-                    RelatedInfoPublicationOutputWithStatus conRefPublicationOutputCompletelyResolved = (RelatedInfoPublicationOutputWithStatus)eachRelatedInfo;
-                    AppendRelatedInfoPublicationOutputWithStatus(xmlWriter: xmlWriter, relatedInfo: conRefPublicationOutputCompletelyResolved);
+                    RelatedInfoPublicationOutputWithStatus castedPublicationOutputWithStatus = (RelatedInfoPublicationOutputWithStatus)eachRelatedInfo;
+                    AppendRelatedInfoPublicationOutputWithStatus(xmlWriter: xmlWriter, relatedInfo: castedPublicationOutputWithStatus);
                 }
                 else if (eachRelatedInfo is RelatedInfoPublicationOutput)
                 {
-                    RelatedInfoPublicationOutput conRefPublicationOutputCompletelyResolved = (RelatedInfoPublicationOutput)eachRelatedInfo;
-                    AppendRelatedInfoPublicationOutput(xmlWriter: xmlWriter, relatedInfo: conRefPublicationOutputCompletelyResolved);
+                    RelatedInfoPublicationOutput castedPublicationOutput = (RelatedInfoPublicationOutput)eachRelatedInfo;
+                    AppendRelatedInfoPublicationOutput(xmlWriter: xmlWriter, relatedInfo: castedPublicationOutput);
                 }
                 else if (eachRelatedInfo is RelatedInfoIshField)
                 {
-                    RelatedInfoIshField conRefIshField = (RelatedInfoIshField)eachRelatedInfo;
-                    AppendRelatedInfoIshField(xmlWriter: xmlWriter, relatedInfo: conRefIshField);
+                    RelatedInfoIshField castedIshField = (RelatedInfoIshField)eachRelatedInfo;
+                    AppendRelatedInfoIshField(xmlWriter: xmlWriter, relatedInfo: castedIshField);
                 }
                 else
                 {

@@ -397,8 +397,7 @@ namespace Dalvovia.RalreRa.BorderControl.Helpers
             }
             // ElementName does the actual normalizing; the length check above applies to the input
             // before normalizing.
-            var normalizedName = new ElementName(objectName, stringValue).ToString();
-            return normalizedName;
+            return new ElementName(objectName, stringValue).ToString();
         }
         /// <summary>
         /// Standardize a List of strings into an ISH reusableObjectId that starts with IS_REUSED_OBJECT_, resulting in the count not exceeding the maximum ReusableObjectId length.

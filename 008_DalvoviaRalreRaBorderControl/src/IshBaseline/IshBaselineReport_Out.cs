@@ -83,9 +83,9 @@ namespace Dalvovia.RalreRa.BorderControl.IshBaseline
             }
         }
 
-        private void Add(IshBaselineReportEntry ishBaselineModulesValue)
+        private void Add(IshBaselineReportEntry ishBaselineReportEntry)
         {
-            _baselineEntries.Add(ishBaselineModulesValue.LogicalId, ishBaselineModulesValue);
+            _baselineEntries.Add(ishBaselineReportEntry.LogicalId, ishBaselineReportEntry);
         }
     }
 }

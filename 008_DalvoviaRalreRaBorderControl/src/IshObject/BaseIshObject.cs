@@ -551,8 +551,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
 
         public virtual IList<IshRevisionInformationItem> GetIshRevisionInformationItems()
         {
-            var resultList = new IshRevisionInformation(this).Items;
-            return resultList;
+            return new IshRevisionInformation(this).Items;
         }
 
         /// <summary>
@@ -589,7 +588,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
     /// <summary>
     /// IshObjectConfiguration represents a configuration card.
     /// </summary>
-    [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1508:OpeningBracesMustNotBePrecededByBlankLine", Justification = "Reviewed. See TFS for why.")]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1508:OpeningBracesMustNotBePrecededByBlankLine", Justification = "Reviewed.")]
     public class IshObjectConfiguration : IshObjectNone
     {
         #region Properties
@@ -643,7 +642,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
     /// <summary>
     /// Object where logicalid refers to the folder card
     /// </summary>
-    [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1508:OpeningBracesMustNotBePrecededByBlankLine", Justification = "Reviewed. See TFS for why.")]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1508:OpeningBracesMustNotBePrecededByBlankLine", Justification = "Reviewed.")]
     public class IshObjectFolderLocation
     {
         #region Fields

@@ -21,12 +21,11 @@ namespace Dalvovia.RalreRa.BorderControl.IshObject
         /// </summary>
         public static string GetObjectName(string logicalId, IshVersion version, IshLovValue outputFormat = null, IshLanguageCombination languageCombination = null)
         {
-            var localLogicalId = logicalId;
             var localVersion = version?.ToString() ?? string.Empty;
             var localOutputFormat = outputFormat?.LovValue;
             var localLanguageCombination = languageCombination?.ToString() ?? string.Empty;
 
-            return PublicationOutput.GetObjectName(localLogicalId, localVersion, localOutputFormat, localLanguageCombination);
+            return PublicationOutput.GetObjectName(logicalId, localVersion, localOutputFormat, localLanguageCombination);
         }
 
         public string ObjectName { get; }

@@ -11,7 +11,7 @@ using Dalvovia.Utilities.Logging;
 
 namespace Dalvovia.RalreRa.BorderControl.IshTranslationJob
 {
-    [SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1520:CodeMustNotContainBlankLinesAtEndOfFile", Justification = "Reviewed. See TFS for why..")]
+    [SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1520:CodeMustNotContainBlankLinesAtEndOfFile", Justification = "Reviewed.")]
     public class IshTranslationJobTemplate : IshTableRow<TranslationTemplate>
     {
         #region C'tor/D'tor
@@ -86,7 +86,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshTranslationJob
         #endregion
     }
 
-    [SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1520:CodeMustNotContainBlankLinesAtEndOfFile", Justification = "Reviewed. See TFS for why..")]
+    [SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1520:CodeMustNotContainBlankLinesAtEndOfFile", Justification = "Reviewed.")]
     public class IshTranslationJobTemplates : IshTableRowCollection<IshTranslationJobTemplate, TranslationTemplate>
     {
         #region C'tor/D'tor
@@ -124,7 +124,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshTranslationJob
 
     }
 
-    [SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1520:CodeMustNotContainBlankLinesAtEndOfFile", Justification = "Reviewed. See TFS for why..")]
+    [SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1520:CodeMustNotContainBlankLinesAtEndOfFile", Justification = "Reviewed.")]
     public class IshTranslationJobWorkflow : IshTableRow<TranslationJobWorkflow>
     {
         #region C'tor/D'tor
@@ -174,7 +174,7 @@ namespace Dalvovia.RalreRa.BorderControl.IshTranslationJob
         #endregion
     }
 
-    [SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1520:CodeMustNotContainBlankLinesAtEndOfFile", Justification = "Reviewed. See TFS for why..")]
+    [SuppressMessage("StyleCop.CSharp.LayoutRules", "SA1520:CodeMustNotContainBlankLinesAtEndOfFile", Justification = "Reviewed.")]
     public class IshTranslationJobWorkflows : IshTableRowCollection<IshTranslationJobWorkflow, TranslationJobWorkflow>
     {
         #region C'tor/D'tor

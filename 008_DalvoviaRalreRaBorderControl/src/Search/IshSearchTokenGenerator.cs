@@ -144,8 +144,8 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                         // Each stage is logged at debug level.
                         IshTokens inFixTokens = ConvertToInFixTokens(ConvertMultipleValueSeparator(searchValue));
                         _logService.Debug("fieldName[" + fieldName + "] ishLevel[" + ishLevel.ToString() + "] ishOperator[" + ishOperator.ToString() + "] inFixTokens[" + inFixTokens.ToString() + "]");
-                        IshTokens postFixTokens = ConvertPostFixToPreFix(ConvertInFixToPostFix(inFixTokens));
-                        IshSearchToken ishSearchToken = ConvertToSearchToken(fieldName, ishLevel, ishOperator, ishValueType, postFixTokens);
+                        IshTokens preFixTokens = ConvertPostFixToPreFix(ConvertInFixToPostFix(inFixTokens));
+                        IshSearchToken ishSearchToken = ConvertToSearchToken(fieldName, ishLevel, ishOperator, ishValueType, preFixTokens);
                         _logService.Debug("fieldName[" + fieldName + "] ishLevel[" + ishLevel.ToString() + "] ishOperator[" + ishOperator.ToString() + "] ishSearchToken[" + ishSearchToken.ToString() + "]");
                         IshSearchToken normalizeSearchToken = Normalize(ishSearchToken);
                         _logService.Debug("fieldName[" + fieldName + "] ishLevel[" + ishLevel.ToString() + "] ishOperator[" + ishOperator.ToString() + "] normalizeSearchToken[" + normalizeSearchToken.ToString() + "]");
@@ -158,12 +158,12 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                 // into a list of values.
                 if (searchValue.Contains(CallContext.RepositoryContext.FormatSettings.MultiValueSeparator))
                 {
-                    List<string> splittedValues = new List<string>();
+                    List<string> splitValues = new List<string>();
                     foreach (string searchPart in SplitValue(searchValue))
                     {
-                        splittedValues.Add(searchPart);
+                        splitValues.Add(searchPart);
                     }
-                    return IshSearchFieldFactory.GenerateIshSearchFieldValue(fieldName, ishLevel, ishOperator, splittedValues, ishValueType, configuration);
+                    return IshSearchFieldFactory.GenerateIshSearchFieldValue(fieldName, ishLevel, ishOperator, splitValues, ishValueType, configuration);
                 }
                 return IshSearchFieldFactory.GenerateIshSearchFieldValue(fieldName, ishLevel, ishOperator, searchValue, ishValueType, configuration);
             }
@@ -755,7 +755,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                         valueSplit = searchRemainder.Substring(0, multipleValueIndex);
                         // An odd number of quotes before the separator means the separator sits
                         // inside an open quote.
-                        int noOfDoubleQuotesValueSplit = MultiByteString.NoOfMatchingOccurences(valueSplit, DoubleQuote);
+                        int noOfDoubleQuotesValueSplit = MultiByteString.NoOfMatchingOccurrences(valueSplit, DoubleQuote);
                         if (noOfDoubleQuotesValueSplit == 0)
                         {
                             valueSplit = valueSplit.Trim();
@@ -1088,14 +1088,14 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                             // it still ends in the syntax exception below.
                             try
                             {
-                                string opertorType = ishTokenPostFix.ToString();
+                                string operatorType = ishTokenPostFix.ToString();
                                 if (stack.Count == 0)
                                 {
-                                    message = "The operator '" + opertorType + "' acts on no operands. ";
+                                    message = "The operator '" + operatorType + "' acts on no operands. ";
                                 }
                                 else
                                 {
-                                    message = "The operator '" + opertorType + "' only acts on one operand: " + stack.ToArray()[0].ToString() + ". ";
+                                    message = "The operator '" + operatorType + "' only acts on one operand: " + stack.ToArray()[0].ToString() + ". ";
                                 }
                             }
                             catch
