@@ -49,7 +49,7 @@ namespace Dalvovia.RalreRa.Business
 
         private static readonly string ContentObjectLogicalIdDoesNotMatchExceptionMessage = "'FISHCONTENTOBJLOGICALID' field value does not match with the logical id of the current revision.";
         private static readonly string ContentObjectLanguageDoesNotMatchExceptionMessage = "'FISHCONTENTOBJLANGUAGE' field value does not match with the language object of the current revision.";
-        private static readonly string ContentObjectVersionDoesNotMutchExceptionMessage = "'FISHCONTENTOBJVERSION' field value does not match with the version number of the current revision.";
+        private static readonly string ContentObjectVersionDoesNotMatchExceptionMessage = "'FISHCONTENTOBJVERSION' field value does not match with the version number of the current revision.";
         private static readonly string RevisionIdFieldMustBeProvidedExceptionMessage = "'FISHREVISIONID' field value must be provided when 'FISHCONTENTOBJLOGICALID', 'FISHCONTENTOBJVERSION' or 'FISHCONTENTOBJLANGUAGE' fields are provided.";
 
         #endregion Fields
@@ -213,13 +213,13 @@ namespace Dalvovia.RalreRa.Business
                 ISHLevel filterLevel = CalculateLevel(ishFieldsMetadataFilter);
                 ISHLevel requestedFieldLevel = CalculateLevel(ishFieldsRequestedMetadata);
 
-                FilterFieldValues philterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
+                FilterFieldValues filterFieldValues = CoreFilterFieldValueFactory.GenerateFilterFieldValues(ishFieldsMetadataFilter);
 
                 var selector = new AnnotationSelector(requestedFieldLevel, filterLevel);
 
                 Core.Interfaces.Annotation.IAnnotationFilterResultSet resultSet = annotationIds == null
-                    ? selector.Filter(philterFieldValues)
-                    : selector.Filter(philterFieldValues, annotationIds);
+                    ? selector.Filter(filterFieldValues)
+                    : selector.Filter(filterFieldValues, annotationIds);
 
                 var informationSet = new AnnotationInformationSet();
                 informationSet.Add(resultSet);
@@ -932,7 +932,7 @@ namespace Dalvovia.RalreRa.Business
             string revisionObjectVersion = revisionObject.VersionNumber.ToString();
             if (annotation.ContentObjectVersion.ToString() != revisionObjectVersion)
             {
-                throw new SystemFailureException(ContentObjectVersionDoesNotMutchExceptionMessage);
+                throw new SystemFailureException(ContentObjectVersionDoesNotMatchExceptionMessage);
             }
         }
 
@@ -1062,7 +1062,7 @@ namespace Dalvovia.RalreRa.Business
             {
                 if (versionField.Value != revisionObjectVersion)
                 {
-                    throw new SystemFailureException(ContentObjectVersionDoesNotMutchExceptionMessage);
+                    throw new SystemFailureException(ContentObjectVersionDoesNotMatchExceptionMessage);
                 }
             }
             else

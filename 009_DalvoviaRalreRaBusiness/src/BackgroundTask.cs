@@ -345,16 +345,16 @@ namespace Dalvovia.RalreRa.Business
                 bool create = !systemFieldsCreate.Contains(column.Name);
                 bool update = !systemFieldsWrite.Contains(column.Name);
                 bool identifier = identifierFields.Contains(column.Name);
-                bool excludedTypes = !sharedInOverview.Contains(column.Name);
-                retVal.Add(new IshColumnDefinition(column, ISHLevel.BackgroundTask, create, update, identifier, excludedTypes));
+                bool isBasic = !sharedInOverview.Contains(column.Name);
+                retVal.Add(new IshColumnDefinition(column, ISHLevel.BackgroundTask, create, update, identifier, isBasic));
             }
             List<string> identifierFieldsHistory = new List<string> { "HISTORYID" };
             foreach (ColumnDefinition column in tableSetup.GetTableDefinition(ISHBackgroundTaskLevel.History))
             {
                 bool create = !systemFieldsCreate.Contains(column.Name);
                 bool identifier = identifierFieldsHistory.Contains(column.Name);
-                bool excludedTypes = !sharedInOverview.Contains(column.Name);
-                retVal.Add(new IshColumnDefinition(column, ISHLevel.BackgroundTaskHistory, create, false, identifier, excludedTypes));
+                bool isBasic = !sharedInOverview.Contains(column.Name);
+                retVal.Add(new IshColumnDefinition(column, ISHLevel.BackgroundTaskHistory, create, false, identifier, isBasic));
             }
             return retVal;
         }
@@ -494,7 +494,7 @@ namespace Dalvovia.RalreRa.Business
                 // before Complete, disposing the scope rolls both back.
                 using (TransactionScope transactionScope = GetTransactionScope())
                 {
-                    var backgroundTask = new BackgroundTaskObjects.BackgroundTask((LOVValue)eventType.LovValue, progressId, hashId, startAfter);
+                    var backgroundTask = new BackgroundTaskObjects.BackgroundTask(eventType.LovValue, progressId, hashId, startAfter);
                     var tableDepositor = new TableDepositor();
 
                     // An empty stream stores no data row and leaves InputDataId unset. Reading

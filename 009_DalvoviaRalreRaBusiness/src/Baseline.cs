@@ -489,8 +489,8 @@ namespace Dalvovia.RalreRa.Business {
 
                     // Inform the baseline it's being frozen
                     LOVValue booleanTrue = (new LOVValueManagement()).GetLOVValue(GetLovDefinition("BOOLEAN").Id, "TRUE", true);
-                    FieldSet frozenFileldSet = new FieldSet();
-                    frozenFileldSet.Add(CardTypeElement.CTBASELINE, GetFieldDefinition(FieldNames.ModifiedOn), true);
+                    FieldSet frozenFieldSet = new FieldSet();
+                    frozenFieldSet.Add(CardTypeElement.CTBASELINE, GetFieldDefinition(FieldNames.ModifiedOn), true);
                     CardTypes frozenCardTypes = CardTypes.Get(baseline.CardType);
                     BaselineContext pluginContext;
                     WritePluginEngine writePluginEngine;
@@ -505,10 +505,10 @@ namespace Dalvovia.RalreRa.Business {
                         pluginContext = new BaselineContext(baseline, CurrentAction.Freeze);
                         writePluginEngine = CreateWritePluginEngine(pluginContext, out workingSet); //without baseline items
                     }
-                    AppendPluginWorkingSetToFieldSet(frozenFileldSet, workingSet, frozenCardTypes);
+                    AppendPluginWorkingSetToFieldSet(frozenFieldSet, workingSet, frozenCardTypes);
 
                     PopulatorService populatorService = new PopulatorService();
-                    populatorService.Fill(informationSet, frozenFileldSet);
+                    populatorService.Fill(informationSet, frozenFieldSet);
                     // FISHLABELRELEASED is set to the TRUE value of the BOOLEAN LOV after the
                     // fill, so the fill cannot overwrite it.
                     baseline.SetFieldValue(Dalvovia.RalreRa.Business.Base.BusinessClass.FieldValueFactory.CreateFieldValue(FieldNames.BaselineReleased, booleanTrue, baseline));
@@ -2078,19 +2078,19 @@ namespace Dalvovia.RalreRa.Business {
         /// <param name="ishFieldsRequestedMetadata"></param>
         /// <returns></returns>
         private IshObjects GetMetadataForFilterResultSet(ObjectFilterResultSet objectFilterResultSet, IshRequestedFields ishFieldsRequestedMetadata) {
-            List<Dalvovia.RalreRa.Components.BaselineObjects.Baseline> silhoutteBaselines = new List<Dalvovia.RalreRa.Components.BaselineObjects.Baseline>();
+            List<Dalvovia.RalreRa.Components.BaselineObjects.Baseline> silhouetteBaselines = new List<Dalvovia.RalreRa.Components.BaselineObjects.Baseline>();
             InformationSet informationSet = new InformationSet();
             foreach (var objectFilterResultSetEntry in objectFilterResultSet) {
-                Dalvovia.RalreRa.Components.BaselineObjects.Baseline silhoutteBaseline = Dalvovia.RalreRa.Components.BaselineObjects.Baseline.Create(objectFilterResultSetEntry);
-                silhoutteBaselines.Add(silhoutteBaseline);
-                informationSet.Add(silhoutteBaseline);
+                Dalvovia.RalreRa.Components.BaselineObjects.Baseline silhouetteBaseline = Dalvovia.RalreRa.Components.BaselineObjects.Baseline.Create(objectFilterResultSetEntry);
+                silhouetteBaselines.Add(silhouetteBaseline);
+                informationSet.Add(silhouetteBaseline);
             }
             this.FillInformationSet(ref informationSet, ishFieldsRequestedMetadata);
             IshObjects ishObjects = new IshObjects();
-            foreach (var silhoutteBaseline in silhoutteBaselines) {
+            foreach (var silhouetteBaseline in silhouetteBaselines) {
                 // Only baselines still present in the information set after the fill are returned.
-                if (informationSet.LevelCards.ContainsKey(silhoutteBaseline.CardId)) {
-                    ishObjects.Add(new IshObjectBaseline(silhoutteBaseline));
+                if (informationSet.LevelCards.ContainsKey(silhouetteBaseline.CardId)) {
+                    ishObjects.Add(new IshObjectBaseline(silhouetteBaseline));
                 }
             }
             return ishObjects;

@@ -90,9 +90,7 @@ namespace Dalvovia.RalreRa.Business
 				ComponentInformationSet informationSet =
 					InformationSetFactory.GenerateComponentInformationSet(objectFilterResults);
 
-				IshObjects ishObjects = GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
-
-				return ishObjects;
+				return GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
 			}
 			catch (Exception eX)
 			{
@@ -125,7 +123,7 @@ namespace Dalvovia.RalreRa.Business
 			try
 			{
 				LogService.MethodEnter(false);
-				int iMinimumLevel = 2;
+				int iMinimumLevel = (int)ISHLevel.Version;
 
 				CardTypeSetup.CardTypes coreCardtypes = GetCardTypes(true);
 
@@ -150,9 +148,7 @@ namespace Dalvovia.RalreRa.Business
 					InformationSetFactory.GenerateComponentInformationSet(objectFilterResults);
 
 				// No actions and no parent folder are included in this result.
-				IshObjects ishObjects = GetMetadata(informationSet, ishFieldsRequestedMetadata, false);
-
-				return ishObjects;
+				return GetMetadata(informationSet, ishFieldsRequestedMetadata, false);
 			}
 			catch (Exception eX)
 			{
@@ -182,7 +178,7 @@ namespace Dalvovia.RalreRa.Business
 			try
 			{
 				LogService.MethodEnter(false);
-				int iMinimumLevel = 3;
+				int iMinimumLevel = (int)ISHLevel.Language;
 
 				CardTypeSetup.CardTypes coreCardtypes = GetCardTypes(true);
 				LOVFilterFieldValue languageFFV = CoreFilterFieldValueFactory.GenerateLanguageFilterFieldValue(languages);
@@ -224,9 +220,7 @@ namespace Dalvovia.RalreRa.Business
 					InformationSetFactory.GenerateComponentInformationSet(objectFilterResults);
 
 				// No actions and no parent folder are included in this result.
-				IshObjects ishObjects = GetMetadata(informationSet, ishFieldsRequestedMetadata, false);
-
-				return ishObjects;
+				return GetMetadata(informationSet, ishFieldsRequestedMetadata, false);
 			}
 			catch (Exception eX)
 			{
@@ -315,9 +309,7 @@ namespace Dalvovia.RalreRa.Business
 				ComponentInformationSet informationSet =
 					InformationSetFactory.GenerateComponentInformationSet(objectFilterResults);
 
-				IshObjects ishObjects = GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
-
-				return ishObjects;
+				return GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
 			}
 			catch (Exception eX)
 			{
@@ -363,9 +355,7 @@ namespace Dalvovia.RalreRa.Business
 						throw new SystemFailureException("Unexpected requested level: " + requestedLevel.ToString());
 				}
 				// Generate a collection of metadata elements based on the retrieved information.
-				IshObjects ishObjects = GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
-
-				return ishObjects;
+				return GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
 			}
 			catch (Exception eX)
 			{
@@ -445,9 +435,7 @@ namespace Dalvovia.RalreRa.Business
 				ComponentObject.Get(lngRef, coreCardtypes, out informationSet);
 
 
-				IshObjects ishObjects = GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
-
-				return ishObjects;
+				return GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
 			}
 			catch (Exception eX)
 			{
@@ -474,9 +462,7 @@ namespace Dalvovia.RalreRa.Business
 				ComponentInformationSet informationSet;
 				ComponentRevisionObject.Get(revisionId, out informationSet);
 
-				IshObjects ishObjects = GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
-
-				return ishObjects;
+				return GetMetadata(informationSet, ishFieldsRequestedMetadata, includeActions, ishParentFolder);
 			}
 			catch (Exception eX)
 			{

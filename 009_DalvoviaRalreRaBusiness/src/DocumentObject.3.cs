@@ -29,7 +29,6 @@ using Dalvovia.Utilities.Common;
 using Dalvovia.Utilities.ConditionFilter;
 using Dalvovia.Utilities.Logging;
 using Dalvovia.Utilities.Logging.Tokens;
-using Revision = Dalvovia.RalreRa.Components.ComponentObjects.Revision;
 
 namespace Dalvovia.RalreRa.Business {
     /// <summary>
@@ -60,7 +59,7 @@ namespace Dalvovia.RalreRa.Business {
                 if (!string.IsNullOrEmpty(xmlProductDefinition)) {
                     ProductDefinition productDefinition = new ProductDefinition(xmlProductDefinition);
                     foreach (ComponentRevisionObject componentRevisionObject in componentInformationSet.ComponentRevisionObjects) {
-                        ((Revision)componentRevisionObject.Revision).ProductDefinition = productDefinition;
+                        componentRevisionObject.Revision.ProductDefinition = productDefinition;
                     }
                 }
                 IshObjects ishObjects = new IshObjects();
@@ -91,7 +90,7 @@ namespace Dalvovia.RalreRa.Business {
                 if (!string.IsNullOrEmpty(xmlProductDefinition)) {
                     ProductDefinition productDefinition = new ProductDefinition(xmlProductDefinition);
                     foreach (ComponentRevisionObject componentRevisionObject in componentInformationSet.ComponentRevisionObjects) {
-                        ((Revision)componentRevisionObject.Revision).ProductDefinition = productDefinition;
+                        componentRevisionObject.Revision.ProductDefinition = productDefinition;
                     }
                 }
                 IshObjects ishObjects = new IshObjects();

@@ -80,14 +80,14 @@ namespace Dalvovia.RalreRa.Business
                 ObjectFilterResultSet objectFilterResultSet;
                 documentObjectSelectorService.Filter(out objectFilterResultSet, logicalIds, cardTypes, version, branchNumber, language, resolution, statusType, firstFilterFieldValue);
                 // If a startingFilterValue is found, the filter implementation hasn't returned an error so we can continue with the rest of metadata filter
-                ((SelectorService)documentObjectSelectorService).Refine(ref objectFilterResultSet, metadataFilterFieldValues); // don't pass the presorted ones
+                documentObjectSelectorService.Refine(ref objectFilterResultSet, metadataFilterFieldValues); // don't pass the presorted ones
                 informationSet = GenerateComponentInformationSet(objectFilterResultSet);
             }
             else
             {
                 ObjectFilterResultSet objectFilterResultSet;
                 documentObjectSelectorService.Filter(out objectFilterResultSet, logicalIds, cardTypes);
-                ((SelectorService)documentObjectSelectorService).Refine(ref objectFilterResultSet, metadataFilterFieldValues);
+                documentObjectSelectorService.Refine(ref objectFilterResultSet, metadataFilterFieldValues);
                 informationSet = GenerateComponentInformationSet(objectFilterResultSet);
             }
             return informationSet;
@@ -114,14 +114,14 @@ namespace Dalvovia.RalreRa.Business
                 ObjectFilterResultSet objectFilterResultSet;
                 documentObjectSelectorService.Filter(out objectFilterResultSet, lngRefs, requestedLevel, cardTypes, version, branchNumber, language, resolution, statusType, firstFilterFieldValue);
                 // If a startingFilterValue is found, the filter implementation hasn't returned an error so we can continue with the rest of metadata filter
-                ((SelectorService)documentObjectSelectorService).Refine(ref objectFilterResultSet, metadataFilterFieldValues); // don't pass the presorted ones
+                documentObjectSelectorService.Refine(ref objectFilterResultSet, metadataFilterFieldValues); // don't pass the presorted ones
                 informationSet = GenerateComponentInformationSet(objectFilterResultSet);
             }
             else
             {
                 ObjectFilterResultSet objectFilterResultSet;
                 documentObjectSelectorService.Filter(out objectFilterResultSet, lngRefs, requestedLevel, cardTypes);
-                ((SelectorService)documentObjectSelectorService).Refine(ref objectFilterResultSet, metadataFilterFieldValues);
+                documentObjectSelectorService.Refine(ref objectFilterResultSet, metadataFilterFieldValues);
                 informationSet = GenerateComponentInformationSet(objectFilterResultSet);
             }
             return informationSet;
@@ -218,7 +218,7 @@ namespace Dalvovia.RalreRa.Business
                     writer.WriteStartElement("ishobject");
                     writer.WriteAttributeString("ishref", componentObject.LogicalId);
                     writer.WriteAttributeString("ishtype", Enumerations.ToStringFast(componentObject.IshType));
-                    writer.WriteAttributeString("ishlngref", IshConverter.ToString(((LevelCard)componentObject.Language).CardId));
+                    writer.WriteAttributeString("ishlngref", IshConverter.ToString(componentObject.Language.CardId));
                     writer.WriteEndElement();
                 }
 
@@ -437,9 +437,9 @@ namespace Dalvovia.RalreRa.Business
                     // we need a securityoverride, else we can't load all referencing documents and check references within folders
                     using (new OverrideSecurity())
                     {
-                        foreach (var card in ContainingLogicalId(((LevelCard)componentLogical).Element).List)
+                        foreach (var card in ContainingLogicalId(componentLogical.Element).List)
                         {
-                            if (card.IshRef != ((LevelCard)componentLogical).Element)
+                            if (card.IshRef != componentLogical.Element)
                             {
                                 // exit with dependency warning as last resort trying to delete a logical being referenenced
                                 throw new ReferencedException();
@@ -485,7 +485,7 @@ namespace Dalvovia.RalreRa.Business
                     pluginEngine.RunPlugins();
 
                     // We were not allowed to flag .FlagForDeletion() before we could determine if there are references
-                    ((LevelCard)componentLogical).FlagForDeletion();
+                    componentLogical.FlagForDeletion();
                     DepositorService informationSetDeleter = new DepositorService();
                     informationSetDeleter.Flush(informationSet);
 

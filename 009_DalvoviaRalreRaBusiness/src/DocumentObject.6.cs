@@ -48,7 +48,7 @@ namespace Dalvovia.RalreRa.Business
             string timeStampName = string.Empty;
             if (originalLevel == ISHLevel.Version)
             { // Need to reset the blocking when leaving method so the condition is copied in the finally.
-                timeStampName = BlockTimeStampHelper.Set(); // NL-28775 Issue with ambiguous timestamps forcing to block timestamps in some business methods
+                timeStampName = BlockTimeStampHelper.Set(); // Issue with ambiguous timestamps forcing to block timestamps in some business methods
             }
 
             try
@@ -190,7 +190,7 @@ namespace Dalvovia.RalreRa.Business
             string timeStampName = string.Empty;
             if (originalLevel == ISHLevel.Language)
             { // Need to reset the blocking when leaving method so the condition is copied in the finally.
-                timeStampName = BlockTimeStampHelper.Set(); // NL-28775 Issue with ambiguous timestamps forcing to block timestamps in some business methods
+                timeStampName = BlockTimeStampHelper.Set(); // Issue with ambiguous timestamps forcing to block timestamps in some business methods
             }
 
             try
@@ -322,7 +322,7 @@ namespace Dalvovia.RalreRa.Business
                     FieldSet fieldSet = new FieldSet();
                     FieldSetFactory.AppendToFieldSet(fieldSet, ishFields, cardTypes);
                     FieldSetFactory.AppendToFieldSet(fieldSet, ishRequiredCurrentFields, cardTypes);
-                    FieldSetFactory.AppendToFieldSet(fieldSet, requestedPluginFields, cardTypes); // TFS 45104; make sure that the plugin fields are available
+                    FieldSetFactory.AppendToFieldSet(fieldSet, requestedPluginFields, cardTypes); // make sure that the plugin fields are available
                     AddAdditionalFieldsForUpdate(fieldSet, componentLogical);
 
                     PopulatorService populatorService = new PopulatorService();
@@ -387,7 +387,7 @@ namespace Dalvovia.RalreRa.Business
                     FieldSet fieldSet = new FieldSet();
                     FieldSetFactory.AppendToFieldSet(fieldSet, ishFields, cardTypes);
                     FieldSetFactory.AppendToFieldSet(fieldSet, ishRequiredCurrentFields, cardTypes);
-                    FieldSetFactory.AppendToFieldSet(fieldSet, requestedPluginFields, cardTypes); // TFS 45104; make sure that the plugin fields are available
+                    FieldSetFactory.AppendToFieldSet(fieldSet, requestedPluginFields, cardTypes); // make sure that the plugin fields are available
                     AddAdditionalFieldsForUpdate(fieldSet, componentVersionObject);
 
                     PopulatorService populatorService = new PopulatorService();

@@ -159,7 +159,7 @@ namespace Dalvovia.RalreRa.Business
                     LogService.TimerLap(clock, "Prerequisites checked");
                     // The log is read before any field changes. It is written back at the end only
                     // if it was updated.
-                    RevisionInformation revisionLog = RevisionInformation.Create((LongStringFieldValue)((LanguageCard)componentObject.Language).FieldValues["FISHREVISIONLOG"]);
+                    RevisionInformation revisionLog = RevisionInformation.Create((LongStringFieldValue)componentObject.Language.FieldValues["FISHREVISIONLOG"]);
                     if (isBlobSubmitted)
                     {
                         // add revision of new stream
@@ -408,13 +408,13 @@ namespace Dalvovia.RalreRa.Business
             // revisions enabled, the current revision is kept in FISHREVISIONS and a new one is
             // created. With revisions disabled, the current revision is renamed, given the new EDT
             // and returned in place of a new one.
-            CardValue currentRevision = ((LanguageCard)componentObject.Language).CurrentRevision;
+            CardValue currentRevision = componentObject.Language.CurrentRevision;
             if (currentRevision != null)
             { // Document revisionable?
                 if (componentObject.Logical.RevisionsEnabled())
                 { // Keep the current revision in the revision list
                     DepositorService depositor = new DepositorService();
-                    depositor.AppendValue(informationSet, new UniqueLongList(((LanguageCard)componentObject.Language).CardId), GetFieldDefinition("FISHREVISIONS"), currentRevision);
+                    depositor.AppendValue(informationSet, new UniqueLongList(componentObject.Language.CardId), GetFieldDefinition("FISHREVISIONS"), currentRevision);
                 }
                 else
                 { // Create a new revision object and update the current revision

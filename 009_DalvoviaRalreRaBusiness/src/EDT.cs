@@ -104,7 +104,7 @@ namespace Dalvovia.RalreRa.Business
             {
                 // Resource id -108 is translated into ObjectAlreadyExistException carrying the EDT
                 // name. Every other Dalvovia error is logged and rethrown unchanged.
-                if ((int)dalvoviaException.ResourceId == -108)
+                if (dalvoviaException.ResourceId == ExceptionConstants.ResourceIds.DuplicateValueError)
                 {
                     ObjectAlreadyExistException objectAlreadyExistException = new ObjectAlreadyExistException(dalvoviaException, edtName);
                     LogService.ErrorException(null, objectAlreadyExistException);

@@ -725,8 +725,8 @@ namespace Dalvovia.RalreRa.Business
                 Components.FolderObjects.Folder folder = Components.FolderObjects.Folder.Get(folderRef, out var folderInformationSet);
 
                 FieldSet folderFieldSet = FieldSetFactory.Generate(ishFields, ISHType.ISHFolder, throwOnUnlinkedField: true);
-                PopulatorService poplulator = new PopulatorService();
-                poplulator.Fill(folderInformationSet, folderFieldSet);
+                PopulatorService populator = new PopulatorService();
+                populator.Fill(folderInformationSet, folderFieldSet);
 
                 return new IshFolder(folder);
             }
@@ -788,8 +788,8 @@ namespace Dalvovia.RalreRa.Business
                 }
 
                 FieldSet fieldSet = FieldSetFactory.Generate(ishFieldsRequestedMetadata, ISHType.ISHFolder, throwOnUnlinkedField: true);
-                PopulatorService poplulator = new PopulatorService();
-                poplulator.Fill(folderInformationSet, fieldSet);
+                PopulatorService populator = new PopulatorService();
+                populator.Fill(folderInformationSet, fieldSet);
 
                 if (includeBaseFolder)
                 {
@@ -1298,7 +1298,7 @@ namespace Dalvovia.RalreRa.Business
                     bool isInDataOnly = !systemInDataFields.Contains(fieldDefinition.Element);
                     bool isOutDataOnly = !systemOutDataFields.Contains(fieldDefinition.Element);
                     bool isMinimalMetadata = minimalFieldDefinitions.Exists(fieldDefinition.Element);
-                    MetadataBindingProperties validationRuleProperties =
+                    MetadataBindingProperties metadataBindingProperties =
                         MetadataBindingHelper.GetMetadataBindingProperties(metadataBindings, fieldDefinition, enableSmartTagging, ishType);
                     // READ-ACCESS and FUSERGROUP are always reported as mandatory, so that clients
                     // cannot send empty security values.
@@ -1315,7 +1315,7 @@ namespace Dalvovia.RalreRa.Business
                             isDescriptive: isMinimalMetadata,
                             isBasic: true,
                             allowOnSmartTagging: false,
-                            metadataBindingSourceRef: validationRuleProperties.SourceRef));
+                            metadataBindingSourceRef: metadataBindingProperties.SourceRef));
                     }
                     else
                     {
@@ -1328,7 +1328,7 @@ namespace Dalvovia.RalreRa.Business
                             allowOnSearch: false,
                             isDescriptive: isMinimalMetadata,
                             allowOnSmartTagging: false,
-                            metadataBindingSourceRef: validationRuleProperties.SourceRef));
+                            metadataBindingSourceRef: metadataBindingProperties.SourceRef));
                     }
                 }
                 return ishTypeDefinition;
@@ -1920,7 +1920,7 @@ namespace Dalvovia.RalreRa.Business
                 return folderContentsInformationSet;
             }
 
-            PopulatorService poplulatorService = new PopulatorService();
+            PopulatorService populatorService = new PopulatorService();
 
             CardTypes logicalCardTypes = new CardTypes();
 
@@ -1942,7 +1942,7 @@ namespace Dalvovia.RalreRa.Business
 
             FieldSet isdv = new FieldSet();
             isdv.Add(logicalCardTypes, "DOC-VERSION-MULTI-LNG", true);
-            poplulatorService.Fill(folderContentsInformationSet, isdv);
+            populatorService.Fill(folderContentsInformationSet, isdv);
 
             // Retrieving version cards
             CardTypes versionCardTypes = new CardTypes();
@@ -1972,7 +1972,7 @@ namespace Dalvovia.RalreRa.Business
 
             isdv = new FieldSet();
             isdv.Add(versionCardTypes, "LNG-VERSION", true);
-            poplulatorService.Fill(versionCardsInformationSet, isdv);
+            populatorService.Fill(versionCardsInformationSet, isdv);
 
             // Retrieving language cards
             CardTypes languageCardTypes = new CardTypes();

@@ -202,7 +202,7 @@ namespace Dalvovia.RalreRa.Business {
                         // leaves the loop at once.
                         if ((int)te.ResourceId != RetryableDeleteResourceId) // Only trying again for unique and LOV-Key-init-deadlocks
                             throw;
-                        else if (attempt >= 5) {
+                        else if (attempt >= MaximumNumberOfRetryAttempts) {
                             LogService.Error<Dalvovia.Utilities.Common.Exceptions.DalvoviaException>(String.Format("Deleting '{0}' failed after {1} attempts", lovValueId, attempt), te);
                             throw;
                         } else {

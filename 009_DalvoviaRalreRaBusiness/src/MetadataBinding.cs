@@ -403,8 +403,7 @@ namespace Dalvovia.RalreRa.Business
         {
             Source extensionSource = ExtensionConfiguration.Get().XmlConfiguration.GetSource(fieldName);
             handlerName = extensionSource.Handler;
-            Lazy<IHandler> handler = MetadataBindingHelper.CreateAndInitializeHandler(extensionSource, out metadataBindingHandlerFactory);
-            return handler;
+            return MetadataBindingHelper.CreateAndInitializeHandler(extensionSource, out metadataBindingHandlerFactory);
         }
 
         /// <summary>

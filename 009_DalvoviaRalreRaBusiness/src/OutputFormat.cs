@@ -66,9 +66,7 @@ namespace Dalvovia.RalreRa.Business
         /// </summary>
         public bool AllowUpdate(IshObjectOutputFormat ishObjectOutputFormat, bool throwException = true)
         {
-            // The cast to IshObjectNone fails with an InvalidCastException if the object does not
-            // derive from it, and this happens before any validation.
-            var none = ((IshObjectNone)ishObjectOutputFormat).NoneCard;
+            var none = ishObjectOutputFormat.NoneCard;
             var validationContext = this.CreateValidationContext(none, throwException);
             var requirePrivilegesRules = new RequirePrivilegeValidationRule("VPRIVILEGEOUTPUTFORMATSMANAGEMENT", "VPRIVILEGESYSTEMADMINISTRATOR");
             // The read-only check runs before the privilege check in the rule list, so a read-only

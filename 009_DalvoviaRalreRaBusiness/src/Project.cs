@@ -1185,9 +1185,9 @@ namespace Dalvovia.RalreRa.Business
             {
                 // Each assignee card is created and flushed here. The card values are then read
                 // back by element, so they carry the stored ids.
-                var asignee = new Assignee(cardValue);
-                elementNames.Add(asignee.Element);
-                informationSetAssignees.Add(asignee);
+                var assignee = new Assignee(cardValue);
+                elementNames.Add(assignee.Element);
+                informationSetAssignees.Add(assignee);
             }
 
             depositor.Flush(informationSetAssignees);

@@ -999,17 +999,17 @@ namespace Dalvovia.RalreRa.Business {
             try {
                 LogService.MethodEnter(false);
                 var publicationOutputObject = PublicationOutputObject.Get(lngRef, true, out var informationSet);
-                IshEvent moreComplexProgressPerLng = GetPublishLogEvent(publicationOutputObject, informationSet);
-                if (moreComplexProgressPerLng == null) {
+                IshEvent publishLogEvent = GetPublishLogEvent(publicationOutputObject, informationSet);
+                if (publishLogEvent == null) {
                     return new IshPublishLogObjects();
                 }
 
                 // The detail size is needed by callers to know how many chunks to request before
                 // reading the log.
-                moreComplexProgressPerLng.IshFields.TryGetValue(FieldNames.EventDataSize, ISHEventMonitorLevel.Detail, out var eventDataSize);
+                publishLogEvent.IshFields.TryGetValue(FieldNames.EventDataSize, ISHEventMonitorLevel.Detail, out var eventDataSize);
                 int size = IshConverter.ToInteger("size", eventDataSize.Value);
                 IshPublishLogObjects ishPublishLogObjects = new IshPublishLogObjects();
-                ishPublishLogObjects.Add(lngRef, new IshPublishLogObject(lngRef, moreComplexProgressPerLng.DetailId, size));
+                ishPublishLogObjects.Add(lngRef, new IshPublishLogObject(lngRef, publishLogEvent.DetailId, size));
                 return ishPublishLogObjects;
             } catch (Exception ex) {
                 LogService.ErrorException(null, ex);
@@ -1057,7 +1057,7 @@ namespace Dalvovia.RalreRa.Business {
             EventMonitor eventMonitor = new EventMonitor();
             long progressId = eventMonitor.GetProgressId(publishEventId);
             IshEventFilterFields ishFieldsEventFilter = new IshEventFilterFields();
-            ishFieldsEventFilter.Add(new IshEventFilterField(FieldNames.EventDataType, ISHEventMonitorLevel.Detail, FilterFieldValueOperator.Equal, new UniqueStringList(30.ToString(CultureInfo.InvariantCulture))));
+            ishFieldsEventFilter.Add(new IshEventFilterField(FieldNames.EventDataType, ISHEventMonitorLevel.Detail, FilterFieldValueOperator.Equal, new UniqueStringList(((int)EventDataType.CommandOutput).ToString(CultureInfo.InvariantCulture))));
             IshEventRequestedFields requestedEventFields = new IshEventRequestedFields();
             requestedEventFields.Add(new IshEventRequestedField(FieldNames.EventDataSize, ISHEventMonitorLevel.Detail, IshValueType.value));
             UniqueLongList progressIds = new UniqueLongList();
@@ -1465,7 +1465,7 @@ namespace Dalvovia.RalreRa.Business {
                                     // A status type of 20 marks the output as released. Delete
                                     // refuses outputs with this value, and the unrelease branch
                                     // below looks for other outputs of the version that carry it.
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.StatusType, 20));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.StatusType, (int)StatusType.Released));
                                 }
                                 break;
                             }
@@ -1481,9 +1481,9 @@ namespace Dalvovia.RalreRa.Business {
                                     // Setting the type back to 10 only changes the in-memory
                                     // object. The query below reads the stored rows, so this
                                     // output still counts as released there until the flush.
-                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.StatusType, 10));
+                                    publicationOutputObject.PublicationOutput.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.StatusType, (int)StatusType.Draft));
                                     var selectorService = new PublicationOutputSelectorService(ISHLevel.Language);
-                                    var statusTypeFilter = Dalvovia.RalreRa.Core.Factories.FilterFieldValueFactory.Generate(FieldNames.StatusType, ISHLevel.Language, 20.ToString(CultureInfo.InvariantCulture));
+                                    var statusTypeFilter = Dalvovia.RalreRa.Core.Factories.FilterFieldValueFactory.Generate(FieldNames.StatusType, ISHLevel.Language, ((int)StatusType.Released).ToString(CultureInfo.InvariantCulture));
                                     UniqueLongList versionRefs = new UniqueLongList(publicationOutputObject.PublicationObject.Version.CardId);
                                     selectorService.Filter(out var resultSet, versionRefs, ISHLevel.Version, statusTypeFilter);
                                     LogService.Info($"Number of released output of {publicationOutputObject.LogicalId}-{publicationOutputObject.VersionNumber} is {resultSet.Count}");
@@ -1712,7 +1712,7 @@ namespace Dalvovia.RalreRa.Business {
                     ValidateCurrentMetadataIsAsRequired(publicationOutputObject.PublicationOutput, ishRequiredCurrentFields);
                     // A status type of 20 is what Release-time handling writes. Such an output has
                     // to be unreleased before it can be deleted.
-                    if (((NumberFieldValue)publicationOutputObject.PublicationOutput.FieldValues[FieldNames.StatusType]).Value == 20) {
+                    if (((NumberFieldValue)publicationOutputObject.PublicationOutput.FieldValues[FieldNames.StatusType]).Value == (int)StatusType.Released) {
                         throw new ObjectIsReleasedException(publicationOutputObject.ObjectName);
                     }
 
@@ -2083,8 +2083,7 @@ namespace Dalvovia.RalreRa.Business {
         /// </summary>
         private Lazy<IActionProvider> ActionProvider { get; } = new Lazy<IActionProvider>(() => {
             var configurationCard = Dalvovia.RalreRa.Components.Settings.ConfigurationCard.Get(out var informationSet);
-            var actionProvider = new ActionProvider(new ActionFilter(new ValidationContextFactory(), new FeatureToggleHelper(configurationCard)));
-            return actionProvider;
+            return new ActionProvider(new ActionFilter(new ValidationContextFactory(), new FeatureToggleHelper(configurationCard)));
         });
     }
 }

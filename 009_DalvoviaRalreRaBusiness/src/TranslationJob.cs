@@ -323,7 +323,7 @@ namespace Dalvovia.RalreRa.Business
       }
     }
 
-    //FRBEACOBE-87029 : Acquire a Lease on a translationjob
+    //Acquire a Lease on a translationjob
     //load data in a translationjob object
     //set lease to global container
     public void Update(string translationJobId, IshLovValues writeAccess, IshLovValues readAccess, IshFields ishFields, IshRequiredCurrentFields ishRequiredCurrentFields, IshTranslationJobContainers containers, IshTranslationJobWorkflows workflows)
@@ -1204,17 +1204,17 @@ namespace Dalvovia.RalreRa.Business
       // The four flags below compare the status before and after this change, and only when the
       // status field was changed in this call. If the status was not touched, all four stay false
       // and the method returns without reading the configuration card.
-      bool toSending = ((FieldValue)translationJob.Status).IsUpdated() && translationJob.Status.Value.Element == "VTRANSJOBSTATUSSENDING";
+      bool toSending = translationJob.Status.IsUpdated() && translationJob.Status.Value.Element == "VTRANSJOBSTATUSSENDING";
 
       // Both rollback statuses share one lease with sending, so a rollback and a send-out can
       // never hold it at the same time.
-      bool toRollback = ((FieldValue)translationJob.Status).IsUpdated() && (translationJob.Status.Value.Element == "VTRANSJOBSTATUSITEMSROLLBACK" || translationJob.Status.Value.Element == "VTRANSJOBSTATUSJOBROLLBACK");
+      bool toRollback = translationJob.Status.IsUpdated() && (translationJob.Status.Value.Element == "VTRANSJOBSTATUSITEMSROLLBACK" || translationJob.Status.Value.Element == "VTRANSJOBSTATUSJOBROLLBACK");
 
       // The "from" flags test OriginalValue, the status loaded from storage, while the "to" flags
       // test the value being written.
-      bool fromSending = ((FieldValue)translationJob.Status).IsUpdated() && translationJob.Status.OriginalValue.Element == "VTRANSJOBSTATUSSENDING";
+      bool fromSending = translationJob.Status.IsUpdated() && translationJob.Status.OriginalValue.Element == "VTRANSJOBSTATUSSENDING";
 
-      bool fromRollback = ((FieldValue)translationJob.Status).IsUpdated() && (translationJob.Status.OriginalValue.Element == "VTRANSJOBSTATUSITEMSROLLBACK" || translationJob.Status.OriginalValue.Element == "VTRANSJOBSTATUSJOBROLLBACK");
+      bool fromRollback = translationJob.Status.IsUpdated() && (translationJob.Status.OriginalValue.Element == "VTRANSJOBSTATUSITEMSROLLBACK" || translationJob.Status.OriginalValue.Element == "VTRANSJOBSTATUSJOBROLLBACK");
 
       // Most status changes involve neither sending nor rollback, and they skip the lock on the
       // shared configuration card entirely.

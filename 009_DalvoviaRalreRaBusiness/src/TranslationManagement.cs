@@ -54,8 +54,8 @@ namespace Dalvovia.RalreRa.Business
             {                    
                 Baseline baseline = new Baseline();
                 // fromLanguageList is passed three times in a row, so the same languages drive all
-                // three language arguments of the expansion; the trailing -1 is forwarded as is.
-                IshBaselineReport_Out baselineReport_Out = baseline.ExpandBaseline(baselineId, masterReference, resources, fromLanguageList, fromLanguageList, fromLanguageList, fromResolutionList, -1);
+                // three language arguments of the expansion; the trailing RecursiveDefaultLevel is forwarded as is.
+                IshBaselineReport_Out baselineReport_Out = baseline.ExpandBaseline(baselineId, masterReference, resources, fromLanguageList, fromLanguageList, fromLanguageList, fromResolutionList, Baseline.RecursiveDefaultLevel);
 
                 // objectName only labels progress details and debug log lines; it does not affect
                 // which objects are selected.
@@ -85,7 +85,7 @@ namespace Dalvovia.RalreRa.Business
                 Baseline baseline = new Baseline();
                 // Only the requested logical id is passed as the master reference, so the report
                 // is completed around that single document in the given mode.
-                IshBaselineReport_Out baselineReport_Out = baseline.CompleteReportByMode(baselineReport_In, completeMode, new UniqueStringList(logicalId), resources, fromLanguageList, fromLanguageList, fromLanguageList, fromResolutionList, -1);
+                IshBaselineReport_Out baselineReport_Out = baseline.CompleteReportByMode(baselineReport_In, completeMode, new UniqueStringList(logicalId), resources, fromLanguageList, fromLanguageList, fromLanguageList, fromResolutionList, Baseline.RecursiveDefaultLevel);
 
                 return PreProcessBaselineReport(objectName, baselineReport_Out.IshBaselineReportEntries, targetLanguageList, progressId);
             }

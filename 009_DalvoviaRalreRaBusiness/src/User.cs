@@ -311,8 +311,7 @@ namespace Dalvovia.RalreRa.Business
         /// <returns>An IshLovValues object with the privileges of the current user profile.</returns>
         public IshLovValues GetPrivileges()
         {
-            var ishLovValues = new IshLovValues(new LovValues(RepositoryContext.UserContext.UserPrivileges));
-            return ishLovValues;
+            return new IshLovValues(new LovValues(RepositoryContext.UserContext.UserPrivileges));
         }
         
         #endregion

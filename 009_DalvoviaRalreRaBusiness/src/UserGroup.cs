@@ -60,8 +60,7 @@ namespace Dalvovia.RalreRa.Business
             // an existing group.
             IValidationContext context = CreateValidationContext(null, throwException);
             RequirePrivilegeValidationRule requirePrivilegeValidationRule = new RequirePrivilegeValidationRule(LOVElements.UserManagementPrivilege, LOVElements.SystemAdministratorPrivilege);
-            bool isAllowed = requirePrivilegeValidationRule.Validate(context);
-            return isAllowed;
+            return requirePrivilegeValidationRule.Validate(context);
         }
 
         /// <summary>
@@ -76,8 +75,7 @@ namespace Dalvovia.RalreRa.Business
             // Both rules are evaluated in one validator, so a read-only group is refused even for
             // a caller who holds the privilege.
             RuleValidator validator = new RuleValidator(new List<IValidationRule>() { new DenyReadOnlyValidationRule(), requirePrivilegeValidationRule });
-            bool isAllowed = validator.Validate(context);
-            return isAllowed;
+            return validator.Validate(context);
         }
 
         /// <summary>

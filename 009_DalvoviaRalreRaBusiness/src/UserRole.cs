@@ -423,9 +423,9 @@ namespace Dalvovia.RalreRa.Business
                         bool readonly_ = !readSystemFields.Contains(fieldDefinition.Element);
                         bool mandatorycreated = !createSystemFields.Contains(fieldDefinition.Element);
                         bool mandatorymodified = !updateSystemFields.Contains(fieldDefinition.Element);
-                        bool cdataExists = minimalFieldDefinitions.Exists(fieldDefinition.Element);
+                        bool isMinimal = minimalFieldDefinitions.Exists(fieldDefinition.Element);
                         var metadataBindingProperties = MetadataBindingHelper.GetMetadataBindingProperties(metadataBindings, fieldDefinition, enableSmartTagging, ishType);
-                        ishTypeDefinition.Add(new IshFieldDefinition(fieldDefinition, ISHLevel.None, readonly_, mandatorycreated, mandatorymodified, false, cdataExists, false, metadataBindingProperties.SourceRef));
+                        ishTypeDefinition.Add(new IshFieldDefinition(fieldDefinition, ISHLevel.None, readonly_, mandatorycreated, mandatorymodified, false, isMinimal, false, metadataBindingProperties.SourceRef));
                     }
                 }
 

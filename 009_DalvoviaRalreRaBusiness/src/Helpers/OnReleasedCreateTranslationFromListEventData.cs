@@ -69,7 +69,7 @@ namespace Dalvovia.RalreRa.Business.Helpers
         {
             // Only the IshObjects are instance data. Target languages and fields are always
             // written empty, and requested and inherited languages are always written as "true".
-            var retval = new XDocument(
+            return new XDocument(
                 new XElement(
                     XName.Get(EventDataRootElementName),
                     new XElement(XName.Get(EventDataTargetLanguagesElementName), ""),
@@ -77,7 +77,6 @@ namespace Dalvovia.RalreRa.Business.Helpers
                     new XElement(XName.Get(EventDataInheritedLanguagesElementName), "true"),
                     new XElement(XName.Get(EventDataIshFieldsElementName), ""),
                     XElement.Parse(this.IshObjects.ToString(null))));
-            return retval;
         }
 
         private void Initialize(XDocument eventData)

@@ -275,9 +275,7 @@ namespace Dalvovia.RalreRa.Business.Plugins
             // Always added, so every plugin selection is scoped to annotation or reply.
             conditions.Add("ISHLevel", GetIshLevelCondition());
 
-            var productDefinition = new ProductDefinition(conditions);
-
-            return productDefinition;
+            return new ProductDefinition(conditions);
         }
     }
 }

@@ -120,12 +120,12 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers
                         _logService.Debug($"Initializing the new event for aggregations with event type [{eventType}], aggregation id [{aggregationId}]");
                         long progressId = EventMonitorHelper.InitializeEventMonitorLogging(eventType.Value);
 
-                        using (Stream aggreatedEventData = aggregator.Aggregate(inStreams))
+                        using (Stream aggregatedEventData = aggregator.Aggregate(inStreams))
                         {
                             _logService.Debug($"Starting the new background task for aggregations with event type [{eventType}], aggregation id [{aggregationId}]");
                             // The aggregated stream stays open until the job and its event detail
                             // have been written.
-                            StartBackgroundTask(eventType, progressId, aggreatedEventData);
+                            StartBackgroundTask(eventType, progressId, aggregatedEventData);
                         }
 
                         _logService.Debug($"Removing the aggregations with event type [{eventType}], aggregation id [{aggregationId}]");

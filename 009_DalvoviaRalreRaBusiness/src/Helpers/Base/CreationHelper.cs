@@ -231,7 +231,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.Base {
             LogService.Info($"Appending logical object '{cardValue.Element}' to folder '{folder.Name}' [c:{folder.CardId} type:{folder.FolderContentType.Value.Element}]");
 
             // Revalidate WriteAccess
-            // If the folder has changed since the original WriteAccess retrieval in the Validate than the increased CardLock doesn't protect against add of component (JIRA#15296)
+            // If the folder has changed since the original WriteAccess retrieval in the Validate than the increased CardLock doesn't protect against add of component
             FieldSet folderFieldSet = new FieldSet();
             folderFieldSet.Add(CardTypeElement.CTDOCMAP, "FUSERGROUP", true);
             folderFieldSet.Add(CardTypeElement.CTDOCMAP, "READ-ACCESS", true);

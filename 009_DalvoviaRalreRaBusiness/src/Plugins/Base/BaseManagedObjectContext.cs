@@ -82,10 +82,10 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
                 // value and its element, so a setting may name the language either way: two
                 // languages give four values.
                 var documentLanguages = new List<string>();
-                foreach (LOVValue documentLaguage in DocumentLanguage)
+                foreach (LOVValue documentLanguage in DocumentLanguage)
                 {
-                    documentLanguages.Add(documentLaguage.Value);
-                    documentLanguages.Add(documentLaguage.Element);
+                    documentLanguages.Add(documentLanguage.Value);
+                    documentLanguages.Add(documentLanguage.Element);
                 }
                 conditions.Add("DOC-LANGUAGE", documentLanguages);
             }
@@ -105,17 +105,17 @@ namespace Dalvovia.RalreRa.Business.Plugins.Base
         /// <param name="conditions">conditions filter</param>
         /// <param name="ishLevel">The current object IshLevel</param>
         /// <param name="conditionName">ConditionFilter conditionname impacting for example Component, BaseLine, ...</param>
-        /// <param name="condtionValues">provides a alias for each logical or versioned level</param>
-        protected void AppendIshLevelCondition(Dictionary<string, List<string>> conditions, IshLevel ishLevel, string conditionName, Dictionary<IshLevel, List<string>> condtionValues)
+        /// <param name="conditionValues">provides a alias for each logical or versioned level</param>
+        protected void AppendIshLevelCondition(Dictionary<string, List<string>> conditions, IshLevel ishLevel, string conditionName, Dictionary<IshLevel, List<string>> conditionValues)
         {
             // Only the logical, version and output levels have an alias. Those levels must be
-            // present in condtionValues, or the indexer throws KeyNotFoundException.
+            // present in conditionValues, or the indexer throws KeyNotFoundException.
             switch (ishLevel)
             {
                 case IshLevel.Logical:
                 case IshLevel.Version:
                 case IshLevel.Language:
-                    conditions.Add(conditionName, condtionValues[ishLevel]);
+                    conditions.Add(conditionName, conditionValues[ishLevel]);
                     break;
                 case IshLevel.None:
                     // The message reports the context's own IshLevel property, not the ishLevel

@@ -266,7 +266,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                 // Sorts every target language and resolution combination into one of four groups:
                 // already existing, no FROM-language configured, missing with a chosen source, and
                 // missing without an available source object.
-                PreprocessVersionObject(versionObject, sourceLanguageObjects, out UniqueStringList existingLanguageObjects, out LOVValues targetLanguagesWitNoFromLanguage, out Dictionary<string, TargetLanguageObject> missingTranslations, out UniqueStringList noSourceObjectToCreateTranslation);
+                PreprocessVersionObject(versionObject, sourceLanguageObjects, out UniqueStringList existingLanguageObjects, out LOVValues targetLanguagesWithNoFromLanguage, out Dictionary<string, TargetLanguageObject> missingTranslations, out UniqueStringList noSourceObjectToCreateTranslation);
                 int total = existingLanguageObjects.Count + missingTranslations.Keys.Count;
                 // Each existing or missing translation gets an equal share of this version's
                 // points. For example, 33.33 points with 2 existing and 1 missing gives 11.11
@@ -278,7 +278,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                 Dictionary<string, TargetLanguageObject> createdTranslations = new Dictionary<string, TargetLanguageObject>();
                 if (missingTranslations.Count > 0)
                 {
-                    LogStartCreateTranslationsForVersionObject(versionObject.LogicalId, versionObject.VersionNumber.ToString(), existingLanguageObjects, targetLanguagesWitNoFromLanguage, missingTranslations, noSourceObjectToCreateTranslation);
+                    LogStartCreateTranslationsForVersionObject(versionObject.LogicalId, versionObject.VersionNumber.ToString(), existingLanguageObjects, targetLanguagesWithNoFromLanguage, missingTranslations, noSourceObjectToCreateTranslation);
                     foreach (KeyValuePair<string, TargetLanguageObject> missingTranslationPair in missingTranslations)
                     {
                         try
@@ -310,7 +310,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                     }
                 }
 
-                LogSummaryCreateTranslationsForVersionObject(versionObject.LogicalId, versionObject.VersionNumber.ToString(), existingLanguageObjects, targetLanguagesWitNoFromLanguage, createdTranslations, noSourceObjectToCreateTranslation);
+                LogSummaryCreateTranslationsForVersionObject(versionObject.LogicalId, versionObject.VersionNumber.ToString(), existingLanguageObjects, targetLanguagesWithNoFromLanguage, createdTranslations, noSourceObjectToCreateTranslation);
             }
             catch (Exception exception)
             {
@@ -323,7 +323,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
             }
         }
 
-        private void PreprocessVersionObject(ComponentVersionObject versionObject, Dictionary<string, ComponentObject> sourceLanguageObjects, out UniqueStringList existingLanguageObjects, out LOVValues targetLanguagesWitNoFromLanguage, out Dictionary<string, TargetLanguageObject> missingTranslationObjects, out UniqueStringList noSourceObjectToCreateTranslation)
+        private void PreprocessVersionObject(ComponentVersionObject versionObject, Dictionary<string, ComponentObject> sourceLanguageObjects, out UniqueStringList existingLanguageObjects, out LOVValues targetLanguagesWithNoFromLanguage, out Dictionary<string, TargetLanguageObject> missingTranslationObjects, out UniqueStringList noSourceObjectToCreateTranslation)
         {
             TimerToken timerToken = _logService.TimerBegin();
             try
@@ -351,7 +351,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                 }
 
                 existingLanguageObjects = new UniqueStringList();
-                targetLanguagesWitNoFromLanguage = new LOVValues();
+                targetLanguagesWithNoFromLanguage = new LOVValues();
                 missingTranslationObjects = new Dictionary<string, TargetLanguageObject>();
                 noSourceObjectToCreateTranslation = new UniqueStringList();
                 foreach (LOVValue targetLanguage in _targetLanguages)
@@ -360,12 +360,12 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                     {
                         foreach (LOVValue resolution in _translatableResolutions!)
                         {
-                            FindPreferredSourceObject(versionObject, sourceLanguageObjects, targetLanguage, resolution, ref existingLanguageObjects, ref targetLanguagesWitNoFromLanguage, ref missingTranslationObjects, ref noSourceObjectToCreateTranslation);
+                            FindPreferredSourceObject(versionObject, sourceLanguageObjects, targetLanguage, resolution, ref existingLanguageObjects, ref targetLanguagesWithNoFromLanguage, ref missingTranslationObjects, ref noSourceObjectToCreateTranslation);
                         }
                     }
                     else
                     {
-                        FindPreferredSourceObject(versionObject, sourceLanguageObjects, targetLanguage, null, ref existingLanguageObjects, ref targetLanguagesWitNoFromLanguage, ref missingTranslationObjects, ref noSourceObjectToCreateTranslation);
+                        FindPreferredSourceObject(versionObject, sourceLanguageObjects, targetLanguage, null, ref existingLanguageObjects, ref targetLanguagesWithNoFromLanguage, ref missingTranslationObjects, ref noSourceObjectToCreateTranslation);
                     }
                 }
             }
@@ -380,7 +380,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
             }
         }
 
-        private void FindPreferredSourceObject(ComponentVersionObject versionObject, Dictionary<string, ComponentObject> sourceLanguageObjects, LOVValue targetLanguage, LOVValue? resolution, ref UniqueStringList existingLanguageObjects, ref LOVValues targetLanguagesWitNoFromLanguage, ref Dictionary<string, TargetLanguageObject> missingTranslationObjects, ref UniqueStringList noSourceObjectToCreateTranslation)
+        private void FindPreferredSourceObject(ComponentVersionObject versionObject, Dictionary<string, ComponentObject> sourceLanguageObjects, LOVValue targetLanguage, LOVValue? resolution, ref UniqueStringList existingLanguageObjects, ref LOVValues targetLanguagesWithNoFromLanguage, ref Dictionary<string, TargetLanguageObject> missingTranslationObjects, ref UniqueStringList noSourceObjectToCreateTranslation)
         {
             string logicalId = versionObject.LogicalId;
             string version = versionObject.VersionNumber.ToString();
@@ -401,9 +401,9 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
                 // appears with.
                 if (sourceLanguages.Count == 0)
                 {
-                    if (!targetLanguagesWitNoFromLanguage.ContainsKey(targetLanguage.Id))
+                    if (!targetLanguagesWithNoFromLanguage.ContainsKey(targetLanguage.Id))
                     {
-                        targetLanguagesWitNoFromLanguage.Add(targetLanguage);
+                        targetLanguagesWithNoFromLanguage.Add(targetLanguage);
                     }
                 }
                 else
@@ -849,7 +849,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
             AddEventDetail(EventLevel.Exception, "No initial status", description, DetailStatus.Error);
         }
 
-        private void LogStartCreateTranslationsForVersionObject(string logicalId, string version, UniqueStringList existingLanguageObjects, LOVValues targetLanguagesWitNoFromLanguage, Dictionary<string, TargetLanguageObject> missingTranslations, UniqueStringList noSourceObjectToCreateTranslation)
+        private void LogStartCreateTranslationsForVersionObject(string logicalId, string version, UniqueStringList existingLanguageObjects, LOVValues targetLanguagesWithNoFromLanguage, Dictionary<string, TargetLanguageObject> missingTranslations, UniqueStringList noSourceObjectToCreateTranslation)
         {
             string description = string.Format("Start creating {0} translations for '{1}={2}'.", missingTranslations.Count, logicalId, version);
             _logService.Debug(description);
@@ -858,11 +858,11 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
             StringBuilder summary = new StringBuilder();
             summary.AppendLine(description);
 
-            if (targetLanguagesWitNoFromLanguage.Count > 0)
+            if (targetLanguagesWithNoFromLanguage.Count > 0)
             {
                 summary.AppendLine();
                 summary.AppendLine("The following languages have no FROM-language configured: ");
-                foreach (LOVValue value in targetLanguagesWitNoFromLanguage)
+                foreach (LOVValue value in targetLanguagesWithNoFromLanguage)
                 {
                     summary.AppendLine("* " + value.Value);
                 }
@@ -902,7 +902,7 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
         /// Reports the current Result. Because Result is shared, warnings from earlier steps or
         /// versions appear here too.
         /// </summary>
-        private void LogSummaryCreateTranslationsForVersionObject(string logicalId, string version, UniqueStringList existingLanguageObjects, LOVValues targetLanguagesWitNoFromLanguage, Dictionary<string, TargetLanguageObject> createdTranslations, UniqueStringList noSourceObjectToCreateTranslation)
+        private void LogSummaryCreateTranslationsForVersionObject(string logicalId, string version, UniqueStringList existingLanguageObjects, LOVValues targetLanguagesWithNoFromLanguage, Dictionary<string, TargetLanguageObject> createdTranslations, UniqueStringList noSourceObjectToCreateTranslation)
         {
             StringBuilder description = new StringBuilder();
             description.Append(string.Format("Creation of {0} translations for '{1}={2}' is completed", createdTranslations.Count, logicalId, version));
@@ -923,11 +923,11 @@ namespace Dalvovia.RalreRa.Business.BackgroundTasks.Helpers.TranslationManagemen
             StringBuilder summary = new StringBuilder();
             summary.AppendLine(description.ToString());
 
-            if (targetLanguagesWitNoFromLanguage.Count > 0)
+            if (targetLanguagesWithNoFromLanguage.Count > 0)
             {
                 summary.AppendLine();
                 summary.AppendLine("The following languages have no FROM-language configured: ");
-                foreach (LOVValue value in targetLanguagesWitNoFromLanguage)
+                foreach (LOVValue value in targetLanguagesWithNoFromLanguage)
                 {
                     summary.AppendLine("* " + value.Value);
                 }
