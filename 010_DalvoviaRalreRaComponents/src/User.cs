@@ -124,43 +124,43 @@ namespace Dalvovia.RalreRa.Components
                 // Mandatory field that cannot contain a name that already exists in the database for another Card. This field cannot be translated.
                 // So there must not be a localized field for the current language in the project, so you need to remove the localized field from the LOV Source Table
             */
-            FieldValueFactory _fieldValueFactory = new FieldValueFactory();
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.LovUserName, _lovValue));
+            FieldValueFactory fieldValueFactory = new FieldValueFactory();
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.LovUserName, _lovValue));
 
             /*
                 USERDictionary.FieldId.Name
                 // Contains the login name of the user
                 // Mandatory field that cannot contain a name that already exists in the database for another user. This field can be translated.
             */
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.Name, userName));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.Name, userName));
 
             /*
                 USERDictionary.FieldId.ObjectActive
                 // Indicates if the object is still in use, set the value to true at creation time, represents: Is the user enabled?
                 // Mandatory field
             */
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(CardTypeDictionary.FieldId.ObjectActive, CatalogDictionary.FieldValue.True, true));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(CardTypeDictionary.FieldId.ObjectActive, CatalogDictionary.FieldValue.True, true));
 
             /*
                 USERDictionary.FieldId.UserDisabled
                 // Mandatory field, should be filled in at creation time.
                 // When it is set to True will prevent someone logging in with this user.
             */
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.UserDisabled, "FALSE", true));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.UserDisabled, "FALSE", true));
 
             /*
                 USERDictionary.FieldId.Locked
                 // Mandatory field, should be filled in at creation time.
                 // Field to indicate when a user is locked from logging in.
             */
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.Locked, "FALSE", true));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.Locked, "FALSE", true));
 
             /*
                 USERDictionary.FieldId.FailedLoginAttempts
                 // Mandatory field, should be filled in at creation time.
                 // Field that indicates how many failed attempt a user had to login.
             */
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.FailedLoginAttempts, 0));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.FailedLoginAttempts, 0));
 
             // Goes through this class's override, which falls to the default case for the user
             // type, so the type is on the card before the Internal check below reads it.
@@ -171,7 +171,7 @@ namespace Dalvovia.RalreRa.Components
             {
                 // An internal user must carry its login name among its external ids;
                 // CheckExternalId rejects the card at validation time otherwise.
-                base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.ExternalId, userName));
+                base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.ExternalId, userName));
             }
         } //end for new instance
 
@@ -208,8 +208,8 @@ namespace Dalvovia.RalreRa.Components
             {
                 throw new NotImplementedException("The Favorites Folder can only be add during creation");
             }
-            var _fieldValueFactory = new FieldValueFactory();
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.FavoritesRootFolder, favoritesFolder.CardValue));
+            var fieldValueFactory = new FieldValueFactory();
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.FavoritesRootFolder, favoritesFolder.CardValue));
         }
 
         /// <summary>
@@ -311,7 +311,7 @@ namespace Dalvovia.RalreRa.Components
                         {
                             // The LOV active flag follows the field: only the True list value
                             // enables it, any other value disables it.
-                            this.LovValue.IsActive = (bool)(((LOVFieldValue)fieldValue).Value.Element == CatalogDictionary.FieldValue.True);
+                            this.LovValue.IsActive = ((LOVFieldValue)fieldValue).Value.Element == CatalogDictionary.FieldValue.True;
                         }
                         catch (Exception ex)
                         {
@@ -423,7 +423,7 @@ namespace Dalvovia.RalreRa.Components
         #region Methods
         private void ValidateAndSetPassword(string newUnencryptedPassword, string oldUnencryptedPassword = "")
         {
-            FieldValueFactory _fieldValueFactory = new FieldValueFactory();
+            FieldValueFactory fieldValueFactory = new FieldValueFactory();
 
             // Note there no authentication processing(Directory/Salt/AddOnAuthentication) done there even if it was enabled! Just sets the password pro-actively
             string salt = FieldValues[USERDictionary.FieldId.PasswordSalt].ToString();
@@ -432,7 +432,7 @@ namespace Dalvovia.RalreRa.Components
             if (string.IsNullOrEmpty(salt))
             {
                 salt = DalvoviaPasswordHelper.GenerateRandomSalt();
-                base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.PasswordSalt, salt));
+                base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.PasswordSalt, salt));
             }
             DalvoviaPassword dalvoviaPassword = InitializeDalvoviaPassword(salt);
 
@@ -443,13 +443,13 @@ namespace Dalvovia.RalreRa.Components
             }
 
             var newPassword = new DalvoviaPassword(dalvoviaPassword, newUnencryptedPassword);
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.Password, newPassword.ToString()));
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.PasswordModifiedOn, newPassword.PasswordModifiedOn));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.Password, newPassword.ToString()));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.PasswordModifiedOn, newPassword.PasswordModifiedOn));
             // The history is copied into a new list so the stored field does not share the
             // password object's collection.
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.PasswordHistory, new List<string>(newPassword.PasswordHistory.List.ToArray())));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.PasswordHistory, new List<string>(newPassword.PasswordHistory.List.ToArray())));
 
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.FailedLoginAttempts, newPassword.FailedAttemptsCount));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.FailedLoginAttempts, newPassword.FailedAttemptsCount));
             // Setting a new password clears an existing lock, including LockedSince and the
             // failed-attempt counter.
             if (newPassword.UserIsLocked)
@@ -518,13 +518,13 @@ namespace Dalvovia.RalreRa.Components
 
         private void UnlockUser()
         {
-            FieldValueFactory _fieldValueFactory = new FieldValueFactory();
+            FieldValueFactory fieldValueFactory = new FieldValueFactory();
 
             // All three writes go to the base to avoid the Locked case above, which would call
             // this method again without end.
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.Locked, "FALSE", true));
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.LockedSince, (DateTime?)null));
-            base.SetFieldValue(_fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.FailedLoginAttempts, 0));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.Locked, "FALSE", true));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.LockedSince, (DateTime?)null));
+            base.SetFieldValue(fieldValueFactory.CreateFieldValue(USERDictionary.FieldId.FailedLoginAttempts, 0));
         }
         #endregion // #Methods
         #region Static Methods
@@ -676,8 +676,7 @@ namespace Dalvovia.RalreRa.Components
             try
             {
                 CardValueManagement cardValueManagement = CardValueManagement.Create(CardValueType.Other);
-                CardValue userCardValue = cardValueManagement.GetCardValue(userRef, false);
-                return userCardValue;
+                return cardValueManagement.GetCardValue(userRef, false);
             }
             catch (Exception)
             {

@@ -205,15 +205,15 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects {
           foreach (BaselineResultSetEntry baselineResultSetEntry in baselineResultSet) {
             var logicalId = baselineResultSetEntry.LogicalId;
             var versionNumber = baselineResultSetEntry.VersionNumber;
-            ValidBaselineEntry newerValidBaselineEntry;
+            ValidBaselineEntry existingValidBaselineEntry;
             // When an entry for this id already exists, the candidate replaces it only if its
             // version number is strictly higher. For example, a candidate "3" replaces an existing
             // "2", but an equal version keeps the existing entry. In that case the id was not in
             // logicalIds, so nothing is removed from the list.
-            if (validBaselineEntries.TryGetValue(logicalId, out newerValidBaselineEntry)) {
-              if ((VersionNumber)newerValidBaselineEntry.IshVersionNumber < (VersionNumber)baselineResultSetEntry.IshVersionNumber) {
+            if (validBaselineEntries.TryGetValue(logicalId, out existingValidBaselineEntry)) {
+              if ((VersionNumber)existingValidBaselineEntry.IshVersionNumber < (VersionNumber)baselineResultSetEntry.IshVersionNumber) {
                 // A newer candidate version replaces the existing valid entry
-                validBaselineEntries.Remove(newerValidBaselineEntry);
+                validBaselineEntries.Remove(existingValidBaselineEntry);
                 var versionCardId = baselineResultSetEntry.VersionCardId;
                 var logicalCardId = baselineResultSetEntry.LogicalCardId;
                 var ishType = baselineResultSetEntry.IshType;
@@ -257,17 +257,17 @@ namespace Dalvovia.RalreRa.Components.BaselineObjects {
 
     /// <inheritdoc/>
     public override void LookUp(UniqueStringList logicalIds, ref ValidBaselineEntries validBaselineEntries, ref InvalidBaselineEntries invalidBaselineEntries, out UniqueStringList missingLogicalIds) {
-      UniqueStringList logicalIdsFoundInReportList;
+      UniqueStringList logicalIdsMissingFromReport;
       // The output here holds the report's missing ids, not ids that were found. Those ids are
       // then looked up in the extend baseline.
-      base.LookUp(logicalIds, ref validBaselineEntries, ref invalidBaselineEntries, out logicalIdsFoundInReportList);
+      base.LookUp(logicalIds, ref validBaselineEntries, ref invalidBaselineEntries, out logicalIdsMissingFromReport);
 
-      if (logicalIdsFoundInReportList.Count > 0) {
+      if (logicalIdsMissingFromReport.Count > 0) {
         ValidBaselineEntries extendValidBaselineEntries = new ValidBaselineEntries();
         InvalidBaselineEntries extendInvalidBaselineEntries = new InvalidBaselineEntries();
         // When there are leftovers, the ids that the extend baseline also lacks become this
         // method's missing output.
-        _baselineContributionByBaseline.LookUp(logicalIdsFoundInReportList, ref extendValidBaselineEntries, ref extendInvalidBaselineEntries, out missingLogicalIds);
+        _baselineContributionByBaseline.LookUp(logicalIdsMissingFromReport, ref extendValidBaselineEntries, ref extendInvalidBaselineEntries, out missingLogicalIds);
 
         CardValue author = User.GetCardValue(Authorization.Current.UserCardId);
         BaselineEntrySource baselineEntrySource = BaselineEntrySource;

@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Components.Factories
         /// </summary>
         public static ComponentLogical CreateComponentLogical(string element, ISHType ishType)
         {
-            switch ((ISHType)ishType)
+            switch (ishType)
             {
                 case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleLogical(element);
@@ -41,7 +41,7 @@ namespace Dalvovia.RalreRa.Components.Factories
         /// </summary>
         public static ComponentVersion GenerateComponentVersion(long cardId, ISHType ishType)
         {
-            switch ((ISHType)ishType)
+            switch (ishType)
             {
                 case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleVersion(cardId);
@@ -64,7 +64,7 @@ namespace Dalvovia.RalreRa.Components.Factories
         /// </summary>
         public static ComponentLogical GenerateComponentLogical(long cardId, ISHType ishType)
         {
-            switch ((ISHType)ishType)
+            switch (ishType)
             {
                 case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleLogical(cardId);
@@ -87,7 +87,7 @@ namespace Dalvovia.RalreRa.Components.Factories
         /// </summary>
         public static ComponentLanguage GenerateComponentLanguage(long cardId, ISHType ishType)
         {
-            switch ((ISHType)ishType)
+            switch (ishType)
             {
                 case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleLanguage(cardId);
@@ -120,7 +120,7 @@ namespace Dalvovia.RalreRa.Components.Factories
         public static ComponentVersionObject GenerateComponentVersionObject(ComponentLogical componentLogical, ComponentVersion componentVersion)
         {
             ISHType ishType = componentLogical.IshType;
-            switch ((ISHType)ishType)
+            switch (ishType)
             {
                 case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleVersionObject((ComponentObjects.Module.ModuleLogical)componentLogical, (ComponentObjects.Module.ModuleVersion)componentVersion);
@@ -152,7 +152,7 @@ namespace Dalvovia.RalreRa.Components.Factories
         public static ComponentObject GenerateComponentObject(ComponentVersionObject componentVersionObject, ComponentLanguage componentLanguage)
         {
             ISHType ishType = componentVersionObject.IshType;
-            switch ((ISHType)ishType)
+            switch (ishType)
             {
                 case ISHType.ISHModule:
                     return new ComponentObjects.Module.ModuleObject((ComponentObjects.Module.ModuleVersionObject)componentVersionObject, (ComponentObjects.Module.ModuleLanguage)componentLanguage);

@@ -27,8 +27,8 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
       {
         // The folder type is the VDOCTYPEREFERENCE value of the DDOCTYPE list, looked up inside
         // the running transaction.
-        LOVValue folderTypeDaFolderDocumentReference = new Core.Management.LOVValueManagement(null).GetLOVValue(ProjectConfiguration.Current.GetLOVDefinition("DDOCTYPE").Id, "VDOCTYPEREFERENCE", true);
-        Init(null, null, new LOVValues(), folderTypeDaFolderDocumentReference);
+        LOVValue documentReferenceFolderType = new Core.Management.LOVValueManagement(null).GetLOVValue(ProjectConfiguration.Current.GetLOVDefinition("DDOCTYPE").Id, "VDOCTYPEREFERENCE", true);
+        Init(null, null, new LOVValues(), documentReferenceFolderType);
       }
     }
   }

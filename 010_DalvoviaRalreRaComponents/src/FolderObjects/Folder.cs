@@ -494,15 +494,15 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
         /// <returns>True if the folder object is indeed the base folder or within a predefined location.</returns>
         public bool IsInFavoritesFolder(out CardValue myFavorites)
         {
-            long intFavoriteRef;
-            //If Guest user, Get() return false and intFavoriteRef will be zero
+            long favoriteRef;
+            //If Guest user, Get() return false and favoriteRef will be zero
             if (Authorization.Current.TryGetFavoritesFolder(out myFavorites))
-                intFavoriteRef = myFavorites.Id;
+                favoriteRef = myFavorites.Id;
             else
             {
                 // Zero stands for having no favorites folder, such as for a guest user, and the
                 // comparisons below use it that way.
-                intFavoriteRef = 0;
+                favoriteRef = 0;
                 myFavorites = null;
             }
 
@@ -514,7 +514,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
                 {
                     // A favorites base folder that is not the current user's own favorites card is
                     // refused, so one user's favorites cannot be browsed by another.
-                    if (this.CardId != intFavoriteRef)
+                    if (this.CardId != favoriteRef)
                     {
                         myFavorites = null;
                         throw new CardAccessDeniedException();
@@ -529,7 +529,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             long baseFolderId = this.FolderPath.Value[0].Id;
             // The first entry of FolderPath is the top of the path, so comparing it with the
             // user's favorites card decides membership without walking the whole path.
-            if (baseFolderId == intFavoriteRef) // Self awareness construction will always return itself, if something else then the cached favorites folder then not in it
+            if (baseFolderId == favoriteRef) // Self awareness construction will always return itself, if something else then the cached favorites folder then not in it
                 return true;
             else
             {
@@ -641,10 +641,10 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             }
             else
                 base.SetFieldValue(fieldValueFactory.CreateFieldValue(ProjectConfiguration.Current.GetFieldDefinition("FUSERGROUP"), new List<long>()));
-            MultiLOVFieldValue rwFieldValue = (MultiLOVFieldValue)fieldValueFactory.CreateFieldValue(ProjectConfiguration.Current.GetFieldDefinition("READ-ACCESS"), readAccess);
+            MultiLOVFieldValue readAccessFieldValue = (MultiLOVFieldValue)fieldValueFactory.CreateFieldValue(ProjectConfiguration.Current.GetFieldDefinition("READ-ACCESS"), readAccess);
             // The owner is written before read access, because the read-access rule is checked
             // against it.
-            SetReadAccess(ownerGroup, rwFieldValue);
+            SetReadAccess(ownerGroup, readAccessFieldValue);
 
             base.SetFieldValue(fieldValueFactory.CreateFieldValue(ProjectConfiguration.Current.GetFieldDefinition("FDOCUMENTTYPE"), folderContentType));
 
@@ -723,7 +723,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             {
                 // Error resource -102001 is turned into InvalidObjectException naming the missing
                 // configured folder; any other error is thrown again unchanged.
-                if ((int)dalvoviaException.ResourceId == -102001)
+                if (dalvoviaException.ResourceId == ExceptionConstants.ResourceIds.InvalidObject)
                     throw new InvalidObjectException("base folder", "CISREPROOT", "ce", "CISREPROOT");
                 else
                     throw;
@@ -740,7 +740,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             }
             catch (DalvoviaException dalvoviaException)
             {
-                if ((int)dalvoviaException.ResourceId == -102001)
+                if (dalvoviaException.ResourceId == ExceptionConstants.ResourceIds.InvalidObject)
                     throw new InvalidObjectException("base folder", "CISHFOLDERSYSTEM", "ce", "CISHFOLDERSYSTEM");
                 else
                     throw;
@@ -762,7 +762,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             }
             catch (DalvoviaException dalvoviaException)
             {
-                if ((int)dalvoviaException.ResourceId == -102001)
+                if (dalvoviaException.ResourceId == ExceptionConstants.ResourceIds.InvalidObject)
                     throw new InvalidObjectException("favorites folder", "", "user", Dalvovia.RalreRa.Core.Identity.Authorization.Current.UserName);
                 else
                     throw;
@@ -779,7 +779,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             }
             catch (DalvoviaException dalvoviaException)
             {
-                if ((int)dalvoviaException.ResourceId == -102001)
+                if (dalvoviaException.ResourceId == ExceptionConstants.ResourceIds.InvalidObject)
                     throw new InvalidObjectException("base folder", "CISHEDITORTEMPLATES", "ce", "CISHEDITORTEMPLATES");
                 else
                     throw;

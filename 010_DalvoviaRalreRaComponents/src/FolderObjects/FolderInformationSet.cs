@@ -174,8 +174,7 @@ namespace Dalvovia.RalreRa.Components.FolderObjects
             }
             base.Add(folder); // base collection is bypassed within the loop, hence the explicit base.Add() here
             this._foldersToValidate.Add(folder.CardId, folder);
-            folderToUse = folder;
-            return folderToUse;
+            return folder;
         }
         /// <summary>
         /// Remove a specific folder from the information set.

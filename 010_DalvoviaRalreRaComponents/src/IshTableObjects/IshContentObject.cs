@@ -277,7 +277,7 @@ namespace Dalvovia.RalreRa.Components.IshTableObjects
         componentLogical.Element,
         componentLogical.IshType,
         componentVersion.CardId,
-        (IshVersionNumber)componentVersion.VersionNumber,
+        componentVersion.VersionNumber,
         componentLanguage.CardId,
         language,
         componentLanguage.ResolutionFieldValue.Value);
@@ -289,7 +289,7 @@ namespace Dalvovia.RalreRa.Components.IshTableObjects
         componentLogical.Element,
         componentLogical.IshType,
         componentVersion.CardId,
-        (IshVersionNumber)componentVersion.VersionNumber,
+        componentVersion.VersionNumber,
         componentLanguage.CardId,
         language);
       }

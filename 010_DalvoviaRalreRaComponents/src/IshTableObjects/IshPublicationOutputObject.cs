@@ -226,7 +226,7 @@ namespace Dalvovia.RalreRa.Components.IshTableObjects
         publicationLogical.Element,
         publicationLogical.IshType,
         publicationVersion.CardId,
-        (IshVersionNumber)publicationVersion.VersionNumber,
+        publicationVersion.VersionNumber,
         publicationOutput.CardId,
         publicationOutput.OutputFormatFieldValue.Value.Id,
         publicationOutput.LanguageCombination);

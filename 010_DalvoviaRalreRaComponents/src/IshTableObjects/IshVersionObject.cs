@@ -213,8 +213,6 @@ namespace Dalvovia.RalreRa.Components.IshTableObjects
     /// <returns></returns>
     public static IshVersionObject Create(LogicalCard logicalCard, VersionCard versionCard)
     {
-      // The version card's VersionNumber is passed as an IshVersionNumber without the explicit
-      // cast used elsewhere.
       return new IshVersionObject(
         logicalCard.CardId,
         logicalCard.Element,

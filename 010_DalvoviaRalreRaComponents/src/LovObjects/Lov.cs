@@ -75,9 +75,9 @@ namespace Dalvovia.RalreRa.Components.LovObjects
         /// <returns>Lov</returns>
         public static Lov Get(string element)
         {
-            LOVValueManagement lovVmM = new LOVValueManagement();
+            LOVValueManagement lovValueManagement = new LOVValueManagement();
             // The returned Lov carries no values; they have to be added separately.
-            return new Lov(lovVmM.GetLov(element));
+            return new Lov(lovValueManagement.GetLov(element));
         }
     }
 

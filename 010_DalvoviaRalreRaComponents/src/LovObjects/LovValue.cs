@@ -20,9 +20,9 @@ namespace Dalvovia.RalreRa.Components.LovObjects
 
         public void Flush()
         {
-            LOVValueManagement lovVm = new LOVValueManagement();
+            LOVValueManagement lovValueManagement = new LOVValueManagement();
             // The current state of this object is handed to the management layer in one call.
-            lovVm.Flush(this);
+            lovValueManagement.Flush(this);
         }
     }
 }

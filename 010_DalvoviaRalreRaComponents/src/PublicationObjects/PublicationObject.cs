@@ -71,8 +71,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
       // and not checked here.
       PublicationVersion version = publicationLogical.CreateNewVersion(versionNumber);
       version.Ancestor = publicationLogical;
-      PublicationObject publicationObject = new PublicationObject(publicationLogical, version);
-      return publicationObject;
+      return new PublicationObject(publicationLogical, version);
     }
 
     public static PublicationObject Get(string logicalId, string version, out PublicationInformationSet informationSet) {

@@ -81,13 +81,13 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
     }
 
     public void CheckValidStatusTransition(Lov allowedStatuses) {
-      LOVFieldValue lastModified = this.Status;
+      LOVFieldValue statusFieldValue = this.Status;
       // Runs the check only when the status field has changed in this session; an unchanged status
       // always passes, whatever the allowed list holds.
-      if(CheckFieldValueStatus(lastModified) == FieldValueStatus.Updated) {
+      if(CheckFieldValueStatus(statusFieldValue) == FieldValueStatus.Updated) {
         bool validTransition = false;
         foreach(LovValue lovValue in allowedStatuses.Values) {
-          // Reads the current status value, which is the same field held in lastModified.
+          // Reads the current status value, which is the same field held in statusFieldValue.
           if(this.Status.Value.Equals(lovValue)) {
             validTransition = true;
             break;

@@ -19,8 +19,8 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
     public bool TryGetValue(PublicationOutputObject publicationOutputObject, out PublicationOutputObject currentPublicationOutputObject) {
       return this.TryGetValue(publicationOutputObject.PublicationOutput.CardId, out currentPublicationOutputObject);
     }
-    public bool TryGetValue(string logicalId, string versionNumber, string outputFormatId, string languageCombination, out PublicationOutputObject componentObject) {
-      componentObject = null;
+    public bool TryGetValue(string logicalId, string versionNumber, string outputFormatId, string languageCombination, out PublicationOutputObject publicationOutputObject) {
+      publicationOutputObject = null;
       foreach(PublicationOutputObject poo in this.Values) {
         if(poo.LogicalId == logicalId) {
           // An empty version number matches any version; the first match found in unordered values
@@ -29,11 +29,11 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
             // Reads OutputFormatFieldValue.Value.Element, so an output with no format value makes
             // this throw.
             if(poo.PublicationOutput.LanguageCombination == languageCombination.ToString() && poo.PublicationOutput.OutputFormatFieldValue.Value.Element == outputFormatId) {
-              componentObject = poo;
+              publicationOutputObject = poo;
               return true;
             }
           } else if(poo.VersionNumber.ToString() == versionNumber && poo.PublicationOutput.LanguageCombination == languageCombination.ToString() && poo.PublicationOutput.OutputFormatFieldValue.Value.Element == outputFormatId) {
-            componentObject = poo;
+            publicationOutputObject = poo;
             return true;
           }
         }

@@ -328,11 +328,7 @@ namespace Dalvovia.RalreRa.Components.Settings
             SetFieldValue(aiAssistantConfiguration);
         }      
         
-        /// <summary>
-        /// This overload takes the taxonomy section despite its name; overload resolution picks it
-        /// by argument type, so it writes the taxonomy field.
-        /// </summary>
-        public void SetAiAssistantConfiguration(InternalTaxonomyConfiguration internalTaxonomyConfiguration)
+        public void SetInternalTaxonomyConfiguration(InternalTaxonomyConfiguration internalTaxonomyConfiguration)
         {
             internalTaxonomyConfiguration.Validate();
             SetFieldValue(internalTaxonomyConfiguration);

@@ -134,12 +134,12 @@ namespace Dalvovia.RalreRa.Components.ComponentObjects.Base {
             } else {
                 // Short-circuits before any query: a status type below 20 can never count as
                 // released, so nothing is cached and the next call checks again.
-                StatusType relatedLanguageStatusType = ((ComponentLanguage)Language).StatusType;
-                const int releasedDownLimit = 20;
+                StatusType relatedLanguageStatusType = Language.StatusType;
+                const int releasedDownLimit = (int)StatusType.Released;
                 if ((int)relatedLanguageStatusType < releasedDownLimit) {
                     return false;
                 }
-                MultiCardFieldValue fValues = (MultiCardFieldValue)((ComponentVersion)Version).FieldValues["FISHRELEASELABEL"];
+                MultiCardFieldValue fValues = (MultiCardFieldValue)Version.FieldValues["FISHRELEASELABEL"];
                 // A version with no release label has no baseline to search, so it is not
                 // released; the result is not cached in this case either.
                 if (fValues.IsEmpty()) {

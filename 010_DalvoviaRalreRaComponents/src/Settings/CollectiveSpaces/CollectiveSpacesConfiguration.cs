@@ -283,9 +283,9 @@ namespace Dalvovia.RalreRa.Components.Settings.CollectiveSpaces
 
         /// <summary>
         /// Same checks as the resolution check, applied to every status element against the DSTATUS
-        /// values. The parameter name does not match its contents here: it holds the status values.
+        /// values.
         /// </summary>
-        private void ValidateToBeFocusedStatuses(LOVValues resolutions)
+        private void ValidateToBeFocusedStatuses(LOVValues statusLovValues)
         {
             IEnumerable<XElement> statuses = Xml.XPathSelectElements("//" + StatusesElementName);
             foreach (XElement statusElement in statuses)
@@ -294,7 +294,7 @@ namespace Dalvovia.RalreRa.Components.Settings.CollectiveSpaces
                 switch (statusElement.Attribute("ishvaluetype")?.Value)
                 {
                     case "id":
-                        if (!resolutions.TryGetValue(IshConverter.ToLong(StatusesElementName, statusElement.Value),
+                        if (!statusLovValues.TryGetValue(IshConverter.ToLong(StatusesElementName, statusElement.Value),
                             out statusValue))
                         {
                             throw new XMLParseErrorException(Type.ToString(),
@@ -303,7 +303,7 @@ namespace Dalvovia.RalreRa.Components.Settings.CollectiveSpaces
 
                         break;
                     case "element":
-                        if (!resolutions.TryGetValue(statusElement.Value, true, out statusValue))
+                        if (!statusLovValues.TryGetValue(statusElement.Value, true, out statusValue))
                         {
                             throw new XMLParseErrorException(Type.ToString(),
                                 $"'{StatusesElementName}' '{statusElement.Value}' is invalid");
@@ -311,7 +311,7 @@ namespace Dalvovia.RalreRa.Components.Settings.CollectiveSpaces
 
                         break;
                     case "value":
-                        if (!resolutions.TryGetValue(statusElement.Value, false, out statusValue))
+                        if (!statusLovValues.TryGetValue(statusElement.Value, false, out statusValue))
                         {
                             throw new XMLParseErrorException(Type.ToString(),
                                 $"'{StatusesElementName}' '{statusElement.Value}' is invalid");

@@ -65,11 +65,11 @@ namespace Dalvovia.RalreRa.Components.Settings.Report {
             base.Validate();
             if (Validated == true) { return; }
             LOVValueManagement lovValueManagement = new LOVValueManagement();
-            LOVValues baseline = lovValueManagement.GetLOVValues(GetLOVDefinition("DRESOLUTION").Id);
-            ValidateBaselineResolutions(baseline);
+            LOVValues resolutions = lovValueManagement.GetLOVValues(GetLOVDefinition("DRESOLUTION").Id);
+            ValidateBaselineResolutions(resolutions);
 
-            LOVValues status = lovValueManagement.GetLOVValues(GetLOVDefinition("DSTATUS").Id);
-            ValidateStatuses(status);
+            LOVValues statuses = lovValueManagement.GetLOVValues(GetLOVDefinition("DSTATUS").Id);
+            ValidateStatuses(statuses);
         }
 
         protected override string GetSchema() {
@@ -90,14 +90,13 @@ namespace Dalvovia.RalreRa.Components.Settings.Report {
             }
         }
 
-        private void ValidateStatuses(LOVValues resolutions) {
-            // Both status and nextStatus elements at any depth are checked against DSTATUS. The
-            // parameter name resolutions holds status values here.
+        private void ValidateStatuses(LOVValues statuses) {
+            // Both status and nextStatus elements at any depth are checked against DSTATUS.
             List<XElement> statusElements = Xml.XPathSelectElements($"//*[self::{StatusElementName}|self::{NextStatusElementName}]").ToList();
             if (statusElements.Count == 0) { return; }
             foreach (var statusElement in statusElements) {
                 String statusClaim = statusElement.Attribute("ref")?.Value;
-                if (!resolutions.TryGetValue(statusClaim, true, out LOVValue lovValue)) {
+                if (!statuses.TryGetValue(statusClaim, true, out LOVValue lovValue)) {
                     throw new XMLParseErrorException(Type.ToString(), $"Element '{statusElement.Name}' with attribute ref='{statusClaim}' is invalid.");
                 }
             }

@@ -14,7 +14,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
     /// </summary>
     public class InitialStatuses
     {
-        private const string UserRoleFieldName = "DUSERROLE";
+        private const string UserRoleLovElement = "DUSERROLE";
 
         private readonly LOVDefinition _statusLovDefinition;
         private readonly XElement _rootElement;
@@ -66,7 +66,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
                 return false;
             }
 
-            if (lovDefinition.Element == UserRoleFieldName)
+            if (lovDefinition.Element == UserRoleLovElement)
             {
                 return UsedUserRoles.Contains(lovValue.Value);
             }
@@ -78,7 +78,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
         /// </summary>
         internal void AddValue(LOVDefinition lovDefinition, LovValue lovValue)
         {
-            if (lovDefinition.Element != UserRoleFieldName)
+            if (lovDefinition.Element != UserRoleLovElement)
             {
                 return;
             }
@@ -97,7 +97,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
 
         internal void SetValue(LOVDefinition lovDefinition, LovValue lovValue)
         {
-            if (lovDefinition.Element != UserRoleFieldName)
+            if (lovDefinition.Element != UserRoleLovElement)
             {
                 return;
             }
@@ -118,7 +118,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Status
 
         internal void RemoveValue(LOVDefinition lovDefinition, LovValue lovValue)
         {
-            if (lovDefinition.Element != UserRoleFieldName)
+            if (lovDefinition.Element != UserRoleLovElement)
             {
                 return;
             }

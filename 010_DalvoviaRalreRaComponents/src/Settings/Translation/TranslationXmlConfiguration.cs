@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Translation
     public class TranslationXmlConfiguration
     {
         private readonly XDocument _xml;
-        private Parameters _Parameters;
+        private Parameters _parameters;
         private List<TranslationStatuses> _translationStatusesGroups;
         private TranslationObject _translationObject;
         private LanguagePaths _languagePaths;
@@ -26,7 +26,7 @@ namespace Dalvovia.RalreRa.Components.Settings.Translation
         public Parameters Parameters
         {
             get {
-                return _Parameters ?? (_Parameters = new Parameters(
+                return _parameters ?? (_parameters = new Parameters(
                            _xml.Root?.Element(Settings.Translation.Parameters.ElementName)));
             }
         }
