@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Configuration
   {
     private bool _allowDuplicates;
     private Dictionary<long, CardValue> _cardValueByCardId;
-    private Dictionary<long, long> _numberOfOccurences;
+    private Dictionary<long, long> _numberOfOccurrences;
     private List<CardValue> _cardValues;
 
     /// <summary>
@@ -23,7 +23,7 @@ namespace Dalvovia.RalreRa.Configuration
     /// <returns>The <see cref="CardValue"/> at a particular index.</returns>
     public CardValue this[int index]
     {
-      get { return (CardValue)_cardValues[index]; }
+      get { return _cardValues[index]; }
     }
 
     /// <summary>
@@ -92,7 +92,7 @@ namespace Dalvovia.RalreRa.Configuration
       {
         _cardValues.Add(value);
         _cardValueByCardId.Add(value.Id, value);
-        _numberOfOccurences.Add(value.Id, 1);
+        _numberOfOccurrences.Add(value.Id, 1);
       }
       else
       {
@@ -101,8 +101,8 @@ namespace Dalvovia.RalreRa.Configuration
         if (_allowDuplicates)
         {
           _cardValues.Add(value);
-          long i = (long)_numberOfOccurences[value.Id];
-          _numberOfOccurences[value.Id] = i + 1;
+          long i = _numberOfOccurrences[value.Id];
+          _numberOfOccurrences[value.Id] = i + 1;
         }
         else
         {
@@ -124,7 +124,7 @@ namespace Dalvovia.RalreRa.Configuration
       {
         // The occurrence count decides the path: with one occurrence the id leaves every
         // structure, otherwise only one list entry goes and the id stays findable.
-        long numberOfOccurrences = _numberOfOccurences[id];
+        long numberOfOccurrences = _numberOfOccurrences[id];
         bool removed = false;
         int indexFound = -1;
         for (int i = 0, len = _cardValues.Count; i < len; i++)
@@ -137,14 +137,14 @@ namespace Dalvovia.RalreRa.Configuration
             {
               _cardValues.Remove(_cardValues[i]);
               _cardValueByCardId.Remove(id);
-              _numberOfOccurences.Remove(id);
+              _numberOfOccurrences.Remove(id);
               removed = true;
               break;
             }
             else if (ReferenceEquals(_cardValues[i], value))
             {
               _cardValues.RemoveAt(i);
-              _numberOfOccurences[id] = numberOfOccurrences - 1;
+              _numberOfOccurrences[id] = numberOfOccurrences - 1;
               removed = true;
               break;
             }
@@ -159,7 +159,7 @@ namespace Dalvovia.RalreRa.Configuration
         if (!removed)
         {// removing last element with that id which is not the exact object by the user.
           _cardValues.RemoveAt(indexFound);
-          _numberOfOccurences[id] = numberOfOccurrences - 1;
+          _numberOfOccurrences[id] = numberOfOccurrences - 1;
         }
       }
     }
@@ -316,7 +316,7 @@ namespace Dalvovia.RalreRa.Configuration
     public IEnumerator<CardValue> GetEnumerator()
     {
       // Enumerates in insertion order, duplicates included.
-      return (IEnumerator<CardValue>)_cardValues.GetEnumerator();
+      return _cardValues.GetEnumerator();
     }
 
     IEnumerator IEnumerable.GetEnumerator()
@@ -333,7 +333,7 @@ namespace Dalvovia.RalreRa.Configuration
       _allowDuplicates = allowDuplicates;
       _cardValues = new List<CardValue>();
       _cardValueByCardId = new Dictionary<long, CardValue>();
-      _numberOfOccurences = new Dictionary<long, long>();
+      _numberOfOccurrences = new Dictionary<long, long>();
     }
   }
 }

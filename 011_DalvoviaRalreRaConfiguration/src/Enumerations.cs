@@ -1117,7 +1117,7 @@ namespace Dalvovia.RalreRa.Configuration
          // Released and every code above it count as released. Released (20) and OutOfDate (30)
          // give true, while 5, 10 and 15 give false. Any new status code at or above 20 is treated
          // as released here without further change.
-         return 20 <= statusType;
+         return (int)StatusType.Released <= statusType;
       }
 
       #region ISHTranslationJobContainerType

@@ -125,9 +125,9 @@ namespace Dalvovia.RalreRa.Configuration
       return _lovValuesById[lovValueId];
     }
 
-    public LOVValue Get(string lovValueId)
+    public LOVValue Get(string element)
     {
-      return _lovValuesByElement[lovValueId];
+      return _lovValuesByElement[element];
     }
 
     public Boolean ContainsKey(Int64 lovValueId)
@@ -227,8 +227,8 @@ namespace Dalvovia.RalreRa.Configuration
         return false;
 
       // Comparison is order-sensitive: the same values in another order are not equal.
-      bool onlyEqual = this._list.Where((t, i) => !t.Equals(lovValues._list[i])).Any();
-      return !onlyEqual;
+      bool anyDifferent = this._list.Where((t, i) => !t.Equals(lovValues._list[i])).Any();
+      return !anyDifferent;
     }
   }
 }

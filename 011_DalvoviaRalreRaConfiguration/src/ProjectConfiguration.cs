@@ -476,7 +476,7 @@ namespace Dalvovia.RalreRa.Configuration
       string ralreraConnect = RegistrySetup["Connect", ""];
 
       var t = LogService.TimerBegin();
-      DatabaseConfiguration = DarenriRel.GenerateDatabaseConfiguration(baseDatabaseType, ralreraConnect, RegistrySetup);
+      DatabaseConfiguration = DatabaseFactory.GenerateDatabaseConfiguration(baseDatabaseType, ralreraConnect, RegistrySetup);
       LogService.TimerLap(t, "DatabaseConfiguration");
       // The default is 1333, the same as MaximumInStringValue. Values above 1400 are rejected
       // below, but no lower bound is checked.

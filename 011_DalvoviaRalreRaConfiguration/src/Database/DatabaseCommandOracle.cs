@@ -69,7 +69,7 @@ namespace Dalvovia.RalreRa.Configuration.Database
 
             if (userRights.Count == 0)
             {
-                /* BF#53227: if no Read-Rights are specified than still give release-draft element read-access */
+                /* if no Read-Rights are specified than still give release-draft element read-access */
                 whereQueryPart.Append("nvl((select 'N' from domain_values dv1 where rownum=1 and dv1.field_id = :FReadAccess1 ");
                 whereQueryPart.Append(filter.ToString());
                 whereQueryPart.AppendLine(" ),'Y')='Y' ");
@@ -126,7 +126,7 @@ namespace Dalvovia.RalreRa.Configuration.Database
             {
                 // Oracle error 1 is a unique constraint violation, so the new name is already
                 // taken.
-                if (oex.Number == 1)
+                if (oex.Number == DatabaseConfigurationOracle.DuplicateValueOnIndexException)
                 {
                     throw new ObjectAlreadyExistException(oex, newElementName);
                 }
@@ -412,8 +412,7 @@ namespace Dalvovia.RalreRa.Configuration.Database
                 {
                     LogService.Debug("Getting OracleBlob for: " + (id ?? null));
                     OracleBlob oracleBlob = GetBlobLocator(connection, tableDefinition, blobColumnDefinition, idColumnDefinition, id);
-                    var result = new DatabaseStream(connection, oracleBlob);
-                    return result;
+                    return new DatabaseStream(connection, oracleBlob);
                 }
                 else
                 {
@@ -432,8 +431,7 @@ namespace Dalvovia.RalreRa.Configuration.Database
                                 reader.Read();
                                 if (!reader.IsDBNull(0))
                                 {
-                                    var result = new DatabaseStream(connection, new System.IO.MemoryStream(reader.GetOracleBinary(0).Value));
-                                    return result;
+                                    return new DatabaseStream(connection, new System.IO.MemoryStream(reader.GetOracleBinary(0).Value));
                                 }
                             }
                         }
@@ -596,15 +594,15 @@ namespace Dalvovia.RalreRa.Configuration.Database
                     switch (exception.Number)
                     {
                         // https://docs.oracle.com/cd/E24693_01/server.11203/e16641/initsqla.htm#admin13666
-                        case 904:
-                        case 942:
+                        case DatabaseConfigurationOracle.InvalidColumnException:
+                        case DatabaseConfigurationOracle.InvalidTableException:
                             throw new DatabaseConfigurationInvalidColumnException(exception.Message);
                         // 54 (resource busy), 60 (deadlock) and the other codes listed are treated
                         // as contention, so the caller sees the object as in use.
-                        case 54:
-                        case 60:
-                        case 2049:
-                        case 30006:
+                        case DatabaseConfigurationOracle.ResourceBusyAndNOWAITSpecifiedException:
+                        case DatabaseConfigurationOracle.DeadLockOnResourceException:
+                        case DatabaseConfigurationOracle.DistributedTransactionTimeOut:
+                        case DatabaseConfigurationOracle.ResourceBusyAndWAITTimeoutExpiredException:
                             throw new ObjectInUseException(exception);
                         default:
                             throw;
@@ -685,20 +683,20 @@ namespace Dalvovia.RalreRa.Configuration.Database
                     switch (exception.Number)
                     {
                         // handle the user defined constraints first
-                        case 20001:
+                        case DatabaseConfigurationOracle.TridkGeneralException:
                             ConvertErrorMessageToException(exception.Message);
                             break;
                         // https://docs.oracle.com/cd/E24693_01/server.11203/e16641/initsqla.htm#admin13666
-                        case 904:
-                        case 942:
+                        case DatabaseConfigurationOracle.InvalidColumnException:
+                        case DatabaseConfigurationOracle.InvalidTableException:
                             throw new DatabaseConfigurationInvalidColumnException(exception.Message);
-                        case 54:
-                        case 60:
-                        case 2049:
-                        case 30006:
+                        case DatabaseConfigurationOracle.ResourceBusyAndNOWAITSpecifiedException:
+                        case DatabaseConfigurationOracle.DeadLockOnResourceException:
+                        case DatabaseConfigurationOracle.DistributedTransactionTimeOut:
+                        case DatabaseConfigurationOracle.ResourceBusyAndWAITTimeoutExpiredException:
                             throw new ObjectInUseException(exception);
                         // 2292 means child rows still reference the row, so it cannot be deleted.
-                        case 2292:
+                        case DatabaseConfigurationOracle.ConstraintViolationException:
                             throw new ObjectStillInUseException(exception);
                         default:
                             throw;
@@ -793,19 +791,17 @@ namespace Dalvovia.RalreRa.Configuration.Database
 
         public OracleParameter CreateOutputParameter(string parameterName, OracleDbType dbType, byte size)
         {
-            var returnValue = new OracleParameter(parameterName, dbType, size)
+            return new OracleParameter(parameterName, dbType, size)
             {
                 Direction = ParameterDirection.Output
             };
-            return returnValue;
         }
         public OracleParameter CreateReturnParameter(string parameterName, OracleDbType dbType, byte size)
         {
-            var returnValue = new OracleParameter(parameterName, dbType, size)
+            return new OracleParameter(parameterName, dbType, size)
             {
                 Direction = ParameterDirection.ReturnValue
             };
-            return returnValue;
         }
 
         private OracleBlob GetBlobLocator(OracleConnection oracleConnection, TableDefinition tableDefinition, ColumnDefinition blobColumnDefinition, ColumnDefinition idColumnDefinition, object id)

@@ -151,7 +151,7 @@ namespace Dalvovia.RalreRa.Configuration.Database
             {
                 // Server error 2601 is a duplicate key on a unique index. Here it means another
                 // card already has this name.
-                if (ex.Number == 2601)
+                if (ex.Number == DatabaseConfigurationSqlServer.DuplicateValueOnIndexException)
                 {
                     throw new ObjectAlreadyExistException(ex, newElementName);
                 }
@@ -252,8 +252,8 @@ namespace Dalvovia.RalreRa.Configuration.Database
                     queryString = NormalizeCommandText(queryString, true);
                     using (SqlCommand sqlCommand = InitializeSQLCommand(queryString, sqlConnection, commandTimeOut))
                     {
-                        SqlParameter commandParamBytes = (SqlParameter)sqlCommand.Parameters.Add("@Bytes", SqlDbType.Binary, MaxVarSize);
-                        SqlParameter commandParamOffset = (SqlParameter)sqlCommand.Parameters.Add("@Offset", SqlDbType.Int);
+                        SqlParameter commandParamBytes = sqlCommand.Parameters.Add("@Bytes", SqlDbType.Binary, MaxVarSize);
+                        SqlParameter commandParamOffset = sqlCommand.Parameters.Add("@Offset", SqlDbType.Int);
                         sqlCommand.Parameters.Add(CreateParameter("@Id", id, idColumnDefinition).Parameter);
                         byte[] buffer = reader.ReadBytes(MaxVarSize);
                         // An empty stream sends no chunks. The column then keeps what
@@ -505,20 +505,20 @@ namespace Dalvovia.RalreRa.Configuration.Database
                     {
                         // 207 and 208 are invalid column or object name errors. They are reported
                         // as a configuration mismatch between the product and the database schema.
-                        case 207:
-                        case 208:
+                        case DatabaseConfigurationSqlServer.InvalidColumnException:
+                        case DatabaseConfigurationSqlServer.InvalidDatabaseObjectException:
                             throw new DatabaseConfigurationInvalidColumnException(ex.Message);
                         // -2 is a client timeout. The other numbers cover lock timeouts,
                         // deadlocks, latch waits and memory grant waits. All of them are reported
                         // as ObjectInUseException so callers can retry or report the record as
                         // busy.
-                        case -2:
-                        case 844:
-                        case 845:
-                        case 1204:
-                        case 1205:
-                        case 1222:
-                        case 8645:
+                        case DatabaseConfigurationSqlServer.TimeOutException:
+                        case DatabaseConfigurationSqlServer.BufferLatchTimeOutContinueWaitingException:
+                        case DatabaseConfigurationSqlServer.BufferLatchTimeOutException:
+                        case DatabaseConfigurationSqlServer.LockOutOfResourceException:
+                        case DatabaseConfigurationSqlServer.DeadLockVictimException:
+                        case DatabaseConfigurationSqlServer.LockTimeOutException:
+                        case DatabaseConfigurationSqlServer.NotEnoughResourcesException:
                             throw new ObjectInUseException(ex);
                         default:
                             throw;
@@ -608,20 +608,20 @@ namespace Dalvovia.RalreRa.Configuration.Database
                     }
                     switch (ex.Number)
                     {
-                        case 207:
-                        case 208:
+                        case DatabaseConfigurationSqlServer.InvalidColumnException:
+                        case DatabaseConfigurationSqlServer.InvalidDatabaseObjectException:
                             throw new DatabaseConfigurationInvalidColumnException(ex.Message);
-                        case -2:
-                        case 844:
-                        case 845:
-                        case 1204:
-                        case 1205:
-                        case 1222:
-                        case 8645:
+                        case DatabaseConfigurationSqlServer.TimeOutException:
+                        case DatabaseConfigurationSqlServer.BufferLatchTimeOutContinueWaitingException:
+                        case DatabaseConfigurationSqlServer.BufferLatchTimeOutException:
+                        case DatabaseConfigurationSqlServer.LockOutOfResourceException:
+                        case DatabaseConfigurationSqlServer.DeadLockVictimException:
+                        case DatabaseConfigurationSqlServer.LockTimeOutException:
+                        case DatabaseConfigurationSqlServer.NotEnoughResourcesException:
                             throw new ObjectInUseException(ex);
                         // 547 is a constraint conflict, here read as a row still referenced by
                         // another row.
-                        case 547:
+                        case DatabaseConfigurationSqlServer.ConstraintViolationException:
                             throw new ObjectStillInUseException(ex);
                         default:
                             throw;

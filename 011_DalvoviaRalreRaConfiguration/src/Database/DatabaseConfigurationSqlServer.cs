@@ -259,7 +259,7 @@ namespace Dalvovia.RalreRa.Configuration.Database
         public const int LockOutOfResourceException = 1204;             // SQL Server has run out of LOCKS! Failed to acquire locks to insert, update, or delete a row. Tune locking parameters. 
         public const int LockTimeOutException = 1222;
         public const int DeadLockVictimException = 1205;
-        public const int DuplicatValueOnIndexException = 2601;
+        public const int DuplicateValueOnIndexException = 2601;
         public const int NotEnoughResourcesException = 8645;
 
         #endregion

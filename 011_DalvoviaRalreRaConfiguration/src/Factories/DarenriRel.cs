@@ -12,9 +12,9 @@ using Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup;
 namespace Dalvovia.RalreRa.Configuration.Factories
 {
     /// <summary>
-    /// DarenriRel class.
+    /// DatabaseFactory class.
     /// </summary>
-    internal static class DarenriRel
+    internal static class DatabaseFactory
     {
         /// <summary>
         /// Provides a Database Configuration.

@@ -11,8 +11,7 @@ namespace Dalvovia.RalreRa.Configuration.Helpers
             // "CardTypes.Get". Inlining can change which frame that is.
             StackFrame stackFrame = new StackFrame(1);
             MethodBase method = stackFrame.GetMethod();
-            string comment = $"{method.DeclaringType.Name}.{method.Name}";
-            return comment;
+            return $"{method.DeclaringType.Name}.{method.Name}";
         }
     }
 }

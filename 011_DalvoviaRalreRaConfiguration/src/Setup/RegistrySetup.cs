@@ -76,9 +76,9 @@ namespace Dalvovia.RalreRa.Configuration.Setup
                     Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Dalvovia\Tridk\TridkApp");
                     _projectConfigurationRegistryKeyPath = @"SOFTWARE\Dalvovia\Tridk\TridkApp";
                 }
-                catch (Exception examine)
+                catch (Exception exception)
                 {
-                    throw new ConfigurationRegistryCannotReadApplicationNameKeyException(examine, applicationName, @"SOFTWARE\Dalvovia\Tridk\TridkApp");
+                    throw new ConfigurationRegistryCannotReadApplicationNameKeyException(exception, applicationName, @"SOFTWARE\Dalvovia\Tridk\TridkApp");
                 }
             }
 

@@ -37,7 +37,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.CardTypeSetup
         {
             this.FieldDefinitions = new FieldDefinitions();
             this.CardTypeDefinitions = new CardTypeDefinitions();
-            CardTypeFieldSetupData fieldSetupData = DarenriRel.GenerateFieldSetupData(projectConfiguration.DatabaseConfiguration);
+            CardTypeFieldSetupData fieldSetupData = DatabaseFactory.GenerateFieldSetupData(projectConfiguration.DatabaseConfiguration);
             // The order of these steps matters. Fields must exist before card types attach them,
             // card types must exist before fields record possible members, and minimal fields
             // check the fields each card type has been given.

@@ -48,7 +48,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Folder
         /// <summary>
         /// Internal constructor that creates the folder setup data from the database configuration
         /// </summary>
-        internal FolderSetup(IDatabaseConfiguration databaseConfiguration) : this(DarenriRel.GenerateFolderSetupData(databaseConfiguration))
+        internal FolderSetup(IDatabaseConfiguration databaseConfiguration) : this(DatabaseFactory.GenerateFolderSetupData(databaseConfiguration))
         {
         }
 

@@ -26,7 +26,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.LOV
             }
         }
 
-        internal LOVSetup(IDatabaseConfiguration databaseConfiguration) : this(DarenriRel.GenerateLOVSetupData(databaseConfiguration))
+        internal LOVSetup(IDatabaseConfiguration databaseConfiguration) : this(DatabaseFactory.GenerateLOVSetupData(databaseConfiguration))
         {
         }
 

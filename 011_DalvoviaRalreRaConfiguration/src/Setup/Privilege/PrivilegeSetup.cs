@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Configuration.Setup.Privilege
             PrivilegesDefinitions = new PrivilegeDefinitions();
             _projectConfiguration = projectConfiguration;
             // Picks the database-specific data access implementation from the configured database.
-            _privilegeSetupData = DarenriRel.GeneratePrivilegeSetupData(projectConfiguration.DatabaseConfiguration);
+            _privilegeSetupData = DatabaseFactory.GeneratePrivilegeSetupData(projectConfiguration.DatabaseConfiguration);
 
             long ishPrivilegeLovId = _projectConfiguration.GetLOVDefinition("DPRIVILEGE").Id;
             DataColumnCollection columns;
