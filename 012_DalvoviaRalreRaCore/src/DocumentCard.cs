@@ -465,20 +465,20 @@ namespace Dalvovia.RalreRa.Core
                         }
                         break;
                     case FieldValueStatus.InvalidValue:
-                        throw new FieldValueException((ExceptionConstants.ResourceIds)(-102005), this, fieldValue);
+                        throw new FieldValueException(ExceptionConstants.ResourceIds.InvalidValueLevelCard, this, fieldValue);
                     case FieldValueStatus.NotEnoughValues:
                         // A Min of 1 means a single required value is missing, which gets its own
                         // message; other minimums share a different one.
                         if (fieldValue.FieldDefinition.Min == 1)
                         {
-                            throw new FieldValueException((ExceptionConstants.ResourceIds)(-102006), this, fieldValue);
+                            throw new FieldValueException(ExceptionConstants.ResourceIds.MissingValueLevelCard, this, fieldValue);
                         }
                         else
                         {
-                            throw new FieldValueException((ExceptionConstants.ResourceIds)(-102007), this, fieldValue);
+                            throw new FieldValueException(ExceptionConstants.ResourceIds.NotEnoughValuesLevelCard, this, fieldValue);
                         }
                     case FieldValueStatus.TooManyValues:
-                        throw new FieldValueException((ExceptionConstants.ResourceIds)(-102008), this, fieldValue);
+                        throw new FieldValueException(ExceptionConstants.ResourceIds.TooManyValuesLevelCard, this, fieldValue);
                 }
             }
             return action;

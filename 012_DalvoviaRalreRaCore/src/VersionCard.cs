@@ -58,8 +58,8 @@ namespace Dalvovia.RalreRa.Core {
         /// Write access is decided by the FUSERGROUP field, so the card must carry that field.
         /// </summary>
         public override bool ReadOnly() {
-            MultiCardFieldValue v = (MultiCardFieldValue)this.FieldValues["FUSERGROUP"];
-            return !Authorization.Current.HasWriteAccessOn(v);
+            MultiCardFieldValue userGroup = (MultiCardFieldValue)this.FieldValues["FUSERGROUP"];
+            return !Authorization.Current.HasWriteAccessOn(userGroup);
         }
 
         /// <summary>

@@ -33,8 +33,8 @@ namespace Dalvovia.RalreRa.Core.Extensions
             var fieldSet = new FieldSet();
             // Only fields not yet loaded on the card are requested, so a card that already has all
             // four causes no service call.
-            string[] propeniesWeWant = { "USERNAME", "FISHUSERDISPLAYNAME", "FISHEMAIL", "FISHUSERROLES" };
-            foreach (string property in propeniesWeWant)
+            string[] propertiesWeWant = { "USERNAME", "FISHUSERDISPLAYNAME", "FISHEMAIL", "FISHUSERROLES" };
+            foreach (string property in propertiesWeWant)
             {
                 if (!currentUserCard.FieldValues.ContainsKey(property))
                 {
@@ -49,8 +49,8 @@ namespace Dalvovia.RalreRa.Core.Extensions
             {
                 var currentUserCards = new InformationSet();
                 currentUserCards.Add(currentUserCard);
-                var populatService = new PopulatorService();
-                populatService.Fill(currentUserCards, fieldSet);
+                var populatorService = new PopulatorService();
+                populatorService.Fill(currentUserCards, fieldSet);
             }
         }
     }

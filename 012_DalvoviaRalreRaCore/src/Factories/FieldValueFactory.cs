@@ -885,8 +885,7 @@ namespace Dalvovia.RalreRa.Core.Factories
         /// </summary>
         private CardValueManagement CreateCardValueManagement(IFieldDefinition fieldDefinition, bool checkSecurity)
         {
-            var cardValueManagement = CardValueManagement.Create(checkSecurity, fieldDefinition.PossibleMembers);
-            return cardValueManagement;
+            return CardValueManagement.Create(checkSecurity, fieldDefinition.PossibleMembers);
         }
 
 

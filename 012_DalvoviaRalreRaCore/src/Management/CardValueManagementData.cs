@@ -18,7 +18,7 @@ namespace Dalvovia.RalreRa.Core.Management
         public abstract DataSet GetCardValue(long cardId, bool includeFlaggedForDeletion);
         public abstract DataSet GetCardValue(string element);
         public abstract DataSet GetCardValue(string value, Utilities.Common.UniqueLongList possibleMembers);
-        public abstract DataSet GetCardValues(List<long> cardId);
+        public abstract DataSet GetCardValues(List<long> cardIds);
 
         /// <summary>
         /// One data object is chosen per value type and database provider. Every type not handled

@@ -48,13 +48,13 @@ namespace Dalvovia.RalreRa.Core.Management
             if (possibleMembers.Count > 0)
             {
                 StringBuilder idList = new StringBuilder();
-                foreach (long candidateName in possibleMembers)
+                foreach (long possibleMember in possibleMembers)
                 {
                     if (idList.Length > 0)
                     {
                         idList.Append(", ");
                     }
-                    idList.Append(candidateName.ToString());
+                    idList.Append(possibleMember.ToString());
                 }
                 // The ids are typed as longs, so only digits and separators are put into the SQL
                 // text.
@@ -65,14 +65,14 @@ namespace Dalvovia.RalreRa.Core.Management
             // longer values the rootword alone is not used to decide the match.
             if (value.Length < BaseCoreData.MaximumInRootword)
             {
-                DatabaseQuery sqlServerdbQuery = CreateQuery(includeFlaggedForDeletion: false);
-                sqlServerdbQuery.Where.Append("and mv.rootword = :Rootword ");
-                sqlServerdbQuery.Where.Append(possibleMembersClause); // possibleMembers optional
-                sqlServerdbQuery.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("Rootword", rootword));
-                DataSet sqlServerDataSet = ExecuteQuery(sqlServerdbQuery);
-                if (ExactlyOneResult(sqlServerDataSet))
+                DatabaseQuery rootwordQuery = CreateQuery(includeFlaggedForDeletion: false);
+                rootwordQuery.Where.Append("and mv.rootword = :Rootword ");
+                rootwordQuery.Where.Append(possibleMembersClause); // possibleMembers optional
+                rootwordQuery.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("Rootword", rootword));
+                DataSet rootwordDataSet = ExecuteQuery(rootwordQuery);
+                if (ExactlyOneResult(rootwordDataSet))
                 {
-                    return sqlServerDataSet;
+                    return rootwordDataSet;
                 }
             }
 
@@ -111,12 +111,12 @@ namespace Dalvovia.RalreRa.Core.Management
         /// All ids are passed as one list parameter joined through the number table "nt", so a
         /// single query covers the whole batch.
         /// </summary>
-        public override DataSet GetCardValues(List<long> cardId)
+        public override DataSet GetCardValues(List<long> cardIds)
         {
             DatabaseQuery databaseQuery = CreateQuery(false);
             DatabaseCommand.AppendListToNumberTable(databaseQuery, "c.card_id", "nt");
             List<long> parameterList;
-            DatabaseCommand.FillListParameters(databaseQuery, cardId, out parameterList);
+            DatabaseCommand.FillListParameters(databaseQuery, cardIds, out parameterList);
             return ExecuteQuery(databaseQuery);
         }
         #region Private

@@ -45,13 +45,13 @@ namespace Dalvovia.RalreRa.Core.Management
             if (possibleMembers.Count > 0)
             {
                 StringBuilder idList = new StringBuilder();
-                foreach (long candidateName in possibleMembers)
+                foreach (long possibleMember in possibleMembers)
                 {
                     if (idList.Length > 0)
                     {
                         idList.Append(", ");
                     }
-                    idList.Append(candidateName.ToString());
+                    idList.Append(possibleMember.ToString());
                 }
                 // Only long ids are joined into this IN list, so no text from the caller reaches
                 // the SQL text.
@@ -61,14 +61,14 @@ namespace Dalvovia.RalreRa.Core.Management
             // Values that are too long for the stored rootword skip the rootword-only query.
             if (value.Length < BaseCoreData.MaximumInRootword)
             {
-                DatabaseQuery sqlServerdbQuery = CreateQuery(includeFlaggedForDeletion: false);
-                sqlServerdbQuery.Where.Append("and mv.rootword = @Rootword ");
-                sqlServerdbQuery.Where.Append(possibleMembersClause); // possibleMembers optional
-                sqlServerdbQuery.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("@Rootword", rootword));
-                DataSet sqlServerDataSet = ExecuteQuery(sqlServerdbQuery);
-                if (ExactlyOneResult(sqlServerDataSet))
+                DatabaseQuery rootwordQuery = CreateQuery(includeFlaggedForDeletion: false);
+                rootwordQuery.Where.Append("and mv.rootword = @Rootword ");
+                rootwordQuery.Where.Append(possibleMembersClause); // possibleMembers optional
+                rootwordQuery.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("@Rootword", rootword));
+                DataSet rootwordDataSet = ExecuteQuery(rootwordQuery);
+                if (ExactlyOneResult(rootwordDataSet))
                 {
-                    return sqlServerDataSet;
+                    return rootwordDataSet;
                 }
             }
 
@@ -105,12 +105,12 @@ namespace Dalvovia.RalreRa.Core.Management
         /// <summary>
         /// The whole id list is sent through the "nt" number table in one query.
         /// </summary>
-        public override DataSet GetCardValues(List<long> cardId)
+        public override DataSet GetCardValues(List<long> cardIds)
         {
             DatabaseQuery databaseQuery = CreateQuery(false);
             DatabaseCommand.AppendListToNumberTable(databaseQuery, "c.card_id", "nt");
             List<long> parameterList;
-            DatabaseCommand.FillListParameters(databaseQuery, cardId, out parameterList);
+            DatabaseCommand.FillListParameters(databaseQuery, cardIds, out parameterList);
             return ExecuteQuery(databaseQuery);
         }
         #region Private

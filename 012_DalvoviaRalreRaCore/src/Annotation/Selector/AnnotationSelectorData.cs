@@ -154,7 +154,7 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
 
                     // Once the limit is reached, every remaining filter is skipped, even a short
                     // one.
-                    if (maxQueryLength >= 10000L)
+                    if (maxQueryLength >= Constants.MaximumFilterQueryLength)
                     {
                         break;
                     }

@@ -51,7 +51,7 @@ namespace Dalvovia.RalreRa.Core.Annotation.Selector
             // The text is the first condition in Where; the security part is appended after it,
             // as in the Get overloads. The card id side is a column name rather than a value,
             // which is why it is formatted into the SQL as a join instead of bound.
-            databaseQuery.Where.Append(string.Format("sv.field_id = {0} and sv.card_id = {1} ", (object)contentLogicalIdField.Id, (object)AnnotationColumnNameAnnotationCardId));
+            databaseQuery.Where.Append(string.Format("sv.field_id = {0} and sv.card_id = {1} ", contentLogicalIdField.Id, AnnotationColumnNameAnnotationCardId));
             AppendSecurityPart(databaseQuery);
             return databaseQuery;
         }

@@ -13,7 +13,7 @@ namespace Dalvovia.RalreRa.Core.BackgroundTask.Selector
 		/// Keyed by DataColumn name, which is unique within a DataTable, so Add does not meet
 		/// duplicates.
 		/// </summary>
-		private Dictionary<string, BackgroundTaskFilterResultSetColumn> _colums;
+		private Dictionary<string, BackgroundTaskFilterResultSetColumn> _columns;
 
 		/// <summary>Constructor.</summary>
 		public BackgroundTaskFilterResultSetColumns(DataSet dataSet)
@@ -24,16 +24,16 @@ namespace Dalvovia.RalreRa.Core.BackgroundTask.Selector
 		/// <summary>Returns instance of the DictionaryEntry.</summary>
 		public IEnumerator<BackgroundTaskFilterResultSetColumn> GetEnumerator()
 		{
-			return new DictionaryEnumerator<string, BackgroundTaskFilterResultSetColumn>(_colums);
+			return new DictionaryEnumerator<string, BackgroundTaskFilterResultSetColumn>(_columns);
 		}
 
 		private void Initialize(DataSet dataSet)
 		{
-			_colums = new Dictionary<string, BackgroundTaskFilterResultSetColumn>();
+			_columns = new Dictionary<string, BackgroundTaskFilterResultSetColumn>();
 			// Every column of the first table is parsed when this object is built. One unknown
 			// alias makes the whole construction throw.
 			foreach (DataColumn dataColumn in dataSet.Tables[0].Columns)
-				_colums.Add(dataColumn.ColumnName, new BackgroundTaskFilterResultSetColumn(dataColumn));
+				_columns.Add(dataColumn.ColumnName, new BackgroundTaskFilterResultSetColumn(dataColumn));
 		}
 	}
 }

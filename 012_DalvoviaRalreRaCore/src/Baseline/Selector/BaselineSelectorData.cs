@@ -79,12 +79,12 @@ namespace Dalvovia.RalreRa.Core.Baseline.Selector
 
         public override DataSet Containing(string logicalId, string versionNumber)
         {
-            var baselineCardidValue = BaselineTableAlias + ".CARD_ID";
+            var baselineCardIdValue = BaselineTableAlias + ".CARD_ID";
             DatabaseQuery query = new DatabaseQuery();
-            query.Select.Append(baselineCardidValue + " ");
+            query.Select.Append(baselineCardIdValue + " ");
             query.From.Append("ISH_BASELINE " + BaselineTableAlias + ", card c");
             // Only baselines whose card has a blank status and is_level 3 count.
-            query.Where.AppendLine("c.card_id = " + baselineCardidValue + " and c.status = ' ' and c.is_level = 3 ");
+            query.Where.AppendLine("c.card_id = " + baselineCardIdValue + " and c.status = ' ' and c.is_level = 3 ");
             query.Where.Append("and " + BaselineTableAlias + ".LOGICALID = :LogicalId and " + BaselineTableAlias + ".VERSIONNUMBER = :VersionNumber ");
             query.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("LogicalId", logicalId));
             query.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("VersionNumber", versionNumber));
@@ -92,7 +92,7 @@ namespace Dalvovia.RalreRa.Core.Baseline.Selector
             // otherwise every matching baseline is returned.
             if (Authorization.Current.CheckSecurity)
             {
-                DatabaseCommand.AppendSecurityPart(query, baselineCardidValue, Authorization.Current.UserRights);
+                DatabaseCommand.AppendSecurityPart(query, baselineCardIdValue, Authorization.Current.UserRights);
             }
             DataSet dataSet = new DataSet();
             DatabaseCommand.ExecuteQuery(query, dataSet, DatabaseCommentHelper.Generate());

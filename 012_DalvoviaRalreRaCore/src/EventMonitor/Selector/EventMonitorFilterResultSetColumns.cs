@@ -9,7 +9,7 @@ namespace Dalvovia.RalreRa.Core.EventMonitor.Selector
     /// </summary>
     public class EventMonitorFilterResultSetColumns
     {        
-        private Dictionary<string, EventMonitorFilterResultSetColumn> _colums;
+        private Dictionary<string, EventMonitorFilterResultSetColumn> _columns;
 
         public EventMonitorFilterResultSetColumns(DataSet dataSet)
         {
@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Core.EventMonitor.Selector
         /// <returns>IEnumerator</returns>
         public IEnumerator<EventMonitorFilterResultSetColumn> GetEnumerator()
         {
-            return new DictionaryEnumerator<string, EventMonitorFilterResultSetColumn>(_colums);
+            return new DictionaryEnumerator<string, EventMonitorFilterResultSetColumn>(_columns);
         }
         /// <summary>
         /// Ensures all columns can quickly be found without any per-row hit
@@ -29,9 +29,9 @@ namespace Dalvovia.RalreRa.Core.EventMonitor.Selector
         /// <param name="dataSet">DataSet whose first table holds the columns</param>
         private void Initialize(DataSet dataSet)
         {
-            _colums = new Dictionary<string, EventMonitorFilterResultSetColumn>();
+            _columns = new Dictionary<string, EventMonitorFilterResultSetColumn>();
             foreach (DataColumn datacolumn in dataSet.Tables[0].Columns)
-                _colums.Add(datacolumn.ColumnName, new EventMonitorFilterResultSetColumn(datacolumn));
+                _columns.Add(datacolumn.ColumnName, new EventMonitorFilterResultSetColumn(datacolumn));
         }
     }
 }

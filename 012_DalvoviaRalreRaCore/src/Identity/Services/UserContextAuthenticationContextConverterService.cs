@@ -131,8 +131,7 @@ namespace Dalvovia.RalreRa.Core.Identity.Services
             {
                 throw new AccessDeniedProfileMismatchException(usersDataSet.Tables[0].Rows.Count.ToString(CultureInfo.InvariantCulture));
             }
-            var authenticatedUser = CurrentUserCard.Get(userCardId, true);
-            return authenticatedUser;
+            return CurrentUserCard.Get(userCardId, true);
         }
 
         #endregion

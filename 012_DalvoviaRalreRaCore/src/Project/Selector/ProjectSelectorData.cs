@@ -123,7 +123,7 @@ namespace Dalvovia.RalreRa.Core.Project.Selector
                     i++;
                     FilterFieldValueQueryClause filterFieldValueQuery = filterFieldValueQueryGenerator.Generate(filterFieldValue, i);
                     maxQueryLength += DatabaseCommand.ReplaceParametersInCommandText(filterFieldValueQuery.Query, filterFieldValueQuery.GetDatabaseParameters()).Length;
-                    if (maxQueryLength >= 10000L)
+                    if (maxQueryLength >= Constants.MaximumFilterQueryLength)
                     {
                         break;
                     }

@@ -119,7 +119,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
 
         #region Create
         /// <summary>
-        /// Each new document card gets the id and version returned by the data layer. The update
+        /// Each new document card gets the id and page id returned by the data layer. The update
         /// step needs that id to write the card's field values.
         /// </summary>
         private void CreateCards(Dictionary<string, DocumentCard> documentCards)
@@ -131,17 +131,17 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
             {
                 LogService.Info("Creating document card '{documentCardElement}'", documentCard.Element);
                 // Schedule the creation
-                _depositorData.CreateDocumentCard(documentCard.CardType.Id, documentCard.Element, out long cardId, out long version);
+                _depositorData.CreateDocumentCard(documentCard.CardType.Id, documentCard.Element, out long cardId, out long pageId);
                 // InitializeCard must run before UpdateCards, which reads CardId when it builds
                 // the update items.
-                documentCard.InitializeCard(cardId, version);
+                documentCard.InitializeCard(cardId, pageId);
 
             }
             LogService.TimerEnd(timer, "Create document cards");
         }
 
         /// <summary>
-        /// Level cards only receive an id from the data layer, with no version.
+        /// Level cards only receive an id from the data layer, with no page id.
         /// </summary>
         private void CreateCards(Dictionary<string, LevelCard> levelCards)
         {

@@ -21,7 +21,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
     {
 
         #region Card - Create/Delete
-        public override long CreateCard(long cardType, string element)
+        public override long CreateCard(long cardTypeId, string element)
         {
             try
             {
@@ -30,7 +30,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
                 // The stored procedure's return value carries the new card id.
                 OracleParameter parReturn = ((DatabaseCommandOracle)this.DatabaseCommand).CreateReturnParameter("CardId", OracleDbType.Decimal, 10);
                 databaseParameters.Add(new DatabaseParameter(parReturn));
-                databaseParameters.Add(DatabaseCommand.CreateParameter("VCardTypeId", cardType));
+                databaseParameters.Add(DatabaseCommand.CreateParameter("VCardTypeId", cardTypeId));
                 databaseParameters.Add(DatabaseCommand.CreateParameter("VElement", element));
                 DatabaseCommand.ExecuteCommand(spname, databaseParameters, CommandType.StoredProcedure, DatabaseCommentHelper.Generate());
                 // The returned OracleDecimal is converted to a long. This works only when the
@@ -162,10 +162,10 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
         /// </summary>
         protected override StringBuilder InitializeReindexQuery()
         {
-            StringBuilder StringBuilder = new StringBuilder();
-            StringBuilder.Append("insert into index_message(card_id, timestamp, action) ");
-            StringBuilder.AppendLine("values(:CardId, :Timestamp, :Action)");
-            return StringBuilder;
+            StringBuilder commandText = new StringBuilder();
+            commandText.Append("insert into index_message(card_id, timestamp, action) ");
+            commandText.AppendLine("values(:CardId, :Timestamp, :Action)");
+            return commandText;
         }
 
         protected override void ExecuteReindex(StringBuilder commandText, DataSet reindexCards)

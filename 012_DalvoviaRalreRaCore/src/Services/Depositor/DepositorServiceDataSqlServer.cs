@@ -26,13 +26,13 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
         /// Creates a card through the stored procedure and returns the new card id read from its
         /// output parameter.
         /// </summary>
-        public override long CreateCard(long cardType, string element)
+        public override long CreateCard(long cardTypeId, string element)
         {
             try
             {
                 string sql = "exec " + DatabaseConfiguration.SchemaName + ".ISHCore_CreateCard @CardTypeId, @Element, @CardId OUTPUT";
                 DatabaseParameters parameters = new DatabaseParameters();
-                parameters.Add(DatabaseCommand.CreateParameter("@CardTypeId", cardType));
+                parameters.Add(DatabaseCommand.CreateParameter("@CardTypeId", cardTypeId));
                 parameters.Add(DatabaseCommand.CreateParameter("@Element", element));
                 // The output parameter is decimal with precision 10, so the id is converted back
                 // to long after execution.
@@ -470,14 +470,14 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
         /// </summary>
         private void ExecuteInsertFieldValues(SqlConnection sqlConnection, string commandText, DataSet parameters, string rootwordColumn, SqlDbType dbType, int size, bool dateField = false)
         {
-            int size1 = 0;
+            int rowCount = 0;
 
             if (parameters.Tables.Count > 0)
             {
-                size1 = parameters.Tables[0].Rows.Count;
+                rowCount = parameters.Tables[0].Rows.Count;
             }
 
-            if (size1 == 0)
+            if (rowCount == 0)
             {
                 return;
             }
@@ -512,7 +512,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
 
                 // The whole batch goes in one Update call, so each batch is bounded by the
                 // configured batch size.
-                sqlDataAdapter.UpdateBatchSize = size1;
+                sqlDataAdapter.UpdateBatchSize = rowCount;
 
                 try
                 {
@@ -533,7 +533,7 @@ namespace Dalvovia.RalreRa.Core.Services.Depositor
                 // not logged elsewhere.
                 LogService.ErrorException(null, ex);//one reason exceptions are thrown at inner ExecuteNonQuery and no logging is found
                 LogService.ErrorVariables("commandText", commandText);
-                LogService.ErrorVariables("parameters", size1);
+                LogService.ErrorVariables("parameters", rowCount);
                 throw;
             }
         }

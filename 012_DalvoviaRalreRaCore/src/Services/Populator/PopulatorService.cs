@@ -348,11 +348,11 @@ namespace Dalvovia.RalreRa.Core.Services.Populator
             }
             // Refine 
             Dictionary<CardFieldKey, ICollection<DataRow>> result = new Dictionary<CardFieldKey, System.Collections.Generic.ICollection<System.Data.DataRow>>();
-            foreach(KeyValuePair<CardFieldKey, IList<KeyValuePair<long, DataRow>>> cardFIeldRows in resultSet)
+            foreach(KeyValuePair<CardFieldKey, IList<KeyValuePair<long, DataRow>>> cardFieldRows in resultSet)
             {
                 // Rows arrive in query order, so they are sorted by VALUE_SEQ here. For example,
                 // seq 2,0,1 becomes 0,1,2, which keeps list values in their stored order.
-                result[cardFIeldRows.Key] = cardFIeldRows.Value.OrderBy(data => data.Key).Select(data => data.Value).ToArray();
+                result[cardFieldRows.Key] = cardFieldRows.Value.OrderBy(data => data.Key).Select(data => data.Value).ToArray();
             }
             return result;
         }

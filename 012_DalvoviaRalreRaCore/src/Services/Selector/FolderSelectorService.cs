@@ -53,7 +53,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
         {
             // Set to null first so the finally block can log safely if GetParents throws.
             filterResultSet = null;
-            TimerToken filterLatestVersionTimerToken = LogService.TimerBegin(string.Empty);
+            TimerToken filterTimer = LogService.TimerBegin(string.Empty);
             try
             {
                 LogService.DebugVariables(
@@ -66,7 +66,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
             {
                 // This runs even on failure; the record count is logged only when a result was
                 // produced.
-                LogService.TimerEnd(filterLatestVersionTimerToken, filterResultSet == null ? string.Empty : string.Format("FilterResultSet contains {0} records", filterResultSet.Count));
+                LogService.TimerEnd(filterTimer, filterResultSet == null ? string.Empty : string.Format("FilterResultSet contains {0} records", filterResultSet.Count));
             }
         }
     }

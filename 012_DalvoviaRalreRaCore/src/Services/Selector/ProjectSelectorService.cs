@@ -20,7 +20,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
             // Assigned null first so the out parameter is definitely set and the finally log can
             // tell whether the call failed.
             filterResultSet = null;
-            TimerToken filterLatestVersionTimerToken = LogService.TimerBegin(string.Empty);
+            TimerToken filterTimer = LogService.TimerBegin(string.Empty);
             try
             {
                 LogService.DebugVariables(new[] { "requestedLevel", "filterFieldValue" }, new object[] { RequestedLevel, publicationVersionFilter });
@@ -32,7 +32,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector
             {
                 // The finally block ends the timer on every path and adds a record count only when
                 // a result exists.
-                LogService.TimerEnd(filterLatestVersionTimerToken, filterResultSet == null ? string.Empty : string.Format("FilterResultSet contains {0} records", filterResultSet.Count));
+                LogService.TimerEnd(filterTimer, filterResultSet == null ? string.Empty : string.Format("FilterResultSet contains {0} records", filterResultSet.Count));
             }
         }
     }

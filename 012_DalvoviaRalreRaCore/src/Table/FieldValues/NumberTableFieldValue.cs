@@ -25,7 +25,7 @@ namespace Dalvovia.RalreRa.Core.Table.FieldValues
             {
                 var cardValueType = this.ColumnDefinition.CardValueType;
                 if (!cardValueType.HasValue || !this.Value.HasValue || this.Value.Value <= 0L)
-                    return (CardValue)null;
+                    return null;
                 var cardValueId = this.Value.Value;
                 CardValueType cardValueType1 = cardValueType.Value;
                 return CardValueManagement.Create(false, cardValueType1).GetCardValue(cardValueId, false);
@@ -42,7 +42,7 @@ namespace Dalvovia.RalreRa.Core.Table.FieldValues
             {
                 if (string.IsNullOrEmpty(this.ColumnDefinition.ReferenceLovId) || !this.Value.HasValue ||
                     this.Value.Value <= 0L)
-                    return (LOVValue)null;
+                    return null;
                 var lovValueValueId = this.Value.Value;
                 return new LOVValueManagement(null).GetLOVValue(this.ColumnDefinition.ReferenceLovId, lovValueValueId);
             }

@@ -8,7 +8,7 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
     /// </summary>
     public class FilterResultSetColumns
     {
-        private List<FilterResultSetColumn> _colums = new List<FilterResultSetColumn>();
+        private List<FilterResultSetColumn> _columns = new List<FilterResultSetColumn>();
 
         /// <summary>
         /// Creates an instance of FilterResultSetColumns
@@ -28,7 +28,7 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
         {
             // The cast works because List<T>.Enumerator implements IEnumerator<T>; it boxes the
             // struct enumerator.
-            return (IEnumerator<FilterResultSetColumn>)_colums.GetEnumerator();
+            return (IEnumerator<FilterResultSetColumn>)_columns.GetEnumerator();
         }
 
         #endregion IEnumerator interface
@@ -39,7 +39,7 @@ namespace Dalvovia.RalreRa.Core.Table.Selector
             // column order.
             foreach (DataColumn dataColumn in dataSet.Tables[0].Columns)
             {
-                _colums.Add(new FilterResultSetColumn(dataSet.Tables[0], dataColumn));
+                _columns.Add(new FilterResultSetColumn(dataSet.Tables[0], dataColumn));
             }
         }
     }

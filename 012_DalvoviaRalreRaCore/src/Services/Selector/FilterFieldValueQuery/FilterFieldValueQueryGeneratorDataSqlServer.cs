@@ -57,14 +57,14 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterFieldValueQuery
                 case FilterFieldValueOperator.Equal:
                     whereClause.Append(filterOperator + " @Value" + filterFieldValueSequenceNumber);
                     // Equal uses only the first id. Any further ids in FilterValueIds are ignored.
-                    parameters.Add(DatabaseCommand.CreateParameter("@Value" + filterFieldValueSequenceNumber, (filterFieldValue as CardFilterFieldValue).FilterValueIds[0]));
+                    parameters.Add(DatabaseCommand.CreateParameter("@Value" + filterFieldValueSequenceNumber, filterFieldValue.FilterValueIds[0]));
                     break;
                 case FilterFieldValueOperator.In:
                     StringBuilder parameterNames = new StringBuilder();
                     // The ids are long values written straight into the SQL text as a
                     // comma-separated list, so this branch adds no parameters. For ids 12, 40 and
                     // 7 the clause reads "in (12, 40, 7)".
-                    foreach (long filterValueId in (filterFieldValue as CardFilterFieldValue).FilterValueIds)
+                    foreach (long filterValueId in filterFieldValue.FilterValueIds)
                     {
                         if (parameterNames.Length > 0) parameterNames.Append(", ");
                         parameterNames.Append(filterValueId);

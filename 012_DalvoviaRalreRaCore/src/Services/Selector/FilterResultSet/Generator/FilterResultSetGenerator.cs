@@ -280,7 +280,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator {
                     // then neither appended nor marked applied.
                     queryLength += GetQueryLength(databaseCommand, filterFieldValueQuery);
                     // If the querylength exceeds the max filter length, do no add new clauses to the filter.
-                    if (queryLength >= 10000)
+                    if (queryLength >= Constants.MaximumFilterQueryLength)
                         break;
                     AppendFilterFieldValue(ref filterQuery, filterFieldValueQuery);
                     filterFieldValue.FilterApplied = true;
@@ -327,7 +327,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator {
                     FilterFieldValueQueryClause filterFieldValueQuery = filterFieldValueQueryGenerator.Generate(filterFieldValue, queryPosition);
                     queryLength += GetQueryLength(databaseCommand, filterFieldValueQuery);
                     // If the querylength exceeds the max filter length, do no add new clauses to the filter.
-                    if (queryLength >= 10000)
+                    if (queryLength >= Constants.MaximumFilterQueryLength)
                         break;
                     AppendFilterFieldValue(ref filterQuery, filterFieldValueQuery);
                     filterFieldValue.FilterApplied = true;
@@ -430,7 +430,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator {
                     FilterFieldValueQueryClause filterFieldValueQuery = filterFieldValueQueryGenerator.Generate(filterFieldValue, queryPosition);
                     queryLength += GetQueryLength(databaseCommand, filterFieldValueQuery);
                     // If the querylength exceeds the max filter length, do no add new clauses to the filter.
-                    if (queryLength >= 10000)
+                    if (queryLength >= Constants.MaximumFilterQueryLength)
                         break;
                     AppendFilterFieldValue(ref filterQuery, filterFieldValueQuery);
                     filterFieldValue.FilterApplied = true;
@@ -450,11 +450,11 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator {
             }
 
             CardRelationFilterResultSet filterResultSet = new CardRelationFilterResultSet(_requestedLevel);
-            long filterIdElementName = filterFieldValue.FieldDefinition.Id;
+            long fieldId = filterFieldValue.FieldDefinition.Id;
             List<long> filterValueIds = new List<long>(filterFieldValue.FilterValueIds);
             // This loop relies on GetParents removing each processed batch from filterValueIds.
             while (filterValueIds.Count > 0) {
-                filterResultSet.Add(_filterResultSetGeneratorData.GetParents(filterIdElementName, filterValueIds));
+                filterResultSet.Add(_filterResultSetGeneratorData.GetParents(fieldId, filterValueIds));
             }
 
             return filterResultSet;
@@ -480,7 +480,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator {
                     // combined into a single clause.
                     queryLength += GetQueryLength(databaseCommand, filterFieldValueQuery);
                     // If the querylength exceeds the max filter length, do no add new clauses to the filter.
-                    if (queryLength >= 10000)
+                    if (queryLength >= Constants.MaximumFilterQueryLength)
                         break;
                     filterQueryClauses.Add(filterFieldValueQuery);
                     filterFieldValue.FilterApplied = true;

@@ -315,7 +315,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
         }
 
         /// <summary>
-        /// The variable named culture holds a revision id; the id is matched against
+        /// A single revision id is bound directly and matched against
         /// RevisionIdFilterColumnName.
         /// </summary>
         public override DataSet Execute(FilterRevisionObjectQuery filterRevisionObjectQuery, List<string> revisionIds)
@@ -336,9 +336,9 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
                 }
 
                 filterQueryClause.Where.Append(filterRevisionObjectQuery.RevisionIdFilterColumnName + "=:RevisionId ");
-                string culture = revisionIds[0];
-                filterQueryClause.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("RevisionId", culture));
-                revisionIds.Remove(culture); //We want to support a delta moving off the filter, if not yet supported by the client
+                string revisionId = revisionIds[0];
+                filterQueryClause.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("RevisionId", revisionId));
+                revisionIds.Remove(revisionId); //We want to support a delta moving off the filter, if not yet supported by the client
             }
             else
             {
@@ -575,7 +575,7 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
         }
 
         /// <summary>
-        /// The variable named culture holds a revision id.
+        /// A single revision id is bound directly as @RevisionId.
         /// </summary>
         public override DataSet Execute(FilterRevisionObjectQuery filterRevisionObjectQuery, List<string> revisionIds)
         {
@@ -595,9 +595,9 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
                 }
 
                 filterQueryClause.Where.Append(filterRevisionObjectQuery.RevisionIdFilterColumnName + "= @RevisionId ");
-                string culture = revisionIds[0];
-                filterQueryClause.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("@RevisionId", culture));
-                revisionIds.Remove(culture); //We want to support a delta moving off the filter, if not yet supported by the client
+                string revisionId = revisionIds[0];
+                filterQueryClause.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter("@RevisionId", revisionId));
+                revisionIds.Remove(revisionId); //We want to support a delta moving off the filter, if not yet supported by the client
             }
             else
             {

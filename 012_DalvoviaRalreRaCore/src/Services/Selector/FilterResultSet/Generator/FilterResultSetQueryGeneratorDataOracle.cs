@@ -417,20 +417,20 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
             }
             else
             {
-                StringBuilder cardTypeElementsBuilder = new StringBuilder();
+                StringBuilder branchNumberBuilder = new StringBuilder();
                 int branchNumberIndex = 0;
                 foreach (String singleBranchNumber in branchNumber)
                 {
-                    if (cardTypeElementsBuilder.Length > 0)
-                        cardTypeElementsBuilder.Append(", ");
+                    if (branchNumberBuilder.Length > 0)
+                        branchNumberBuilder.Append(", ");
                     // Parameters are numbered from zero in list order, giving BranchNumberIn0,
                     // BranchNumberIn1 and so on. Each value gets its own bind variable, so the IN
                     // list and the parameter collection always have the same length.
                     String parameterName = "BranchNumberIn" + branchNumberIndex++;
-                    cardTypeElementsBuilder.Append(":" + parameterName);
+                    branchNumberBuilder.Append(":" + parameterName);
                     latestVersionQuery.Where.DatabaseParameters.Add(DatabaseCommand.CreateParameter(parameterName, singleBranchNumber));
                 }
-                latestVersionQuery.Where.Append(@"in (" + cardTypeElementsBuilder.ToString() + ") ");
+                latestVersionQuery.Where.Append(@"in (" + branchNumberBuilder.ToString() + ") ");
             }
             // The paging bound is optional. A null or empty sortVersion adds no SORTVERSION
             // condition, so every version that matches the branch filter takes part in the max.
@@ -664,19 +664,19 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
                     whereClause.DatabaseParameters.Add(this.DatabaseCommand.CreateParameter("BranchNumber", branchNumber.FilterValues[0]));
                     break;
                 case FilterFieldValueOperator.In:
-                    StringBuilder eqzBuilder = new StringBuilder();
+                    StringBuilder branchNumberBuilder = new StringBuilder();
                     int branchNumberIndex = 0;
                     foreach (String q in branchNumber.FilterValues)
                     {
-                        if (eqzBuilder.Length > 0)
-                            eqzBuilder.Append(", ");
+                        if (branchNumberBuilder.Length > 0)
+                            branchNumberBuilder.Append(", ");
                         // Parameter names here use the BranchNumberIn prefix, the same as the
                         // latest-version inner query.
                         String parameterName = "BranchNumberIn" + branchNumberIndex++;
-                        eqzBuilder.Append(":" + parameterName);
+                        branchNumberBuilder.Append(":" + parameterName);
                         whereClause.DatabaseParameters.Add(this.DatabaseCommand.CreateParameter(parameterName, q));
                     }
-                    whereClause.Append(@"in (" + eqzBuilder.ToString() + ") ");
+                    whereClause.Append(@"in (" + branchNumberBuilder.ToString() + ") ");
                     break;
                 default:
                     throw new NotImplementedException("The FilterResultSetQueryGenerator only implements branch number filtering for ishoperator 'equal' and 'in'.");
@@ -846,19 +846,19 @@ namespace Dalvovia.RalreRa.Core.Services.Selector.FilterResultSet.Generator
                     whereClause.DatabaseParameters.Add(this.DatabaseCommand.CreateParameter("LngCombination", languageCombination.FilterValues[0]));
                     break;
                 case FilterFieldValueOperator.In:
-                    StringBuilder eqzBuilder = new StringBuilder();
+                    StringBuilder languageCombinationBuilder = new StringBuilder();
                     int lngCombinationIndex = 0;
                     foreach (String q in languageCombination.FilterValues)
                     {
-                        if (eqzBuilder.Length > 0)
-                            eqzBuilder.Append(", ");
+                        if (languageCombinationBuilder.Length > 0)
+                            languageCombinationBuilder.Append(", ");
                         // Language combinations are strings, so each one gets its own numbered
                         // bind variable: LngCombinationIn0, LngCombinationIn1 and so on.
                         String parameterName = "LngCombinationIn" + lngCombinationIndex++;
-                        eqzBuilder.Append(":" + parameterName);
+                        languageCombinationBuilder.Append(":" + parameterName);
                         whereClause.DatabaseParameters.Add(this.DatabaseCommand.CreateParameter(parameterName, q));
                     }
-                    whereClause.Append(@"in (" + eqzBuilder.ToString() + ") ");
+                    whereClause.Append(@"in (" + languageCombinationBuilder.ToString() + ") ");
                     break;
                 default:
                     throw new NotImplementedException("The FilterResultSetQueryGenerator only implements Language Combination filtering for ishoperator 'equal' and 'in'.");
