@@ -146,14 +146,14 @@ namespace Dalvovia.RalreRa.Plugins.Host
             {
                 var type = pluginContainer.Plugin.GetType();
                 // Do not allow Singleton creation policy to be used by plugins
-                var atr = type.GetCustomAttribute(typeof(PartCreationPolicyAttribute), false);
-                if (atr == null)
+                var creationPolicyAttribute = type.GetCustomAttribute(typeof(PartCreationPolicyAttribute), false);
+                if (creationPolicyAttribute == null)
                 {
                     throw new PluginInitializationFailureException(
                         string.Format("Type '{0}' discovered for plugin '{1}' does not use NonShared creation policy. Use PartCreationPolicy attribute.",
                         type, pluginContainer.PluginName));
                 }
-                if (((PartCreationPolicyAttribute)atr).CreationPolicy != CreationPolicy.NonShared)
+                if (((PartCreationPolicyAttribute)creationPolicyAttribute).CreationPolicy != CreationPolicy.NonShared)
                 {
                     throw new PluginInitializationFailureException(
                         string.Format("Type '{0}' discovered for plugin '{1}' does not use NonShared creation policy. Use PartCreationPolicy attribute.",
@@ -176,9 +176,9 @@ namespace Dalvovia.RalreRa.Plugins.Host
             foreach (XmlElement namespaceNode in namespaces)
             {
                 string prefix = namespaceNode.GetAttribute(Constants.NameSpacePrefixAttributeName);
-                string Uri = namespaceNode.InnerText;
+                string uri = namespaceNode.InnerText;
 
-                manager.AddNamespace(prefix, Uri);
+                manager.AddNamespace(prefix, uri);
             }
 
             return manager;

@@ -89,13 +89,9 @@ namespace Dalvovia.RalreRa.Plugins.Host
             RunPlugins(_engineContext);
         }
 
-        /// <summary>
-        /// The cast relies on the write context also being a read context, which the interface
-        /// inheritance guarantees.
-        /// </summary>
         public void SubmitAddedTasks()
         {
-            ((IPluginEngineReadMetadataContext)_engineContext).SubmitAddedTasks();
+            _engineContext.SubmitAddedTasks();
         }
 
         protected override bool IsActionAllowed(CurrentAction currentAction)
