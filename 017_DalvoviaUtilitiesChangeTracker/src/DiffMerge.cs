@@ -808,14 +808,14 @@ namespace Dalvovia.Utilities.ChangeTracker
                 index1++;
             }
 
-            bool flag2 = false;
+            bool matchingEndTagSeen = false;
 
             while (tagDepth > 0 || (tagDepth == 0 && index2 < diffXMLData2.Count && diffXMLData2[index2].modified && diffXMLData2[index2].dataType != XmlNodeType.Element))
             {
                 if (diffXMLData2[index2].modified == false)
                 {
                     tagDepth--;
-                    flag2 = false;
+                    matchingEndTagSeen = false;
                 }
 
                 // At depth 0, an unmodified start tag followed by an unchanged entry or by another
@@ -831,33 +831,33 @@ namespace Dalvovia.Utilities.ChangeTracker
                 {
                     WriteInsertToOutput(diffXMLData1, index1, diffXMLData2, index2, streamWriter, tags);
                     index2++;
-                    flag2 = false;
+                    matchingEndTagSeen = false;
                 }
                 else
                 {
                     // If the end tag matches the first list's next entry with the same ancestor id
-                    // at equal depths, nothing is consumed on the first pass. flag2 makes the next
+                    // at equal depths, nothing is consumed on the first pass. matchingEndTagSeen makes the next
                     // pass break out, so the loop cannot spin on that entry.
                     if (diffXMLData1[index1].data.Equals(diffXMLData2[index2].data) && diffXMLData1[index1].dataType == XmlNodeType.EndElement && diffXMLData2[index2].dataType == XmlNodeType.EndElement && diffXMLData1[index1].idOfAncestorOrSelf == diffXMLData2[index2].idOfAncestorOrSelf)
                     {
                         if (diffXMLData1.ElementDepth != diffXMLData2.ElementDepth)
                         {
                             index2++;
-                            flag2 = false;
+                            matchingEndTagSeen = false;
                         }
                         else
                         {
-                            if (flag2)
+                            if (matchingEndTagSeen)
                                 break;
 
-                            flag2 = true;
+                            matchingEndTagSeen = true;
                         }
                     }
                     else
                     {
                         WriteInsertToOutput(diffXMLData1, index1, diffXMLData2, index2, streamWriter, tags);
                         index2++;
-                        flag2 = false;
+                        matchingEndTagSeen = false;
                     }
                 }
             }

@@ -90,11 +90,11 @@ namespace Dalvovia.Utilities.ChangeTracker
                 case XmlNodeType.None:
                 case XmlNodeType.Text:
                     #region Apply Options
-                    if (1 == ((int)_xmlCompareOptions & (int)XMLCompareOptions.TrimSpace))
+                    if ((int)XMLCompareOptions.TrimSpace == ((int)_xmlCompareOptions & (int)XMLCompareOptions.TrimSpace))
                         modifiedData = modifiedData.Trim();
-                    if (4 == ((int)_xmlCompareOptions & (int)XMLCompareOptions.IgnoreSpace))
+                    if ((int)XMLCompareOptions.IgnoreSpace == ((int)_xmlCompareOptions & (int)XMLCompareOptions.IgnoreSpace))
                         modifiedData = Regex.Replace(modifiedData, @"\s+", " ");
-                    if (2 == ((int)_xmlCompareOptions & (int)XMLCompareOptions.IgnoreCase))
+                    if ((int)XMLCompareOptions.IgnoreCase == ((int)_xmlCompareOptions & (int)XMLCompareOptions.IgnoreCase))
                         modifiedData = modifiedData.ToLower();
                     #endregion
                     break;
@@ -373,7 +373,7 @@ namespace Dalvovia.Utilities.ChangeTracker
             // Copy the attributes to ignore from the given context
             _attributesToIgnore = attributesToIgnore;
             _attributesToIgnoreHashTable = new Hashtable();
-            if (256 == ((int)_xmlCompareOptions & (int)XMLCompareOptions.IgnoreConditionAttributes))
+            if ((int)XMLCompareOptions.IgnoreConditionAttributes == ((int)_xmlCompareOptions & (int)XMLCompareOptions.IgnoreConditionAttributes))
             {
                 _attributesToIgnoreHashTable.Add("ishcondition", 0);
                 _attributesToIgnoreHashTable.Add("ishresult", 1);
