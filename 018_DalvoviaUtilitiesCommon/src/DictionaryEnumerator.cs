@@ -3,12 +3,12 @@ using System.Collections.Generic;
 
 namespace Dalvovia.Utilities.Common {
    public class DictionaryEnumerator<TKey, TValue> : IEnumerator<TValue> {
-      Dictionary<TKey, TValue> _dictonary;
+      Dictionary<TKey, TValue> _dictionary;
       IEnumerator<KeyValuePair<TKey, TValue>> _enumerator;
 
-      public DictionaryEnumerator(Dictionary<TKey, TValue> dictonary) {
-         _dictonary = dictonary;
-         _enumerator = _dictonary.GetEnumerator();
+      public DictionaryEnumerator(Dictionary<TKey, TValue> dictionary) {
+         _dictionary = dictionary;
+         _enumerator = _dictionary.GetEnumerator();
       }
 
       TValue IEnumerator<TValue>.Current {
@@ -33,7 +33,7 @@ namespace Dalvovia.Utilities.Common {
 
       void IEnumerator.Reset() {
          _enumerator.Dispose();
-         _enumerator = _dictonary.GetEnumerator();
+         _enumerator = _dictionary.GetEnumerator();
       }
    }
 }

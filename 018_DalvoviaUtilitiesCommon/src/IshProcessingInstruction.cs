@@ -314,7 +314,7 @@ namespace Dalvovia.Utilities.Common
             using (XmlReader xmlReader = XmlReader.Create(stream, xmlReaderSettings))
             {
                 XmlWriterSettings xmlWriterSettings = new XmlWriterSettings() { CloseOutput = false, Encoding = Encoding.Unicode };
-                bool pinWritten = false;
+                bool processingInstructionWritten = false;
                 using (XmlWriter xmlWriter = XmlWriter.Create(newStream, xmlWriterSettings))
                 {
                     xmlReader.Read();
@@ -326,10 +326,10 @@ namespace Dalvovia.Utilities.Common
                                 // The instruction is placed just before the first element, which
                                 // keeps it after the declaration and doctype; the flag ensures it
                                 // is written only once.
-                                if (!pinWritten)
+                                if (!processingInstructionWritten)
                                 {
                                     xmlWriter.WriteProcessingInstruction(IshProcessingInstruction.RalreRaProcessingInstruction, processingInstruction);
-                                    pinWritten = true;
+                                    processingInstructionWritten = true;
                                 }
                                 xmlWriter.WriteNode(xmlReader, defattr: false);
                                 break;

@@ -48,7 +48,7 @@ namespace Dalvovia.Utilities.Common.Services
                 _logger.Debug("Cleaning directory '{SubFolderFullName}'.", subFolderInfo.FullName);
                 // Clearing the subfolder first strips read-only attributes from the files inside,
                 // which could otherwise make the recursive Delete below fail.
-                CleanUpDirectoryRecursive((DirectoryInfo)subFolderInfo);
+                CleanUpDirectoryRecursive(subFolderInfo);
                 try
                 {
                     _logger.Debug("Removing directory '{SubFolderFullName}'.", subFolderInfo.FullName);
