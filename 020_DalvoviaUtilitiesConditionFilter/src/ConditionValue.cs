@@ -222,7 +222,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         private static int CompareDecimalNumbers(string value1, string value2)
         {
             var NFI = new NumberFormatInfo();
-            NFI.NumberDecimalSeparator = new string('.', 1);
+            NFI.NumberDecimalSeparator = new string(Constants.DecimalSeparator, 1);
             // NumberStyles.Number accepts a sign, surrounding white space and group separators,
             // and this format reads '.' as the decimal point in every culture. Single keeps about
             // seven significant digits, so "1.00000001" and "1" compare equal.

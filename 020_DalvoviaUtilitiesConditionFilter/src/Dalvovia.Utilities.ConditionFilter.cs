@@ -72,7 +72,7 @@ namespace Dalvovia.Utilities.ConditionFilter
             {
                 throw new MissingConditionNameException(tokenReader.Input, tokenReader.CurrentPositionAfterWhiteSpace, tokenReader.Nearby(0));
             }
-            if (ConditionParser.IsPreservedName(text))
+            if (ConditionParser.IsReservedName(text))
             {
                 throw new MissingConditionNameException(tokenReader.Input, tokenReader.CurrentPositionAfterWhiteSpace, tokenReader.Nearby(0));
             }
@@ -98,7 +98,7 @@ namespace Dalvovia.Utilities.ConditionFilter
         private static readonly char[] ConditionValueInListUnAllowedChars = new char[] { '<', '>', '=', '!', '(', ')', ',' };
         private static readonly char[] OperatorUnAllowedChars = new char[] { '<', '>', '=', '!', '(', ')', ',' };
         private static readonly char[] BracketChars = new char[] { '(', ')' };
-        private static readonly string[] PreservedNames = new string[] { "not", "and", "or", "xor", "in" };
+        private static readonly string[] ReservedNames = new string[] { "not", "and", "or", "xor", "in" };
         internal static ConditionTreeNode ParseCondition(string condition)
         {
             try
@@ -190,7 +190,7 @@ namespace Dalvovia.Utilities.ConditionFilter
                 }
                 // An unquoted "and" would be read as an operator, so it needs quoting. A quoted
                 // "'and'" does not.
-                if (!usedQuote && IsPreservedName(conditionValue))
+                if (!usedQuote && IsReservedName(conditionValue))
                 {
                     return false;
                 }
@@ -245,11 +245,11 @@ namespace Dalvovia.Utilities.ConditionFilter
         /// <summary>
         /// The comparison is case-insensitive, so "AND", "Or" and "NOT" are all reserved.
         /// </summary>
-        internal static bool IsPreservedName(string name)
+        internal static bool IsReservedName(string name)
         {
             string value = name.ToLowerInvariant();
-            string[] preservedNames = PreservedNames;
-            foreach (string text in preservedNames)
+            string[] reservedNames = ReservedNames;
+            foreach (string text in reservedNames)
             {
                 if (value == text)
                 {
