@@ -4,7 +4,6 @@ using Dalvovia.Utilities.Logging.Extensions;
 namespace Dalvovia.Utilities.Logging.Filters
 {
     [Filter("whenDomainTimer")]
-    // UTIL-GEN-001
     internal sealed class WhenDomainTimerCondition : global::NLog.Filters.Filter
     {
         /// <summary>

@@ -4,7 +4,6 @@ using Dalvovia.Utilities.Logging.Extensions;
 namespace Dalvovia.Utilities.Logging.Filters
 {
     [Filter("whenMethod")]
-    // UTIL-GEN-001
     internal sealed class WhenMethodCondition : global::NLog.Filters.Filter
     {
         /// <summary>

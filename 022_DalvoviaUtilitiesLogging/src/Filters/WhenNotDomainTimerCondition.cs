@@ -4,7 +4,6 @@ using Dalvovia.Utilities.Logging.Extensions;
 namespace Dalvovia.Utilities.Logging.Filters
 {
     [Filter("whenNotDomainTimer")]
-    // UTIL-GEN-001
     internal sealed class WhenNotDomainTimerCondition : global::NLog.Filters.Filter
     {
         /// <summary>

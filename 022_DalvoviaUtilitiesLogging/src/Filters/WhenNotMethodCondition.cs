@@ -4,7 +4,6 @@ using Dalvovia.Utilities.Logging.Extensions;
 namespace Dalvovia.Utilities.Logging.Filters
 {
     [Filter("whenNotMethod")]
-    // UTIL-GEN-001
     internal sealed class WhenNotMethodCondition : global::NLog.Filters.Filter
     {
         /// <summary>

@@ -4,7 +4,6 @@ using Dalvovia.Utilities.Logging.Extensions;
 namespace Dalvovia.Utilities.Logging.Filters
 {
     [Filter("whenNotQuery")]
-    // UTIL-GEN-001
     internal sealed class WhenNotQueryCondition : global::NLog.Filters.Filter
     {
         /// <summary>

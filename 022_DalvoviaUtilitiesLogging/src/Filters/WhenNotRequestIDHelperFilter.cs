@@ -4,7 +4,6 @@ using NLog.Filters;
 namespace Dalvovia.Utilities.Logging.Filters
 {
     [Filter("whenNotRequestIDHelper")]
-    // UTIL-GEN-001
     internal class WhenNotRequestIdHelperFilter : global::NLog.Filters.Filter
     {
         // Logger name of the RequestIdHelper log entries

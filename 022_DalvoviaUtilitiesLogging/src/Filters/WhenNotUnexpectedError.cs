@@ -4,7 +4,6 @@ using Dalvovia.Utilities.Logging.Extensions;
 namespace Dalvovia.Utilities.Logging.Filters
 {
     [Filter("whenNotUnexpectedError")]
-    // UTIL-GEN-001
     internal sealed class WhenNotUnexpectedError : global::NLog.Filters.Filter
     {
         protected override FilterResult Check(global::NLog.LogEventInfo logEvent)

@@ -4,7 +4,6 @@ using NLog.Filters;
 namespace Dalvovia.Utilities.Logging.Filters
 {
     [Filter("whenRequestIDHelper")]
-    // UTIL-GEN-001
     internal class WhenRequestIdHelperFilter : global::NLog.Filters.Filter
     {
         // Logger name of the RequestIdHelper log entries

@@ -3,7 +3,6 @@ using Dalvovia.Utilities.Logging.Extensions;
 
 namespace Dalvovia.Utilities.Logging.Filters
 {
-    //UTIL-GEN-001
     [Filter("whenServiceEventLog")]
     internal sealed class WhenServiceEventLogFilter : global::NLog.Filters.Filter
     {

@@ -4,7 +4,6 @@ using Dalvovia.Utilities.Logging.Extensions;
 namespace Dalvovia.Utilities.Logging.Filters
 {
     [Filter("whenTimer")]
-    // UTIL-GEN-001
     internal sealed class WhenTimerCondition : global::NLog.Filters.Filter
     {
         protected override FilterResult Check(global::NLog.LogEventInfo logEvent)

@@ -40,7 +40,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
         /// <summary>
         /// Indicates whether we are running in a web context, e.g. using w3wp.exe or iisexpress.exe or from Visual Studio built-in web server.
         /// </summary>
-        /// <remarks>UTIL-GEN-001</remarks>
         public static bool IsWeb { get; }
 
 
@@ -48,14 +47,12 @@ namespace Dalvovia.Utilities.Logging.Helpers
         /// Indicates whether we are running a unit test, the test host process is "qtagent32.exe" within a "TestAppDomain" application domain.
         /// If not it is assumed we are running from the console.
         /// </summary>
-        /// <remarks>UTIL-GEN-001</remarks>
         public static bool IsUnitTest { get; }
 
 
         /// <summary>
         /// Indicates whether we are running as an executable, i.e. not in a web context.
         /// </summary>
-        /// <remarks>UTIL-GEN-001</remarks>
         public static bool IsExecutable => !IsWeb;
 
 

@@ -5,10 +5,8 @@ using System.Threading;
 
 namespace Dalvovia.Utilities.Logging.Helpers
 {
-    //UTIL-GEN-001
     public static class ClaimsPrincipalHelper
     {
-        //UTIL-GEN-001
         internal static string GetApplicationName()
         {
             // No current principal means no application name; callers get null rather than an
@@ -28,7 +26,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
             return claims.First().Value;
         }
 
-        //UTIL-GEN-001
         internal static string GetProjectSuffix()
         {
             string applicationName = GetApplicationName();
@@ -37,7 +34,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
             return applicationName?.Replace("RalreRaAuthor", "").Replace("RalreRaBuilder", "");
         }
 
-        //UTIL-GEN-001
         public static void SimulateFromApplicationName(string applicationName)
         {
             if (applicationName == null)

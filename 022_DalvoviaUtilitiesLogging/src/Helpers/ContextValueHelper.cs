@@ -2,7 +2,6 @@ using System;
 
 namespace Dalvovia.Utilities.Logging.Helpers
 {
-    //UTIL-GEN-001
     /// <summary>
     /// Base class for storing value that can have different scopes: from thread-level
     /// to application-level.
@@ -10,7 +9,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
     /// </summary>
     public abstract class ContextValueHelper<T, THelper> where THelper : ContextValueHelper<T, THelper>
     {
-        //UTIL-GEN-001
         [ThreadStatic]
         private static T _threadStaticValue;
 
@@ -19,7 +17,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
         /// </summary>
         protected abstract string Key { get; }
 
-        //UTIL-GEN-001
         public T GetFromFirstValidContext()
         {
             // Without a shared context the value lives per thread, so each thread sees only what
@@ -39,7 +36,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
             return default(T);
         }
 
-        //UTIL-GEN-001
         public bool IsSetOnContext()
         {
             // Reports only the shared context; a value held in thread storage is never seen as set
@@ -52,7 +48,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
             return AppDomainHelper.ContextValueHelperContext.Exists(Key);
         }
 
-        //UTIL-GEN-001
         public void SetOnFirstValidContext(T value)
         {
             // The shared context takes priority; thread storage is used only when no context is
@@ -67,7 +62,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
             }
         }
 
-        //UTIL-GEN-001
         public void ResetOnAllAvailableContexts()
         {
             // Clears both stores, because the value may sit in either depending on when the

@@ -39,7 +39,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
         /// </summary>
         /// <param name="name">Name of parameter, sanitized from special characters</param>
         /// <param name="value">Value of parameter, sanitized if string, rendered with {...} if collection.</param>
-        /// <remarks>UTIL-GEN-001</remarks>
         public static string RenderVariables(LogLevel logLevel, string name, object value)
         {
             return RenderVariables(logLevel, new[] {name}, new[] {value});
@@ -50,7 +49,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
         /// </summary>
         /// <param name="name">Name of parameter, sanitized from special characters</param>
         /// <param name="value">Value of parameter, sanitized if string, rendered with {...} if collection.</param>
-        /// <remarks>UTIL-GEN-001</remarks>
         public static string RenderVariables(Microsoft.Extensions.Logging.LogLevel logLevel, string name, object value)
         {
             return RenderVariables(logLevel, new[] { name }, new[] { value });
@@ -62,7 +60,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
         /// <param name="name">Name of parameter, sanitized from special characters</param>
         /// <param name="value">Value of parameter, sanitized if string, rendered with {...} if collection.</param>
         /// <param name="returnValue">return value of the method/property</param>
-        /// <remarks>UTIL-GEN-001</remarks>
         public static string RenderVariables(LogLevel logLevel, string name, object value, object returnValue)
         {
             return RenderVariables(logLevel, new[] {name}, new[] {value}, returnValue);
@@ -73,7 +70,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
         /// </summary>
         /// <param name="names">Name of parameter, sanitized from special characters</param>
         /// <param name="values">Value of parameter, sanitized if string, rendered with {...} if collection.</param>
-        /// <remarks>UTIL-GEN-001</remarks>
         public static string RenderVariables(LogLevel logLevel, string[] names, object[] values)
         {
             // The cap depends on the level, so the same list renders shorter at Info than at
@@ -87,7 +83,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
         /// </summary>
         /// <param name="names">Name of parameter, sanitized from special characters</param>
         /// <param name="values">Value of parameter, sanitized if string, rendered with {...} if collection.</param>
-        /// <remarks>UTIL-GEN-001</remarks>
         public static string RenderVariables(Microsoft.Extensions.Logging.LogLevel logLevel, string[] names, object[] values)
         {
             ushort maxCountToRender = GetMaxCountToRender(logLevel);

@@ -2,16 +2,13 @@ using System;
 
 namespace Dalvovia.Utilities.Logging.Helpers
 {
-    //UTIL-GEN-001
     internal static class RequestIdGeneratorHelper
     {
-        //UTIL-GEN-001
         public static readonly short MaximumDigitsNumber = (short)Int16.MaxValue.ToString().Length;
 
         private static readonly object LockObject = new object();
         private static short _currentId = 0;
 
-        //UTIL-GEN-001
         public static short GetNextId()
         {
             lock (LockObject)
@@ -29,7 +26,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
         }
     }
 
-    //UTIL-GEN-001
     public class RequestIdHelper : ContextValueHelper<short?, RequestIdHelper>
     {
         // Use of static for dependency properties info message cannot use `new RequestIdHelper();` (as the Logging.Helpers are initializing)
@@ -47,13 +43,11 @@ namespace Dalvovia.Utilities.Logging.Helpers
 
         protected override string Key => "Dalvovia.Utilities.Logging.RequestID";
 
-        //UTIL-GEN-001
         public static short? Get()
         {
             return ContextValue.GetFromFirstValidContext();
         }
 
-        //UTIL-GEN-001
         public static void Set()
         {
             var requestId = RequestIdGeneratorHelper.GetNextId();
@@ -64,7 +58,6 @@ namespace Dalvovia.Utilities.Logging.Helpers
             ContextValue.SetOnFirstValidContext(requestId);
         }
 
-        //UTIL-GEN-001
         public static void SetIfNotSet()
         {
             // Only the shared context is checked, so without one a new id is issued on every call.

@@ -110,7 +110,7 @@ namespace Dalvovia.Utilities.Logging.LayoutRenderers
                     // Host names of 50 characters or more are cut to their first 50 characters;
                     // for example a 60-character name keeps characters 0 to 49. The host name is
                     // looked up once for the length check and again to produce the value.
-                    clrProperty = Dns.GetHostName().Length < 50 ? Dns.GetHostName() : Dns.GetHostName().Substring(0, 50);
+                    clrProperty = Dns.GetHostName().Length < Common.Constants.MaximumHostNameLength ? Dns.GetHostName() : Dns.GetHostName().Substring(0, Common.Constants.MaximumHostNameLength);
                     break;
                 case "OSVersion":
                     clrProperty = Environment.OSVersion;

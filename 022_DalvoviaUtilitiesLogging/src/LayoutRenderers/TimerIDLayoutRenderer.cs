@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using NLog;
 using NLog.LayoutRenderers;
+using Dalvovia.Utilities.Logging.Helpers;
 
 namespace Dalvovia.Utilities.Logging.LayoutRenderers
 {
@@ -13,7 +14,7 @@ namespace Dalvovia.Utilities.Logging.LayoutRenderers
         public TimerIDLayoutRenderer()
         {
             // Timer ids are zero-padded to 5 digits by default, so 7 renders as 00007.
-            Length = 5;
+            Length = TokenIdGeneratorHelper.MaximumDigitsNumber;
         }
 
         public short Length

@@ -109,9 +109,7 @@ namespace Dalvovia.Utilities.Logging.Tokens
         {
             // Leaves _lapTicks and IsLapped untouched, so End can be called repeatedly and always
             // measures from the start, whatever laps happened.
-            var result = DateTime.UtcNow.Ticks - _startTicks;
-
-            return result;
+            return DateTime.UtcNow.Ticks - _startTicks;
         }
 
         /// <summary>
