@@ -23,6 +23,17 @@ namespace Dalvovia.Tests.Core
     public class FilterQueryGeneratorTests
     {
         private static readonly FakeFieldDefinition NumberField = new FakeFieldDefinition(42, "FPROGRESS", FieldType.Number, valueTable: "number_values");
+        private static readonly FakeFieldDefinition DateField = new FakeFieldDefinition(45, "FMODIFIEDON", FieldType.Date, valueTable: "date_values");
+
+        private static DatabaseConfigurationOracle Oracle()
+        {
+            return new DatabaseConfigurationOracle("Data Source=127.0.0.1:1/none;User Id=u;Password=p;Connection Timeout=1", Registry());
+        }
+
+        private static DatabaseConfigurationSqlServer SqlServer()
+        {
+            return new DatabaseConfigurationSqlServer("Data Source=127.0.0.1,1;Initial Catalog=none;User ID=u;Password=p;Connect Timeout=1", Registry());
+        }
 
         private static IRegistrySetup Registry()
         {
@@ -55,7 +66,7 @@ namespace Dalvovia.Tests.Core
         {
             using (new CallContextScope())
             {
-                var oracle = new DatabaseConfigurationOracle("Data Source=127.0.0.1:1/none;User Id=u;Password=p;Connection Timeout=1", Registry());
+                var oracle = Oracle();
 
                 FilterFieldValueQueryClause clause = Generate(oracle, FilterFieldValueOperator.Equal, "5");
 
@@ -71,7 +82,7 @@ namespace Dalvovia.Tests.Core
         {
             using (new CallContextScope())
             {
-                var sqlServer = new DatabaseConfigurationSqlServer("Data Source=127.0.0.1,1;Initial Catalog=none;User ID=u;Password=p;Connect Timeout=1", Registry());
+                var sqlServer = SqlServer();
 
                 FilterFieldValueQueryClause clause = Generate(sqlServer, FilterFieldValueOperator.Equal, "5");
 
@@ -87,7 +98,7 @@ namespace Dalvovia.Tests.Core
         {
             using (new CallContextScope())
             {
-                var oracle = new DatabaseConfigurationOracle("Data Source=127.0.0.1:1/none;User Id=u;Password=p;Connection Timeout=1", Registry());
+                var oracle = Oracle();
 
                 FilterFieldValueQueryClause clause = Generate(oracle, FilterFieldValueOperator.Between, "1", "9");
 
@@ -100,7 +111,7 @@ namespace Dalvovia.Tests.Core
         {
             using (new CallContextScope())
             {
-                var oracle = new DatabaseConfigurationOracle("Data Source=127.0.0.1:1/none;User Id=u;Password=p;Connection Timeout=1", Registry());
+                var oracle = Oracle();
                 var titleField = new FakeFieldDefinition(43, "FTITLE", Dalvovia.RalreRa.Configuration.Enumerations.ToFieldType("ML_STRING"), valueTable: "ml_string_values");
                 FilterFieldValue filter = FilterFieldValueFactory.Generate(titleField, ISHLevel.Language, new UniqueStringList(new[] { "Title" }), FilterFieldValueOperator.Equal, IshValueType.value);
 
@@ -138,14 +149,12 @@ namespace Dalvovia.Tests.Core
             }
         }
 
-        private static readonly FakeFieldDefinition DateField = new FakeFieldDefinition(45, "FMODIFIEDON", FieldType.Date, valueTable: "date_values");
-
         [Fact]
         public void Oracle_DateEqualsWithoutTime_LeavesOutTheNextMidnight()
         {
             using (new CallContextScope())
             {
-                var oracle = new DatabaseConfigurationOracle("Data Source=127.0.0.1:1/none;User Id=u;Password=p;Connection Timeout=1", Registry());
+                var oracle = Oracle();
                 var filter = new DateFilterFieldValue(DateField, ISHLevel.Logical, FilterFieldValueOperator.Equal, new UniqueStringList(new[] { "20240131" }));
 
                 FilterFieldValueQueryClause clause = new FilterFieldValueQueryGenerator(Configuration(oracle)).Generate(filter, 1);
@@ -159,7 +168,7 @@ namespace Dalvovia.Tests.Core
         {
             using (new CallContextScope())
             {
-                var sqlServer = new DatabaseConfigurationSqlServer("Data Source=127.0.0.1,1;Initial Catalog=none;User ID=u;Password=p;Connect Timeout=1", Registry());
+                var sqlServer = SqlServer();
                 var filter = new DateFilterFieldValue(DateField, ISHLevel.Logical, FilterFieldValueOperator.GreaterThan, new UniqueStringList(new[] { "20240131" }));
 
                 FilterFieldValueQueryClause clause = new FilterFieldValueQueryGenerator(Configuration(sqlServer)).Generate(filter, 1);
@@ -174,7 +183,7 @@ namespace Dalvovia.Tests.Core
         {
             using (new CallContextScope())
             {
-                var oracle = new DatabaseConfigurationOracle("Data Source=127.0.0.1:1/none;User Id=u;Password=p;Connection Timeout=1", Registry());
+                var oracle = Oracle();
                 var table = new TableDefinition("ISH_TRANSLJOBITEM");
                 table.Add(new ColumnDefinition(table, "JOBID", "", ColumnType.Number, 10, KeyColumn.PrimaryKey, false));
                 table.Add(new ColumnDefinition(table, "ITEMID", "", ColumnType.Number, 10, KeyColumn.PrimaryKey, false));
