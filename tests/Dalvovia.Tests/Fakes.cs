@@ -17,7 +17,7 @@ namespace Dalvovia.Tests
         private readonly bool _mandatory;
 
         public FakeFieldDefinition(long id, string element, FieldType type, bool multiValue = false, bool mandatory = false,
-            string valueTable = "number_values", int maximumInStringValue = 1400, int maximumLongTextSegmentSize = 4000)
+            string valueTable = "number_values", int maximumInStringValue = 1400, int maximumLongTextSegmentSize = 4000, bool indexable = false)
         {
             Id = id;
             Element = element;
@@ -29,6 +29,7 @@ namespace Dalvovia.Tests
             ValueTable = valueTable;
             MaximumInStringValue = maximumInStringValue;
             MaximumLongTextSegmentSize = maximumLongTextSegmentSize;
+            Indexable = indexable;
         }
 
         public string Element { get; }
@@ -39,7 +40,7 @@ namespace Dalvovia.Tests
         public int Min => _mandatory ? 1 : 0;
         public int Max => _multiValue ? 0 : 1;
         public string ValueTable { get; }
-        public bool Indexable => false;
+        public bool Indexable { get; }
         public bool IsSystem() => false;
         public bool IsMultiValue() => _multiValue;
         public bool IsBasic() => false;

@@ -145,7 +145,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                         IshTokens inFixTokens = ConvertToInFixTokens(ConvertMultipleValueSeparator(searchValue));
                         _logService.Debug("fieldName[" + fieldName + "] ishLevel[" + ishLevel.ToString() + "] ishOperator[" + ishOperator.ToString() + "] inFixTokens[" + inFixTokens.ToString() + "]");
                         IshTokens preFixTokens = ConvertPostFixToPreFix(ConvertInFixToPostFix(inFixTokens));
-                        IshSearchToken ishSearchToken = ConvertToSearchToken(fieldName, ishLevel, ishOperator, ishValueType, preFixTokens);
+                        IshSearchToken ishSearchToken = ConvertToSearchToken(fieldName, ishLevel, ishOperator, ishValueType, preFixTokens, configuration);
                         _logService.Debug("fieldName[" + fieldName + "] ishLevel[" + ishLevel.ToString() + "] ishOperator[" + ishOperator.ToString() + "] ishSearchToken[" + ishSearchToken.ToString() + "]");
                         IshSearchToken normalizeSearchToken = Normalize(ishSearchToken);
                         _logService.Debug("fieldName[" + fieldName + "] ishLevel[" + ishLevel.ToString() + "] ishOperator[" + ishOperator.ToString() + "] normalizeSearchToken[" + normalizeSearchToken.ToString() + "]");
@@ -1146,13 +1146,13 @@ namespace Dalvovia.RalreRa.BorderControl.Search
         /// to the nearest ancestor that still has room. Example: [AND OR a b c] gives AND(OR(a, b),
         /// c), because a and b fill the OR and c climbs back to the AND.
         /// </summary>
-        private static IshSearchToken ConvertToSearchToken(string fieldName, ISHLevel ishLevel, IshSearchOperator ishOperator, IshValueType ishValueType, IshTokens preFixTokens)
+        private static IshSearchToken ConvertToSearchToken(string fieldName, ISHLevel ishLevel, IshSearchOperator ishOperator, IshValueType ishValueType, IshTokens preFixTokens, IProjectConfiguration configuration)
         {
             // A single token, a word or a negated word, needs no operator and becomes a direct
             // field condition.
             if (preFixTokens.Count == 1)
             {
-                return GenerateIshSearchFieldValue(fieldName, ishLevel, ishOperator, ishValueType, preFixTokens[0]);
+                return GenerateIshSearchFieldValue(fieldName, ishLevel, ishOperator, ishValueType, preFixTokens[0], configuration);
             }
 
             Stack<SearchOperator> stackSearchOperator = new Stack<SearchOperator>();
@@ -1192,7 +1192,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                         {
                             currentSearchOperator = new SearchOperator(new IshSearchOperatorAND());
                         }
-                        currentSearchOperator.Add(GenerateIshSearchFieldValue(fieldName, ishLevel, ishOperator, ishValueType, preFixToken));
+                        currentSearchOperator.Add(GenerateIshSearchFieldValue(fieldName, ishLevel, ishOperator, ishValueType, preFixToken, configuration));
                         break;
                 }
             }
@@ -1211,7 +1211,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
         /// A negated word gets the inverted operator. NOT is therefore applied per word, while the
         /// AND/OR between words stays as written: -(a b) becomes notcontains a OR notcontains b.
         /// </summary>
-        private static IshSearchFieldValue GenerateIshSearchFieldValue(string fieldName, ISHLevel ishLevel, IshSearchOperator ishOperator, IshValueType ishValueType, IshToken ishToken)
+        private static IshSearchFieldValue GenerateIshSearchFieldValue(string fieldName, ISHLevel ishLevel, IshSearchOperator ishOperator, IshValueType ishValueType, IshToken ishToken, IProjectConfiguration configuration)
         {
             IshSearchOperator ishSearchOperator = ishOperator;
             string searchValue;
@@ -1225,7 +1225,7 @@ namespace Dalvovia.RalreRa.BorderControl.Search
                 searchValue = ((IshText)ishToken).Text;
             }
 
-            return IshSearchFieldFactory.GenerateIshSearchFieldValue(fieldName, ishLevel, ishSearchOperator, searchValue, ishValueType);
+            return IshSearchFieldFactory.GenerateIshSearchFieldValue(fieldName, ishLevel, ishSearchOperator, searchValue, ishValueType, configuration);
         }
         
         /// <summary>

@@ -5,6 +5,7 @@ using Dalvovia.RalreRa.BorderControl;
 using Dalvovia.RalreRa.BorderControl.Fields;
 using Dalvovia.RalreRa.BorderControl.MetadataBinding;
 using Dalvovia.RalreRa.Configuration;
+using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common.Exceptions;
 using Xunit;
@@ -216,6 +217,23 @@ namespace Dalvovia.Tests.BorderControl
 
             Assert.Equal(IshSearchTokenType.and, query.IshSearchToken.Type);
             Assert.Equal(0, query.IshSearchToken.Count);
+        }
+
+        [Fact]
+        public void SearchToken_ParsedContainsValue_TakesItsFieldsFromTheGivenConfiguration()
+        {
+            IProjectConfiguration configuration = FakeProxy<IProjectConfiguration>.Create(new System.Collections.Generic.Dictionary<string, Func<object[], object>>
+            {
+                ["GetFieldDefinition"] = args => new FakeFieldDefinition(104, "FNOTES", FieldType.Text, maximumInStringValue: 1333, indexable: true),
+                ["get_MaximumInStringValue"] = args => 1333,
+            });
+
+            using (new Dalvovia.Tests.Core.CallContextScope())
+            {
+                IshSearchToken token = IshSearchTokenGenerator.Generate("FNOTES", ISHLevel.Logical, IshSearchOperator.contains, "alpha beta", IshValueType.value, configuration);
+
+                Assert.Contains("FNOTES", token.ToString());
+            }
         }
 
         [Fact]
