@@ -19,10 +19,8 @@ namespace Dalvovia.Utilities.Logging.Helpers
                     _currentId = 0;
                 }
                 _currentId++;
+                return _currentId;
             }
-            // Read after the lock is released, so under contention two callers can get the same
-            // id.
-            return _currentId;
         }
     }
 

@@ -24,9 +24,8 @@ namespace Dalvovia.Utilities.Logging.Helpers
                 }
 
                 _currentId++;
+                return _currentId;
             }
-
-            return _currentId;
         }
     }
 }
