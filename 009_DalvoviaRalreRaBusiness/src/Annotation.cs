@@ -406,9 +406,10 @@ namespace Dalvovia.RalreRa.Business
 
                     Lov allowedStatuses = GetPossibleTargetStatuses(annotation, ActivityFilter.None);
 
-                    // When a status is sent, the transition check replaces the admin-only rule.
-                    // When no status is sent, the rule applies unless only the address changed.
-                    if (ishFields.Exists("FISHANNOTATIONSTATUS", ISHLevel.Language))
+                    // When a changed status is sent, the transition check replaces the admin-only
+                    // rule. Otherwise the rule applies unless only the address changed.
+                    if (ishFields.TryGetValue("FISHANNOTATIONSTATUS", ISHLevel.Language, out IshField sentStatusField)
+                        && !annotation.Status.Equals(sentStatusField.FieldValue))
                     {
                         ValidateStatusTransition(annotation, ishFields, allowedStatuses);
                     }
