@@ -791,7 +791,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
         }
 
         /// <summary>
-        /// Finds a language object in the same version whose FSOURCELANGUAGE matches the requested
+        /// Finds the language object in the same version whose document language is the requested
         /// source language, and with the same resolution when one is given. Only the first match is
         /// checked, and its status type must be Final or ForTranslation.
         /// </summary>
@@ -801,7 +801,7 @@ namespace Dalvovia.RalreRa.Business.Helpers.DocumentObject
             DocumentObjectSelectorService queryService = new DocumentObjectSelectorService(ISHLevel.Language);
             StringFilterFieldValue versionFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("VERSION", ISHLevel.Version, versionNumber.ToString());
             StringFilterFieldValue branchNrFilter = (StringFilterFieldValue)FilterFieldValueFactory.Generate("FISHBRANCHNR", ISHLevel.Version, versionNumber.BranchNumber);
-            LOVFilterFieldValue sourceLanguageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("FSOURCELANGUAGE", ISHLevel.Language, _sourceLanguage, FilterFieldValueOperator.Equal);
+            LOVFilterFieldValue sourceLanguageFilter = (LOVFilterFieldValue)FilterFieldValueFactory.Generate("DOC-LANGUAGE", ISHLevel.Language, _sourceLanguage, FilterFieldValueOperator.Equal);
             LOVFilterFieldValue resolutionFilter = null;
             if (_resolution != null)
             {
