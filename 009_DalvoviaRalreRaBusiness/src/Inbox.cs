@@ -28,6 +28,7 @@ namespace Dalvovia.RalreRa.Business {
                     // Role matching is an exact, case-sensitive string comparison against the
                     // user's role list.
                     if (userRoles.Contains(inbox.UserRole)) {
+                        ishInboxDefinition.IshTypes = inbox.IshTypes;
                         // An inbox with no target statuses is still returned, with an empty status
                         // list.
                         if (inbox.ToStatuses != null)
@@ -37,9 +38,6 @@ namespace Dalvovia.RalreRa.Business {
                                 BorderControl.IshLovValue ishLovValue = new BorderControl.IshLovValue(new Components.LovObjects.LovValue(statusRegistry.Get(toStatus.Value)));
                                 BorderControl.IshToStatus ishToStatus = new BorderControl.IshToStatus(toStatus.Key, ishLovValue);
                                 ishInboxDefinition.ToStatuses.Add(ishToStatus);
-                                // IshTypes is set only inside this loop, so an inbox without
-                                // target statuses is returned without its types.
-                                ishInboxDefinition.IshTypes = inbox.IshTypes;
                             }
                         inboxes.Add(ishInboxDefinition);
                     }
