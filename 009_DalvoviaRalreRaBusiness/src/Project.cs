@@ -971,7 +971,11 @@ namespace Dalvovia.RalreRa.Business
             {
                 assignee.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.FishSignoffDate, (DateTime?)null, assignee));
                 assignee.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.FishSignoffMessage, (string)null, assignee));
-                approvedAssigneesCount -= ONE;
+                // Only a withdrawn approval (the stored status was Done) takes one off.
+                if ((signoffStatus as LOVFieldValue)?.OriginalValue?.Element == "VSIGNOFFSTATUSDONE")
+                {
+                    approvedAssigneesCount -= ONE;
+                }
             }
 
             // The counter is rebuilt from the field definition of the value that was read, so it
