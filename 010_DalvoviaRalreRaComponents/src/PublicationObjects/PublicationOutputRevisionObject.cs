@@ -33,8 +33,7 @@ namespace Dalvovia.RalreRa.Components.PublicationObjects {
     /// <summary> Create method, shouldn't be used anymore, can be used as container for UI requests </summary>
     public PublicationOutputRevisionObject(PublicationOutputObject publicationOutputObject) {
       PublicationOutputObject = publicationOutputObject;
-      // Builds a Revision from the output alone; this is the object Get returns, not one for the
-      // stored revision card.
+      // Builds the Revision of the output's current revision card, the card Get checks first.
       Revision = new Revision(publicationOutputObject.PublicationOutput);
     }
 

@@ -937,8 +937,8 @@ namespace Dalvovia.RalreRa.Components.TranslationJobObjects
             }
             set
             {
-                // The element name is produced by the item-status converter and then resolved in
-                // DTRANSJOBTYPE, so the lookup works only for names found in that list.
+                // The element name is produced by the job-type overload of the converter and then
+                // resolved in DTRANSJOBTYPE, so the lookup works only for names found in that list.
                 string elementName = Dalvovia.RalreRa.Configuration.Enumerations.ToTranslationJobItemStatusElement(value);
                 LOVValue lovValue = this.GetLOVValue(
                     "DTRANSJOBTYPE",

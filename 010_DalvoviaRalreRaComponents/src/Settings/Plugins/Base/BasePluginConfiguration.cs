@@ -71,8 +71,8 @@ namespace Dalvovia.RalreRa.Components.Settings.Plugins.Base
         ///<inheritdoc />
         public override void Validate()
         {
-            // The base validation runs first and sets Validated; when it is already set, the
-            // feature check is skipped.
+            // The base validation runs first. A value loaded from storage counts as validated, so
+            // the feature check runs only for new values.
             base.Validate(); // Inherited validation from the base class
             if (Validated)
                 return;
