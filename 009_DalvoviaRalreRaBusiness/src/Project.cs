@@ -972,7 +972,7 @@ namespace Dalvovia.RalreRa.Business
                 assignee.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.FishSignoffDate, (DateTime?)null, assignee));
                 assignee.SetFieldValue(FieldValueFactory.CreateFieldValue(FieldNames.FishSignoffMessage, (string)null, assignee));
                 // Only a withdrawn approval (the stored status was Done) takes one off.
-                if ((signoffStatus as LOVFieldValue)?.OriginalValue?.Element == "VSIGNOFFSTATUSDONE")
+                if ((signoffStatus as LOVFieldValue)?.OriginalValue?.Element == LOVElements.SignOffStatusDone)
                 {
                     approvedAssigneesCount -= ONE;
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Dalvovia.RalreRa.BorderControl;
@@ -8,6 +9,7 @@ using Dalvovia.RalreRa.Configuration;
 using Dalvovia.RalreRa.Configuration.Interfaces;
 using Dalvovia.RalreRa.Core;
 using Dalvovia.Utilities.Common.Exceptions;
+using Dalvovia.Tests.Core;
 using Xunit;
 using System.IO;
 using System.Xml.XPath;
@@ -222,13 +224,12 @@ namespace Dalvovia.Tests.BorderControl
         [Fact]
         public void SearchToken_ParsedContainsValue_TakesItsFieldsFromTheGivenConfiguration()
         {
-            IProjectConfiguration configuration = FakeProxy<IProjectConfiguration>.Create(new System.Collections.Generic.Dictionary<string, Func<object[], object>>
+            IProjectConfiguration configuration = FakeProxy<IProjectConfiguration>.Create(new Dictionary<string, Func<object[], object>>
             {
-                ["GetFieldDefinition"] = args => new FakeFieldDefinition(104, "FNOTES", FieldType.Text, maximumInStringValue: 1333, indexable: true),
-                ["get_MaximumInStringValue"] = args => 1333,
+                ["GetFieldDefinition"] = args => new FakeFieldDefinition(104, "FNOTES", FieldType.Text, indexable: true),
             });
 
-            using (new Dalvovia.Tests.Core.CallContextScope())
+            using (new CallContextScope())
             {
                 IshSearchToken token = IshSearchTokenGenerator.Generate("FNOTES", ISHLevel.Logical, IshSearchOperator.contains, "alpha beta", IshValueType.value, configuration);
 
